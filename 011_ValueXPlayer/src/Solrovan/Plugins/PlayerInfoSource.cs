@@ -1,0 +1,9 @@
+namespace Solrovan.Plugins
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    internal class PlayerInfoSource
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Solrovan.Plugins
+{
+    partial class ValueServer
+    {
+    }
+}

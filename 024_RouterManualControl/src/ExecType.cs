@@ -1,0 +1,14 @@
+namespace RouterManualControl
+{
+    public enum ExecType
+    {
+        /// <summary>
+        /// Значение Undefined первое, поэтому оно является значением enum по умолчанию.
+        /// </summary>
+        ExecTypeUndefined,
+        ExecTypeManualAction,
+        ExecTypeTemplateItem,
+        ExecTypeDisabledTemplateItem,
+        ExecTypeScheduleModifier
+    }
+}

@@ -1,0 +1,10 @@
+namespace RouterManualControl
+{
+    public interface ICommonValue
+    {
+        /// <summary>
+        /// Узел контейнера значений, в котором хранится само значение.
+        /// </summary>
+        Solrovan.IValueContainer Node { get; set; }
+    }
+}

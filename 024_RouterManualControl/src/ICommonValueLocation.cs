@@ -1,0 +1,10 @@
+namespace RouterManualControl
+{
+    public interface ICommonValueLocation
+    {
+        /// <summary>
+        /// Здесь только идентификатор расположения; путь добавляет ICommonValueLocationPath.
+        /// </summary>
+        string LocationId { get; }
+    }
+}

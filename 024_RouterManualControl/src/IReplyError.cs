@@ -1,0 +1,10 @@
+namespace RouterManualControl
+{
+    /// <summary>
+    /// Ошибка ответа передаётся только в виде текста.
+    /// </summary>
+    public interface IReplyError
+    {
+        string Text { get; }
+    }
+}

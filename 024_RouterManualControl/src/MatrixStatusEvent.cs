@@ -1,0 +1,10 @@
+using Solrovan.Events;
+using MatrixTypes;
+
+namespace RouterManualControl
+{
+    /// <summary>
+    /// Передаёт подписчику статус матрицы.
+    /// </summary>
+    public delegate void MatrixStatusEvent(IMatrixStatus status);
+}

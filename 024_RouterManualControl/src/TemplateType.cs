@@ -1,0 +1,11 @@
+namespace RouterManualControl
+{
+    public enum TemplateType
+    {
+        /// <summary>
+        /// Шаблон бывает базовым или объединённым.
+        /// </summary>
+        Base,
+        Merged,
+    }
+}

@@ -1,0 +1,7 @@
+namespace RouterManualControl
+{
+    /// <summary>
+    /// Флаг показывает, включено ли прослушивание PFL.
+    /// </summary>
+    public delegate void UpdatePflEvent(bool active);
+}

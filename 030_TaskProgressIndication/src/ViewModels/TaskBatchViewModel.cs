@@ -1,0 +1,18 @@
+using System.Collections.ObjectModel;
+using Solrovan.Actions;
+using TaskProgress;
+using Solrovan.Practices.Prism.Extender.Actions;
+
+namespace TaskProgressIndication.ViewModels
+{
+    /// <summary>
+    /// Observable list of jobs, so adding or removing an item updates the grid rows at once.
+    /// </summary>
+    public class TaskBatchViewModel : ObservableCollection<ITaskProgress>, ITaskBatch
+    {
+        public TaskBatchViewModel()
+        { 
+            
+        }
+    }
+}

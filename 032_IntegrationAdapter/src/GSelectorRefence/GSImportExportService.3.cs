@@ -1,0 +1,870 @@
+namespace IntegrationAdapter.GSelectorRefence {
+    using System;
+    using System.Threading;
+    using System.Web.Services.Protocols;
+
+    public partial class GSImportExportService : SoapHttpClientProtocol {
+
+        /// <summary>
+        /// Every event in this class uses the same lock-free subscription pattern. Delegates are
+        /// immutable, so adding or removing a handler builds a new invocation list, and a
+        /// compare-and-swap publishes it only if nobody else changed the stored list in the
+        /// meantime. A thread that raises the event reads one reference and always sees either the
+        /// whole old list or the whole new one, never a half-updated one.
+        /// </summary>
+        public event FindSongCompletedEventHandler FindSongCompleted {
+            add {
+                // This value is only a first guess at the current list. The loop below re-reads it
+                // from the result of each failed swap, so a stale read here costs a retry, not a
+                // lost handler.
+                FindSongCompletedEventHandler findSongCompletedEvent = this.ig;
+                while (true) {
+                    // This is the exact reference the swap compares against. It must stay
+                    // unchanged during one pass, because comparing against a different copy could
+                    // replace a list that another thread has just published.
+                    FindSongCompletedEventHandler a = findSongCompletedEvent;
+                    // Combine returns a new list and leaves the old one unchanged. If the stored
+                    // list is null, the result is just the new handler. If the new handler is
+                    // null, the result is the old list itself, so the swap below succeeds without
+                    // changing anything. Adding a handler that is already subscribed appends a
+                    // second copy, and it then runs twice for each completion.
+                    FindSongCompletedEventHandler handler3 = (FindSongCompletedEventHandler) Delegate.Combine(a, value);
+                    // The swap stores the new list only if the field still holds the list that was
+                    // read in this pass, and it returns whatever the field held. Plain assignment
+                    // here could drop a handler that another thread added or removed between the
+                    // read and the write.
+                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.ig, handler3, a);
+                    // The swap succeeded only when it returned the list that was read. Otherwise
+                    // another thread won the race. The returned list then becomes the base for the
+                    // next pass, so the combine is redone on current data instead of being applied
+                    // twice.
+                    if (ReferenceEquals(findSongCompletedEvent, a)) {
+                        // The loop ends only after a successful publish. Under heavy contention it
+                        // can spin several times, but each pass does a small, bounded amount of
+                        // work and holds no lock.
+                        return;
+                    }
+                }
+            }
+            // Removal uses the same retry loop as subscription. Unsubscribing from one thread
+            // while another thread subscribes does not lose either change.
+            remove {
+                // This is the starting guess for the current list. A failed swap below returns a
+                // fresher value for the next attempt.
+                FindSongCompletedEventHandler findSongCompletedEvent = this.ig;
+                while (true) {
+                    FindSongCompletedEventHandler source = findSongCompletedEvent;
+                    // Remove takes out only the last occurrence of the given handler. If a handler
+                    // was added twice, one removal still leaves one copy subscribed. If the
+                    // handler is not in the list, or is null, the source list comes back unchanged
+                    // and the swap succeeds as a no-op. Removing the last handler leaves null.
+                    FindSongCompletedEventHandler handler3 = (FindSongCompletedEventHandler) Delegate.Remove(source, value);
+                    // The new list is published only if no other thread replaced the list since
+                    // this pass read it. Otherwise the current list is returned for a retry.
+                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.ig, handler3, source);
+                    // If the returned list is the same reference that was read, the swap took
+                    // effect. Comparing by reference is deliberate: two different lists with equal
+                    // contents must not count as a match.
+                    if (ReferenceEquals(findSongCompletedEvent, source)) {
+                        // The method returns only after the removal is published, or after a
+                        // successful swap of an unchanged list when there was nothing to remove.
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event uses the same compare-and-swap loop as FindSongCompleted, on its own stored
+        /// list. Handlers added here are never triggered by completions of the other lookups.
+        /// </summary>
+        public event FindSongByIDCompletedEventHandler FindSongByIDCompleted {
+            add {
+                FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.ih;
+                while (true) {
+                    FindSongByIDCompletedEventHandler a = findSongByIDCompletedEvent;
+                    FindSongByIDCompletedEventHandler handler3 = (FindSongByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    // The new list is published only if the stored list is still the one read in
+                    // this pass. A concurrent change forces another pass.
+                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.ih, handler3, a);
+                    if (ReferenceEquals(findSongByIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.ih;
+                while (true) {
+                    FindSongByIDCompletedEventHandler source = findSongByIDCompletedEvent;
+                    // If the handler is absent, the list is unchanged and the swap below succeeds
+                    // without effect. If the handler appears more than once, only its last
+                    // occurrence is removed.
+                    FindSongByIDCompletedEventHandler handler3 = (FindSongByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.ih, handler3, source);
+                    if (ReferenceEquals(findSongByIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same lock-free add and remove pattern, with its own separate list
+        /// of handlers.
+        /// </summary>
+        public event FindSongByMediaIDCompletedEventHandler FindSongByMediaIDCompleted {
+            add {
+                FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.ii;
+                while (true) {
+                    FindSongByMediaIDCompletedEventHandler a = findSongByMediaIDCompletedEvent;
+                    FindSongByMediaIDCompletedEventHandler handler3 = (FindSongByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
+                    // A failed swap returns the list another thread just stored, and the next pass
+                    // recombines on top of it.
+                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.ii, handler3, a);
+                    if (ReferenceEquals(findSongByMediaIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.ii;
+                while (true) {
+                    FindSongByMediaIDCompletedEventHandler source = findSongByMediaIDCompletedEvent;
+                    // Removing a handler that was never added leaves the list as it was and ends
+                    // the loop on the first pass.
+                    FindSongByMediaIDCompletedEventHandler handler3 = (FindSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.ii, handler3, source);
+                    if (ReferenceEquals(findSongByMediaIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern. Each event touches only its own list, so contention
+        /// on one event never delays another.
+        /// </summary>
+        public event FindSongByReferenceCompletedEventHandler FindSongByReferenceCompleted {
+            add {
+                FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.ij;
+                while (true) {
+                    FindSongByReferenceCompletedEventHandler a = findSongByReferenceCompletedEvent;
+                    FindSongByReferenceCompletedEventHandler handler3 = (FindSongByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    // The swap guards against a subscriber added or removed concurrently being
+                    // overwritten.
+                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.ij, handler3, a);
+                    if (ReferenceEquals(findSongByReferenceCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.ij;
+                while (true) {
+                    FindSongByReferenceCompletedEventHandler source = findSongByReferenceCompletedEvent;
+                    FindSongByReferenceCompletedEventHandler handler3 = (FindSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.ij, handler3, source);
+                    if (ReferenceEquals(findSongByReferenceCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same lock-free subscription pattern, with a stored list kept
+        /// apart from the non-station song lookups above.
+        /// </summary>
+        public event FindStationSongCompletedEventHandler FindStationSongCompleted {
+            add {
+                FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.ik;
+                while (true) {
+                    FindStationSongCompletedEventHandler a = findStationSongCompletedEvent;
+                    FindStationSongCompletedEventHandler handler3 = (FindStationSongCompletedEventHandler) Delegate.Combine(a, value);
+                    // Retrying when the swap fails keeps every concurrent subscription. A plain
+                    // store would drop all but one.
+                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.ik, handler3, a);
+                    if (ReferenceEquals(findStationSongCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.ik;
+                while (true) {
+                    FindStationSongCompletedEventHandler source = findStationSongCompletedEvent;
+                    // Only the last matching handler is removed, so duplicate subscriptions need a
+                    // matching number of removals.
+                    FindStationSongCompletedEventHandler handler3 = (FindStationSongCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.ik, handler3, source);
+                    if (ReferenceEquals(findStationSongCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same compare-and-swap pattern on its own list.
+        /// </summary>
+        public event FindStationSongByIDCompletedEventHandler FindStationSongByIDCompleted {
+            add {
+                FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.il;
+                while (true) {
+                    FindStationSongByIDCompletedEventHandler a = findStationSongByIDCompletedEvent;
+                    FindStationSongByIDCompletedEventHandler handler3 = (FindStationSongByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    // The swap succeeds only if the stored list has not changed since it was read.
+                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.il, handler3, a);
+                    if (ReferenceEquals(findStationSongByIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.il;
+                while (true) {
+                    FindStationSongByIDCompletedEventHandler source = findStationSongByIDCompletedEvent;
+                    FindStationSongByIDCompletedEventHandler handler3 = (FindStationSongByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.il, handler3, source);
+                    if (ReferenceEquals(findStationSongByIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern. Subscribing a null handler is a no-op, because
+        /// Combine returns the existing list.
+        /// </summary>
+        public event FindStationSongByMediaIDCompletedEventHandler FindStationSongByMediaIDCompleted {
+            add {
+                FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.im;
+                while (true) {
+                    FindStationSongByMediaIDCompletedEventHandler a = findStationSongByMediaIDCompletedEvent;
+                    FindStationSongByMediaIDCompletedEventHandler handler3 = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
+                    // A lost race makes the loop run again with the list returned here.
+                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.im, handler3, a);
+                    if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.im;
+                while (true) {
+                    FindStationSongByMediaIDCompletedEventHandler source = findStationSongByMediaIDCompletedEvent;
+                    FindStationSongByMediaIDCompletedEventHandler handler3 = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.im, handler3, source);
+                    if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same lock-free pattern, on its own stored list.
+        /// </summary>
+        public event FindStationSongByReferenceCompletedEventHandler FindStationSongByReferenceCompleted {
+            add {
+                FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.io;
+                while (true) {
+                    FindStationSongByReferenceCompletedEventHandler a = findStationSongByReferenceCompletedEvent;
+                    FindStationSongByReferenceCompletedEventHandler handler3 = (FindStationSongByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    // The new list is published only against the exact reference that was read.
+                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.io, handler3, a);
+                    if (ReferenceEquals(findStationSongByReferenceCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.io;
+                while (true) {
+                    FindStationSongByReferenceCompletedEventHandler source = findStationSongByReferenceCompletedEvent;
+                    FindStationSongByReferenceCompletedEventHandler handler3 = (FindStationSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.io, handler3, source);
+                    if (ReferenceEquals(findStationSongByReferenceCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same compare-and-swap subscription as the song events, here for
+        /// link lookups.
+        /// </summary>
+        public event FindLinkCompletedEventHandler FindLinkCompleted {
+            add {
+                FindLinkCompletedEventHandler findLinkCompletedEvent = this.ip;
+                while (true) {
+                    FindLinkCompletedEventHandler a = findLinkCompletedEvent;
+                    FindLinkCompletedEventHandler handler3 = (FindLinkCompletedEventHandler) Delegate.Combine(a, value);
+                    // If another thread updated this event's list first, the swap fails and the
+                    // loop recombines on the newer list.
+                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.ip, handler3, a);
+                    if (ReferenceEquals(findLinkCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindLinkCompletedEventHandler findLinkCompletedEvent = this.ip;
+                while (true) {
+                    FindLinkCompletedEventHandler source = findLinkCompletedEvent;
+                    FindLinkCompletedEventHandler handler3 = (FindLinkCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.ip, handler3, source);
+                    if (ReferenceEquals(findLinkCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern. Its list is separate from FindLinkCompleted, so
+        /// handlers on one never fire for the other.
+        /// </summary>
+        public event FindStationLinkCompletedEventHandler FindStationLinkCompleted {
+            add {
+                FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.iq;
+                while (true) {
+                    FindStationLinkCompletedEventHandler a = findStationLinkCompletedEvent;
+                    FindStationLinkCompletedEventHandler handler3 = (FindStationLinkCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.iq, handler3, a);
+                    if (ReferenceEquals(findStationLinkCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.iq;
+                while (true) {
+                    FindStationLinkCompletedEventHandler source = findStationLinkCompletedEvent;
+                    FindStationLinkCompletedEventHandler handler3 = (FindStationLinkCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.iq, handler3, source);
+                    if (ReferenceEquals(findStationLinkCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same lock-free add and remove loop.
+        /// </summary>
+        public event FindLinkByIDCompletedEventHandler FindLinkByIDCompleted {
+            add {
+                FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.ir;
+                while (true) {
+                    FindLinkByIDCompletedEventHandler a = findLinkByIDCompletedEvent;
+                    FindLinkByIDCompletedEventHandler handler3 = (FindLinkByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.ir, handler3, a);
+                    if (ReferenceEquals(findLinkByIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.ir;
+                while (true) {
+                    FindLinkByIDCompletedEventHandler source = findLinkByIDCompletedEvent;
+                    // Removing an absent handler returns the same list, and the swap succeeds at
+                    // once.
+                    FindLinkByIDCompletedEventHandler handler3 = (FindLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.ir, handler3, source);
+                    if (ReferenceEquals(findLinkByIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern, with an independent stored list.
+        /// </summary>
+        public event FindStationLinkByIDCompletedEventHandler FindStationLinkByIDCompleted {
+            add {
+                FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.it;
+                while (true) {
+                    FindStationLinkByIDCompletedEventHandler a = findStationLinkByIDCompletedEvent;
+                    FindStationLinkByIDCompletedEventHandler handler3 = (FindStationLinkByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.it, handler3, a);
+                    if (ReferenceEquals(findStationLinkByIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.it;
+                while (true) {
+                    FindStationLinkByIDCompletedEventHandler source = findStationLinkByIDCompletedEvent;
+                    FindStationLinkByIDCompletedEventHandler handler3 = (FindStationLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.it, handler3, source);
+                    if (ReferenceEquals(findStationLinkByIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same compare-and-swap pattern.
+        /// </summary>
+        public event FindLinkByMediaIDCompletedEventHandler FindLinkByMediaIDCompleted {
+            add {
+                FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.iu;
+                while (true) {
+                    FindLinkByMediaIDCompletedEventHandler a = findLinkByMediaIDCompletedEvent;
+                    FindLinkByMediaIDCompletedEventHandler handler3 = (FindLinkByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
+                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.iu, handler3, a);
+                    if (ReferenceEquals(findLinkByMediaIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.iu;
+                while (true) {
+                    FindLinkByMediaIDCompletedEventHandler source = findLinkByMediaIDCompletedEvent;
+                    FindLinkByMediaIDCompletedEventHandler handler3 = (FindLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.iu, handler3, source);
+                    if (ReferenceEquals(findLinkByMediaIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern, on its own list.
+        /// </summary>
+        public event FindLinksByRelatedSongAttributeCompletedEventHandler FindLinksByRelatedSongAttributeCompleted {
+            add {
+                FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.iv;
+                while (true) {
+                    FindLinksByRelatedSongAttributeCompletedEventHandler a = linksByRelatedSongAttributeCompletedEvent;
+                    FindLinksByRelatedSongAttributeCompletedEventHandler handler3 = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Combine(a, value);
+                    // The swap repeats until no other thread has changed this list between the
+                    // read and the write.
+                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.iv, handler3, a);
+                    if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.iv;
+                while (true) {
+                    FindLinksByRelatedSongAttributeCompletedEventHandler source = linksByRelatedSongAttributeCompletedEvent;
+                    FindLinksByRelatedSongAttributeCompletedEventHandler handler3 = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Remove(source, value);
+                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.iv, handler3, source);
+                    if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same lock-free pattern.
+        /// </summary>
+        public event FindStationLinkByMediaIDCompletedEventHandler FindStationLinkByMediaIDCompleted {
+            add {
+                FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.iw;
+                while (true) {
+                    FindStationLinkByMediaIDCompletedEventHandler a = findStationLinkByMediaIDCompletedEvent;
+                    FindStationLinkByMediaIDCompletedEventHandler handler3 = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.iw, handler3, a);
+                    if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.iw;
+                while (true) {
+                    FindStationLinkByMediaIDCompletedEventHandler source = findStationLinkByMediaIDCompletedEvent;
+                    FindStationLinkByMediaIDCompletedEventHandler handler3 = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.iw, handler3, source);
+                    if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern.
+        /// </summary>
+        public event FindLinkByReferenceCompletedEventHandler FindLinkByReferenceCompleted {
+            add {
+                FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.ix;
+                while (true) {
+                    FindLinkByReferenceCompletedEventHandler a = findLinkByReferenceCompletedEvent;
+                    FindLinkByReferenceCompletedEventHandler handler3 = (FindLinkByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.ix, handler3, a);
+                    if (ReferenceEquals(findLinkByReferenceCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.ix;
+                while (true) {
+                    FindLinkByReferenceCompletedEventHandler source = findLinkByReferenceCompletedEvent;
+                    FindLinkByReferenceCompletedEventHandler handler3 = (FindLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.ix, handler3, source);
+                    if (ReferenceEquals(findLinkByReferenceCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern.
+        /// </summary>
+        public event FindStationLinkByReferenceCompletedEventHandler FindStationLinkByReferenceCompleted {
+            add {
+                FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.iy;
+                while (true) {
+                    FindStationLinkByReferenceCompletedEventHandler a = findStationLinkByReferenceCompletedEvent;
+                    FindStationLinkByReferenceCompletedEventHandler handler3 = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.iy, handler3, a);
+                    if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.iy;
+                while (true) {
+                    FindStationLinkByReferenceCompletedEventHandler source = findStationLinkByReferenceCompletedEvent;
+                    FindStationLinkByReferenceCompletedEventHandler handler3 = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.iy, handler3, source);
+                    if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same compare-and-swap subscription, here for break lookups.
+        /// </summary>
+        public event FindStationBreakCompletedEventHandler FindStationBreakCompleted {
+            add {
+                FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.iz;
+                while (true) {
+                    FindStationBreakCompletedEventHandler a = findStationBreakCompletedEvent;
+                    FindStationBreakCompletedEventHandler handler3 = (FindStationBreakCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.iz, handler3, a);
+                    if (ReferenceEquals(findStationBreakCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.iz;
+                while (true) {
+                    FindStationBreakCompletedEventHandler source = findStationBreakCompletedEvent;
+                    FindStationBreakCompletedEventHandler handler3 = (FindStationBreakCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.iz, handler3, source);
+                    if (ReferenceEquals(findStationBreakCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern on its own list.
+        /// </summary>
+        public event FindStationBreakByIDCompletedEventHandler FindStationBreakByIDCompleted {
+            add {
+                FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.ja;
+                while (true) {
+                    FindStationBreakByIDCompletedEventHandler a = findStationBreakByIDCompletedEvent;
+                    FindStationBreakByIDCompletedEventHandler handler3 = (FindStationBreakByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.ja, handler3, a);
+                    if (ReferenceEquals(findStationBreakByIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.ja;
+                while (true) {
+                    FindStationBreakByIDCompletedEventHandler source = findStationBreakByIDCompletedEvent;
+                    FindStationBreakByIDCompletedEventHandler handler3 = (FindStationBreakByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.ja, handler3, source);
+                    if (ReferenceEquals(findStationBreakByIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern.
+        /// </summary>
+        public event FindStationBreakByReferenceCompletedEventHandler FindStationBreakByReferenceCompleted {
+            add {
+                FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.jb;
+                while (true) {
+                    FindStationBreakByReferenceCompletedEventHandler a = findStationBreakByReferenceCompletedEvent;
+                    FindStationBreakByReferenceCompletedEventHandler handler3 = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.jb, handler3, a);
+                    if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.jb;
+                while (true) {
+                    FindStationBreakByReferenceCompletedEventHandler source = findStationBreakByReferenceCompletedEvent;
+                    FindStationBreakByReferenceCompletedEventHandler handler3 = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.jb, handler3, source);
+                    if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same compare-and-swap subscription, here for control lookups.
+        /// </summary>
+        public event FindStationControlCompletedEventHandler FindStationControlCompleted {
+            add {
+                FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.jc;
+                while (true) {
+                    FindStationControlCompletedEventHandler a = findStationControlCompletedEvent;
+                    FindStationControlCompletedEventHandler handler3 = (FindStationControlCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.jc, handler3, a);
+                    if (ReferenceEquals(findStationControlCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.jc;
+                while (true) {
+                    FindStationControlCompletedEventHandler source = findStationControlCompletedEvent;
+                    FindStationControlCompletedEventHandler handler3 = (FindStationControlCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.jc, handler3, source);
+                    if (ReferenceEquals(findStationControlCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern.
+        /// </summary>
+        public event FindStationControlByIDCompletedEventHandler FindStationControlByIDCompleted {
+            add {
+                FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.jd;
+                while (true) {
+                    FindStationControlByIDCompletedEventHandler a = findStationControlByIDCompletedEvent;
+                    FindStationControlByIDCompletedEventHandler handler3 = (FindStationControlByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.jd, handler3, a);
+                    if (ReferenceEquals(findStationControlByIDCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.jd;
+                while (true) {
+                    FindStationControlByIDCompletedEventHandler source = findStationControlByIDCompletedEvent;
+                    FindStationControlByIDCompletedEventHandler handler3 = (FindStationControlByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.jd, handler3, source);
+                    if (ReferenceEquals(findStationControlByIDCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern.
+        /// </summary>
+        public event FindStationControlByReferenceCompletedEventHandler FindStationControlByReferenceCompleted {
+            add {
+                FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.je;
+                while (true) {
+                    FindStationControlByReferenceCompletedEventHandler a = findStationControlByReferenceCompletedEvent;
+                    FindStationControlByReferenceCompletedEventHandler handler3 = (FindStationControlByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.je, handler3, a);
+                    if (ReferenceEquals(findStationControlByReferenceCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.je;
+                while (true) {
+                    FindStationControlByReferenceCompletedEventHandler source = findStationControlByReferenceCompletedEvent;
+                    FindStationControlByReferenceCompletedEventHandler handler3 = (FindStationControlByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.je, handler3, source);
+                    if (ReferenceEquals(findStationControlByReferenceCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same lock-free subscription, here for schedule creation. A
+        /// handler added twice runs twice each time a creation completes.
+        /// </summary>
+        public event CreateStationScheduleCompletedEventHandler CreateStationScheduleCompleted {
+            add {
+                CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.jf;
+                while (true) {
+                    CreateStationScheduleCompletedEventHandler a = createStationScheduleCompletedEvent;
+                    CreateStationScheduleCompletedEventHandler handler3 = (CreateStationScheduleCompletedEventHandler) Delegate.Combine(a, value);
+                    // The swap ensures that concurrent subscribers to schedule-creation
+                    // completions are all kept.
+                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.jf, handler3, a);
+                    if (ReferenceEquals(createStationScheduleCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.jf;
+                while (true) {
+                    CreateStationScheduleCompletedEventHandler source = createStationScheduleCompletedEvent;
+                    CreateStationScheduleCompletedEventHandler handler3 = (CreateStationScheduleCompletedEventHandler) Delegate.Remove(source, value);
+                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.jf, handler3, source);
+                    if (ReferenceEquals(createStationScheduleCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern for unscheduling completions.
+        /// </summary>
+        public event UnscheduleStationCompletedEventHandler UnscheduleStationCompleted {
+            add {
+                UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.jg;
+                while (true) {
+                    UnscheduleStationCompletedEventHandler a = unscheduleStationCompletedEvent;
+                    UnscheduleStationCompletedEventHandler handler3 = (UnscheduleStationCompletedEventHandler) Delegate.Combine(a, value);
+                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.jg, handler3, a);
+                    if (ReferenceEquals(unscheduleStationCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.jg;
+                while (true) {
+                    UnscheduleStationCompletedEventHandler source = unscheduleStationCompletedEvent;
+                    // Unsubscribing only removes the last copy of a duplicated handler.
+                    UnscheduleStationCompletedEventHandler handler3 = (UnscheduleStationCompletedEventHandler) Delegate.Remove(source, value);
+                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.jg, handler3, source);
+                    if (ReferenceEquals(unscheduleStationCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern for schedule status changes.
+        /// </summary>
+        public event SetScheduleStatusCompletedEventHandler SetScheduleStatusCompleted {
+            add {
+                SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.jh;
+                while (true) {
+                    SetScheduleStatusCompletedEventHandler a = setScheduleStatusCompletedEvent;
+                    SetScheduleStatusCompletedEventHandler handler3 = (SetScheduleStatusCompletedEventHandler) Delegate.Combine(a, value);
+                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.jh, handler3, a);
+                    if (ReferenceEquals(setScheduleStatusCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.jh;
+                while (true) {
+                    SetScheduleStatusCompletedEventHandler source = setScheduleStatusCompletedEvent;
+                    SetScheduleStatusCompletedEventHandler handler3 = (SetScheduleStatusCompletedEventHandler) Delegate.Remove(source, value);
+                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.jh, handler3, source);
+                    if (ReferenceEquals(setScheduleStatusCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern for song holds.
+        /// </summary>
+        public event HoldSongsCompletedEventHandler HoldSongsCompleted {
+            add {
+                HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.ji;
+                while (true) {
+                    HoldSongsCompletedEventHandler a = holdSongsCompletedEvent;
+                    HoldSongsCompletedEventHandler handler3 = (HoldSongsCompletedEventHandler) Delegate.Combine(a, value);
+                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.ji, handler3, a);
+                    if (ReferenceEquals(holdSongsCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.ji;
+                while (true) {
+                    HoldSongsCompletedEventHandler source = holdSongsCompletedEvent;
+                    HoldSongsCompletedEventHandler handler3 = (HoldSongsCompletedEventHandler) Delegate.Remove(source, value);
+                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.ji, handler3, source);
+                    if (ReferenceEquals(holdSongsCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This event follows the same pattern for station link holds.
+        /// </summary>
+        public event HoldStationLinksCompletedEventHandler HoldStationLinksCompleted {
+            add {
+                HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.jj;
+                while (true) {
+                    HoldStationLinksCompletedEventHandler a = holdStationLinksCompletedEvent;
+                    HoldStationLinksCompletedEventHandler handler3 = (HoldStationLinksCompletedEventHandler) Delegate.Combine(a, value);
+                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.jj, handler3, a);
+                    if (ReferenceEquals(holdStationLinksCompletedEvent, a)) {
+                        return;
+                    }
+                }
+            }
+            remove {
+                HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.jj;
+                while (true) {
+                    HoldStationLinksCompletedEventHandler source = holdStationLinksCompletedEvent;
+                    HoldStationLinksCompletedEventHandler handler3 = (HoldStationLinksCompletedEventHandler) Delegate.Remove(source, value);
+                    // The swap publishes the reduced list only if it is still current. Otherwise
+                    // the removal is retried on the newer list.
+                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.jj, handler3, source);
+                    if (ReferenceEquals(holdStationLinksCompletedEvent, source)) {
+                        return;
+                    }
+                }
+            }
+        }
+    }
+}

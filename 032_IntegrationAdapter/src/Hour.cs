@@ -1,0 +1,17 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Xml.Serialization;
+namespace IntegrationAdapter
+{
+  [GeneratedCode("System.Xml", "4.7.2053.0")]
+  [Serializable]
+  [DesignerCategory("code")]
+  [XmlType(AnonymousType = true, Namespace = "PEContentSchemaGS")]
+  [XmlRoot(Namespace = "PEContentSchemaGS", IsNullable = false)]
+  public class Hour
+  {
+    [XmlAttribute(AttributeName = "value")]
+    public int Value { get; set; }
+  }
+}

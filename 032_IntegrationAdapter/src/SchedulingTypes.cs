@@ -1,0 +1,4 @@
+namespace IntegrationAdapter
+{
+    using System.Xml.Serialization;
+}

@@ -1,0 +1,13 @@
+namespace Solrovan.Practices.Prism.Extender.ICSharpCodeTreeView
+{
+    /// <summary>
+    /// Change state of a tree node; NotChanged means no pending edit.
+    /// </summary>
+    public enum NodeState
+    {
+        Inserted,
+        Updated,
+        Deleted,
+        NotChanged
+    }
+}

@@ -1,0 +1,13 @@
+namespace D3API.Common.BlockHandler
+{
+    /// <summary>
+    /// None is the zero value, so a new settings object starts as None.
+    /// </summary>
+    public enum HandlerType
+    {
+        None,
+        TransmitHandler,
+        ReceiveHandler,
+        LocalScheduleHandler
+    }
+}

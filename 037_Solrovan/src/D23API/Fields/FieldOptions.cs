@@ -1,0 +1,22 @@
+using System;
+
+namespace D23API.Fields
+{
+    /// <summary>
+    /// These are flags, so new members need power-of-two values.
+    /// </summary>
+    [Flags]
+    public enum FieldOptions
+    {
+        EnumerableValues = 1
+    }
+
+    public enum FieldPurposes
+    {
+        Information = 0,
+        /// <summary>
+        /// This member takes the value 1, following Information.
+        /// </summary>
+        Filtering
+    }
+}

@@ -1,0 +1,13 @@
+namespace Solrovan
+{
+    /// <summary>
+    /// Represents unique identifiable objects.
+    /// </summary>
+    public interface IUnique
+    {
+        /// <summary>
+        /// Gets an unique identifier of target object.
+        /// </summary>
+        string UID { get; }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using NetHelpers.Localized;
+
+namespace CommonAttributes.PropertyEditor
+{
+  public enum ScanSameTypeBehaviors
+  {
+    Disable = 0,
+    DoOnce = 1
+  }
+
+  [Flags]
+  public enum UsageContextEnum
+  {
+    /// <summary>
+    /// Zero means no context bit is set, so a flag test against it always fails; compare with
+    /// equality instead.
+    /// </summary>
+    AnyUsage = 0,
+    PropertyEditor = 0x1,
+    TreeColumn = 0x2,
+    ValueEdit = 0x4
+  }
+
+  [AttributeUsage(AttributeTargets.Property)]
+  public class ExtractPropertiesAttribute : LocalizedDisplayNameAttribute
+  {
+    public ScanSameTypeBehaviors ScanSameType;
+
+    public UsageContextEnum UsageContext { get; private set; }
+
+    public string UID_Postfix { get; set; }
+
+    public string UID_Prefix { get; set; }
+
+    /// <summary>
+    /// Falls back to the resource key when no localized display name resolves.
+    /// </summary>
+    public string PostfixProperties
+    {
+      get
+      {
+        if ( string.IsNullOrEmpty( base.DisplayName ) )
+          return ResourceKey;
+        return base.DisplayName;
+      }
+    }
+
+    public ExtractPropertiesAttribute( UsageContextEnum _context )
+    {
+      UsageContext = _context;
+      UID_Prefix = string.Empty;
+      UID_Postfix = string.Empty;
+    }
+
+    /// <summary>
+    /// A call with only the context is ambiguous with the one-argument constructor only in source;
+    /// attribute usage picks the exact match first.
+    /// </summary>
+    public ExtractPropertiesAttribute( UsageContextEnum _context, string uid_prefix = "", string uid_postfix = "" )
+    {
+      UsageContext = _context;
+      UID_Prefix = uid_prefix;
+      UID_Postfix = uid_postfix;
+    }
+
+    /// <summary>
+    /// The resource key doubles as the postfix text when the lookup yields nothing.
+    /// </summary>
+    public ExtractPropertiesAttribute(
+      string postfixPropertiesResourceKey,
+      Type resourceType,
+      UsageContextEnum _context )
+      : base( postfixPropertiesResourceKey, resourceType )
+    {
+      UsageContext = _context;
+      UID_Prefix = string.Empty;
+      UID_Postfix = string.Empty;
+    }
+  }
+}

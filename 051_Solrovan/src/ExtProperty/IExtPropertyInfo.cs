@@ -1,0 +1,12 @@
+using D3.ExtProperty;
+
+namespace Solrovan.ExtProperty
+{
+    /// <summary>
+    /// Describes one extended property. UserName is the display name.
+    /// </summary>
+    public interface IExtPropertyInfo : IUnique
+    {
+        string UserName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Solrovan.ManCamSystem.Objects.Driver
+{
+    /// <summary>
+    /// Raised when the driver connects.
+    /// </summary>
+    public delegate void DeviceDriverConnected();
+}

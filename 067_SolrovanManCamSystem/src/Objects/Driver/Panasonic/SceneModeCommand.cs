@@ -1,0 +1,33 @@
+namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
+{
+    public class SceneModeCommand : AbstractCommand
+    {
+        public SceneModeCommand() : base()
+        {
+            _getValueRequest = "QSF";
+            _getValueResponse = "OSF:";
+
+            ds = dt = "XSF:";
+        }
+
+        public StateMode GetMode(IHttpExplorer client)
+        {
+            // The reading is shifted up by one, so auto is 4 after the shift, which is a raw
+            // reading of 3.
+            int position = GetPosition(client) + 1;
+            if (position == 4)
+                return StateMode.Auto;
+
+            return StateMode.Manual;
+        }
+
+        public override  bool ChangeState(IHttpExplorer client, object state_type)
+        {
+            StateMode sm = (StateMode)state_type;
+            // Any mode other than Auto sets position 1.
+            int to = sm == StateMode.Auto ? 4 : 1;//auto 4/normal 1
+
+            return SetPosition(client, to, "X");
+        }
+    }
+}

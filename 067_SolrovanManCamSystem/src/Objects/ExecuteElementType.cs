@@ -1,0 +1,11 @@
+namespace Solrovan.ManCamSystem.Objects
+{
+	public enum ExecuteElementType
+	{
+		/// <summary>
+		/// Marks the start or end of an element.
+		/// </summary>
+		BeginElement,
+		EndElement
+	}
+}

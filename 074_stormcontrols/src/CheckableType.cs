@@ -1,0 +1,12 @@
+namespace storm.controls
+{
+    /// <summary>
+    /// Chooses whether list items render as independent check boxes or mutually exclusive radio
+    /// buttons.
+    /// </summary>
+    public enum CheckableType
+    {
+        CheckBox,
+        RadioButton
+    }
+}

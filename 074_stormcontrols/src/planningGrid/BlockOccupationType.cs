@@ -1,0 +1,13 @@
+namespace storm.controls.planningGrid
+{
+  /// <summary>
+  /// What a block cell displays as its occupancy measure.
+  /// </summary>
+  public enum BlockOccupationType
+  {
+    Trailers,
+    OccupiedSeconds,
+    FreeSeconds,
+    OnlyCurrentSpots
+  }
+}

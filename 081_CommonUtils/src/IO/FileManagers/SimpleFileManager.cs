@@ -1,0 +1,57 @@
+using System.IO;
+using CommonUtils.IO.Zip;
+
+namespace CommonUtils.IO.FileManagers
+{
+	/// <summary>
+	/// Plain System.IO.File access with no speed limit. Missing files throw instead of being
+	/// created.
+	/// </summary>
+	public class SimpleFileManager : IFileManager
+	{
+		public string ReadText(string path)
+		{
+			return File.ReadAllText(path);
+		}
+
+
+		public byte[] ReadBytes(string path)
+		{
+			return File.ReadAllBytes(path);
+		}
+
+
+		/// <summary>
+		/// Returns the whole file.
+		/// </summary>
+		public byte[] ReadBytes(string path, int offset, int count)
+		{
+			return File.ReadAllBytes(path);
+		}
+
+
+		/// <summary>
+		/// WriteAllBytes replaces any existing file with all of data.
+		/// </summary>
+		public void Write(string path, byte[] data, int offset = 0, int count = 0)
+		{
+			File.WriteAllBytes(path, data);
+		}
+
+
+		public void DeleteFile(string path)
+		{
+			File.Delete(path);
+		}
+
+
+		/// <summary>
+		/// Produces the same single-entry archive format as the other managers.
+		/// </summary>
+		public void WriteZip(string path, string file_name, byte[] data)
+		{
+			var zip_data = ZipHelper.ZipDataLimitedSpeed(data, file_name);
+			Write(path, zip_data);
+		}
+	}
+}

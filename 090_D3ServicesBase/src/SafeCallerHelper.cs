@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.ServiceModel;
+using TORBEVIA.Core;
+
+namespace D3Services.Base
+{
+    public static class SafeCallerHelper
+    {
+        public static void SafeCallWCF<T>(
+          ChannelFactory<T> factory,
+          Action<T> try_action,
+          Action<Exception> catch_action = null) where T : class
+        {
+            T obj = default (T);
+            try
+            {
+                obj = factory.CreateChannel();
+                if (try_action != null)
+                    try_action(obj);
+            }
+            catch (Exception ex)
+            {
+                if (catch_action != null)
+                    catch_action(ex);
+                if (obj != null)
+                    ((ICommunicationObject) obj).Abort();
+            }
+            finally
+            {
+                if (obj != null)
+                {
+                    ICommunicationObject communicationObject = (ICommunicationObject) obj;
+                    if (communicationObject.State == CommunicationState.Opened)
+                        communicationObject.Close();
+                }
+            }
+        }
+
+        public static void SafeCallWCFThrow<T>(
+          IDebugLogStream log,
+          ChannelFactory<T> factory,
+          Action<T> try_action) where T : class
+        {
+            Exception exception = null;
+            SafeCallWCF<T>(factory, try_action, ex => exception = ex);
+            if (exception == null)
+                return;
+            try
+            {
+                log.LogError("WCF call failed", "Endpoint: {0}\n{1}", factory.Endpoint.ToString(), log.ExpandException(exception));
+            }
+            catch (Exception ex)
+            {
+                log.LogError("WCF call failed", "Can not create error message:" + log.ExpandException(ex));
+            }
+            ExceptionDispatchInfo.Capture(exception).Throw();
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+
+namespace RichTextModules.Helpers
+{
+    /// <summary>
+    /// Results build up across calls on the same instance, since the list is never cleared.
+    /// </summary>
+    public class HitTestFor
+    {
+        private List<HitTestResult> hitResultsList = new List<HitTestResult>();
+
+        public List<HitTestResult> HitTestForControl(Point p, Visual visual)
+        {
+            VisualTreeHelper.HitTest(visual, null,
+                 new HitTestResultCallback(MyHitTestResult),
+                 new PointHitTestParameters(p));
+            return hitResultsList;
+        }
+
+        /// <summary>
+        /// The callback never gets null, so every hit is added and the walk visits all visuals
+        /// under the point.
+        /// </summary>
+        private HitTestResultBehavior MyHitTestResult(HitTestResult result)
+        {
+            if (result != null)
+            {
+                hitResultsList.Add(result);
+                return HitTestResultBehavior.Continue;
+            }
+            else return HitTestResultBehavior.Stop;
+        }
+
+
+
+
+        private Type _searchType;
+        private HitTestResult _searchObject;
+
+        /// <summary>
+        /// Returns the first hit, topmost first, whose visual is of TControl. A miss returns
+        /// whatever an earlier call found, because _searchObject is never reset.
+        /// </summary>
+        public HitTestResult HitTestForControl(Point p, Visual visual, Type TControl)
+        {
+            _searchType = TControl;
+            VisualTreeHelper.HitTest(visual, null,
+                 new HitTestResultCallback(FilterHitTest),
+                 new PointHitTestParameters(p));
+            return _searchObject;
+        }
+
+        private HitTestResultBehavior FilterHitTest(HitTestResult result)
+        {
+            if (result != null && _searchType.IsInstanceOfType(result.VisualHit))
+            {
+                _searchObject = result;
+                return HitTestResultBehavior.Stop;
+            }
+            else return HitTestResultBehavior.Continue;
+        }
+
+    }
+}

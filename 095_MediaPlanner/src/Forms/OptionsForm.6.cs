@@ -1,0 +1,18 @@
+namespace MediaPlanner.Forms
+{
+	using System;
+	using System.Resources;
+	using System.Windows.Forms;
+
+	public partial class OptionsForm : Form
+	{
+		/// <summary>
+		/// Succeeds only for text fitting Int32; null, empty or overflowing text returns false with
+		/// value 0.
+		/// </summary>
+		private static bool wc(string text_value, out int value)
+		{
+			return Int32.TryParse(text_value, out value);
+		}
+	}
+}

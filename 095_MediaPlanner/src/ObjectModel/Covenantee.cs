@@ -1,0 +1,58 @@
+using System;
+
+namespace MediaPlanner.ObjectModel
+{
+    using Assortment;
+    using ObjectModel;
+    using ScoutDataProvider.Entities;
+
+    /// <summary>
+    /// Advertiser record. Clone copies fields shallowly and keeps the same Id.
+    /// </summary>
+    public class Covenantee : BusinessEntity, ICloneable
+    {
+        public Covenantee()
+        {
+        }
+
+        public Covenantee(int id) : base(id)
+        {
+        }
+        
+        public string Name { get; set; }
+        public string Contacts { get; set; }
+        public string Agency { get; set; }
+        public User ResponsibleManager { get; set; }
+        public DateTime InsertionTime { get; set; }
+        public DateTime ModificationTime { get; set; }
+        public DiscountApplyType DiscountType { get; set; }
+        public Double DiscountValue { get; set; }
+        public bool UseDiscount { get; set; }
+        public string ID_number { get; set; }
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        /// <summary>
+        /// ID_number is not copied, so a clone has it null; ResponsibleManager is shared by
+        /// reference.
+        /// </summary>
+        public object Clone()
+        {
+            var newObj = new Covenantee(Id)
+                             {
+                                 Name = Name,
+                                 Contacts = Contacts,
+                                 Agency = Agency,
+                                 InsertionTime = InsertionTime,
+                                 ModificationTime = ModificationTime,
+                                 ResponsibleManager = ResponsibleManager,
+                                 DiscountType = DiscountType,
+                                 DiscountValue = DiscountValue,
+                                 UseDiscount = UseDiscount
+                             };
+            return newObj;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace MediaPlanner.ObjectModel
+{
+    /// <summary>
+    /// Holds no data or behaviour.
+    /// </summary>
+    public class PresetItem
+    {
+        public PresetItem()
+        {
+        }
+    }
+}

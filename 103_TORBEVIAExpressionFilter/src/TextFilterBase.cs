@@ -1,0 +1,72 @@
+using System;
+using System.Linq.Expressions;
+using System.Reflection;
+using System.Runtime.Serialization;
+using NetHelpers.Localized;
+
+namespace TORBEVIA.ExpressionFilter
+{
+    public enum TextFilterEnum
+    {
+        [LocalizedDisplayName("Not", typeof(Properties.Resources))]
+        Not,
+
+        [LocalizedDisplayName("IgnoreCase", typeof(Properties.Resources))]
+        IgnoreCase,
+
+        [LocalizedDisplayName("StartsWith", typeof(Properties.Resources))]
+        StartsWith,
+        
+        [LocalizedDisplayName("EndsWith", typeof(Properties.Resources))]
+        EndsWith,
+        
+        [LocalizedDisplayName("Contains", typeof(Properties.Resources))]
+        Contains,
+        
+        [LocalizedDisplayName("Equal", typeof(Properties.Resources))]
+        Equals 
+    }
+
+    [DataContract(Namespace = "http://solrovan.ru", Name = "TextFilterBaseOf{0}")]
+    public class TextFilterBase<T> : FilterBase<TextFilterEnum?, T>
+    {
+        [DataMember]
+        public IConvertible ExtendedParams;
+        [DataMember]
+        public bool IgnoreCase;
+        [DataMember]
+        public string StringValue;
+
+        [OnDeserialized]
+        void OnDeserializedMethod(StreamingContext context)
+        {
+        }
+
+        public override Expression<Func<T, bool>> QueryExpression
+        {
+            get
+            {
+                // An empty search text or no operation gives no predicate at all rather than one
+                // that matches everything.
+                if (String.IsNullOrEmpty(StringValue) || SelectedItem == null || String.IsNullOrEmpty(StringValue))
+                    return null;
+
+                // The enum member name is used as the name of a String method that takes one
+                // string. Equals, StartsWith, EndsWith and Contains resolve; IgnoreCase and Not
+                // find no method and make the next line throw. The IgnoreCase field is not read
+                // here.
+                var method = typeof(String).GetMethod(SelectedItem.Value.ToString(), new Type[] { typeof(string) });
+
+                // The call is made on the member itself, so a record whose property is null throws
+                // when the predicate runs in memory.
+                var call = Expression.Call(MemberExp, method, Expression.Constant(StringValue));
+
+                var predicateExp = (Not ? Expression.Not(call) : (Expression)call);
+
+                Expression<Func<T, bool>> exp = Expression.Lambda<Func<T, bool>>(predicateExp, ParameterExp);
+
+                return exp;
+            }
+        }
+    }
+}

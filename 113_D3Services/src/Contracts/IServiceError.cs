@@ -1,0 +1,9 @@
+using System.ServiceModel;
+
+namespace Contracts
+{
+  public interface IServiceError
+  {
+    string Message { get; set; }
+  }
+}

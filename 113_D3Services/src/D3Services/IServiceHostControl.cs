@@ -1,0 +1,11 @@
+namespace D3Services
+{
+    /// <summary>
+    /// Starts or stops a service host.
+    /// </summary>
+    public interface IServiceHostControl
+    {
+        void Start();
+        void Stop();
+    }
+}

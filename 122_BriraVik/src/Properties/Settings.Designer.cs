@@ -1,0 +1,41 @@
+namespace BriraVik.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "12.0.0." +
+        "0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSetting()]
+        public string UserButtonConfig {
+            get {
+                return ((string)(this["UserButtonConfig"]));
+            }
+            set {
+                this["UserButtonConfig"] = value;
+            }
+        }
+        
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSetting()]
+        public string AllowedLayoutGroupConfig {
+            get {
+                return ((string)(this["AllowedLayoutGroupConfig"]));
+            }
+            set {
+                this["AllowedLayoutGroupConfig"] = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Contracts.NodeListView.Attributes;
+
+namespace TestModule.Model
+{
+    class MediaFile
+    {
+        [NodeColumn]
+        public string FileName { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Contracts
+{
+    /// <summary>
+    /// Loads a view's state by the given name.
+    /// </summary>
+    public interface ILoadView
+    {
+        void Load(string Name);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Contracts
+{
+    /// <summary>
+    /// Gives access to the owning object in a hierarchy.
+    /// </summary>
+    public interface IParent
+    {
+        IParent Parent { get; }
+    }
+}

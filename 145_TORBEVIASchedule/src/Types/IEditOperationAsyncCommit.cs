@@ -1,0 +1,10 @@
+namespace TORBEVIA.Schedule.Types
+{
+    /// <summary>
+    /// Finishes an asynchronous commit.
+    /// </summary>
+    public interface IEditOperationAsyncCommit
+    {
+        void EndCommitOperation();
+    }
+}

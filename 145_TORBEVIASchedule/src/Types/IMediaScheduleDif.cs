@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using TORBEVIA.Schedule.Types.PlayerContract;
+
+namespace TORBEVIA.Schedule.Types
+{
+    /// <summary>
+    /// Block changes and air time changes of one schedule update.
+    /// </summary>
+    public interface IMediaScheduleDif
+    {
+      IEnumerable<MediaBlockDifImpl> ChangedBlocks { get; }
+      IEnumerable<AirTimeInfoDif> AirTimeInfoDifs { get; }
+    }
+}
