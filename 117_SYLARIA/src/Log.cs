@@ -175,7 +175,7 @@ namespace SYLARIA
         /// <param name="message">Message which has to be logged</param>
         public static void Error(string message)
         {
-            if (CurrentLogLevel <= LogLevel.Error)
+            if (CurrentLogLevel >= LogLevel.Error)
             {
                 LogMessage("\tError: " + message);
             }
@@ -187,7 +187,7 @@ namespace SYLARIA
         /// <param name="message">Message which has to be logged</param>
         public static void Warning(string message)
         {
-            if (CurrentLogLevel <= LogLevel.Warning)
+            if (CurrentLogLevel >= LogLevel.Warning)
             {
                 LogMessage("\tWarning: " + message);
             }
@@ -199,7 +199,7 @@ namespace SYLARIA
         /// <param name="message">Message which has to be logged</param>
         public static void Info(string message)
         {
-            if (CurrentLogLevel <= LogLevel.Info)
+            if (CurrentLogLevel >= LogLevel.Info)
             {
                 LogMessage("\tInfo: \n" + message);
             }
@@ -211,7 +211,7 @@ namespace SYLARIA
         /// <param name="message">Message which has to be logged</param>
         public static void Debug(string message)
         {
-            if (CurrentLogLevel <= LogLevel.Debug)
+            if (CurrentLogLevel >= LogLevel.Debug)
             {
                 LogMessage("\tDebug: \n" + message);
             }

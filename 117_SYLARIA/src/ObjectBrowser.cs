@@ -332,7 +332,7 @@ namespace SYLARIA
 
                     if (_pathStack.Contains(value))
                     {
-                        OnObjectDetected(value, property.Name);
+                        OnObjectReDetected(value, property.Name);
                     }
                     else
                     {

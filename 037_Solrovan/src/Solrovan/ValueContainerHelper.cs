@@ -19,5 +19,13 @@ namespace Solrovan
                 to.SetValue(v.Name, v.Value);
             }
         }
+
+        /// <summary>
+        /// CreateNode with an empty user name, as CopyContainer makes its nodes.
+        /// </summary>
+        public static IValueContainer CreateNode(this IValueContainer container, string path)
+        {
+            return container.CreateNode(path, "");
+        }
     }
 }

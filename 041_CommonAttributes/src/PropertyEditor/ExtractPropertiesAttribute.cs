@@ -19,7 +19,15 @@ namespace CommonAttributes.PropertyEditor
     AnyUsage = 0,
     PropertyEditor = 0x1,
     TreeColumn = 0x2,
-    ValueEdit = 0x4
+    ValueEdit = 0x4,
+    /// <summary>
+    /// Nested properties extracted into the tabbed layout of the other contexts.
+    /// </summary>
+    Stimulations = 0x8,
+    /// <summary>
+    /// The contexts other than the property editor: the default of a layout builder.
+    /// </summary>
+    Both = TreeColumn | ValueEdit
   }
 
   [AttributeUsage(AttributeTargets.Property)]

@@ -1,5 +1,4 @@
 using System;
-using MediaPlanner.Model;
 using Utils.Properties;
 
 namespace MediaPlanner.Utilities

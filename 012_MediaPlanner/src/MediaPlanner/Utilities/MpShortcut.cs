@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using Utils.Helpers;
 
 namespace MediaPlanner.Utilities
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Solrovan.Events;
-using Solrovan.ValueContainer;
 
 
 

@@ -103,7 +103,7 @@ namespace Solrovan.Serialization
 							// Collections need IValueContainer2 because items are appended under
 							// the repeated name "item".
 							IValueContainer2 coll_cont = cont.CreateNode( nodename, ""  ) as IValueContainer2;
-							if( coll_cont == null ){ throw new TORBEVIA.Core.FentetorException( "Serialization of collection requires implementation of IValueContainer2"   ); }
+							if( coll_cont == null ){ throw new FentetorException( "Serialization of collection requires implementation of IValueContainer2"   ); }
 
 							foreach( object item in (IEnumerable)val )
 							{
@@ -123,7 +123,7 @@ namespace Solrovan.Serialization
 										break;
 									default:
 										// A collection inside a collection is rejected.
-										throw new TORBEVIA.Core.FentetorException( "Serialization of nested collection not implemented" );
+										throw new FentetorException( "Serialization of nested collection not implemented" );
 
 								}
 							}
@@ -181,7 +181,7 @@ namespace Solrovan.Serialization
 
 				Type type = obj.GetType();
 				if( !IsSerializableObject( type ) )
-					throw new TORBEVIA.Core.FentetorException( "Tying to deserialize unserializable class" );
+					throw new FentetorException( "Tying to deserialize unserializable class" );
 
 				foreach( var p in type.GetProperties() ){
 

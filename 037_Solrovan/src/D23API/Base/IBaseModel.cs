@@ -5,7 +5,7 @@ namespace D23API.Base
     /// <summary>
     /// These are change-tracking states for a model.
     /// </summary>
-    public enum ModelStateEnum { Detached, Unchanged, Added, Deleted, Modified }
+    public enum ModelStateEnum { Detached, Unchanged, Added, Deleted, Modified, New, Changed, ReadyToDelete, Actual, DataReceived }
 
     public interface IBaseModel : INotifyPropertyChanged
     {

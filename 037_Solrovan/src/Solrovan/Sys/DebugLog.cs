@@ -11,7 +11,7 @@ namespace Solrovan.Sys
         /// </summary>
         static public IDebugLog Implementation;
 
-        static public void DoDbgLog(string id, string sub_id, string data, EVT_LOG_TYPE event_log_type)
+        static public void DoDbgLog(string id, string sub_id, string data, EVT_LOG_TYPE event_log_type = EVT_LOG_TYPE.DL_NONE)
         {
             Implementation.DoDbgLog(id, sub_id, data, event_log_type);
         }

@@ -7,7 +7,6 @@ namespace Contracts.Settings
     using NetHelpers;
     using NetHelpers.Localized;
 
-    using D3;
     using TORBEVIA.Core;
 
     public interface ITabPanelModel

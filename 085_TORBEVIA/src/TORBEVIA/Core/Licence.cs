@@ -8,6 +8,7 @@ using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Text;
 using System.Threading;
 
 namespace TORBEVIA.Core

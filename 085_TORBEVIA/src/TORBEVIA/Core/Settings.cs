@@ -93,7 +93,7 @@ namespace TORBEVIA.Core
                         // An empty root is logged but not fatal; D2Settings is still created with
                         // it.
                         if (string.IsNullOrEmpty(d2Root))
-                            DebugLogStream.Write(LogLevelEnum.L3, "D2Root is empty, please check configs.");
+                            DebugLogStream.Write(LogLevelEnum.Warning, "D2Root is empty, please check configs.");
                     }
                     else
                     {
@@ -102,11 +102,11 @@ namespace TORBEVIA.Core
                     }
 
                     d2Settings = D2Settings.CreateD2Settings(d2Root, D2RootNode, DebugLogStream);
-                    DebugLogStream.Write(LogLevelEnum.L1, string.Format("Read {0} {1}","D2Settings", "Общие настройки D2"));
+                    DebugLogStream.Write(LogLevelEnum.Info, string.Format("Read {0} {1}","D2Settings", "Общие настройки D2"));
                     // Registered with local scope so later reads take the fast path above.
-                    D2RootNode.AddSettingsValue("D2Settings", "Общие настройки D2", d2Settings, SettingsScopes.Local);
+                    D2RootNode.AddSettingsValue("D2Settings", "Общие настройки D2", d2Settings, SettingsScopes.Computer);
                     if (d2Settings.DefaultRmtList == null)
-                        DebugLogStream.Write(LogLevelEnum.L2, "It's impossible : settings.DefaultRmtList == null");
+                        DebugLogStream.Write(LogLevelEnum.Error, "It's impossible : settings.DefaultRmtList == null");
                     else
                         d2Settings.DefaultRmtList.ContainerChanged += DefaultRmtList_ContainerChanged;
 

@@ -377,7 +377,7 @@ namespace TORBEVIA.Core
             
             processStartInfo.FileName = fileName;
 
-            using (var process = Process.Start(processStartInfo))
+            using (var process = System.Diagnostics.Process.Start(processStartInfo))
             {
                     result = process.StandardOutput.ReadToEnd();
             }

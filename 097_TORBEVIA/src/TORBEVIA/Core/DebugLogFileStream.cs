@@ -123,7 +123,7 @@ namespace TORBEVIA.Core
 				// Boot time derived from TickCount; TickCount wraps after about 24.9 days, after
 				// which this value is wrong.
 				_sw.WriteLine("Windows uptime: " + DateTime.Now.AddMilliseconds(-System.Environment.TickCount));
-				_sw.WriteLine("App start time: " + Process.GetCurrentProcess().StartTime.ToLocalTime());
+				_sw.WriteLine("App start time: " + System.Diagnostics.Process.GetCurrentProcess().StartTime.ToLocalTime());
 				_sw.WriteLine("PID           : " + System.Diagnostics.Process.GetCurrentProcess().Id);
 				_sw.WriteLine("CLR version   : " + System.Environment.Version);
 				_sw.Flush();

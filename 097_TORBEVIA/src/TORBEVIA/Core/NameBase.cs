@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using NetHelpers.Serialization;
-using NetHelpers.Cloning;
 
 
 namespace TORBEVIA.Core

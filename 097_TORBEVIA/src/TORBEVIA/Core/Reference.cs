@@ -154,7 +154,7 @@ namespace TORBEVIA.Core
     [KnownType(typeof(SettingsContainer))]
     [KnownType(typeof(SettingsValue))]
     [KnownType(typeof(ValueContainer))]
-    [DataContract(Namespace = "http://vendor.example")]
+    [DataContract(Namespace = Constants.RootNameSpace)]
     public class SettingsContainer : ISettingsContainer
     {
         /// <summary>
@@ -289,7 +289,7 @@ namespace TORBEVIA.Core
             // InvalidCastException for any other implementation. An Unchanged result raises no
             // event.
             var state = ((ValueContainer)_valueContainer).SetValueWithState(name, value);
-            if (state == SettingsValueState.Unchanged)
+            if (state == SettingsValueState.None)
                 return;
             RaiseValueChanged(name, state);
         }
@@ -313,7 +313,7 @@ namespace TORBEVIA.Core
         void IValueContainer.DeleteValue(string name)
         {
             var state = ((ValueContainer)_valueContainer).DeleteValueWithState(name);
-            if (state == SettingsValueState.Unchanged)
+            if (state == SettingsValueState.None)
                 return;
             RaiseValueChanged(name, state);
         }
@@ -398,7 +398,7 @@ namespace TORBEVIA.Core
         void IValueContainer.DeleteContainer(string name)
         {
             var state = ((ValueContainer)_valueContainer).DeleteContainerWithState(name);
-            if (state == SettingsContainerState.Unchanged)
+            if (state == SettingsContainerState.None)
                 return;
             RaiseContainerChanged(name, state);
         }

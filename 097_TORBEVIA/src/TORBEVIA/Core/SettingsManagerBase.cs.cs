@@ -26,7 +26,7 @@ namespace TORBEVIA.Core
 		{
 			if (debug_log == null) throw new ArgumentNullException();
 			DebugLogStream = debug_log.GetStream(GetType().Name);
-			var module_file_name = Process.GetCurrentProcess().MainModule.FileName;
+			var module_file_name = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
 			var uriBuilder = new UriBuilder(module_file_name);
 			var module_path = Uri.UnescapeDataString(uriBuilder.Path);
 			DebugLogStream.Write(LogLevelEnum.Debug, module_path);

@@ -5,7 +5,6 @@ using System.ComponentModel;
 namespace TORBEVIA.Core
 {
 	using System.Runtime.Serialization;
-	using NetHelpers.Cloning;
 
 	[DataContract(Namespace = "http://solrovan.ru")]
 	internal class SettingsValue : ValueBase, ISettingsValue

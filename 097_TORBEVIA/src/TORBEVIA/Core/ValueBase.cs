@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml;
 using NetHelpers.Serialization;
-using NetHelpers.Cloning;
 
 
 namespace TORBEVIA.Core

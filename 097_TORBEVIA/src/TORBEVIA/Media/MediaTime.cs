@@ -231,7 +231,7 @@ namespace TORBEVIA.Media
             // unreduced period.
             smpl_dur.Reduce();
             RateType                rate_type   = sample_dura.RateType;
-            if(rate_type != RateType.AudioSample && rate_type != RateType.VideoInteger)
+            if(rate_type != RateType.AudioInteger && rate_type != RateType.VideoInteger)
             {
                 // For rational or 29.97 rates, rounded_rate switches to the rounded integer frame
                 // duration. The value is then treated as plain non-drop timecode.
@@ -241,7 +241,7 @@ namespace TORBEVIA.Media
                     rate_type   = RateType.VideoInteger;
                 } // if
             } // if
-            if(rate_type == RateType.AudioSample || rate_type == RateType.VideoInteger || rate_type == RateType.VideoRational)
+            if(rate_type == RateType.AudioInteger || rate_type == RateType.VideoInteger || rate_type == RateType.VideoRational)
             {
                 // With a unit numerator the period is 1/den seconds. The position splits directly
                 // into whole seconds and a 0..den-1 frame number. For example, 1/25 and position
@@ -360,7 +360,7 @@ namespace TORBEVIA.Media
             Fractional      smpl_dur    = sample_dura;
             smpl_dur.Reduce();
             RateType                rate_type   = sample_dura.RateType;
-            if(rate_type != RateType.AudioSample && rate_type != RateType.VideoInteger)
+            if(rate_type != RateType.AudioInteger && rate_type != RateType.VideoInteger)
             {
                 if(rounded_rate)
                 {
@@ -368,7 +368,7 @@ namespace TORBEVIA.Media
                     rate_type   = RateType.VideoInteger;
                 } // if
             } // if
-            if(rate_type == RateType.AudioSample || rate_type == RateType.VideoInteger || rate_type == RateType.VideoRational)
+            if(rate_type == RateType.AudioInteger || rate_type == RateType.VideoInteger || rate_type == RateType.VideoRational)
             {
                 if(smpl_dur.Num == 1)       // trivial case: frame rate duration is less than clock rate
                     nnn = ((tc.hors * 60 + tc.mins) * 60 + tc.secs) * sample_dura.Den + tc.frms;
@@ -461,7 +461,7 @@ namespace TORBEVIA.Media
             if(tc.mins > 59 || tc.secs > 59)
                 return false;
             RateType                rate_type      = _SamplingPeriod.RateType;
-            if(rate_type == RateType.AudioSample || rate_type == RateType.VideoInteger)
+            if(rate_type == RateType.AudioInteger || rate_type == RateType.VideoInteger)
                 return tc.frms < _SamplingPeriod.Den;
             else if(rounded_rate)
             {
@@ -511,7 +511,7 @@ namespace TORBEVIA.Media
                 nnn         = (ulong)_SamplePosition;
             if(no_minutes)
                 no_hours        = true;
-            if(_SamplingPeriod.RateType != RateType.AudioSample)
+            if(_SamplingPeriod.RateType != RateType.AudioInteger)
             {
                 TimeCodeParts   tc;
                 try

@@ -16,13 +16,13 @@ namespace Solrovan.Plugins.EmailSender
 			switch ( message_type )
 			{
 				case 1:
-					evt_v = EVT_LOG_TYPE.INFORMATION_MESSAGE;
+					evt_v = EVT_LOG_TYPE.DL_OK;
 					break;
 				case 2:
-					evt_v = EVT_LOG_TYPE.ERROR_MESSAGE;
+					evt_v = EVT_LOG_TYPE.DL_ERROR;
 					break;
 				case 3:
-					evt_v = EVT_LOG_TYPE.WARNING_MESSAGE;
+					evt_v = EVT_LOG_TYPE.DL_WARN;
 					break;
 			}
 			DebugLog.DoDbgLog("MAIN", theme, body, evt_v);
@@ -54,7 +54,7 @@ namespace Solrovan.Plugins.EmailSender
             UpdateSmtpParams();
             if (ServerParams != null && !ServerParams.ValidToUse)
             {
-                DebugLog.DoDbgLog("MAIN","EmailSender",Resources.EmailParamsConfig,EVT_LOG_TYPE.BASE_ERROR_MESSAGES);
+                DebugLog.DoDbgLog("MAIN","EmailSender",Resources.EmailParamsConfig,EVT_LOG_TYPE.DL_ERROR);
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using ID3.Server.Config;
 using Solrovan.Plugins.EmailSender;
 using CommonHandlers.EmailSender;
 

@@ -25,7 +25,7 @@ namespace TORBEVIA.Core.Properties
             {
                 if (ReferenceEquals(resourceMan, null))
                 {
-                    var temp = new ResourceManager("D3.Core.Properties.Resources", typeof(Resources).Assembly);
+                    var temp = new ResourceManager("TORBEVIA.Core.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -7,6 +7,7 @@ using System.Linq;
 using CommonAttributes.PropertyEditor;
 using Contracts.Settings;
 using TORBEVIA.Diagnostics;
+using Settings;
 
 
 namespace TORBEVIA.Core.Settings
@@ -79,7 +80,7 @@ namespace TORBEVIA.Core.Settings
 		}
 
 
-		private IPropertyLayout tryBuildPropertyLayout(object obj, ScanContext scan_context, ScanSameTypeBehaviors same_type_scan = ScanSameTypeBehaviors.Default)
+		private IPropertyLayout tryBuildPropertyLayout(object obj, ScanContext scan_context, ScanSameTypeBehaviors same_type_scan = ScanSameTypeBehaviors.Disable)
 		{
             if (obj == null) { return null; }
 
@@ -91,7 +92,7 @@ namespace TORBEVIA.Core.Settings
 			if (!scan_context.CanScan(type, scan_context.Postfix))
 			{
 				//Type already scanned in this context: it is skipped
-				if (same_type_scan != ScanSameTypeBehaviors.Allow)
+				if (same_type_scan != ScanSameTypeBehaviors.DoOnce)
 				{
 					Debug.Fail("Object of such type already sanned. Field duplication detected.");
 				}
@@ -105,7 +106,7 @@ namespace TORBEVIA.Core.Settings
 			// In the editor path every field goes into one "Default" tab and group, and nested
 			// layouts are appended through JoinLayouts. Tab and group markers are used only in the
 			// other path.
-			if (_usage.HasFlag(UsageContextEnum.Editor))
+			if (_usage.HasFlag(UsageContextEnum.PropertyEditor))
 			{
 				List<IPropertyEdit> lst = new List<IPropertyEdit>();
 				foreach (PropertyInfo prop in props)
@@ -116,7 +117,7 @@ namespace TORBEVIA.Core.Settings
 					{
 						var attr_usage = itemAttr.UsageContext;
 						//Properties, that have same usage with editor, or no usage at all
-						var usage_check = attr_usage == UsageContextEnum.None || (attr_usage & this._usage) != UsageContextEnum.None;
+						var usage_check = attr_usage == UsageContextEnum.AnyUsage || (attr_usage & this._usage) != UsageContextEnum.AnyUsage;
 
 						if (!usage_check) { continue; }
 
@@ -158,7 +159,7 @@ namespace TORBEVIA.Core.Settings
 					{
 						var attr_usage = attr.UsageContext;
 						//Properties, that have same usage with editor, or no usage at all
-						var usage_check = attr_usage == UsageContextEnum.None || (attr_usage & this._usage) != UsageContextEnum.None;
+						var usage_check = attr_usage == UsageContextEnum.AnyUsage || (attr_usage & this._usage) != UsageContextEnum.AnyUsage;
 
 						if (usage_check)
 						{

@@ -1,5 +1,4 @@
 using NetHelpers;
-using NetHelpers.Extension;
 using System;
 using System.IO;
 using System.Runtime.Serialization;

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml.Linq;
+using GalroTor;
+using GalroTor.XMLRemoting;
+using Xunit;
+
+namespace Libraries.Tests
+{
+    public class GalroTorTests
+    {
+        private const string Loopback = "127.0.0.1";
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Parse(Loopback), 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static void WaitForListener(int port)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient(Loopback, port)) return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+        }
+
+        [Fact]
+        public void Func_SavesThroughTheStationHostAndPassesItsAnswersToTheCallback()
+        {
+            int port = FreePort();
+            var server = new XmlRemotingHost("STATION");
+            XElement saved = null;
+            var savedEvent = new ManualResetEventSlim();
+            server.EventReceived += (XElement package, out bool remove) =>
+            {
+                remove = true;
+                if ((string)package.Element("Cmd") != "SAVE") return;
+                saved = package;
+                savedEvent.Set();
+                // The station answers an ASK with a REP of the same id.
+                string src = (string)package.Element("Src");
+                XElement ignored;
+                server.SendEventToHost(src, server.GetREP((int)package.Element("Id"), src), out ignored);
+            };
+            server.Start(Loopback, port, false);
+            WaitForListener(port);
+
+            string received = null;
+            var callbackEvent = new ManualResetEventSlim();
+            Func.Initialize("STATION", "EDITOR", Loopback, port, result => { received = result; callbackEvent.Set(); });
+            try
+            {
+                Assert.True(Func.SaveInSolrovan("<ELEMENTS><ITEM id=\"5\"/></ELEMENTS>"));
+                Assert.True(savedEvent.Wait(5000));
+                Assert.Equal("LinkServerPlug-Plugin", (string)saved.Element("Dst"));
+                Assert.Equal("&lt;ITEM id=&quote;5&quote;/&gt;", saved.Element("ARGS").Element("ELEMENTS").Value);
+
+                XElement ignored;
+                server.SendEventToHost("EDITOR", new XElement("root",
+                    new XElement("Type", "EVT"), new XElement("Cmd", "OPEN"),
+                    new XElement("Dst", "EDITOR"), new XElement("Src", "STATION"),
+                    new XElement("ARGS", new XElement("ELEMENTS", "<ITEM id=\"7\"/>"))), out ignored);
+
+                Assert.True(callbackEvent.Wait(5000));
+                Assert.Equal("<ELEMENTS><ITEM id=\"7\"/></ELEMENTS>", received);
+            }
+            finally
+            {
+                Func.Deinitialize();
+                server.Stop();
+            }
+        }
+    }
+}
