@@ -37,6 +37,12 @@ namespace TORBEVIA.ExpressionFilter
         [DataMember]
         public string StringValue;
 
+        public TextFilterBase(string propName, bool canDelete = true, Enum mark = null) :
+            base(TextFilterEnum.Contains, propName,
+                 new TextFilterEnum?[] { TextFilterEnum.Not, TextFilterEnum.IgnoreCase },
+                 new TextFilterEnum?[] { TextFilterEnum.IgnoreCase }, canDelete, mark)
+        { }
+
         [OnDeserialized]
         void OnDeserializedMethod(StreamingContext context)
         {

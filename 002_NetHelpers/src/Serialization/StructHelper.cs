@@ -48,7 +48,7 @@ namespace NetHelpers.Serialization
             Marshal.FreeHGlobal(b);
         }
 
-        public static byte[] StructToByte<T>(T msg)
+        public static byte[] StructToByte<T>(this T msg)
         {
             var count = Marshal.SizeOf(typeof(T));
             var data = new byte[count];

@@ -12,7 +12,7 @@ namespace Solrovan
 	{
 #region Wrappers
 
-		public static T ObjectFromString<T>( string str, IEnumerable<Type> known_types ) where T: class
+		public static T ObjectFromString<T>( string str, IEnumerable<Type> known_types = null ) where T: class
 		{
 			return ObjectFromString( str, typeof(T), known_types ) as T ;
 		}

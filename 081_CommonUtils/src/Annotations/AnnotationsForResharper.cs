@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+using JetBrains.Annotations;
 
 namespace CommonUtils.Annotations
 {

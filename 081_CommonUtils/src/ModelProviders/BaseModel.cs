@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using CommonUtils.Annotations;
+using JetBrains.Annotations;
 using D23API.Base;
 
 namespace CommonUtils.ModelProviders

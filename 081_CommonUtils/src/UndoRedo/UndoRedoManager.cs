@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CommonUtils.UndoRedo.Support;
+using BriraVik.NewDesign.UndoRedoManagers.Managers.Support;
 
 namespace CommonUtils.UndoRedo
 {

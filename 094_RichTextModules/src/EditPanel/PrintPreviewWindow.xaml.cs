@@ -32,7 +32,7 @@ namespace RichTextModules.EditPanel
                     doc.ColumnWidth = doc.PageWidth - doc.ColumnGap - doc.PagePadding.Left - doc.PagePadding.Right;
                     var docView = viewer;
                     var paginatorSource = docView.Document;
-                    if (paginatorSource != null) myPrintDialog.PrintDocument(paginatorSource.DocumentPaginator, "Printing...");
+                    if (paginatorSource != null) myPrintDialog.PrintDocument(((System.Windows.Documents.IDocumentPaginatorSource)paginatorSource).DocumentPaginator, "Printing...");
 
                     // Nudging Height up and back makes the window lay out again after the page
                     // settings change.

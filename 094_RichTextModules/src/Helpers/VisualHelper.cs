@@ -81,7 +81,7 @@ namespace RichTextModules.Helpers {
                 FillVisuals(childVisual, ref objects);
             }
         }
-        public static T TryFindParent<T>(DependencyObject child) where T : DependencyObject {
+        public static T TryFindParent<T>(this DependencyObject child) where T : DependencyObject {
             // The parent of child itself is tested first, so child is never returned even if it is
             // a T.
             DependencyObject parentObject = GetParentObject(child);
@@ -117,6 +117,13 @@ namespace RichTextModules.Helpers {
             // Falls back to the visual parent when there is no logical parent, such as inside
             // templates.
             return VisualTreeHelper.GetParent(child);
+        }
+        /// <summary>
+        /// The element itself, then each parent that GetParentObject finds, up to the root.
+        /// </summary>
+        public static IEnumerable<DependencyObject> GetSelfAndAncestors(this DependencyObject obj) {
+            for(var current = obj; current != null; current = GetParentObject(current))
+                yield return current;
         }
         public static T TryFindParentMy<T>(DependencyObject child) where T : DependencyObject {
             DependencyObject parentObject = GetParentObject(child);

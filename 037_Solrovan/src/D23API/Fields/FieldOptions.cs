@@ -8,7 +8,11 @@ namespace D23API.Fields
     [Flags]
     public enum FieldOptions
     {
-        EnumerableValues = 1
+        EnumerableValues = 1,
+        /// <summary>
+        /// The field's values come as a list (the service's GetAvailableValues).
+        /// </summary>
+        WithValuesList = EnumerableValues
     }
 
     public enum FieldPurposes
@@ -17,6 +21,10 @@ namespace D23API.Fields
         /// <summary>
         /// This member takes the value 1, following Information.
         /// </summary>
-        Filtering
+        Filtering,
+        /// <summary>
+        /// Fields that an edit of a schedule item may change.
+        /// </summary>
+        ForChange
     }
 }

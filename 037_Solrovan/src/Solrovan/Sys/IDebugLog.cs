@@ -17,7 +17,7 @@ namespace Solrovan.Sys
     /// </summary>
     public interface IDebugLog
     {
-        void DoDbgLog(string id, string sub_id, string data, EVT_LOG_TYPE event_log_type);
+        void DoDbgLog(string id, string sub_id, string data, EVT_LOG_TYPE event_log_type = EVT_LOG_TYPE.DL_NONE);
         /// <summary>
         /// The condition is checked, and both messages are reported when it fails.
         /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using CommonUtils.Common;
 
 namespace CommonUtils.Log.Helpers

@@ -27,6 +27,26 @@ namespace TORBEVIA.Core
             stream.Write(LogLevelEnum.Error, bodyFmt, theme, args);
         }
 
+        public static void LogDebug(this IDebugLogStream stream, string theme, string bodyFmt, params object[] args)
+        {
+            stream.Write(LogLevelEnum.Debug, bodyFmt, theme, args);
+        }
+
+        public static void LogInfo(this IDebugLogStream stream, string theme, string bodyFmt, params object[] args)
+        {
+            stream.Write(LogLevelEnum.Info, bodyFmt, theme, args);
+        }
+
+        public static void LogWarning(this IDebugLogStream stream, string theme, string bodyFmt, params object[] args)
+        {
+            stream.Write(LogLevelEnum.Warning, bodyFmt, theme, args);
+        }
+
+        public static void LogError(this IDebugLogStream stream, string theme, string bodyFmt, params object[] args)
+        {
+            stream.Write(LogLevelEnum.Error, bodyFmt, theme, args);
+        }
+
         /// <summary>
         /// Writes an Error record: the message, if any, then the exception with its inner exceptions.
         /// </summary>

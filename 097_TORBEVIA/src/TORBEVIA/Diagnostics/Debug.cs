@@ -53,6 +53,11 @@ namespace TORBEVIA.Diagnostics
             System.Diagnostics.Trace.WriteLine(message);
         }
 
+        public static void WriteLine(string format, params object[] args)
+        {
+            System.Diagnostics.Trace.WriteLine(string.Format(format, args));
+        }
+
         public static void WriteLine(string message, string category)
         {
             System.Diagnostics.Trace.WriteLine(message, category);

@@ -171,7 +171,7 @@ namespace D3API.Common.ValueContainer
             }
         }
 
-        public static bool Load(IValueContainer cont, string path, bool def)
+        public static bool Load(this IValueContainer cont, string path, bool def)
         {
             bool ret = def;
             Load(cont, path, ref ret);
@@ -183,19 +183,19 @@ namespace D3API.Common.ValueContainer
             Load(cont, path, ref ret);
             return ret;
         }
-        public static DateTime Load(IValueContainer cont, string path, DateTime def)
+        public static DateTime Load(this IValueContainer cont, string path, DateTime def)
         {
             DateTime ret = def;
             Load(cont, path, ref ret);
             return ret;
         }
-        public static string Load(IValueContainer cont, string path, string def)
+        public static string Load(this IValueContainer cont, string path, string def)
         {
             string ret = def;
             Load(cont, path, ref ret);
             return ret;
         }
-        public static int Load(IValueContainer cont, string path, int def)
+        public static int Load(this IValueContainer cont, string path, int def)
         {
             int ret = def;
             Load(cont, path, ref ret);

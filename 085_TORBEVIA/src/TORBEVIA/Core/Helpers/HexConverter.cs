@@ -82,7 +82,7 @@ namespace TORBEVIA.Core.Helpers
         /// Parses from the right end in pairs, so an odd-length string gets an implied leading
         /// zero. For example, "ABC" becomes {0x0A, 0xBC}. Non-hex characters throw FormatException.
         /// </summary>
-        public static byte[] HexStringToByteArray(string hex)
+        public static byte[] HexStringToByteArray(this string hex)
         {
             var result = new byte[(hex.Length + 1) >> 1];
             var t = result.Length - 1;
@@ -176,7 +176,7 @@ namespace TORBEVIA.Core.Helpers
             }
         }
 
-        public static bool IsHexChar(char val)
+        public static bool IsHexChar(this char val)
         {
             if (val >= '0' && val <= '9')
                 return true;
