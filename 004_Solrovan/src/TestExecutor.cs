@@ -6,7 +6,6 @@ using System.Threading;
 
 using D23API;
 using D3API.Common.Helpers;
-using D23API.SysEvent;
 
 using Solrovan.Sys;
 
@@ -225,7 +224,7 @@ namespace Solrovan
 							FentetorException.AssertAndLog(e.Message);
 
 							string message = ExceptionToStringExpander.GetExpandedException(e);
-							D23Environment.DebugLogImpl.DoDbgLog(KEY, "Exception in test method", message, EVT_LOG_TYPE.EVT_LOG_ERROR);
+							D23Environment.DebugLogImpl.DoDbgLog(KEY, "Exception in test method", message, EVT_LOG_TYPE.DL_ERROR);
 						}
 
 						D23Environment.DebugLogImpl.DoDbgLog(KEY, "End executed test method", string.Format(CLASS_METHOD_FORMAT, testClassContainer.Name, packagingMethod.Name));
@@ -299,7 +298,7 @@ namespace Solrovan
 			catch(Exception e)
 			{
 				string message = ExceptionToStringExpander.GetExpandedException(e);
-				D23Environment.DebugLogImpl.DoDbgLog(KEY, "Dispose", string.Format("Could not close TestExecutor by timeout {0} miliseconds! Exception = {1}", 20000, message), EVT_LOG_TYPE.EVT_LOG_ERROR);
+				D23Environment.DebugLogImpl.DoDbgLog(KEY, "Dispose", string.Format("Could not close TestExecutor by timeout {0} miliseconds! Exception = {1}", 20000, message), EVT_LOG_TYPE.DL_ERROR);
 			}
 
 			_cts.Dispose();

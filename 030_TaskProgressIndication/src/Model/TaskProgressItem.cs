@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Solrovan.Actions;
 using TaskProgress;
-using Solrovan.Practices.Prism.Extender.Actions;
 
 namespace TaskProgressIndication.Model
 {

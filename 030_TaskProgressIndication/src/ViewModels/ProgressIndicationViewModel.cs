@@ -1,9 +1,6 @@
 using Solrovan;
 using Solrovan.Actions;
-using Solrovan.Data;
 using Solrovan.Practices.Prism.Extender;
-using Solrovan.Practices.Prism.Extender.Actions;
-using Solrovan.Practices.Prism.Extender.Attributes;
 using Solrovan.Practices.Prism.Extender.View;
 using Prism;
 using Prism.Commands;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using Solrovan.Actions;
 using TaskProgress;
-using Solrovan.Practices.Prism.Extender.Actions;
 
 namespace TaskProgressIndication.ViewModels
 {

@@ -1,22 +1,23 @@
 using Prism.Navigation;
 using Solrovan.Practices.Prism.Extender.View;
-using Solrovan.Practices.Prism.Extender.View.Toolbars;
 using Prism.Regions;
-using Solrovan.Practices.Prism.Extender.View.Helper;
-using Solrovan.Navigation.Logging;
 using System.Windows;
-using Solrovan.Practices.Prism.Extender.View.Resources;
 using System.Windows.Controls;
 using TaskProgress;
 
 namespace TaskProgressIndication.Views
 {
-    public partial class ProgressIndicationWindow : System.Windows.Window
+    public partial class ProgressIndicationWindow : System.Windows.Window, IDialogWindow
     {
         public ProgressIndicationWindow()
         {
           this.Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
           this.InitializeComponent();
+        }
+
+        public void ShowDialog(object owner)
+        {
+            DialogWindowHelper.ShowDialog(this, owner);
         }
 
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)

@@ -1,4 +1,3 @@
-using D3.ExtProperty;
 
 namespace Solrovan.ExtProperty
 {

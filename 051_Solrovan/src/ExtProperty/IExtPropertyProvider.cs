@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using D3.ExtProperty;
 
 namespace Solrovan.ExtProperty
 {

@@ -24,7 +24,7 @@ namespace Solrovan.Plugins
         /// Only CreationPolicy.Singleton yields a shared instance; any other policy creates a new
         /// instance on every import.
         /// </summary>
-        public Exporting(Type type_to_export, CreationPolicy policy)
+        public Exporting(Type type_to_export, CreationPolicy policy = CreationPolicy.Singleton)
         {
             ExportType = type_to_export;
             Singleton = policy == CreationPolicy.Singleton;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Solrovan.FileProcessor;
 using Solrovan.Helpers;
 
 namespace Solrovan.Sys

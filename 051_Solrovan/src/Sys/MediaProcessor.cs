@@ -1,5 +1,4 @@
 using System;
-using Solrovan.FileProcessor;
 
 namespace Solrovan.Sys
 {

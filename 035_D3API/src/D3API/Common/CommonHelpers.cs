@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 
 using Solrovan;
-using Solrovan.PropertyPanel;
 
 namespace D3API.Common
 {

@@ -41,32 +41,32 @@ namespace D3API.Common
         /// </summary>
         public FixTimeModes FixTimeMode
         {
-            // The mode bits are tested in the order FIXEDTIME, FIXEDPERIOD, STARTFROMEND. If
+            // The mode bits are tested in the order Begin, NextBlock, End. If
             // several are set, the first one found is reported.
             get
             {
                 D23API.BlockFlags flags = BlockFlags;
-                if ((flags & D23API.BlockFlags.FIXTIME_FIXEDTIME) != 0)
-                    return FixTimeModes.FIXEDTIME;
-                if ((flags & D23API.BlockFlags.FIXTIME_FIXEDPERIOD) != 0)
-                    return FixTimeModes.FIXEDPERIOD;
-                if ((flags & D23API.BlockFlags.FIXTIME_STARTFROMEND) != 0)
-                    return FixTimeModes.STARTFROMEND;
-                return FixTimeModes.No;
+                if ((flags & D23API.BlockFlags.BF_TIME_FIX) != 0)
+                    return FixTimeModes.Begin;
+                if ((flags & D23API.BlockFlags.BF_NTIME_FIX) != 0)
+                    return FixTimeModes.NextBlock;
+                if ((flags & D23API.BlockFlags.BF_ETIME_FIX) != 0)
+                    return FixTimeModes.End;
+                return FixTimeModes.None;
             }
             set
             {
                 // All three mode bits are cleared first, so at most one stays set. The other flag
                 // bits keep their values.
-                D23API.BlockFlags flags = BlockFlags & ~(D23API.BlockFlags.FIXTIME_STARTFROMEND | D23API.BlockFlags.FIXTIME_FIXEDTIME | D23API.BlockFlags.FIXTIME_FIXEDPERIOD);
+                D23API.BlockFlags flags = BlockFlags & ~(D23API.BlockFlags.BF_ETIME_FIX | D23API.BlockFlags.BF_TIME_FIX | D23API.BlockFlags.BF_NTIME_FIX);
                 FixTimeModes fmod = value;
                 switch (fmod)
                 {
-                    case FixTimeModes.FIXEDTIME: flags |= D23API.BlockFlags.FIXTIME_FIXEDTIME; break;
-                    case FixTimeModes.FIXEDPERIOD: flags |= D23API.BlockFlags.FIXTIME_FIXEDPERIOD; break;
-                    case FixTimeModes.STARTFROMEND: flags |= D23API.BlockFlags.FIXTIME_STARTFROMEND; break;
-                    // No, or any value not listed here, leaves every mode bit clear.
-                    case FixTimeModes.No: break;
+                    case FixTimeModes.Begin: flags |= D23API.BlockFlags.BF_TIME_FIX; break;
+                    case FixTimeModes.NextBlock: flags |= D23API.BlockFlags.BF_NTIME_FIX; break;
+                    case FixTimeModes.End: flags |= D23API.BlockFlags.BF_ETIME_FIX; break;
+                    // None, or any value not listed here, leaves every mode bit clear.
+                    case FixTimeModes.None: break;
                 }
                 BlockFlags = flags;
             }
@@ -76,62 +76,62 @@ namespace D3API.Common
         /// </summary>
         public bool FixTimeNotEarlier
         {
-            get { return (BlockFlags & D23API.BlockFlags.FIXTIME_NOTEARLIER) != 0; }
-            // Turning this on while the mode is No switches the mode to FIXEDTIME first, so the
+            get { return (BlockFlags & D23API.BlockFlags.BF_NOEARL) != 0; }
+            // Turning this on while the mode is None switches the mode to Begin first, so the
             // option never stands without a mode. Turning it off leaves the mode as it is.
-            set { if (value) { if (FixTimeMode == FixTimeModes.No) FixTimeMode = FixTimeModes.FIXEDTIME; BlockFlags |= D23API.BlockFlags.FIXTIME_NOTEARLIER; } else BlockFlags &= ~D23API.BlockFlags.FIXTIME_NOTEARLIER; }
+            set { if (value) { if (FixTimeMode == FixTimeModes.None) FixTimeMode = FixTimeModes.Begin; BlockFlags |= D23API.BlockFlags.BF_NOEARL; } else BlockFlags &= ~D23API.BlockFlags.BF_NOEARL; }
         }
         /// <summary>
         /// Не начинать позже
         /// </summary>
         public bool FixTimeNotLater
         {
-            get { return (BlockFlags & D23API.BlockFlags.FIXTIME_NOTLATER) != 0; }
-            // Same rule as FixTimeNotEarlier: setting true with mode No forces FIXEDTIME first.
-            set { if (value) { if (FixTimeMode == FixTimeModes.No) FixTimeMode = FixTimeModes.FIXEDTIME; BlockFlags |= D23API.BlockFlags.FIXTIME_NOTLATER; } else BlockFlags &= ~D23API.BlockFlags.FIXTIME_NOTLATER; }
+            get { return (BlockFlags & D23API.BlockFlags.BF_NOLATE) != 0; }
+            // Same rule as FixTimeNotEarlier: setting true with mode None forces Begin first.
+            set { if (value) { if (FixTimeMode == FixTimeModes.None) FixTimeMode = FixTimeModes.Begin; BlockFlags |= D23API.BlockFlags.BF_NOLATE; } else BlockFlags &= ~D23API.BlockFlags.BF_NOLATE; }
         }
         /// <summary>
         /// Обрезать блоки после окончания периода зафиксированного времени
         /// </summary>
         public bool FixTimeCutBlocks
         {
-            get { return (BlockFlags & D23API.BlockFlags.FIXTIME_CUTBLOCKS) != 0; }
-            // Same rule: setting true with mode No forces FIXEDTIME first.
-            set { if (value) { if (FixTimeMode == FixTimeModes.No) FixTimeMode = FixTimeModes.FIXEDTIME; BlockFlags |= D23API.BlockFlags.FIXTIME_CUTBLOCKS; } else BlockFlags &= ~D23API.BlockFlags.FIXTIME_CUTBLOCKS; }
+            get { return (BlockFlags & D23API.BlockFlags.BF_SPLIT_BLK) != 0; }
+            // Same rule: setting true with mode None forces Begin first.
+            set { if (value) { if (FixTimeMode == FixTimeModes.None) FixTimeMode = FixTimeModes.Begin; BlockFlags |= D23API.BlockFlags.BF_SPLIT_BLK; } else BlockFlags &= ~D23API.BlockFlags.BF_SPLIT_BLK; }
         }
         /// <summary>
         /// Обрезать фонограммы после окончания периода зафиксированного времени
         /// </summary>
         public bool FixTimeCutPhonograms
         {
-            get { return (BlockFlags & D23API.BlockFlags.FIXTIME_CUTPHONOGRAM) != 0; }
-            // Same rule: setting true with mode No forces FIXEDTIME first.
-            set { if (value) { if (FixTimeMode == FixTimeModes.No) FixTimeMode = FixTimeModes.FIXEDTIME; BlockFlags |= D23API.BlockFlags.FIXTIME_CUTPHONOGRAM; } else BlockFlags &= ~D23API.BlockFlags.FIXTIME_CUTPHONOGRAM; }
+            get { return (BlockFlags & D23API.BlockFlags.BF_SPLIT_PH) != 0; }
+            // Same rule: setting true with mode None forces Begin first.
+            set { if (value) { if (FixTimeMode == FixTimeModes.None) FixTimeMode = FixTimeModes.Begin; BlockFlags |= D23API.BlockFlags.BF_SPLIT_PH; } else BlockFlags &= ~D23API.BlockFlags.BF_SPLIT_PH; }
         }
         /// <summary>
         /// Запуск только по команде
         /// </summary>
-        public bool RetrStartByCommandOnly { get { return (BlockRetrFlags & D23API.BlockRetrFlags.STARTMODE_BYCOMMANDSONLY) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.STARTMODE_BYCOMMANDSONLY; else BlockRetrFlags &= ~D23API.BlockRetrFlags.STARTMODE_BYCOMMANDSONLY; } }
+        public bool RetrStartByCommandOnly { get { return (BlockRetrFlags & D23API.BlockRetrFlags.BRF_DTMF_ONLY) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.BRF_DTMF_ONLY; else BlockRetrFlags &= ~D23API.BlockRetrFlags.BRF_DTMF_ONLY; } }
         /// <summary>
         /// Обрезать предыдущую музыку
         /// </summary>
-        public bool RetrCutMusic { get { return (BlockRetrFlags & D23API.BlockRetrFlags.STOPMODE_CUTMUSIC) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.STOPMODE_CUTMUSIC; else BlockRetrFlags &= ~D23API.BlockRetrFlags.STOPMODE_CUTMUSIC; } }
+        public bool RetrCutMusic { get { return (BlockRetrFlags & D23API.BlockRetrFlags.BRF_SPLIT_MUS) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.BRF_SPLIT_MUS; else BlockRetrFlags &= ~D23API.BlockRetrFlags.BRF_SPLIT_MUS; } }
         /// <summary>
         /// Обрезать предыдущий блок
         /// </summary>
-        public bool RetrCutBlocks { get { return (BlockRetrFlags & D23API.BlockRetrFlags.STOPMODE_CUTBLOCKS) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.STOPMODE_CUTBLOCKS; else BlockRetrFlags &= ~D23API.BlockRetrFlags.STOPMODE_CUTBLOCKS; } }
+        public bool RetrCutBlocks { get { return (BlockRetrFlags & D23API.BlockRetrFlags.BRF_SPLIT_BLK) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.BRF_SPLIT_BLK; else BlockRetrFlags &= ~D23API.BlockRetrFlags.BRF_SPLIT_BLK; } }
         /// <summary>
         /// Обрезать предыдущую фонограмму
         /// </summary>
-        public bool RetrCutElements { get { return (BlockRetrFlags & D23API.BlockRetrFlags.STOPMODE_CUTPHONOGRAM) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.STOPMODE_CUTPHONOGRAM; else BlockRetrFlags &= ~D23API.BlockRetrFlags.STOPMODE_CUTPHONOGRAM; } }
+        public bool RetrCutElements { get { return (BlockRetrFlags & D23API.BlockRetrFlags.BRF_SPLIT_PH) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.BRF_SPLIT_PH; else BlockRetrFlags &= ~D23API.BlockRetrFlags.BRF_SPLIT_PH; } }
         /// <summary>
         /// Не проигрывать первый элемент
         /// </summary>
-        public bool RetrSkipFirstJingle { get { return (BlockRetrFlags & D23API.BlockRetrFlags.SKIP_FIRST_JINGLE) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.SKIP_FIRST_JINGLE; else BlockRetrFlags &= ~D23API.BlockRetrFlags.SKIP_FIRST_JINGLE; } }
+        public bool RetrSkipFirstJingle { get { return (BlockRetrFlags & D23API.BlockRetrFlags.BRF_SKIP_FIRST_ON_DTMF) != 0; } set { if (value) BlockRetrFlags |= D23API.BlockRetrFlags.BRF_SKIP_FIRST_ON_DTMF; else BlockRetrFlags &= ~D23API.BlockRetrFlags.BRF_SKIP_FIRST_ON_DTMF; } }
         /// <summary>
         /// Возможен запуск от Х-плеера
         /// </summary>
-        public bool RetrStartByXPlayer { get { return (BlockRetrFlags & D23API.BlockRetrFlags.NO_XPLAYER) == 0; } set { if (!value) BlockRetrFlags |= D23API.BlockRetrFlags.NO_XPLAYER; else BlockRetrFlags &= ~D23API.BlockRetrFlags.NO_XPLAYER; } }
+        public bool RetrStartByXPlayer { get { return (BlockRetrFlags & D23API.BlockRetrFlags.BRF_IGNORE_X_CMD) == 0; } set { if (!value) BlockRetrFlags |= D23API.BlockRetrFlags.BRF_IGNORE_X_CMD; else BlockRetrFlags &= ~D23API.BlockRetrFlags.BRF_IGNORE_X_CMD; } }
         /// <summary>
         /// Действие по подрезанию предыдущего блока
         /// </summary>

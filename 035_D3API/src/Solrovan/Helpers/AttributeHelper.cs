@@ -8,7 +8,7 @@ namespace Solrovan.Helpers
         /// <summary>
         /// Returns the first match when there are several, and null when there are none.
         /// </summary>
-        public static AT SingleAttribute<AT>(Type src, bool inherit) where AT : Attribute
+        public static AT SingleAttribute<AT>(Type src, bool inherit) where AT : System.Attribute
         {
             var attrs = src.GetCustomAttributes(typeof(AT), inherit);
             if (attrs == null || attrs.Length < 1)
@@ -19,7 +19,7 @@ namespace Solrovan.Helpers
         /// Reads a public property by name. Returns null when the attribute or property is missing
         /// or the value is not VT.
         /// </summary>
-        public static VT SingleValue<AT, VT>(Type src, string prop_name, bool inherit) where AT : Attribute where VT : class
+        public static VT SingleValue<AT, VT>(Type src, string prop_name, bool inherit) where AT : System.Attribute where VT : class
         {
             var attr = SingleAttribute<AT>(src, inherit);
             if (attr == null)

@@ -66,9 +66,9 @@ namespace Solrovan.Plugins
                 return null;
 
             IValueContainer ic = psp.GetSettingsNode(scope);
-            // Module scope is shared with the main site; other scopes get a child node named by
+            // PluginShared scope is shared with the main site; other scopes get a child node named by
             // the raw sub id, not the prefixed UniqueId.
-            if (scope == SettingsScope.Module)
+            if (scope == SettingsScope.PluginShared)
                 return ic;
 
             return ic.CreateNode(_UniqueId, ""); // create name from own id

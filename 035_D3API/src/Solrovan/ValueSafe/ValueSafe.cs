@@ -360,7 +360,7 @@ public class SafeValueContainerRoot : SafeValueContainer {
 			}
 		} catch (System.IO.FileNotFoundException) {
 		} catch (Exception e) {
-			DebugLog.DoDbgLog("ERR", GetType().ToString(), "Can't open persist file:" + FileName + "\n" + e.ToString(), EVT_LOG_TYPE.FATAL);
+			DebugLog.DoDbgLog("ERR", GetType().ToString(), "Can't open persist file:" + FileName + "\n" + e.ToString(), EVT_LOG_TYPE.DL_ERROR);
 		}
 		if ( fs != null && fs.Length > 0 ) {
 			TextReader isr = new StreamReader(fs);
@@ -371,7 +371,7 @@ public class SafeValueContainerRoot : SafeValueContainer {
 				XmlReader xr = XmlReader.Create(isr, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null });
 				dump = (PlainCont)des.Deserialize(xr);
 			} catch (Exception e) {
-				DebugLog.DoDbgLog("ERR", GetType().ToString(), "Can't deserialize persist state from file:" + FileName + "\n" + e.ToString(), EVT_LOG_TYPE.FATAL);
+				DebugLog.DoDbgLog("ERR", GetType().ToString(), "Can't deserialize persist state from file:" + FileName + "\n" + e.ToString(), EVT_LOG_TYPE.DL_ERROR);
 			}
 			isr.Close();
 		}

@@ -63,7 +63,7 @@ namespace D3API.Common.BlockHandler
                     {
                         // Logs the argument currently held by the property, read at the moment of
                         // the change.
-                        Solrovan.Sys.DebugLog.DoDbgLog("ACTION " + ActionID, "Action was changed",ActionArgument);
+                        Solrovan.Sys.DebugLog.DoDbgLog("ACTION " + ActionID, "Action was changed", Convert.ToString(ActionArgument));
                     };
                 }
             } }

@@ -135,7 +135,7 @@ namespace D3API.Common.Forms
         private Button BtnCancel;
         private Button BtnOk;
         private GroupBox PropertyBox;
-        private PropertyGrid EditorGrid;
+        private System.Windows.Forms.PropertyGrid EditorGrid;
         private TextBox TitleEdit;
         private GroupBox TitleLabel;
         private SplitContainer controlsContainer;

@@ -112,7 +112,7 @@ namespace D3API.Common.Forms
                 return false;
             }
 
-            if (ToEdit is IValidable && !((IValidable)ToEdit).Validate(ref errorMsg))
+            if (ToEdit is IValidable && !((IValidable)ToEdit).Validate(out errorMsg))
             {
                 MessageBox.Show(errorMsg,
                                 resources.GetString("caption_Warning"),

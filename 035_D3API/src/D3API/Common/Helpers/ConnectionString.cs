@@ -17,7 +17,7 @@ namespace D3API.Common.Helpers
 		        return null;
 
             }
-			var connection_string = MdbEngine.GetDbConnectionString(DB_STR_TYPE.ADO);
+			var connection_string = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
 			if (string.IsNullOrEmpty(connection_string))
 			{
                 FentetorException.AssertAndLog("D3API.Common: Connection string for Entity Framework can not created because ADO.NET string is empty");

@@ -5,7 +5,6 @@ using System.Drawing;
 using Solrovan;
 using Solrovan.Unisex;
 using D3API;
-using D3API.Plugin;
 
 namespace D3API.Common.Plugin
 {

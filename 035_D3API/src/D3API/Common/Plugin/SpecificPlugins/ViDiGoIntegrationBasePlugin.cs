@@ -1,4 +1,3 @@
-using D3API.Plugin;
 
 namespace D3API.Common.Plugin.SpecificPlugins
 {
