@@ -25,6 +25,11 @@ namespace CommonAttributes.PropertyEditor
     /// </summary>
     Stimulations = 0x8,
     /// <summary>
+    /// Nested properties flattened into the rows (NodeView) and columns (ColumnListView) of the node list views (121).
+    /// </summary>
+    NodeView = 0x10,
+    ColumnListView = 0x20,
+    /// <summary>
     /// The contexts other than the property editor: the default of a layout builder.
     /// </summary>
     Both = TreeColumn | ValueEdit

@@ -205,11 +205,11 @@ namespace TORBEVIA.ExpressionFilter.WPF.ViewModels
                 return;
             }
 
-            // Only None is an optional here, and it maps its check state onto Not. Any other
+            // Only Not is an optional here, and it maps its check state onto Not. Any other
             // optional throws.
             switch (param.Parameter.Value)
             {
-                case ComboBoxFilterEnum.None:
+                case ComboBoxFilterEnum.Not:
                     {
                         Not = param.IsChecked ?? false;
                         break;

@@ -1,7 +1,6 @@
 using System;
 using System.Security.Permissions;
 
-using TORBEVIA.ExpressionFilter.Filters.Implementations;
 
 namespace TORBEVIA.ExpressionFilter.WPF.ViewModels
 {

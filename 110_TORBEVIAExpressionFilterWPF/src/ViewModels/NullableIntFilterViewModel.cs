@@ -1,4 +1,3 @@
-using TORBEVIA.ExpressionFilter.Filters.Implementations;
 
 namespace TORBEVIA.ExpressionFilter.WPF.ViewModels
 {

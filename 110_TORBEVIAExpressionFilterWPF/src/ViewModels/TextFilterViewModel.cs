@@ -1,6 +1,5 @@
 using System;
 
-using TORBEVIA.ExpressionFilter.Filters.Implementations;
 
 namespace TORBEVIA.ExpressionFilter.WPF.ViewModels
 {

@@ -7,7 +7,7 @@ using System.Windows.Media.Imaging;
 
 namespace Controls.Helpers
 {
-    public class Utils
+    public static class Utils
     {
         /// <summary>
         /// Blocks the caller until func has run on the thread of disp at Normal priority.
@@ -50,7 +50,7 @@ namespace Controls.Helpers
         /// ApplyTemplate runs first so that templated controls expose their template children
         /// before they are walked.
         /// </summary>
-        public static T FindVisualChild<T>(DependencyObject obj) where T : class
+        public static T FindVisualChild<T>(this DependencyObject obj) where T : class
         {
             if (obj is T)
             {
@@ -175,7 +175,7 @@ namespace Controls.Helpers
         /// <typeparam name="T">Тип родительского элемента</typeparam>
         /// <param name="obj">Дочерний элементе</param>
         /// <returns>Найденный элемент</returns>
-        public static T FindVisualParent<T>(DependencyObject obj) where T : class
+        public static T FindVisualParent<T>(this DependencyObject obj) where T : class
         {
             // Only ancestors are tested, never obj itself. Returns null when the root is reached
             // without a match.

@@ -11,6 +11,7 @@ namespace Controls.Helpers
         // Определяет владельца (родительское окно для данного дочернего окна)
         [DllImport("user32.dll")]
         public static extern IntPtr GetAncestor(IntPtr hwnd, uint flags);
+        public const uint GA_ROOT = 2;
         // Очень полезная Win32 функция.
         // Если параметр enable равен False - делает окно неактивным.
         // Если параметр enable равен True - делает окно активным.

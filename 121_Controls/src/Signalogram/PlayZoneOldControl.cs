@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using TORBEVIA.Diagnostics;
-using D3.Controls;
 using Controls.Signalogram.Models;
 using System.Collections;
 

@@ -22,9 +22,9 @@ namespace Controls.TabsPanelControl
             {
                 switch (viewMode)
                 {
-                    case TabsPanelViewMode.HorizontalScroll:
+                    case TabsPanelViewMode.SingleLineTabs:
                         return _dicResources["TabsPanel_HorizontalMode"];
-                    case TabsPanelViewMode.Wrap:
+                    case TabsPanelViewMode.MultilineTabs:
                         return _dicResources["TabsPanel_WrapMode"];
                 }
             }

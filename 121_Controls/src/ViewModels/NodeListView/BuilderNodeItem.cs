@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using CommonAttributes.PropertyEditor;
 using Contracts.Editors;
 using Contracts.NodeListView.Attributes;
-using Controls.Interfaces;
 using NetHelpers;
 
 #endregion
