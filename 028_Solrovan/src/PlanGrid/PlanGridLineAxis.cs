@@ -133,7 +133,7 @@ namespace Solrovan.PlanGrid
             if (_parent == null)
                 return;
             var isRowEmpty = _parent.RowsCount == 0;
-            PlanGridAxis axis = _parent.Axis;
+            AxisData[] axis = _parent.Axis;
 
             Pen pen = new Pen(Color.Gray);
             pen.DashStyle = DashStyle.Dash;

@@ -10,18 +10,12 @@ using System.Diagnostics;
 
 using Solrovan;
 using Solrovan.Plugins;
-using Solrovan.PluginsUtil;
 using Solrovan.Events;
 using D3API;
 using D3API.Common;
 using Solrovan.Sys;
-using Solrovan.Sys.Visualisation;
-using Solrovan.Streams;
-using Solrovan.StreamsCommon;
 using Solrovan.Unisex;
-using Solrovan.IO;
 using Solrovan.Helpers;
-using NetHelpers.NetTools;
 using NetHelpers.Localized;
 
 using CommonHandlers.EmailSender;
@@ -115,7 +109,7 @@ namespace Bribenor
         {
             if (!Commutator.IsValid)
             {
-                DebugLog.DoDbgLog("MAIN", "Plugins", "You need to set commutator for BRIBENOR_Control modile!", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("MAIN", "Plugins", "You need to set commutator for BRIBENOR_Control modile!", EVT_LOG_TYPE.DL_ERROR);
             }
             else
             {
@@ -259,7 +253,7 @@ namespace Bribenor
             if (Persist == null)
                 throw new FentetorException("Can't get IPluginSitePersist from site to store settings!");
 
-            IValueContainer moduleNode = Persist.GetSettingsNode(SettingsScope.Module);
+            IValueContainer moduleNode = Persist.GetSettingsNode(SettingsScope.PluginShared);
 
             IValueContainer node;
             // seting up send email maintemance
@@ -309,7 +303,7 @@ namespace Bribenor
                 if (Persist == null)
                     throw new FentetorException("Can't get IPluginSitePersist from site to store settings!");
 
-                IValueContainer moduleNode = Persist.GetSettingsNode(SettingsScope.Module);
+                IValueContainer moduleNode = Persist.GetSettingsNode(SettingsScope.PluginShared);
 
 
                 IValueContainer node = null;

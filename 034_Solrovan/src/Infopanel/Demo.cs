@@ -24,7 +24,7 @@ namespace Infopanel
         {
             PluginSite = site;
 
-            DebugLog.DoDbgLog("MAIN", "Plugins", PluginSite.UniqueId, EVT_LOG_TYPE.INFO);
+            DebugLog.DoDbgLog("MAIN", "Plugins", PluginSite.UniqueId, EVT_LOG_TYPE.DL_OK);
 
             EventSubscription = EventManager.Connect(this, "test_thread");
             EventSubscription.Subscribe("HOST_CONNECTED", null, null);
@@ -149,7 +149,7 @@ namespace Infopanel
                 SendLoop.Join(3000);
             }
 
-            DebugLog.DoDbgLog("MAIN", "Plugins", "Shutdown:" + PluginSite.UniqueId, EVT_LOG_TYPE.INFO);
+            DebugLog.DoDbgLog("MAIN", "Plugins", "Shutdown:" + PluginSite.UniqueId, EVT_LOG_TYPE.DL_OK);
 
             PluginSite = null;
         }
@@ -158,7 +158,7 @@ namespace Infopanel
         {
             string Host = Convert.ToString(evt.GetValue("HOST_NAME") ?? "");
 
-            DebugLog.DoDbgLog("MAIN", "Plugins", "Connected:" + Host, EVT_LOG_TYPE.INFO);
+            DebugLog.DoDbgLog("MAIN", "Plugins", "Connected:" + Host, EVT_LOG_TYPE.DL_OK);
 
             // Only a connect from the host named Dst starts the send thread; each such event
             // starts another thread.

@@ -84,7 +84,7 @@ namespace PluginHelpers
             // declared in ConfigParams are accepted.
             if (!this.ConfigParams.ContainsKey(strings [0]))
             {
-                DebugLog.DoDbgLog("MAIN", "Plugins", "No such property:" + strings [0], EVT_LOG_TYPE.ELT_ERROR);
+                DebugLog.DoDbgLog("MAIN", "Plugins", "No such property:" + strings [0], EVT_LOG_TYPE.DL_ERROR);
                 return false;
             }
 
@@ -92,7 +92,7 @@ namespace PluginHelpers
             // there in advance, counts as already set and is rejected.
             if (this.ConfigParams[strings[0]] != null)
             {
-                DebugLog.DoDbgLog("MAIN", "Plugins", "Property set more than once:" + strings [0], EVT_LOG_TYPE.ELT_WARNING);
+                DebugLog.DoDbgLog("MAIN", "Plugins", "Property set more than once:" + strings [0], EVT_LOG_TYPE.DL_WARN);
                 return false;
             }
 

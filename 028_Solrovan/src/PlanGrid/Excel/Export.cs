@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Solrovan.PlanGrid.RetranslationPlanGrid;
-using Solrovan.Utils.AppServices;
-using Solrovan.Utils.EventLogServices;
-using Solrovan.Utils.SettingsServices;
 using System.Drawing;
 using Microsoft.Office.Interop.Excel;
 

@@ -37,7 +37,7 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid {
             this.mnuViewVisualEditor = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuSettings = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuSettingsRowHeight = new System.Windows.Forms.ToolStripMenuItem();
-            this.preview_plan = new Solrovan.PlanGrid.RetranslationPlanGrid.PlanDay();
+            this.preview_plan = new Solrovan.PlanGrid.PlanDay();
             this.menuStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -202,7 +202,7 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid {
             this.preview_plan.TreeView = false;
             this.preview_plan.VisualView = true;
             this.preview_plan.Zoom = 1;
-            this.preview_plan.AddIntervalOperation += new Solrovan.PlanGrid.RetranslationPlanGrid.PlanGridLine.AddIntervalEventHandler(this.PlansControl_IntervalAdding);
+            this.preview_plan.AddIntervalOperation += new Solrovan.PlanGrid.PlanGridLine.AddIntervalEventHandler(this.PlansControl_IntervalAdding);
             // 
             // RetranslationPlanPreview
             // 

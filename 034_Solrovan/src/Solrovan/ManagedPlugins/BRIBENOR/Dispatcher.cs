@@ -101,7 +101,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 
 			foreach (var kp in FlashProp)
 			{
-				DebugLog.DoDbgLog("MAIN", "Plugins", "Available indicator property:" + kp.Key, EVT_LOG_TYPE.EVT_INFO);
+				DebugLog.DoDbgLog("MAIN", "Plugins", "Available indicator property:" + kp.Key, EVT_LOG_TYPE.DL_OK);
 			}
 
 		}
@@ -109,7 +109,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 		public void SetSite(IPluginSite site)
 		{
 			PluginSite = site;
-			DebugLog.DoDbgLog("MAIN", "Plugins", PluginSite.UniqueId, EVT_LOG_TYPE.EVT_COMMON);
+			DebugLog.DoDbgLog("MAIN", "Plugins", PluginSite.UniqueId, EVT_LOG_TYPE.DL_TEXT);
 
 			//Format: <site name>:<comma separated list of host names where this copy of plugin expected to work or * for any> 
 			EventSubscription = EventManager.Connect(this, "BribenorThread");
@@ -222,7 +222,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 		{
 			if (InfoPanels.Count == 0) 
 			{
-				DebugLog.DoDbgLog("MAIN", "Infopanel", "No infopanels configured", EVT_LOG_TYPE.EVT_ERROR);
+				DebugLog.DoDbgLog("MAIN", "Infopanel", "No infopanels configured", EVT_LOG_TYPE.DL_ERROR);
 				return;
 			}
 
@@ -261,7 +261,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 
 			if (Commutators.Count == 0)
 			{
-				DebugLog.DoDbgLog("ERR_MSG", "Error", "BRIBENOR Dispatcher not configured.", EVT_LOG_TYPE.EVT_ERROR);
+				DebugLog.DoDbgLog("ERR_MSG", "Error", "BRIBENOR Dispatcher not configured.", EVT_LOG_TYPE.DL_ERROR);
 				return;
 			}
 
@@ -289,7 +289,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 
 			EventSubscription = null;
 
-			DebugLog.DoDbgLog("MAIN", "Plugins", "Shutdown:" + PluginSite.UniqueId, EVT_LOG_TYPE.EVT_COMMON);
+			DebugLog.DoDbgLog("MAIN", "Plugins", "Shutdown:" + PluginSite.UniqueId, EVT_LOG_TYPE.DL_TEXT);
 			PluginSite = null;
 		}
 
@@ -716,7 +716,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 		//new FLASH client connected , fire it's property
 		private void OnFlashConnected(IEvent evt)
 		{
-			DebugLog.DoDbgLog("MAIN", "Plugins", "OnFlashConnected:" + evt.Sender, EVT_LOG_TYPE.EVT_COMMON);
+			DebugLog.DoDbgLog("MAIN", "Plugins", "OnFlashConnected:" + evt.Sender, EVT_LOG_TYPE.DL_TEXT);
 
 			SendFlashProp();
 			RequestState();
@@ -726,7 +726,7 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 		{
 			var host_name = Convert.ToString(evt.GetValue("HOST_NAME") ?? "");
 
-			DebugLog.DoDbgLog("MAIN", "Plugins", "Host connected:" + host_name, EVT_LOG_TYPE.EVT_COMMON);
+			DebugLog.DoDbgLog("MAIN", "Plugins", "Host connected:" + host_name, EVT_LOG_TYPE.DL_TEXT);
 	
 			foreach (var x in Commutators.Keys)
 			{

@@ -9,16 +9,15 @@ namespace Solrovan.ManagedPlugins.Plan {
 
     using Solrovan.Plugins;
     using Solrovan.Events;
-    using Solrovan.Graphics;
     using Solrovan.Base;
     using Solrovan.PlanGrid.RetranslationPlanGrid;
     using Solrovan.PlanGrid;
     using Solrovan.Sys;
     using Solrovan.Unisex;
 
-    [Solrovan.Helpers.LocalizedCategory("txt_Axia_commutation", typeof(PlansEditor))]
-    [NetHelpers.Localized.LocalizedDisplayName("txt_PlansEditor", typeof(PlansEditor))]
-    [Solrovan.Helpers.LocalizedDescription("txt_PlansEditor_descr", typeof(PlansEditor))]
+    [Solrovan.Helpers.LocalizedCategory("txt_Axia_commutation", typeof(Solrovan.ManagedPlugins.Properties.Resources))]
+    [NetHelpers.Localized.LocalizedDisplayName("txt_PlansEditor", typeof(Solrovan.ManagedPlugins.Properties.Resources))]
+    [Solrovan.Helpers.LocalizedDescription("txt_PlansEditor_descr", typeof(Solrovan.ManagedPlugins.Properties.Resources))]
     public class PlansEditor : RetranslationPlan, IBasePlugin, IWindowPlugin, IWindow, IConfigMember, IConfigPart, IEventEndPoint {
         #region Fields
 
@@ -90,7 +89,7 @@ namespace Solrovan.ManagedPlugins.Plan {
 
             IPluginSitePersist settings = (IPluginSitePersist)PluginSite;
             // Получили глобальные настройки
-            valueContainer = settings.GetSettingsNode(SettingsScope.Work);
+            valueContainer = settings.GetSettingsNode(SettingsScope.PluginShared);
 
             object val;
 
@@ -169,7 +168,7 @@ namespace Solrovan.ManagedPlugins.Plan {
         /// </summary>
         public bool CanDestroyWindow() {
             bool canceled = false;
-            base.ClosePlan(true, ref canceled);
+            base.ClosePlan(true, out canceled);
             return !canceled;
         }
 
@@ -411,7 +410,7 @@ namespace Solrovan.ManagedPlugins.Plan {
 
         private void PlansEditor_Error(string message) {
             if (message != null) {
-                Solrovan.Sys.DebugLog.DoDbgLog("ERR_MSG", "Switch plan", message, Solrovan.Sys.EVT_LOG_TYPE.LOG_TYPE_ERROR);
+                Solrovan.Sys.DebugLog.DoDbgLog("ERR_MSG", "Switch plan", message, Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
             }
         }
         private void InitializeComponent() {

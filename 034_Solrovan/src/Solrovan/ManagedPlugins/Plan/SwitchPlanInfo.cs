@@ -36,7 +36,7 @@ namespace Solrovan.ManagedPlugins.Plan
             }
             catch (Exception exception)
             {
-                DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Can't init by event:" + exception.ToString(), EVT_LOG_TYPE.ELT_ERROR);
+                DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Can't init by event:" + exception.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
             return null;
         }
@@ -51,7 +51,7 @@ namespace Solrovan.ManagedPlugins.Plan
             // path.
             if (!Directory.Exists(info.PlanFolder))
             {
-                DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Directory " + info.PlanFolder + " is not found.", EVT_LOG_TYPE.ELT_WARNING);
+                DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Directory " + info.PlanFolder + " is not found.", EVT_LOG_TYPE.DL_WARN);
             }
             AxisInfo info2 = null;
             AxisInfo info3 = null;
@@ -92,7 +92,7 @@ namespace Solrovan.ManagedPlugins.Plan
                         info.Inputs[semantics.SourceId] = semantics;
                         if (count == info.Inputs.Count)
                         {
-                            DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Initialization. Duplicated input id:" + semantics.SourceId, EVT_LOG_TYPE.ELT_ERROR);
+                            DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Initialization. Duplicated input id:" + semantics.SourceId, EVT_LOG_TYPE.DL_ERROR);
                         }
                     }
                 }
@@ -154,7 +154,7 @@ namespace Solrovan.ManagedPlugins.Plan
                     info.Outputs[key] = item;
                     if (num5 == info.Outputs.Count)
                     {
-                        DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Initialization. Duplicated output id:" + key, EVT_LOG_TYPE.ELT_ERROR);
+                        DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Initialization. Duplicated output id:" + key, EVT_LOG_TYPE.DL_ERROR);
                     }
                 }
             }

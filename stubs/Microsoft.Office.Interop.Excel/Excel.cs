@@ -1,0 +1,111 @@
+// Stand-in for Microsoft.Office.Interop.Excel, the COM interop assembly of Microsoft Excel.
+// Excel is an outside program that is not installed here and no package registry serves its interop
+// assembly, so this holds only the members that 028_Solrovan's plan export (PlanGrid/Excel/Export.cs,
+// PlanData.ExportToExcel) calls. Creating the Application fails as it does on a machine without
+// Excel, and the export then reports that Excel is not installed.
+using System.Runtime.InteropServices;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    public class Application
+    {
+        public Application()
+        {
+            // REGDB_E_CLASSNOTREG: the Excel application class is not registered on this machine.
+            throw new COMException("Microsoft Excel is not installed on this computer.", unchecked((int)0x80040154));
+        }
+
+        public Workbooks Workbooks { get; private set; }
+        public bool Visible { get; set; }
+        public Window ActiveWindow { get; private set; }
+        public void Quit() { }
+    }
+
+    public interface Workbooks
+    {
+        Workbook Add(object Template);
+    }
+
+    public interface Workbook
+    {
+        object ActiveSheet { get; }
+        Sheets Sheets { get; }
+        void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended,
+            object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage,
+            object TextVisualLayout, object Local);
+        void Save();
+        void Activate();
+        void Close(object SaveChanges, object Filename, object RouteWorkbook);
+    }
+
+    public interface Sheets
+    {
+        object Add(object Before, object After, object Count, object Type);
+    }
+
+    public interface Worksheet
+    {
+        string Name { get; set; }
+        Application Application { get; }
+        Range Cells { get; }
+        Range Range { get; }
+    }
+
+    public interface Range
+    {
+        Range this[object RowIndex, object ColumnIndex] { get; }
+        Range EntireColumn { get; }
+        Range EntireRow { get; }
+        object ColumnWidth { get; set; }
+        object RowHeight { get; set; }
+        object HorizontalAlignment { get; set; }
+        object VerticalAlignment { get; set; }
+        object Value2 { get; set; }
+        object Style { get; set; }
+        Borders Borders { get; }
+        Font Font { get; }
+        Interior Interior { get; }
+        void Merge(object Across);
+        object Select();
+    }
+
+    public interface Borders
+    {
+        Border this[XlBordersIndex Index] { get; }
+        object LineStyle { get; set; }
+        object Weight { get; set; }
+    }
+
+    public interface Border
+    {
+        object LineStyle { get; set; }
+        object Weight { get; set; }
+    }
+
+    public interface Font
+    {
+        object Size { get; set; }
+    }
+
+    public interface Interior
+    {
+        object Color { get; set; }
+    }
+
+    public interface Window
+    {
+        int SplitRow { get; set; }
+        int SplitColumn { get; set; }
+        bool FreezePanes { get; set; }
+    }
+
+    public enum XlBordersIndex { xlDiagonalDown, xlEdgeLeft, xlEdgeTop, xlEdgeBottom, xlEdgeRight }
+    public enum XlBorderWeight { xlHairline, xlThin, xlMedium, xlThick }
+    public enum XlLineStyle { xlContinuous }
+    public enum XlHAlign { xlHAlignLeft, xlHAlignCenter }
+    public enum XlVAlign { xlVAlignCenter }
+    public enum Constants { xlBoth }
+    public enum XlWBATemplate { xlWBATWorksheet }
+    public enum XlFileFormat { xlXMLSpreadsheet }
+    public enum XlSaveAsAccessMode { xlNoChange }
+}
