@@ -1,5 +1,4 @@
 using NetHelpers;
-using NetHelpers.IO;
 
 namespace BELTEZO
 {

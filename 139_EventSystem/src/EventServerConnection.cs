@@ -99,6 +99,10 @@ namespace EventSystem
             // Stored as a clone so later edits to evt do not change what ReSubscribe sends.
             MySubscribeEvent = (IEvent)evt.Clone();
             _sync.Set();
+
+            // Once connected, a new subscription goes out at once.
+            if (Connected)
+                EventManager.FireEvent(MySubscribeEvent);
         }
 
         public void Subscribe(string type, string receiver, string sender)

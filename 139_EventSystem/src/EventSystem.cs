@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solrovan.Events;
 using BELTEZO;
+using D23API.driver;
 using TORBEVIA.Core;
 using D23Common;
 using D3API.Common.ValueContainer;
@@ -80,7 +81,7 @@ namespace EventSystem
                 Type = (uint)TCPHeadType.MESSAGE,
             };
 
-            var evBin = evt.ConvertValueContainerToBinary();
+            var evBin = ChunkStorage.ConvertValueContainerToBinary(evt);
             var to_send = (uint)(evBin.Length);
 
             TCPBinHead tcpBinHead = new TCPBinHead
@@ -131,7 +132,7 @@ namespace EventSystem
 
             Buffer.BlockCopy(data, HeadSize + HeaderSize, binArray, 0, binSize);
 
-            var vc = binArray.ConvertBinaryToValueContainer();
+            var vc = ChunkStorage.ConvertBinaryToValueContainer(binArray);
 
             return vc;
         }
@@ -180,7 +181,8 @@ namespace EventSystem
                             {
                                 throw new Exception("Event TCP protocol FAIL - no start tag in data");
                             }
-                            _BeginTagPos = -DataBuffer.Length - 1;
+                            // The next search starts where a tag cut by the end of the data may begin.
+                            _BeginTagPos = -Math.Max(DataBuffer.Length - BtraBytes.Length + 1, prev) - 1;
                         }
                     }
 
@@ -198,7 +200,7 @@ namespace EventSystem
                         _EndTagPos = ArraysIndexer.SearchBytes(DataBuffer, EtraBytes, start);
                         if (_EndTagPos < 0)
                         {
-                            _EndTagPos = -DataBuffer.Length - 1;
+                            _EndTagPos = -Math.Max(DataBuffer.Length - EtraBytes.Length + 1, start) - 1;
                         }
                     }
 
@@ -473,12 +475,12 @@ namespace EventSystem
                 OnStateChanged();
 
                 // update connection state in notification service
-                Task.Factory.StartNew(() =>
-                {
-                    if (OnConnected == null) return;
-                    OnConnected(State);
-                }, 
-                _cts.Token);
+                // Each endpoint is told on its own thread: one that waits for its first
+                // subscription does not hold up the others.
+                var handlers = OnConnected;
+                if (handlers != null)
+                    foreach (OnSetConnected handler in handlers.GetInvocationList())
+                        Task.Factory.StartNew(() => handler(value), _cts.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
             }
         }
         private bool DisconectedByHost = false;
@@ -549,6 +551,9 @@ namespace EventSystem
 
             OnSubscribe += eventServerConnection.ReSubscribe;
             OnConnected += eventServerConnection.ConnectedSet;
+            // An endpoint that connects after the handshake gets its subscription sent now.
+            if (State)
+                Task.Factory.StartNew(() => eventServerConnection.ConnectedSet(true), _cts.Token);
             return eventServerConnection;
         }
 
@@ -694,7 +699,7 @@ namespace EventSystem
 
         private void StartTCPConnection(string ip_address, int event_end_point_port)
         {
-            EventDrivenTcp = new ReconnectableTcpClient2(IPAddress.Parse(ip_address), event_end_point_port, autoconnect: true);
+            EventDrivenTcp = new ReconnectableTcpClient2(IPAddress.Parse(ip_address), event_end_point_port, autoreconnect: true);
 
             Initialize();
         }

@@ -300,11 +300,11 @@ namespace EventSystem
                     ChangeSatus(ConnectionStatus.Connected);
                 else
                 // if connection was lost
-                    DisconnectInternal(_autoreconnect && _expectedState == ConnectionStatus.Connected, _expectedState == ConnectionStatus.Connected ? ConnectionStatus.DisconnectedByHost : ConnectionStatus.ConnectionError, false);
+                    DisconnectInternal(_autoreconnect && _expectedState == ConnectionStatus.Connected, _expectedState == ConnectionStatus.Connected ? ConnectionStatus.DisconnectedByHost : ConnectionStatus.Error, false);
             }
             catch (Exception)
             {
-                DisconnectInternal(_autoreconnect && _expectedState == ConnectionStatus.Connected, _expectedState == ConnectionStatus.Connected ? ConnectionStatus.DisconnectedByHost : ConnectionStatus.ConnectionError, false);                                
+                DisconnectInternal(_autoreconnect && _expectedState == ConnectionStatus.Connected, _expectedState == ConnectionStatus.Connected ? ConnectionStatus.DisconnectedByHost : ConnectionStatus.Error, false);                                
             }
             // STATE transition
 

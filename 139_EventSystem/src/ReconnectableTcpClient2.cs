@@ -103,8 +103,9 @@ namespace EventSystem
             try
             {
                 Client.Client.Blocking = false;
-                _internalState = Client.Client.Connected ? ConnectionStatus.Connected : ConnectionStatus.Disconnected;
-                _desiredState = Client.Client.Connected ? TcpClientDesiredState.Connected : TcpClientDesiredState.Disconnected;
+                // Idle until Connect, so that its owner has attached its handlers before the first read.
+                _internalState = ConnectionStatus.Disconnected;
+                _desiredState = TcpClientDesiredState.Disconnected;
             }
             catch (Exception e)
             {
@@ -372,6 +373,9 @@ namespace EventSystem
 
                     try { DataReceived(this, _dataBuffer, length); } catch (Exception e) { LogException(e, "ReadMessage->DataReceived"); }
                 }
+
+                // Receive gives 0 once the host has closed the connection.
+                DisconnectedByHost();
             }
             catch (SocketException)
             {

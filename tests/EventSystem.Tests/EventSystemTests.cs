@@ -1,0 +1,312 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml.Linq;
+using D3API.Common.ValueContainer;
+using Solrovan.Events;
+using Xunit;
+
+namespace EventSystem.Tests
+{
+    /// <summary>
+    /// An endpoint that keeps what reaches it and may answer it.
+    /// </summary>
+    internal class TestEndPoint : IEventEndPoint
+    {
+        public readonly BlockingCollection<IEvent> Received = new BlockingCollection<IEvent>();
+        public Action<IEvent> Answer;
+
+        public TestEndPoint(string name)
+        {
+            EventEndPointName = name;
+        }
+
+        public string EventEndPointName { get; private set; }
+
+        public bool OnAcceptEvent(IEvent evt)
+        {
+            return true;
+        }
+
+        public IEvent OnEvent(IEvent incoming)
+        {
+            Answer?.Invoke(incoming);
+            Received.Add(incoming);
+            return null;
+        }
+
+        public IEvent Next()
+        {
+            IEvent evt;
+            Assert.True(Received.TryTake(out evt, 15000), EventEndPointName + " got no event");
+            return evt;
+        }
+    }
+
+    /// <summary>
+    /// The event server stand-in and one D3EventManager, both set from SYSTEM/event_srv.xml where
+    /// D3EventManager reads it: the sample setting, with a free port.
+    /// </summary>
+    public class EventBusFixture : IDisposable
+    {
+        public readonly D3EventManager Manager;
+        public readonly int Port = FreePort();
+        private EventServer.EventServer _server;
+
+        public EventBusFixture()
+        {
+            WriteSettings("CLIENT", Port);
+            StartServer();
+            Manager = new D3EventManager();
+            EventManager.Implementation = Manager;
+        }
+
+        public static string SettingsPath
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "event_srv.xml"); }
+        }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public static void WriteSettings(string type, int port)
+        {
+            var doc = XDocument.Load(SettingsPath);
+            var tcp = doc.Root.Element("TCP");
+            tcp.SetAttributeValue("TYPE", type);
+            tcp.SetAttributeValue("PORT", port);
+            doc.Save(SettingsPath);
+        }
+
+        internal static Config ReadSettings(out string host_name)
+        {
+            return XMLReader.ReadXml(SettingsPath, out host_name).First();
+        }
+
+        private void StartServer()
+        {
+            string host_name;
+            var config = ReadSettings(out host_name);
+            _server = new EventServer.EventServer(host_name, IPAddress.Parse(config.IP), Port);
+            _server.Start();
+        }
+
+        public void RestartServer()
+        {
+            _server.Dispose();
+            StartServer();
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            Manager.Dispose();
+        }
+    }
+
+    public class D3EventManagerTests : IClassFixture<EventBusFixture>
+    {
+        private static int _seq;
+        private readonly EventBusFixture _bus;
+
+        public D3EventManagerTests(EventBusFixture bus)
+        {
+            _bus = bus;
+        }
+
+        private static string Unique(string name)
+        {
+            return name + Interlocked.Increment(ref _seq);
+        }
+
+        /// <summary>
+        /// Connects the endpoint with one subscription and waits until it has gone out over a live link.
+        /// </summary>
+        private IEventServerConnection Join(TestEndPoint end_point, string type)
+        {
+            var connection = _bus.Manager.Connect(end_point, "test");
+            connection.Subscribe(type, null, null);
+            var deadline = DateTime.Now.AddSeconds(15);
+            while (!connection.Connected && DateTime.Now < deadline)
+                Thread.Sleep(20);
+            Assert.True(connection.Connected, end_point.EventEndPointName + " not connected");
+            return connection;
+        }
+
+        private IEvent Create(string type, string sender, string receiver)
+        {
+            var evt = _bus.Manager.CreateFentetorEvent();
+            evt.Type = type;
+            evt.Sender = sender;
+            evt.Receiver = receiver;
+            return evt;
+        }
+
+        [Fact]
+        public void SendEvent_ReturnsTheAnswerOfTheReceiver()
+        {
+            var asker = new TestEndPoint(Unique("Asker"));
+            var clock = new TestEndPoint(Unique("Clock"));
+            clock.Answer = ask =>
+            {
+                var answer = Create("TIME", clock.EventEndPointName, ask.Sender);
+                answer.SetValue("HOUR", 12);
+                EventManager.FireEvent(answer);
+            };
+            Join(asker, "TIME_CHANGED");
+            Join(clock, "GET_TIME");
+
+            var reply = _bus.Manager.SendEvent(Create("GET_TIME", asker.EventEndPointName, clock.EventEndPointName));
+
+            Assert.Equal("GET_TIME", clock.Next().Type);
+            Assert.Equal("TIME", reply.Type);
+            Assert.Equal(12, reply.Load("HOUR", 0));
+            Assert.Empty(asker.Received);
+        }
+
+        [Fact]
+        public void SendEvent_ToAnUnknownHost_GivesNoReply()
+        {
+            var asker = new TestEndPoint(Unique("Asker"));
+            Join(asker, "TIME_CHANGED");
+
+            Assert.Null(_bus.Manager.SendEvent(Create(Unique("GET_TIME"), asker.EventEndPointName, "/NoSuchHost.Clock")));
+        }
+
+        [Fact]
+        public void FireEvent_ReachesTheSubscribedEndpointOnly()
+        {
+            var reader = new TestEndPoint(Unique("Reader"));
+            var quitter = new TestEndPoint(Unique("Quitter"));
+            var news = Unique("NEWS");
+            Join(reader, news);
+            Join(quitter, news).UnSubscribe();
+
+            Assert.True(_bus.Manager.FireEvent(Create(news, "Desk", null)));
+
+            var got = reader.Next();
+            Assert.Equal(news, got.Type);
+            Assert.Equal(reader.EventEndPointName, got.Receiver);
+            // An event addressed to the quitter, sent after: once it is in, the news would be too.
+            _bus.Manager.FireEvent(Create("BYE", "Desk", quitter.EventEndPointName));
+            Assert.Equal("BYE", quitter.Next().Type);
+            Assert.Empty(quitter.Received);
+        }
+
+        [Fact]
+        public void Client_ReconnectsAndSubscribesAgain_AfterTheServerRestarts()
+        {
+            var listener = new TestEndPoint(Unique("Listener"));
+            var alarm = Unique("ALARM");
+            Join(listener, alarm);
+
+            var down = new ManualResetEvent(false);
+            D3EventManager.OnSetConnected state_changed = state => { if (!state) down.Set(); };
+            _bus.Manager.OnConnected += state_changed;
+            _bus.RestartServer();
+
+            // The client sees the closed link by itself, without sending.
+            Assert.True(down.WaitOne(15000), "the closed link was not seen");
+            _bus.Manager.OnConnected -= state_changed;
+            // Only a subscription sent to the new server brings the event to the listener.
+            IEvent got = null;
+            var deadline = DateTime.Now.AddSeconds(30);
+            while (got == null && DateTime.Now < deadline)
+            {
+                _bus.Manager.FireEvent(Create(alarm, "Sensor", null));
+                listener.Received.TryTake(out got, 300);
+            }
+            Assert.NotNull(got);
+            Assert.Equal(alarm, got.Type);
+        }
+
+        [Fact]
+        public void ServerMode_TakesTheConnectionOfTheEventServer()
+        {
+            var port = EventBusFixture.FreePort();
+            EventBusFixture.WriteSettings("SERVER", port);
+            string host_name;
+            var config = EventBusFixture.ReadSettings(out host_name);
+            var manager = new D3EventManager();
+            EventBusFixture.WriteSettings("CLIENT", _bus.Port);
+            var studio = new TestEndPoint(Unique("Studio"));
+            manager.Connect(studio, "test");
+
+            using (var engine = new TcpClient())
+            {
+                engine.Connect(IPAddress.Parse(config.IP), port);
+                var stream = engine.GetStream();
+                var packager = new TcpPackager();
+                var hello = new TORBEVIA.Core.ValueContainer("root");
+                hello.SetValue("Type", "HOST");
+                hello.SetValue("HOST", "Engine");
+                var frame = packager.PrepareEventToPost(hello);
+                stream.Write(frame, 0, frame.Length);
+
+                // The manager answers the handshake with its own host name.
+                IEvent answer = null;
+                var buffer = new byte[4096];
+                while (answer == null)
+                {
+                    Assert.True(engine.Client.Poll(15000000, SelectMode.SelectRead), "no answer to the handshake");
+                    var count = stream.Read(buffer, 0, buffer.Length);
+                    Assert.True(count > 0, "the manager closed the connection");
+                    packager.AddData(buffer, count);
+                    answer = packager.EventFromByteArray();
+                }
+                Assert.Equal("HOST", answer.GetValue("Type"));
+                Assert.Equal(host_name, answer.GetValue("HOST"));
+
+                var cue = new TORBEVIA.Core.ValueContainer("root");
+                cue.AddContainer(new TORBEVIA.Core.ValueContainer("ARGS"));
+                cue.SetValue("Type", "EVT");
+                cue.SetValue("Dst", studio.EventEndPointName);
+                cue.SetValue("Cmd", "CUE");
+                frame = packager.PrepareEventToPost(cue);
+                stream.Write(frame, 0, frame.Length);
+                Assert.Equal("CUE", studio.Next().Type);
+            }
+            manager.Dispose();
+        }
+
+        [Fact]
+        public void TcpPackager_CutsEventsOutOfTheStream()
+        {
+            var evt = Create("SET_VALUE:PLAYER1", "Player", "ValueServer");
+            evt.SetValue("TITLE", "Morning news");
+            var root = new TORBEVIA.Core.ValueContainer("root");
+            root.AddContainer((TORBEVIA.Core.IValueContainer)evt);
+            root.SetValue("Type", "EVT");
+            root.SetValue("Src", evt.Sender);
+            root.SetValue("Dst", evt.Receiver);
+            root.SetValue("Cmd", evt.Type);
+            var frame = new TcpPackager().PrepareEventToPost(root);
+
+            var packager = new TcpPackager();
+            // The first piece ends inside the closing tag of the first frame.
+            packager.AddData(frame, frame.Length - 2);
+            Assert.Null(packager.EventFromByteArray());
+            var rest = frame.Skip(frame.Length - 2).Concat(frame).ToArray();
+            packager.AddData(rest, rest.Length);
+
+            foreach (var got in new[] { packager.EventFromByteArray(), packager.EventFromByteArray() })
+            {
+                Assert.Equal("SET_VALUE:PLAYER1", got.Type);
+                Assert.Equal("Player", got.Sender);
+                Assert.Equal("ValueServer", got.Receiver);
+                Assert.Equal("Morning news", got.GetValue("TITLE"));
+            }
+            Assert.Null(packager.EventFromByteArray());
+        }
+    }
+}
