@@ -5,6 +5,8 @@ namespace Configurator
     using System.Collections.Generic;
     using System.Linq;
 
+    using D3API.Common.Generic;
+
     using TORBEVIA.Core;
 
     /// <summary>

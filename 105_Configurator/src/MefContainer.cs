@@ -257,7 +257,7 @@ namespace Configurator
             if (un != null) {
                 un.Settings = settings;
             } else if (settings != null) {
-                _debugLogStream.Write(LogLevelEnum.LOG_WARNING, "Settings are passed to object that has no settings", "_Create");
+                _debugLogStream.Write(LogLevelEnum.Warning, "Settings are passed to object that has no settings", "_Create");
             }
 
             CreatureInstanceInfo ii = new CreatureInstanceInfo(creator.Type, instance_uid, "");

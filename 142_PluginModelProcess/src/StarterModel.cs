@@ -14,6 +14,8 @@ namespace PluginModelProcess
 
   using WpfHost.Interfaces;
 
+  using IPlugin = WpfHost.Interfaces.IPlugin;
+
   using TORBEVIA.Diagnostics;
 
   public class StarterModel : IPCServiceBase, IPlugin, IServiceProvider, IDisposable, IAdministrable, IRemoteAction, IMainStation

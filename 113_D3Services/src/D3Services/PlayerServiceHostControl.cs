@@ -16,18 +16,6 @@ using D2XPlayer;
 
 namespace D3Services
 {
-	[DataContract(Namespace = "http://broadcast.example")]
-	public class PlayerServiceSettings : CreatureSettingsBase
-	{
-		public PlayerServiceSettings(string playerName, int port, string subName, string host):base(port, "D3Services", subName, host)
-		{
-			PlayerName = playerName;
-		}
-		
-		[DataMember]
-		public string PlayerName { get; set; }
-	}
-	
 	public abstract class BasePlayerServiceHostControl : ServiceHostControlBase, IRootLevelService
 	{
 		private SettingsManager _SettingsManager;

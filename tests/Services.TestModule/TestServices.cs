@@ -1,0 +1,40 @@
+using System.ComponentModel.Composition;
+using Configurator;
+using D3Services;
+using D3Services.Services;
+using TORBEVIA.Core;
+
+namespace Services.TestModule
+{
+    /// <summary> A root-level service as the service parts export theirs: it keeps the settings it is started with. </summary>
+    public abstract class TestService : IRootLevelService
+    {
+        public ICreatureSettings Settings { get; set; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    [Licence("Services.TestModule")]
+    [Export(typeof(IRootLevelService))]
+    [CreatureExportMetadata(typeof(LicensedTestService), typeof(CreatureSettingsBase), "Licensed test service")]
+    public class LicensedTestService : TestService
+    {
+    }
+
+    /// <summary> Under the type id of 113's audio meter host, without a licence attribute (such parts are allowed). </summary>
+    [Export(typeof(IRootLevelService))]
+    [CreatureExportMetadata("AudioMeterServiceHostControl", typeof(AudioMeterTestService), typeof(CreatureSettingsBase), "Audio meter test service")]
+    public class AudioMeterTestService : TestService
+    {
+    }
+
+    /// <summary> Under the type id and licence of 113's player host. </summary>
+    [Licence("Services.D3.Player")]
+    [Export(typeof(IRootLevelService))]
+    [CreatureExportMetadata("PlayerServiceHostControl", typeof(PlayerTestService), typeof(PlayerServiceSettings), "Player test service")]
+    public class PlayerTestService : TestService
+    {
+    }
+}

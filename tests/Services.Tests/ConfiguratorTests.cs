@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using Configurator;
+using D3Services.Services;
+using TORBEVIA.Core;
+using Xunit;
+
+namespace Services.Tests
+{
+    public class ConfiguratorTests
+    {
+        [Fact]
+        public void Composer_FindsTheModuleService_AndRefusesItWhileTheLicenceIsRefused()
+        {
+            using (var composer = ServiceProcess.NewComposer())
+            {
+                composer.Run();
+                var container = new MefContainer<IRootLevelService>("Test");
+                System.ComponentModel.Composition.AttributedModelServices.SatisfyImportsOnce(composer.Composer.Container, container);
+
+                Assert.Contains(container.TypesInfo, t => t.UID == "LicensedTestService");
+                Assert.Null(composer.Create("LicensedTestService", "licensed", new CreatureSettingsBase(8100, "127.0.0.1")));
+                Assert.Null(container.Create("LicensedTestService", "licensed", new CreatureSettingsBase(8100, "127.0.0.1")));
+                Assert.Empty(container.ObjectsInfo);
+            }
+        }
+
+        [Fact]
+        public void CreatedService_IsStored_AndComesBackAtTheNextStart()
+        {
+            var firstRuns = 0;
+            using (var composer = ServiceProcess.NewComposer())
+            {
+                composer.FirstRun += (s, e) => firstRuns++;
+                composer.Run();
+                var created = composer.Create("AudioMeterServiceHostControl", "Meter1", new CreatureSettingsBase(8101, "Meter", "hostA"));
+                Assert.Equal("Meter1", created.UID);
+                composer.Composer.Container.GetExportedValue<SettingsManager>().Save();
+            }
+            Assert.Equal(1, firstRuns);
+
+            using (var composer = new RootLevelServiceComposer(ServiceProcess.Root))
+            {
+                composer.FirstRun += (s, e) => firstRuns++;
+                composer.Run();
+                var container = new MefContainer<IRootLevelService>("Test");
+                System.ComponentModel.Composition.AttributedModelServices.SatisfyImportsOnce(composer.Composer.Container, container);
+
+                Assert.Equal(1, firstRuns);
+                var restored = container.ObjectsInfo.Single();
+                Assert.Equal("AudioMeterServiceHostControl", restored.Type.UID);
+                var settings = (CreatureSettingsBase)container.GetSettings("Meter1");
+                Assert.Equal("net.tcp://hostA:8101/Meter", settings.ServiceSettings.UriString);
+            }
+        }
+
+        [Fact]
+        public void ServiceConnectionsSettings_ParsesAnEndpoint_AndRefusesABadOne()
+        {
+            var settings = ServiceConnectionsSettings.Parse("net.tcp://hostA:8001/D3Services/PlayerService");
+            Assert.Equal("hostA", settings.Host);
+            Assert.Equal(8001, settings.Port);
+            Assert.Equal("D3Services", settings.Name);
+            Assert.Equal("PlayerService", settings.Subname);
+            Assert.Equal("net.tcp://hostA:8001/D3Services", settings.UriString);
+
+            Assert.Throws<FormatException>(() => ServiceConnectionsSettings.Parse("hostA:8001"));
+            Assert.Throws<ArgumentException>(() => new ServiceConnectionsSettings { Port = 0 }.UriString);
+        }
+    }
+}

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Configurator;
+using D3Services.Services;
+using ServicesModelProcess;
+using TORBEVIA.Core;
+using WpfHost.Interfaces;
+using Xunit;
+
+namespace Services.Tests
+{
+    public class ServicesModelProcessTests
+    {
+        /// <summary> The host of the process, as the service loader hands it to the hosted object. </summary>
+        private class StartupHost : IWpfHost
+        {
+            private readonly HostStartupInfo _info;
+
+            public StartupHost(string parameters)
+            {
+                _info = new HostStartupInfo { Parameters = parameters };
+            }
+
+            public object GetService(System.Type service_type)
+            {
+                return service_type.IsInstanceOfType(_info) ? _info : null;
+            }
+        }
+
+        [Fact]
+        public void StarterService_CreatesTheServicesOfItsParameterString()
+        {
+            var composer = ServiceProcess.NewComposer();
+            Program.PluginAppComposer = composer;
+            composer.Run();
+            using (var starter = new StarterService(new StartupHost("Meter1/hostA/8101/AudioMeterService;Player1/hostB/8102/PlayerService")))
+            {
+                var created = (List<CreatureInstanceInfo>)starter.CreateInfo();
+
+                Assert.Equal(2, created.Count);
+                Assert.Equal("AudioMeterServiceHostControl", created[0].Type.UID);
+                Assert.Equal("AudioMeterService", created[0].UID);
+                // The player's licence is refused.
+                Assert.Null(created[1]);
+
+                var stored = composer.Composer.Container.GetExportedValue<SettingsManager>().D3RootNode
+                    .GetContainer("Creatures").GetContainer("AudioMeterServiceHostControl")
+                    .GetValue<CreatureSettingsBase>("AudioMeterService");
+                // A meter or schedule entry keeps no name of its own: the service listens under the suite's D3Services path.
+                Assert.Equal("net.tcp://hostA:8101/D3Services", stored.ServiceSettings.UriString);
+            }
+            Program.PluginAppComposer = null;
+        }
+
+        [Fact]
+        public void ServicesModelProcess_WithoutArgument_ReportsItsUsageError()
+        {
+            var start = new ProcessStartInfo("mono", "ServicesModelProcess.exe")
+            {
+                WorkingDirectory = ServiceProcess.Root,
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true
+            };
+            start.EnvironmentVariables["MONO_TRACE_LISTENER"] = "Console.Error";
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEnd();
+                Assert.True(process.WaitForExit(60000));
+                Assert.Contains("IndexOutOfRangeException", errors);
+                Assert.Contains("Shuting down", output.Result);
+            }
+        }
+
+        /// <summary>
+        /// The start command with a sample argument, in a terminal (script gives it one, as Ctrl+C needs): the
+        /// service loader runs the program's StarterService, which creates the module's service, until Ctrl+C.
+        /// </summary>
+        [Fact]
+        public void ServicesModelProcess_RunsTheServicesOfItsArgument_UntilCtrlC()
+        {
+            var root = ServiceProcess.Root;
+            foreach (var folder in new[] { "SYSTEM", "DBG_LOG" }.Select(f => Path.Combine(root, f)).Where(Directory.Exists))
+                Directory.Delete(folder, true);
+            var start = new ProcessStartInfo("script", "-qec \"mono ServicesModelProcess.exe Meter1/hostA/8101/AudioMeterService\" /dev/null")
+            {
+                WorkingDirectory = root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            // Mono hands Ctrl+C to the program only on a terminal it knows (not on TERM=dumb).
+            start.EnvironmentVariables["TERM"] = "xterm";
+            using (var process = Process.Start(start))
+            {
+                var output = new StringBuilder();
+                var reader = Task.Run(() =>
+                {
+                    int c;
+                    while ((c = process.StandardOutput.Read()) >= 0)
+                        lock (output)
+                            output.Append((char)c);
+                });
+                Func<string> text = () => { lock (output) return output.ToString(); };
+                // The console starts once the services run and the loader waits for Ctrl+C: it asks the terminal
+                // where its cursor is and waits a second for an answer, which this terminal does not give.
+                var deadline = DateTime.Now.AddSeconds(60);
+                while (!text().Contains("\u001b[6n") && DateTime.Now < deadline)
+                    Thread.Sleep(100);
+                Thread.Sleep(3000);
+                process.StandardInput.Write('\u0003');
+                process.StandardInput.Flush();
+
+                Assert.True(process.WaitForExit(60000));
+                reader.Wait(10000);
+                Assert.Contains("Shuting down", text());
+                Assert.Contains("AudioMeterServiceHostControl", File.ReadAllText(Path.Combine(root, "SYSTEM", "ServicesModelProcess.xml")));
+            }
+        }
+    }
+}
