@@ -171,7 +171,7 @@ namespace Configurator
         /// </summary>
         private static void LoadExceptionHandler(Exception e)
         {
-            var text = NetHelpers.ExceptionExpander.Expand(e);
+            var text = CommonUtils.Log.Helpers.ExceptionExpander.Expand(e);
             if(Environment.UserInteractive)
             {
                 Console.Error.WriteLine(text);

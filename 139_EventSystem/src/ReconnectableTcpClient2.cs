@@ -9,6 +9,7 @@ using System.Threading;
 using D23API.driver;
 using TORBEVIA.Diagnostics;
 using NetHelpers;
+using CommonUtils.Log.Helpers;
 
 namespace EventSystem
 {

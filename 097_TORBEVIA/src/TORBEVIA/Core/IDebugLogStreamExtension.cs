@@ -57,11 +57,11 @@ namespace TORBEVIA.Core
         }
 
         /// <summary>
-        /// The exception as text (see NetHelpers.ExceptionExpander); nothing is written.
+        /// The exception as text (see CommonUtils.Log.Helpers.ExceptionExpander); nothing is written.
         /// </summary>
         public static string ExpandException(this IDebugLogStream stream, Exception ex)
         {
-            return NetHelpers.ExceptionExpander.Expand(ex);
+            return CommonUtils.Log.Helpers.ExceptionExpander.Expand(ex);
         }
 
         /// <summary>

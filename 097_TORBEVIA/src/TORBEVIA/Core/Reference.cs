@@ -109,7 +109,7 @@ namespace TORBEVIA.Core
         {
             // The expanded exception text is stored as ErrorText, and the call is marked as
             // failed.
-            string s = NetHelpers.ExceptionExpander.Expand(e);
+            string s = CommonUtils.Log.Helpers.ExceptionExpander.Expand(e);
             WriteError(s);
         }
         /// <summary>
