@@ -63,7 +63,7 @@ namespace RDSDirectControl
 				IPluginSitePersist site = (IPluginSitePersist)this.PluginSite;
 				if (site != null)
 				{
-					settings = site.GetSettingsNode(SettingsScope.User);
+					settings = site.GetSettingsNode(SettingsScope.PluginPersonal);
 				}
 
 				// Listens for host connections only while the dialog is open; UnSubscribe stops it
@@ -78,7 +78,7 @@ namespace RDSDirectControl
 			}
 			catch (Exception ex)
 			{
-				DebugLog.DoDbgLog("MAIN", "RDSDirectControlExtender", ex.ToString(), EVT_LOG_TYPE.ERBODY);
+				DebugLog.DoDbgLog("MAIN", "RDSDirectControlExtender", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 			}
 		}
 

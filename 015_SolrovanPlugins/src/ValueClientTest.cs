@@ -12,7 +12,7 @@ namespace Solrovan.Plugins
     [Browsable(false)]
     [DependsFrom(typeof(ExternalPlugin))]
     public partial class ValueClientTest : UserControl,
-        IBasePlugin, IWindowPlugin, IConfigMember, IWindow 
+        IBasePlugin, IWindowPlugin, IConfigMember, IWindow, IEventEndPoint
     {
         // Идентификатор в журнале событий
         const string log_sub_id = "ValueClientTest";

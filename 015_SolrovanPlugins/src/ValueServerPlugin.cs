@@ -9,7 +9,6 @@ using NetHelpers.Localized;
 
 namespace Solrovan.Plugins
 {
-    using LocalizedDisplayName = NetHelpers.Localized.LocalizedDisplayNameAttribute;
     using LocalizedCategory = Solrovan.Helpers.LocalizedCategoryAttribute;
 
     [LocalizedDisplayName("txt_Value_server", typeof(Properties.Resource))]
@@ -17,7 +16,7 @@ namespace Solrovan.Plugins
     [Solrovan.Helpers.LocalizedDescription("txt_Value_server_descr", typeof(Properties.Resource))]
     [LocalizedCategory("txt_Category_Value_Server", typeof(D3API.Common.Properties.Resources))]
     public partial class ValueServer : IBasePlugin, 
-        IConfigMember
+        IConfigMember, IEventEndPoint
     {
         // Идентификатор в журнале событий
         const string log_sub_id = "ValueServer";
@@ -161,7 +160,7 @@ namespace Solrovan.Plugins
                 {
                     // Выводим в журнал кривое прошение
                     if (logWrite)
-                        Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "The event GET_VALUE with incorrect Type value: " + incoming.Type, Sys.EVT_LOG_TYPE.EVT_LIGHT_MESSAGE);
+                        Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "The event GET_VALUE with incorrect Type value: " + incoming.Type, Sys.EVT_LOG_TYPE.DL_TEXT);
 
                     return null;
                 }
@@ -197,7 +196,7 @@ namespace Solrovan.Plugins
                     {
                         // Выводим в журнал сообщение о неудаче
                         if (logWrite)
-                            Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "Event type SET_VALUE not sended to " + incoming.Sender + ". Value ID is " + valueId, Sys.EVT_LOG_TYPE.EVT_LIGHT_MESSAGE);
+                            Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "Event type SET_VALUE not sended to " + incoming.Sender + ". Value ID is " + valueId, Sys.EVT_LOG_TYPE.DL_TEXT);
                     }
                 }
                 finally
@@ -269,7 +268,7 @@ namespace Solrovan.Plugins
                 {
                     // Выводим в журнал кривое прошение
                     if (logWrite)
-                        Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "The event GET_VALUE with incorrect Type value: " + incoming.Type, Sys.EVT_LOG_TYPE.EVT_LIGHT_MESSAGE);
+                        Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "The event GET_VALUE with incorrect Type value: " + incoming.Type, Sys.EVT_LOG_TYPE.DL_TEXT);
 
                     return null;
                 }
@@ -384,7 +383,7 @@ namespace Solrovan.Plugins
                 {
                     // Выводим в журнал сообщение о неудаче
                     if (logWrite)
-                        Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "Event type SET_INFO not sended to " + receiver + ".", Sys.EVT_LOG_TYPE.EVT_LIGHT_MESSAGE);
+                        Sys.DebugLog.DoDbgLog("MAIN", log_sub_id, "Event type SET_INFO not sended to " + receiver + ".", Sys.EVT_LOG_TYPE.DL_TEXT);
                 }
 
                 return;

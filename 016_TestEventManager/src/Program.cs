@@ -20,8 +20,7 @@ namespace TestEventManager
 
         public static void Main()
         {
-            string configDll = "Release";
-            string CFG_PATH = string.Format("{0}{1}{2}", ".\\..\\..\\..\\..\\..\\EXE\\", configDll, "\\");
+            string CFG_PATH = System.Configuration.ConfigurationManager.AppSettings["CFG_PATH"];
             try
             {
 

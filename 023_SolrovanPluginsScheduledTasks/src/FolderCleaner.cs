@@ -105,7 +105,7 @@ namespace Solrovan.Plugins.ScheduledTasks
                     }
                     catch (Exception ex)
                     {
-                        inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.eltError);
+                        inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
                     }
                 }
 
@@ -138,7 +138,7 @@ namespace Solrovan.Plugins.ScheduledTasks
                 if (deletedCount > 0)
                 {
                     inLog.Append(LogEventID, "DoCleaner", string.Format("Deleted {0} files of {1:N0} KBytes.", deletedCount, deletedVolume / 1024),
-                        EVT_LOG_TYPE.eltAny);
+                        EVT_LOG_TYPE.DL_TEXT);
                 }
 
                 if (!args.DeleteEmptyFolders) return;
@@ -168,28 +168,28 @@ namespace Solrovan.Plugins.ScheduledTasks
                                 di.Delete();
                                 _deletedFolders++;
                                 inLog.Append(LogEventID_Detail, "DoCleaner_Detail", 
-                                    string.Format("Empty sub folder {0} deleted.",di.FullName), EVT_LOG_TYPE.eltAny);
+                                    string.Format("Empty sub folder {0} deleted.",di.FullName), EVT_LOG_TYPE.DL_TEXT);
                             }
                             catch(Exception ex2)
                             {
                                 inLog.Append(LogEventID, "DoCleaner", 
-                                   string.Format("Sub folder {0} delete failed.", di.FullName), EVT_LOG_TYPE.eltAny);
-                                inLog.Append(LogEventID, "DoCleaner", ex2.ToString(), EVT_LOG_TYPE.eltAny);
+                                   string.Format("Sub folder {0} delete failed.", di.FullName), EVT_LOG_TYPE.DL_TEXT);
+                                inLog.Append(LogEventID, "DoCleaner", ex2.ToString(), EVT_LOG_TYPE.DL_TEXT);
                             }
                         }
                     }
                     catch (Exception ex_deleteSub)
                     {
                         inLog.Append(LogEventID, "DoCleaner", 
-                                   string.Format("Failed to query sub folder {0} contents.", di.FullName), EVT_LOG_TYPE.eltAny);
-                        inLog.Append(LogEventID, "DoCleaner", ex_deleteSub.ToString(), EVT_LOG_TYPE.eltAny);
+                                   string.Format("Failed to query sub folder {0} contents.", di.FullName), EVT_LOG_TYPE.DL_TEXT);
+                        inLog.Append(LogEventID, "DoCleaner", ex_deleteSub.ToString(), EVT_LOG_TYPE.DL_TEXT);
                     }
                 }
                 if (_deletedFolders > 0)
                 {
                     inLog.Append(LogEventID, "DoCleaner", 
                                string.Format("Deleted {0} empty sub folders.", _deletedFolders), 
-                                EVT_LOG_TYPE.eltAny);
+                                EVT_LOG_TYPE.DL_TEXT);
                 }
             }
             finally
@@ -239,11 +239,11 @@ namespace Solrovan.Plugins.ScheduledTasks
                 // IO errors log only the message, and other errors log the full exception. In both
                 // cases that folder's remaining masks are skipped, but subfolders already scanned
                 // keep their results.
-                inLog.Append(LogEventID, "DoCleaner", ex.Message, EVT_LOG_TYPE.eltAny);
+                inLog.Append(LogEventID, "DoCleaner", ex.Message, EVT_LOG_TYPE.DL_TEXT);
             }
             catch (Exception ex)
             {
-                inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.eltError);
+                inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -311,7 +311,7 @@ namespace Solrovan.Plugins.ScheduledTasks
                     DeleteFile(fi);
                     inLog.Append(LogEventID_Detail, "DoCleaner_Detail",
                         string.Format("File {0} size {1:N0} KBytes is deleted for exceeding the maximum amount of memory {2} > {3}.",
-                        fi.FullName, size / 1024, folder_summ_size, maxFolderSize), EVT_LOG_TYPE.eltAny);
+                        fi.FullName, size / 1024, folder_summ_size, maxFolderSize), EVT_LOG_TYPE.DL_TEXT);
                     // The total is reduced only after a successful delete. A file that fails to
                     // delete still counts toward the folder size, and the loop moves on to an
                     // older timestamp.
@@ -322,8 +322,8 @@ namespace Solrovan.Plugins.ScheduledTasks
                 }
                 catch (Exception ex)
                 {
-                    inLog.Append(LogEventID, "DoCleaner", string.Format("File {0} delete failed.", fi.FullName), EVT_LOG_TYPE.eltAny);
-                    inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.eltAny);
+                    inLog.Append(LogEventID, "DoCleaner", string.Format("File {0} delete failed.", fi.FullName), EVT_LOG_TYPE.DL_TEXT);
+                    inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.DL_TEXT);
                 }
                 // The pause between deletions spreads the IO load. For example, 1,000 files add
                 // about 10 seconds.
@@ -351,7 +351,7 @@ namespace Solrovan.Plugins.ScheduledTasks
                     }
                     catch (Exception ex_delete)
                     {
-                        inLog.Append(LogEventID, "DoCleaner", string.Format("File {0} delete failed.", file.FullName), EVT_LOG_TYPE.eltAny);
+                        inLog.Append(LogEventID, "DoCleaner", string.Format("File {0} delete failed.", file.FullName), EVT_LOG_TYPE.DL_TEXT);
                         // The exception is rethrown to the outer catch, which logs it. isDelete
                         // stays false, so the finally block treats the file as kept.
                         throw ex_delete;
@@ -359,13 +359,13 @@ namespace Solrovan.Plugins.ScheduledTasks
 
                     inLog.Append(LogEventID_Detail, "DoCleaner_Detail", 
                         string.Format("File {0} size {1:N0} KBytes is deleted. Total days {2:N3} >= {3:N3}.",
-                        file.FullName, fsize/1024, seconds, Convert.ToDouble(args.LimitByDays)), EVT_LOG_TYPE.eltAny);
+                        file.FullName, fsize/1024, seconds, Convert.ToDouble(args.LimitByDays)), EVT_LOG_TYPE.DL_TEXT);
                     isDelete = true;
                 }
             }
             catch (Exception ex)
             {
-                inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.eltError);
+                inLog.Append(LogEventID, "DoCleaner", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
             finally
             {
@@ -412,7 +412,7 @@ namespace Solrovan.Plugins.ScheduledTasks
 
         #region FolderCleaner types
 
-        [System.ComponentModel.Editor(typeof(SolroVan.Win_Utility.FolderCleanerEditor), typeof(System.Windows.Forms.UserControl))]
+        [System.ComponentModel.Editor(typeof(FolderCleanerEditor), typeof(System.Windows.Forms.UserControl))]
         public class FolderCleanerArgs : IVCSerializable, IVCDeserializable, ICloneable, IValidable
         {
             public FolderCleanerArgs()

@@ -11,5 +11,6 @@ namespace Solrovan
         Error,
         Fail,
         Cancelled,
+        Undefined,
     }
 }

@@ -307,14 +307,14 @@ namespace Scheduler
             if (_mailSender == null)
             {
                 Solrovan.Sys.DebugLog.DoDbgLog("TaskScheduler+", nameof(TaskNotify), "IEmailSender is null",
-                    Solrovan.Sys.EVT_LOG_TYPE.EVT_S_TEST);
+                    Solrovan.Sys.EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
             if (settings == null)
             {
                 Solrovan.Sys.DebugLog.DoDbgLog("TaskScheduler+", nameof(TaskNotify), "TaskSettings is null",
-                    Solrovan.Sys.EVT_LOG_TYPE.EVT_S_TEST);
+                    Solrovan.Sys.EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -445,7 +445,7 @@ namespace Scheduler
             // result value falls through to null, so no mail is sent.
             switch (result)
             {
-                case Solrovan.ActionResult.Failed:
+                case Solrovan.ActionResult.Fail:
                     if (!send_on_failed)
                         return null;
 
@@ -454,27 +454,27 @@ namespace Scheduler
                     if (String.IsNullOrEmpty(settings.MailAddressOnFail))
                     {
                         Solrovan.Sys.DebugLog.DoDbgLog("TaskScheduler+", nameof(TaskNotify), "Sending failed mail is enabled, but no address is specified.",
-                    Solrovan.Sys.EVT_LOG_TYPE.EVT_S_TEST);
+                    Solrovan.Sys.EVT_LOG_TYPE.DL_TEXT);
                         return null;
                     }
                     return settings.MailAddressOnFail;
-                case Solrovan.ActionResult.Succeeded:
+                case Solrovan.ActionResult.Success:
                     if (!send_on_success)
                         return null;
                     if (String.IsNullOrEmpty(settings.MailAddressOnSuccess))
                     {
                         Solrovan.Sys.DebugLog.DoDbgLog("TaskScheduler+", nameof(TaskNotify), "Sending success mail is enabled, but no address is specified.",
-                   Solrovan.Sys.EVT_LOG_TYPE.EVT_S_TEST);
+                   Solrovan.Sys.EVT_LOG_TYPE.DL_TEXT);
                         return null;
                     }
                     return settings.MailAddressOnSuccess;
-                case Solrovan.ActionResult.CompletedWithoutEffect:
+                case Solrovan.ActionResult.SuccessWithoutEffect:
                     if (!send_on_without_effect)
                         return null;
                     if (String.IsNullOrEmpty(settings.MailAddressOnWithoutEffect))
                     {
                         Solrovan.Sys.DebugLog.DoDbgLog("TaskScheduler+", nameof(TaskNotify), "Sending without effect mail is enabled, but no address is specified.",
-                  Solrovan.Sys.EVT_LOG_TYPE.EVT_S_TEST);
+                  Solrovan.Sys.EVT_LOG_TYPE.DL_TEXT);
                         return null;
                     }
                     return settings.MailAddressOnWithoutEffect;

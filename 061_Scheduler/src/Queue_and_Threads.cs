@@ -93,9 +93,9 @@ namespace Scheduler
 
         private void ThreadBody()
         {
-            Sys.DebugLog.DoDbgLog("Task thread", "Managed thread started", string.Format("ID={0}", Thread.CurrentThread.ManagedThreadId), Sys.EVT_LOG_TYPE.Info);
+            Sys.DebugLog.DoDbgLog("Task thread", "Managed thread started", string.Format("ID={0}", Thread.CurrentThread.ManagedThreadId), Sys.EVT_LOG_TYPE.DL_OK);
             ThreadAction();
-            Sys.DebugLog.DoDbgLog("Task thread", "Managed thread ended", string.Format("ID={0}", Thread.CurrentThread.ManagedThreadId), Sys.EVT_LOG_TYPE.Info);
+            Sys.DebugLog.DoDbgLog("Task thread", "Managed thread ended", string.Format("ID={0}", Thread.CurrentThread.ManagedThreadId), Sys.EVT_LOG_TYPE.DL_OK);
         }
         private void ThreadAction()
         {
@@ -132,7 +132,7 @@ namespace Scheduler
                 // Handle index i maps to TaskEvents[i-1]; an action that throws is logged and the
                 // loop keeps running.
                 try { TaskEvents[wakeup_event_index - 1].Act(); }
-                catch (Exception ex) { Sys.DebugLog.DoDbgLog("Task thread", "Managed thread action exception", string.Format("ID={0}, Action{1}, Exception:{2}", Thread.CurrentThread.ManagedThreadId, TaskEvents[wakeup_event_index - 1].Act.GetType().ToString(), ex.ToString()), Sys.EVT_LOG_TYPE.Info); }
+                catch (Exception ex) { Sys.DebugLog.DoDbgLog("Task thread", "Managed thread action exception", string.Format("ID={0}, Action{1}, Exception:{2}", Thread.CurrentThread.ManagedThreadId, TaskEvents[wakeup_event_index - 1].Act.GetType().ToString(), ex.ToString()), Sys.EVT_LOG_TYPE.DL_OK); }
             }
         }
         public bool TryStop(TimeSpan wait)

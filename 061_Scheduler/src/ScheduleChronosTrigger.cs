@@ -4,7 +4,6 @@ using Solrovan;
 using Solrovan.Sys;
 using System.Collections.Generic;
 using System.Linq;
-using Solrovan.Actions.EventArgs;
 using NetHelpers;
 using D3API.Common.ValueContainer;
 
@@ -61,7 +60,7 @@ namespace Scheduler
 		}
 		void Log(string text)
 		{
-			DebugLog.DoDbgLog("ScheduleChronosTrigger", UID, text, EVT_LOG_TYPE.NONE);
+			DebugLog.DoDbgLog("ScheduleChronosTrigger", UID, text, EVT_LOG_TYPE.DL_NONE);
 		}
 
 		List<ImScheduled> _GetItems(DateTime req_from, DateTime req_to, bool prehistory)

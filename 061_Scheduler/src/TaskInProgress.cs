@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using Solrovan.Actions;
 
 namespace Scheduler
 {
@@ -137,7 +138,7 @@ namespace Scheduler
                 else
                     status_line += ", msg: " + new_msg;
             }
-            Sys.DebugLog.DoDbgLog("TaskScheduler", failed ? "Task step failed" : "Task step", status_line, failed ? Solrovan.Sys.EVT_LOG_TYPE.Error : Sys.EVT_LOG_TYPE.Info);
+            Sys.DebugLog.DoDbgLog("TaskScheduler", failed ? "Task step failed" : "Task step", status_line, failed ? Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR : Sys.EVT_LOG_TYPE.DL_OK);
             this.SourceTask.OnStepDone(this, this.StepToDo, result);
         }
         protected void OnEndExecution()
@@ -236,13 +237,13 @@ namespace Scheduler
         #endregion
 
         #region Diagnostics
-        public void Log(string type, Solrovan.Sys.EVT_LOG_TYPE rec_type = Solrovan.Sys.EVT_LOG_TYPE.Info)
+        public void Log(string type, Solrovan.Sys.EVT_LOG_TYPE rec_type = Solrovan.Sys.EVT_LOG_TYPE.DL_OK)
         {
             string message = string.Format("({0}) {1} ({2})", SerialNumber, SourceTaskTitle, this.SourceTaskUID);
             Sys.DebugLog.DoDbgLog("TaskScheduler", type, message, rec_type);
         }
 
-        public void Log(string type, string text, Solrovan.Sys.EVT_LOG_TYPE rec_type = Solrovan.Sys.EVT_LOG_TYPE.Info)
+        public void Log(string type, string text, Solrovan.Sys.EVT_LOG_TYPE rec_type = Solrovan.Sys.EVT_LOG_TYPE.DL_OK)
         {
             string message = string.Format("({0}) {1} ({2}) {3}", SerialNumber, SourceTaskTitle, this.SourceTaskUID, text);
             Sys.DebugLog.DoDbgLog("TaskScheduler", type, message, rec_type);

@@ -14,13 +14,11 @@ namespace Scheduler
     using Solrovan.Sys;
 
     using D3API.Common.Plugin;
-    using Scheduler.Properties;
     using D3API.Common.Generic;
     using D3API;
     using System.Threading;
     using D3API.Common.Forms;
     using D3API.Common.Window;
-    using D3API.Common.Logging;
     using Solrovan.ValueSafe;
     using TaskProgressIndication.Helpers;
     using D3API.Common.Helpers;
@@ -359,7 +357,7 @@ namespace Scheduler
                     MainThreadSubscription = EventManager.Connect(this, "MAIN_THREAD");
                     // Scheduling does not start here. It starts when SYS_INIT_COMPLETE arrives, so
                     // triggers and actions are loaded only after the system has finished starting.
-                    MainThreadSubscription.Subscribe("SYS_INIT_COMPLETE");
+                    MainThreadSubscription.Subscribe("SYS_INIT_COMPLETE", null, null);
                     PersistSite = this.Site as IPluginSitePersist;
                 }
             }
@@ -406,7 +404,7 @@ namespace Scheduler
                     // so handlers that use MainForm assume the dialog is showing.
                     this.MainForm = form;
 
-                    WindowStateData.LoadWndState(form, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\MainForm");
+                    WindowStateData.LoadWndState(form, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\MainForm");
 
                     this.MainForm.AddButton(Scheduler.Properties.Scheduler.txt_Add, DialogResult.None, this.OnAddNewTask, true, false);
                     this.MainForm.AddButton(Scheduler.Properties.Scheduler.txt_Edit, DialogResult.None, this.OnEditTask, true, true);
@@ -421,7 +419,7 @@ namespace Scheduler
 
                     this.MainForm.ShowDialog();
 
-                    WindowStateData.SaveWndState(form, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\MainForm");
+                    WindowStateData.SaveWndState(form, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\MainForm");
 
                     tmr.Stop();
                     tmr.Dispose();
@@ -454,11 +452,11 @@ namespace Scheduler
 
                 editor.ExternalBtnText = Scheduler.Properties.Scheduler.btn_SetUpMail;
 
-                WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TaskForm");
+                WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TaskForm");
 
                 DialogResult res = editor.ShowDialog();
 
-                WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TaskForm");
+                WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TaskForm");
 
                 // On cancel the new task is discarded and never added to the list.
                 if (res != DialogResult.OK)
@@ -552,11 +550,11 @@ namespace Scheduler
                           };
                     editor.ExternalBtnText = Scheduler.Properties.Scheduler.btn_SetUpMail;
 
-                    WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TaskForm");
+                    WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TaskForm");
 
                     DialogResult res = editor.ShowDialog();
 
-                    WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TaskForm");
+                    WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TaskForm");
 
                     if (res != DialogResult.OK)
                         return;
@@ -606,7 +604,7 @@ namespace Scheduler
 
         private void ShowProgress()
         {
-            TaskProgressHelper.ShowProgressWindow(Manager.ProgressBatch, PersistSite.GetSettingsNode(SettingsScope.Computer).CreateNode("TaskProgressWnd", ""));
+            TaskProgressHelper.ShowProgressWindow(Manager.ProgressBatch, PersistSite.GetSettingsNode(SettingsScope.PluginPersonal).CreateNode("TaskProgressWnd", ""));
         }
 
         private void HideProgress()
@@ -632,7 +630,7 @@ namespace Scheduler
             {
                 return;
             }
-            TaskProgressHelper.ShowProgressWindow(Manager.ProgressBatch, PersistSite.GetSettingsNode(SettingsScope.Computer).CreateNode("TaskProgressWnd", ""));
+            TaskProgressHelper.ShowProgressWindow(Manager.ProgressBatch, PersistSite.GetSettingsNode(SettingsScope.PluginPersonal).CreateNode("TaskProgressWnd", ""));
             // true is passed so the task starts even though no real trigger fired.
             sel.OnTrigger(ti, true);
         }
@@ -665,11 +663,11 @@ namespace Scheduler
                 trgform.AddButton(Scheduler.Properties.Scheduler.txt_Apply, DialogResult.OK, null, true, true);
                 trgform.AddButton(Scheduler.Properties.Scheduler.txt_Cancel, DialogResult.Cancel, null, false, false);
 
-                WindowStateData.LoadWndState(trgform, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerList");
+                WindowStateData.LoadWndState(trgform, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerList");
 
                 DialogResult res = trgform.ShowDialog(form);
 
-                WindowStateData.SaveWndState(trgform, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerList");
+                WindowStateData.SaveWndState(trgform, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerList");
 
                 if (res != DialogResult.OK)
                     return;
@@ -734,11 +732,11 @@ namespace Scheduler
                                 this.OnSelectTriggerFactoryToAdd, true, true);
                 fact_select_form.AddButton(Scheduler.Properties.Scheduler.txt_Cancel, DialogResult.Cancel, null, false, false);
 
-                WindowStateData.LoadWndState(fact_select_form, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerFactoryList");
+                WindowStateData.LoadWndState(fact_select_form, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerFactoryList");
 
                 DialogResult res = fact_select_form.ShowDialog(this.TriggerForm);
 
-                WindowStateData.SaveWndState(fact_select_form, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerFactoryList");
+                WindowStateData.SaveWndState(fact_select_form, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerFactoryList");
 
                 if (res != DialogResult.OK)
                     return;
@@ -762,11 +760,11 @@ namespace Scheduler
                     editor.PropBoxTitle = Scheduler.Properties.Scheduler.msg_PropertiesOfTrigger;
                     editor.NameValidator = ValidateNewTriggerName;
 
-                    WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerProp");
+                    WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerProp");
 
                     DialogResult res = editor.ShowDialog(this.TriggerForm);
 
-                    WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerProp");
+                    WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerProp");
 
                     // On cancel the created trigger is dropped and never added to the running
                     // list.
@@ -835,11 +833,11 @@ namespace Scheduler
                     editor.PropBoxTitle = Properties.Scheduler.msg_PropertiesOfTrigger;
                     editor.NameValidator = ValidateRenameTriggerName;
 
-                    WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerProp");
+                    WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerProp");
 
                     DialogResult res = editor.ShowDialog(this.TriggerForm);
 
-                    WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerProp");
+                    WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerProp");
 
                     if (res != DialogResult.OK)
                         return;
@@ -930,11 +928,11 @@ namespace Scheduler
                     TriggerForm.AddButton(Scheduler.Properties.Scheduler.txt_Delete, DialogResult.None, this.OnDeleteTrigger, true, false);
                     TriggerForm.AddButton(Scheduler.Properties.Scheduler.txt_Close, DialogResult.Cancel, null, false, false);
 
-                    WindowStateData.LoadWndState(TriggerForm, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerManager");
+                    WindowStateData.LoadWndState(TriggerForm, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerManager");
 
                     TriggerForm.ShowDialog();
 
-                    WindowStateData.SaveWndState(TriggerForm, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TriggerManager");
+                    WindowStateData.SaveWndState(TriggerForm, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TriggerManager");
                 }
             }
             finally
@@ -964,7 +962,7 @@ namespace Scheduler
                 }
                 catch (Exception e)
                 {
-                    DebugLog.DoDbgLog(DebugStream, this.GetType().ToString(), string.Format("Extender {0} failed to get actions.Exception:{1}", x.GetType(), e.ToString()), EVT_LOG_TYPE.TRACE);
+                    DebugLog.DoDbgLog(DebugStream, this.GetType().ToString(), string.Format("Extender {0} failed to get actions.Exception:{1}", x.GetType(), e.ToString()), EVT_LOG_TYPE.DL_TEXT);
                     continue;
                 }
                 if (list != null)
@@ -1026,7 +1024,7 @@ namespace Scheduler
             GetAvailableTasks();
             BuildAvailableTriggerFactories();
             this.LoadState();
-            DebugLog.DoDbgLog(DebugStream, "RunTaskScheduling", "Settings are loaded", EVT_LOG_TYPE.ALWAYS);
+            DebugLog.DoDbgLog(DebugStream, "RunTaskScheduling", "Settings are loaded", EVT_LOG_TYPE.DL_TEXT);
         }
 
         private void LoadState()
@@ -1034,7 +1032,7 @@ namespace Scheduler
             IPluginSitePersist pers = this.Site as IPluginSitePersist;
             if (pers != null)
             {
-                IValueContainer c = pers.GetSettingsNode(SettingsScope.Computer);
+                IValueContainer c = pers.GetSettingsNode(SettingsScope.PluginPersonal);
                 if (c != null)
                     LoadState(c);
             }
@@ -1162,7 +1160,7 @@ namespace Scheduler
             IPluginSitePersist pers = this.Site as IPluginSitePersist;
             if (pers != null)
             {
-                IValueContainer c = pers.GetSettingsNode(SettingsScope.Computer);
+                IValueContainer c = pers.GetSettingsNode(SettingsScope.PluginPersonal);
                 if (c != null)
                 {
                     SaveState(c);
@@ -1198,7 +1196,7 @@ namespace Scheduler
                     IValueContainer x = trc.CreateNode("TriggerParams");
                     try
                     {
-                        ser.SaveTo(x);
+                        ser.SaveTo(x, null);
                     }
                     catch (Exception e)
                     {
@@ -1214,13 +1212,13 @@ namespace Scheduler
             foreach (ScheduledTask task in _ScheduledTasks)
             {
                 tst = tsnode.CreateNode(task.UID);
-                task.SaveTo(tst);
+                task.SaveTo(tst, null);
             }
         }
 
         internal void RunTask(TaskInProgress task)
         {
-            task.Log("Task scheduled", EVT_LOG_TYPE.ALWAYS);
+            task.Log("Task scheduled", EVT_LOG_TYPE.DL_TEXT);
             // Parallel tasks each get their own thread carrying the caller's culture; others go
             // into the one sequential queue.
             if (task.IsParallel)
@@ -1551,11 +1549,11 @@ namespace Scheduler
                     steps.AddButton("OK", DialogResult.OK, null, false, false);
                     steps.AddButton(Scheduler.Properties.Scheduler.txt_Cancel, DialogResult.Cancel, null, false, false);
 
-                    WindowStateData.LoadWndState(steps, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TaskSteps");
+                    WindowStateData.LoadWndState(steps, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TaskSteps");
 
                     DialogResult res = steps.ShowDialog();
 
-                    WindowStateData.SaveWndState(steps, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\TaskSteps");
+                    WindowStateData.SaveWndState(steps, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\TaskSteps");
 
                     if (res != DialogResult.OK)
                         return;
@@ -1589,11 +1587,11 @@ namespace Scheduler
                 dlg.AddButton(Scheduler.Properties.Scheduler.txt_Select, DialogResult.None, this.OnSelectTaskToAdd, true, true);
                 dlg.AddButton(Scheduler.Properties.Scheduler.txt_Cancel, DialogResult.Cancel, null, false, false);
 
-                WindowStateData.LoadWndState(dlg, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\ActionList");
+                WindowStateData.LoadWndState(dlg, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\ActionList");
 
                 DialogResult res = dlg.ShowDialog();
 
-                WindowStateData.SaveWndState(dlg, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\ActionList");
+                WindowStateData.SaveWndState(dlg, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\ActionList");
 
                 if (res != DialogResult.OK)
                     return;
@@ -1611,11 +1609,11 @@ namespace Scheduler
                 editor.PropBoxTitle = string.Format(Properties.Scheduler.txt_PropertiesOfFormat, editor.Text);
                 editor.NameValidator = ValidateStepName;
 
-                WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\StepProp");
+                WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\StepProp");
 
                 DialogResult res = editor.ShowDialog(steps);
 
-                WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\StepProp");
+                WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\StepProp");
 
                 if (res != DialogResult.OK)
                     return;
@@ -1680,11 +1678,11 @@ namespace Scheduler
                 };
                 editor.TitleValue = step.Title;
 
-                WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\StepProp");
+                WindowStateData.LoadWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\StepProp");
 
                 DialogResult resoffc = editor.ShowDialog();
 
-                WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.Computer), @"WndStates\StepProp");
+                WindowStateData.SaveWndState(editor, this.PersistSite.GetSettingsNode(SettingsScope.PluginPersonal), @"WndStates\StepProp");
 
                 if (resoffc != DialogResult.OK)
                     return;

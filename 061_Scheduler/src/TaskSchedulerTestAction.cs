@@ -27,7 +27,7 @@ public class TaskSchedulerTestAction : BasePlugin, IActionExtender
     }
     void TestAction1(IAction act, object obj, object param)
     {
-        DebugLog.DoDbgLog("Main", "TestAct1", "Test task", Solrovan.Sys.EVT_LOG_TYPE.Warning);
+        DebugLog.DoDbgLog("Main", "TestAct1", "Test task", Solrovan.Sys.EVT_LOG_TYPE.DL_WARN);
     }
     void TestAction2(IAction act, object obj, object param, IProgressCallback ipc)
     {
@@ -39,7 +39,7 @@ public class TaskSchedulerTestAction : BasePlugin, IActionExtender
         // The action makes its own cancellable object, so only this proxy's IsCancelled decides
         // when the loop stops.
         pcp.Cancellable = new CancellableImpl();
-        DebugLog.DoDbgLog("Main", "TestAct2", args.ErrorLogMessageText + ":START", EVT_LOG_TYPE.Error);
+        DebugLog.DoDbgLog("Main", "TestAct2", args.ErrorLogMessageText + ":START", EVT_LOG_TYPE.DL_ERROR);
         int elapsed = 0;
         while (elapsed < args.TaskDuration_millisec)
         {
@@ -47,13 +47,13 @@ public class TaskSchedulerTestAction : BasePlugin, IActionExtender
             Thread.Sleep(dt);
             if (pcp.IsCancelled())
             {
-                DebugLog.DoDbgLog("Main", "TestAct2", "Cancelled by user!", EVT_LOG_TYPE.Error);
+                DebugLog.DoDbgLog("Main", "TestAct2", "Cancelled by user!", EVT_LOG_TYPE.DL_ERROR);
                 break;
             }
             elapsed += dt;
             pcp.Position = elapsed;
         }
-        DebugLog.DoDbgLog("Main", "TestAct2", args.ErrorLogMessageText + ":END", EVT_LOG_TYPE.Error);
+        DebugLog.DoDbgLog("Main", "TestAct2", args.ErrorLogMessageText + ":END", EVT_LOG_TYPE.DL_ERROR);
         // Always throws, even on success, to pass the configured result and message back to the
         // scheduler.
         throw new ActionResultException(args.TaskResult, args.ErrorLogMessageText, null);
@@ -67,11 +67,11 @@ public class TaskSchedulerTestAction : BasePlugin, IActionExtender
     void TestAction3(IAction act, object obj, object param)
     {
         TaskSchedulerTestActionArgs args = (TaskSchedulerTestActionArgs)param;
-        DebugLog.DoDbgLog("Main", "TestAct3", args.ErrorLogMessageText + ":START", EVT_LOG_TYPE.Error);
+        DebugLog.DoDbgLog("Main", "TestAct3", args.ErrorLogMessageText + ":START", EVT_LOG_TYPE.DL_ERROR);
         // Sleeps without a progress callback, so this action cannot be cancelled and blocks the
         // main thread for the whole duration.
         Thread.Sleep(args.TaskDuration_millisec);
-        DebugLog.DoDbgLog("Main", "TestAct3", args.ErrorLogMessageText + ":END", EVT_LOG_TYPE.Error);
+        DebugLog.DoDbgLog("Main", "TestAct3", args.ErrorLogMessageText + ":END", EVT_LOG_TYPE.DL_ERROR);
     }
 
     ICloneable CreateTestArgs(IAction act)
@@ -92,9 +92,9 @@ public class TaskSchedulerTestAction : BasePlugin, IActionExtender
         {
             // The default "Test task" applies only when the key is missing; a new instance made by
             // the constructor starts with an empty text.
-            this.ErrorLogMessageText = VCLoader.Load<string>(src, "ErrorLogMessageText", "Test task");
-            this.TaskDuration_millisec = VCLoader.Load<int>(src, "TaskDuration_millisec", 0);
-            this.TaskResult = (ActionResult)VCLoader.Load<int>(src, "TaskResult", (int)ActionResult.Success);
+            this.ErrorLogMessageText = VCLoader.Load(src, "ErrorLogMessageText", "Test task");
+            this.TaskDuration_millisec = VCLoader.Load(src, "TaskDuration_millisec", 0);
+            this.TaskResult = (ActionResult)VCLoader.Load(src, "TaskResult", (int)ActionResult.Success);
         }
         public virtual void SaveTo(IValueContainer src, ISerializeOptions opt)
         {

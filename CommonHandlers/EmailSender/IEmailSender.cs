@@ -1,3 +1,4 @@
+using System;
 using System.Net.Mail;
 using System.Threading;
 
@@ -52,6 +53,30 @@ namespace CommonHandlers.EmailSender
             var msg = new MailMessage { From = new MailAddress(server_params.MailAddressFrom), Subject = subject, Body = body };
             msg.To.Add(to);
             sender.SendMail(msg, SendType.Queued, CancellationToken.None);
+        }
+
+        /// <summary>
+        /// Sends a mail at once, on the caller's thread, from the configured sender address to the given addresses.
+        /// </summary>
+        public static void SendBlocking(this IEmailSender sender, string to, string subject, string body, CancellationToken ct)
+        {
+            var server_params = sender.ServerParams;
+            if (server_params == null || !server_params.ValidToUse)
+                throw new InvalidOperationException("The SMTP server parameters are not set.");
+
+            var msg = new MailMessage { From = new MailAddress(server_params.MailAddressFrom), Subject = subject, Body = body };
+            to.SetRecepientsInMsg(msg);
+            sender.SendMail(msg, SendType.Immediate, ct);
+        }
+
+        /// <summary>
+        /// Adds the addresses of a list (comma or semicolon separated) to the mail's recipients; true when it has any.
+        /// </summary>
+        public static bool SetRecepientsInMsg(this string addresses, MailMessage msg)
+        {
+            foreach (string address in addresses.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                msg.To.Add(address.Trim());
+            return msg.To.Count > 0;
         }
 
         /// <summary>

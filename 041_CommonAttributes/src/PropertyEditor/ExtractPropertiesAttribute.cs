@@ -83,7 +83,7 @@ namespace CommonAttributes.PropertyEditor
     public ExtractPropertiesAttribute(
       string postfixPropertiesResourceKey,
       Type resourceType,
-      UsageContextEnum _context )
+      UsageContextEnum _context = UsageContextEnum.AnyUsage )
       : base( postfixPropertiesResourceKey, resourceType )
     {
       UsageContext = _context;

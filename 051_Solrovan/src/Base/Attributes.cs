@@ -9,7 +9,7 @@ namespace Solrovan.Base
         /// Uses only the first custom attribute on the enum field. Values with no matching field,
         /// including combined flags or null, return "Unknown" through the catch.
         /// </summary>
-        public static string GetEnumDescription(object obj)
+        public static string GetEnumDescription(this object obj)
         {
             try
             {

@@ -458,6 +458,14 @@ public class ExtensionPoint : IExtensionPoint
 		}
 	}
 
+	/// <summary>
+	/// Calls a method of the point's interface by name on one of its extenders.
+	/// </summary>
+	internal object CallMethod(object extender, string name, object[] args)
+	{
+		return _InterfaceType.GetMethod(name).Invoke(extender, args);
+	}
+
 	public ExtensionPointInstance CreateInstance(string instance_id)
 	{
 		ExtensionPointInstance result = PluginManager.CreateExtensionPointInstance(this, instance_id);

@@ -8,6 +8,15 @@ public sealed class SpfConfiguration : ISpfConfiguration
 
 	private readonly List<AirSchedule.IScheduleInfo> schedulesInfo;
 
+	/// <summary>
+	/// The schedule folders are the ones the schedule manager has at the time of creation.
+	/// </summary>
+	public SpfConfiguration(IValueContainer shared_settings)
+	{
+		sharedSettings = shared_settings;
+		schedulesInfo = new List<AirSchedule.IScheduleInfo>(AirSchedule.ScheduleManager.GetScheduleFolders(false));
+	}
+
 	public IValueContainer GetSharedSettings()
 	{
 		IValueContainer value = sharedSettings;

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using D3API.Common.Action;
+using NJM.Model;
+using RDSDirectControl;
+using Scheduler;
+using Solrovan;
+using Solrovan.Actions;
+using Solrovan.Events;
+using Solrovan.Plugins;
+using Solrovan.Plugins.ScheduledTasks;
+using Xunit;
+
+namespace Station.Tests
+{
+    /// <summary>
+    /// The plug-ins of the sample configuration, started by the station with the event server
+    /// stand-in running.
+    /// </summary>
+    public class PluginJobsTests
+    {
+        readonly StationHost.Station _station = TestStation.Started;
+
+        internal static TaskSchedulerManager StartedScheduler()
+        {
+            var manager = TestStation.Started.KernelPlugins.Cast<object>().OfType<TaskSchedulerManager>().Single();
+            EventBus.WaitFor(() => manager.PersonalDataSafe != null, "SYS_INIT_COMPLETE reaches the task scheduler");
+            return manager;
+        }
+
+        /// <summary>An action of the ScheduledTasks extenders, as the started scheduler has collected them.</summary>
+        internal static ActionInfo ScheduledTask(string uid)
+        {
+            TaskSchedulerManager manager = StartedScheduler();
+            ActionInfo info = null;
+            EventBus.WaitFor(() =>
+            {
+                try { info = manager.GetActionByUid(uid); }
+                catch (InvalidOperationException) { }
+                return info != null;
+            }, "the scheduler has collected " + uid);
+            return info;
+        }
+
+        /// <summary>One run of a task of the given steps, as the scheduler runs it.</summary>
+        internal static TaskInProgress Run(params ActionStep[] steps)
+        {
+            var task = new ScheduledTask { Title = "Test task" };
+            foreach (ActionStep step in steps)
+                task._Settings.Steps.Add(step);
+            TaskInProgress run = TaskInProgress.Create(task);
+            run.Do();
+            return run;
+        }
+
+        /// <summary>A new folder under the tests' temporary folder, which each test run empties first.</summary>
+        internal static string TempFolder()
+        {
+            string dir = Path.Combine(TempRoot.Value, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        internal static string File(string dir, string name, int days_old, int size = 10)
+        {
+            string path = Path.Combine(dir, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            System.IO.File.WriteAllBytes(path, new byte[size]);
+            DateTime time = DateTime.Now.AddDays(-days_old);
+            System.IO.File.SetCreationTime(path, time);
+            System.IO.File.SetLastWriteTime(path, time);
+            return path;
+        }
+
+        static readonly Lazy<string> TempRoot = new Lazy<string>(() =>
+        {
+            string root = Path.Combine(Path.GetTempPath(), "station-tests");
+            if (Directory.Exists(root)) Directory.Delete(root, true);
+            return root;
+        });
+
+        [Fact]
+        public void Task_scheduler_starts_when_the_station_has_started_and_its_Service_menu_opens_the_tasks()
+        {
+            StartedScheduler();
+            var form = new StationHost.MainForm(_station);
+            var service = (ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Service");
+            Assert.Contains(service.DropDownItems.Cast<ToolStripItem>(), i => i.Text == "Scheduled tasks");
+        }
+
+        [Fact]
+        public void Folder_cleaner_task_deletes_the_files_older_than_its_limit_and_keeps_the_rest()
+        {
+            string dir = TempFolder();
+            string old_file = File(dir, "old.txt", 10);
+            string new_file = File(dir, "new.txt", 0);
+            string old_in_sub = File(dir, "sub/old.log", 10);
+            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
+            var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
+            args.Folders.Add(new FolderCleaner.FolderParams { Path = dir });
+            args.LimitByDays = 5;
+
+            TaskInProgress run = Run(new ActionStep(new ActionWithArgs(cleaner, args), NextStepCondition.Any, "Clean"));
+
+            Assert.Equal(ActionResult.Success, run.WholeTaskResult);
+            Assert.False(System.IO.File.Exists(old_file));
+            Assert.False(System.IO.File.Exists(old_in_sub));
+            Assert.True(System.IO.File.Exists(new_file));
+        }
+
+        [Fact]
+        public void Value_server_answers_GET_VALUE_with_the_value_set_before()
+        {
+            var client = new BusEndPoint("ValueTester", "NO_SUCH_EVENT");
+            client.Fire("SET_VALUE:Studio1", "ValueServer", "ON_AIR", "News");
+            client.Fire("GET_VALUE:Studio1", "ValueServer");
+
+            IEvent answer = client.Next("SET_VALUE:Studio1");
+            Assert.Equal("ValueServer", answer.Sender);
+            Assert.Equal("News", ((IValueContainer)answer).GetValue("ON_AIR"));
+        }
+
+        /// <summary>
+        /// An RDS encoder on the bus: it answers the ping and the owner requests and keeps the texts it gets.
+        /// </summary>
+        class Encoder : BusEndPoint
+        {
+            string _owner_host = "", _owner_sender = "";
+
+            public Encoder() : base("Encoder1", "*")
+            {
+                Answer = e =>
+                {
+                    var vc = (IValueContainer)e;
+                    switch (e.Type)
+                    {
+                        case "RDS_HOST_PING":
+                            Fire("RDS_HOST_PONG", e.Sender, "HOST_NAME", EventEndPointName);
+                            return false;
+                        case "RDS_SET_DIRECTOWNER":
+                            _owner_host = (string)vc.GetValue("HOST_NAME");
+                            _owner_sender = (string)vc.GetValue("SENDER_NAME");
+                            goto case "RDS_GET_DIRECTOWNER";
+                        case "RDS_GET_DIRECTOWNER":
+                            Fire("RDS_INFO_DIRECTOWNER", null, "HOST_NAME", _owner_host, "SENDER_NAME", _owner_sender);
+                            return false;
+                        case "RDS_STR":
+                        case "RDS_RT":
+                            return false;
+                    }
+                    return true;
+                };
+            }
+        }
+
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void RDS_control_finds_the_encoder_takes_control_and_sends_PS_and_RT_texts()
+        {
+            var encoder = new Encoder();
+            var extender = _station.MainMenu.Cast<object>().OfType<RDSDirectControlExtender>().Single();
+            IAction open = extender.GetActionsFor("Extenders").Single();
+            Assert.Equal("RDS Direct Control", open.Info.Title);
+
+            var steps = new Queue<Func<RDSControlDialog, bool>>(new Func<RDSControlDialog, bool>[]
+            {
+                // The encoder host comes up (told again until the extender's subscription is on the
+                // server): the extender pings it and the encoder answers.
+                dlg =>
+                {
+                    encoder.Fire("HOST_CONNECTED", null, "HOST_NAME", "Encoder1");
+                    System.Threading.Thread.Sleep(100);
+                    return encoder.Received.Any(e => e.Type == "RDS_HOST_PING");
+                },
+                dlg => Find<Button>(dlg, "ControlTakeBtn").Enabled,
+                dlg => { Find<Button>(dlg, "ControlTakeBtn").PerformClick(); return true; },
+                dlg => Find<Panel>(dlg, "CommandsPanel").Enabled,
+                dlg =>
+                {
+                    Find<TextBox>(dlg, "PSText1TB").Text = "RADIO 1";
+                    Find<TextBox>(dlg, "PSText3TB").Text = "NEWS";
+                    Find<NumericUpDown>(dlg, "PSDurationUD").Value = 1;
+                    Find<NumericUpDown>(dlg, "PSRepeatUD").Value = 1;
+                    Find<NumericUpDown>(dlg, "RTDurationUD").Value = 5;
+                    Find<Button>(dlg, "PSSendBtn").PerformClick();
+                    Find<TextBox>(dlg, "RTTextTB").Text = "Morning news";
+                    Find<Button>(dlg, "RTSendBtn").PerformClick();
+                    return true;
+                },
+                // The empty second line is passed over: the third comes after the first's second.
+                dlg => encoder.Received.Any(e => e.Type == "RDS_STR" && (string)((IValueContainer)e).GetValue("TXT") == "NEWS"),
+                dlg => { dlg.Close(); return true; },
+            });
+            var timer = new Timer { Interval = 50 };
+            DateTime deadline = DateTime.Now.AddSeconds(30);
+            timer.Tick += (s, e) =>
+            {
+                var dlg = Application.OpenForms.OfType<RDSControlDialog>().FirstOrDefault();
+                if (dlg == null) return;
+                if (DateTime.Now > deadline) { dlg.Close(); return; }
+                if (steps.Count > 0 && steps.Peek()(dlg)) steps.Dequeue();
+            };
+            timer.Start();
+            open.Do("Extenders", null);
+            timer.Stop();
+
+            Assert.Empty(steps);
+            IEvent[] got = encoder.Received.ToArray();
+            Assert.Equal(extender.EventEndPointName, got.First(e => e.Type == "RDS_HOST_PING").Sender);
+            Assert.Equal(new[] { "RADIO 1", "NEWS" }, got.Where(e => e.Type == "RDS_STR").Select(e => ((IValueContainer)e).GetValue("TXT")).Take(2));
+            Assert.Equal("Morning news", ((IValueContainer)got.First(e => e.Type == "RDS_RT")).GetValue("TXT"));
+        }
+
+        /// <summary>The side that calls the fake player: it is told of the player's state.</summary>
+        public class PlayerStateReceiver
+        {
+            public IPlayer Player;
+            public void SetRemotePlayerState(IPlayer player) { Player = player; }
+        }
+
+        [Fact]
+        public void Fake_player_answers_a_remote_call_with_its_state()
+        {
+            // The console program with its own folder: its files, a Modules folder and the sample
+            // event setting that points at the stand-in.
+            string dir = TempFolder();
+            string base_dir = AppDomain.CurrentDomain.BaseDirectory;
+            var files = new HashSet<string> { "TestEventManager.exe", "TestEventManager.exe.config", "EventSystem.dll", "SettingsProvider.dll" };
+            var pending = new Stack<string>(new[] { "TestEventManager.exe", "EventSystem.dll", "SettingsProvider.dll" });
+            while (pending.Count > 0)
+                foreach (AssemblyName reference in Assembly.LoadFile(Path.Combine(base_dir, pending.Pop())).GetReferencedAssemblies())
+                    if (System.IO.File.Exists(Path.Combine(base_dir, reference.Name + ".dll")) && files.Add(reference.Name + ".dll"))
+                        pending.Push(reference.Name + ".dll");
+            foreach (string file in files)
+                System.IO.File.Copy(Path.Combine(base_dir, file), Path.Combine(dir, file));
+            Directory.CreateDirectory(Path.Combine(dir, "Modules"));
+            Directory.CreateDirectory(Path.Combine(dir, "SYSTEM"));
+            System.IO.File.Copy(Path.Combine(base_dir, "SYSTEM", "event_srv.xml"), Path.Combine(dir, "SYSTEM", "event_srv.xml"));
+
+            var caller = new EvtMethodCaller("NjmPlayer");
+            caller.AddKnownType(typeof(NJM.CommonNjmPlayer));
+            caller.AddKnownType(typeof(NJM.CommonJmPlayingState));
+            caller.AddKnownType(typeof(NJM.CommonPlayingButton));
+            var receiver = new PlayerStateReceiver();
+            caller.ExtEvtHandler = e => { caller.ProcessEvent((IValueContainer)e, name => receiver); return null; };
+            caller.Subscribe(EvtMethodCaller.EvtName, "NOTIFY", null, null);
+
+            var player = Process.Start(new ProcessStartInfo("mono", "TestEventManager.exe")
+            {
+                WorkingDirectory = dir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
+            });
+            try
+            {
+                // Until the player is on the bus, the calls find no receiver.
+                EventBus.WaitFor(() =>
+                {
+                    caller.VoidMethod("SJMEMC", "IPlayer", "SetPage", "Page7");
+                    caller.VoidMethod("SJMEMC", "IPlayer", "GetRemotePlayerState", "IPlayer");
+                    System.Threading.Thread.Sleep(500);
+                    return receiver.Player != null;
+                }, "the fake player's state");
+                Assert.Equal("Page7", receiver.Player.CurrentPageId);
+            }
+            finally
+            {
+                player.Kill();
+                player.WaitForExit();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using D3API.Common.Action;
+using Solrovan.Actions;
+using Solrovan.Plugins;
+
+namespace Station.Tests
+{
+    /// <summary>Started once per process by the station with its sample configuration.</summary>
+    static class TestStation
+    {
+        static readonly object Lock = new object();
+        static StationHost.Station _station;
+
+        public static StationHost.Station Started
+        {
+            get
+            {
+                lock (Lock)
+                {
+                    if (_station == null)
+                    {
+                        EventBus.Start();
+                        _station = new StationHost.Station(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg"));
+                        _station.Start();
+                        // As the program does: the main window asks the menu extenders for their actions.
+                        new StationHost.MainForm(_station);
+                    }
+                    return _station;
+                }
+            }
+        }
+    }
+
+    [Extender("MainMenu")]
+    public class TestMenuExtender : IBasePlugin, IActionExtender
+    {
+        public void SetSite(IPluginSite environment) { }
+        public void Shutdown() { }
+
+        public IEnumerable<IAction> GetActionsFor(object any_object)
+        {
+            if ((string)any_object != "Extenders") return null;
+            return new IAction[] { new DelegateAction((a, target, args) => TestWindowPlugin.MenuTarget = target, "Test.Menu", "Test menu action", "") };
+        }
+    }
+
+    /// <summary>A plug-in window of the configuration that records what the station does with it.</summary>
+    public class TestWindowPlugin : UserControl, IBasePlugin, IConfigMember, IWindowPlugin
+    {
+        public static object MenuTarget;
+        public IPluginSite Site2;
+        public readonly List<string> Lines = new List<string>();
+        public int ConfigFinishedCalls;
+        public bool ShutDown, Destroyed;
+        public bool MayClose = true;
+
+        public void SetSite(IPluginSite environment) { Site2 = environment; }
+        public void Shutdown() { ShutDown = true; }
+        public bool ProcessConfig(string[] strings) { Lines.Add(string.Join("=", strings)); return strings[0] == "caption"; }
+        public void ConfigFinished() { ConfigFinishedCalls++; }
+        public bool CreateChildWnd(object parent_window) { Solrovan.Unisex.WindowRelator.SetParent(this, parent_window); return true; }
+        public void SetWindowPosSize(int x, int y, int cx, int cy) { SetBounds(x, y, cx, cy); }
+        public void DestroyWindow() { Destroyed = true; }
+        public bool CanDestroyWindow() { return MayClose; }
+    }
+
+    public interface ITestExtender { }
+    public interface ITestFactory<T> { }
+
+    [Extender("Test.Point")]
+    public class TestExtender : IBasePlugin, ITestExtender
+    {
+        public static List<string> Log = new List<string>();
+        public void SetSite(IPluginSite environment) { Log.Add("site " + environment.UniqueId); }
+        public void Shutdown() { Log.Add("shutdown"); }
+    }
+
+    [Extender("Test.Point")]
+    public class TestExtenderOfAnotherKind : IBasePlugin
+    {
+        public void SetSite(IPluginSite environment) { }
+        public void Shutdown() { }
+    }
+
+    [Extender("Test.GenericPoint")]
+    public class TestIntFactory : IBasePlugin, ITestFactory<int>
+    {
+        public void SetSite(IPluginSite environment) { }
+        public void Shutdown() { }
+    }
+
+    public class RecordingSite : IPluginSite
+    {
+        public readonly List<string> Calls = new List<string>();
+        public object this[string index] { get { return null; } set { } }
+        public string UniqueId { get { return "test.site"; } }
+        public void OnCreatePlugin(IBasePlugin created_plugin) { Calls.Add("create " + created_plugin.GetType().Name); }
+        public void OnShutdownPlugin() { Calls.Add("shutdown"); }
+        public object Do(string method, params object[] args) { return null; }
+    }
+}
