@@ -5,7 +5,6 @@ using System.ServiceModel;
 using System.ServiceModel.Description;
 using Configurator;
 using Solrovan;
-using D3;
 using TORBEVIA.Core;
 using TORBEVIA.Settings.Base.Interfaces;
 using D3Services;

@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using Configurator;
 using Contracts;
 
-using D3;
 using TORBEVIA.Core;
 using TORBEVIA.Settings.Base.Interfaces;
 using D3Services;

@@ -55,7 +55,7 @@ namespace MdbProvider
         }
         private void SetConnection(IMdbService service)
         {
-            var connection_string = _settingsManager.D2RootNode.GetConnectionString();
+            var connection_string = D2Settings.GetConnectionString(_settingsManager.D2RootNode);
             // An empty shared connection string leaves the service's existing
             // EntityConnectionString unchanged instead of throwing in
             // CreateEntityConnectionString.

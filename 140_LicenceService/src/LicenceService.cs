@@ -1,4 +1,3 @@
-using D3;
 using TORBEVIA.Licence;
 using TORBEVIA.Licence.Base.Interfaces;
 using D3Services;

@@ -1,5 +1,4 @@
 using Configurator;
-using TORBEVIA.Core.SettingsData;
 using D3Services;
 using D3Services.Services;
 using System.Xml.Serialization;

@@ -8,8 +8,8 @@ using Xunit;
 namespace Services.Tests
 {
     /// <summary>
-    /// A service process folder laid out as 157's program folder (its output), with the test module in its Modules
-    /// folder. It is laid anew once per test run; settings start empty for each new composer.
+    /// A service process folder laid out as 157's program folder (its output, the service modules in its Modules folder),
+    /// with the test module added to its Modules folder. It is laid anew once per test run; settings start empty for each new composer.
     /// </summary>
     public static class ServiceProcess
     {
@@ -39,6 +39,8 @@ namespace Services.Tests
             Directory.CreateDirectory(Path.Combine(root, "Modules"));
             foreach (var file in Directory.GetFiles(ProgramFolder))
                 File.Copy(file, Path.Combine(root, Path.GetFileName(file)));
+            foreach (var file in Directory.GetFiles(Path.Combine(ProgramFolder, "Modules")))
+                File.Copy(file, Path.Combine(root, "Modules", Path.GetFileName(file)));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services.TestModule.dll"),
                 Path.Combine(root, "Modules", "Services.TestModule.dll"));
             return root;

@@ -81,7 +81,8 @@ namespace Services.Tests
 
         /// <summary>
         /// The start command with a sample argument, in a terminal (script gives it one, as Ctrl+C needs): the
-        /// service loader runs the program's StarterService, which creates the module's service, until Ctrl+C.
+        /// service loader runs the program's StarterService, which creates the module's service, until Ctrl+C. The
+        /// services of the run_service options are the service modules of 157's Modules folder: the licence refuses them.
         /// </summary>
         [Fact]
         public void ServicesModelProcess_RunsTheServicesOfItsArgument_UntilCtrlC()
@@ -89,7 +90,8 @@ namespace Services.Tests
             var root = ServiceProcess.Root;
             foreach (var folder in new[] { "SYSTEM", "DBG_LOG" }.Select(f => Path.Combine(root, f)).Where(Directory.Exists))
                 Directory.Delete(folder, true);
-            var start = new ProcessStartInfo("script", "-qec \"mono ServicesModelProcess.exe Meter1/hostA/8101/AudioMeterService\" /dev/null")
+            var start = new ProcessStartInfo("script", "-qec \"mono ServicesModelProcess.exe Meter1/hostA/8101/AudioMeterService" +
+                " -run_service=SettingsService{ServiceSettings:{Port:8012}} -run_service=LicenceService{ServiceSettings:{Port:8011}}\" /dev/null")
             {
                 WorkingDirectory = root,
                 UseShellExecute = false,
@@ -122,6 +124,9 @@ namespace Services.Tests
                 reader.Wait(10000);
                 Assert.Contains("Shuting down", text());
                 Assert.Contains("AudioMeterServiceHostControl", File.ReadAllText(Path.Combine(root, "SYSTEM", "ServicesModelProcess.xml")));
+                var log = string.Concat(Directory.GetFiles(Path.Combine(root, "DBG_LOG"), "*.txt").Select(File.ReadAllText));
+                Assert.Contains("Module: SettingsService DENIED by licence manager", log);
+                Assert.Contains("Module: LicenceService DENIED by licence manager", log);
             }
         }
     }

@@ -118,7 +118,7 @@ namespace D3Services
         Dispose();
         if (_debugLogStream != null)
         {
-          _debugLogStream.Write(LogLevelEnum.Warn, String.Format("{0} was not disposed!", _typeName), "Finalize");
+          _debugLogStream.Write(LogLevelEnum.Warning, String.Format("{0} was not disposed!", _typeName), "Finalize");
         }
       }
     }
