@@ -148,7 +148,7 @@ namespace D3ServiceBase
 
                 if (!flag)
                 {
-                    DebugStream.Write(LogLevelEnum.DEBUG, string.Format("Changes count = {0} expected value = {1} compare = {2}", changes, expected_count, compare), method_name);
+                    DebugStream.Write(LogLevelEnum.Debug, string.Format("Changes count = {0} expected value = {1} compare = {2}", changes, expected_count, compare), method_name);
                 }
             }
             catch (Exception ex)

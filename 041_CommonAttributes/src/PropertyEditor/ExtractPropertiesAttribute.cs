@@ -6,7 +6,8 @@ namespace CommonAttributes.PropertyEditor
   public enum ScanSameTypeBehaviors
   {
     Disable = 0,
-    DoOnce = 1
+    DoOnce = 1,
+    ExtractAll = 2
   }
 
   [Flags]
@@ -29,6 +30,15 @@ namespace CommonAttributes.PropertyEditor
     /// </summary>
     NodeView = 0x10,
     ColumnListView = 0x20,
+    /// <summary>
+    /// Contexts of the media item views (145, 146): the item editor, the schedule event list, the media property
+    /// list, the codec (file tag) properties, and read-only display.
+    /// </summary>
+    EDITOR = 0x40,
+    SCHEDULE_EVENT_LIST = 0x80,
+    MEDIA_PROPERTY_LIST = 0x100,
+    CODEC = 0x200,
+    ReadOnly = 0x400,
     /// <summary>
     /// The contexts other than the property editor: the default of a layout builder.
     /// </summary>

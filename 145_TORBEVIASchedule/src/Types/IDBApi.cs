@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using TORBEVIA.Core;
 using TORBEVIA.Media;
-using TORBEVIA.Media.Types;
-using D3Services.Base.Contracts;
+using Contracts;
 using D23API.Fields;
 
 namespace TORBEVIA.Schedule.Types

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using TORBEVIA.Core;
 using TORBEVIA.Media;
-using TORBEVIA.Media.Types;
 using D23API.Fields;
 
 namespace TORBEVIA.Schedule.Types
