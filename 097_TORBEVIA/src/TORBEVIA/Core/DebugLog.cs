@@ -402,11 +402,12 @@ namespace TORBEVIA.Core
             CancellationToken token = _cts.Token;
 		    // Raised at run time, overriding the Lowest priority set when the thread was created.
 		    Thread.CurrentThread.Priority = ThreadPriority.AboveNormal;
-		    while (!token.IsCancellationRequested)
+		    while (true)
 		    {
 				// One signal can stand for many Enqueue calls, so the inner loop drains the queue
-				// fully each time.
+				// fully each time; after the cancel it drains once more, so no record queued before it is lost.
 				_writeResetEvent.WaitOne();
+				bool stop = token.IsCancellationRequested;
 				while (true)
 				{
 					DebugLogItem dbgItem;
@@ -425,6 +426,8 @@ namespace TORBEVIA.Core
                         dbgLog.DebugLogFileStream.WriteToStream(dbgItem);
                     }
 				}
+				if (stop)
+					break;
 		    }
 
             CloseStreamWriters();
