@@ -90,6 +90,8 @@ namespace StationHost
             SolrovanEnvironment.FsImpl = engine.FileSys;
             SolrovanEnvironment.PluginManagerImpl = this;
             SolrovanEnvironment.Init();
+            // After Init: the sender logs at once when the settings hold no valid SMTP server.
+            SolrovanEnvironment.EmailSenderImpl = new Solrovan.Plugins.EmailSender.EmailSender(new SmtpSettingsReader());
             PluginManager.Init(SiteHelper.GetSettingsNode("PluginManager", SettingsScope.PluginShared));
             foreach (KeyValuePair<string, Type> point in PointTypes)
                 Points.Add(point.Key, new ExtensionPoint(point.Key, point.Value));

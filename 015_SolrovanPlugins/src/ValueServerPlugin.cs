@@ -363,9 +363,9 @@ namespace Solrovan.Plugins
                             if (valueNode == null)
                                 continue;
 
-                            // Each value goes in its own VALUE node named by its id, so the
-                            // receiver can tell values apart.
-                            IValueContainer value = ((IValueContainer)values).CreateNode("VALUE", key);
+                            // Each value goes in its own node, VALUE_<id>: CreateNode returns the
+                            // node of an existing path, so the id is part of the path.
+                            IValueContainer value = ((IValueContainer)values).CreateNode("VALUE_" + key, key);
 
                             // ID, чтобы значение можно было определить на клиентской стороне
                             value.SetValue("ValueId", key);

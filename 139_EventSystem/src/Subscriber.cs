@@ -1,3 +1,4 @@
+using System.Threading;
 using Solrovan.Events;
 
 namespace EventSystem
@@ -11,6 +12,8 @@ namespace EventSystem
 
         public string ThreadName;
         public bool Signed;
+        /// <summary>The context of the thread that connected as "MAIN_THREAD", where it has one.</summary>
+        public SynchronizationContext MainThread;
 
         private string EventEndPointName { get { return this.EndPoint.EventEndPointName; } }
 
@@ -26,7 +29,11 @@ namespace EventSystem
             // subscriber.
             if (received_event.Receiver != null && received_event.Receiver == this.EventEndPointName)
             {
-                this.EndPoint.OnEvent(received_event);
+                // Sent, not posted: the event counts as handled only when OnEvent has returned.
+                if (this.MainThread != null)
+                    this.MainThread.Send(e => this.EndPoint.OnEvent((IEvent)e), received_event);
+                else
+                    this.EndPoint.OnEvent(received_event);
             }
         }
     }

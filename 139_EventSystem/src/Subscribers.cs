@@ -13,7 +13,8 @@ namespace EventSystem
         /// </summary>
         public bool TryAdd(IEventEndPoint end_point, string thread_name_notification)
         {
-            return base.TryAdd(end_point.EventEndPointName, new Subscriber(end_point) { ThreadName = thread_name_notification });
+            return base.TryAdd(end_point.EventEndPointName, new Subscriber(end_point) { ThreadName = thread_name_notification,
+                MainThread = thread_name_notification == "MAIN_THREAD" ? System.Threading.SynchronizationContext.Current : null });
         }
 
         public void RaiseOnEventOnSubscribers(IEvent data_event)

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using D3API.Common.ValueContainer;
 using Solrovan.Events;
@@ -132,9 +133,9 @@ namespace EventSystem.Tests
         /// <summary>
         /// Connects the endpoint with one subscription and waits until it has gone out over a live link.
         /// </summary>
-        private IEventServerConnection Join(TestEndPoint end_point, string type)
+        private IEventServerConnection Join(TestEndPoint end_point, string type, string thread_name = "test")
         {
-            var connection = _bus.Manager.Connect(end_point, "test");
+            var connection = _bus.Manager.Connect(end_point, thread_name);
             connection.Subscribe(type, null, null);
             var deadline = DateTime.Now.AddSeconds(15);
             while (!connection.Connected && DateTime.Now < deadline)
@@ -172,6 +173,30 @@ namespace EventSystem.Tests
             Assert.Equal("TIME", reply.Type);
             Assert.Equal(12, reply.Load("HOUR", 0));
             Assert.Empty(asker.Received);
+        }
+
+        [Fact]
+        public void MainThreadEndpoint_HandlesItsEventsOnTheThreadThatConnected()
+        {
+            var studio = new TestEndPoint(Unique("Studio"));
+            Thread handled_on = null;
+            studio.Answer = e => handled_on = Thread.CurrentThread;
+            var connected = new ManualResetEvent(false);
+            // A UI thread as the station's: the WinForms context, then the message loop.
+            var ui = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                Join(studio, Unique("NEWS"), "MAIN_THREAD");
+                connected.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(connected.WaitOne(20000), "the UI thread did not connect");
+
+            // The ASK is answered once the endpoint has handled the event.
+            Assert.NotNull(_bus.Manager.SendEvent(Create("CUE", "Desk", studio.EventEndPointName)));
+            Assert.Same(ui, handled_on);
         }
 
         [Fact]

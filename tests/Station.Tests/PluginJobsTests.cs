@@ -94,6 +94,25 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Task_scheduler_switches_a_trigger_paused_after_the_start_on_when_its_pause_is_over()
+        {
+            TaskSchedulerManager manager = StartedScheduler();
+            EventBus.WaitFor(() => manager.AvailableTriggerFactories != null, "the scheduler has collected its trigger factories");
+            ITriggerFactory schedule = manager.AvailableTriggerFactories.Single(f => f.Factory is ScheduleFactory).Factory;
+            ITrigger trigger = schedule.CreateTrigger("PausedTrigger");
+            // As LoadState keeps a trigger whose pause after the program start is not over.
+            manager.AddTrigger(trigger, schedule, "PausedTrigger", "Paused").DelayedStartTime = DateTime.Now.AddSeconds(1);
+            try
+            {
+                EventBus.WaitFor(() => trigger.Enabled, "the service timer switches the paused trigger on");
+            }
+            finally
+            {
+                manager.DeleteTrigger(trigger);
+            }
+        }
+
+        [Fact]
         public void Folder_cleaner_task_deletes_the_files_older_than_its_limit_and_keeps_the_rest()
         {
             string dir = TempFolder();
@@ -114,6 +133,32 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Task_end_mail_reaches_the_SMTP_server_of_the_station_settings()
+        {
+            var smtp = new Foundation.Tests.SmtpListener();
+            IValueContainer server = SolrovanEnvironment.ConfigurationImpl.GetSharedSettings().GetSharedSettings().CreateNode("SMTP_SERVER_PARAMS", "");
+            server.SetValue("SmtpServerAddress", smtp.Host);
+            server.SetValue("SmtpServerPort", smtp.Port);
+            server.SetValue("MailFrom", "station@localhost");
+            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
+            var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
+            args.Folders.Add(new FolderCleaner.FolderParams { Path = TempFolder() });
+            var task = new ScheduledTask { Title = "Nightly clean" };
+            task._Settings.Steps.Add(new ActionStep(new ActionWithArgs(cleaner, args), NextStepCondition.Any, "Clean"));
+            task._Settings.MailSendOnSuccess = task._Settings.MailSendOnWithoutEffect = true;
+            task._Settings.MailAddressOnSuccess = task._Settings.MailAddressOnWithoutEffect = "engineer@localhost";
+            task._Settings.MailSubject = "%ACTION_NAME% done";
+            task._Settings.MailBody = "%RESULT%";
+
+            TaskInProgress.Create(task).Do();
+
+            string mail;
+            Assert.True(smtp.Mails.TryTake(out mail, 20000), "no mail reached the SMTP server");
+            Assert.Contains("RCPT TO:<engineer@localhost>", mail);
+            Assert.Contains("Subject: Nightly clean done", mail);
+        }
+
+        [Fact]
         public void Value_server_answers_GET_VALUE_with_the_value_set_before()
         {
             var client = new BusEndPoint("ValueTester", "NO_SUCH_EVENT");
@@ -123,6 +168,19 @@ namespace Station.Tests
             IEvent answer = client.Next("SET_VALUE:Studio1");
             Assert.Equal("ValueServer", answer.Sender);
             Assert.Equal("News", ((IValueContainer)answer).GetValue("ON_AIR"));
+        }
+
+        [Fact]
+        public void Value_server_answers_GET_INFO_with_each_value_set_before()
+        {
+            var client = new BusEndPoint("InfoTester", "NO_SUCH_EVENT");
+            client.Fire("SET_VALUE:Studio3", "ValueServer", "ON_AIR", "News");
+            client.Fire("SET_VALUE:Studio4", "ValueServer", "ON_AIR", "Music");
+            client.Fire("GET_INFO", "ValueServer");
+
+            var info = (IValueContainer)client.Next("SET_INFO");
+            Assert.Equal("Studio3", info.FindNode("VALUE_Studio3").GetValue("ValueId"));
+            Assert.Equal("Studio4", info.FindNode("VALUE_Studio4").GetValue("ValueId"));
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace Station.Tests
             }
             client.Fire("GET_INFO", "ValueServer", "Condition", "PLAYER");
 
-            IValueContainer value = ((IValueContainer)client.Next("SET_INFO")).FindNode("VALUE");
+            IValueContainer value = ((IValueContainer)client.Next("SET_INFO")).FindNode("VALUE_With");
             Assert.Equal("With", value.GetValue("ValueId"));
             Assert.Equal(1, Convert.ToInt32(value.GetValue("StoreValue")));
         }

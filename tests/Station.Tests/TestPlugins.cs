@@ -22,10 +22,24 @@ namespace Station.Tests
                     if (_station == null)
                     {
                         EventBus.Start();
-                        _station = new StationHost.Station(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg"));
-                        _station.Start();
-                        // As the program does: the main window asks the menu extenders for their actions.
-                        new StationHost.MainForm(_station);
+                        // As the program does: its UI thread, with the WinForms context, starts the
+                        // station, makes the main window (which asks the menu extenders for their
+                        // actions) and runs the message loop.
+                        var started = new System.Threading.ManualResetEvent(false);
+                        Exception failure = null;
+                        var ui = new System.Threading.Thread(() =>
+                        {
+                            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                            var station = new StationHost.Station(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg"));
+                            try { station.Start(); new StationHost.MainForm(station); _station = station; }
+                            catch (Exception e) { failure = e; }
+                            finally { started.Set(); }
+                            Application.Run();
+                        }) { IsBackground = true };
+                        ui.SetApartmentState(System.Threading.ApartmentState.STA);
+                        ui.Start();
+                        started.WaitOne();
+                        if (failure != null) throw failure;
                     }
                     return _station;
                 }
