@@ -161,16 +161,19 @@ namespace WpfControls.Tests
         }
 
         [Fact]
-        public void BusyIndicatorEvent_ReachesSubscribers_ThroughTheAggregator()
+        public void BusyIndicatorEvent_ReachesSubscribers_ThroughTheAggregator_AndNotAFilteredOutOne()
         {
             var aggregator = new EventAggregator();
             var shown = new List<bool>();
+            var onlyShown = new List<bool>();
             aggregator.GetEvent<BusyIndicatorEvent>().Subscribe(shown.Add, ThreadOption.PublisherThread, true);
+            aggregator.GetEvent<BusyIndicatorEvent>().Subscribe(onlyShown.Add, ThreadOption.PublisherThread, true, busy => busy);
 
             aggregator.GetEvent<BusyIndicatorEvent>().Publish(true);
             aggregator.GetEvent<BusyIndicatorEvent>().Publish(false);
 
             Assert.Equal(new[] { true, false }, shown);
+            Assert.Equal(new[] { true }, onlyShown);
         }
 
         [Fact]
