@@ -4,6 +4,7 @@ using System.Xml.Linq;
 using PluginHelpers;
 using Solrovan.Events;
 using Solrovan.ManagedPlugins.Components.ParametersParser;
+using SolrovanCore.Tests;
 using Xunit;
 
 namespace SolrovanControls.Tests
@@ -112,31 +113,14 @@ namespace SolrovanControls.Tests
     using Solrovan;
     using Solrovan.ManagedPlugins.BRIBENOR;
     using Solrovan.ManagedPlugins.Plan;
-    using Solrovan.Sys;
 
     /// <summary>The plug-ins of 034 as the station host drives them.</summary>
     public class StationPluginsTests
     {
-        class EnglishStation : IConfiguration
-        {
-            public int GetCurrentCulture() { return 1033; }
-            public int CheckLicense(string license) { throw new NotSupportedException(); }
-            public string GetCurrentRootPath() { throw new NotSupportedException(); }
-            public string GetExeName() { throw new NotSupportedException(); }
-            public string GetDumpsPath() { throw new NotSupportedException(); }
-            public string GetLogsPath() { throw new NotSupportedException(); }
-            public string GetSystemPath() { throw new NotSupportedException(); }
-            public string GetAppInfo() { throw new NotSupportedException(); }
-            public void SavePrivateParameters() { throw new NotSupportedException(); }
-            public Solrovan.IValueContainer GetSettingsNode(Type type, string instance_id) { throw new NotSupportedException(); }
-            public ISpfConfiguration GetSharedSettings() { throw new NotSupportedException(); }
-            public Solrovan.IValueContainerXmlSerialize CreateValueContainer(string root_name) { throw new NotSupportedException(); }
-        }
-
         [Fact]
         public void PlansEditor_TakesTheCommutatorConfiguration_WithItsSavedColours()
         {
-            SolrovanEnvironment.ConfigurationImpl = new EnglishStation();
+            SolrovanEnvironment.ConfigurationImpl = new SolrovanEngine.EngineConfiguration();
             SolrovanEnvironment.Init();
             RecordingLog.Install();
             using (var dir = new TempFolder())
@@ -173,7 +157,7 @@ namespace SolrovanControls.Tests
         public void Dispatcher_SendsItsIndicatorSettingsToEachInfopanel()
         {
             var log = RecordingLog.Install();
-            var events = FiredEvents.Install();
+            var events = LoopbackEventManager.Install();
             var dispatcher = new Dispatcher();
 
             Assert.True(dispatcher.ProcessConfig(new[] { "infopanel", "studio-pc", "CH1,CH2" }));

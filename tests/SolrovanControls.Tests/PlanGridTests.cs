@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Solrovan.PlanGrid;
 using Solrovan.PlanGrid.RetranslationPlanGrid;
+using SolrovanCore.Tests;
 using Xunit;
 
 namespace SolrovanControls.Tests

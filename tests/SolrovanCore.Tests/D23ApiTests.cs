@@ -33,11 +33,11 @@ namespace SolrovanCore.Tests
         [Fact]
         public void CopyContainer_CopiesNodesRecursivelyAndValues()
         {
-            var from = new MemoryTree("from");
+            var from = new SolrovanEngine.ParamTree("from");
             from.SetValue("a", 1);
             from.CreateNode("child").CreateNode("grandchild").SetValue("b", "x");
 
-            var to = new MemoryTree("to");
+            var to = new SolrovanEngine.ParamTree("to");
             ValueContainerHelper.CopyContainer(from, to);
 
             Assert.Equal(1, to.GetValue("a"));

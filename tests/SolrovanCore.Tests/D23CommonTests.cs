@@ -45,7 +45,7 @@ namespace SolrovanCore.Tests
         [Fact]
         public void Load_KeepsDefaultsForMissingOrUnreadableValues()
         {
-            var config = new MemoryTree("Plugin");
+            var config = new SolrovanEngine.ParamTree("Plugin");
             config.SetValue("Mode", "third");
 
             Assert.Equal(5, VCLoader.Load(config, "Missing", 5));
@@ -58,7 +58,7 @@ namespace SolrovanCore.Tests
         [Fact]
         public void Load_ReadsInt64AsTicksAndNarrowsIntegers()
         {
-            var config = new MemoryTree("Plugin");
+            var config = new SolrovanEngine.ParamTree("Plugin");
             config.SetValue("Delay", TimeSpan.FromSeconds(3).Ticks);
             config.SetValue("When", new DateTime(2024, 1, 2).Ticks);
             config.SetValue("Offset", -5L);
@@ -109,7 +109,7 @@ namespace SolrovanCore.Tests
         public void VCSerializer_LetsSelfSavingTypesWriteAndReadThemselves()
         {
             var serializer = new VCSerializer();
-            var config = new MemoryTree("Settings");
+            var config = new SolrovanEngine.ParamTree("Settings");
             var obj = new SelfSaving { Text = "hello" };
 
             serializer.Serialize(obj, config);

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -187,10 +188,16 @@ namespace SolrovanCore.Tests
         [Fact]
         public void SolrovanEnvironment_Init_HandsTheHostImplementationsToTheFacades()
         {
-            Station.Configuration.Culture = 0x419;
-            Assert.Equal(0x419, Configuration.GetCurrentCulture());
-            Station.Configuration.Culture = 0x409;
-            Assert.Equal(0x409, Configuration.GetCurrentCulture());
+            // The engine's configuration gives the station's language as the UI culture's LCID.
+            CultureInfo ui = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(0x419);
+                Assert.Equal(0x419, Configuration.GetCurrentCulture());
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(0x409);
+                Assert.Equal(0x409, Configuration.GetCurrentCulture());
+            }
+            finally { Thread.CurrentThread.CurrentUICulture = ui; }
             Assert.Same(Station.Log, D23Environment.DebugLogImpl);
         }
 
@@ -355,7 +362,7 @@ namespace SolrovanCore.Tests
         [Fact]
         public void ScheduleBlockHelper_MapsTheFixTimeModeOntoTheBlockFlags()
         {
-            var block = new TestBlock { Flags = (uint)D23API.BlockFlags.BF_AUTO_BLOCK };
+            var block = new SolrovanEngine.ScheduleBlock { Flags = (uint)D23API.BlockFlags.BF_AUTO_BLOCK };
             var helper = new ScheduleBlockHelper(block);
 
             Assert.Equal(FixTimeModes.None, helper.FixTimeMode);
