@@ -5,8 +5,10 @@ set -euo pipefail
 cd "$(dirname "$0")"
 rm -rf TestResults
 dotnet build Suite.sln -c Release
-MONO_IOMAP=all xvfb-run -a dotnet test Suite.sln -c Release --no-build \
-  --results-directory TestResults --logger trx
+# One test project and one test collection at a time: Mono on arm64 has crashed loading types
+# while several test threads started at once.
+MONO_IOMAP=all xvfb-run -a dotnet test Suite.sln -c Release --no-build -m:1 \
+  --results-directory TestResults --logger trx -- xUnit.ParallelizeTestCollections=false
 shopt -s nullglob
 trx=(TestResults/*.trx)
 [ ${#trx[@]} -gt 0 ] || { echo "no test results"; exit 1; }
