@@ -99,7 +99,7 @@ namespace StationHost
 
         /// <summary>
         /// All named assemblies are searched for extenders before the kernel plug-ins are created;
-        /// a plug-in that fails to start is logged and left out.
+        /// a plug-in that fails to start, or that the licence check refuses, is logged and left out.
         /// </summary>
         public void Start()
         {
@@ -115,14 +115,11 @@ namespace StationHost
                 try
                 {
                     var site = new StationSite(entry.Id, this);
-                    IBasePlugin plugin = PluginManager.CreatePluginObject(entry.Assembly, entry.Class, site, new List<Type> { typeof(IBasePlugin) });
-                    Plugins.Add(new PluginWithSite(plugin, site));
-                    foreach (string[] line in entry.Lines)
-                    {
-                        var member = plugin as IConfigMember;
-                        if (member == null || !member.ProcessConfig(line))
-                            DebugLog.DoDbgLog("MAIN", "Station", entry.Id + ": config line not processed: " + string.Join(" ", line), EVT_LOG_TYPE.DL_WARN);
-                    }
+                    AddPlugin(entry, PluginManager.CreatePluginObject(entry.Assembly, entry.Class, site, new List<Type> { typeof(IBasePlugin) }), site);
+                }
+                catch (LicenseException ex)
+                {
+                    DebugLog.DoDbgLog("MAIN", "Station", "Plug-in " + entry.Id + " (" + entry.Class + ") refused: " + ex.Message, EVT_LOG_TYPE.DL_WARN);
                 }
                 catch (Exception ex)
                 {
@@ -133,6 +130,20 @@ namespace StationHost
             if (ConfigFinished != null) ConfigFinished();
             MainMenu = Points["MainMenu"].CreateInstance(null);
             new Thread(AnnounceInitComplete) { IsBackground = true, Name = "SYS_INIT_COMPLETE" }.Start();
+        }
+
+        /// <summary>
+        /// Takes a created plug-in of the configuration and hands it its config lines.
+        /// </summary>
+        internal void AddPlugin(PluginEntry entry, IBasePlugin plugin, StationSite site)
+        {
+            Plugins.Add(new PluginWithSite(plugin, site));
+            foreach (string[] line in entry.Lines)
+            {
+                var member = plugin as IConfigMember;
+                if (member == null || !member.ProcessConfig(line))
+                    DebugLog.DoDbgLog("MAIN", "Station", entry.Id + ": config line not processed: " + string.Join(" ", line), EVT_LOG_TYPE.DL_WARN);
+            }
         }
 
         /// <summary>

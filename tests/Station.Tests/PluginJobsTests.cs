@@ -26,25 +26,37 @@ namespace Station.Tests
     {
         readonly StationHost.Station _station = TestStation.Started;
 
+        /// <summary>
+        /// The task scheduler, a kernel plug-in created behind the licence check, once the end of the
+        /// start (SYS_INIT_COMPLETE, told as the station's start tells it) has reached it.
+        /// </summary>
         internal static TaskSchedulerManager StartedScheduler()
         {
-            var manager = TestStation.Started.KernelPlugins.Cast<object>().OfType<TaskSchedulerManager>().Single();
-            EventBus.WaitFor(() => manager.PersonalDataSafe != null, "SYS_INIT_COMPLETE reaches the task scheduler");
+            var manager = BehindTheCheck.Kernel<TaskSchedulerManager>();
+            DateTime next = DateTime.MinValue;
+            EventBus.WaitFor(() =>
+            {
+                if (manager.PersonalDataSafe == null && DateTime.Now > next)
+                {
+                    IEvent evt = EventManager.CreateFentetorEvent();
+                    evt.Type = "SYS_INIT_COMPLETE";
+                    EventManager.FireEvent(evt);
+                    next = DateTime.Now.AddSeconds(1);
+                }
+                return manager.PersonalDataSafe != null;
+            }, "SYS_INIT_COMPLETE reaches the task scheduler");
             return manager;
         }
 
-        /// <summary>An action of the ScheduledTasks extenders, as the started scheduler has collected them.</summary>
-        internal static ActionInfo ScheduledTask(string uid)
+        /// <summary>
+        /// An action of a ScheduledTasks extender, created behind the licence check in the set that
+        /// the scheduler names, as the scheduler takes it for a step.
+        /// </summary>
+        internal static ActionInfo ScheduledTask<TExtender>(string uid) where TExtender : IBasePlugin, IActionExtender
         {
-            TaskSchedulerManager manager = StartedScheduler();
-            ActionInfo info = null;
-            EventBus.WaitFor(() =>
-            {
-                try { info = manager.GetActionByUid(uid); }
-                catch (InvalidOperationException) { }
-                return info != null;
-            }, "the scheduler has collected " + uid);
-            return info;
+            StartedScheduler();
+            IActionExtender extender = BehindTheCheck.Extender<TExtender>("ScheduledTasks", "MainScheduler");
+            return new ActionInfo(extender.GetActionsFor(null).Single(a => a.Info.UID == uid));
         }
 
         /// <summary>One run of a task of the given steps, as the scheduler runs it.</summary>
@@ -56,6 +68,20 @@ namespace Station.Tests
             TaskInProgress run = TaskInProgress.Create(task);
             run.Do();
             return run;
+        }
+
+        /// <summary>The value server of the sample configuration, created behind the licence check, once it answers on the bus.</summary>
+        internal static void ValueServer()
+        {
+            if (TestStation.Started.Plugins.Any(p => p.PluginSite.UniqueId == "ValueServer")) return;
+            BehindTheCheck.Configured("ValueServer");
+            var probe = new BusEndPoint("ValueProbe", "NO_SUCH_EVENT");
+            EventBus.WaitFor(() =>
+            {
+                probe.Fire("GET_VALUE:Probe", "ValueServer");
+                IEvent answer;
+                return probe.Received.TryTake(out answer, 200);
+            }, "the value server answers");
         }
 
         /// <summary>A new folder under the tests' temporary folder, which each test run empties first.</summary>
@@ -88,6 +114,7 @@ namespace Station.Tests
         public void Task_scheduler_starts_when_the_station_has_started_and_its_Service_menu_opens_the_tasks()
         {
             StartedScheduler();
+            BehindTheCheck.MainMenu<TaskSchedulerMenu>();
             var form = new StationHost.MainForm(_station);
             var service = (ToolStripMenuItem)form.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Service");
             Assert.Contains(service.DropDownItems.Cast<ToolStripItem>(), i => i.Text == "Scheduled tasks");
@@ -97,8 +124,7 @@ namespace Station.Tests
         public void Task_scheduler_switches_a_trigger_paused_after_the_start_on_when_its_pause_is_over()
         {
             TaskSchedulerManager manager = StartedScheduler();
-            EventBus.WaitFor(() => manager.AvailableTriggerFactories != null, "the scheduler has collected its trigger factories");
-            ITriggerFactory schedule = manager.AvailableTriggerFactories.Single(f => f.Factory is ScheduleFactory).Factory;
+            ITriggerFactory schedule = BehindTheCheck.Extender<ScheduleFactory>("TaskTriggers", "MainScheduler");
             ITrigger trigger = schedule.CreateTrigger("PausedTrigger");
             // As LoadState keeps a trigger whose pause after the program start is not over.
             manager.AddTrigger(trigger, schedule, "PausedTrigger", "Paused").DelayedStartTime = DateTime.Now.AddSeconds(1);
@@ -119,7 +145,7 @@ namespace Station.Tests
             string old_file = File(dir, "old.txt", 10);
             string new_file = File(dir, "new.txt", 0);
             string old_in_sub = File(dir, "sub/old.log", 10);
-            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
+            ActionInfo cleaner = ScheduledTask<FolderCleaner>("FolderCleaner.DoCleaner");
             var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
             args.Folders.Add(new FolderCleaner.FolderParams { Path = dir });
             args.LimitByDays = 5;
@@ -140,7 +166,7 @@ namespace Station.Tests
             server.SetValue("SmtpServerAddress", smtp.Host);
             server.SetValue("SmtpServerPort", smtp.Port);
             server.SetValue("MailFrom", "station@localhost");
-            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
+            ActionInfo cleaner = ScheduledTask<FolderCleaner>("FolderCleaner.DoCleaner");
             var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
             args.Folders.Add(new FolderCleaner.FolderParams { Path = TempFolder() });
             var task = new ScheduledTask { Title = "Nightly clean" };
@@ -161,6 +187,7 @@ namespace Station.Tests
         [Fact]
         public void Value_server_answers_GET_VALUE_with_the_value_set_before()
         {
+            ValueServer();
             var client = new BusEndPoint("ValueTester", "NO_SUCH_EVENT");
             client.Fire("SET_VALUE:Studio1", "ValueServer", "ON_AIR", "News");
             client.Fire("GET_VALUE:Studio1", "ValueServer");
@@ -173,6 +200,7 @@ namespace Station.Tests
         [Fact]
         public void Value_server_answers_GET_INFO_with_each_value_set_before()
         {
+            ValueServer();
             var client = new BusEndPoint("InfoTester", "NO_SUCH_EVENT");
             client.Fire("SET_VALUE:Studio3", "ValueServer", "ON_AIR", "News");
             client.Fire("SET_VALUE:Studio4", "ValueServer", "ON_AIR", "Music");
@@ -225,7 +253,7 @@ namespace Station.Tests
         public void RDS_control_finds_the_encoder_takes_control_and_sends_PS_and_RT_texts()
         {
             var encoder = new Encoder();
-            var extender = _station.MainMenu.Cast<object>().OfType<RDSDirectControlExtender>().Single();
+            var extender = BehindTheCheck.MainMenu<RDSDirectControlExtender>();
             IAction open = extender.GetActionsFor("Extenders").Single();
             Assert.Equal("RDS Direct Control", open.Info.Title);
 

@@ -15,10 +15,22 @@ namespace Station.Tests
         }
 
         [Fact]
-        public void CreatePluginObject_creates_the_class_in_its_site_and_ShutdownPluginWithSite_stops_it()
+        public void CreatePluginObject_refuses_a_type_that_its_licence_allows_no_instance_of_and_creates_nothing()
         {
             var site = new RecordingSite();
-            var plugin = (TestWindowPlugin)PluginManager.CreatePluginObject("Station.Tests", "Station.Tests.TestWindowPlugin", site, new List<Type> { typeof(IBasePlugin) });
+            var ex = Assert.ThrowsAny<Exception>(() => PluginManager.CreatePluginObject("Station.Tests", "Station.Tests.TestWindowPlugin", site, new List<Type> { typeof(IBasePlugin) }));
+            Assert.IsType<LicenseException>(ex);
+            Assert.False(((LicenseException)ex).UserDisabled);
+            Assert.Equal("No licence for Station.Tests.TestWindowPlugin (site test.site)", ex.Message);
+            Assert.Empty(site.Calls);
+            Assert.Equal(PlugStatus.NoLicense, PluginManager.CreateComponentInfo(typeof(TestWindowPlugin)).Status);
+        }
+
+        [Fact]
+        public void Behind_the_licence_check_the_class_is_created_in_its_site_and_ShutdownPluginWithSite_stops_it()
+        {
+            var site = new RecordingSite();
+            var plugin = (TestWindowPlugin)PluginManager.CreateLicensedPluginObject(typeof(TestWindowPlugin), site);
             Assert.Same(site, plugin.Site2);
             PluginManager.ShutdownPluginWithSite(plugin, site);
             Assert.True(plugin.ShutDown);
@@ -40,7 +52,11 @@ namespace Station.Tests
             PluginManager.SearchForExtentions(typeof(TestExtender).Assembly);
             Assert.Equal(new[] { typeof(TestExtender) }, point.ExtendersInfo.Select(e => e.ExtenderType));
 
-            ExtensionPointInstance set = point.CreateInstance("one");
+            // The licence check refuses the extender: the set is made without it.
+            Assert.Equal(0, point.CreateInstance("refused").ExtenderCount);
+
+            ExtensionPointInstance set = new ExtensionPointInstance(point, "one");
+            BehindTheCheck.Extender<TestExtender>(set);
             Assert.IsType<TestExtender>(set.Cast<object>().Single());
             Assert.Null(set.GetExtenderByIndex(1));
             set.Close();

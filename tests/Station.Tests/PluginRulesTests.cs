@@ -14,7 +14,7 @@ namespace Station.Tests
     {
         static ActionStep TestStep(ActionResult result, NextStepCondition condition)
         {
-            ActionInfo info = ScheduledTask("TaskSchedulerTestAction.TestAct2");
+            ActionInfo info = ScheduledTask<TaskSchedulerTestAction>("TaskSchedulerTestAction.TestAct2");
             var args = (IVCDeserializable)((D3API.Common.Action.DelegateAction)info.Action).CreateArgObject();
             var settings = new D23Common.D2ValueContainer("args");
             settings.SetValue("TaskResult", (int)result);
@@ -56,7 +56,7 @@ namespace Station.Tests
 
         static void Clean(string dir, Action<FolderCleaner.FolderCleanerArgs> set)
         {
-            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
+            ActionInfo cleaner = ScheduledTask<FolderCleaner>("FolderCleaner.DoCleaner");
             var args = (FolderCleaner.FolderCleanerArgs)((D3API.Common.Action.DelegateAction)cleaner.Action).CreateArgObject();
             args.Folders.Add(new FolderCleaner.FolderParams { Path = dir });
             set(args);
@@ -97,6 +97,7 @@ namespace Station.Tests
         [Fact]
         public void Value_server_answers_empty_for_a_value_it_is_told_not_to_keep_and_not_at_all_without_an_id()
         {
+            ValueServer();
             var client = new BusEndPoint("ValueTester2", "NO_SUCH_EVENT");
             client.Fire("SET_VALUE_OPTIONS", "ValueServer", "ValueId", "Studio2", "StoreValue", 0);
             client.Fire("SET_VALUE:Studio2", "ValueServer", "ON_AIR", "Music");
@@ -112,6 +113,7 @@ namespace Station.Tests
         [Fact]
         public void Value_server_sends_the_kept_values_that_hold_the_condition_node()
         {
+            ValueServer();
             var client = new BusEndPoint("ValueTester3", "NO_SUCH_EVENT");
             foreach (string id in new[] { "With", "Without" })
             {

@@ -24,11 +24,21 @@ namespace Station.Tests
 
         const string WindowPlugin = "PLUGIN test.window Station.Tests Station.Tests.TestWindowPlugin\ncaption Hello\nsize 3\nEND\n";
 
+        /// <summary>A started station whose window plug-in and menu extender are created behind the licence check.</summary>
+        static TestWindowPlugin StartWithWindowPlugin(out StationHost.Station station)
+        {
+            station = StartWith("ASSEMBLY Station.Tests\n");
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, WindowPlugin);
+            BehindTheCheck.Extender<TestMenuExtender>(station.MainMenu);
+            return (TestWindowPlugin)BehindTheCheck.Plugin(station, StationConfig.Load(file).Plugins.Single());
+        }
+
         [Fact]
         public void Configured_plugin_gets_its_lines_and_a_page_the_menu_holds_the_extender_action_and_closing_shuts_it_down()
         {
-            var station = StartWith(WindowPlugin);
-            var plugin = (TestWindowPlugin)station.Plugins.Single().CreatedPlugin;
+            StationHost.Station station;
+            TestWindowPlugin plugin = StartWithWindowPlugin(out station);
             Assert.Equal(new[] { "caption=Hello", "size=3" }, plugin.Lines);
             Assert.Equal(1, plugin.ConfigFinishedCalls);
             Assert.Same(station, plugin.Site2["IApplicationLifetimeEvents"]);
@@ -51,8 +61,8 @@ namespace Station.Tests
         [Fact]
         public void A_plugin_window_that_can_not_be_destroyed_keeps_the_station_open()
         {
-            var station = StartWith(WindowPlugin);
-            var plugin = (TestWindowPlugin)station.Plugins.Single().CreatedPlugin;
+            StationHost.Station station;
+            TestWindowPlugin plugin = StartWithWindowPlugin(out station);
             plugin.MayClose = false;
             var form = new MainForm(station);
             form.Show();
@@ -65,17 +75,29 @@ namespace Station.Tests
         }
 
         [Fact]
-        public void A_plugin_that_fails_to_start_is_left_out_and_the_others_start()
+        public void The_start_refuses_each_licensed_plugin_and_extender_with_a_log_line_and_goes_on_with_the_rest()
         {
-            var station = StartWith("PLUGIN bad Station.Tests Station.Tests.NoSuchPlugin\nEND\n" + WindowPlugin);
-            Assert.Equal("test.window", station.Plugins.Single().PluginSite.UniqueId);
+            var log = new StringWriter();
+            TextWriter stderr = Console.Error;
+            Console.SetError(log);
+            StationHost.Station station;
+            try
+            {
+                station = StartWith("ASSEMBLY Station.Tests\nPLUGIN bad Station.Tests Station.Tests.NoSuchPlugin\nEND\n" + WindowPlugin);
+            }
+            finally
+            {
+                Console.SetError(stderr);
+            }
+            Assert.Empty(station.Plugins);
+            Assert.Equal(0, station.KernelPlugins.ExtenderCount);
+            Assert.Equal(0, station.MainMenu.ExtenderCount);
+            string text = log.ToString();
+            Assert.Contains("Plug-in bad not started", text);
+            Assert.Contains("Plug-in test.window (Station.Tests.TestWindowPlugin) refused: No licence for Station.Tests.TestWindowPlugin (site test.window)", text);
+            Assert.Contains("EP KernelPlugins: extender refused: No licence for D3API.Common.Debug.GCLog (site KernelPlugins.Kernel-D3API.Common.Debug.GCLog)", text);
+            Assert.Contains("EP MainMenu: extender refused: No licence for Station.Tests.TestMenuExtender", text);
             station.Stop();
-        }
-
-        [Fact]
-        public void Kernel_plugins_of_the_named_assemblies_start_with_the_station()
-        {
-            Assert.Contains(TestStation.Started.KernelPlugins.Cast<object>(), p => p is GCLog);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Solrovan;
+using Solrovan.Sys;
 using Solrovan.Tests;
 
 namespace Solrovan.Plugins
@@ -121,8 +122,9 @@ namespace Solrovan.Plugins
 					// Nested type names use '+' and are rewritten with '.' to form the site id.
 					new_plugin = PluginManager.CreatePluginByType(ext_info.ExtenderType, new SiteForMultipluginSite(epi, ext_info.ExtenderType.FullName.Replace("+", ".")));
 				}
-				catch (LicenseException)
+				catch (LicenseException refused)
 				{
+					DebugLog.DoDbgLog("MAIN", "PluginManager", "EP " + epoint.Name + ": extender refused: " + refused.Message, EVT_LOG_TYPE.DL_WARN);
 				}
 				catch (Exception ex2)
 				{

@@ -55,6 +55,32 @@ namespace Solrovan.Plugins
 
 		private static IBasePlugin _CreatePluginObject(Type plugtype, IPluginSite host)
 		{
+			CheckLicense(plugtype, host);
+			return CreateLicensedPluginObject(plugtype, host);
+		}
+
+		/// <summary>
+		/// The licence check of creation: a type that its licence allows no instance of is not
+		/// created, nor is a type the user turned off.
+		/// </summary>
+		private static void CheckLicense(Type plugtype, IPluginSite host)
+		{
+			string what = plugtype.FullName + " (site " + host.UniqueId + ")";
+			if (global::ScriptAssembly.GetAllowedCount(plugtype, null) == 0)
+			{
+				throw new LicenseException("No licence for " + what);
+			}
+			if (!IsTypeEnabled(plugtype))
+			{
+				throw new LicenseException("Turned off by the user: " + what, true);
+			}
+		}
+
+		/// <summary>
+		/// The part of creation that follows the licence check.
+		/// </summary>
+		internal static IBasePlugin CreateLicensedPluginObject(Type plugtype, IPluginSite host)
+		{
 			IBasePlugin plugin = (IBasePlugin)Activator.CreateInstance(plugtype);
 			PluginWithSite created = new PluginWithSite(plugin, host);
 			using (new Lock(CreatedPlugins))
