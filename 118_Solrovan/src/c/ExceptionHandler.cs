@@ -85,5 +85,6 @@ namespace c
         protected Exception(SerializationInfo info, StreamingContext context) : base(info, context) { }
         public Exception(string message, System.Exception innerException) : base(message, innerException) { }
         public Exception(string message) : base(message) { }
+        public Exception() { }
     }
 }

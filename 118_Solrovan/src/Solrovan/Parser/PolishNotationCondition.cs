@@ -222,11 +222,11 @@ namespace Solrovan.Parser
                 polish_expression_array.Add(w_exp.Trim());
             }
 
-            // Only the top operator left on the stack is emitted. With "a&b|c", '&' has already
-            // been popped, so this adds just '|'.
-            if (tmpRezultExp != null)
+            // Every operator left on the stack is emitted, top first. With "a&b|c", '|' sits on
+            // '&', so this adds '|' and then '&'.
+            while (tmpRezultExp != null)
             {
-                polish_expression_array.Add(tmpRezultExp.Value.ToString());
+                polish_expression_array.Add(ExpResultDEL(ref tmpRezultExp).ToString());
             }
 
             /// Проверка на правильность расставленных скобок.
