@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.MefExtensions.Modularity;
 using TORBEVIA.LogView.Models;
-using TORBEVIA.LogView.Services;
 using TORBEVIA.LogView.ViewModels;
 using TORBEVIA.LogView.Views;
 using Controls.Services;

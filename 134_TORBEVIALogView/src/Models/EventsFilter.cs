@@ -41,7 +41,7 @@ namespace TORBEVIA.LogView.Models
         private List<EventRecordCheckable> _events;
         private object _syncObject = new object();
 
-        public EventsFilter() : base(EventsFilterEnum.Equal, String.Empty, EventsFilterEnum.Not) { }
+        public EventsFilter() : base(EventsFilterEnum.Equal, String.Empty, new EventsFilterEnum?[] { EventsFilterEnum.Not }) { }
 
         /// <summary>
         /// Builds a sorted checkable snapshot of the catalogue on first use and subscribes to

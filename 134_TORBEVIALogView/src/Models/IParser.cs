@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using TORBEVIA.LogView.Helpers;
-using NetHelpers.Text;
 
 namespace TORBEVIA.LogView.Models
 {

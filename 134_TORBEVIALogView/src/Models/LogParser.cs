@@ -275,7 +275,7 @@ namespace TORBEVIA.LogView.Models
                         result++;
                         if (result == this.ActualPattern.Length)
                         {
-                            var separatorType = this.ActualPattern == ConstantLibrary.subItemSep ? SeparatorType.Separator : SeparatorType.EndOfLine;
+                            var separatorType = this.ActualPattern == ConstantLibrary.subItemSep ? SeparatorType.SubItem : SeparatorType.EndOfLine;
                             PushSeparatorRecord(new SeparatorRecord(index, this.ActualPattern.Length, separatorType, FindSeparator));
 
                             // The first separator found ends the metadata line, so the field

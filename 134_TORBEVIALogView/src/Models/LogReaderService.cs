@@ -1,6 +1,5 @@
 using TORBEVIA.Core;
 using TORBEVIA.LogView.ViewModels;
-using Infrastructure.Logger;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -123,7 +122,7 @@ namespace TORBEVIA.LogView.Models
 
                 if (resultItems.Count != 0)
                 {
-                    IList<LogItem> resultEventsFilter = null;
+                    List<LogItem> resultEventsFilter = null;
                     var predicate = viewModel.Filter;
                     if (predicate != null)
                     {

@@ -1,13 +1,9 @@
 using TORBEVIA.ExpressionFilter;
-using TORBEVIA.ExpressionFilter.Utility;
-using TORBEVIA.LogView.Messages;
-using TORBEVIA.LogView.Utility;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using TORBEVIA.LogView.Models;
 using System.Windows;
-using TORBEVIA.LogView.Services;
 using System.ComponentModel;
 using TORBEVIA.LogView.Properties;
 using System.ComponentModel.DataAnnotations;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using TORBEVIA.LogView.ViewModels;
 using Controls.DialogsNs.Common;
-using Controls.DialogsNs.TaskDialogs;
 using Infrastructure;
 using System.ComponentModel.Composition;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using TORBEVIA.LogView.Messages;
 using TORBEVIA.LogView.Models;
 using System.Windows.Controls;
 using TORBEVIA.LogView.ViewModels;
