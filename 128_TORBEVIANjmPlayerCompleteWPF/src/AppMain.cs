@@ -1,3 +1,6 @@
+// Burn's managed host finds the bootstrapper application class of the assembly through this attribute.
+[assembly: Microsoft.Tools.WindowsInstallerXml.Bootstrapper.BootstrapperApplication(typeof(TORBEVIA.NjmPlayerCompleteWPF.AppMain))]
+
 namespace TORBEVIA.NjmPlayerCompleteWPF
 {
     using System.Windows;

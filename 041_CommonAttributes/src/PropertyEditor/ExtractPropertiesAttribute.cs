@@ -40,6 +40,10 @@ namespace CommonAttributes.PropertyEditor
     CODEC = 0x200,
     ReadOnly = 0x400,
     /// <summary>
+    /// The details of an item (123's sample media item extracts its file's properties there).
+    /// </summary>
+    Details = 0x800,
+    /// <summary>
     /// The contexts other than the property editor: the default of a layout builder.
     /// </summary>
     Both = TreeColumn | ValueEdit

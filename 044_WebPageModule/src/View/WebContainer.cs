@@ -29,7 +29,7 @@ namespace WebPageModule.View
             HardcodedSettings settings = manager.HardcodedSettingsInstance;
             
             // This logs the configured address at construction, before any navigation happens.
-            stream.Write(LogLevelEnum.INFO,"Navigate to: "+settings.DefualtUrl);
+            stream.Write(LogLevelEnum.Info,"Navigate to: "+settings.DefualtUrl);
 
             // The browser is built only when the control loads, after InitializeComponent has
             // created Panel; each load adds another browser to the panel.
@@ -39,8 +39,8 @@ namespace WebPageModule.View
 
                 switch(settings.WebBrowser)
                 {
-                    case HardcodedSettings.WebBrowsers.INTERNET_EXPLORER:
-                        stream.Write(LogLevelEnum.INFO, "####Create: IE_WebBrowser####");
+                    case HardcodedSettings.WebBrowsers.IE:
+                        stream.Write(LogLevelEnum.Info, "####Create: IE_WebBrowser####");
                         var IEBrowser = new WebBrowser { Name = "IE_WebBrowser" };
                         IEBrowser.Navigate(settings.DefualtUrl);
                         this.Panel.Children.Add(IEBrowser);

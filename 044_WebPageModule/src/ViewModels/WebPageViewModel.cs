@@ -34,7 +34,7 @@ namespace WebPageModule.ViewModels
 
             _Stream = dbg_log.GetStream(WebPageViewModel.ContractName);
 
-            _Stream.Write(LogLevelEnum.INFO, "WebBrowser created");
+            _Stream.Write(LogLevelEnum.Info, "WebBrowser created");
         }
     }
 }

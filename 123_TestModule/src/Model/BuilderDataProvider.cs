@@ -82,7 +82,7 @@ namespace TestModule.Model
 
         private void timer_Elapsed_Add(object sender, ElapsedEventArgs e)
         {
-            using (new DbgLock(syncRoot: sync))
+            using (new DbgLock(lock_object: sync))
             {
                 if (_CallCount == 0)
                 {
@@ -153,10 +153,10 @@ namespace TestModule.Model
             res.IsExpanded = true;
             res["IsBlockBegin"] = true;
 
-            BuilderNodeItem.FillNodeItem(EditorResolver, node: res, tag: bi, 
+            BuilderNodeItem.FillNodeItem(EditorResolver, item: res, obj: bi, 
                 columns: Columns, 
-                getResolver: null, 
-                createColumnViewModel: CreateListViewColumnModel);
+                customEditorTypeViewModel: null, 
+                createListViewColumnModel: CreateListViewColumnModel);
 
 
             res.SpanColumns = BlockSpanColumns;
@@ -200,7 +200,7 @@ namespace TestModule.Model
             NodeItem ni = new NodeItem();
             ni.Tag = mi;
 
-            BuilderNodeItem.FillNodeItem(EditorResolver, node: ni, tag: mi, columns: Columns);
+            BuilderNodeItem.FillNodeItem(EditorResolver, item: ni, obj: mi, columns: Columns);
             return ni;
         }
         #endregion

@@ -39,7 +39,7 @@ namespace TestModule.ViewModels
 
             // Присоединяем данные
 
-            VM.SetSource(Source);
+            VM.SetSource(Source, false);
 
 
 

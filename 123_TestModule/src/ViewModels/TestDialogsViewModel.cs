@@ -57,7 +57,7 @@ namespace TestModule.ViewModels
 				"Информация",
 				"До выхода Solrovan 3 осталось *** дней!"
 				);
-			dialgoData.DialogContent.ContentIcon = DialogIcon.Info;
+			dialgoData.DialogContent.ContentIcon = DialogIcon.Information;
 			dialgoData.WindowResizeMode = ResizeMode.CanResize;
 			dialgoData.CanMaximize = true;
 			dialgoData.CanMinimize = true;

@@ -61,7 +61,7 @@ namespace SettingsEditor.ViewModels
 
             // Child containers are added before values, so in the tree containers always come
             // first in the order the container lists them.
-            foreach(var cont in setCont.Containers)            
+            foreach(var cont in setCont.Containers.OfType<ISettingsContainer>())            
                 Items.Add(new SettingContainerTreeNode(cont, layoutHelper, propEditorWpfHelper));
 
             foreach(var val in setCont.Values)
@@ -204,7 +204,7 @@ namespace SettingsEditor.ViewModels
                         var group = new PropertyGroupImpl(_allProp, new[] { prop }, _allProp);
 
                         // представление вкладки
-                        var tab = new PropertyTabImpl(viewName, new[] { group }, viewName);
+                        var tab = new PropertyTabImpl(viewName, new[] { group }, viewName, 0);
 
                         // представление
                         var layout = new PropertyLayoutImpl(new[] { tab });
@@ -250,7 +250,7 @@ namespace SettingsEditor.ViewModels
                     }
                     break;
 
-                case SettingsContainerState.Removed:
+                case SettingsContainerState.Deleted:
                     {
                         // The first child container node is removed, whatever the name in the
                         // event.
@@ -289,10 +289,10 @@ namespace SettingsEditor.ViewModels
                     break;
 
                 // сложный случай, т.к. обновление может произойти без изменения одноименного контейнера
-                case SettingsValueState.Modified:
+                case SettingsValueState.Changed:
                     break;
 
-                case SettingsValueState.Removed:
+                case SettingsValueState.Deleted:
                     {
                         // As for containers, the first value node found is removed, not one
                         // matched by name.

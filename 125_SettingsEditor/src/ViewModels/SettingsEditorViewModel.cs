@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Controls.ViewModels;
-using Infrastructure.Navigation;
 using Infrastructure.Plugin;
 using Infrastructure.Prism;
 using Microsoft.Practices.Prism.Regions;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using TORBEVIA.NjmPlayerCompleteWPF.ViewModel;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using TORBEVIA.NjmPlayerCompleteWPF.Model;
-using TORBEVIA.NjmPlayerCompleteWPF.Model.Supporting;
 
 namespace TORBEVIA.NjmPlayerCompleteWPF.ViewModel
 {

@@ -45,7 +45,7 @@ namespace TORBEVIA.Components.SettingsEditorControl.ViewModels
 			}
 		}
 
-		private MediTimeEditorType _selectedEditor = MediTimeEditorType.DateTime;
+		private MediTimeEditorType _selectedEditor = MediTimeEditorType.Time;
 		public MediTimeEditorType SelectedEditor
 		{
 			get { return _selectedEditor; }
