@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using TORBEVIA.Core;
+using TORBEVIA.ExpressionFilter;
+using TORBEVIA.ExpressionFilter.WPF.ViewModels;
+using LinqKit;
+using TORBEVIA.LogView.Models;
+using TORBEVIA.LogView.ViewModels;
+using Xunit;
+
+namespace ShellModules.Tests
+{
+    /// <summary>
+    /// 134's log view: log files written in the debug log's own record format, read by its parser and filtered as a
+    /// tab filters them. The parser reads the records' dates in the culture of the program's users (day-month-year).
+    /// </summary>
+    public class LogViewTests
+    {
+        private static byte[] SampleLog(params string[] streamsAndBodies)
+        {
+            var text = new StringBuilder("TORBEVIA.App log\r\n");
+            for (var i = 0; i < streamsAndBodies.Length; i += 2)
+                text.Append(new DebugLogItem(streamsAndBodies[i], LogLevelEnum.Info, "Theme", streamsAndBodies[i + 1]) + "\r\n");
+            return Encoding.UTF8.GetBytes(text.ToString());
+        }
+
+        private static List<LogItem> Parse(byte[] log, int split)
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                var parser = new LogParser(Encoding.UTF8);
+                var first = parser.PushByteArray(log.Take(split).ToArray(), split) ?? new List<LogItem>();
+                var rest = parser.PushByteArray(log.Skip(split).ToArray(), log.Length - split);
+                Assert.Equal("TORBEVIA.App log", parser.MetaData);
+                return first.Concat(rest).ToList();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void LogParser_SplitsALogIntoRecords_AndTheTabFilterKeepsTheMatchingOnes()
+        {
+            var log = SampleLog("LogViewDisk", "disk full", "LogViewNet", "link up", "LogViewDisk", "disk checked");
+            var text = Encoding.UTF8.GetString(log);
+            // The second chunk begins inside the " @ " separator of the second record.
+            var items = Parse(log, text.IndexOf(" @ ", text.IndexOf("link up") - 20, StringComparison.Ordinal) + 1);
+
+            Assert.Equal(new[] { "disk full", "link up", "disk checked" }, items.Select(i => i.Theme));
+            Assert.Equal("LogViewNet", items[1].MainEventString);
+            Assert.Equal("Theme", items[1].SubEventString);
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, items[0].ThreadID);
+            Assert.Equal(DateTime.Today, items[0].DateTime.Date);
+
+            // The tab's filter tree, as its Execute command turns it into one predicate.
+            var root = new LogFilterNodeItem();
+            root.Items.Add(new LogFilterNodeItem(new TextFilterViewModel<LogItem>(new TextFilterBase<LogItem>("Theme")) { StringValue = "disk" }, "Theme"));
+            var filter = root.GetExpression(root).Expand().Compile();
+            Assert.Equal(new[] { "disk full", "disk checked" }, items.Where(filter).Select(i => i.Theme));
+
+            var file = new LogFileInfo(Path.Combine("logs", "App_2024-12-13__10_15_30.txt"));
+            Assert.Equal("App_2024-12-13__10_15_30", file.FileName);
+            Assert.Equal("app", file.AppName);
+            Assert.Equal(new DateTime(2024, 12, 13, 10, 15, 30), file.DateTime);
+        }
+
+        [Fact]
+        public void EventsFilter_KeepsTheRecordsOfTheTickedEventSources()
+        {
+            var items = Parse(SampleLog("LogViewTicked", "one", "LogViewOther", "two", "LogViewTicked", "three"), 40);
+            var filter = new EventsFilter();
+
+            Assert.Null(filter.QueryExpression);
+            filter.Events.Single(e => e.Name == "LogViewTicked").IsChecked = true;
+            var kept = items.Where(filter.QueryExpression.Compile()).Select(i => i.Theme);
+
+            Assert.Equal(new[] { "one", "three" }, kept);
+            Assert.Equal("LogViewTicked.*; ", filter.EventsView);
+            filter.Dispose();
+        }
+    }
+}
