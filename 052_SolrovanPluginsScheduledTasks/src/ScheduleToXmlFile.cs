@@ -94,12 +94,12 @@ namespace Solrovan.Plugins.ScheduledTasks
             ScheduleToXmlFileArgs args = (ScheduleToXmlFileArgs)param;
             if (string.IsNullOrEmpty(args.SaveToFilename))
             {
-                throw new ActionResultException("Path to filename is not set.");
+                throw new ActionResultException("Path to filename is not set.", null);
             }
 
             if (string.IsNullOrEmpty(args.ScheduleName))
             {
-                throw new ActionResultException("Schedule name is empty.");
+                throw new ActionResultException("Schedule name is empty.", null);
             }
 
             // The offset moves whole days from today's midnight. For example, -1 at 14:30 on day D

@@ -18,6 +18,9 @@ using System.Reflection; // Missing.Value
 using NetHelpers.Localized;
 using D3API.Common.ValueContainer;
 using Solrovan.Helpers;
+// D3API.PropertyGrid has attributes of these names too (keyed by id): these take resource types.
+using LocalizedCategoryAttribute = Solrovan.Helpers.LocalizedCategoryAttribute;
+using LocalizedDescriptionAttribute = Solrovan.Helpers.LocalizedDescriptionAttribute;
 
 
 namespace Solrovan.Plugins.ScheduledTasks {
@@ -109,7 +112,7 @@ namespace Solrovan.Plugins.ScheduledTasks {
 
             // When the standard connection is selected, any custom ConnectionString is ignored.
             if (s.UsedStandartConnectionString) {
-                connstr = MdbEngine.GetDbConnectionString(DB_STR_TYPE.SYS);
+                connstr = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ODBC);
             }
             else {
                 connstr = s.ConnectionString;

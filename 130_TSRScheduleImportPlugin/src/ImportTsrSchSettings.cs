@@ -1,6 +1,5 @@
 using System;
 using Solrovan;
-using Solrovan.Utils;
 using NetHelpers.Localized;
 using D3API.Common.ValueContainer;
 using Solrovan.Sys;

@@ -3,18 +3,13 @@ using System.Data.SqlClient;
 using System.Windows;
 using Solrovan;
 using Solrovan.AirSchedule;
-using Solrovan.Controls;
 using Solrovan.Helpers;
 using Solrovan.Sys;
-using Solrovan.Utils;
 using TSRScheduleImportPlugin.Properties;
-using Solrovan.Core.Actions;
-using D3API.Common.Utils;
 using D3API.Common.Plugin;
 
 
 using System.Security.Cryptography;
-using Solrovan.CrossDB;
 using Solrovan.ExtProperty;
 
 using Solrovan.Plugins;
@@ -89,7 +84,7 @@ namespace TSRScheduleImportPlugin
 
 		public static int GetTsrId(this IMediaElem elem)
 		{
-			var value = elem.GetProperty("IntegrationPosId");
+			var value = elem.DynamicData.GetProperty("IntegrationPosId");
 			if (value == null)
 			{
 				return 0;
@@ -99,7 +94,7 @@ namespace TSRScheduleImportPlugin
 
 		public static void SetStpotId(this IMediaElem elem, int value)
 		{
-			elem.SetProperty("IntegrationSpotId", value.ToString());
+			elem.DynamicData.SetProperty("IntegrationSpotId", value.ToString());
 		}
 	}
 }

@@ -6,7 +6,6 @@ using Solrovan;
 using Solrovan.Sys;
 using System.Data.SqlClient;
 using Solrovan.ExtProperty;
-using Solrovan.Other;
 using TSRScheduleImportPlugin.Properties;
 
 namespace TSRScheduleImportPlugin
@@ -61,9 +60,9 @@ namespace TSRScheduleImportPlugin
             switch (state)
             {
                 case ScheduleStates.D2_Absent:
-                    throw new ActionResultException(ActionResult.Warning, string.Format(Resources.txt_D2_Schedule_absent, Parameters.D2ScheduleId, Date.ToLongDateString()));
+                    throw new ActionResultException(ActionResult.Warning, string.Format(Resources.txt_D2_Schedule_absent, Parameters.D2ScheduleId, Date.ToLongDateString()), null);
                 case ScheduleStates.D2_Already:
-                    throw new ActionResultException(ActionResult.Warning, string.Format(Resources.txt_D2_Schedule_already, Parameters.D2ScheduleId, Date.ToLongDateString()));
+                    throw new ActionResultException(ActionResult.Warning, string.Format(Resources.txt_D2_Schedule_already, Parameters.D2ScheduleId, Date.ToLongDateString()), null);
             }
 			
 			try
@@ -71,7 +70,7 @@ namespace TSRScheduleImportPlugin
 				// Считать из БД трешки
 				LoadSpotsFromTSR();
 				if (!Spots.Any())
-					throw new ActionResultException(ActionResult.Warning, string.Format(Resources.txt_No_TSR_schedule_found, Parameters.TsrScheduleId, Date.ToLongDateString()));
+					throw new ActionResultException(ActionResult.Warning, string.Format(Resources.txt_No_TSR_schedule_found, Parameters.TsrScheduleId, Date.ToLongDateString()), null);
 
 				// Загрузить соотвествующих записей в MDB
 				LoadMediaItems();
@@ -90,7 +89,7 @@ namespace TSRScheduleImportPlugin
 			// Placement errors do not stop the import; they are collected and reported together as
 			// a single Error result at the end.
 			if (Errors.Any())
-				throw new ActionResultException(ActionResult.Error, string.Format(Resources.txt_Import_errors, Parameters.D2ScheduleId, Date.ToLongDateString()) + "\n" + string.Join("\n", Errors));
+				throw new ActionResultException(ActionResult.Error, string.Format(Resources.txt_Import_errors, Parameters.D2ScheduleId, Date.ToLongDateString()) + "\n" + string.Join("\n", Errors), null);
         }
 
         /// <summary>
@@ -113,7 +112,7 @@ namespace TSRScheduleImportPlugin
 					{
 						// Ready requires at least one advert block; a schedule with none is
 						// reported as Absent.
-						if (bl.TypeOfBlock() == BlockType.Advert)
+						if (bl.TypeOfBlock() == BlockType.BLK_TYPE_RECL)
 						{
 							sch_state = ScheduleStates.D2_Ready;
 						}
@@ -121,7 +120,7 @@ namespace TSRScheduleImportPlugin
 						// already imported, and the search stops; that state wins over Ready.
 						foreach (var md in bl.Elements.OfType<IMediaElem>())
 						{
-							var test = md.GetProperty("IntegrationPosType");
+							var test = md.DynamicData.GetProperty("IntegrationPosType");
 							if (test is string && (string)test == "TSR")
 							{
 								sch_state = ScheduleStates.D2_Already;
@@ -272,7 +271,7 @@ namespace TSRScheduleImportPlugin
 						item = Solrovan.SolrovanEnvironment.MdbEngineImpl.CreateNewMediaElem();
 						item.IdNumber = spot.id_number;
 						item.Name = Resources.txt_Not_found + spot.name;
-						item.Type = Solrovan.MediaType.Advert;
+						item.Type = Solrovan.MediaType.MT_COMMERCIALS;
 						
 						MdbItems[spot.id_number] = item;
 						
@@ -288,12 +287,12 @@ namespace TSRScheduleImportPlugin
 					bool is_sponsor_block = FirstSpot.sponsor;
 					
 					// Найти блок на обычное время
-					IScheduleBlock blk = Schedule.FindBlock(null, blk_qr.Key.TimeOfDay, null, EBlockBehaviour.None);
+					IScheduleBlock blk = Schedule.FindBlock(null, blk_qr.Key.TimeOfDay, null, null);
 					
 					// попытаемся проверить все блоки
-					if (blk != null && blk.TypeOfBlock() != BlockType.Advert)
+					if (blk != null && blk.TypeOfBlock() != BlockType.BLK_TYPE_RECL)
 					{
-						var test = Schedule.FindBlock(blk.GlobalId, blk_qr.Key.TimeOfDay, BlockType.Advert, EBlockBehaviour.None);
+						var test = Schedule.FindBlock(blk.GlobalId, blk_qr.Key.TimeOfDay, BlockType.BLK_TYPE_RECL, null);
 						if (test != null)
 							blk = test;
 					}
@@ -304,7 +303,7 @@ namespace TSRScheduleImportPlugin
 					// A non-advert block at the group time is only used for sponsor groups, which
 					// split it and get their own advert block in the middle; plain spots are
 					// reported as an error and go to a new block instead.
-					if (blk_info != null && blk_info.Block.TypeOfBlock() != BlockType.Advert)
+					if (blk_info != null && blk_info.Block.TypeOfBlock() != BlockType.BLK_TYPE_RECL)
 					{
 						if (is_sponsor_block)
 						{
@@ -322,7 +321,7 @@ namespace TSRScheduleImportPlugin
 					{
 						// Вставляем спот в блок
 						if (!InsertSpotsInBlock(blk_info, blk_qr.Key, blk_qr.OrderBy(x=>x.pos), new_sch_block)
-							&& (blk_info.Block.TypeOfBlock() != BlockType.Advert
+							&& (blk_info.Block.TypeOfBlock() != BlockType.BLK_TYPE_RECL
 							|| blk_info.BlkTime != blk_qr.Key))
 						{
 							// если не получилось вставить, то создадим новый блок в этом месте
@@ -406,7 +405,7 @@ namespace TSRScheduleImportPlugin
 				{
 					// Find ID
 					// Идем с конца поэтому, ищем ID
-					var last_item = blk.Block.Elements.OfType<IMediaElem>().FirstOrDefault(x => x.Cmd.HasFlag(MediaElemType.EndBlock));
+					var last_item = blk.Block.Elements.OfType<IMediaElem>().FirstOrDefault(x => x.Cmd.HasFlag(TypeCmd.PLCMD_KEEP_BOTTOM));
 					uint id = last_item == null ? 0u : last_item.IdInScheduleBlock;
 
 					FillBlock(session, spots, id);
@@ -427,7 +426,7 @@ namespace TSRScheduleImportPlugin
 			IScheduleBlock blk = null;
 			try
 			{
-				blk = Solrovan.SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(EditInfo, Schedule, EBlockBehaviour.Auto, BlockType.Advert, time_in_day, name, Parameters.BlockTemplateName);
+				blk = Solrovan.SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(EditInfo, Schedule, EBlockBehaviour.BB_BROADAST, BlockType.BLK_TYPE_RECL, time_in_day, name, Parameters.BlockTemplateName);
 			}
 			catch (Exception ex)
 			{
@@ -449,7 +448,7 @@ namespace TSRScheduleImportPlugin
 			// attempt adds its own error entry.
 			try
 			{
-				blk = Solrovan.SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(EditInfo, Schedule, EBlockBehaviour.Auto, BlockType.Advert, time_in_day, "TSR Block", null);
+				blk = Solrovan.SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(EditInfo, Schedule, EBlockBehaviour.BB_BROADAST, BlockType.BLK_TYPE_RECL, time_in_day, "TSR Block", null);
 			}
 			catch (Exception ex)
 			{
@@ -496,7 +495,7 @@ namespace TSRScheduleImportPlugin
 				IScheduleBlock blk_tail = null;
 				try
 				{
-					blk_tail = Solrovan.SolrovanEnvironment.ScheduleManagerImpl.SplitBlock(Schedule, blk.Block, plc.IdInScheduleBlock, EditInfo);
+					blk_tail = Solrovan.SolrovanEnvironment.ScheduleManagerImpl.SplitBlock(Schedule, blk.Block, TimeSpan.FromMilliseconds(plc.PlanStartTime), plc.IdInScheduleBlock, EditInfo);
 				}
 				catch (Exception ex)
 				{
@@ -523,7 +522,7 @@ namespace TSRScheduleImportPlugin
 			{
 				// Find ID
 				// Идем с конца поэтому, ищем ID
-				var last_item = new_blk.Elements.OfType<IMediaElem>().FirstOrDefault(x => x.Cmd.HasFlag(MediaElemType.EndBlock));
+				var last_item = new_blk.Elements.OfType<IMediaElem>().FirstOrDefault(x => x.Cmd.HasFlag(TypeCmd.PLCMD_KEEP_BOTTOM));
 				uint id = last_item == null ? 0u : last_item.IdInScheduleBlock;
 
 				FillBlock(session, spots, id);
@@ -541,9 +540,9 @@ namespace TSRScheduleImportPlugin
                 // Each placement gets its own clone, so the same library item can appear several
                 // times, each carrying its own TSR position id and spot id.
                 IMediaElem mdi = (IMediaElem)spot.MdbItem.Clone();
-                mdi.SetProperty("IntegrationPosId", spot.id.ToString());
+                mdi.DynamicData.SetProperty("IntegrationPosId", spot.id.ToString());
                 // This marker is what GetD2ScheduleState uses to detect an earlier import.
-                mdi.SetProperty("IntegrationPosType", "TSR");
+                mdi.DynamicData.SetProperty("IntegrationPosType", "TSR");
                 mdi.SetStpotId(spot.spot_id);
 				session.Editable.InsertElement(mdi, id_before, 0u);
 			}

@@ -11,7 +11,6 @@ using Solrovan.Plugins;
 using Solrovan.Sys;
 using D3API.Common.Action;
 
-using D3API.Plugin;
 using D3API.Common.Plugin;
 using Solrovan.ExtProperty;
 using NetHelpers.Localized;

@@ -57,3 +57,35 @@ namespace D3API.PropertyGrid
         }
     }
 }
+
+namespace D3API.PropertyGrid
+{
+    /// <summary>
+    /// A string in the property grid that is never null: a cleared value is read back as "".
+    /// </summary>
+    public class EmptyStringTypeConverter : StringConverter
+    {
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            return value == null ? string.Empty : base.ConvertFrom(context, culture, value);
+        }
+    }
+
+    /// <summary>
+    /// A long text (an SQL script) edited in the property grid's multi-line drop-down.
+    /// </summary>
+    public class TextEditor : System.Drawing.Design.UITypeEditor
+    {
+        readonly System.ComponentModel.Design.MultilineStringEditor _editor = new System.ComponentModel.Design.MultilineStringEditor();
+
+        public override System.Drawing.Design.UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+        {
+            return _editor.GetEditStyle(context);
+        }
+
+        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            return _editor.EditValue(context, provider, value);
+        }
+    }
+}

@@ -221,6 +221,14 @@ namespace D3API.Common.ValueContainer
             return ret;
         }
 
+        /// <summary>
+        /// The value at path converted to T (as LoadGeneric does), def when there is none.
+        /// </summary>
+        public static T Load<T>(this IValueContainer cont, string path, T def)
+        {
+            return (T)LoadGeneric<T>(cont, path, def);
+        }
+
         public static T LoadEnum<T>(IValueContainer cont, string path, T def) where T:struct
         {
             T ret = def;

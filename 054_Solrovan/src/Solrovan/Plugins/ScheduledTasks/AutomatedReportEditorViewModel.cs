@@ -190,7 +190,7 @@ namespace Solrovan.Plugins.ScheduledTasks
                 Value =>
                     new
                     {
-                        Description = (Attribute.GetCustomAttribute(
+                        Description = (System.Attribute.GetCustomAttribute(
                             Value.GetType().GetField(Value.ToString()),
                             typeof(LocalizedDescriptionAttribute)) as LocalizedDescriptionAttribute).Description,
                         Value
