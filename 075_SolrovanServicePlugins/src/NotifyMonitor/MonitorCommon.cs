@@ -68,7 +68,7 @@ namespace Solrovan.ServicePlugins.NotifyMonitor
 
         public static void Error(string subId, string message)
         {
-            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.error);
+            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.DL_ERROR);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Solrovan.ServicePlugins.NotifyMonitor
         /// </summary>
         public static void Message(string subId, string message)
         {
-            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.error);
+            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.DL_ERROR);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Solrovan.ServicePlugins.NotifySender
         /// </summary>
         public static void Error(string subId, string message)
         {
-            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.subNone);
+            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.DL_NONE);
         }
 
         public static void Error(string subId, Exception ex)
@@ -40,7 +40,7 @@ namespace Solrovan.ServicePlugins.NotifySender
 
         public static void Message(string subId, string message)
         {
-            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.subNone);
+            DebugLog.DoDbgLog("MAIN", subId, message, EVT_LOG_TYPE.DL_NONE);
         }
     }
 }

@@ -1,5 +1,3 @@
-using Solrovan.UICommon.Controls;
-using Solrovan.Xpro;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
