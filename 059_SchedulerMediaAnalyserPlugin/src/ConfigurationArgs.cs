@@ -173,8 +173,8 @@ namespace SchedulerMediaAnalyser.Plugin
                     var settingsObject = (object)_vcSerializer.Deserialize(subNode, findedTunable.TunableSettings.GetType());
                     if (settingsObject != null)
                     {
-                        // Loaded settings start in state None.
-                        var item = new SettingsObject(((Solrovan.IDescription)findedTunable).Title, settingsObject, SettingsObjectStates.None);
+                        // Loaded settings start in state Present.
+                        var item = new SettingsObject(((Solrovan.IDescription)findedTunable).Title, settingsObject, SettingsObjectStates.Present);
                         SettingObjects.Add(item);
                     }                    
                 }                

@@ -30,7 +30,7 @@ namespace SchedulerMediaAnalyser.Plugin
         {
             {
                 // проверка ПК: запись результатов в корень DB-рефлексии
-                IValueContainer currentNode = media;
+                IValueContainer currentNode = (IValueContainer)media;
                 // Walks DbReflection then AudioCheck, creating any missing node so the result
                 // always has a place to go.
                 foreach (var path in ConstantsLib._audioCheckPath)
@@ -48,8 +48,8 @@ namespace SchedulerMediaAnalyser.Plugin
                 currentNode.SetValue(ConstantsLib._modifyFTProperty, media.ModifyFT);
 
                 // проверим результат проверки 
-                var hasDefect = _defectsList.Any(o => o.Result == EDmSampleDetectResult.Failed);
-                // Stored as 1 for pass and 0 for fail; only Failed-level defects make it fail, so
+                var hasDefect = _defectsList.Any(o => o.Result == EDmSampleDetectResult.Defect);
+                // Stored as 1 for pass and 0 for fail; only Defect-level defects make it fail, so
                 // an empty list passes.
                 currentNode.SetValue(ConstantsLib._resultProperty, System.Convert.ToInt32(!hasDefect));
 

@@ -24,7 +24,7 @@ namespace SchedulerMediaAnalyser.Plugin
         {
             get
             {
-                return Properties.AudioQualityControlResult;
+                return Properties.Resources.AudioQualityControlResult;
             }
         }
 
@@ -32,7 +32,7 @@ namespace SchedulerMediaAnalyser.Plugin
         {
             get
             {
-                return Properties.AudioQualityPage;
+                return Properties.Resources.AudioQualityPage;
             }
         }
 

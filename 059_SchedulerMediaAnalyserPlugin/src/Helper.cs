@@ -16,7 +16,7 @@ namespace SchedulerMediaAnalyser.Plugin
         {
             _mediaElem = el;
 
-            IValueContainer currentNode = _mediaElem;
+            IValueContainer currentNode = (IValueContainer)_mediaElem;
             IValueContainer tempNode = currentNode.FindNode(ConstantsLib._dbReflectionProperty);
             if (tempNode != null)
             {
