@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Solrovan;
-using Solrovan.SolrovanEnvironment;
+using static Solrovan.SolrovanEnvironment;
 using Solrovan.Plugins;
 using LoudnessComponent.Models;
 using LoudnessComponent.Properties;
@@ -89,7 +89,7 @@ namespace LoudnessComponent.Browser
 				DebugLog.DoDbgLog("LoudnessComponents", "Create MainWindowViewModel",
 					string.Format("{0}: Connection string is empty! Can not create database provider",
 						"LoudnessJournalBrowser"),
-					EVT_LOG_TYPE.ANY_ERROR_ENV_STATE);
+					EVT_LOG_TYPE.DL_ERROR);
 				MessageBox.Show(Resources.ConnectionNotExists, Resources.captionDialogError,
 					MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
@@ -287,7 +287,7 @@ namespace LoudnessComponent.Browser
 			if (loudnessContainer == null)
 			{
 				DebugLog.DoDbgLog("LoudnessComponents", "Open Track", "There is no settings.",
-					EVT_LOG_TYPE.ANY_ERROR_ENV_STATE);
+					EVT_LOG_TYPE.DL_ERROR);
 				return;
 			}
 
@@ -369,7 +369,7 @@ namespace LoudnessComponent.Browser
 
 				DebugLog.DoDbgLog("LoudnessComponents", "Reset calculated loudness", 
 					$"The command to clear the values for the volume log is called. Reserring items count is {selectedItemsCount}",
-					EVT_LOG_TYPE.ACTION_CLICK);
+					EVT_LOG_TYPE.DL_TEXT);
 
 				var selectedIds = new List<int>(selectedItemsCount);
 				foreach (ListViewItem item in listViewLoudness.SelectedItems)
@@ -453,7 +453,7 @@ namespace LoudnessComponent.Browser
 
 		private bool CheckRights(bool show_msg = true)
 		{
-			if (Administration.CheckPermission(RIGHTS.PRIV_CHANGE_SETTINGS, null, null))
+			if (Administration.CheckPermission(RIGHTS.ACC_SETUP, null, null))
 				return true;
 
 			if (show_msg)

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using Solrovan;
 using Solrovan.Plugins;
 using Solrovan.Serialization;
-using LoudnessComponent.Models.Journal;
+using static LoudnessComponent.Models.Journal;
 
 namespace LoudnessComponent.Browser
 {
@@ -74,7 +74,7 @@ namespace LoudnessComponent.Browser
 		private static IValueContainerEditable GetContainer(IPluginSite site)
 		{
 			var site_persist = (IPluginSitePersist)site;
-			return site_persist.GetSettingsNode(SettingsScope.Site) as IValueContainerEditable;
+			return site_persist.GetSettingsNode(SettingsScope.PluginPersonal) as IValueContainerEditable;
 		}
 
 		public static IValueContainerEditable GetJournalContainer(IPluginSite plugin_site)

@@ -48,13 +48,13 @@ namespace LoudnessComponent.Browser
 		/// Maps a CLR type to a ClosedXML cell type; everything other than DateTime and TimeSpan is
 		/// written as text.
 		/// </summary>
-		private static XLCellValues GetXmlType(this Type field_type)
+		private static XLDataType GetXmlType(this Type field_type)
 		{
 			if (field_type == typeof(DateTime))
-				return XLCellValues.DateTime;
+				return XLDataType.DateTime;
 			if (field_type == typeof(TimeSpan))
-				return XLCellValues.TimeSpan;
-			return XLCellValues.Text;
+				return XLDataType.TimeSpan;
+			return XLDataType.Text;
 		}
 
 		public static void CreateWorkbook(string file_name, string worksheet_name, Sheet sheet)
@@ -92,7 +92,7 @@ namespace LoudnessComponent.Browser
 					IXLCell cell = column.Cell(row);
 					cell.Style.Font.Bold = true;
 					cell.Style.Font.FontSize = cell.Style.Font.FontSize + 2;
-					cell.DataType = XLCellValues.Text;
+					cell.DataType = XLDataType.Text;
 					cell.Value = sheet.HeadersTitle[i];
 				}
 

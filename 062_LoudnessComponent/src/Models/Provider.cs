@@ -104,7 +104,7 @@ namespace LoudnessComponent.Models
                  (_multiThreading && _entityConnectionString == null))
             {
                 err_msg = string.Format("{0}:\t{1}", PROVIDER_PROP, Resources.ConnectionNotSet);
-                DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.SIGN_TAMPERING);
+                DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.DL_ERROR);
                 return false;
             }
 
@@ -113,7 +113,7 @@ namespace LoudnessComponent.Models
                 if (!TestConnectionEF(context))
                 {
                     err_msg = string.Format("{0}:\t{1}", PROVIDER_PROP, Resources.ConnectionFailed);
-                    DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.SIGN_TAMPERING);
+                    DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
 
@@ -121,7 +121,7 @@ namespace LoudnessComponent.Models
                 if (!components.Any())
                 {
                     err_msg = string.Format("{0}:\t{1}", PROVIDER_PROP, Resources.TableNotExists);
-                    DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.SIGN_TAMPERING);
+                    DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
 
@@ -130,7 +130,7 @@ namespace LoudnessComponent.Models
                 {
                     var str_error = string.Format(Resources.NeedUpdates, VERSION);
                     err_msg = string.Format("{0}:\t{1}", PROVIDER_PROP, str_error);
-                    DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.SIGN_TAMPERING);
+                    DebugLog.DoDbgLog("LoudnessComponents", CHECK_TABLES_BY_VERSION_PROP, err_msg, EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
             }
@@ -480,7 +480,7 @@ namespace LoudnessComponent.Models
                                 DebugLog.DoDbgLog("LoudnessComponents", "GetNotProcessedItem concurrency error",
                                                   String.Format("The record is already taken. Find next record\n{0}",
                                                                 optimisticConcurrencyException.Message),
-                                                  EVT_LOG_TYPE.GENERAL);
+                                                  EVT_LOG_TYPE.DL_TEXT);
                             }
                         }
                     }
@@ -561,7 +561,7 @@ namespace LoudnessComponent.Models
                 }
                 catch (OptimisticConcurrencyException)
                 {
-                    DebugLog.DoDbgLog("LoudnessComponents", "CheckRecordsInProcess concurrency error", "Failed to update record.", EVT_LOG_TYPE.GENERAL);
+                    DebugLog.DoDbgLog("LoudnessComponents", "CheckRecordsInProcess concurrency error", "Failed to update record.", EVT_LOG_TYPE.DL_TEXT);
                 }
             }
         }
@@ -608,7 +608,7 @@ namespace LoudnessComponent.Models
                         DebugLog.DoDbgLog("LoudnessComponents", "CheckRecordsInProcess concurrency error",
                                           String.Format("The record is already unblocked.\n{0}",
                                                         optimisticConcurrencyException.Message),
-                                          EVT_LOG_TYPE.GENERAL);
+                                          EVT_LOG_TYPE.DL_TEXT);
                     }
                 }
             }
@@ -649,7 +649,7 @@ namespace LoudnessComponent.Models
                 catch (OptimisticConcurrencyException optimisticConcurrencyException)
                 {
                     DebugLog.DoDbgLog("LoudnessComponents", "ResetLoudnessValue concurrency error", 
-                        String.Format("Parallel execution {0}\r\nStop calculation task before this operation", optimisticConcurrencyException.Message), EVT_LOG_TYPE.REBOOT);
+                        String.Format("Parallel execution {0}\r\nStop calculation task before this operation", optimisticConcurrencyException.Message), EVT_LOG_TYPE.DL_TEXT);
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace LoudnessComponent.TaskScheduler
                     // marked with errors only while ControlResult is -1.
                     if (string.IsNullOrEmpty(_processedItem.Streams.LogPath))
                     {
-                        DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction stop", "Path to logs has not specified.", EVT_LOG_TYPE.LOG_WARNING);
+                        DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction stop", "Path to logs has not specified.", EVT_LOG_TYPE.DL_WARN);
                         if (_processedItem.LoudnessJournal.ControlResult != null && _processedItem.LoudnessJournal.ControlResult == -1)
                         {
                             _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.WithErrors;
@@ -66,10 +66,10 @@ namespace LoudnessComponent.TaskScheduler
 
                     var calc_result = CalculateLoudness(callback);
 
-                    // The cursor advances for a NoCalc entry only when the measurement succeeded
+                    // The cursor advances for a NotProcessed entry only when the measurement succeeded
                     // but returned no value. Otherwise the same entry is fetched again, so its
                     // next zone is measured in the following pass.
-                    if (_processedItem.LoudnessJournal.ControlResult == (int)Journal.ControlState.NoCalc)
+                    if (_processedItem.LoudnessJournal.ControlResult == (int)Journal.ControlState.NotProcessed)
                     {
                         if (calc_result.IsSuccess && calc_result.Result == null) processedEntryId = _processedItem.Id;
                     }
@@ -87,12 +87,12 @@ namespace LoudnessComponent.TaskScheduler
                 {
                     FentetorException.AssertAndLog("Error while calculating loudness", ex);
 
-                    // On an exception the entry is put back to NoCalc with the message, and the
+                    // On an exception the entry is put back to NotProcessed with the message, and the
                     // cursor is left unchanged, so the same entry can be tried again in the next
                     // pass.
                     if (_processedItem != null)
                     {
-                        _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NoCalc;
+                        _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NotProcessed;
                         _processedItem.LoudnessJournal.ErrorText = ex.Message;
                         _provider.UpdateJournal(_processedItem.LoudnessJournal);
                     }
@@ -104,7 +104,7 @@ namespace LoudnessComponent.TaskScheduler
                     _processedItem = null;
                 }
             }
-            DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction stop", "There is no more records to calculate.", EVT_LOG_TYPE.LOG_TRACE);
+            DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction stop", "There is no more records to calculate.", EVT_LOG_TYPE.DL_TEXT);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace LoudnessComponent.TaskScheduler
             }
             else
             {
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction incorrect", "State of stream is not correct.", EVT_LOG_TYPE.LOG_WARNING);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction incorrect", "State of stream is not correct.", EVT_LOG_TYPE.DL_WARN);
                 // All three values are already present, so no measurement is made; LufsAfter is
                 // reused as the result so that the limits are checked again.
                 calc_result = new LoudnessCalcResult { IsSuccess = true, Result = _processedItem.LoudnessJournal.LufsAfter };
@@ -178,7 +178,7 @@ namespace LoudnessComponent.TaskScheduler
                 time_to = time_to.AddMilliseconds((int)_processedItem.Streams.SignalDelay);
             }
             msg += string.Format("Log interval:[{0} - {1}]", time_from, time_to);
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction try calculate", msg, EVT_LOG_TYPE.LOG_TRACE);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction try calculate", msg, EVT_LOG_TYPE.DL_TEXT);
                 calc_result = SolrovanEnvironment.DmManagerImpl.CalculateAudioLogLoudness(_processedItem.Streams.LogPath, time_from, time_to, 
                     _processedItem.Streams.LevelCorrection??0, callback);
             return calc_result;
@@ -192,25 +192,25 @@ namespace LoudnessComponent.TaskScheduler
             if (!calc_result.IsSuccess)
             {
                 msg += string.Format("{0}", Journal.ControlState.WithErrors);
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction Calculation failed", msg, EVT_LOG_TYPE.LOG_ERROR);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction Calculation failed", msg, EVT_LOG_TYPE.DL_ERROR);
                 _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.WithErrors;
                 _processedItem.LoudnessJournal.ErrorText = calc_result.ErrMsg;
             }
             else if (calc_result.Result == null)
             {
                 // The log may not be written yet. Up to MINUTES_TO_WAIT_LOGS after the zone ends
-                // the entry stays NoCalc so it can be retried; after that it is marked with
+                // the entry stays NotProcessed so it can be retried; after that it is marked with
                 // errors.
                 if (DateTime.Now - time_to > _thresholdLogs)
                 {
                     msg += string.Format("{0}", Journal.ControlState.WithErrors);
-                    DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction Calculation timeout exceeded", msg, EVT_LOG_TYPE.LOG_ERROR);
+                    DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction Calculation timeout exceeded", msg, EVT_LOG_TYPE.DL_ERROR);
                     _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.WithErrors;
                     _processedItem.LoudnessJournal.ErrorText = calc_result.ErrMsg;
                 }
                 else
                 {
-                    _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NoCalc;
+                    _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NotProcessed;
                     _processedItem.LoudnessJournal.ErrorText = calc_result.ErrMsg; 
                 }
             }
@@ -227,13 +227,13 @@ namespace LoudnessComponent.TaskScheduler
         private void CheckLoudness(string msg)
         {
             if (_processedItem == null) throw new ApplicationException("_processedItem == null");
-            // Values are still missing, so the entry stays NoCalc and the remaining zones are
+            // Values are still missing, so the entry stays NotProcessed and the remaining zones are
             // measured in later passes.
             if (_processedItem.LoudnessJournal.LufsBefore == null ||
                 _processedItem.LoudnessJournal.LufsBlock == null ||
                 _processedItem.LoudnessJournal.LufsAfter == null)
             {
-                _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NoCalc;
+                _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NotProcessed;
                 return;
             }
 
@@ -245,7 +245,7 @@ namespace LoudnessComponent.TaskScheduler
                 _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.WithWarning;
                 _processedItem.LoudnessJournal.ErrorText = Resources.MinThreshold;
                 msg += $"Min threshold value {_loudnessSettings.MinLoudnessValue} is exceeded\r\nBefore:{_processedItem.LoudnessJournal.LufsBefore},Block:{_processedItem.LoudnessJournal.LufsBlock},After:{_processedItem.LoudnessJournal.LufsAfter}";
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction warning", msg, EVT_LOG_TYPE.LOG_TRACE);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction warning", msg, EVT_LOG_TYPE.DL_TEXT);
 
                 return;
             }
@@ -258,7 +258,7 @@ namespace LoudnessComponent.TaskScheduler
                 _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.WithWarning;
                 _processedItem.LoudnessJournal.ErrorText = Resources.MaxThreshold;
                 msg += $"Max threshold value {_loudnessSettings.MaxLoudnessValue} is exceeded\r\nBefore:{_processedItem.LoudnessJournal.LufsBefore},Block:{_processedItem.LoudnessJournal.LufsBlock},After:{_processedItem.LoudnessJournal.LufsAfter}";
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction warning", msg, EVT_LOG_TYPE.LOG_TRACE);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction warning", msg, EVT_LOG_TYPE.DL_TEXT);
 
                 return;
             }
@@ -273,7 +273,7 @@ namespace LoudnessComponent.TaskScheduler
                 _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.Normal;
                 _processedItem.LoudnessJournal.ErrorText = null;
                 msg += string.Format("{0}", Journal.ControlState.Normal);
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction OK", msg, EVT_LOG_TYPE.LOG_TRACE);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction OK", msg, EVT_LOG_TYPE.DL_TEXT);
             }
             else
             {
@@ -281,7 +281,7 @@ namespace LoudnessComponent.TaskScheduler
                 _processedItem.LoudnessJournal.ErrorText = Resources.WarningMsg;
                 msg += string.Format("{0}\r\nThreshold is [{1}].\r\nCalculated: |[Iblock-Ibefore]| = {2} & |[Iblock-Iafter]| = {3}", Journal.ControlState.WithWarning,
                     _loudnessSettings.MaxLoudnessRange, prev, next);
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction Warning", msg, EVT_LOG_TYPE.LOG_TRACE);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction Warning", msg, EVT_LOG_TYPE.DL_TEXT);
             }
         }
 
@@ -314,8 +314,8 @@ namespace LoudnessComponent.TaskScheduler
                             _sender.Queue(_loudnessSettings.SuccessMeasuringEmail, subject, body);
                         break;
                     default:
-                        // Reached for NoCalc or any other state that is not final.
-                        DebugLog.DoDbgLog("LoudnessComponents", "ProcessResult", string.Format("Abnormal control result of {0}-{1}.", _processedItem.Stream, _processedItem.Schedule), EVT_LOG_TYPE.LOG_WARNING);
+                        // Reached for NotProcessed or any other state that is not final.
+                        DebugLog.DoDbgLog("LoudnessComponents", "ProcessResult", string.Format("Abnormal control result of {0}-{1}.", _processedItem.Stream, _processedItem.Schedule), EVT_LOG_TYPE.DL_WARN);
                         break;
                 }
             }

@@ -3,9 +3,8 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using D3API.Common.ValueContainer;
 using Solrovan;
-using Solrovan.SolrovanEnvironment;
+using static Solrovan.SolrovanEnvironment;
 using Solrovan.Sys;
-using Solrovan.Sys.Login;
 
 namespace LoudnessComponent.TaskScheduler
 {

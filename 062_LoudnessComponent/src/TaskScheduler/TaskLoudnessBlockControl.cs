@@ -46,7 +46,7 @@ namespace LoudnessComponent.TaskScheduler
                     if (string.IsNullOrEmpty(connection_string))
                     {
                         DebugLog.DoDbgLog("LoudnessComponents", "Create MainWindowViewModel", string.Format(
-                            "{0}: Connection string is empty! Can not create database provider", TASK_LOUDNESS_BLOCK_CONTROL_PROP), EVT_LOG_TYPE.CRITICAL);
+                            "{0}: Connection string is empty! Can not create database provider", TASK_LOUDNESS_BLOCK_CONTROL_PROP), EVT_LOG_TYPE.DL_ERROR);
                         return null;
                     }
 
@@ -125,7 +125,7 @@ namespace LoudnessComponent.TaskScheduler
                 var all_control = ScheduleManager.GetScheduleFolders(true);
                 if (all_control.Length == 0)
                 {
-                    DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction stop", "There is no schedule in the system.", EVT_LOG_TYPE.LOCAL_ERROR);
+                    DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction stop", "There is no schedule in the system.", EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
@@ -175,7 +175,7 @@ namespace LoudnessComponent.TaskScheduler
             var loudness_streams = provider.GetLoudnessEnableStreams();
             if (loudness_streams.Length == 0)
             {
-                DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction stop", "There is no logger streams in the system.", EVT_LOG_TYPE.EMPTY);
+                DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction stop", "There is no logger streams in the system.", EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 
@@ -191,7 +191,7 @@ namespace LoudnessComponent.TaskScheduler
             var controlled_list = GetAiredBlocksToControl(provider, to_control, date, param_args, as_task, progress);
             if (controlled_list.Any() == false)
             {
-                DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction stop", string.Format("There is no aired blocks for {0:yyyy-MM-dd}.", date.Date), EVT_LOG_TYPE.EMPTY);
+                DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction stop", string.Format("There is no aired blocks for {0:yyyy-MM-dd}.", date.Date), EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 
@@ -203,7 +203,7 @@ namespace LoudnessComponent.TaskScheduler
 
             foreach (var new_record in new_records)
             {
-                DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction new record", string.Format("Block has been added to the LoudnessJournal:\r\nSchedule:{0}; Block id:{1}; Plan start time:{2}", new_record.ScheduleName, new_record.BlockId, new_record.PlanStartTime), EVT_LOG_TYPE.EMPTY);
+                DebugLog.DoDbgLog("LoudnessComponents", "ControlBlockAction new record", string.Format("Block has been added to the LoudnessJournal:\r\nSchedule:{0}; Block id:{1}; Plan start time:{2}", new_record.ScheduleName, new_record.BlockId, new_record.PlanStartTime), EVT_LOG_TYPE.DL_TEXT);
             }
         }
 
@@ -350,7 +350,7 @@ namespace LoudnessComponent.TaskScheduler
                     var blocks = new List<SchBlock>();
                     foreach (var schedule in schedules)
                     {
-                        foreach (var block in schedule.Blocks)
+                        foreach (IScheduleBlock block in schedule.Blocks)
                         {
                             if (progress.IsCancelled()) break;
                             // Only block types enabled in the task parameters are collected. A

@@ -4,7 +4,6 @@ using Solrovan;
 using Solrovan.AirSchedule;
 using LoudnessComponent.Models;
 using D23API;
-using D23API.PlayManagement;
 
 namespace LoudnessComponent.TaskScheduler
 {

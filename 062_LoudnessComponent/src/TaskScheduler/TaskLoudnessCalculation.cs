@@ -65,7 +65,7 @@ namespace LoudnessComponent.TaskScheduler
                     var conn_string = D3API.Common.Helpers.ConnectionString.GetEFConnectionString("Models.Loudness_EF");
                     if (String.IsNullOrEmpty(conn_string))
                     {
-                        DebugLog.DoDbgLog("LoudnessComponents", "Create MainWindowViewModel", string.Format("{0}: Connection string is empty! Can not create database provider",TASK_LOUDNESS_CALCULATE), EVT_LOG_TYPE.LOG_ERROR);
+                        DebugLog.DoDbgLog("LoudnessComponents", "Create MainWindowViewModel", string.Format("{0}: Connection string is empty! Can not create database provider",TASK_LOUDNESS_CALCULATE), EVT_LOG_TYPE.DL_ERROR);
                         return null;
                     }
                     // The second argument's meaning lies in Provider; it is passed as true in
@@ -126,7 +126,7 @@ namespace LoudnessComponent.TaskScheduler
             var loudness_control_settings = shared_settings.FindNode("LoudnessControl");
             if (loudness_control_settings == null)
             {
-                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction stop", "There is no settings.", EVT_LOG_TYPE.LOG_ERROR);
+                DebugLog.DoDbgLog("LoudnessComponents", "CalculateBlockAction stop", "There is no settings.", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
             if (callback.Cancellable.IsCancelRequested) return;
