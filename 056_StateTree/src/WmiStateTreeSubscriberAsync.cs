@@ -259,7 +259,7 @@ namespace StateTree
                     if (string.IsNullOrEmpty(columnId))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "ValueChanged",
-                            string.Format("Can`t update wmi variable value: {0}\\{1} because variable is empty", scope1, className), EVT_LOG_TYPE.EVT_LOG_ERROR);
+                            string.Format("Can`t update wmi variable value: {0}\\{1} because variable is empty", scope1, className), EVT_LOG_TYPE.DL_ERROR);
                         return;
                     }
                     AddWmiItemToQueue(new WmiQueueItem(scope1, className,
@@ -328,13 +328,13 @@ namespace StateTree
                                 if (string.IsNullOrEmpty(key))
                                 {
                                     DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow",
-                                        "Can`t insert row, because RowId is empty", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                        "Can`t insert row, because RowId is empty", EVT_LOG_TYPE.DL_ERROR);
                                     return;
                                 }
                                 if (!matrix.MatrixValues.ContainsKey(key))
                                 {
                                     DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow",
-                                        "Can`t insert row, because row values can`t find", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                        "Can`t insert row, because row values can`t find", EVT_LOG_TYPE.DL_ERROR);
                                     return;
                                 }
                                 List<IStateTreeValue> rowValues = matrix.MatrixValues[key];
@@ -389,13 +389,13 @@ namespace StateTree
                             if (string.IsNullOrEmpty(key))
                             {
                                 DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow",
-                                    "Can`t update row, because RowId is empty", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                    "Can`t update row, because RowId is empty", EVT_LOG_TYPE.DL_ERROR);
                                 return;
                             }
                             if (!matrix.MatrixValues.ContainsKey(key))
                             {
                                 DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow",
-                                    "Can`t update row, because row values can`t find", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                    "Can`t update row, because row values can`t find", EVT_LOG_TYPE.DL_ERROR);
                                 return;
                             }
                             List<IStateTreeValue> rowValues = matrix.MatrixValues[key];
@@ -502,7 +502,7 @@ namespace StateTree
                             WmiError.Error = true;
                             WmiError.WmiErrorType |= WmiErrorType.CreateNodeFailed;
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateNamespace", string.Format("Can`t create wmi namespace: {0}", scope),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -510,7 +510,7 @@ namespace StateTree
                         if (!wmiManager.CreateObject(scope, queueItem.ClassName))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateObject", string.Format("Can`t create wmi object: {0}\\{1}", scope, queueItem.ClassName),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -523,7 +523,7 @@ namespace StateTree
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "AddVariable",
                                 string.Format("Can`t create wmi variable: {0}\\{1}\\{2}", scope, queueItem.ClassName,
-                                createWmiVariable.Variable), EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                createWmiVariable.Variable), EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -531,7 +531,7 @@ namespace StateTree
                         if (!wmiManager.DeleteNamespace(scope, queueItem.ClassName))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteNamespace", string.Format("Can`t delete wmi namespace: {0}\\{1}", scope, queueItem.ClassName),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -539,7 +539,7 @@ namespace StateTree
                         if (!wmiManager.DeleteObject(scope, queueItem.ClassName))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteObject", string.Format("Can`t delete wmi object: {0}\\{1}", scope, queueItem.ClassName),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -547,7 +547,7 @@ namespace StateTree
                         if (!wmiManager.DeleteVariable(scope, queueItem.ClassName, queueItem.WmiVariable.Variable))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteVariable", string.Format("Can`t delete wmi variable: {0}\\{1}\\{2}", scope, queueItem.ClassName, queueItem.WmiVariable.Variable),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -555,7 +555,7 @@ namespace StateTree
                         if (!wmiManager.SetVariableValue(scope, queueItem.ClassName, queueItem.WmiVariable))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "ValueChanged", string.Format("Can`t update wmi variable value: {0}\\{1}\\{2} = {3}",
-                                scope, queueItem.ClassName, queueItem.WmiVariable.Variable, queueItem.WmiVariable.Value), EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                scope, queueItem.ClassName, queueItem.WmiVariable.Variable, queueItem.WmiVariable.Value), EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -566,7 +566,7 @@ namespace StateTree
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "AddVariable",
                                 string.Format("Can`t create wmi variable: {0}\\{1}\\{2}", scope, queueItem.ClassName,
-                                objectCreateWmiVariable.Variable), EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                objectCreateWmiVariable.Variable), EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -574,7 +574,7 @@ namespace StateTree
                         if (!wmiManager.InsertRow(scope, queueItem.ClassName, (List<WmiVariable>)queueItem.WmiVariable.Value))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow", string.Format("Can`t insert row fro wmi class: {0}\\{1}", scope, queueItem.ClassName),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -582,7 +582,7 @@ namespace StateTree
                         if (!wmiManager.UpdateRow(scope, queueItem.ClassName, (List<WmiVariable>)queueItem.WmiVariable.Value))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow", string.Format("Can`t update row for wmi class: {0}\\{1}", scope, queueItem.ClassName),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -600,7 +600,7 @@ namespace StateTree
                                 if (!wmiManager.DeleteRow(scope, queueItem.ClassName, id))
                                 {
                                     DebugLog.DoDbgLog("WmiStateTreeExtender", "RemoveRow", string.Format("Can`t remove  row: {0}\\{1} with row id:{2}", scope, queueItem.ClassName, id),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                                 }
                             }
                         }
@@ -609,7 +609,7 @@ namespace StateTree
                         if (!wmiManager.ClearAllRows(scope, queueItem.ClassName))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "ClearValues", string.Format("Can`t clear items for: {0}\\{1}", scope, queueItem.ClassName),
-                                               EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                               EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;
@@ -618,7 +618,7 @@ namespace StateTree
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "ClearAllVariables",
                                 string.Format("Can`t delete wmi variable: {0}\\{1}", scope, queueItem.ClassName),
-                                EVT_LOG_TYPE.EVT_LOG_ERROR);
+                                EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
                         break;

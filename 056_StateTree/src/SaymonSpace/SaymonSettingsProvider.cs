@@ -66,7 +66,7 @@ namespace StateTree.SaymonSpace
 		{
 			get
 			{
-				return _pluginSite.GetSettingsNode( SettingsScope.User );
+				return _pluginSite.GetSettingsNode( SettingsScope.PluginPersonal );
 			}
 		}
 

@@ -6,7 +6,6 @@ using Solrovan.Sys;
 using D3API.Common.Helpers;
 using Newtonsoft.Json.Linq;
 using StateTree.SaymonSpace.BL;
-using StateTree.SaymonSpace.BL.Actions;
 using StateTree.SaymonSpace.BL.Configs;
 using StateTree.SaymonSpace.BL.States;
 using StateTree.StateTreeSpace;

@@ -38,7 +38,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "AddNamespace", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "AddNamespace", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -85,7 +85,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteNamespace", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteNamespace", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -107,7 +107,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "AddClass", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "AddClass", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -150,7 +150,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteClass", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteClass", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -183,7 +183,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "AddVariable", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "AddVariable", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -223,7 +223,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateVariableValue", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateVariableValue", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
         }
@@ -285,7 +285,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateVariableValue", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateVariableValue", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
             return true;
@@ -311,7 +311,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -336,7 +336,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -380,7 +380,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "RenameVariable", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "RenameVariable", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -433,7 +433,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteVariable", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteVariable", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -461,7 +461,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "GetAllQualifiers", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "GetAllQualifiers", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
 
                 return result;
             }
@@ -488,7 +488,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowsByCondition", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowsByCondition", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
             return true;
@@ -526,7 +526,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowOfValues", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowOfValues", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -554,7 +554,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowOfValues", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowOfValues", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 
@@ -598,7 +598,7 @@ namespace StateTree.WMISpace
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowOfValues", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DEBUG);
+                DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteRowOfValues", string.Format("Exception: {0}", ex.Message), EVT_LOG_TYPE.DL_TEXT);
                 return false;
             }
 

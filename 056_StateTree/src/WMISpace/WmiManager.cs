@@ -62,7 +62,7 @@ namespace StateTree.WMISpace
                 if (!wmiHelper.NamespaceExists(parent, spaces[i]) &&
                     !wmiHelper.AddNamespace(parent, spaces[i]))
                 {
-                    DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateNamespace", string.Format("Can`t create wmi space: {0}\\{1}", parent, spaces[i]), EVT_LOG_TYPE.DEBUG);
+                    DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateNamespace", string.Format("Can`t create wmi space: {0}\\{1}", parent, spaces[i]), EVT_LOG_TYPE.DL_TEXT);
                     return false;
                 }
 

@@ -1,7 +1,6 @@
 using Solrovan;
 using Solrovan.Actions;
 using Solrovan.Plugins;
-using Solrovan.Properties;
 using Solrovan.Sys;
 using StateTree.StateTreeSpace;
 using StateTree.WMISpace.Forms;
@@ -85,7 +84,7 @@ namespace StateTree.WMISpace
         {
             get
             {
-                return PluginSite.GetSettingsNode(SettingsScope.User);
+                return PluginSite.GetSettingsNode(SettingsScope.PluginPersonal);
             }
         }
 

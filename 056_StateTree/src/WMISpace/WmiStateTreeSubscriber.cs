@@ -53,7 +53,7 @@ namespace StateTree.WMISpace
                     // be recorded.
                     WmiError.WmiErrorType |= WmiErrorType.CreateRootNodeFailed;
                     DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateDymanicRootNamespace",
-                        string.Format("Can`t create dynamic wmi namespace: {0}", namespaceName), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                        string.Format("Can`t create dynamic wmi namespace: {0}", namespaceName), EVT_LOG_TYPE.DL_ERROR);
                 }
 
                 // Создаем статический корнень если стоит галка и он не существует.
@@ -65,7 +65,7 @@ namespace StateTree.WMISpace
                         WmiError.Error = true;
                         WmiError.WmiErrorType |= WmiErrorType.CreateStaticNodeFailed;
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateStaticRootNamespace",
-                            string.Format("Can`t create static wmi namespace: {0}", namespaceName), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                            string.Format("Can`t create static wmi namespace: {0}", namespaceName), EVT_LOG_TYPE.DL_ERROR);
                     }
                 }
             }
@@ -135,7 +135,7 @@ namespace StateTree.WMISpace
             if (CheckProviderEnable() && !wmiManager.DeleteNamespace(WmiManager.StartNamespace, WmiSettings.RootDynamic))
             {
                 DebugLog.DoDbgLog("WmiStateTreeExtender", "WmiStateTreeSubscriberDestructor",
-                    string.Format("Can`t delete dynamic wmi node: {0}\\{1}", WmiManager.StartNamespace, WmiSettings.RootDynamic), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    string.Format("Can`t delete dynamic wmi node: {0}\\{1}", WmiManager.StartNamespace, WmiSettings.RootDynamic), EVT_LOG_TYPE.DL_ERROR);
             }
         }
     }

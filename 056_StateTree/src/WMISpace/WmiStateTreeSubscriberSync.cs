@@ -44,7 +44,7 @@ namespace StateTree.WMISpace
                     bool resultCreateNamespace = wmiManager.CreateNamespace($"{wmiScope}\\{treeNode.ID}");
                     if (!resultCreateNamespace)
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateNamespace",
-                            $"Can`t create wmi namespace: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t create wmi namespace: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     break;
                 // Objects and matrices are both stored as a class named by the node ID inside the
                 // parent scope.
@@ -53,7 +53,7 @@ namespace StateTree.WMISpace
                     bool resultCreateObject = wmiManager.CreateObject(wmiScope, treeNode.ID);
                     if (!resultCreateObject)
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateObject",
-                            $"Can`t create wmi object: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t create wmi object: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     break;
                 case StateTreeNodeType.NodeLog:
                     // Logs can be kept under a separate static root. OnDelete and OnObjectChanged
@@ -65,7 +65,7 @@ namespace StateTree.WMISpace
                     bool resultCreateLogObject = wmiManager.CreateObject(logWmiScopeSimple, treeNode.ID);
                     if (!resultCreateLogObject)
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateObject",
-                            $"Can`t create wmi object: {logWmiScopeSimple}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t create wmi object: {logWmiScopeSimple}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     break;
                 case StateTreeNodeType.NodeValue:
                     // A value without a parent has no class to hold its property, so it is skipped
@@ -82,7 +82,7 @@ namespace StateTree.WMISpace
                             WmiManager.TranslateVariableTypeToCim(value.ValueType));
                         if (!resultCreateValue)
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "AddVariable",
-                                $"Can`t create wmi variable: {wmiScope}\\{treeNode.ParentNode.ID}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                                $"Can`t create wmi variable: {wmiScope}\\{treeNode.ParentNode.ID}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
             }
@@ -158,7 +158,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.DeleteNamespace(wmiScope, oldName))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "OnRename",
-                            $"Can`t delete wmi namespace: {wmiScope}\\{oldName}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t delete wmi namespace: {wmiScope}\\{oldName}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     CreateAllTree(treeNode);
                     break;
@@ -167,7 +167,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.DeleteObject(wmiScope, oldName))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "OnRename",
-                            $"Can`t delete wmi object: {wmiScope}\\{oldName}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t delete wmi object: {wmiScope}\\{oldName}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     CreateAllTree(treeNode);
                     break;
@@ -183,7 +183,7 @@ namespace StateTree.WMISpace
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "OnRename",
                             $"Can`t rename wmi variable from {wmiScope}\\{treeNode.ParentNode.ID}\\{oldName} to {wmiScope}\\{treeNode.ParentNode.ID}\\{treeNode.ID}",
-                            EVT_LOG_TYPE.VLOG_ERROR);
+                            EVT_LOG_TYPE.DL_ERROR);
                     }
                     //Если в этом классе есть значения для этого свойства - мы их обновляем.
                     //Если не найдет переменную для значения то мы обновим свойства на нет поэтому следующая проверка просто не пройдет.
@@ -193,7 +193,7 @@ namespace StateTree.WMISpace
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "OnRename",
                                 $"Can`t update wmi variable value: {wmiScope}\\{treeNode.ParentNode.ID}\\{value.ID} = {value.Value.ToString()}",
-                                EVT_LOG_TYPE.VLOG_ERROR);
+                                EVT_LOG_TYPE.DL_ERROR);
                         }
                     }
                     break;
@@ -217,7 +217,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.DeleteNamespace(wmiScope, treeNode.ID))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteNamespace",
-                            $"Can`t delete wmi namespace: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t delete wmi namespace: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
                 case StateTreeNodeType.NodeObject:
@@ -225,7 +225,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.DeleteObject(wmiScope, treeNode.ID))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteObject",
-                            $"Can`t delete wmi object: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t delete wmi object: {wmiScope}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
                 // Logs are deleted from the same root they were created in.
@@ -236,7 +236,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.DeleteObject(logWmiScopeSimple, treeNode.ID))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteObject",
-                            $"Can`t delete wmi object: {logWmiScopeSimple}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t delete wmi object: {logWmiScopeSimple}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
                 case StateTreeNodeType.NodeValue:
@@ -246,7 +246,7 @@ namespace StateTree.WMISpace
                         if (!wmiManager.DeleteVariable(wmiScope, treeNode.ParentNode.ID, treeNode.ID))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "DeleteVariable",
-                                $"Can`t delete wmi variable: {wmiScope}\\{treeNode.ParentNode.ID}\\{treeNode.ID}", EVT_LOG_TYPE.VLOG_ERROR);
+                                $"Can`t delete wmi variable: {wmiScope}\\{treeNode.ParentNode.ID}\\{treeNode.ID}", EVT_LOG_TYPE.DL_ERROR);
                         }
                     }
                     break;
@@ -285,7 +285,7 @@ namespace StateTree.WMISpace
                 {
                     DebugLog.DoDbgLog("WmiStateTreeExtender", "ValueChanged",
                             $"Can`t update wmi variable value: {wmiScope}\\{wmiClass} because variable is empty",
-                            EVT_LOG_TYPE.VLOG_ERROR);
+                            EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
@@ -297,7 +297,7 @@ namespace StateTree.WMISpace
                 {
                     DebugLog.DoDbgLog("WmiStateTreeExtender", "ValueChanged",
                            $"Can`t update wmi variable value: {wmiScope}\\{wmiClass}\\{rowKey} = {value.Value.ToString()}",
-                           EVT_LOG_TYPE.VLOG_ERROR);
+                           EVT_LOG_TYPE.DL_ERROR);
                 }
             }
             else if (treeNode.ParentNode is IStateTreeObject)
@@ -307,7 +307,7 @@ namespace StateTree.WMISpace
                 {
                     DebugLog.DoDbgLog("WmiStateTreeExtender", "ValueChanged",
                            $"Can`t update wmi variable value: {wmiScope}\\{wmiClass}\\{treeNode.ID} = {value.Value.ToString()}",
-                           EVT_LOG_TYPE.VLOG_ERROR);
+                           EVT_LOG_TYPE.DL_ERROR);
                 }
             }
         }
@@ -367,7 +367,7 @@ namespace StateTree.WMISpace
                         kvp.Key, WmiManager.TranslateVariableTypeToCim(kvp.Value)))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "CreateColumn",
-                            $"Can`t add wmi variable: {wmiScope}\\{wmiClass}\\{kvp.Key}", EVT_LOG_TYPE.VLOG_ERROR);
+                            $"Can`t add wmi variable: {wmiScope}\\{wmiClass}\\{kvp.Key}", EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
 
@@ -382,7 +382,7 @@ namespace StateTree.WMISpace
                             if (string.IsNullOrEmpty(rowKey))
                             {
                                 DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow",
-                                    "Can`t insert row, because RowId is empty", EVT_LOG_TYPE.VLOG_ERROR);
+                                    "Can`t insert row, because RowId is empty", EVT_LOG_TYPE.DL_ERROR);
                                 return;
                             }
                             // Each cell carries its own row key in Tag. The cast to string throws
@@ -400,7 +400,7 @@ namespace StateTree.WMISpace
                                 variables))
                             {
                                 DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow",
-                                    $"Can`t insert row for wmi class: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.VLOG_ERROR);
+                                    $"Can`t insert row for wmi class: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.DL_ERROR);
                             }
                             break;
 
@@ -424,7 +424,7 @@ namespace StateTree.WMISpace
                                 logVariables))
                             {
                                 DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow",
-                                    $"Can`t insert row fro wmi class: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.VLOG_ERROR);
+                                    $"Can`t insert row fro wmi class: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.DL_ERROR);
                             }
 
                             //delete old values 
@@ -447,7 +447,7 @@ namespace StateTree.WMISpace
                         if (string.IsNullOrEmpty(rowKey))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow",
-                                    "Can`t update row, because RowId is empty", EVT_LOG_TYPE.VLOG_ERROR);
+                                    "Can`t update row, because RowId is empty", EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
 
@@ -456,7 +456,7 @@ namespace StateTree.WMISpace
                         if (!matrix.MatrixValues.ContainsKey(rowKey))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "UpdateRow",
-                                    "Can`t update row, because row values can`t find", EVT_LOG_TYPE.VLOG_ERROR);
+                                    "Can`t update row, because row values can`t find", EVT_LOG_TYPE.DL_ERROR);
                             return;
                         }
 
@@ -471,7 +471,7 @@ namespace StateTree.WMISpace
                         if(!wmiManager.UpdateRow(wmiScope, wmiClass, variables))
                         {
                             DebugLog.DoDbgLog("WmiStateTreeExtender", "InsertRow",
-                                   $"Can`t update row for wmi class: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.VLOG_ERROR);
+                                   $"Can`t update row for wmi class: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.DL_ERROR);
                         }
                     }
                     break;
@@ -488,7 +488,7 @@ namespace StateTree.WMISpace
                             if (!wmiManager.DeleteRow(wmiScope, wmiClass, row))
                             {
                                 DebugLog.DoDbgLog("WmiStateTreeExtender", "RemoveRow",
-                                   $"Can`t remove  row: {wmiScope}\\{wmiClass} with row id:{row}", EVT_LOG_TYPE.VLOG_ERROR);
+                                   $"Can`t remove  row: {wmiScope}\\{wmiClass} with row id:{row}", EVT_LOG_TYPE.DL_ERROR);
                             }
                         }
                     }
@@ -500,7 +500,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.ClearAllRows(wmiScope, wmiClass))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "ClearValues",
-                                $"Can`t clear items for: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.VLOG_ERROR);
+                                $"Can`t clear items for: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.DL_ERROR);
                         return;
                     }
 
@@ -511,7 +511,7 @@ namespace StateTree.WMISpace
                     if (!wmiManager.ClearAllVariables(wmiScope, wmiClass))
                     {
                         DebugLog.DoDbgLog("WmiStateTreeExtender", "ClearAllVariables",
-                                $"Can`t delete wmi variable: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.VLOG_ERROR);
+                                $"Can`t delete wmi variable: {wmiScope}\\{wmiClass}", EVT_LOG_TYPE.DL_ERROR);
                     }
 
                     break;

@@ -64,7 +64,7 @@ namespace StateTree.SaymonSpace.BL {
           return resp.StatusCode == HttpStatusCode.OK;
         }
       } catch (Exception ex) {
-        DebugLog.DoDbgLog(nameof(SaymonManager), nameof(PostObjectDataAsync), ExceptionToStringExpander.GetExpandedException(ex), EVT_LOG_TYPE.LOG_ERROR);
+        DebugLog.DoDbgLog("SaymonManager", nameof(PostObjectDataAsync), ExceptionToStringExpander.GetExpandedException(ex), EVT_LOG_TYPE.DL_ERROR);
         return false;
       }
     }
@@ -80,7 +80,7 @@ namespace StateTree.SaymonSpace.BL {
 
         using (var resp = await _httpClient.GetAsync(path, _cts.Token)) {
           if (resp.StatusCode != HttpStatusCode.OK) {
-            DebugLog.DoDbgLog(nameof(SaymonManager), nameof(GetObjectIdAsync), $"Failed to get data. StatusCode: {resp.StatusCode}, url: {path.Replace(_authToken, "***")}", EVT_LOG_TYPE.LOG_ERROR);
+            DebugLog.DoDbgLog("SaymonManager", nameof(GetObjectIdAsync), $"Failed to get data. StatusCode: {resp.StatusCode}, url: {path.Replace(_authToken, "***")}", EVT_LOG_TYPE.DL_ERROR);
             return null;
           }
 
@@ -101,7 +101,7 @@ namespace StateTree.SaymonSpace.BL {
 
         using (var resp = await _httpClient.PostAsync(path, content, _cts.Token)) {
           if (resp.StatusCode != HttpStatusCode.OK) {
-            DebugLog.DoDbgLog(nameof(SaymonManager), nameof(GetObjectIdAsync), $"Failed to post data. StatusCode: {resp.StatusCode}, url: {path.Replace(_authToken, "***")}", EVT_LOG_TYPE.LOG_ERROR);
+            DebugLog.DoDbgLog("SaymonManager", nameof(GetObjectIdAsync), $"Failed to post data. StatusCode: {resp.StatusCode}, url: {path.Replace(_authToken, "***")}", EVT_LOG_TYPE.DL_ERROR);
             return null;
           }
             
@@ -113,7 +113,7 @@ namespace StateTree.SaymonSpace.BL {
           return obj?.Id;
         }
       } catch (Exception ex) {
-        DebugLog.DoDbgLog(nameof(SaymonManager), nameof(GetObjectIdAsync), ExceptionToStringExpander.GetExpandedException(ex), EVT_LOG_TYPE.LOG_ERROR);
+        DebugLog.DoDbgLog("SaymonManager", nameof(GetObjectIdAsync), ExceptionToStringExpander.GetExpandedException(ex), EVT_LOG_TYPE.DL_ERROR);
         return null;
       }
     }

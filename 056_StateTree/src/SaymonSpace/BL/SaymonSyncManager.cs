@@ -81,7 +81,7 @@ namespace StateTree.SaymonSpace.BL
 			}
 			catch( Exception exception )
 			{
-				DebugLog.DoDbgLog( "SaymonSyncManager", "SendDataAsync", exception.GetExpandedException(), EVT_LOG_TYPE.ELT_CRITICAL );
+				DebugLog.DoDbgLog( "SaymonSyncManager", "SendDataAsync", exception.GetExpandedException(), EVT_LOG_TYPE.DL_ERROR );
 			}
 			finally
 			{

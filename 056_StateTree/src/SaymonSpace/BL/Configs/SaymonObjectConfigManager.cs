@@ -47,7 +47,7 @@ namespace StateTree.SaymonSpace.BL.Configs {
       try {
         config = LoadConfigsUnsafe();
       } catch (Exception ex) {
-        DebugLog.DoDbgLog(nameof(SaymonObjectConfigManager), nameof(Build), ExceptionToStringExpander.GetExpandedException(ex), EVT_LOG_TYPE.LOG_ERROR);
+        DebugLog.DoDbgLog(nameof(SaymonObjectConfigManager), nameof(Build), ExceptionToStringExpander.GetExpandedException(ex), EVT_LOG_TYPE.DL_ERROR);
       }
 
       return new SaymonObjectConfigManager(config ?? new SaymonConfig());
