@@ -6,7 +6,7 @@ namespace Solrovan.Plugins
     /// A property page. ObjectToGui fills the page; ValidateObject and GuiToObject run before
     /// changes are committed.
     /// </summary>
-    public interface IPropertyWnd : IWindow
+    public interface IPropertyWnd : IWindow, IBasePlugin
     {
         String PageId { get; }
         String PageName { get; }
