@@ -88,6 +88,7 @@ namespace StationHost
             SolrovanEnvironment.ScheduleManagerImpl = engine.ScheduleManager;
             SolrovanEnvironment.DmManagerImpl = engine.DmManager;
             SolrovanEnvironment.FsImpl = engine.FileSys;
+            ReportHost.Join(engine.Reports);
             SolrovanEnvironment.PluginManagerImpl = this;
             SolrovanEnvironment.Init();
             // After Init: the sender logs at once when the settings hold no valid SMTP server.

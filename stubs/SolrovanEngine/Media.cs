@@ -1,9 +1,10 @@
 // Stand-in for the native engine's media devices, media processing and file layer (behind IDmManager,
-// IMediaProcessor and IFileSys). The native media engine is not in the tree: there are no devices,
-// media files are not opened, and the file layer is the local file system without remote ones.
+// IMediaProcessor and IFileSys). The native media engine is not in the tree: the devices and media files
+// are those of Devices.cs, and the file layer is the local file system without remote ones.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Solrovan;
 using Solrovan.Actions;
 using Solrovan.FileIO;
@@ -16,13 +17,18 @@ namespace SolrovanEngine
     {
         const string NoEngine = "The media engine is not in this build";
 
-        public List<IDmDeviceInfo> GetMediaDevicesInfo() { return new List<IDmDeviceInfo>(); }
-        public IDmDevice CreateMediaDevice(IDmDeviceInfo info) { throw new NotSupportedException(NoEngine); }
-        public IDmSample CreateMediaSample(IEnumerable<IDmStreamInfo> streams) { throw new NotSupportedException(NoEngine); }
-        public void DeleteMediaDevice(IDmDevice device) { }
-        public IDmSampleSrc OpenMediaFile(string file) { throw new NotSupportedException(NoEngine); }
-        public IDmSampleDst CreateMediaFile(string file) { throw new NotSupportedException(NoEngine); }
-        public IDmSampleSrc OpenMediaElem(IMediaElem elem) { throw new NotSupportedException(NoEngine); }
+        /// <summary>The devices of the engine file (DEVICE elements).</summary>
+        public readonly List<DmDeviceInfo> Devices = new List<DmDeviceInfo>();
+
+        public List<IDmDeviceInfo> GetMediaDevicesInfo() { return Devices.Cast<IDmDeviceInfo>().ToList(); }
+        public IDmDevice CreateMediaDevice(IDmDeviceInfo info) { return Devices.Contains(info) ? new ClockedDevice((DmDeviceInfo)info) : null; }
+        public IDmSample CreateMediaSample(IEnumerable<IDmStreamInfo> streams) { return new DmSample(streams); }
+        public void DeleteMediaDevice(IDmDevice device) { device.Dispose(); }
+        public IDmSampleSrc OpenMediaFile(string file) { return WaveSource.Open(file); }
+        public IDmSampleDst CreateMediaFile(string file) { return new WaveDestination(file); }
+
+        /// <summary>The element's file, a path from the program folder when it is relative.</summary>
+        public IDmSampleSrc OpenMediaElem(IMediaElem elem) { return WaveSource.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, elem.FileName)); }
 
         public LoudnessCalcResult CalculateAudioLogLoudness(string file, DateTime from, DateTime to, double gain, IProgressCallback callback)
         {

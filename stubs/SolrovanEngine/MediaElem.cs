@@ -1,6 +1,8 @@
 // Stand-in for the native engine's media element (P_ELEM, which 099's MediaPElem wraps): one element
-// of the media base or of a schedule block, kept in memory and read from / written to XML.
+// of the media base or of a schedule block, kept in memory and read from / written to XML. Like the
+// native element it is a value container (its nodes, such as DbReflection, are kept in memory).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Solrovan;
@@ -8,7 +10,7 @@ using Solrovan.ExtProperty;
 
 namespace SolrovanEngine
 {
-    public class MediaElem : IMediaElem
+    public class MediaElem : IMediaElem, IValueContainer
     {
         class ExtProperties : IExtPropertyContainer
         {
@@ -19,6 +21,15 @@ namespace SolrovanEngine
 
         Dictionary<uint, List<AttributeValue>> _attributes = new Dictionary<uint, List<AttributeValue>>();
         ExtProperties _dynamicData = new ExtProperties();
+        ParamTree _values = new ParamTree("ELEM");
+
+        public string ContainerName { get { return _values.ContainerName; } }
+        public void SetValue(string path, object value) { _values.SetValue(path, value); }
+        public object GetValue(string path) { return _values.GetValue(path); }
+        public IValueContainer CreateNode(string path, string name_for_user) { return _values.CreateNode(path, name_for_user); }
+        public IValueContainer FindNode(string path) { return _values.FindNode(path); }
+        public IEnumerable Values { get { return _values.Values; } }
+        public IEnumerator GetEnumerator() { return _values.GetEnumerator(); }
 
         public MediaType Type { get; set; }
         public uint DbId { get; set; }
@@ -75,6 +86,8 @@ namespace SolrovanEngine
             var copy = (MediaElem)MemberwiseClone();
             copy._attributes = new Dictionary<uint, List<AttributeValue>>(_attributes);
             copy._dynamicData = new ExtProperties();
+            copy._values = new ParamTree("ELEM");
+            copy._values.FromXml(_values.ToXml());
             foreach (var p in _dynamicData.Values) copy._dynamicData.Values.Add(p.Key, p.Value);
             return copy;
         }

@@ -207,7 +207,7 @@ namespace SolrovanEngine
 
         public IScheduleBlock CreateBlock(FileEditInfo edit_info, ISchedule schedule, EBlockBehaviour behaviour, BlockType type, TimeSpan time_in_day, string block_name = null, string template_name = null)
         {
-            if (template_name != null)
+            if (!string.IsNullOrEmpty(template_name))
                 throw new FentetorException("No block template " + template_name);
             var sch = (Schedule)schedule;
             var blk = new ScheduleBlock

@@ -6,8 +6,8 @@ using System.Xml.Linq;
 namespace SolrovanEngine
 {
     /// <summary>
-    /// The engine file: ENGINE with an MDB element of ELEM elements and FOLDER elements of
-    /// SCHEDULE elements (see MediaElem, ScheduleFolder, Schedule, ScheduleBlock).
+    /// The engine file: ENGINE with an MDB element of ELEM elements, FOLDER elements of SCHEDULE
+    /// elements (see MediaElem, ScheduleFolder, Schedule, ScheduleBlock) and DEVICE elements.
     /// </summary>
     public class StationEngine
     {
@@ -19,12 +19,15 @@ namespace SolrovanEngine
         public readonly EngineDmManager DmManager = new EngineDmManager();
         public readonly EngineMediaProcessor MediaProcessor = new EngineMediaProcessor();
         public readonly EngineFileSys FileSys = new EngineFileSys();
+        public readonly EngineReports Reports;
 
         public StationEngine(string engine_file)
         {
             XElement root = XElement.Load(engine_file);
             MediaBase = new MediaBase(root.Elements("MDB").Elements("ELEM").Select(MediaElem.FromXml));
             ScheduleManager = new EngineScheduleManager(root.Elements("FOLDER").Select(ScheduleFolder.FromXml));
+            Reports = new EngineReports(Configuration.GetSystemPath());
+            DmManager.Devices.AddRange(root.Elements("DEVICE").Select(DmDeviceInfo.FromXml));
         }
     }
 }
