@@ -108,10 +108,12 @@ namespace Scheduler
             switch (result.Result)
             {
                 case Solrovan.ActionResult.Success: TotalSuccessed++; break;
-                case Solrovan.ActionResult.Fail: TotalFail++; break;
-                case Solrovan.ActionResult.SuccessWithoutEffect: TotalWithoutEffect++; break;
-                // A step result of Undefined throws here, before the task result and the log are
-                // updated.
+                // A step that throws an ActionResultException of its own ends with Error or
+                // Warning: counted as failed and as without effect.
+                case Solrovan.ActionResult.Fail: case Solrovan.ActionResult.Error: TotalFail++; break;
+                case Solrovan.ActionResult.SuccessWithoutEffect: case Solrovan.ActionResult.Warning: TotalWithoutEffect++; break;
+                // Any other step result (Undefined) throws here, before the task result and the
+                // log are updated.
                 default: throw new Exception("Undefined ActionResult");
             }
 
