@@ -406,9 +406,36 @@ namespace EventSystem
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Takes the values of the XML form of a value container (as D3API's VCXmlLoader reads it):
+        /// each element of the root is a value typed by its "dt" attribute (i8, i4, f, d, else text),
+        /// or a node when it holds elements. False when the text is no XML.
+        /// </summary>
         public bool LoadFromXmlStr(string str)
         {
-            throw new NotImplementedException();
+            System.Xml.Linq.XElement root;
+            try { root = System.Xml.Linq.XElement.Parse(str); }
+            catch (System.Xml.XmlException) { return false; }
+            LoadValues(this, root);
+            return true;
+        }
+
+        static void LoadValues(Solrovan.IValueContainer node, System.Xml.Linq.XElement element)
+        {
+            var invariant = System.Globalization.CultureInfo.InvariantCulture;
+            foreach (System.Xml.Linq.XElement x in element.Elements())
+            {
+                string name = x.Name.LocalName;
+                if (x.HasElements) { LoadValues(node.CreateNode(name, ""), x); continue; }
+                switch ((string)x.Attribute("dt"))
+                {
+                    case "i8": node.SetValue(name, long.Parse(x.Value, invariant)); break;
+                    case "i4": node.SetValue(name, int.Parse(x.Value, invariant)); break;
+                    case "f": node.SetValue(name, float.Parse(x.Value, invariant)); break;
+                    case "d": node.SetValue(name, double.Parse(x.Value, invariant)); break;
+                    default: node.SetValue(name, x.Value); break;
+                }
+            }
         }
     }
 
