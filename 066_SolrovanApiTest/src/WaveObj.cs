@@ -231,10 +231,9 @@ namespace SolrovanApiTest
 
        public void SetMediaSample(IDmSample ms)
        {
-           // Set is called before Count is incremented, so a waiter woken by it may still read
-           // Count as zero.
-           AutoEvent.Set();   
+           // Count is incremented before Set, so a waiter woken by it reads the sample counted.
            Count++;
+           AutoEvent.Set();   
 
            var bufs = ms.Buffers;
            int cnt = bufs.Count();

@@ -21,6 +21,8 @@ namespace Station.Tests
     /// </summary>
     public class LoudnessTests
     {
+        readonly StationHost.Station _station = TestStation.Started;
+
         [Fact]
         public void Journal_export_writes_a_workbook_with_the_headers_titles_and_typed_rows()
         {

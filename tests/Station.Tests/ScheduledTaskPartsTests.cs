@@ -36,15 +36,18 @@ namespace Station.Tests
         [Fact]
         public void Schedule_to_XML_file_task_writes_the_schedule_of_its_day_to_the_file_its_name_gives()
         {
-            string dir = PluginJobsTests.TempFolder();
+            // The task takes Windows paths ('/' is no file name character there and is replaced):
+            // a folder of the working directory, written with a backslash.
+            string dir = "ScheduleXml" + Guid.NewGuid().ToString("N");
             ActionInfo task = PluginJobsTests.ScheduledTask<ScheduleToXmlFile>("ScheduleToXml.DoScheduleToXmlFile");
-            object args = Args(task, "ScheduleName", "main", "SaveToFilename", Path.Combine(dir, "out", "main_%yyyy%.xml"),
+            object args = Args(task, "ScheduleName", "main", "SaveToFilename", dir + "\\main_%yyyy%.xml",
                 "DaysDeviationFromTheNowDate", (SampleDay - DateTime.Today).Days);
 
             TaskInProgress run = RunStep(task, args);
 
             Assert.Equal(ActionResult.Success, run.WholeTaskResult);
-            string xml = File.ReadAllText(Path.Combine(dir, "out", "main_" + DateTime.Now.Year + ".xml"));
+            string xml = File.ReadAllText(Path.Combine(dir, "main_" + DateTime.Now.Year + ".xml"));
+            Directory.Delete(dir, true);
             Assert.Contains("DATE=\"2024-06-03\"", xml);
             Assert.Contains("NAME=\"Ads 7:00\"", xml);
         }

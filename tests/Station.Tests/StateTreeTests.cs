@@ -19,6 +19,8 @@ namespace Station.Tests
     /// </summary>
     public class StateTreeTests
     {
+        readonly StationHost.Station _station = TestStation.Started;
+
         [Fact]
         public void State_tree_creates_each_name_once_and_finds_nodes_by_their_path()
         {
@@ -47,7 +49,7 @@ namespace Station.Tests
             {
                 server.Start();
                 // The publisher's settings (sample SYSTEM/settings.xml) name this server.
-                IValueContainer settings = SolrovanEnvironment.ConfigurationImpl.GetSettingsNode(typeof(IPluginSite), TestStation.Started.MainMenu.UniqueId)
+                IValueContainer settings = SolrovanEnvironment.ConfigurationImpl.GetSettingsNode(typeof(IPluginSite), _station.MainMenu.UniqueId)
                     .FindNode("StateTree.SaymonSpace.SaymonStateTreeExtender\\SaymonStateTreeExtenderSettings");
                 settings.SetValue("SaymonProviderUri", url.TrimEnd('/'));
                 var extender = BehindTheCheck.MainMenu<SaymonStateTreeExtender>();

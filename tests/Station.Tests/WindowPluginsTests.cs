@@ -137,7 +137,7 @@ namespace Station.Tests
             var got = (IValueContainer)target.Next("NS_TEST");
             Assert.Equal("Tester", ((IEvent)got).Sender);
             Assert.Equal("News", got.GetValue("ON_AIR"));
-            Assert.Equal(5, got.GetValue("COUNT"));
+            Assert.Equal(5, Convert.ToInt32(got.GetValue("COUNT")));
         }
     }
 }
