@@ -5,6 +5,7 @@ using CommonHandlers.EmailSender;
 using System.IO;
 using System.Linq;
 using Settings;
+using SettingsProvider;
 using TORBEVIA.Core;
 using TORBEVIA.Core.PropertyLayout;
 using TORBEVIA.Core.Settings;
@@ -26,7 +27,7 @@ namespace Foundation.Tests
         public StationFixture()
         {
             Solrovan.Sys.DebugLog.Implementation = new D2XPlayer.SysDebugLog();
-            Settings = new SettingsManager(Log, new[] { new XmlFileSettingsProvider(Log) });
+            Settings = new SettingsManager(Log, new[] { new XMLSettingsProvider(Log) });
             Settings.Run();
             Settings.HardcodedSettingsInstance.D2Root = Path.GetTempPath();
             var smtp = Settings.D2RootNode.GetOrAddContainerByXPath("D2Settings/SMTP_SERVER_PARAMS");
@@ -56,42 +57,6 @@ namespace Foundation.Tests
 
     public class FreePart
     {
-    }
-
-    /// <summary> Keeps the settings tree in an XML file through SettingsSerialize, as the XML settings provider does. </summary>
-    [System.ComponentModel.Composition.Export(typeof(ISettingsProvider))]
-    public class XmlFileSettingsProvider : ISettingsProvider
-    {
-        private readonly SettingsSerialize<SettingsContainer> _serialize;
-        private SettingsManagerBase _manager;
-
-        [System.ComponentModel.Composition.ImportingConstructor]
-        public XmlFileSettingsProvider(IDebugLog log) : this(log, "FoundationTests_" + Guid.NewGuid().ToString("N"))
-        {
-        }
-
-        public XmlFileSettingsProvider(IDebugLog log, string file_name)
-        {
-            _serialize = new SettingsSerialize<SettingsContainer>(log, file_name);
-        }
-
-        public string Name { get { return "XMLSettings"; } }
-        public event EventHandler SettingsUpdate;
-
-        public void Run(SettingsManagerBase settings_manager)
-        {
-            _manager = settings_manager;
-            _manager.D3RootNode = _serialize.ReadSettings(() => new SettingsContainer());
-        }
-
-        public void SaveSetting()
-        {
-            _serialize.WriteSettings((SettingsContainer)_manager.D3RootNode);
-        }
-
-        public void Dispose()
-        {
-        }
     }
 
     [Collection("DebugLog")]
@@ -156,21 +121,21 @@ namespace Foundation.Tests
         [Fact]
         public void SettingsManager_SavesValueTree_AndReadsItBack()
         {
-            var file = "FoundationTests_" + Guid.NewGuid().ToString("N");
             var log = _station.Log;
+            var d2Root = "/srv/" + Guid.NewGuid().ToString("N");
             {
-                using (var manager = new SettingsManager(log, new[] { new XmlFileSettingsProvider(log, file) }))
+                using (var manager = new SettingsManager(log, new[] { new XMLSettingsProvider(log) }))
                 {
                     manager.Run();
-                    manager.HardcodedSettingsInstance.D2Root = "/srv/d2root";
-                    manager.GetContainer("Studio/Mixer", "Mixer").AddValue("Channels", 8);
+                    manager.HardcodedSettingsInstance.D2Root = d2Root;
+                    manager.GetContainer("Studio/Mixer", "Mixer").SetValue("Channels", 8);
                     manager.Save();
                 }
 
-                using (var manager = new SettingsManager(log, new[] { new XmlFileSettingsProvider(log, file) }))
+                using (var manager = new SettingsManager(log, new[] { new XMLSettingsProvider(log) }))
                 {
                     manager.Run();
-                    Assert.Equal("/srv/d2root", manager.HardcodedSettingsInstance.D2Root);
+                    Assert.Equal(d2Root, manager.HardcodedSettingsInstance.D2Root);
                     Assert.Equal(8, manager.GetContainer("Studio/Mixer", "Mixer").GetValue<int>("Channels"));
                 }
             }

@@ -10,6 +10,11 @@ using Xunit;
 
 namespace Services.Tests
 {
+    [Licence("Services.Test.Licensed")]
+    public class LicensedObject
+    {
+    }
+
     /// <summary>
     /// The central services of the service modules (063, 140), created by the program's container as its licensed
     /// container would if the licence allowed them, and started by their settings; their clients (141, 077) as the
