@@ -9,7 +9,7 @@ using D3API.Common.ValueContainer;
 
 namespace Scheduler
 {
-	public class ScheduleChronosTrigger : ITrigger, ImScheduler
+	public class ScheduleChronosTrigger : ITrigger, ImScheduler, ITunable
 	{
 		public ScheduleChronosTrigger(string uid)
 		{

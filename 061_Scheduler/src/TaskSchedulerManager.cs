@@ -73,6 +73,8 @@ namespace Scheduler
         private TriggerInfo CurrentlyEditingTrigger;
         private ActionQueue SequentalTasks;
         private IEventServerConnection MainThreadSubscription;
+        private IExtenderSet TaskExtenders;
+        private IExtenderSet TriggerExtenders;
 
         internal class TaskProgressBatchImpl : ThreadSafeObservableCollection<ITaskProgress>, ITaskBatch
         {
@@ -630,7 +632,15 @@ namespace Scheduler
             {
                 return;
             }
-            TaskProgressHelper.ShowProgressWindow(Manager.ProgressBatch, PersistSite.GetSettingsNode(SettingsScope.PluginPersonal).CreateNode("TaskProgressWnd", ""));
+            try
+            {
+                TaskProgressHelper.ShowProgressWindow(Manager.ProgressBatch, PersistSite.GetSettingsNode(SettingsScope.PluginPersonal).CreateNode("TaskProgressWnd", ""));
+            }
+            catch (Exception ex)
+            {
+                // A progress window that can't be shown (WPF under Mono) does not keep the task from running.
+                DebugLog.DoDbgLog(DebugStream, "OnDoTaskNow", "Progress window not shown: " + ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
+            }
             // true is passed so the task starts even though no real trigger fired.
             sel.OnTrigger(ti, true);
         }
@@ -952,7 +962,7 @@ namespace Scheduler
             _AvailableActions.Clear();
             // Find tasks provided by extensions
             IExtensionPoint pt = SolrovanEnvironment.PluginManagerImpl.DefineExtensionPoint("ScheduledTasks", typeof(IActionExtender));
-            IExtenderSet extenders = pt.CreateExtenders("MainScheduler");
+            IExtenderSet extenders = TaskExtenders = pt.CreateExtenders("MainScheduler");
             foreach (IActionExtender x in extenders)
             {
                 IEnumerable<IAction> list = null;
@@ -982,7 +992,7 @@ namespace Scheduler
         private void BuildAvailableTriggerFactories()
         {
             IExtensionPoint pt = SolrovanEnvironment.PluginManagerImpl.DefineExtensionPoint("TaskTriggers", typeof(ITriggerFactory));
-            IExtenderSet extenders = pt.CreateExtenders("MainScheduler");
+            IExtenderSet extenders = TriggerExtenders = pt.CreateExtenders("MainScheduler");
             _AvailableTriggerFactories = new SortBindingList<TriggerFactoryInfo>();
             foreach (ITriggerFactory ext in extenders)
             {
@@ -1329,6 +1339,9 @@ namespace Scheduler
             foreach (TriggerInfo ti in _RunningTriggers)
                 ti.Enabled = false;
             SequentalTasks.Stop();
+            // The extenders shut down with the scheduler (the schedule factory leaves the state saver).
+            TaskExtenders.Shutdown();
+            TriggerExtenders.Shutdown();
         }
 
         internal TriggerInfo AddTrigger(ITrigger trigger, ITriggerFactory factory, string uid, string name)

@@ -166,7 +166,10 @@ namespace EventServer
             }
 
             var from = Address.Of(src, c.Host);
-            var to = Address.Of(dst, c.Host);
+            // A bare name that is the name of a connected host (as HOST_CONNECTED tells it) goes to
+            // that host, to its endpoint of the same name; any other bare name is a module of the
+            // sender's own host.
+            var to = _connections.Any(x => x.Host == dst) ? new Address(dst, dst) : Address.Of(dst, c.Host);
             if (type == "ASK")
             {
                 OnAsk(c, cmd, src, from, to, vc.GetValue("Id"), args);

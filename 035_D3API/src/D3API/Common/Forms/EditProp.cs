@@ -189,9 +189,10 @@ namespace D3API.Common.Forms
 
             editorControl.Dock = DockStyle.Fill;
             controlsContainer.Panel2.Controls.Add(editorControl);
-            // SplitContainer keeps only one panel collapsed, so this reveals Panel2 with the
-            // editor and hides the PropertyGrid in Panel1.
+            // Hides the PropertyGrid in Panel1 and shows Panel2 with the editor (Mono's
+            // SplitContainer leaves Panel2 collapsed until it is told).
             controlsContainer.Panel1Collapsed = true;
+            controlsContainer.Panel2Collapsed = false;
         }
 
         /// <summary>
