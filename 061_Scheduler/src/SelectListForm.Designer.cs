@@ -10,6 +10,10 @@ namespace Scheduler
             {
                 components.Dispose();
             }
+            // The list is let go: Mono's DataGridView keeps following it after it is disposed,
+            // and fails on the next item removed from it.
+            if (disposing)
+                ItemSelector.DataSource = null;
             base.Dispose(disposing);
         }
 

@@ -16,14 +16,14 @@ namespace RDSHost
         private readonly IEventServerConnection _connection;
 
         /// <summary>
-        /// Its endpoint has the host's name, which the RDS control pings; it listens to every event
-        /// and takes the RDS requests.
+        /// Its endpoint has the host's name, to which the RDS control sends its ping; the other
+        /// requests have no receiver (SYS_THR on the bus), and it subscribes to all such events.
         /// </summary>
         public RdsHost()
         {
             EventEndPointName = EventManager.HostName;
             _connection = EventManager.Connect(this, "RDS");
-            _connection.Subscribe(null, null, null);
+            _connection.Subscribe(null, "SYS_THR", null);
         }
 
         public string EventEndPointName { get; private set; }
