@@ -83,3 +83,63 @@ namespace Station.Tests
         }
     }
 }
+
+namespace Station.Tests
+{
+    /// <summary>
+    /// The station's plug-in manager as the plug-ins of the tests reach it (SolrovanEnvironment.PluginManagerImpl):
+    /// the station's own, except that the points a plug-in defines create their extenders, and CreatePlugin its
+    /// plug-in, as the plug-in manager does once the licence check has passed. A point keeps the extenders found
+    /// for it when it is defined again.
+    /// </summary>
+    class BehindTheCheckManager : IPluginManager
+    {
+        readonly StationHost.Station _station;
+        readonly Dictionary<string, PointBehindTheCheck> _points = new Dictionary<string, PointBehindTheCheck>();
+
+        public BehindTheCheckManager(StationHost.Station station) { _station = station; }
+
+        public IExtensionPoint DefineExtensionPoint(string name, Type required_type)
+        {
+            lock (_points)
+            {
+                PointBehindTheCheck point;
+                if (!_points.TryGetValue(name, out point))
+                    _points.Add(name, point = new PointBehindTheCheck((ExtensionPoint)_station.DefineExtensionPoint(name, required_type)));
+                return point;
+            }
+        }
+
+        public IBasePlugin CreatePlugin(Type plugin_type, IPluginSite site) { return PluginManager.CreateLicensedPluginObject(plugin_type, site); }
+        public IBasePlugin ImportOne(Type type) { return _station.ImportOne(type); }
+        public void Export(Type type, IBasePlugin what) { _station.Export(type, what); }
+        public System.Threading.SynchronizationContext MainThreadContext { get { return _station.MainThreadContext; } }
+        public void ToggleFullScreen(IntPtr plugin) { _station.ToggleFullScreen(plugin); }
+        public int GetMainStationStatus() { return _station.GetMainStationStatus(); }
+        public void SetMainStationStatus(int state) { _station.SetMainStationStatus(state); }
+        public IServiceProvider ServiceProviderInstance { get { return _station.ServiceProviderInstance; } }
+        public void AddServiceFactory(D23API.IServiceFactory factory) { _station.AddServiceFactory(factory); }
+        public void RemoveServiceFactory(D23API.IServiceFactory factory) { _station.RemoveServiceFactory(factory); }
+        public object CompositeImport(Type type) { return _station.CompositeImport(type); }
+
+        class PointBehindTheCheck : IExtensionPoint
+        {
+            readonly ExtensionPoint _point;
+
+            public PointBehindTheCheck(ExtensionPoint point) { _point = point; }
+
+            public string PointName { get { return _point.PointName; } }
+            public Type ExtenderInterface { get { return _point.ExtenderInterface; } }
+            public void Shutdown() { _point.Shutdown(); }
+
+            /// <summary>As PluginManager.CreateExtensionPointInstance, each extender created behind the check.</summary>
+            public IExtenderSet CreateExtenders(string instance_id)
+            {
+                var set = new ExtensionPointInstance(_point, instance_id);
+                foreach (ExtenderInfo info in _point.ExtendersInfo)
+                    PluginManager.CreateLicensedPluginObject(info.ExtenderType, new SiteForMultipluginSite(set, info.ExtenderType.FullName.Replace("+", ".")));
+                return set;
+            }
+        }
+    }
+}

@@ -86,8 +86,8 @@ namespace Station.Tests
         [Fact]
         public void Loudness_tasks_are_steps_of_the_task_scheduler_and_stop_at_the_missing_database_connection()
         {
-            ActionInfo calculation = PluginJobsTests.ScheduledTask<TaskLoudnessCalculation>("LoudnessComponent.TaskScheduler.TaskLoudnessCalculation.CalculateBlockAction");
-            ActionInfo block_control = PluginJobsTests.ScheduledTask<TaskLoudnessBlockControl>("LoudnessComponent.TaskScheduler.TaskLoudnessBlockControl.ControlBlockAction");
+            ActionInfo calculation = PluginJobsTests.ScheduledTask("LoudnessComponent.TaskScheduler.TaskLoudnessCalculation.CalculateBlockAction");
+            ActionInfo block_control = PluginJobsTests.ScheduledTask("LoudnessComponent.TaskScheduler.TaskLoudnessBlockControl.ControlBlockAction");
 
             TaskInProgress run = PluginJobsTests.Run(
                 new ActionStep(new ActionWithArgs(block_control, ((IActionWithArgs)block_control.Action).CreateArgObject()), NextStepCondition.Any, "Register"),

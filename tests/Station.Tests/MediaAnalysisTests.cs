@@ -63,7 +63,7 @@ namespace Station.Tests
         [Fact]
         public void Audio_check_of_an_element_shows_on_its_properties_page_and_in_its_media_base_column()
         {
-            PluginJobsTests.ScheduledTask<SchedulerMediaAnalyser.Plugin.SchedulerMediaAnalyser>("SchedulerMediaAnalyser.DoAnalyse");
+            PluginJobsTests.ScheduledTask("SchedulerMediaAnalyser.DoAnalyse");
             IMediaElem elem = ElementWithAudio();
             var page = BehindTheCheck.Extender<ElemAnalizerResultTab>("ElemProperties", "MediaElemProperties");
             var column = BehindTheCheck.Extender<AnalizerFields>("MediaElemFields", "MediaBase");

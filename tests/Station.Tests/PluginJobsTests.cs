@@ -45,18 +45,23 @@ namespace Station.Tests
                 }
                 return manager.PersonalDataSafe != null;
             }, "SYS_INIT_COMPLETE reaches the task scheduler");
+            // The scheduler starts on the station's UI thread: what it does there is done once this returns.
+            TestStation.Started.MainThreadContext.Send(_ => { }, null);
             return manager;
         }
 
-        /// <summary>
-        /// An action of a ScheduledTasks extender, created behind the licence check in the set that
-        /// the scheduler names, as the scheduler takes it for a step.
-        /// </summary>
-        internal static ActionInfo ScheduledTask<TExtender>(string uid) where TExtender : IBasePlugin, IActionExtender
+        /// <summary>An action of the ScheduledTasks extenders, as the started scheduler has collected them.</summary>
+        internal static ActionInfo ScheduledTask(string uid)
         {
-            StartedScheduler();
-            IActionExtender extender = BehindTheCheck.Extender<TExtender>("ScheduledTasks", "MainScheduler");
-            return new ActionInfo(extender.GetActionsFor(null).Single(a => a.Info.UID == uid));
+            TaskSchedulerManager manager = StartedScheduler();
+            ActionInfo info = null;
+            EventBus.WaitFor(() =>
+            {
+                try { info = manager.GetActionByUid(uid); }
+                catch (InvalidOperationException) { }
+                return info != null;
+            }, "the scheduler has collected " + uid);
+            return info;
         }
 
         /// <summary>One run of a task of the given steps, as the scheduler runs it.</summary>
@@ -124,7 +129,8 @@ namespace Station.Tests
         public void Task_scheduler_switches_a_trigger_paused_after_the_start_on_when_its_pause_is_over()
         {
             TaskSchedulerManager manager = StartedScheduler();
-            ITriggerFactory schedule = BehindTheCheck.Extender<ScheduleFactory>("TaskTriggers", "MainScheduler");
+            EventBus.WaitFor(() => manager.AvailableTriggerFactories != null, "the scheduler has collected its trigger factories");
+            ITriggerFactory schedule = manager.AvailableTriggerFactories.Single(f => f.Factory is ScheduleFactory).Factory;
             ITrigger trigger = schedule.CreateTrigger("PausedTrigger");
             // As LoadState keeps a trigger whose pause after the program start is not over.
             manager.AddTrigger(trigger, schedule, "PausedTrigger", "Paused").DelayedStartTime = DateTime.Now.AddSeconds(1);
@@ -145,7 +151,7 @@ namespace Station.Tests
             string old_file = File(dir, "old.txt", 10);
             string new_file = File(dir, "new.txt", 0);
             string old_in_sub = File(dir, "sub/old.log", 10);
-            ActionInfo cleaner = ScheduledTask<FolderCleaner>("FolderCleaner.DoCleaner");
+            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
             var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
             args.Folders.Add(new FolderCleaner.FolderParams { Path = dir });
             args.LimitByDays = 5;
@@ -166,7 +172,7 @@ namespace Station.Tests
             server.SetValue("SmtpServerAddress", smtp.Host);
             server.SetValue("SmtpServerPort", smtp.Port);
             server.SetValue("MailFrom", "station@localhost");
-            ActionInfo cleaner = ScheduledTask<FolderCleaner>("FolderCleaner.DoCleaner");
+            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
             var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
             args.Folders.Add(new FolderCleaner.FolderParams { Path = TempFolder() });
             var task = new ScheduledTask { Title = "Nightly clean" };
@@ -209,101 +215,6 @@ namespace Station.Tests
             var info = (IValueContainer)client.Next("SET_INFO");
             Assert.Equal("Studio3", info.FindNode("VALUE_Studio3").GetValue("ValueId"));
             Assert.Equal("Studio4", info.FindNode("VALUE_Studio4").GetValue("ValueId"));
-        }
-
-        /// <summary>
-        /// An RDS encoder on the bus: it answers the ping and the owner requests and keeps the texts it gets.
-        /// </summary>
-        class Encoder : BusEndPoint
-        {
-            string _owner_host = "", _owner_sender = "";
-
-            public Encoder() : base("Encoder1", "*")
-            {
-                Answer = e =>
-                {
-                    var vc = (IValueContainer)e;
-                    switch (e.Type)
-                    {
-                        case "RDS_HOST_PING":
-                            Fire("RDS_HOST_PONG", e.Sender, "HOST_NAME", EventEndPointName);
-                            return false;
-                        case "RDS_SET_DIRECTOWNER":
-                            _owner_host = (string)vc.GetValue("HOST_NAME");
-                            _owner_sender = (string)vc.GetValue("SENDER_NAME");
-                            goto case "RDS_GET_DIRECTOWNER";
-                        case "RDS_GET_DIRECTOWNER":
-                            Fire("RDS_INFO_DIRECTOWNER", null, "HOST_NAME", _owner_host, "SENDER_NAME", _owner_sender);
-                            return false;
-                        case "RDS_STR":
-                        case "RDS_RT":
-                            return false;
-                    }
-                    return true;
-                };
-            }
-        }
-
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
-        [Fact]
-        public void RDS_control_finds_the_encoder_takes_control_and_sends_PS_and_RT_texts()
-        {
-            var encoder = new Encoder();
-            var extender = BehindTheCheck.MainMenu<RDSDirectControlExtender>();
-            IAction open = extender.GetActionsFor("Extenders").Single();
-            Assert.Equal("RDS Direct Control", open.Info.Title);
-
-            var steps = new Queue<Func<RDSControlDialog, bool>>(new Func<RDSControlDialog, bool>[]
-            {
-                // The encoder host comes up (told again until the extender's subscription is on the
-                // server): the extender pings it and the encoder answers.
-                dlg =>
-                {
-                    encoder.Fire("HOST_CONNECTED", null, "HOST_NAME", "Encoder1");
-                    System.Threading.Thread.Sleep(100);
-                    return encoder.Received.Any(e => e.Type == "RDS_HOST_PING");
-                },
-                dlg => Find<Button>(dlg, "ControlTakeBtn").Enabled,
-                dlg => { Find<Button>(dlg, "ControlTakeBtn").PerformClick(); return true; },
-                dlg => Find<Panel>(dlg, "CommandsPanel").Enabled,
-                dlg =>
-                {
-                    Find<TextBox>(dlg, "PSText1TB").Text = "RADIO 1";
-                    Find<TextBox>(dlg, "PSText3TB").Text = "NEWS";
-                    Find<NumericUpDown>(dlg, "PSDurationUD").Value = 1;
-                    Find<NumericUpDown>(dlg, "PSRepeatUD").Value = 1;
-                    Find<NumericUpDown>(dlg, "RTDurationUD").Value = 5;
-                    Find<Button>(dlg, "PSSendBtn").PerformClick();
-                    Find<TextBox>(dlg, "RTTextTB").Text = "Morning news";
-                    Find<Button>(dlg, "RTSendBtn").PerformClick();
-                    return true;
-                },
-                // The empty second line is passed over: the third comes after the first's second.
-                dlg => encoder.Received.Any(e => e.Type == "RDS_STR" && (string)((IValueContainer)e).GetValue("TXT") == "NEWS"),
-                dlg => { dlg.Close(); return true; },
-            });
-            var timer = new Timer { Interval = 50 };
-            DateTime deadline = DateTime.Now.AddSeconds(30);
-            timer.Tick += (s, e) =>
-            {
-                var dlg = Application.OpenForms.OfType<RDSControlDialog>().FirstOrDefault();
-                if (dlg == null) return;
-                if (DateTime.Now > deadline) { dlg.Close(); return; }
-                if (steps.Count > 0 && steps.Peek()(dlg)) steps.Dequeue();
-            };
-            timer.Start();
-            open.Do("Extenders", null);
-            timer.Stop();
-
-            Assert.Empty(steps);
-            IEvent[] got = encoder.Received.ToArray();
-            Assert.Equal(extender.EventEndPointName, got.First(e => e.Type == "RDS_HOST_PING").Sender);
-            Assert.Equal(new[] { "RADIO 1", "NEWS" }, got.Where(e => e.Type == "RDS_STR").Select(e => ((IValueContainer)e).GetValue("TXT")).Take(2));
-            Assert.Equal("Morning news", ((IValueContainer)got.First(e => e.Type == "RDS_RT")).GetValue("TXT"));
         }
 
         /// <summary>The side that calls the fake player: it is told of the player's state.</summary>

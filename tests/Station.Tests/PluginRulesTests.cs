@@ -14,7 +14,7 @@ namespace Station.Tests
     {
         static ActionStep TestStep(ActionResult result, NextStepCondition condition)
         {
-            ActionInfo info = ScheduledTask<TaskSchedulerTestAction>("TaskSchedulerTestAction.TestAct2");
+            ActionInfo info = ScheduledTask("TaskSchedulerTestAction.TestAct2");
             var args = (IVCDeserializable)((D3API.Common.Action.DelegateAction)info.Action).CreateArgObject();
             var settings = new D23Common.D2ValueContainer("args");
             settings.SetValue("TaskResult", (int)result);
@@ -56,7 +56,7 @@ namespace Station.Tests
 
         static void Clean(string dir, Action<FolderCleaner.FolderCleanerArgs> set)
         {
-            ActionInfo cleaner = ScheduledTask<FolderCleaner>("FolderCleaner.DoCleaner");
+            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
             var args = (FolderCleaner.FolderCleanerArgs)((D3API.Common.Action.DelegateAction)cleaner.Action).CreateArgObject();
             args.Folders.Add(new FolderCleaner.FolderParams { Path = dir });
             set(args);

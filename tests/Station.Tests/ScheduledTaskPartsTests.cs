@@ -39,7 +39,7 @@ namespace Station.Tests
             // The task takes Windows paths ('/' is no file name character there and is replaced):
             // a folder of the working directory, written with a backslash.
             string dir = "ScheduleXml" + Guid.NewGuid().ToString("N");
-            ActionInfo task = PluginJobsTests.ScheduledTask<ScheduleToXmlFile>("ScheduleToXml.DoScheduleToXmlFile");
+            ActionInfo task = PluginJobsTests.ScheduledTask("ScheduleToXml.DoScheduleToXmlFile");
             object args = Args(task, "ScheduleName", "main", "SaveToFilename", dir + "\\main_%yyyy%.xml",
                 "DaysDeviationFromTheNowDate", (SampleDay - DateTime.Today).Days);
 
@@ -59,7 +59,7 @@ namespace Station.Tests
             File.WriteAllText(Path.Combine(logs, "today.log"), "06:00 Station ID\n06:01 News intro\n");
             PluginJobsTests.File(logs, "old.log", 10);
             string reports = PluginJobsTests.TempFolder();
-            ActionInfo task = PluginJobsTests.ScheduledTask<Solrovan.Plugins.ScheduledTasks.AutomatedReport>("AutomatedReport.Action");
+            ActionInfo task = PluginJobsTests.ScheduledTask("AutomatedReport.Action");
             var args = (AutomatedReportArgs)((IActionWithArgs)task.Action).CreateArgObject();
             args.ReportSource = AutomatedReportArgs.ReportSources.PlaybackLogs;
             args.ReportTimeLength = 1;
@@ -105,7 +105,7 @@ namespace Station.Tests
         [Fact]
         public void SQL_action_task_fails_without_SQL_and_otherwise_goes_to_the_ODBC_driver_of_its_connection()
         {
-            ActionInfo task = PluginJobsTests.ScheduledTask<SQLAction>("SQLAction.DoSQL");
+            ActionInfo task = PluginJobsTests.ScheduledTask("SQLAction.DoSQL");
 
             TaskInProgress empty = RunStep(task, Args(task, "SQLFromFile", Path.Combine(PluginJobsTests.TempFolder(), "missing.sql")));
             Assert.Equal(ActionResult.Error, empty.WholeTaskResult);
@@ -120,7 +120,7 @@ namespace Station.Tests
         [Fact]
         public void TSR_import_warns_of_a_day_without_advert_block_and_asks_the_TSR_database_for_a_day_with_one()
         {
-            ActionInfo task = PluginJobsTests.ScheduledTask<TSRScheduleImportPlugin.TSRScheduleImportPlugin>("TSRScheduleImportAction");
+            ActionInfo task = PluginJobsTests.ScheduledTask("TSRScheduleImportAction");
 
             TaskInProgress empty_day = RunStep(task, Args(task, "D2ScheduleId", "Main", "DayOffset", 1000));
             Assert.Equal(ActionResult.Warning, empty_day.WholeTaskResult);

@@ -74,7 +74,7 @@ namespace Station.Tests
                 }
                 finally
                 {
-                    extender.Shutdown();
+                    PluginManager.ShutdownPluginWithSite(extender, _station.MainMenu);
                 }
             }
         }

@@ -31,7 +31,14 @@ namespace Station.Tests
                         {
                             System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                             var station = new StationHost.Station(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg"));
-                            try { station.Start(); new StationHost.MainForm(station); _station = station; }
+                            try
+                            {
+                                station.Start();
+                                new StationHost.MainForm(station);
+                                _station = station;
+                                // The plug-ins that the tests create behind the licence check reach this manager.
+                                Solrovan.SolrovanEnvironment.PluginManagerImpl = new BehindTheCheckManager(station);
+                            }
                             catch (Exception e) { failure = e; }
                             finally { started.Set(); }
                             Application.Run();
