@@ -7,7 +7,11 @@ namespace CommonAttributes.PropertyEditor
   {
     Disable = 0,
     DoOnce = 1,
-    ExtractAll = 2
+    ExtractAll = 2,
+    /// <summary>
+    /// A repeated type is scanned again as a new nested layout (145's schedule item and its media item).
+    /// </summary>
+    CreateNew = 3
   }
 
   [Flags]
@@ -39,6 +43,18 @@ namespace CommonAttributes.PropertyEditor
     MEDIA_PROPERTY_LIST = 0x100,
     CODEC = 0x200,
     ReadOnly = 0x400,
+    /// <summary>
+    /// Contexts of 145's schedule item and media item layouts: the display and edit pages of the property layout,
+    /// the media item layout, the schedule, and the media base attributes of a schedule item.
+    /// </summary>
+    PropertyLayoutDisplayPage = 0x800,
+    PropertyLayoutEditPage = 0x1000,
+    MediaItem = 0x2000,
+    Schedule = 0x4000,
+    scheduleMdbAttribute = 0x8000,
+    AllContexts = PropertyEditor | TreeColumn | ValueEdit | Stimulations | NodeView | ColumnListView | EDITOR
+      | SCHEDULE_EVENT_LIST | MEDIA_PROPERTY_LIST | CODEC | ReadOnly | PropertyLayoutDisplayPage | PropertyLayoutEditPage
+      | MediaItem | Schedule | scheduleMdbAttribute,
     /// <summary>
     /// The contexts other than the property editor: the default of a layout builder.
     /// </summary>

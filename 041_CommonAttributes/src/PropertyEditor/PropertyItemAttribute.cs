@@ -32,10 +32,10 @@ namespace CommonAttributes.PropertyEditor
     /// <summary>
     /// Inherited is false, so overriding properties must repeat the attribute.
     /// </summary>
-    public PropertyItemAttribute( string resourceName, Type tRres )
-      : base( resourceName, tRres )
+    public PropertyItemAttribute( string fieldName, Type resourceType )
+      : base( fieldName, resourceType )
     {
-      PropertyUID = resourceName;
+      PropertyUID = fieldName;
       // Defaults to all three contexts, so a property shows everywhere unless narrowed.
       UsageContext = UsageContextEnum.PropertyEditor | UsageContextEnum.TreeColumn | UsageContextEnum.ValueEdit;
     }

@@ -164,7 +164,7 @@ namespace Settings
         {
         }
 
-        public PropertyTabImpl(string uid, ICollection<Contracts.Settings.IPropertyGroup> groups, string name, int order)
+        public PropertyTabImpl(string uid, ICollection<Contracts.Settings.IPropertyGroup> groups, string name, int order = 0)
         {
             UID = uid;
             Groups = groups;
@@ -237,7 +237,7 @@ namespace Settings
         /// realPath is not used. UID falls back to the property name unless PropertyItemAttribute
         /// overrides it.
         /// </summary>
-        public RealPropertyEdit(object obj, PropertyInfo pi, string realPath)
+        public RealPropertyEdit(object obj, PropertyInfo pi, string realPath = null)
         {
             Init(obj, pi);
         }

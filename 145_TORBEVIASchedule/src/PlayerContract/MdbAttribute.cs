@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using CommonAttributes;
+using PropertyEditor = CommonAttributes.PropertyEditor;
 using Contracts.Settings;
 using TORBEVIA.Core;
 using NetHelpers.Localized;

@@ -6,6 +6,12 @@ namespace TORBEVIA.Schedule.Types
     public enum EditCommandStateType
     {
         Error,
-        Success
+        Success,
+        Warning,
+        // The names the schedule manager, the services and the views use for the same outcomes.
+        OK = Success,
+        Completed = Success,
+        Failed = Error,
+        eError = Error
     }
 }

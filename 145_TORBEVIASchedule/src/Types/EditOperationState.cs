@@ -66,7 +66,7 @@ namespace TORBEVIA.Schedule.Types
 
 	    public override string ToString()
 	    {
-		    return this.Expand();
+		    return ObjectToStringExpander.Expand(this);
 	    }
     }
 }

@@ -25,7 +25,7 @@ namespace TORBEVIA.Schedule.Types
         /// <summary>
         /// include_deleted controls whether values marked deleted are returned.
         /// </summary>
-        List<MediaAttributeValue> GetAttributeValuesByIds(IEnumerable<int> items, Boolean include_deleted, DbContext context);
+        List<MediaAttributeValue> GetAttributeValuesByIds(IEnumerable<int> items, Boolean include_deleted = false, DbContext context = null);
         List<AttributeValueRequest> GetAttributeValueRequests(Int32 attr_val_id);
         IEnumerable<MediaAttributeValue> GetRootCategories(PartitionEnum partition);
         IEnumerable<MediaAttributeValue> GetCategories(Int32 category_id);

@@ -2,7 +2,6 @@ using System;
 using System.Data.Entity;
 using System.Collections.Generic;
 using TORBEVIA.Core;
-using Contracts = D3Services.Base.Contracts;
 
 namespace TORBEVIA.Schedule.Types
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using TORBEVIA.Schedule.Types.PlayerContract;
+using PlayerContract;
 
 namespace TORBEVIA.Schedule.Types
 {

@@ -1,5 +1,4 @@
 using DC = TORBEVIA.Core;
-using TORBEVIA.Media.ConversionToXmf;
 using System.ServiceModel;
 
 using TORBEVIA.Media;

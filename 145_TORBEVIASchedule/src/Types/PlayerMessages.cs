@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 using TORBEVIA.Media;
-using d3.Schedule;
 
 namespace TORBEVIA.Schedule.Types
 {

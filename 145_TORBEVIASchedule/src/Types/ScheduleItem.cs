@@ -6,7 +6,6 @@ using TORBEVIA.Core;
 using TORBEVIA.Media;
 using NetHelpers;
 using CommonAttributes.PropertyEditor;
-using TORBEVIA.Media.ConversionToXmf;
 
 namespace TORBEVIA.Schedule.Types
 {

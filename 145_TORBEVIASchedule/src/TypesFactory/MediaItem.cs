@@ -5,13 +5,9 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using CommonAttributes;
+using PropertyEditor = CommonAttributes.PropertyEditor;
 using TORBEVIA.Schedule.Types;
 using PlayerContract;
-using PlayerContract.AttributeHelpers;
-using D3.SchedulingUtils.Filters;
-using D3.SchedulingUtils.Filters.TypeConverter;
-using TORBEVIA.Schedule.Types.ScheduleLoader;
-using D3.SchedulingUtils.SchedulingAttributes;
 using TORBEVIA.Administration.Base;
 
 namespace TORBEVIA.Schedule.TypesFactory

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.Media;
-using D3.SchedulingUtils.SchedulingAttributes;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Reflection;

@@ -2,10 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Runtime.Serialization;
 using TORBEVIA.Schedule.Types;
-using D3.SchedulingUtils.SchedulingAttributes;
-using PlayerContract.AttributeHelpers;
-using D3.SchedulingUtils.Filters;
-using D3.SchedulingUtils.Filters.TypeConverter;
 
 namespace TORBEVIA.Schedule.TypesFactory
 {

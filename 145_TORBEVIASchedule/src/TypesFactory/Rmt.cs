@@ -1,3 +1,4 @@
+using System;
 using TORBEVIA.Core;
 using TORBEVIA.Core.Helpers;
 using TORBEVIA.Schedule.Types;

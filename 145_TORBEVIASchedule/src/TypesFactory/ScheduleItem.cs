@@ -11,8 +11,8 @@ namespace TORBEVIA.Schedule.TypesFactory
     using System.Text.RegularExpressions;
     using Administration.Base.Interfaces;
     using Schedule.Types.Properties;
-    using PlayerContract = Services.Contracts.Player;
     using NetHelpers.Localized;
+    using Settings;
 
     [DataContract(Namespace = "http://playout.example")]
     public class ScheduleItem : IScheduleItem, TORBEVIA.Core.IUnique, ICloneable, IPropertyBuilder
@@ -325,7 +325,7 @@ namespace TORBEVIA.Schedule.TypesFactory
                 }
             }
 
-            src.SortLayout();
+            PropertyLayoutImpl.SortLayout(src);
 
             
             return src;

@@ -20,6 +20,12 @@ namespace TORBEVIA.Diagnostics
                 Fail("Assertion failed: " + message);
         }
 
+        public static void Assert(bool condition, string format, params object[] args)
+        {
+            if (!condition)
+                Fail("Assertion failed: " + string.Format(format, args));
+        }
+
         public static void Fail(string message)
         {
             System.Diagnostics.Trace.TraceError(message);

@@ -1,14 +1,11 @@
-using CommonAttributes.TestCategories;
 using TORBEVIA.Schedule.TypesFactory;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORBEVIA.Core.Settings;
-using TORBEVIA.Media.Contracts;
 using TypesFactory = TORBEVIA.Schedule.TypesFactory;
 using TORBEVIA.Schedule.Types.Properties;
 using d3 = TORBEVIA.Core;
-using WebApi = TORBEVIA.Schedule.WebApi;
 using DataModel = System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using COL=CommonAttributes.PropertyEditor ;
@@ -189,7 +186,7 @@ namespace TORBEVIA.Schedule.Types.PropertyLayout
                 {
                     if ((va == null) || (vb == null))
                     {
-                        fail_info.Result = va == null ? CompareResults.NoSuchField_A : CompareResults.NoSuchField_B;
+                        fail_info.Result = va == null ? CompareResults.NoFieldA : CompareResults.NoFieldB;
                         fail_info.Uid = va == null ? vb.UID : va.UID;
                         return false;
                     }

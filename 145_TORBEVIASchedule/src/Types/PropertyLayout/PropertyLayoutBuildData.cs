@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using TORBEVIA.Schedule.Types;
-using TORBEVIA.Schedule.WebApi;
 
 namespace TORBEVIA.Schedule.Types.PropertyLayout
 {

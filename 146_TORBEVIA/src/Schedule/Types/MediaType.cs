@@ -10,6 +10,11 @@ namespace TORBEVIA.Schedule.Types
         /// </summary>
         Audio = 0,
         Video = 1,
-        AutoText = 2
+        AutoText = 2,
+        Graph = 3,
+        /// <summary>
+        /// No media: the type of a media info read from no stored container.
+        /// </summary>
+        kNotExist = -1
     };
 }

@@ -17,7 +17,10 @@ namespace TORBEVIA.Schedule.Types
         /// exactly.
         /// </summary>
         [LocalizedDisplayName("RuntimePriorityDefaul", typeof(Resources))]
-        Default = 2
+        Default = 2,
+        // The names 145's media info uses for the file's own (measured or stored) duration.
+        ONLINE_DURATION = Real,
+        STORE_DURATION = Real
     }
 
 }

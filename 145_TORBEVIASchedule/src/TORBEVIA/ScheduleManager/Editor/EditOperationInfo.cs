@@ -3,8 +3,6 @@ namespace TORBEVIA.ScheduleManager.Editor
     using System;
     using System.Runtime.Serialization;
     using Contracts;
-    using Contracts.EventAggregator;
-    using D3.ModuleFactory;
     using System.ComponentModel.Composition;
 
 

@@ -4,7 +4,7 @@ namespace TORBEVIA.ScheduleManager.Extensions
     using TORBEVIA.Core;
     using TORBEVIA.Media;
     using TORBEVIA.Schedule.Types;
-    using Services.Contracts.Player;
+    using PlayerContract;
 
     /// <summary>
     /// Class contain exstentions for template and scheduling item
