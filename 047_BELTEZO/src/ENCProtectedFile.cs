@@ -9,7 +9,12 @@ namespace BELTEZO
     {
         CreateNew = 0,
         Open = 1,
-        OpenOrCreate = 2
+        OpenOrCreate = 2,
+        // The names the schedule manager opens block files with: a new block file, a block file written whether or
+        // not it is there yet, an existing block file changed in place.
+        Create = CreateNew,
+        Write = OpenOrCreate,
+        FOR_CHANGE = Open
     }
 
     /// <summary>

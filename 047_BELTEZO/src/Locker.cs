@@ -78,6 +78,10 @@ namespace BELTEZO
 
            // Range starts at offset 0 (from overlapped) with length UInt32.MaxValue, so it must
            // match the UnlockFile range exactly.
+           if (noKernel32)
+               return LockWithoutKernel32(stream, lock_type);
+           try
+           {
            if(!LockFileEx(stream.SafeFileHandle, (UInt32)(lock_type == LOCK_TYPES.Exclusive? LOCKFILE_EXCLUSIVE_LOCK:0),
                0,
                (UInt32)UInt32.MaxValue,
@@ -87,7 +91,30 @@ namespace BELTEZO
            return false;
            }
            return true;
+           }
+           catch (EntryPointNotFoundException)
+           {
+               noKernel32 = true;
+           }
+           catch (DllNotFoundException)
+           {
+               noKernel32 = true;
+           }
+           return LockWithoutKernel32(stream, lock_type);
        }
+
+        /// <summary>
+        /// Set where Kernel32 is not there (Mono on Linux): the exclusive lock is then the runtime's own range lock of
+        /// the same bytes, which keeps other processes out; a shared lock takes nothing.
+        /// </summary>
+        static bool noKernel32;
+
+        static bool LockWithoutKernel32(FileStream stream, LOCK_TYPES lock_type)
+        {
+            if (lock_type == LOCK_TYPES.Exclusive)
+                stream.Lock(0, UInt32.MaxValue);
+            return true;
+        }
    
 
         /// <summary>
@@ -96,6 +123,11 @@ namespace BELTEZO
         /// </summary>
         internal static bool UnLock(FileStream stream)
         {
+            if (noKernel32)
+            {
+                stream.Unlock(0, UInt32.MaxValue);
+                return true;
+            }
             if(!UnlockFile(stream.SafeFileHandle, 0, 0, (UInt32)UInt32.MaxValue, (UInt32)0))
             {
                 return false;

@@ -1,5 +1,4 @@
 using PlayerContract;
-using Schedule.Contract;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,12 +6,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using BELTEZO;
 using TORBEVIA.Schedule;
+using TypesFactory = TORBEVIA.Schedule.TypesFactory;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager.CatalogManager;
 using TORBEVIA.ScheduleManager.Editor;
 using TORBEVIA.Core;
 
-using TORBEVIA.Media.MediaSystem.Unix;
 
 namespace TORBEVIA.ScheduleManager
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager.Editor;
 using PlayerContract;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using TORBEVIA.Core;
-using TORBEVIA.Core.Unix;
 
 namespace TORBEVIA.ScheduleManager
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using TORBEVIA.Core;
-using TORBEVIA.Core.Utilities;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager.Editor;
-using TORBEVIA.Media.MediaSystem;
-using Operation=TORBEVIA.ScheduleManager.Editor.Operation;
 
 namespace TORBEVIA.ScheduleManager
 {

@@ -4,9 +4,9 @@ using System.Linq;
 using System.ServiceModel;
 
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Schedule.Types;
 using PlayerContract;
-using COMMON_TYPES;
 
 namespace TORBEVIA.ScheduleManager
 {

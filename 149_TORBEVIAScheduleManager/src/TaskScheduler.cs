@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 
 #endregion
 

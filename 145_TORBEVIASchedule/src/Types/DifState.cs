@@ -19,6 +19,11 @@ namespace TORBEVIA.Schedule.Types
         [DataMember]
         Changed,
         [DataMember]
-        Removed
+        Removed,
+        // The names the schedule manager uses for the same states.
+        Insert = Added,
+        Update = Changed,
+        Delete = Removed,
+        Deleted = Removed
     }
 }

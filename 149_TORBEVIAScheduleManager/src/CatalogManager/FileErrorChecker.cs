@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Schedule.Types;
 
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 
 namespace TORBEVIA.ScheduleManager.CatalogManager
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Media;
-using TORBEVIA.Media.MediaSystem;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager.Editor;
 

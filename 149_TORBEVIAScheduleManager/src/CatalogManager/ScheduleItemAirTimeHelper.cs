@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using BELTEZO;
 using TORBEVIA.Schedule.Types;
+using TORBEVIA.Core;
 using MediaScheduleServerManager = TORBEVIA.ScheduleManager.MediaScheduleServerManager;
 using NetHelpers.Serialization;
 

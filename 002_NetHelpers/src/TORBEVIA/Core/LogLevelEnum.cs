@@ -10,6 +10,16 @@ namespace TORBEVIA.Core
         Info,
         Warning,
         Error,
-        Fatal
+        Fatal,
+        // The other spellings the parts write the same levels with.
+        DEBUG = Debug,
+        DebugInfo = Debug,
+        INFO = Info,
+        Normal = Info,
+        Print = Info,
+        Warn = Warning,
+        WARNING = Warning,
+        ERROR = Error,
+        L_ERROR = Error
     }
 }

@@ -8,12 +8,32 @@ namespace D3API.Common.Generic
     /// <summary>
     /// List wrapper whose members each run under a single private lock.
     /// </summary>
-    public class ThreadSafeList<T> : ICollection<T>
+    public class ThreadSafeList<T> : IList<T>
     {
 
         private List<T> list = new List<T>();
 
         private object sync = new object();
+
+        public ThreadSafeList()
+        {
+        }
+
+        public ThreadSafeList(IEnumerable<T> collection)
+        {
+            list.AddRange(collection);
+        }
+
+        /// <summary>
+        /// Appends a copy of everything this list holds to another collection.
+        /// </summary>
+        public void AddRangeTo(List<T> other)
+        {
+            lock (sync)
+            {
+                other.AddRange(list);
+            }
+        }
 
         public void Add(T item)
         {
