@@ -1,6 +1,7 @@
 using System;
 using BELTEZO;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Schedule.Types;
 using NetHelpers.Unix;
 using System.ComponentModel.Composition;
@@ -13,7 +14,6 @@ using Contracts;
 using NetObjectsComparer.Differences;
 using DifferenceObject = NetObjectsComparer.Differences.DifferenceObject;
 using EditLogger.QueueLog;
-using TORBEVIA.Core.Unix;
 
 namespace EditLogger
 {
