@@ -8,7 +8,6 @@ using System.ServiceModel;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using LORVIRO.Utilities;
-using LORVIRO.Properties;
 
 
 

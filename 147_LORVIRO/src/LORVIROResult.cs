@@ -18,6 +18,10 @@ namespace LORVIRO
 		InvalidRecipient,
 		InvalidArguments,
 		InvalidPermission,
-		DatabaseError
+		DatabaseError,
+		/// <summary>
+		/// A command got no answer in time.
+		/// </summary>
+		TimeoutError
 	}
 }

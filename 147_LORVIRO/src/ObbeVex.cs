@@ -617,7 +617,7 @@ namespace LORVIRO
             // Configuration is fetched even after a failed login. It then falls back to the Fatal
             // log level, because the logged-in flag is still false.
             _configuration = GetConfigurationInternal();
-            Log.CurrentLogLevel = _configuration.LogLevel;
+            Log.CurrentLogLevel = (Log.LogLevel)_configuration.LogLevel;
             return result;
         }
 

@@ -14,10 +14,10 @@ namespace TORBEVIA.Service
         bool _preserveReferences = false;
         int _maxItemsInObjectGraph = 2000000;
 
-        public CustomDataContractSerializerAttribute(bool preserveReferences, int maxItemsInObjectGraph)
+        public CustomDataContractSerializerAttribute(bool preserveObjectReferences, int max_items_in_object_graph)
         {
-            _preserveReferences = preserveReferences;
-            _maxItemsInObjectGraph = maxItemsInObjectGraph;
+            _preserveReferences = preserveObjectReferences;
+            _maxItemsInObjectGraph = max_items_in_object_graph;
         }
 
         public void AddBindingParameters(OperationDescription description, BindingParameterCollection parameters)
