@@ -16,7 +16,6 @@ using D23API.Fields;
 using TORBEVIA.Administration.Base.Interfaces;
 using TORBEVIA.Core;
 using TORBEVIA.Schedule.Types;
-using DBApi.Model;
 using LinqKit;
 using PlayerContract;
 

@@ -6,25 +6,17 @@ using System.Linq.Expressions;
 // extensions for more specific system logic
 using System.Data.Entity;
 using System.Linq;
-using TermInOut;
 
 using TORBEVIA.Core;
-using D3.Admin;
 using TORBEVIA.Schedule;
 
-using D3.Trm;
 using TORBEVIA.Media;
 using D23API;
-using D23API.Extensions;
-using D23API.Media;
 using D23API.Fields;
 
-using USysItem = D23API.Media.UnixSystemItem;
-using Kt = D23API.Types.KeysTypes;
 
 using TORBEVIA.Schedule.Types;
 
-using Ctx = D23API.DBContext;
 
 using System.Data;
 using System.Data.SqlClient;

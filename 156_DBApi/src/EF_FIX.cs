@@ -18,7 +18,7 @@ namespace DBApi
         /// <summary>
         /// Opens and closes the connection of the context, then disposes the context.
         /// </summary>
-        public static bool TestConnectionEF(DbContext db, out string msg)
+        public static bool TestConnectionEF(this DbContext db, out string msg)
         {
             if (db == null)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using TORBEVIA.Core;
 using TORBEVIA.Schedule.Types;
-using TORBEVIA.Schedule.Types.DataExtensions;
 
 
 namespace DBApi

@@ -4,10 +4,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using TORBEVIA.Schedule.Types;
-using TORBEVIA.Schedule.Types.DataExtensions;
 using LinqKit;
 using PI = LinqKit.PredicateBuilder;
-using XP = LinqKit.Extensions;
+using XP = LinqKit.ExtensionsCore;
 
 namespace DBApi
 {
