@@ -14,7 +14,9 @@ namespace BELTEZO
         // not it is there yet, an existing block file changed in place.
         Create = CreateNew,
         Write = OpenOrCreate,
-        FOR_CHANGE = Open
+        FOR_CHANGE = Open,
+        // The settings provider's mode for the station's remote list: written whether or not it is there yet.
+        DontSaveToPFN = OpenOrCreate
     }
 
     /// <summary>

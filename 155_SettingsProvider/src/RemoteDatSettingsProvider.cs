@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using BELTEZO;
 using TORBEVIA.Core;
@@ -202,11 +203,11 @@ namespace SettingsProvider
             }
             // Open file and save buffer
             using (var pf_remote_dat = new ProtectedFile(remote_dat_file))
-            using (var ps_file = pf_remote_dat.BeginEdit(editViewSize: 0, openModes: OpenModes.DontSaveToPFN))
+            using (var ps_file = pf_remote_dat.BeginEdit(0, OpenModes.DontSaveToPFN))
             {
                 try
                 {
-                    ps_file.Save(byte_array, index: 0, cb_write: cb_written);
+                    ps_file.Save(byte_array, 0, cb_written);
                     return true;
                 }
                 catch (Exception e)
