@@ -5,7 +5,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.ServiceModel;
 using Configurator;
-using D23API.Attributes.ObjectModel;
 using D23API.Fields;
 using TORBEVIA.Core;
 using TORBEVIA.DB.Base.Interfaces;
