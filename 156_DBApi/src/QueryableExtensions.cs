@@ -76,7 +76,7 @@ namespace DBApi
         /// ANDs the field filter with an existing predicate; Expand inlines both invocations so the
         /// result can be translated to SQL.
         /// </summary>
-        public static Expression<Func<T, bool>> FilterbyFieldExt<T>(Expression<Func<T, bool>> right, string property_name, string keyword, string method_name)
+        public static Expression<Func<T, bool>> FilterbyFieldExt<T>(this Expression<Func<T, bool>> right, string property_name, string keyword, string method_name)
         {
             Expression<Func<T, bool>> left = FilterbyField<T>(property_name, keyword, method_name);
             var param_exp = Expression.Parameter(typeof(T), "x");

@@ -430,7 +430,7 @@ namespace Substitution.Service
       var state = new SubstitutionStateContainer
       {
         DateTime = date_time,
-        State = SubstitutionState.Ok,
+        State = SubstitutionState.OK,
         Text = msg
       };
       return state;
@@ -521,7 +521,7 @@ namespace Substitution.Service
 
     private string FindMaxDateField(DBEntities db_context, Expression<Func<PH, bool>> contains_expr, string start_field)
     {
-      Expression<Func<PH, DateTime>> field_expr = QueryableExtensions.Field<PH, DateTime>(start_field);
+      Expression<Func<PH, DateTime>> field_expr = DBApi.QueryableExtensions.Field<PH, DateTime>(start_field);
       var max_dt = db_context.PH.Where(contains_expr).Max(field_expr);
       var dt_today = max_dt.ToString(DateTimeFmt);
       return dt_today;

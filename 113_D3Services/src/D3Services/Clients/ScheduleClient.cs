@@ -12,7 +12,7 @@ namespace D3Services.Clients
 	/// Acts as its own WCF callback, so service notifications arrive through the Send* methods and
 	/// are re-raised as events.
 	/// </summary>
-	public class ScheduleClient : ServiceClient<IWcfScheduleBrowser, IWcfScheduleCallback>, IWcfScheduleCallback, IScheduleClient
+	public class ScheduleClient : ServiceClient<IWcfScheduleBrowser, IWcfScheduleCallback>, IWcfScheduleCallback, IWcfScheduleClient
 	{
 		#region Events
 		public event EventHandler<ScheduleChangedEventArgs> ScheduleBlockChanged;
