@@ -64,7 +64,7 @@ namespace DB.Service
         private void OnProvidersUpdate(object sender, EventArgs event_args)
         {
             _channelManager.SendEventToChannels(elem => elem.Callback.AttributeTableChanged());
-            _debugLogStream.WriteToConsole(LogLevelEnum.Normal, "Update DBService of OnProvidersUpdate");
+            _debugLogStream.WriteToConsole(LogLevelEnum.Info, "Update DBService of OnProvidersUpdate");
         }
 
         #endregion
@@ -91,7 +91,7 @@ namespace DB.Service
         {
             _channelManager.SendEventToChannels(elem => elem.Callback.AttributeTableChanged());
 
-            _debugLogStream.WriteToConsole(LogLevelEnum.Normal, string.Format("{0} update -> send to client notify",
+            _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0} update -> send to client notify",
                 "OnAttrTable"));
         }
 

@@ -399,7 +399,7 @@ namespace TORBEVIA.ScheduleManager
             foreach (KeyValuePair<string, List<IEditCommand>> kvp in dictCommandsPerBlock)
             {
                 // Обработка удаления блока
-                IEditCommand removeCmd = kvp.Value.Find(x => x.CommandType == EditCommandType.RemoveBlock);
+                IEditCommand removeCmd = kvp.Value.Find(x => x.CommandType == EditCommandType.RemoveBlockCmd);
                 if (removeCmd != null)
                 {
                     IApplyEditChange removeApply = removeCmd as IApplyEditChange;
@@ -407,7 +407,7 @@ namespace TORBEVIA.ScheduleManager
                     {
                         EditOperationInfo editOperationInfo = null;
                         IMediaScheduleDif localDif = removeApply.ApplyChange(mediaBlockEditor);
-                        MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Deleted);
+                        MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Removed);
                         // A command counts as completed only if it changed at least one block and
                         // none of the changed entries is in the Deleted state.
                         bool fOk = (localDif.ChangedBlocks.Count() > 0) && (changedItem == null);
@@ -426,7 +426,7 @@ namespace TORBEVIA.ScheduleManager
                         // The Deleted entry's info takes precedence, whether or not the command
                         // succeeded.
                         if (changedItem != null) editOperationInfo = changedItem.EditOperationInfo;
-                        editOperationState.AddCommandState(new EditCommandState(removeCmd.Id, fOk ? EditCommandStateType.Completed : EditCommandStateType.Failed, editOperationInfo));
+                        editOperationState.AddCommandState(new EditCommandState(removeCmd.Id, fOk ? EditCommandStateType.Success : EditCommandStateType.Error, editOperationInfo));
                     }
                 }
                 else
@@ -439,7 +439,7 @@ namespace TORBEVIA.ScheduleManager
                         {
                             EditOperationInfo editOperationInfo = null;
                             IMediaScheduleDif localDif = applyCmd.ApplyChange(mediaBlockEditor);
-                            MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Deleted);
+                            MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Removed);
                             bool fOk = (localDif.ChangedBlocks.Count() > 0) && (changedItem == null);
                             if (fOk)
                             {
@@ -458,7 +458,7 @@ namespace TORBEVIA.ScheduleManager
                                 if (lastItem != null) editOperationInfo = lastItem.EditOperationInfo;
                             }
                             if (changedItem != null) editOperationInfo = changedItem.EditOperationInfo;
-                            editOperationState.AddCommandState(new EditCommandState(cmd.Id, fOk ? EditCommandStateType.Completed : EditCommandStateType.Failed, editOperationInfo));
+                            editOperationState.AddCommandState(new EditCommandState(cmd.Id, fOk ? EditCommandStateType.Success : EditCommandStateType.Error, editOperationInfo));
                         }
                     }
                 }

@@ -231,7 +231,7 @@ namespace TORBEVIA.ScheduleManager
             {
                 switch (blockDif.State)
                 {
-                    case DifState.Insert:
+                    case DifState.Added:
                         {
                             IMediaBlock eventBlock = blockDif.NewItem as IMediaBlock;
                             // An insert for a block that is already present is dropped. Replaying
@@ -248,7 +248,7 @@ namespace TORBEVIA.ScheduleManager
                             blockManager.Sort(eventBlock.StartTime.Date);
                             break;
                         }
-                    case DifState.Update:
+                    case DifState.Changed:
                         {
                             IMediaBlock eventBlock = blockDif.NewItem as IMediaBlock;
                             IMediaBlock eventOldBlock = blockDif.OldItem as IMediaBlock;
@@ -273,7 +273,7 @@ namespace TORBEVIA.ScheduleManager
                             blockManager.Sort(eventOldBlockDate);
                             break;
                         }
-                    case DifState.Delete:
+                    case DifState.Removed:
                         {
                             IMediaBlock eventOldBlock = blockDif.OldItem as IMediaBlock;
                             IMediaBlock blockForRemove = blockManager.FindBlock(eventOldBlock.StartTime.Date, eventOldBlock.Id);

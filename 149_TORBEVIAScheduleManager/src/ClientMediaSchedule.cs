@@ -34,7 +34,7 @@ namespace TORBEVIA.ScheduleManager
 
 			mediaBlockStore = new ClientBlockStore(scheduleClient, MediaScheduleClientManager.DebugStream);
 			mediaBlockStore.OnBlockChanged += OnBlockChanged;
-			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.DebugInfo, scheduleInfo.ToString(), "Create ClientMediaSchedule");
+			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.Debug, scheduleInfo.ToString(), "Create ClientMediaSchedule");
 		}
 
 		#region IMediaScheduleInfo properties
@@ -75,7 +75,7 @@ namespace TORBEVIA.ScheduleManager
 			var scheduleInterval = new MediaScheduleInterval((IMediaSchedule)this, intervalInfo.Id, from, to, mediaBlockStore);
 			scheduleInterval.OnScheduleIntervalDispose += this.OnScheduleIntervalDispose;
 			this.scheduleIntervals.Add(scheduleInterval);
-			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.DebugInfo,
+			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.Debug,
 				string.Format("Client. {0}. Opened intervals count:{1}", scheduleInterval.ToString(), scheduleIntervals.Count), "OpenScheduleInterval");
 			return scheduleInterval;
 		}
@@ -116,7 +116,7 @@ namespace TORBEVIA.ScheduleManager
 			var check = ((MediaScheduleInterval) interval);
             check.SetInterval(from, to);
 
-			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.DebugInfo, string.Format("Client. {0}", interval.ToString()), "ChangeInterval");
+			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.Debug, string.Format("Client. {0}", interval.ToString()), "ChangeInterval");
 			return interval;
         }
 
@@ -135,7 +135,7 @@ namespace TORBEVIA.ScheduleManager
 				scheduleClient.CloseScheduleInterval(scheduleInterval.Id);
 			scheduleInterval.OnScheduleIntervalDispose -= this.OnScheduleIntervalDispose;
 			this.scheduleIntervals.Remove(scheduleInterval);
-			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.DebugInfo,
+			MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.Debug,
 				string.Format("Client. Dispose interval {0}. Opened intervals count:{1}", interval.ToString(),
 				scheduleIntervals.Count), "OnScheduleIntervalDispose");
 		}
@@ -250,7 +250,7 @@ namespace TORBEVIA.ScheduleManager
 
 			// A Deleted state for another schedule id is still forwarded below but does not mark
 			// this one.
-			if (state.ScheduleId == this.Id && state.ScheduleState == CheckState.Deleted)
+			if (state.ScheduleId == this.Id && state.ScheduleState == CheckState.ScheduleClosed)
 			{
 				// если в сетке выполнена операция установки статуса сетки в состояние Deleted,
 				// то при следущем вызове метода OpenScheduleInterval будет возвращен null т.к. выполняются проверки по статусу сетки

@@ -71,7 +71,7 @@ namespace TORBEVIA.ScheduleManager
 				return;
 			}
 
-			debugLogStream.Write(LogLevelEnum.Normal, body, theme: theme);
+			debugLogStream.Write(LogLevelEnum.Info, body, theme: theme);
 		}
 
 		public void Dispose()

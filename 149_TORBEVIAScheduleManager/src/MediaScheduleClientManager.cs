@@ -120,7 +120,7 @@ namespace TORBEVIA.ScheduleManager
             RaiseOnInit();
 
             var mediaScheduleState = new MediaScheduleState();
-            mediaScheduleState.ScheduleState = CheckState.Ok;
+            mediaScheduleState.ScheduleState = CheckState.Available;
             mediaScheduleState.MessageText = "Connection was restored. Client connected.";
 
             // An empty interval id with no ScheduleId on the state reaches every schedule.
@@ -273,7 +273,7 @@ namespace TORBEVIA.ScheduleManager
 
             // On Error the schedule whose Id matches ScheduleId is removed and disposed under the
             // lock; an empty ScheduleId matches none.
-            if (mediaScheduleState.ScheduleState == CheckState.Error)
+            if (mediaScheduleState.ScheduleState == CheckState.NotAvailable)
             {
                 using (DbgLock conn = new DbgLock(mediaShedules))
                 {

@@ -57,7 +57,7 @@ namespace TORBEVIA.ScheduleManager
 		{
 			// On Deleted the wrapper unsubscribes all four handlers and disposes the window,
 			// leaving ScheduleInterval null.
-			if (e.ScheduleState == CheckState.Deleted)
+			if (e.ScheduleState == CheckState.ScheduleClosed)
 			{
 				this.scheduleInterval.ScheduleBlockChanged -= OnScheduleChanged;
 				this.scheduleInterval.CalculatedItemsChanged -= OnScheduleCalculatableChanged;
@@ -102,7 +102,7 @@ namespace TORBEVIA.ScheduleManager
 				scheduleInterval = schedule.ChangeInterval(scheduleInterval, scheduleIntervalDif.BeginDate, scheduleIntervalDif.EndDate);
 				if (scheduleInterval == null)
 				{
-					debugLogStream.Write(LogLevelEnum.DebugInfo, "scheduleInterval == null return", "ApplyContentDifs");
+					debugLogStream.Write(LogLevelEnum.Debug, "scheduleInterval == null return", "ApplyContentDifs");
 					return;
 				}
 

@@ -63,7 +63,7 @@ namespace TORBEVIA.ScheduleManager
             mediaBlockStore.OnBlockChanged += OnBlockChanged;
             mediaBlockStore.OnScheduleStateChanged += OnScheduleStateChanged;
             scheduleRuntimeInfo.OnRuntimeCalculatableChanged += OnRuntimeCalculatableChanged;
-            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.INFO, info.ToString(), "Create ServerMediaSchedule");
+            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Info, info.ToString(), "Create ServerMediaSchedule");
         }
 
         public IMediaScheduleInterval OpenScheduleInterval(DateTime from, DateTime to)
@@ -72,7 +72,7 @@ namespace TORBEVIA.ScheduleManager
             // disposed store; null is returned instead.
             if (scheduleMarkToDelete)
             {
-                MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.WARNING, string.Format("Server. Try to open interval in schedule {0} from {1} to {2} when schedule mark to deleted", id, from.ToString(), to.ToString()), "OpenScheduleInterval");
+                MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.Warning, string.Format("Server. Try to open interval in schedule {0} from {1} to {2} when schedule mark to deleted", id, from.ToString(), to.ToString()), "OpenScheduleInterval");
                 return null;
             }
             // Blocks are loaded before the interval exists, so the new interval can read its range
@@ -81,7 +81,7 @@ namespace TORBEVIA.ScheduleManager
             var interval = new MediaScheduleInterval(this, from, to, mediaBlockStore);
             interval.OnScheduleIntervalDispose += OnScheduleIntervalDispose;
             this.scheduleIntervals.Add(interval);
-            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.INFO,
+            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Info,
                 string.Format("Server. {0}. Opened intervals count:{1}", interval.ToString(), scheduleIntervals.Count), "OpenScheduleInterval");
             return interval;
         }
@@ -90,7 +90,7 @@ namespace TORBEVIA.ScheduleManager
         {
             if (scheduleMarkToDelete)
             {
-                MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.WARNING, string.Format("Server. Try to change interval {0} in schedule {1} when schedule mark to deleted", interval.ToString(), id), "ChangeInterval");
+                MediaScheduleClientManager.DebugStream.Write(LogLevelEnum.Warning, string.Format("Server. Try to change interval {0} in schedule {1} when schedule mark to deleted", interval.ToString(), id), "ChangeInterval");
                 return null;
             }
             // The new range is loaded before the old one is cleared, so blocks shared by both
@@ -100,7 +100,7 @@ namespace TORBEVIA.ScheduleManager
             // implementation throws InvalidCastException.
             mediaBlockStore.Clear(interval.BeginDate, interval.EndDate);
             ((MediaScheduleInterval)interval).SetInterval(from, to);
-            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.INFO, string.Format("Server. {0}", interval.ToString()), "ChangeInterval");
+            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Info, string.Format("Server. {0}", interval.ToString()), "ChangeInterval");
             return interval;
             
         }
@@ -120,7 +120,7 @@ namespace TORBEVIA.ScheduleManager
                 var sendScheduleState = new MediaScheduleState();
                 sendScheduleState.ScheduleId = this.Id;
                 sendScheduleState.MessageText = string.Format("Schedule with name {0} was closed", Name);
-                sendScheduleState.ScheduleState = CheckState.Error;
+                sendScheduleState.ScheduleState = CheckState.NotAvailable;
                 // Every interval in the list is expected to implement the state-change interface;
                 // otherwise the cast yields null and the call throws.
                 var changeState = interval as IMediaScheduleIntervalStateChange;
@@ -170,7 +170,7 @@ namespace TORBEVIA.ScheduleManager
             mediaBlockStore.Clear(intervalToDispose.BeginDate, intervalToDispose.EndDate);
             intervalToDispose.OnScheduleIntervalDispose -= OnScheduleIntervalDispose;
             this.scheduleIntervals.Remove(intervalToDispose);
-            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.INFO, string.Format("Server. Dispose interval {0}. Opened intervals count:{1}", interval.ToString(), scheduleIntervals.Count), "OnScheduleIntervalDispose");
+            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Info, string.Format("Server. Dispose interval {0}. Opened intervals count:{1}", interval.ToString(), scheduleIntervals.Count), "OnScheduleIntervalDispose");
         }
 
         bool CheckIntersections(IMediaScheduleInterval interval)

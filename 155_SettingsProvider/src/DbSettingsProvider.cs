@@ -32,7 +32,7 @@ namespace SettingsProvider
 
         public void Run(SettingsManagerBase settings_manager)
         {
-            _debugLogStream.Write(LogLevelEnum.INFO, $"{Name} run method Run");
+            _debugLogStream.Write(LogLevelEnum.Info, $"{Name} run method Run");
             _settingsManager = settings_manager;
             _valueProvider = _lazyProvider.Value;
             LoadDbStorages();
@@ -47,7 +47,7 @@ namespace SettingsProvider
         private void OnProvidersUpdate(object sender, EventArgs eventArgs)
         {
            DbProvider = null;
-          _debugLogStream.WriteToConsole(LogLevelEnum.DEBUG,"Update DbSettingsProvider of OnProvidersUpdate");
+          _debugLogStream.WriteToConsole(LogLevelEnum.Debug,"Update DbSettingsProvider of OnProvidersUpdate");
         }
 
 		/// <summary>

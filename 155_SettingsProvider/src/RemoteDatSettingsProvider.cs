@@ -58,13 +58,13 @@ namespace SettingsProvider
             // node, no watcher, and SaveSetting returns at once.
             if(string.IsNullOrEmpty(_d2Root))
             {
-                _debugLogStream.Write(LogLevelEnum.WARNING,"The path to the root of D2 not specified");
+                _debugLogStream.Write(LogLevelEnum.Warning,"The path to the root of D2 not specified");
                 return;
             }
            
             if (!Directory.Exists(_d2Root))
             {
-                _debugLogStream.Write(LogLevelEnum.WARNING,$"The path to the root of D2 {_d2Root} is specified, but does not exist");
+                _debugLogStream.Write(LogLevelEnum.Warning,$"The path to the root of D2 {_d2Root} is specified, but does not exist");
                 return;
             }
 
@@ -73,13 +73,13 @@ namespace SettingsProvider
             try
             {
 
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Read {REMOTE_DAT} from file {_remoteDatFile}.");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Read {REMOTE_DAT} from file {_remoteDatFile}.");
                 // The last write time is kept only after a good read, so the watcher later ignores
                 // change events that do not move the timestamp.
                 if (ReadRemote())
                     _lastDate = File.GetLastWriteTime(_remoteDatFile);
                 else
-                    _debugLogStream.Write(LogLevelEnum.ERROR, $"Couldn't read {REMOTE_DAT}");
+                    _debugLogStream.Write(LogLevelEnum.Error, $"Couldn't read {REMOTE_DAT}");
 
             }
             catch (Exception ex)
@@ -104,15 +104,15 @@ namespace SettingsProvider
             using (var lockH = new DbgLock(_rootNode))
             {
                 _fileSystemWatcherRemote.EnableRaisingEvents = false;
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Saving settings {"RMT_LIST_DEFUALT"} started  to file {_remoteDatFile}");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Saving settings {"RMT_LIST_DEFUALT"} started  to file {_remoteDatFile}");
                 var defaultValues = _rootNode.GetContainer("RMT_LIST_DEFUALT");
                 if (SaveRmtDefault(_remoteDatFile, defaultValues))
                 {
-                    _debugLogStream.Write(LogLevelEnum.INFO, $"Saving settings {"RMT_LIST_DEFUALT"} to file {_remoteDatFile} finished successfull");
+                    _debugLogStream.Write(LogLevelEnum.Info, $"Saving settings {"RMT_LIST_DEFUALT"} to file {_remoteDatFile} finished successfull");
                     _lastDate = File.GetLastWriteTime(_remoteDatFile);
                 }
                 else
-                    _debugLogStream.Write(LogLevelEnum.WARNING, $"Saving settings {"RMT_LIST_DEFUALT"} to file {_remoteDatFile} failed");
+                    _debugLogStream.Write(LogLevelEnum.Warning, $"Saving settings {"RMT_LIST_DEFUALT"} to file {_remoteDatFile} failed");
                 _fileSystemWatcherRemote.EnableRaisingEvents = true;
             }
         }
@@ -145,7 +145,7 @@ namespace SettingsProvider
 
             if (retVal)
             {
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Read {REMOTE_DAT} from file {_remoteDatFile}. LastWriteTime changed from {_lastDate} to {dateTime}");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Read {REMOTE_DAT} from file {_remoteDatFile}. LastWriteTime changed from {_lastDate} to {dateTime}");
                 _lastDate = dateTime;
                 // The cached "D2Settings" value is cleared so it is rebuilt with the new defaults.
                 _rootNode.DeleteValue("D2Settings");
@@ -153,7 +153,7 @@ namespace SettingsProvider
             }
             else
             {
-                _debugLogStream.Write(LogLevelEnum.WARNING, $"Couldn't read {e.Name}");
+                _debugLogStream.Write(LogLevelEnum.Warning, $"Couldn't read {e.Name}");
             }
         }
 
@@ -279,7 +279,7 @@ namespace SettingsProvider
 
                 sb.AppendLine();
             }
-            _debugLogStream.Write(LogLevelEnum.INFO, $"Read from {REMOTE_DAT}: {StringBuilderCache.GetStringAndRelease(sb)}");
+            _debugLogStream.Write(LogLevelEnum.Info, $"Read from {REMOTE_DAT}: {StringBuilderCache.GetStringAndRelease(sb)}");
             return true;
         }
 

@@ -60,13 +60,13 @@ namespace SettingsProvider
             // With no root, or a root that does not exist, nothing is read and no watcher starts.
             if (string.IsNullOrEmpty(_d2Root))
             {
-                _debugLogStream.Write(LogLevelEnum.ERROR, "The path to the root of D2 not specified");
+                _debugLogStream.Write(LogLevelEnum.Error, "The path to the root of D2 not specified");
                 return;
             }
 
             if (!Directory.Exists(_d2Root))
             {
-                _debugLogStream.Write(LogLevelEnum.WARNING, $"The path to the root of D2 {_d2Root} is specified, but does not exist");
+                _debugLogStream.Write(LogLevelEnum.Warning, $"The path to the root of D2 {_d2Root} is specified, but does not exist");
                 return;
             }
 
@@ -74,21 +74,21 @@ namespace SettingsProvider
             _rootNode = settings_manager.D2RootNode;
             try
             {
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Read {SH_PAR} from file {_shparFile}.");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Read {SH_PAR} from file {_shparFile}.");
                 if (ReadShParIni())
                     _lastDate = File.GetLastWriteTime(_shparFile);
                 else
                 {
-                    _debugLogStream.Write(LogLevelEnum.ERROR, $"Couldn't read {SH_PAR}");
+                    _debugLogStream.Write(LogLevelEnum.Error, $"Couldn't read {SH_PAR}");
                 }
 
 
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Read {SH_PAR00000003} from file {_shpar003File}.");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Read {SH_PAR00000003} from file {_shpar003File}.");
                 if (ReadShPar00000003Par())
                     _lastDate003 = File.GetLastWriteTime(_shpar003File);
                 else
                 {
-                    _debugLogStream.Write(LogLevelEnum.ERROR, $"Couldn't read {SH_PAR00000003}");
+                    _debugLogStream.Write(LogLevelEnum.Error, $"Couldn't read {SH_PAR00000003}");
                 }
             }
             catch (Exception e)
@@ -141,10 +141,10 @@ namespace SettingsProvider
 
             if (retVal)
             {
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Read {SH_PAR} from file {_shparFile}. LastWriteTime changed from {_lastDate} to {dateTime}");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Read {SH_PAR} from file {_shparFile}. LastWriteTime changed from {_lastDate} to {dateTime}");
                 _lastDate = dateTime;
 
-                _debugLogStream.Write(LogLevelEnum.INFO, $"Read {SH_PAR00000003} from file {_shpar003File}. LastWriteTime changed from {_lastDate003} to {dateTime003}");
+                _debugLogStream.Write(LogLevelEnum.Info, $"Read {SH_PAR00000003} from file {_shpar003File}. LastWriteTime changed from {_lastDate003} to {dateTime003}");
                 _lastDate003 = dateTime003;
 
                 _rootNode.DeleteValue("D2Settings");
@@ -152,7 +152,7 @@ namespace SettingsProvider
             }
             else
             {
-                _debugLogStream.Write(LogLevelEnum.WARNING, $"Could not read {e.Name}");
+                _debugLogStream.Write(LogLevelEnum.Warning, $"Could not read {e.Name}");
             }
         }
 
@@ -197,7 +197,7 @@ namespace SettingsProvider
                 {
                     try
                     {
-                        _debugLogStream.Write(LogLevelEnum.INFO, $"Try lock file {_shpar003File}");
+                        _debugLogStream.Write(LogLevelEnum.Info, $"Try lock file {_shpar003File}");
                         SimpleProtectedFile.LockFileStreamShared(fs);//lock
                     }
                     catch (Exception e)
@@ -209,7 +209,7 @@ namespace SettingsProvider
 
                     var fileTime = File.GetLastWriteTime(_shparFile);
                     var strTime = fileTime.ToString("%K"); ;
-                    _debugLogStream.Write(LogLevelEnum.INFO, $"File is successfully locked; go to read settings from {_shparFile}, LastWriteTime {fileTime} {strTime}");
+                    _debugLogStream.Write(LogLevelEnum.Info, $"File is successfully locked; go to read settings from {_shparFile}, LastWriteTime {fileTime} {strTime}");
                     // Parses ShPar.ini into the "D2Settings" entry of the root node while the file
                     // lock is still held.
                     IniParser.ReadIni(_shparFile, _rootNode, "D2Settings");//read shPar.ini
@@ -238,7 +238,7 @@ namespace SettingsProvider
                 sb.AppendFormat("{0}: {1}; ", "Active", keyValue.Value);
                 sb.AppendLine();
             }
-            _debugLogStream.Write(LogLevelEnum.INFO, $"Read from {SH_PAR00000003}: {StringBuilderCache.GetStringAndRelease(sb)}");
+            _debugLogStream.Write(LogLevelEnum.Info, $"Read from {SH_PAR00000003}: {StringBuilderCache.GetStringAndRelease(sb)}");
             return true;
         }
 

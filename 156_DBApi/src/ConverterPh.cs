@@ -37,7 +37,7 @@ namespace DBApi
 			// value fall back to Audio.
 			switch (ph.PhonoType)
 			{
-				case (int)PhonoType.Video:
+				case (int)PhonoType.VIDEO:
 				case (int)PhonoType.FoneVideo:
 					info.Type = MediaType.Video;
 					break;

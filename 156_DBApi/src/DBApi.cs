@@ -135,7 +135,7 @@ namespace DBApi
                 var result = GetEntities.TestConnectionEF(out error);
                 if (!result)
                 {
-                    _debugLogStream.Write(LogLevelEnum.Warn, error, "IsConnected");
+                    _debugLogStream.Write(LogLevelEnum.Warning, error, "IsConnected");
                 }
                 _isConnected = result;
                 return result;
@@ -1483,7 +1483,7 @@ namespace DBApi
                 };
                 // A take of -1 is passed to GetItemsBase so that the whole list is read at once,
                 // without paging.
-                var result = ctx.GetItemsBase(_converterPh, PartitionEnum.MediaLibrary, 0, -1, SortOrder.Ascending, requests, out all_item_count, 0, "SmplSize", filters, null, user_property_request);
+                var result = ctx.GetItemsBase(_converterPh, PartitionEnum.MT_UNDEFINED, 0, -1, SortOrder.Ascending, requests, out all_item_count, 0, "SmplSize", filters, null, user_property_request);
                 _debugLogStream.Write(LogLevelEnum.Info, string.Format("Read {0} lorviro items from DB", all_item_count), "GetItemsForLorviro");
                 return result;
             }
@@ -1619,7 +1619,7 @@ namespace DBApi
                 }
                 else
                 {
-                    _debugLogStream.Write(LogLevelEnum.Warn, string.Format("New item {0} was NOT updated in MDB with identity {1}", lorviro_item.MediaItem.Description.Title, lorviro_item.Identity),
+                    _debugLogStream.Write(LogLevelEnum.Warning, string.Format("New item {0} was NOT updated in MDB with identity {1}", lorviro_item.MediaItem.Description.Title, lorviro_item.Identity),
                         "UpdateLorviroElements");
                 }
             }
@@ -1818,13 +1818,13 @@ from attrib_vals
                 string category;
                 if (!categories.TryGetValue((PartitionEnum) item.Type, out category))
                 {
-                    _debugLogStream.Write(LogLevelEnum.Warn, string.Format("No target category for type:{0}", (PartitionEnum) item.Type), "AddToCategory");
+                    _debugLogStream.Write(LogLevelEnum.Warning, string.Format("No target category for type:{0}", (PartitionEnum) item.Type), "AddToCategory");
                     continue;
                 }
                 var vals = entities.FindAttrVals(category, item.Type);
                 if (vals == null)
                 {
-                    _debugLogStream.Write(LogLevelEnum.Warn, string.Format("Can't add to category. Category {0} could not be found for type {1}", category, (PartitionEnum) item.Type), "AddToCategory");
+                    _debugLogStream.Write(LogLevelEnum.Warning, string.Format("Can't add to category. Category {0} could not be found for type {1}", category, (PartitionEnum) item.Type), "AddToCategory");
                     continue;
                 }
                 var to_attrvals = entities.GetOrCreatePhToAttrVal(vals, item);
@@ -1848,7 +1848,7 @@ from attrib_vals
                     string category;
                     if (!categories.TryGetValue((PartitionEnum) item.Type, out category))
                     {
-                        _debugLogStream.Write(LogLevelEnum.Warn,
+                        _debugLogStream.Write(LogLevelEnum.Warning,
                             string.Format("No target category for type:{0}", (PartitionEnum) item.Type),
                             "RemoveFromCategory");
                         continue;
@@ -1856,7 +1856,7 @@ from attrib_vals
                     var vals = ctx.FindAttrVals(category, item.Type);
                     if (vals == null)
                     {
-                        _debugLogStream.Write(LogLevelEnum.Warn,
+                        _debugLogStream.Write(LogLevelEnum.Warning,
                             string.Format("Category to delete {0} could not be found for type {1}", category,
                                 item.Type), "RemoveFromCategory");
                         continue;

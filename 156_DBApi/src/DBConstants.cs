@@ -11,7 +11,7 @@ namespace DBApi
         /// </summary>
         public const string LORVIROAttribName = "LORVIRO";
         public const string LORVIROAttribValueName = "true";
-        public const PartitionEnum Commerc = PartitionEnum.commerc;
+        public const PartitionEnum Commerc = PartitionEnum.MT_COMMERCIALS;
         /// <summary>
         /// Partition number used for LORVIRO items.
         /// </summary>

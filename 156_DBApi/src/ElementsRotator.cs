@@ -94,7 +94,7 @@ namespace DBApi
                 _dbApi.UpdatePhToAttrvals(_elements);
                 return true;
             } catch (Exception e) {
-                _debugStream.Write(LogLevelEnum.L_ERROR, string.Format("Can not save roation information: {0}", e.Message), "Save");
+                _debugStream.Write(LogLevelEnum.Error, string.Format("Can not save roation information: {0}", e.Message), "Save");
                 return false;
             }
         }

@@ -336,7 +336,7 @@ namespace DBApi
             {
                 // Hint for the missing permission; the exception still propagates, but the finally
                 // block keeps the timer running.
-                _debugLogStream.Write(LogLevelEnum.Warn, "Probably need execute GRANT VIEW SERVER STATE TO [login];", "FindMax");
+                _debugLogStream.Write(LogLevelEnum.Warning, "Probably need execute GRANT VIEW SERVER STATE TO [login];", "FindMax");
                 throw;
             }
             return result;

@@ -48,10 +48,10 @@ namespace Schedule.Tests
         [Fact]
         public void FileAvailableCheck_IsOkWhereTheScheduleFolderCanHoldItsCheckFile_AndAnErrorWhereTheFolderIsGone()
         {
-            Assert.Equal(CheckState.FileAvailable, FileAvailableCheck.Check(_dir + Path.DirectorySeparatorChar));
+            Assert.Equal(CheckState.Available, FileAvailableCheck.Check(_dir + Path.DirectorySeparatorChar));
             Assert.True(File.Exists(Path.Combine(_dir, "check_file")));
 
-            Assert.Equal(CheckState.FileNotAvailable, FileAvailableCheck.Check(Path.Combine(_dir, "gone") + Path.DirectorySeparatorChar));
+            Assert.Equal(CheckState.NotAvailable, FileAvailableCheck.Check(Path.Combine(_dir, "gone") + Path.DirectorySeparatorChar));
         }
 
         [Fact]

@@ -11,12 +11,6 @@ namespace TORBEVIA.Schedule.Types
         /// <summary>
         /// The client lost its connection to the schedule service.
         /// </summary>
-        Warning,
-        // The names the schedule manager uses: the schedule folder can (not) be opened, the schedule was deleted.
-        Ok = Available,
-        FileAvailable = Available,
-        Error = NotAvailable,
-        FileNotAvailable = NotAvailable,
-        Deleted = ScheduleClosed
+        Warning
     }
 }

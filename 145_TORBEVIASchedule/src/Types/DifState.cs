@@ -19,11 +19,6 @@ namespace TORBEVIA.Schedule.Types
         [DataMember]
         Changed,
         [DataMember]
-        Removed,
-        // The names the schedule manager uses for the same states.
-        Insert = Added,
-        Update = Changed,
-        Delete = Removed,
-        Deleted = Removed
+        Removed
     }
 }

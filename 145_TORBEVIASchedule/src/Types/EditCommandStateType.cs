@@ -7,11 +7,6 @@ namespace TORBEVIA.Schedule.Types
     {
         Error,
         Success,
-        Warning,
-        // The names the schedule manager, the services and the views use for the same outcomes.
-        OK = Success,
-        Completed = Success,
-        Failed = Error,
-        eError = Error
+        Warning
     }
 }

@@ -17,17 +17,5 @@ namespace TORBEVIA.Schedule.Types
         UpdateElementCmd,
         RemoveElementCmd,
         MoveElementCmd,
-
-        // The names the schedule manager gives the same commands.
-        ecmdtUndefined = UndefinedCmd,
-        ecmdtAddBlock = AddBlockCmd,
-        ecmdtUpdateBlock = UpdateBlockCmd,
-        ecmdtRemoveBlock = RemoveBlockCmd,
-        RemoveBlock = RemoveBlockCmd,
-        ecmdtSplitBlock = SplitBlockCmd,
-        ecmdtInsertScheduleItem = AddElementCmd,
-        UpdateScheduleItem = UpdateElementCmd,
-        RemoveScheduleItem = RemoveElementCmd,
-        MoveScheduleItem = MoveElementCmd,
     }
 }

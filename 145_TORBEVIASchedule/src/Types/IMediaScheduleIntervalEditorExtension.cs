@@ -73,7 +73,7 @@ namespace TORBEVIA.Schedule.Types
 
                         foreach (var state in oper_state.EditCommandStates)
                         {
-                            if (state.CommandStateType == EditCommandStateType.eError)
+                            if (state.CommandStateType == EditCommandStateType.Error)
                             {
                                 if (errors == null)
                                     errors = new List<EditCommandState>();

@@ -47,14 +47,5 @@ namespace TORBEVIA.Schedule.Types
 
 		[LocalizedDisplayName("MT_NEWS", typeof(Properties.Resources))]
 		MT_NEWS = 5,
-
-		// The names the DB API, the services and the adapters use: no partition (which is also the whole media
-		// library, as partition 0 filters nothing), commercials, music.
-		Undefined = MT_UNDEFINED,
-		None = MT_UNDEFINED,
-		Unknown = MT_UNDEFINED,
-		MediaLibrary = MT_UNDEFINED,
-		commerc = MT_COMMERCIALS,
-		Music = MT_MUSIC,
 	}
 }

@@ -19,7 +19,7 @@ namespace TORBEVIA.Schedule.Types
             var info = factory.CreateMediaItem();
             // MediaInfo is created before its fields are set because they are written through it.
             info.MediaInfo = factory.CreateMediaInfo();
-            info.MediaInfo.PhonoType = PhonoType.Internal;
+            info.MediaInfo.PhonoType = PhonoType.INFO;
             info.Description = factory.CreateMediaDescription(title, null);
             info.MediaInfo.PlanRuntime = duration;
 
@@ -45,7 +45,7 @@ namespace TORBEVIA.Schedule.Types
         {
             var info = factory.CreateMediaItem();
             info.MediaInfo = factory.CreateMediaInfo();
-            info.MediaInfo.PhonoType = PhonoType.Placeholder;
+            info.MediaInfo.PhonoType = PhonoType.PLACEHOLDER;
             info.MediaInfo.PlanRuntime = duration;
             info.Description = factory.CreateMediaDescription();
             return info;

@@ -104,7 +104,7 @@ namespace TORBEVIA.Schedule.TypesFactory
             if (MediaItem == null || MediaItem.PropertyStorage  == null)
                 return src;
             // An Undefined partition is passed on as null.
-            return ScheduleItem.ConstructLayout(src, context, MediaItem.PropertyStorage, Partition == PartitionEnum.Undefined ? null : (PartitionEnum?)Partition, true);
+            return ScheduleItem.ConstructLayout(src, context, MediaItem.PropertyStorage, Partition == PartitionEnum.MT_UNDEFINED ? null : (PartitionEnum?)Partition, true);
         }
     }
 }

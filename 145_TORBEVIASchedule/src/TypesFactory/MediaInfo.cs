@@ -116,7 +116,7 @@ namespace TORBEVIA.Schedule.TypesFactory
 		/// </summary>
 		[DataMember]
 		[D2StorePath("ELEM/PhonoType")]
-		public PhonoType PhonoType { get; set; } = PhonoType.Jingle;
+		public PhonoType PhonoType { get; set; } = PhonoType.PHONOGRAM;
 
 		[D2StorePath("ELEM/State")]
 		[DataMember]
@@ -206,8 +206,7 @@ namespace TORBEVIA.Schedule.TypesFactory
 			get
 			{
 				if(Duration.IsDefined &&
-					(RuntimePriority == RuntimePriorities.ONLINE_DURATION ||
-						RuntimePriority == RuntimePriorities.STORE_DURATION))
+					RuntimePriority == RuntimePriorities.Real)
 				{
 					return Duration;
 				}

@@ -119,7 +119,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 _session.Save(bytes, 0, size);
 
                 var message = string.Format("Update media block. Media block time {0}, revision {1}", NewBlock.StartTime, NewBlock.Revision);
-                MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Print, message, "WriteMediaBlockToFile");
+                MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Info, message, "WriteMediaBlockToFile");
 
                 // The revision is raised only after Save succeeds; if Save throws, NewBlock keeps
                 // its old revision.

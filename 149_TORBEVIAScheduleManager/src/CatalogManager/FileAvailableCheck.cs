@@ -19,13 +19,13 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
             FileStream fs = SafeFileAccess.OpenFile(string.Format("{0}check_file", rootPath));
             if (fs == null)
             {
-                return CheckState.Error;
+                return CheckState.NotAvailable;
             }
 
             fs.Close();
             fs.Dispose();
 
-            return CheckState.Ok;
+            return CheckState.Available;
         }
     }
 }

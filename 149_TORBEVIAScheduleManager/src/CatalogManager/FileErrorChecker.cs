@@ -62,7 +62,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 MediaDayState mediaDayState = new MediaDayState();
                 mediaDayState.ScheduleDate = mediaDay.Date;
                 mediaDayState.MessageText = string.Format("Directory {0} not found", mediaDay.CurrentDirectory.FullName);
-                mediaDayState.DayState = CheckState.Error;
+                mediaDayState.DayState = CheckState.NotAvailable;
                 dayStates.Add(mediaDayState);
             }
         }

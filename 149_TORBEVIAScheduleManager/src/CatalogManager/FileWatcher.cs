@@ -139,11 +139,11 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 switch (w32ex.NativeErrorCode)
                 {
                     case 0x5:  // Access denied
-                        state.DayState = CheckState.Error;
+                        state.DayState = CheckState.NotAvailable;
                         break;
 
                     case 0x40:  // The specified network name is no longer available
-                        state.DayState = CheckState.Error;
+                        state.DayState = CheckState.NotAvailable;
                         break;
                 }
 

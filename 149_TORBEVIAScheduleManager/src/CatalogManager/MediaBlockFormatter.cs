@@ -309,7 +309,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 {
                     var message = string.Format("Can`t update media block. Media block time {0}, revision {1}; session revision {2}", mediaBlock.StartTime, mediaBlock.Revision, session.Info.Revision);
                     session.Cancel();
-                    MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warn, message, "WriteMediaBlockToFile");
+                    MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warning, message, "WriteMediaBlockToFile");
                     return false;
                 }
 
@@ -365,14 +365,14 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 if (srcMediaBlock.Revision < srcSession.Info.Revision)
                 {
                     var message = string.Format("Can`t update source media block. Media block time {0}, revision {1}; session revision {2}", srcMediaBlock.StartTime, srcMediaBlock.Revision, srcSession.Info.Revision);
-                    MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warn, message, "WriteMediaBlocksToFiles");
+                    MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warning, message, "WriteMediaBlocksToFiles");
                     return false;
                 }
 
                 if (dstMediaBlock.Revision < dstSession.Info.Revision)
                 {
                     var message = string.Format("Can`t update destination media block. Media block time {0}, revision {1}; session revision {2}", dstMediaBlock.StartTime, dstMediaBlock.Revision, dstSession.Info.Revision);
-                    MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warn, message, "WriteMediaBlocksToFiles");
+                    MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warning, message, "WriteMediaBlocksToFiles");
                     return false;
                 }
 

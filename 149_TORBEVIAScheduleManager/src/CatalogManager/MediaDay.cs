@@ -47,7 +47,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
             startTimeFix = GetTimeFixFileInfo();
             fileWatcher = new FileWatcher(fileErrorChecker);
             fileWatcher.OnFileChanged += OnFileChanged;
-            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Print, string.Format("Catalog path:{0}", dayDirectory.FullName), "Create MediaDay");
+            MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Info, string.Format("Catalog path:{0}", dayDirectory.FullName), "Create MediaDay");
         }
 
         public DateTime Date

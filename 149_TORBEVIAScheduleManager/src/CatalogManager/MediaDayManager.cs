@@ -17,7 +17,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 	{
 		private ThreadSafeList<IMediaDay> mediaDays = new ThreadSafeList<IMediaDay>();
 
-		private CheckState currentScheduleState = CheckState.FileAvailable;
+		private CheckState currentScheduleState = CheckState.Available;
 		private DirectoryInfo directoryInfo;
 
 		/// <summary>
@@ -76,7 +76,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 			var obj = mediaDays.FirstOrDefault(x => x.Date == mediaBlock.StartTime.Date);
 			if (obj == null)
 			{
-				MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warn,
+				MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warning,
 					string.Format("Can`t find block media day by date:{0}", mediaBlock.StartTime.Date),
 					"GetBlockFile");
 				return null;
@@ -155,7 +155,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 		private void CheckChanges()
 		{
 			var state = FileAvailableCheck.Check(this.directoryInfo.FullName);
-			if (state == currentScheduleState && state == CheckState.FileNotAvailable)
+			if (state == currentScheduleState && state == CheckState.NotAvailable)
 			{
 				return;
 			}
@@ -163,12 +163,12 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 			mediaScheduleState.ScheduleState = state;
 			switch (state)
 			{
-				case CheckState.FileAvailable:
+				case CheckState.Available:
 					{
 						mediaScheduleState.MessageText = string.Format("Access to directory {0} is available", this.directoryInfo.FullName);
 					}
 					break;
-				case CheckState.FileNotAvailable:
+				case CheckState.NotAvailable:
 					{
 						mediaScheduleState.MessageText = string.Format("Access to directory {0} is not available", this.directoryInfo.FullName);
 					}

@@ -26,7 +26,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 		[DataMember]
 		protected EditOperationInfo _editOperationInfo;
 
-		public EditCommandBase(EditOperationInfo operationInfo, EditCommandType cmdType = EditCommandType.ecmdtUndefined)
+		public EditCommandBase(EditOperationInfo operationInfo, EditCommandType cmdType = EditCommandType.UndefinedCmd)
 		{
 			if (operationInfo == null)
 				throw new ArgumentNullException();
@@ -154,7 +154,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 	[DataContract(Namespace = "http://mediaschedule.example")]
 	public class AddBlockCmd : EditBlockCommand, IApplyEditChange
 	{
-		public AddBlockCmd(MediaBlock block, EditOperationInfo operationInfo) : base(block, operationInfo, EditCommandType.ecmdtAddBlock)
+		public AddBlockCmd(MediaBlock block, EditOperationInfo operationInfo) : base(block, operationInfo, EditCommandType.AddBlockCmd)
 		{
 		}
 
@@ -169,7 +169,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 	[DataContract(Namespace = "http://mediaschedule.example")]
 	public class UpdateBlockCmd : EditBlockCommand, IApplyEditChange
 	{
-		public UpdateBlockCmd(MediaBlock block, EditOperationInfo operationInfo) : base(block, operationInfo, EditCommandType.ecmdtUpdateBlock)
+		public UpdateBlockCmd(MediaBlock block, EditOperationInfo operationInfo) : base(block, operationInfo, EditCommandType.UpdateBlockCmd)
 		{
 		}
 
@@ -184,7 +184,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 	[DataContract(Namespace = "http://mediaschedule.example")]
 	public class RemoveBlockCmd : EditBlockCommand, IApplyEditChange
 	{
-		public RemoveBlockCmd(MediaBlock block, EditOperationInfo operationInfo) : base(block, operationInfo, EditCommandType.ecmdtRemoveBlock)
+		public RemoveBlockCmd(MediaBlock block, EditOperationInfo operationInfo) : base(block, operationInfo, EditCommandType.RemoveBlockCmd)
 		{
 		}
 
@@ -204,7 +204,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 		/// the editor along with it.
 		/// </summary>
 		public SplitBlockCmd(MediaBlock block, uint elemId, DateTime blockPlanTime, EditOperationInfo operationInfo) :
-			base(block, operationInfo, EditCommandType.ecmdtSplitBlock)
+			base(block, operationInfo, EditCommandType.SplitBlockCmd)
 		{
 			SplitElemId = elemId;
 			BlockPlanTime = blockPlanTime;
@@ -295,7 +295,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 		/// to that element.
 		/// </summary>
 		public InsertScheduleItemCmd(ScheduleItem schedItem, EditOperationInfo operationInfo, uint? inBlockId, bool insertAfter) :
-			base(schedItem, operationInfo, EditCommandType.ecmdtInsertScheduleItem)
+			base(schedItem, operationInfo, EditCommandType.AddElementCmd)
 		{
 			InBlockId = inBlockId;
 			InsertAfter = insertAfter;

@@ -12,7 +12,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 		/// result type.
 		/// </summary>
 		public UpdateScheduleItemCmd(ScheduleItem schedItem,
-			                         EditOperationInfo operationInfo): base(schedItem, operationInfo, EditCommandType.UpdateScheduleItem) { }
+			                         EditOperationInfo operationInfo): base(schedItem, operationInfo, EditCommandType.UpdateElementCmd) { }
 
 		public IMediaScheduleDif ApplyChange(IMediaBlockEditor blockEditor)
 		{
@@ -29,7 +29,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 	public class RemoveScheduleItemCmd: EditScheduleItemCommand, IApplyEditChange
 	{
 		public RemoveScheduleItemCmd(ScheduleItem schedItem,
-									 EditOperationInfo operationInfo) : base(schedItem, operationInfo, EditCommandType.RemoveScheduleItem) { }
+									 EditOperationInfo operationInfo) : base(schedItem, operationInfo, EditCommandType.RemoveElementCmd) { }
 
 		public IMediaScheduleDif ApplyChange(IMediaBlockEditor blockEditor)
 		{
@@ -51,7 +51,7 @@ namespace TORBEVIA.ScheduleManager.Editor
 		                           MediaBlock blockToMove,
 		                           EditOperationInfo operationInfo,
 		                           uint? inBlockId,
-		                           bool insertAfter): base(schedItem, operationInfo, EditCommandType.MoveScheduleItem)
+		                           bool insertAfter): base(schedItem, operationInfo, EditCommandType.MoveElementCmd)
 		{
 			// Only the target block's id and revision are stored, so the command still serializes
 			// without the whole block.

@@ -10,16 +10,6 @@ namespace TORBEVIA.Core
         Info,
         Warning,
         Error,
-        Fatal,
-        // The other spellings the parts write the same levels with.
-        DEBUG = Debug,
-        DebugInfo = Debug,
-        INFO = Info,
-        Normal = Info,
-        Print = Info,
-        Warn = Warning,
-        WARNING = Warning,
-        ERROR = Error,
-        L_ERROR = Error
+        Fatal
     }
 }

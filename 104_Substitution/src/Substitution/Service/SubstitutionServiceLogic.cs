@@ -268,7 +268,7 @@ namespace Substitution.Service
                 else
                 {
                   var msg = BuildErrMsg(new_items, placeholder, sch_name);
-                  _DebugLogStream.Write(LogLevelEnum.Warn, msg, "SubstitutionServiceTimerOnElapsed");
+                  _DebugLogStream.Write(LogLevelEnum.Warning, msg, "SubstitutionServiceTimerOnElapsed");
                   // This marks the rule as already reported, so the warning is not replaced by Ok.
                   isOk = true;
                   States[substitution_type.id] = CreateWarning(msg);
@@ -446,7 +446,7 @@ namespace Substitution.Service
       foreach (var substitution_type in context.SUBSTITUTION_TYPES.Where(types => types.LifeTime.HasValue && types.Enable != 0))
       {
         var filter = CreateFilter(substitution_type);
-        var ids_to_delete = _MyDbApi.GetItemsId(PartitionEnum.None, substitution_type.SearchCatID, 0, filter, context);
+        var ids_to_delete = _MyDbApi.GetItemsId(PartitionEnum.MT_UNDEFINED, substitution_type.SearchCatID, 0, filter, context);
         ids.AddRange(ids_to_delete);
       }
       return ids;
@@ -556,7 +556,7 @@ namespace Substitution.Service
       IDataBaseItem db_item;
       if (sub_type != null && plan_air_time != null)
       {
-        var ids = _MyDbApi.GetItemsId(PartitionEnum.None, cat_id, 0, fltrs, db_context);
+        var ids = _MyDbApi.GetItemsId(PartitionEnum.MT_UNDEFINED, cat_id, 0, fltrs, db_context);
         if (!ids.Any())
           return null;
         var dbph = FindActualPh(db_context, ids, sub_type, plan_air_time.Value);
@@ -609,7 +609,7 @@ namespace Substitution.Service
       if (new_item == null)
       {
         var cat = _MyDbApi.FindById(cat_id.Value);
-        _DebugLogStream.Write(LogLevelEnum.Warn,
+        _DebugLogStream.Write(LogLevelEnum.Warning,
     String.Format("{2} ScheduleItem is null after finding in {2}ID: {0} {1}", cat_id.Value, cat.Name, pattern), "CheckForSuroundings");
         return null;
       }
@@ -779,7 +779,7 @@ namespace Substitution.Service
       new_item.InBlockId = placeholder[1].InBlockId;
       if (!new_item.SetSubstitutionTypeId(default_prefix))
       {
-        _DebugLogStream.Write(LogLevelEnum.Warn, "After replcae substitute elem lose placeholder mark", "FindReplacement");
+        _DebugLogStream.Write(LogLevelEnum.Warning, "After replcae substitute elem lose placeholder mark", "FindReplacement");
       }
       _DebugLogStream.Write(LogLevelEnum.Trace, String.Format("Place {2} schedule item {1} in block {0}", new_item.Block, new_item.MediaItem, !String.IsNullOrEmpty(new_item.GetDefaultSubstitution()) ? "default" : "main"), "FindReplacement");
       var index = 0;
@@ -824,7 +824,7 @@ namespace Substitution.Service
       {
         foreach (var item in state.EditCommandStates)
         {
-          if (item.CommandStateType != EditCommandStateType.OK)
+          if (item.CommandStateType != EditCommandStateType.Success)
           {
             result = false;
             _UserLogStream.Write(LogLevelEnum.Error,

@@ -27,11 +27,6 @@ namespace TORBEVIA.Schedule.Types
         VIDEO = 16,
 		[LocalizedDisplayName("PT_PLACEHOLDER", typeof(Resources))]
         PLACEHOLDER = 17,
-        // The names 145 and 156 use: a new media item is a phonogram, a titled internal item an info element.
-        Jingle = PHONOGRAM,
-        Internal = INFO,
-        Placeholder = PLACEHOLDER,
-        Video = VIDEO,
         // The media base's video background and graphics elements, after the station's element kinds.
         FoneVideo = 18,
         Graph = 19

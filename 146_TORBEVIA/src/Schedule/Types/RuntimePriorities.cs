@@ -17,10 +17,7 @@ namespace TORBEVIA.Schedule.Types
         /// exactly.
         /// </summary>
         [LocalizedDisplayName("RuntimePriorityDefaul", typeof(Resources))]
-        Default = 2,
-        // The names 145's media info uses for the file's own (measured or stored) duration.
-        ONLINE_DURATION = Real,
-        STORE_DURATION = Real
+        Default = 2
     }
 
 }
