@@ -91,7 +91,8 @@ namespace Services.Tests
             foreach (var folder in new[] { "SYSTEM", "DBG_LOG" }.Select(f => Path.Combine(root, f)).Where(Directory.Exists))
                 Directory.Delete(folder, true);
             var start = new ProcessStartInfo("script", "-qec \"mono ServicesModelProcess.exe Meter1/hostA/8101/AudioMeterService" +
-                " -run_service=SettingsService{ServiceSettings:{Port:8012}} -run_service=LicenceService{ServiceSettings:{Port:8011}}\" /dev/null")
+                " -run_service=SettingsService{ServiceSettings:{Port:8012}} -run_service=LicenceService{ServiceSettings:{Port:8011}}" +
+                " -run_service=DBService{ServiceSettings:{Port:8013}}\" /dev/null")
             {
                 WorkingDirectory = root,
                 UseShellExecute = false,
@@ -127,6 +128,7 @@ namespace Services.Tests
                 var log = string.Concat(Directory.GetFiles(Path.Combine(root, "DBG_LOG"), "*.txt").Select(File.ReadAllText));
                 Assert.Contains("Module: SettingsService DENIED by licence manager", log);
                 Assert.Contains("Module: LicenceService DENIED by licence manager", log);
+                Assert.Contains("Module: DBService DENIED by licence manager", log);
             }
         }
     }
