@@ -5,8 +5,7 @@ namespace TORBEVIA.Schedule.Types
     /// </summary>
     public enum MediaFormatType
     {
-        Unknown = 0,
-        Audio = 1,
-        Video = 2
+        Audio = 0,
+        Video = 1
     }
 }
