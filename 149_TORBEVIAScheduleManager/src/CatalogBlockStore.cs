@@ -1,5 +1,4 @@
 using PlayerContract;
-using Schedule.Contract;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,12 +6,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using BELTEZO;
 using TORBEVIA.Schedule;
+using TypesFactory = TORBEVIA.Schedule.TypesFactory;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager.CatalogManager;
 using TORBEVIA.ScheduleManager.Editor;
 using TORBEVIA.Core;
 
-using TORBEVIA.Media.MediaSystem.Unix;
 
 namespace TORBEVIA.ScheduleManager
 {
@@ -400,7 +399,7 @@ namespace TORBEVIA.ScheduleManager
             foreach (KeyValuePair<string, List<IEditCommand>> kvp in dictCommandsPerBlock)
             {
                 // Обработка удаления блока
-                IEditCommand removeCmd = kvp.Value.Find(x => x.CommandType == EditCommandType.RemoveBlock);
+                IEditCommand removeCmd = kvp.Value.Find(x => x.CommandType == EditCommandType.RemoveBlockCmd);
                 if (removeCmd != null)
                 {
                     IApplyEditChange removeApply = removeCmd as IApplyEditChange;
@@ -408,7 +407,7 @@ namespace TORBEVIA.ScheduleManager
                     {
                         EditOperationInfo editOperationInfo = null;
                         IMediaScheduleDif localDif = removeApply.ApplyChange(mediaBlockEditor);
-                        MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Deleted);
+                        MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Removed);
                         // A command counts as completed only if it changed at least one block and
                         // none of the changed entries is in the Deleted state.
                         bool fOk = (localDif.ChangedBlocks.Count() > 0) && (changedItem == null);
@@ -427,7 +426,7 @@ namespace TORBEVIA.ScheduleManager
                         // The Deleted entry's info takes precedence, whether or not the command
                         // succeeded.
                         if (changedItem != null) editOperationInfo = changedItem.EditOperationInfo;
-                        editOperationState.AddCommandState(new EditCommandState(removeCmd.Id, fOk ? EditCommandStateType.Completed : EditCommandStateType.Failed, editOperationInfo));
+                        editOperationState.AddCommandState(new EditCommandState(removeCmd.Id, fOk ? EditCommandStateType.Success : EditCommandStateType.Error, editOperationInfo));
                     }
                 }
                 else
@@ -440,7 +439,7 @@ namespace TORBEVIA.ScheduleManager
                         {
                             EditOperationInfo editOperationInfo = null;
                             IMediaScheduleDif localDif = applyCmd.ApplyChange(mediaBlockEditor);
-                            MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Deleted);
+                            MediaBlockDifImpl changedItem = localDif.ChangedBlocks.FirstOrDefault(x => x.State == DifState.Removed);
                             bool fOk = (localDif.ChangedBlocks.Count() > 0) && (changedItem == null);
                             if (fOk)
                             {
@@ -459,7 +458,7 @@ namespace TORBEVIA.ScheduleManager
                                 if (lastItem != null) editOperationInfo = lastItem.EditOperationInfo;
                             }
                             if (changedItem != null) editOperationInfo = changedItem.EditOperationInfo;
-                            editOperationState.AddCommandState(new EditCommandState(cmd.Id, fOk ? EditCommandStateType.Completed : EditCommandStateType.Failed, editOperationInfo));
+                            editOperationState.AddCommandState(new EditCommandState(cmd.Id, fOk ? EditCommandStateType.Success : EditCommandStateType.Error, editOperationInfo));
                         }
                     }
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using TORBEVIA.Core;
-using TORBEVIA.Core.Unix;
 
 namespace TORBEVIA.ScheduleManager
 {
@@ -72,7 +71,7 @@ namespace TORBEVIA.ScheduleManager
 				return;
 			}
 
-			debugLogStream.Write(LogLevelEnum.Normal, body, theme: theme);
+			debugLogStream.Write(LogLevelEnum.Info, body, theme: theme);
 		}
 
 		public void Dispose()

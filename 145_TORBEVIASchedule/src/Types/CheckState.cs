@@ -7,6 +7,10 @@ namespace TORBEVIA.Schedule.Types
     {
         Available,
         NotAvailable,
-        ScheduleClosed
+        ScheduleClosed,
+        /// <summary>
+        /// The client lost its connection to the schedule service.
+        /// </summary>
+        Warning
     }
 }

@@ -6,6 +6,7 @@ namespace TORBEVIA.Schedule.Types
     public enum EditCommandStateType
     {
         Error,
-        Success
+        Success,
+        Warning
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using TORBEVIA.Core;
+using D3API.Common.Generic;
 using TORBEVIA.Schedule.Types;
 
 
@@ -138,11 +139,11 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 switch (w32ex.NativeErrorCode)
                 {
                     case 0x5:  // Access denied
-                        state.DayState = CheckState.Error;
+                        state.DayState = CheckState.NotAvailable;
                         break;
 
                     case 0x40:  // The specified network name is no longer available
-                        state.DayState = CheckState.Error;
+                        state.DayState = CheckState.NotAvailable;
                         break;
                 }
 

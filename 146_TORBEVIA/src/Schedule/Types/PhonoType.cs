@@ -26,7 +26,10 @@ namespace TORBEVIA.Schedule.Types
 		[LocalizedDisplayName("PT_VIDEO", typeof(Resources))]
         VIDEO = 16,
 		[LocalizedDisplayName("PT_PLACEHOLDER", typeof(Resources))]
-        PLACEHOLDER = 17
+        PLACEHOLDER = 17,
+        // The media base's video background and graphics elements, after the station's element kinds.
+        FoneVideo = 18,
+        Graph = 19
     }
 
 }
