@@ -374,7 +374,7 @@ namespace storm.controls
 			return HasFilters(property);
 		}
 
-        public object GetFilterValue(string property)
+        public ICollection<object> GetFilterValue(string property)
         {
             if (!filters.ContainsKey(property))
                 return null;

@@ -400,7 +400,7 @@ namespace storm.controls.planningGrid {
         /// <summary>
         /// New bindings are appended, so the existing bindings win on conflicts.
         /// </summary>
-        protected void AddClickActionBindings(ClickActionBinding[] newBindings) {
+        protected void AddClickActionBindings(params ClickActionBinding[] newBindings) {
             var numNewBindings = newBindings.Length;
             var array = new ClickActionBinding[numNewBindings + clickActionBindings.Length];
             clickActionBindings.CopyTo(array, 0); // old bindings go first, as they have higher priority

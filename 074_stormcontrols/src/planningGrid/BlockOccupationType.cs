@@ -8,6 +8,7 @@ namespace storm.controls.planningGrid
     Trailers,
     OccupiedSeconds,
     FreeSeconds,
-    OnlyCurrentSpots
+    OnlyCurrentSpots,
+    MediaPlanSpots
   }
 }

@@ -11,6 +11,9 @@ namespace storm.controls.planningGrid
     Partial = 4,
     Full = 8,
     Weekend = 16,
+    FullNoRelease = 32,
+    PartialNoRelease = 64,
+    NoBlockNoRelease = 128,
     Closed = 256,
     FailBlock = 512
   }

@@ -29,7 +29,7 @@ namespace storm.controls.planningGrid
     /// <summary>
     /// Every field is readonly, so a style cannot change after it is built.
     /// </summary>
-    public PlanningGridTrailerStyle(Color color, bool? bold, bool? italic, bool? underline)
+    public PlanningGridTrailerStyle(Color color, bool? bold = null, bool? italic = null, bool? underline = null)
     {
       Color = color;
       Bold = bold;

@@ -18,5 +18,8 @@ namespace storm.controls.planningGrid
 			Data = data;
 			CellClass = cellClass;
 		}
+		public VirtualCellInfo(int columnSpan, int rowSpan) : this(columnSpan, rowSpan, null, null)
+		{
+		}
 	}
 }
