@@ -7,6 +7,7 @@ using MediaPlanner.ObjectModel;
 using MediaPlanner.Utilities;
 using Wintellect.PowerCollections;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner
 {
     public delegate void GridBlockUpdate(GridBlock block);

@@ -6,8 +6,8 @@ using MediaPlanner.Utilities;
 using Wintellect.PowerCollections;
 using D3API.Common.Generic;
 using storm.controls;
-using storm.PhonogramInfo;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner
 {
 	public class GridBlockConflicts

@@ -8,9 +8,7 @@ using System.Data;
 using System.Threading.Tasks;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Solrovan.Controls.Utils;
 using Solrovan.Sys;
-using MediaPlanner.Controls;
 using D23API.Broadcasts.Models;
 using D23API.Broadcasts.Helpers;
 using MediaPlanner.Forms;
@@ -361,7 +359,7 @@ namespace MediaPlanner
                 int position = Convert.ToInt32(row["position"]);
                 GridBlockType type = (GridBlockType)Convert.ToInt32(row["type"]);
 
-                Phonogram.ReferenceItem phRef = new Phonogram.ReferenceItem();
+                ReferenceSet<Phonogram>.ReferenceItem phRef = new ReferenceSet<Phonogram>.ReferenceItem();
                 phRef.Id = (int)row["id"];
                 phRef.Number = (short)row["block_number"];
                 if (!row.IsNull("grid_block_id"))
@@ -405,7 +403,7 @@ namespace MediaPlanner
             }
         }
 
-        private void TryAddPhonogramToBlock(Phonogram.ReferenceItem phRef, List<GridBlockList> lists, GridBlockType blockType, DateTime dateTime, int position)
+        private void TryAddPhonogramToBlock(ReferenceSet<Phonogram>.ReferenceItem phRef, List<GridBlockList> lists, GridBlockType blockType, DateTime dateTime, int position)
         {
             // Tries the exact block first. If there is none, or the spot was removed from it by
             // the user, a matching block on an earlier day is used to work out a time, and the
@@ -596,7 +594,7 @@ namespace MediaPlanner
                 int position = Convert.ToInt32(row["position"]);
                 GridBlockType type = (GridBlockType)Convert.ToInt32(row["type"]);
 
-                Phonogram.ReferenceItem phRef = new Phonogram.ReferenceItem();
+                ReferenceSet<Phonogram>.ReferenceItem phRef = new ReferenceSet<Phonogram>.ReferenceItem();
                 phRef.Id = positionId;
                 phRef.Number = (short)row["block_number"];
                 if (!row.IsNull("grid_block_id"))
@@ -653,9 +651,9 @@ namespace MediaPlanner
                     checkedId.Add((int)row["id"]);
             }
 
-            List<Phonogram.ReferenceItem> removed_phrefs = new List<Phonogram.ReferenceItem>();
+            List<ReferenceSet<Phonogram>.ReferenceItem> removed_phrefs = new List<ReferenceSet<Phonogram>.ReferenceItem>();
 
-            foreach (Phonogram.ReferenceItem phRef in block.Phonograms)
+            foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms)
             {
                 if (phRef == null)
                     continue;
@@ -669,7 +667,7 @@ namespace MediaPlanner
                 removed_phrefs.Add(phRef);
             }
 
-            foreach (Phonogram.ReferenceItem phRef in removed_phrefs)
+            foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in removed_phrefs)
             {
                 block.Phonograms.Remove(phRef);
             }
@@ -716,7 +714,7 @@ namespace MediaPlanner
                     posType = type;
                 }
 
-                Phonogram.ReferenceItem phRef = new Phonogram.ReferenceItem();
+                ReferenceSet<Phonogram>.ReferenceItem phRef = new ReferenceSet<Phonogram>.ReferenceItem();
                 phRef.Id = (int)row["id"];
                 phRef.Number = (short)row["block_number"];
                 if (!row.IsNull("grid_block_id"))
@@ -984,7 +982,7 @@ namespace MediaPlanner
 			int n = 1;
 			// Deletes are run before the writes, and only for removed spots that belong to the
 			// given media plan.
-			foreach (Phonogram.ReferenceItem phRef in block.Phonograms.RemovedItems)
+			foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms.RemovedItems)
 			{
 				if (phRef.Value.MediaPlan.Id == mediaplanId)
 				{
@@ -992,7 +990,7 @@ namespace MediaPlanner
 				}
 			}
 
-			foreach (Phonogram.ReferenceItem phRef in block.Phonograms)
+			foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms)
 			{
 				// Numbering counts every spot in the block, so this plan's spots keep their place
 				// among the spots of other plans.
@@ -1036,10 +1034,10 @@ namespace MediaPlanner
 
         class BindItem
         {
-            public Phonogram.ReferenceItem spotItem;
+            public ReferenceSet<Phonogram>.ReferenceItem spotItem;
             public Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-            public BindItem(Phonogram.ReferenceItem spot, Dictionary<string, object> pars)
+            public BindItem(ReferenceSet<Phonogram>.ReferenceItem spot, Dictionary<string, object> pars)
             {
                 spotItem = spot;
                 parameters = pars;
@@ -1174,7 +1172,7 @@ namespace MediaPlanner
             
             foreach (GridBlock block in blocks)
             {
-                foreach (Phonogram.ReferenceItem phRef in block.Phonograms.RemovedItems)
+                foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms.RemovedItems)
                 {
                     if (phRef.Value.MediaPlan.Id == mediaplanId)
                     {
@@ -1186,7 +1184,7 @@ namespace MediaPlanner
 
                 int i = 1;
 
-                foreach (Phonogram.ReferenceItem phRef in block.Phonograms)
+                foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms)
                 {
                     // Block numbers are renumbered from 1 across every spot in the block,
                     // including spots of other media plans, though only this plan's spots are
@@ -1283,7 +1281,7 @@ namespace MediaPlanner
                 {
                     int i = 1;
 
-                    foreach (Phonogram.ReferenceItem phRef in block.Phonograms)
+                    foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms)
                     {
                         phRef.Number = i++;
                         if (phRef.Value.MediaPlan.Id == mediaplanId)
@@ -1357,12 +1355,12 @@ namespace MediaPlanner
 			int n = 1;
 			// Unlike the overload that takes a media plan id, this one deletes and writes spots of
 			// every media plan in the block.
-			foreach (Phonogram.ReferenceItem phRef in block.Phonograms.RemovedItems)
+			foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms.RemovedItems)
 			{
 				component.DataAccessor.ExecuteDeleteQuery("mp_positions", "id = " + phRef.Id);
 			}
 
-			foreach (Phonogram.ReferenceItem phRef in block.Phonograms)
+			foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms)
 			{
 				phRef.Number = n++;
 				var param = GetPositionParameters(block, phRef);
@@ -1394,7 +1392,7 @@ namespace MediaPlanner
 			block.RejectChanges();
 		}
 
-		private Dictionary<string, object> GetPositionParameters(GridBlock block, Phonogram.ReferenceItem phRef)
+		private Dictionary<string, object> GetPositionParameters(GridBlock block, ReferenceSet<Phonogram>.ReferenceItem phRef)
 		{
 			var param = new Dictionary<string, object>();
 			param["mediaplans_id"] = phRef.Value.MediaPlan.Id;
@@ -1445,7 +1443,7 @@ namespace MediaPlanner
 			return param;
 		}
 
-        private void BuildUpdatePositionAttributeQuery(Phonogram.ReferenceItem phRef, BindList bindInsertList, BindList bindUpdateList, BindList bindDeleteList)
+        private void BuildUpdatePositionAttributeQuery(ReferenceSet<Phonogram>.ReferenceItem phRef, BindList bindInsertList, BindList bindUpdateList, BindList bindDeleteList)
         {
             foreach (int schedule in phRef.Parameters)
             {
@@ -1520,13 +1518,13 @@ namespace MediaPlanner
 				{
 					// Matches are gathered first and removed afterwards, because removing while
 					// enumerating the collection is not allowed.
-					LinkedList<Phonogram.ReferenceItem> eliminatedPhrefs = new LinkedList<Phonogram.ReferenceItem>();
-					foreach (Phonogram.ReferenceItem phRef in block.Phonograms)
+					LinkedList<ReferenceSet<Phonogram>.ReferenceItem> eliminatedPhrefs = new LinkedList<ReferenceSet<Phonogram>.ReferenceItem>();
+					foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in block.Phonograms)
 					{
 						if (phRef.Value.MediaPlan.Id == mp.Id)
 							eliminatedPhrefs.AddLast(phRef);
 					}
-					foreach (Phonogram.ReferenceItem phRef in eliminatedPhrefs)
+					foreach (ReferenceSet<Phonogram>.ReferenceItem phRef in eliminatedPhrefs)
 						block.Phonograms.Eliminate(phRef);
 				}
 			}

@@ -13,6 +13,7 @@ using MediaPlanner.Utilities;
 using Wintellect.PowerCollections;
 using System.ComponentModel;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner
 {
     public class MediaGridView : GridViewBase, IMediaPlanSource, IDisposable

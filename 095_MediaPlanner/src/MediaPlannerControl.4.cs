@@ -6,10 +6,7 @@ namespace MediaPlanner
     using System.Data;
     using storm.controls;
     using Solrovan.Sys;
-    using Solrovan.Sys.Tools;
-    using Solrovan.Data.AdminProviders;
     using Solrovan.Plugins;
-    using Solrovan.Plugins.Actions;
 
     using NetHelpers.Localized;
     using Solrovan.Helpers;

@@ -12,19 +12,13 @@ using Solrovan.Events;
 using Solrovan.Helpers;
 using Solrovan.Sys;
 
-using MediaPlanner.Adapter.MediaPlan.SpotExchange;
-using MediaPlanner.Dialogs;
 using MediaPlanner.Forms;
-using MediaPlanner.Helpers;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
 
-using NetHelpers.Log;
-using NetHelpers.Param;
 
 using storm.controls;
 
-using Utils.D2Xml;
 
 #endregion Using derectives
 

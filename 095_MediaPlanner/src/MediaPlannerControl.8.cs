@@ -1,4 +1,3 @@
-using Solrovan.DataSets.D50;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -8,28 +7,15 @@ using Solrovan.Plugins;
 using Solrovan.Helpers;
 using System.ComponentModel;
 using System.Drawing;
-using Solrovan.Controls;
 using D23API;
 using Utils;
 using NetHelpers;
-using MediaPlanner.DataSets.D50DataSetTableAdapters;
-using Solrovan.Exceptions;
-using D3APICommon;
 using D3API;
-using Solrovan.DataSets;
 using NetHelpers.Localized;
 using MediaPlanner.Properties;
-using Solrovan.Controls.DropDown;
-using D23API.Filters;
-using D23API.Remoting;
-using MediaPlanner.Dialogs.ProductionDialogs;
-using LicenseManager;
-using Solrovan.Prompt;
 using SourceGrid;
 using SourceGrid.Cells.Models;
 using SourceGrid.Cells;
-using Solrovan.Excel;
-using D3API.Transactions;
 
 namespace MediaPlanner
 {

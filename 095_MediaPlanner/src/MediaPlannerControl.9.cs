@@ -2,25 +2,14 @@ using System.Windows.Forms;
 
 using Solrovan.Helpers;
 using Solrovan.Plugins;
-using Solrovan.ToolStripDictionary;
 
 using D23API;
-using D23API.Authorization;
 using D23API.Broadcasts;
-using D23API.Broadcasts.Advertising;
 using D23API.Broadcasts.Models;
-using D23API.Broadcasts.Models.Document;
-using D23API.Common;
-using D23API.Documents;
-using D23API.Schedules.Models;
 using D3API.Common.Generic;
 using MediaPlanner.DataAccess;
-using MediaPlanner.DataAccess.Models;
 using MediaPlanner.Forms;
 using NetHelpers;
-using NetHelpers.Collections;
-using NetHelpers.Exceptions;
-using NetHelpers.Xml;
 using storm.controls;
 using storm.controls.planningGrid;
 

@@ -42,7 +42,6 @@ namespace MediaPlanner {
 
         private MediaPlannerComponentSettings settings;
 
-        public MediaPlannerComponentSettings Settings { get; set; }
 
         private MediaPlanDBAccessor dataAccessor;
 

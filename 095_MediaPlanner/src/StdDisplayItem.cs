@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using Storm.Controls;
 using Solrovan.Sys;
 
 namespace MediaPlanner

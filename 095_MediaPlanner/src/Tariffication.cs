@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using MediaPlanner.ObjectModel;
-using storm.Controls;
 
 namespace MediaPlanner
 {

@@ -5,7 +5,6 @@ using MediaPlanner.ObjectModel;
 using MediaPlanner.DataAccess;
 using MediaPlanner.Collections;
 using Wintellect.PowerCollections;
-using Reflector;
 using NetHelpers;
 using System.ComponentModel;
 using System.Linq;

@@ -9,7 +9,6 @@ using MediaPlanner.ObjectModel;
 using MediaPlanner.Collections;
 
 using Solrovan.Sys;
-using Solrovan.Scheduler.Controls;
 
 namespace MediaPlanner.DataAccess
 {

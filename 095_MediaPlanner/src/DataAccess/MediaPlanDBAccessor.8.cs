@@ -565,15 +565,5 @@ namespace MediaPlanner.DataAccess {
             return string.Join(",", placeholders.ToArray());
         }
 
-        private static string ToSafeIdList(string ids) {
-            if (ids == null) {
-                return null;
-            }
-
-            // Keeps only digits, commas, minus signs and whitespace, so the list can be spliced
-            // into an IN (...) clause. For example, "3, 7;x" becomes "3, 7" and "-1,12" is left as
-            // it is. A null input gives null, not an empty string.
-            return new string(ids.Where(ch => (ch >= '0' && ch <= '9') || ch == ',' || ch == '-' || char.IsWhiteSpace(ch)).ToArray());
-        }
     }
 }

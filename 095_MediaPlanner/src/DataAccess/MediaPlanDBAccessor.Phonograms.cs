@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Wintellect.PowerCollections;
 using System.Data;
-using Solrovan.MediaPlanner.ExternalRecordAccess;
-using Solrovan.MediaPlanner.Base;
-using Solrovan.MediaPlanner.Base.ExRecordTemplates;
 using MediaPlanner.ObjectModel;
-using Solrovan.MediaPlanner.Utils;
 
 namespace MediaPlanner.DataAccess
 {
@@ -33,11 +29,8 @@ namespace MediaPlanner.DataAccess
 	public partial class MediaPlanDBAccessor : IDisposable
 	{
 		#region Constants
-		private const string PhonogramsTable = "mp_phonograms";
-		private const string ReplacementPhTable = "mp_replacement";
 		#endregion
 
-        private IMediaPlannerComponent component;
 
         private List<Phonogram> TableToSponsoringSpots(DataTable dt, string attrPredicate, bool isReplacement)
         {

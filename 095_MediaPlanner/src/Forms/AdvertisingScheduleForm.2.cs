@@ -8,19 +8,12 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
-using MediaPlanner.ObjectModel.Data;
-using MediaPlanner.ObjectModel.Filter;
 using MediaPlanner.ObjectModel.GridCells;
-using MediaPlanner.ObjectModel.GridViews;
-using MediaPlanner.Plugin;
 using MediaPlanner.Properties;
 using MediaPlanner.Utilities;
 using SourceGrid;
 using storm.controls;
-using MediaPlanner.Settings;
-using MediaPlanner.ObjectModel.Loaders;
 using Solrovan;
-using Solrovan.Enums.Logging;
 
 #endregion
 

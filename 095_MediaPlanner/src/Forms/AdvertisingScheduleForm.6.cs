@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using MediaPlanner.ObjectModel;
-using MediaPlanner.ObjectModel.Query;
-using MediaPlanner.AppObjects;
 using MediaPlanner.Utilities;
 
 using Solrovan.Sys;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Drawing;
 using SourceGrid;
 using MediaPlanner.Utilities;
-using MediaPlanner.Mars3Provider;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.ObjectModel.GridCells;
 using SourceGrid.Cells;

@@ -15,7 +15,6 @@ using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
 using storm.controls;
 using NetHelpers;
-using MediaPlanner.ObjectModel.Settings;
 
 namespace MediaPlanner.Forms
 {

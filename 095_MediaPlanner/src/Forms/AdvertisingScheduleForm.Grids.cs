@@ -17,15 +17,11 @@ namespace MediaPlanner.Forms
 
     using MediaPlanner.ObjectModel;
     using MediaPlanner.ObjectModel.GridCells;
-    using MediaPlanner.ObjectModel.Interface;
-    using MediaPlanner.Resources;
 
     using Wintellect.PowerCollections;
     using Color = System.Drawing.Color;
-    using MediaPlanner.ObjectModel.Filter;
 
     using D3API;
-    using MediaPlanner.Utils;
 
     #endregion
 
@@ -64,7 +60,6 @@ namespace MediaPlanner.Forms
 
         #region Private Properties
 
-        private DateTime CurrentDate { get; set; }
 
         #endregion
 

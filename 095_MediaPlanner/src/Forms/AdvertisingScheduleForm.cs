@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using MediaPlanner.Exceptions;
 using MediaPlanner.ObjectModel;
 using System.Drawing;
 using SourceGrid;
 using System.Linq;
-using Solrovan.Controls;
 using Solrovan.Helpers;
 using System.Media;
 using System.Reflection;
@@ -16,7 +14,6 @@ using storm.controls;
 using storm.controls.planningGrid;
 using MediaPlanner.Utilities;
 using System.Text;
-using BrightIdeasSoftware;
 using MediaPlanner.ObjectModel.GridCells;
 using MediaPlanner.Properties;
 
@@ -110,15 +107,6 @@ namespace MediaPlanner.Forms
         private ToolStripMenuItem PasteVGSpots;
         private ToolStripMenuItem SpotProperty;
 
-        /// <summary>
-        /// Fixed counts of header rows and columns in the grids; cell lookups such as
-        /// GetHorizontalCell rely on these offsets.
-        /// </summary>
-        private readonly int StaticHorizGridRows = 3;
-        private readonly int StaticHorizGridCols = 4;
-        private readonly int StaticVerticalGridRows = 3;
-        private readonly int StaticVerticalGridAdditionCols = 3;
-        private readonly int BottomEmptyRow = 1;
 
         // showing the mediaplan/changebutton into the planning grid
         private ToolStripMenuItem OpenMediaplanItem;
@@ -160,7 +148,6 @@ namespace MediaPlanner.Forms
 
         private Point ContextMenuPosition = Point.Empty;
 
-        private IContainer components;
         private SplitContainer MainContainer;
         private SplitContainer LeftSplitContainer;
         private SplitContainer RightSplitContainer;
@@ -206,8 +193,6 @@ namespace MediaPlanner.Forms
         private Button SaveAndExitBtn;
         private Button CancelBtn;
         private Button ApplyBtn;
-        private Grid HorizontalGrid;
-        private Grid VerticalGrid;
         private System.Windows.Forms.ContextMenuStrip HorizontalGridContextMenu;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripButton BlockOccupationBtn;

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
-using MediaPlanner.Utils;
-using MediaPlanner.Utils.Extensions;
 using System.Diagnostics.CodeAnalysis;
 
 namespace MediaPlanner.Forms

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
-using MediaPlanner.Utils.Extensions;
 using System.Diagnostics.CodeAnalysis;
 
 namespace MediaPlanner.Forms

@@ -13,7 +13,6 @@ using MediaPlanner.ObjectModel;
 using Solrovan.Sys;
 using MediaPlanner.Utilities;
 
-using D23API.Networks;
 using MediaPlanner.Properties;
 
 namespace MediaPlanner.Forms

@@ -15,7 +15,6 @@ namespace MediaPlanner.Forms
 	using MediaPlanner.ObjectModel;
 	using MediaPlanner.Properties;
 	using storm.controls;
-	using Solrovan.Sys.Controls;
 	using MediaPlanner.Utilities;
 	using System.Text;
 	using storm.controls.planningGrid;

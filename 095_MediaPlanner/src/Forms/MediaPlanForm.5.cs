@@ -14,8 +14,6 @@ using storm.controls.planningGrid;
 
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Utilities;
-using MediaPlanner.Forms.ExportTasks;
-using MediaPlanner.Forms.ImportTasks;
 using MediaPlanner.Properties;
 
 

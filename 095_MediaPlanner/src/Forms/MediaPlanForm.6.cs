@@ -3,20 +3,17 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using D3API;
-using MediaPlanner.Controls;
 using MediaPlanner.Forms;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Utilities;
 using MediaPlanner.Properties;
 
-using D3PlannerAPI_;
 using System.Text;
 using Wintellect.PowerCollections;
 
 using Solrovan.Sys;
 using storm.controls.planningGrid;
 using storm.controls;
-using callback = D3PlannerAPI_.CallbackSeverity;
 namespace MediaPlanner.Forms
 {
     public partial class MediaPlanForm : Form, IMediaPlanEditor, IEditForm

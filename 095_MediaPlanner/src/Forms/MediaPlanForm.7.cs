@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using storm.controls.planningGrid;
 using MediaPlanner.ObjectModel;
-using MediaPlanner.Exceptions;
-using MediaPlanner.BusinessObjects.Utils;
 
 namespace MediaPlanner.Forms
 {

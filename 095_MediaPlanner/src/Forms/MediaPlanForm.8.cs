@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Solrovan.Sys;
-using Solrovan.Utils;
-using MediaPlanner.Core;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
-using MediaPlanner.ReportCreator;
-using MediaPlanner.Spot;
 using MediaPlanner.Utilities;
 using NetHelpers;
 using SourceGrid.Cells.Controllers;
 using System.Text;
 using System.Windows.Forms;
+using storm.controls.planningGrid;
 using Action = MediaPlanner.Utilities.Actions;
 namespace MediaPlanner.Forms
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using storm.controls.planningGrid;
 using D3API; // new base assembly
-using D3APICommon; // new base assembly
 using storm.controls;
 
 namespace MediaPlanner.Forms

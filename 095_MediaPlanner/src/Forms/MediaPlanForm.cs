@@ -1,14 +1,9 @@
 #region Using Directives
 
 using Solrovan.Sys;
-using D23API.Broadcasts.Contracts;
 using D23API.Broadcasts.Models;
-using MediaPlanner.Exceptions;
-using MediaPlanner.Helpers;
 using MediaPlanner.ObjectModel;
-using MediaPlanner.Presentation;
 using MediaPlanner.Properties;
-using MediaPlanner.ReportBuilder;
 using MediaPlanner.Utilities;
 using storm.controls;
 using storm.controls.planningGrid;
@@ -17,8 +12,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Common = MediaPlanner.Presentation.Common;
-using NHelpers;
 
 #endregion
 

@@ -4,7 +4,7 @@ namespace MediaPlanner.Forms
 	using D3API.Common;
 	using global::MediaPlanner.ObjectModel;
 	using global::MediaPlanner.Properties;
-	using global::MediaPlanner.Tariffication;
+	using static global::MediaPlanner.Tariffication;
 	using storm.controls;
 
 	public partial class MediaPlanForm : System.Windows.Forms.Form, global::MediaPlanner.Forms.IMediaPlanEditor, global::MediaPlanner.Forms.IEditForm

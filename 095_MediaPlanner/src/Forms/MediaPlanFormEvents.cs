@@ -3,9 +3,7 @@ namespace MediaPlanner.Forms
 	using System;
 	using System.Collections.Generic;
 	using global::MediaPlanner.ObjectModel;
-	using global::MediaPlanner.ObjectModel.Tariffs;
 	using global::MediaPlanner.Utilities;
-	using global::MediaPlanner.Workflows;
 	using storm.controls.planningGrid;
 
 	public partial class MediaPlanForm : System.Windows.Forms.Form, global::MediaPlanner.Forms.IMediaPlanEditor, global::MediaPlanner.Forms.IEditForm

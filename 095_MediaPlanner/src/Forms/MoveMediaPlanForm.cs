@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
-using PhonogramAssignment.Distribution.Distributors;
 using Solrovan.Sys;
 using MediaPlanner.Properties;
 

@@ -6,13 +6,9 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Solrovan.Core.UI.Forms;
 using Solrovan.Sys;
 using MediaPlanner.ObjectModel;
-using MediaPlanner.ObjectModel.Interfaces;
 using MediaPlanner.Properties;
-using MediaPlanner.Services;
-using MediaPlanner.UI.Services;
 using MediaPlanner.Utilities;
 
 namespace MediaPlanner.Forms

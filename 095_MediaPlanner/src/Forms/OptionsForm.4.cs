@@ -7,16 +7,10 @@ using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
 using Utils;
-using DataAccessLib.ObjectModel.D3;
-using DataAccessLib;
-using Utils.ObjectModel;
 using System.IO;
 using System.Xml.Linq;
 using Solrovan;
-using Solrovan.Logging;
-using Enums;
 using storm.controls;
-using Utils.Windows;
 
 namespace MediaPlanner.Forms
 {

@@ -5,21 +5,13 @@ namespace MediaPlanner.Forms
 	using System.ComponentModel;
 	using System.Data.Common;
 	using System.Xml.Serialization;
-	using ConflictCheckTypes;
 	using Solrovan;
-	using Solrovan.AppConfig;
-	using MediaPlanner.DataSources;
-	using MediaPlanner.Forms.Settings;
 	using MediaPlanner.ObjectModel;
 	using SourceGrid.Cells;
 	using SourceGrid.Cells.Editors;
 	using SourceGrid.Cells.Views;
 	using storm.controls;
 	using Wintellect.PowerCollections;
-	using Utils.Logging;
-	using Factories;
-	using Utils.Helpers.ExtendedTypeConvert;
-	using Internal;
 	public partial class OptionsForm : System.Windows.Forms.Form
 	{
 		/// <summary>

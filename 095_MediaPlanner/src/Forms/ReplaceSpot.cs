@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using MediaPlanner.Helpers;
 using MediaPlanner.ObjectModel;
 
 namespace MediaPlanner.Forms

@@ -12,6 +12,8 @@ using System.Linq;
 
 namespace MediaPlanner.Forms
 {
+    using Day = MediaPlanner.ObjectModel.Day;
+
     public partial class TarificationControl : UserControl, ITariffication
     {
         public TarificationControl(MediaPlannerControl component, ITariffScale tariffScale, SpotShowType spotType, List<BaseCost> baseCosts)

@@ -2,9 +2,7 @@ using System;
 
 namespace MediaPlanner.ObjectModel
 {
-    using Assortment;
     using ObjectModel;
-    using ScoutDataProvider.Entities;
 
     /// <summary>
     /// Advertiser record. Clone copies fields shallowly and keeps the same Id.

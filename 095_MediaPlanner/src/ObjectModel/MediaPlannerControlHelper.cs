@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 namespace MediaPlanner.ObjectModel
 {
 	using System.Data.Common;
-	using Core;
 	using D23API;
 	using D23API.Broadcasts.Models;
 	using DevAge.Drawing;
@@ -14,8 +13,6 @@ namespace MediaPlanner.ObjectModel
 	using SourceGrid;
 	using SourceGrid.Cells.Views;
 	using Utils;
-	using NetHelpers.Resources;
-	using static Storm.Controls.ObjectsGridView;
 
 	public static class MediaPlannerControlHelper
 	{

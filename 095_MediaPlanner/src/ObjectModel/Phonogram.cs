@@ -3,13 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using D3API.Core.BaseTypes;
-using D3API.Core.Contracts;
-using D3API.Core.Interfaces;
-using D3API.Core.Requests;
-using D3API.Core.Results;
 
-using D3APICommon.ExchangeTypes;
 
 using Wintellect.PowerCollections;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Solrovan.Core.Ext;
 using MediaPlanner.DataAccess;
 using MediaPlanner.ObjectModel;
 using System.ComponentModel;

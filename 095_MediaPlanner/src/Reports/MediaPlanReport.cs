@@ -12,6 +12,7 @@ using MediaPlanner;
 using MediaPlanner.Properties;
 using MediaPlanner.ObjectModel;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner.Reports
 {
     /// <summary>

@@ -8,6 +8,7 @@ using System.Xml;
 using MediaPlanner.DataAccess;
 using MediaPlanner.Properties;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner.Reports
 {
     public partial class MediaPlanReportForm : Form, IReportParams, IDialogReportParams, IMediaPlanEditor

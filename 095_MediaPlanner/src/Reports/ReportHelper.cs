@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Xsl;
-using Solrovan.Sys.API;
 using MediaPlanner.ObjectModel;
 using System;
 using Utils;

@@ -6,7 +6,6 @@ using System.Security;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
 using System.Xml;
-using MediaPlanner.ObjectModel.Tariffs;
 
 namespace MediaPlanner.Reports
 {

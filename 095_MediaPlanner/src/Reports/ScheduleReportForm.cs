@@ -6,6 +6,7 @@ using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
 using storm.controls.planningGrid;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner.Reports
 {
     public partial class ScheduleReportForm : Form, IReportParams, IDialogReportParams, IMediaPlanEditor

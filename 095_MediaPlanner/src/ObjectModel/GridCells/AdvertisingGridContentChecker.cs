@@ -6,6 +6,7 @@ using System.Diagnostics;
 using NetHelpers;
 using D3API.Common.Generic;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner.ObjectModel.GridCells
 {
     // AdvertisingPointEditor / ScheduleEditor

@@ -4,6 +4,7 @@ using System.Linq;
 using MediaPlanner;
 using storm.controls.planningGrid;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner.ObjectModel.GridCells
 {
     /// <summary>

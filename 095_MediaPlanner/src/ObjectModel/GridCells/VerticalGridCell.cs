@@ -18,6 +18,7 @@ using MediaPlanner.ObjectModel;
 using MediaPlanner.ObjectModel.GridCells;
 using System.Text.RegularExpressions;
 
+using MediaPlanner.Forms;
 namespace MediaPlanner.ObjectModel.GridCells
 {
     /// <summary>

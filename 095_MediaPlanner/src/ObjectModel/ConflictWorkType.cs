@@ -1,0 +1,13 @@
+namespace MediaPlanner.ObjectModel
+{
+    /// <summary>
+    /// What the planner does with a spot placement that raises a conflict.
+    /// </summary>
+    public enum ConflictWorkType
+    {
+        NoAction = 0,
+        AllowWithConflict = 1,
+        AllowWithoutConflict = 2,
+        Disallow = 3
+    }
+}

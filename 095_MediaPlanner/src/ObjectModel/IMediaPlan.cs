@@ -1,0 +1,9 @@
+namespace MediaPlanner.ObjectModel
+{
+    /// <summary>
+    /// A media plan.
+    /// </summary>
+    public interface IMediaPlan
+    {
+    }
+}

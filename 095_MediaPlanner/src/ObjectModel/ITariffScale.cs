@@ -1,0 +1,9 @@
+namespace MediaPlanner.ObjectModel
+{
+    /// <summary>
+    /// A tariff scale being edited.
+    /// </summary>
+    public interface ITariffScale
+    {
+    }
+}

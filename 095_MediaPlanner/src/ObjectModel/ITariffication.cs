@@ -1,0 +1,9 @@
+namespace MediaPlanner.ObjectModel
+{
+    /// <summary>
+    /// A view of a tariffication.
+    /// </summary>
+    public interface ITariffication
+    {
+    }
+}

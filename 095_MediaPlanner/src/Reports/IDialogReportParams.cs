@@ -1,0 +1,9 @@
+namespace MediaPlanner.Reports
+{
+    /// <summary>
+    /// A dialog that asks the user for a report's parameters.
+    /// </summary>
+    public interface IDialogReportParams
+    {
+    }
+}
