@@ -1,3 +1,5 @@
+using System.Windows.Forms;
+
 namespace MediaPlanner.Reports
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace MediaPlanner.Reports
     /// </summary>
     public interface IDialogReportParams
     {
+        DialogResult ShowDialog();
     }
 }
