@@ -10,7 +10,7 @@ using D3API.Common.ValueContainer;
 
 namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 {
-	internal class AdjustBlockSizesAction : IProgressiveAction
+	internal class AdjustBlockSizesAction : IProgressiveAction, IActionWithArgs, IActionDescription
 	{
 		public AdjustBlockSizesAction()
 		{
@@ -178,14 +178,14 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 		{
 			System.Threading.Tasks.Task	ret = DoExecuteAsync();
 			if (ret == null || _prog.IsCancelled())
-				DbgLog("Processing", "Execution was cancelled", EVT_LOG_TYPE.LOG_NOTICE);
+				DbgLog("Processing", "Execution was cancelled", EVT_LOG_TYPE.DL_TEXT);
 			return ret;
 		}
 
 		public void	ExecuteSync()
 		{
 			if (!DoExecuteSync())
-				DbgLog("Processing", "Execution was cancelled", EVT_LOG_TYPE.LOG_NOTICE);
+				DbgLog("Processing", "Execution was cancelled", EVT_LOG_TYPE.DL_TEXT);
 		}
 
 		private System.Threading.Tasks.Task	DoExecuteAsync()
@@ -223,11 +223,11 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 				!_batch.ProcSetup.ModifyBlockPlanSizes &&
 				!_batch.ProcSetup.DeleteZeroPlanedBlocks)
 			{
-				DbgLog("Processing issue", "Processing config does not allow either of the block adjusting methods, will not do anything", EVT_LOG_TYPE.LOG_WARNING);
+				DbgLog("Processing issue", "Processing config does not allow either of the block adjusting methods, will not do anything", EVT_LOG_TYPE.DL_WARN);
 				return false;
 			}
 
-			DbgLog("Processing", "Begin executing preparation step", EVT_LOG_TYPE.LOG_NOTICE);
+			DbgLog("Processing", "Begin executing preparation step", EVT_LOG_TYPE.DL_TEXT);
 
 			_prog.From		= 0;
 			_prog.To		= 1;
@@ -239,7 +239,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 		private bool	ExecuteMainStep()
 		{
 			//do the work
-			DbgLog("Processing", "Begin executing main step", EVT_LOG_TYPE.LOG_NOTICE);
+			DbgLog("Processing", "Begin executing main step", EVT_LOG_TYPE.DL_TEXT);
 
 			if (!GatherStats(_schDate))
 				return false;
@@ -253,7 +253,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 
 			_prog.Position = _prog.To;
 
-			DbgLog("Processing", "End execution", EVT_LOG_TYPE.LOG_NOTICE);
+			DbgLog("Processing", "End execution", EVT_LOG_TYPE.DL_TEXT);
 			return true;
 		}
 
@@ -294,7 +294,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 		{
 			// Breaks are matched across schedules only by their Time value, so a main break with
 			// no exact time match is left untouched.
-			List<Solrovan.AirSchedule.IScheduleBlock>	comm_blks = sch.Blocks.Cast<Solrovan.AirSchedule.IScheduleBlock>().Where(x => { return x.Type == OBJECT_TYPE.BLOCK_TYPE_COMM; }).ToList();
+			List<Solrovan.AirSchedule.IScheduleBlock>	comm_blks = sch.Blocks.Cast<Solrovan.AirSchedule.IScheduleBlock>().Where(x => { return x.Type == (int)Solrovan.AirSchedule.BlockType.BLK_TYPE_RECL; }).ToList();
 			foreach (Solrovan.AirSchedule.IScheduleBlock blk in comm_blks)
 			{
 				int	siz;
@@ -386,7 +386,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 			{
 				Solrovan.IMediaElem	item = Solrovan.SolrovanEnvironment.MdbEngineImpl.CreateNewMediaElem();
 				item.Name		= "PAUSE (Adjust commercial block size)";
-				item.PhonoType	= Solrovan.PhonoTypes.PHONO_TYPE_PAUSE;
+				item.PhonoType	= Solrovan.PhonoTypes.PTYPE_PAUSE;
 				item.Type		= _batch.ProcSetup.FillCommBlkWithItems.MediaType;
 				item.PlanSize	= size_diff;
 
@@ -482,12 +482,12 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 
 					Solrovan.AirSchedule.IScheduleBlock	blk = n_blk.Value;
 					int old_blk_size = 0;
-					if (blk.Type == OBJECT_TYPE.BLOCK_TYPE_COMM && _commercialBlocks.TryGetValue(blk.Time, out old_blk_size))
+					if (blk.Type == (int)Solrovan.AirSchedule.BlockType.BLK_TYPE_RECL && _commercialBlocks.TryGetValue(blk.Time, out old_blk_size))
 					{
 						// When two commercial blocks follow each other, the next one is not moved
 						// here because it is resized on its own turn with the size gathered from
 						// the source schedules.
-						if (n_blk.Next != null && n_blk.Next.Value.Type == OBJECT_TYPE.BLOCK_TYPE_COMM)
+						if (n_blk.Next != null && n_blk.Next.Value.Type == (int)Solrovan.AirSchedule.BlockType.BLK_TYPE_RECL)
 						{
 							//## block's realsize is still old_blk_size here since block is not repositioned yet
 							//## so we cannot (must not!) deal it with RealSize when modifying next blocks, for this purpose we grab block size here

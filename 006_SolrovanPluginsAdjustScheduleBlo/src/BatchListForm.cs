@@ -1,10 +1,8 @@
 using D3API;
 using D3API.Common.ValueContainer;
 using D3API.Common.Generic;
-using D3API.Common.UI.Helpers;
 using D3API.Common;
 using Solrovan.Actions;
-using Solrovan.Logging;
 using Solrovan.Sys;
 using System;
 using System.Collections.Generic;
@@ -150,7 +148,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 									  "Batch execution error", 
 									  String.Format("Processing: {0} [{1}]; Error: {2}", 
 													processor.Batch.Name, processor.ScheduleDate, ex.Message), 
-									  EVT_LOG_TYPE.ERROR);
+									  EVT_LOG_TYPE.DL_ERROR);
 
 					processor.TaskProgress.Status = "Error";
 					fails++;

@@ -24,7 +24,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
                 result.Schedules = new List<string>();
                 // Only the stored values are read, so the "sch0", "sch1"... keys written on save
                 // are ignored and the order comes from the container.
-                foreach (var item in vc_sch_list.Values)
+                foreach (IValue item in vc_sch_list.Values)
                 {
                     result.Schedules.Add(item.Value.ToString()!);
                 }

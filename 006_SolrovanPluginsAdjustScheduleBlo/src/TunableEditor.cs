@@ -20,14 +20,14 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
         {
             // Kept in a variable so it can be preselected; the fill setups are matched later with
             // ==, so the editor relies on that comparing by value.
-            var noFillSetup = new BlockFillItemSetup(MediaType.None);
+            var noFillSetup = new BlockFillItemSetup(MediaType.MT_UNDEFINED);
 
             FillinTypeCombo.Items.Add(noFillSetup);
-            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.Spot));
-            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.Link));
-            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.Music));
-            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.OtherMedia));
-            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.Any));
+            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.MT_COMMERCIALS));
+            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.MT_JINGLES));
+            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.MT_MUSIC));
+            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.MT_RECORDED_MATERIAL));
+            FillinTypeCombo.Items.Add(new BlockFillItemSetup(MediaType.MID_MEDIATYPE_ANY));
             FillinTypeCombo.SelectedItem = noFillSetup;
 
             SchedulesList.Items.Clear();
@@ -61,7 +61,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
                 }
                 else
                 {
-                    DebugLog.DoDbgLog("AdjustScheduleBlockSizes", "Open batch for edit", $"Main schedule cannot be found anymore: '{batchSettings.ProcSetup.MainSchedule}'", EVT_LOG_TYPE.WARNING_LOG);
+                    DebugLog.DoDbgLog("AdjustScheduleBlockSizes", "Open batch for edit", $"Main schedule cannot be found anymore: '{batchSettings.ProcSetup.MainSchedule}'", EVT_LOG_TYPE.DL_WARN);
                 }
 
                 // DaysAheadNud allows 0 to 31, so a stored value outside that range makes this
@@ -137,7 +137,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
                     }
                     else
                     {
-                        DebugLog.DoDbgLog("AdjustScheduleBlockSizes", "Open batch for edit", $"Batch schedule cannot be found anymore: '{sched}'", EVT_LOG_TYPE.WARNING_LOG);
+                        DebugLog.DoDbgLog("AdjustScheduleBlockSizes", "Open batch for edit", $"Batch schedule cannot be found anymore: '{sched}'", EVT_LOG_TYPE.DL_WARN);
                     }
                 }
             }

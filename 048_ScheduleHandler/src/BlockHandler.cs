@@ -4,10 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using Solrovan;
-using Solrovan.ActiveSpot.CustomSerializers;
 using Solrovan.Actions;
 using Solrovan.AirSchedule;
-using Solrovan.General.IO;
 using D3API.Common.BlockHandler;
 using Solrovan.Plugins;
 using Solrovan.Sys;
@@ -394,7 +392,7 @@ namespace ScheduleHandler
             // Blocks that cannot be edited are logged and left unchanged.
             if (block is IScheduleBlockEditable == false)
             {
-                DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock", string.Format("Block with name:{0} and type:{1} can`t be editable", blockFileName, block.Type), EVT_LOG_TYPE.ELT_Error);
+                DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock", string.Format("Block with name:{0} and type:{1} can`t be editable", blockFileName, block.Type), EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -405,7 +403,7 @@ namespace ScheduleHandler
                 FileEditInfo editinfo = new FileEditInfo() { Operation = "Change or remove element from block", Reason = "System", Comment = "Block handler action" };
                 if (!editBlock.BeginEdit(editinfo))
                 {
-                    DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock", string.Format("Block with name:{0} and type:{1} can`t be edited", blockFileName, block.Type), EVT_LOG_TYPE.ELT_Error);
+                    DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock", string.Format("Block with name:{0} and type:{1} can`t be edited", blockFileName, block.Type), EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
@@ -472,7 +470,7 @@ namespace ScheduleHandler
                 }
 
                 DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock",
-                        string.Format("Block info - name:{0}, type:{1}", blockFileName, block.Type), EVT_LOG_TYPE.ELT_DetailedInfo);
+                        string.Format("Block info - name:{0}, type:{1}", blockFileName, block.Type), EVT_LOG_TYPE.DL_TEXT);
 
                 // Swaps happen before removals, so a replaced element removed later is still
                 // swapped first.
@@ -486,7 +484,7 @@ namespace ScheduleHandler
                     DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock",
                         string.Format("Remove element (DbId:{0}, FileName:{1}, Artist:{2}, Author:{3})",
                         elem.DbId, elem.FileName, elem.Artist != null && elem.Artist.Count > 0 ? elem.Artist[0].Name : "", elem.Author != null && elem.Author.Count > 0 ? elem.Author[0].Name : ""),
-                         EVT_LOG_TYPE.ELT_DetailedInfo);
+                         EVT_LOG_TYPE.DL_TEXT);
 
                     editBlock.RemoveElement(elem.IdInScheduleBlock);
                 }
@@ -496,7 +494,7 @@ namespace ScheduleHandler
             catch(Exception ex)
             {
                 DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock",
-                        string.Format("Modify block error:{0}. Block info - name:{1}, type:{2}.", ex.Message, blockFileName, block.Type), EVT_LOG_TYPE.ELT_CriticalError);
+                        string.Format("Modify block error:{0}. Block info - name:{1}, type:{2}.", ex.Message, blockFileName, block.Type), EVT_LOG_TYPE.DL_ERROR);
                 // CancelEdit runs only if an edit is still open, for example after BeginEdit
                 // succeeded and a later step threw.
                 if (!editBlock.IsEdit())
@@ -615,7 +613,7 @@ namespace ScheduleHandler
                 }
 
                 DebugLog.DoDbgLog("IdJingleSubstitution", "ChangeBlock",
-                    string.Format("Replace element from {0} to {1}. {2}", oldElementInfo, newElementInfo, layoutInfo), EVT_LOG_TYPE.ELT_DetailedInfo);
+                    string.Format("Replace element from {0} to {1}. {2}", oldElementInfo, newElementInfo, layoutInfo), EVT_LOG_TYPE.DL_TEXT);
             }
 
             /// <summary>
@@ -626,10 +624,10 @@ namespace ScheduleHandler
             double GetElementRuntime(Markup markup)
             {
                 double runtime = markup.SmplTotalSize;
-                runtime -= markup.GetMark(Markup.LabelId.FadeIn);
-                runtime -= markup.GetMark(Markup.LabelId.FadeOut);
-                runtime -= markup.GetMark(Markup.LabelId.IntroStart);
-                runtime -= markup.GetMark(Markup.LabelId.OutroStart);
+                runtime -= markup.GetMark(Markup.LabelId.ID_FADE_IN);
+                runtime -= markup.GetMark(Markup.LabelId.ID_FADE_OUT);
+                runtime -= markup.GetMark(Markup.LabelId.ID_INTRO_1);
+                runtime -= markup.GetMark(Markup.LabelId.ID_OUTRO);
                 runtime /= markup.SamplingFrequency;
 
                 return Math.Round(runtime, 2, MidpointRounding.AwayFromZero);

@@ -136,7 +136,7 @@ namespace ScheduleHandler
             BlockHandlers block_handlers = object_to_edit as BlockHandlers;
             if (null == block_handlers)
             {
-                DebugLog.DoDbgLog("BlockHandlerList", "HandlerParamsEdit", "GuiToObject. Bad arg type", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("BlockHandlerList", "HandlerParamsEdit", "GuiToObject. Bad arg type", EVT_LOG_TYPE.DL_ERROR);
                 return false;
             }
             block_handlers.ExtenderActions.Clear();
@@ -252,7 +252,7 @@ namespace ScheduleHandler
             IAction action = dlg.GetSelectedAction();
             if (!(action is IActionWithArgs))
             {
-                DebugLog.DoDbgLog("BlockHandlerList", "HandlerParamsEdit", "Can`t fetch IActionWithArgs from action", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("BlockHandlerList", "HandlerParamsEdit", "Can`t fetch IActionWithArgs from action", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
             IActionWithArgs actionWithArg = (IActionWithArgs)action;

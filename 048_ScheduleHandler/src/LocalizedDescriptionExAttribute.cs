@@ -8,7 +8,7 @@ namespace ScheduleHandler
     /// </summary>
     public class LocalizedDescriptionExAttribute : System.ComponentModel.DescriptionAttribute
     {
-        Solrovan.Helpers.LocalizedResourceString resource;
+        NetHelpers.Localized.LocalizedResourceString resource;
 
         public LocalizedDescriptionExAttribute(string resourceKey1, string resourceKey2, Type resourceType)
         {
@@ -17,11 +17,11 @@ namespace ScheduleHandler
             // selects the second.
             if (Solrovan.Sys.Configuration.CheckLicense("component:ScheduleHandler.BlockHandlerPlugin") > 0)
             {
-                resource = new Solrovan.Helpers.LocalizedResourceString(resourceKey1, resourceType, null);
+                resource = new NetHelpers.Localized.LocalizedResourceString(resourceKey1, resourceType, null);
             }
             else
             {
-                resource = new Solrovan.Helpers.LocalizedResourceString(resourceKey2, resourceType, null);
+                resource = new NetHelpers.Localized.LocalizedResourceString(resourceKey2, resourceType, null);
             }
         }
 

@@ -5,9 +5,10 @@ namespace Solrovan
 {
     /// <summary>
     /// One media element of the media base or of a schedule block, as the station engine hands it
-    /// out (MdbEngine, IScheduleBlock, the media processor).
+    /// out (MdbEngine, IScheduleBlock, the media processor); its own values (custom fields such as
+    /// hyperlinks under "CustomTypes") are a node of the engine's value tree.
     /// </summary>
-    public interface IMediaElem : ICloneable, IVCSerializable
+    public interface IMediaElem : ICloneable, IVCSerializable, IValueContainer
     {
         MediaType Type { get; set; }
         uint DbId { get; set; }

@@ -19,6 +19,7 @@ namespace SolrovanEngine
 
         Dictionary<uint, List<AttributeValue>> _attributes = new Dictionary<uint, List<AttributeValue>>();
         ExtProperties _dynamicData = new ExtProperties();
+        ParamTree _values = new ParamTree("ELEM");
 
         public MediaType Type { get; set; }
         public uint DbId { get; set; }
@@ -76,8 +77,18 @@ namespace SolrovanEngine
             copy._attributes = new Dictionary<uint, List<AttributeValue>>(_attributes);
             copy._dynamicData = new ExtProperties();
             foreach (var p in _dynamicData.Values) copy._dynamicData.Values.Add(p.Key, p.Value);
+            copy._values = new ParamTree("ELEM");
+            copy._values.FromXml(_values.ToXml());
             return copy;
         }
+
+        public string ContainerName { get { return _values.ContainerName; } }
+        public void SetValue(string path, object value) { _values.SetValue(path, value); }
+        public object GetValue(string path) { return _values.GetValue(path); }
+        public IValueContainer CreateNode(string path, string name_for_user) { return _values.CreateNode(path, name_for_user); }
+        public IValueContainer FindNode(string path) { return _values.FindNode(path); }
+        public System.Collections.IEnumerable Values { get { return _values.Values; } }
+        public System.Collections.IEnumerator GetEnumerator() { return _values.GetEnumerator(); }
 
         public void SaveTo(IValueContainer dst, ISerializeOptions options)
         {

@@ -89,6 +89,39 @@ namespace D3API.Common.BlockHandler
 
         private ICloneable actionargument;
         public delegate ActionWithArgument ActionCallback(string action_uid);
+
+        /// <summary>
+        /// Writes the action's id, the user's name for it, whether it is on, and its argument (when
+        /// the argument saves itself) under the node "Argument".
+        /// </summary>
+        public void Save(IValueContainer node)
+        {
+            node.SetValue("ActionID", ActionID);
+            node.SetValue("UserName", UserName);
+            node.SetValue("Enabled", Enabled);
+            var argument = ActionArgument as IVCSerializable;
+            if (argument != null)
+                argument.SaveTo(node.CreateNode("Argument", ""), null);
+        }
+
+        /// <summary>
+        /// Reads an action written by Save: the factory gives the action with a new argument for
+        /// the saved id (null when no extender offers that action any more, and then null is
+        /// returned), and the saved argument is read into it.
+        /// </summary>
+        public static ActionWithArgument Load(IValueContainer node, ActionCallback factory)
+        {
+            ActionWithArgument action = factory(Convert.ToString(node.GetValue("ActionID")));
+            if (action == null)
+                return null;
+            action.UserName = Convert.ToString(node.GetValue("UserName"));
+            action.Enabled = Convert.ToBoolean(node.GetValue("Enabled"));
+            IValueContainer argument = node.FindNode("Argument");
+            var loader = action.ActionArgument as IVCDeserializable;
+            if (argument != null && loader != null)
+                loader.LoadFrom(argument);
+            return action;
+        }
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ namespace D3API.Common.BlockHandler
         None,
         TransmitHandler,
         ReceiveHandler,
-        LocalScheduleHandler
+        LocalScheduleHandler,
+        BlockAdaptToPlayer
     }
 }
