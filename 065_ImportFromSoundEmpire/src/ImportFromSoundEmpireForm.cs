@@ -39,11 +39,11 @@ namespace ImportFromSoundEmpire
             // the mapping; btnImport_Click reads the value back from Tag.
             MoodTextBoxes = new TextBox [] {txtMood1, txtMood2, txtMood3, txtMood4, txtMood5};
 
-            txtMood1.Tag = Mood.ChillOut;
-            txtMood2.Tag = Mood.Night;
-            txtMood3.Tag = Mood.Morning;
-            txtMood4.Tag = Mood.Day;
-            txtMood5.Tag = Mood.Evening;
+            txtMood1.Tag = Mood.VerySad;
+            txtMood2.Tag = Mood.Sad;
+            txtMood3.Tag = Mood.Neutral;
+            txtMood4.Tag = Mood.Happy;
+            txtMood5.Tag = Mood.VeryHappy;
 
             TempoTextBoxes = new TextBox [] {txtTempo1, txtTempo2, txtTempo3};
 
@@ -249,7 +249,7 @@ namespace ImportFromSoundEmpire
         private void SetupDefaultFormState()
         {
             cmbSEType.SelectedValue = SESourceType.Music;
-            cmbSolrovanType.SelectedValue = MediaType.Music;
+            cmbSolrovanType.SelectedValue = MediaType.MT_MUSIC;
         }
         private void LoadFormState()
         {
@@ -264,7 +264,7 @@ namespace ImportFromSoundEmpire
             txtSourceDirectory.Text = VCLoader.Load(VC, txtSourceDirectory.Name, string.Empty);
             txtDSN.Text = VCLoader.Load(VC, txtDSN.Name, string.Empty);
             cmbSEType.SelectedValue = (SESourceType)VCLoader.Load(VC, cmbSEType.Name, (int)SESourceType.Music);
-            cmbSolrovanType.SelectedValue = (MediaType)VCLoader.Load(VC, cmbSolrovanType.Name, (int)MediaType.Music);
+            cmbSolrovanType.SelectedValue = (MediaType)VCLoader.Load(VC, cmbSolrovanType.Name, (int)MediaType.MT_MUSIC);
             // Saved attribute ids are applied after the type is restored, since setting the type
             // reloads the attribute lists. An id missing from the new list leaves that box with no
             // selection.
@@ -294,7 +294,7 @@ namespace ImportFromSoundEmpire
             // The ?? fallbacks keep the cast to int from failing on a null value when nothing is
             // selected.
             VC.SetValue(cmbSEType.Name, (int)(cmbSEType.SelectedValue ?? SESourceType.Music));
-            VC.SetValue(cmbSolrovanType.Name, (int)(cmbSolrovanType.SelectedValue ?? MediaType.Music));
+            VC.SetValue(cmbSolrovanType.Name, (int)(cmbSolrovanType.SelectedValue ?? MediaType.MT_MUSIC));
             VC.SetValue(cmbSexAttribute.Name, (int)(cmbSexAttribute.SelectedValue ?? -1));
             VC.SetValue(cmbStyleAttribute.Name, (int)(cmbStyleAttribute.SelectedValue ?? -1));
 
@@ -326,11 +326,11 @@ namespace ImportFromSoundEmpire
         {
             List<KeyValuePair<MediaType, string>> list = new List<KeyValuePair<MediaType, string>>();
 
-            list.Add(new KeyValuePair<MediaType, string>(MediaType.Commercials, "Commercials"));
-            list.Add(new KeyValuePair<MediaType, string>(MediaType.Jingles, "Jingles"));
-            list.Add(new KeyValuePair<MediaType, string>(MediaType.Music, "Music"));
-            list.Add(new KeyValuePair<MediaType, string>(MediaType.Programms, "Program"));
-            list.Add(new KeyValuePair<MediaType, string>(MediaType.News, "News"));
+            list.Add(new KeyValuePair<MediaType, string>(MediaType.MT_COMMERCIALS, "Commercials"));
+            list.Add(new KeyValuePair<MediaType, string>(MediaType.MT_JINGLES, "Jingles"));
+            list.Add(new KeyValuePair<MediaType, string>(MediaType.MT_MUSIC, "Music"));
+            list.Add(new KeyValuePair<MediaType, string>(MediaType.MT_RECORDED_MATERIAL, "Program"));
+            list.Add(new KeyValuePair<MediaType, string>(MediaType.MT_NEWS, "News"));
 
             cmbSolrovanType.ValueMember = "Key";
             cmbSolrovanType.DisplayMember = "Value";
@@ -387,7 +387,7 @@ namespace ImportFromSoundEmpire
             cmbStyleAttribute.DataSource = null;
 
             // Attributes are read from the local database, not the source DSN.
-            string connectionString = MdbEngine.GetDbConnectionString(DB_STR_TYPE.SHORT);
+            string connectionString = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ODBC);
             OdbcConnection conn = null;
 
             try

@@ -75,9 +75,9 @@ namespace ImportFromSynadyn
                                     return false;
                                 }
 
-                                if (MdbType == MediaType.UNDEFINED)
+                                if (MdbType == MediaType.MT_UNDEFINED)
                                 {
-                                    DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", "Type MDB is UNDEFINED!", EVT_LOG_TYPE.EVT_CODE_DBG_EXCEPTION);
+                                    DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", "Type MDB is UNDEFINED!", EVT_LOG_TYPE.DL_ERROR);
                                     return false;
                                 }
 
@@ -92,7 +92,7 @@ namespace ImportFromSynadyn
                                 string media_filename = has_dig ? filename.Substring(0, filename.Length - 4) : filename;
                                 if (!File.Exists(media_filename))
                                 {
-                                    DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", string.Format("Media file {0} not found!", media_filename), EVT_LOG_TYPE.EVT_CODE_DBG_EXCEPTION);
+                                    DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", string.Format("Media file {0} not found!", media_filename), EVT_LOG_TYPE.DL_ERROR);
                                     return true;
                                 }
 
@@ -120,7 +120,7 @@ namespace ImportFromSynadyn
                                     List<AttributeValue> att_v = new List<AttributeValue>();
                                     if (!string.IsNullOrEmpty(artist))
                                         att_v.Add(new AttributeValue() { Name = artist });
-                                    elemm.SetAttibuteValues(new Solrovan.Attribute((uint)BuildInAttribute.DB_ATTR_ARTIST), att_v);
+                                    elemm.SetAttibuteValues(new Solrovan.Attribute((uint)Solrovan.Attribute.ArtistDbId), att_v);
 
                                     // -1 is the blank entry of the form's genre list and means no
                                     // genre is written.
@@ -140,7 +140,7 @@ namespace ImportFromSynadyn
                                 if (!string.IsNullOrEmpty(category))
                                     avv.Add(new AttributeValue() { Name = category });
 
-                                elemm.SetAttibuteValues(new Solrovan.Attribute((uint)BuildInAttribute.DB_ATTR_CATEGORY), avv);
+                                elemm.SetAttibuteValues(new Solrovan.Attribute((uint)Solrovan.Attribute.CategoryDbId), avv);
                                 elemm.Type = MdbType;
 
                                 if (has_dig)
@@ -153,28 +153,28 @@ namespace ImportFromSynadyn
                                     // as a sample count: 441000 samples at 44100 Hz give 10000 ms,
                                     // and msStopOffset 500 leaves 9500.
                                     int lStop = SamplesToMilliseconds(m.Playtime, m.SamplingFrequency) - msStopOffset;
-                                    m.SetMark(Markup.LabelId.MLID_START, MillisecondsToSamples(msStartOffset, m.SamplingFrequency));
-                                    m.SetMark(Markup.LabelId.MLID_STOP, MillisecondsToSamples(msStopOffset, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_ROLL_IN, MillisecondsToSamples(msStartOffset, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_ROLL_OUT, MillisecondsToSamples(msStopOffset, m.SamplingFrequency));
                                     // Start-side marks are made relative to msStartOffset.
                                     // msLevelStart 3000 with offset 1000 at 44100 Hz gives 2000
                                     // ms, which is 88200 samples.
-                                    m.SetMark(Markup.LabelId.MLID_SEGUE_START, MillisecondsToSamples(msLevelStart - msStartOffset, m.SamplingFrequency));
-                                    m.SetMark(Markup.LabelId.MLID_SEGUE_END, MillisecondsToSamples(lStop - msLevelStop, m.SamplingFrequency));
-                                    m.SetMark(Markup.LabelId.MLID_V_ON, MillisecondsToSamples(msVocalStart - msStartOffset, m.SamplingFrequency));
-                                    m.SetMark(Markup.LabelId.MLID_V_OFF, MillisecondsToSamples(lStop - msVocalEnd, m.SamplingFrequency));
-                                    m.SetMark(Markup.LabelId.MLID_INTRO, MillisecondsToSamples(msIntro - msStartOffset, m.SamplingFrequency));
-                                    m.SetMark(Markup.LabelId.MLID_HOOK, MillisecondsToSamples(lStop - msOutro, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_FADE_IN, MillisecondsToSamples(msLevelStart - msStartOffset, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_FADE_OUT, MillisecondsToSamples(lStop - msLevelStop, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_INTRO_2, MillisecondsToSamples(msVocalStart - msStartOffset, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_INTRO_3, MillisecondsToSamples(lStop - msVocalEnd, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_INTRO_1, MillisecondsToSamples(msIntro - msStartOffset, m.SamplingFrequency));
+                                    m.SetMark(Markup.LabelId.ID_OUTRO, MillisecondsToSamples(lStop - msOutro, m.SamplingFrequency));
                                     elemm.CurrentMarkup = m;
                                 }
 
                                 if (MdbEngine.MdbInsert(elemm) == null)
                                 {
-                                    DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", string.Format("inserting the element from file {0} in the database failed.", media_filename), EVT_LOG_TYPE.EVT_CODE_DBG_EXCEPTION);
+                                    DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", string.Format("inserting the element from file {0} in the database failed.", media_filename), EVT_LOG_TYPE.DL_ERROR);
                                 }
                             }
                             catch (Exception e)
                             {
-                                DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", e.ToString(), EVT_LOG_TYPE.EVT_CODE_DBG_EXCEPTION);
+                                DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", e.ToString(), EVT_LOG_TYPE.DL_ERROR);
                             }
                             finally
                             {

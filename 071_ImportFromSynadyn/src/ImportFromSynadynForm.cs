@@ -1,4 +1,5 @@
 using Solrovan;
+using Solrovan.Sys;
 using System;
 using System.Collections.Generic;
 using System.Data.Odbc;
@@ -22,19 +23,19 @@ namespace ImportFromSynadyn
             {
                 switch (mt)
                 {
-                    case MediaType.COMMERCIAL:
+                    case MediaType.MT_COMMERCIALS:
                         dataSource.Add(new KeyValuePair<MediaType, string>(mt, Properties.Resources.txt_Commercials));
                         break;
-                    case MediaType.JINGLE:
+                    case MediaType.MT_JINGLES:
                         dataSource.Add(new KeyValuePair<MediaType, string>(mt, Properties.Resources.txt_Jingles));
                         break;
-                    case MediaType.MUSIC:
+                    case MediaType.MT_MUSIC:
                         dataSource.Add(new KeyValuePair<MediaType, string>(mt, Properties.Resources.txt_Music));
                         break;
-                    case MediaType.PROMO:
+                    case MediaType.MT_PROMOS:
                         dataSource.Add(new KeyValuePair<MediaType, string>(mt, Properties.Resources.txt_Broadcasts));
                         break;
-                    case MediaType.NEWS:
+                    case MediaType.MT_NEWS:
                         dataSource.Add(new KeyValuePair<MediaType, string>(mt, Properties.Resources.txt_News));
                         break;
                 }
@@ -152,7 +153,7 @@ namespace ImportFromSynadyn
             string[] full_cat_path = null;
             // The browser may change the media type as well. Only the first selected category path
             // is used.
-            if (MdbEngine.BrowseForDbCategories(Handle.ToInt32(), (MediaType)cmbMdbType.SelectedValue, ref media_type, out full_cat_path) && full_cat_path != null && full_cat_path.Length > 0)
+            if (MdbEngine.BrowseForDbCategories(Handle.ToInt32(), (MediaType)cmbMdbType.SelectedValue, ref media_type, ref full_cat_path) && full_cat_path != null && full_cat_path.Length > 0)
             {
                 cmbMdbType.SelectedValue = media_type;
                 txtCategory.Text = full_cat_path.First();
@@ -164,7 +165,7 @@ namespace ImportFromSynadyn
             // Cleared first, so any failure below leaves the genre list empty.
             cmbGenreAttribute.DataSource = null;
 
-            string connstr = Solrovan.Sys.MdbEngine.GetDbConnectionString(Solrovan.Sys.DB_STR_TYPE.csNative);
+            string connstr = Solrovan.Sys.MdbEngine.GetDbConnectionString(Solrovan.Sys.DB_STR_TYPE.DB_STR_TYPE_ODBC);
             OdbcConnection conn = null;
             try
             {

@@ -373,7 +373,7 @@ namespace Solrovan.Plugins
 			}
 			catch (Exception ex)
 			{
-				DebugLog.DoDbgLog("MAIN", this.PageId, ex.ToString(), EVT_LOG_TYPE.ELT_ERROR);
+				DebugLog.DoDbgLog("MAIN", this.PageId, ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 				return false;
 			}
 		}

@@ -1,7 +1,8 @@
 // Stand-in for Microsoft.Office.Interop.Excel, the COM interop assembly of Microsoft Excel.
 // Excel is an outside program that is not installed here and no package registry serves its interop
 // assembly, so this holds only the members that 028_Solrovan's plan export (PlanGrid/Excel/Export.cs,
-// PlanData.ExportToExcel) calls. Creating the Application fails as it does on a machine without
+// PlanData.ExportToExcel) and 021's export to the announce composer call; as in the embedded interop
+// types, the indexers of cells and sheets are dynamic. Creating the Application fails as it does on a machine without
 // Excel, and the export then reports that Excel is not installed.
 using System.Runtime.InteropServices;
 
@@ -17,6 +18,8 @@ namespace Microsoft.Office.Interop.Excel
 
         public Workbooks Workbooks { get; private set; }
         public bool Visible { get; set; }
+        public int SheetsInNewWorkbook { get; set; }
+        public bool DisplayAlerts { get; set; }
         public Window ActiveWindow { get; private set; }
         public void Quit() { }
     }
@@ -24,6 +27,8 @@ namespace Microsoft.Office.Interop.Excel
     public interface Workbooks
     {
         Workbook Add(object Template);
+        Workbook Open(string Filename);
+        void Close();
     }
 
     public interface Workbook
@@ -35,12 +40,13 @@ namespace Microsoft.Office.Interop.Excel
             object TextVisualLayout, object Local);
         void Save();
         void Activate();
-        void Close(object SaveChanges, object Filename, object RouteWorkbook);
+        void Close(object SaveChanges = null, object Filename = null, object RouteWorkbook = null);
     }
 
     public interface Sheets
     {
         object Add(object Before, object After, object Count, object Type);
+        dynamic this[object Index] { get; }
     }
 
     public interface Worksheet
@@ -53,7 +59,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public interface Range
     {
-        Range this[object RowIndex, object ColumnIndex] { get; }
+        dynamic this[object RowIndex, object ColumnIndex] { get; set; }
         Range EntireColumn { get; }
         Range EntireRow { get; }
         object ColumnWidth { get; set; }
@@ -61,6 +67,7 @@ namespace Microsoft.Office.Interop.Excel
         object HorizontalAlignment { get; set; }
         object VerticalAlignment { get; set; }
         object Value2 { get; set; }
+        object NumberFormat { get; set; }
         object Style { get; set; }
         Borders Borders { get; }
         Font Font { get; }
@@ -106,6 +113,6 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlVAlign { xlVAlignCenter }
     public enum Constants { xlBoth }
     public enum XlWBATemplate { xlWBATWorksheet }
-    public enum XlFileFormat { xlXMLSpreadsheet }
+    public enum XlFileFormat { xlXMLSpreadsheet, xlExcel8 }
     public enum XlSaveAsAccessMode { xlNoChange }
 }

@@ -27,7 +27,8 @@ namespace SolrovanEngine
         public bool BrowseForDbItems(int gui_owner_hwnd, MediaType type, ref int[] dst_array) { return false; }
         public bool BrowseForDbCategories(int gui_owner_hwnd, MediaType default_type, ref MediaType selected_type, ref string[] dst_array) { return false; }
         public bool BrowseForDbCategories(int gui_owner_hwnd, BrowseDbFlags flags, MediaType default_type, ref MediaType selected_type, string[] default_array, ref string[] dst_array) { return false; }
-        public bool EditMediaElemProp(int gui_owner_hwnd, IMediaElem elem) { return false; }
+        // The element properties dialog takes the element as it is, as when the user presses OK without changes.
+        public bool EditMediaElemProp(int gui_owner_hwnd, IMediaElem elem) { return true; }
 
         /// <summary>There is no database, so no connection string.</summary>
         public string GetDbConnectionString(DB_STR_TYPE db_str_type) { return ""; }

@@ -10,8 +10,6 @@ using D3API.Common.UICommand;
 using Solrovan;
 using Solrovan.AirSchedule;
 using Solrovan.Actions;
-using Solrovan.Extenders;
-using Solrovan.Extending.AD.Attributes;
 using Solrovan.Plugins.AnnounceComposerIntegration.Properties;
 using Solrovan.Sys;
 using Solrovan.UICommands;
@@ -59,7 +57,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 
 					// Проверяем, не удален ли блок, в котором находился выделенный элемент.
 					right_block = schedule.Blocks.Cast<IScheduleBlockEditable>()
-										 .FirstOrDefault(x => x.FileName.Equals(block_uid, StringComparison.InvariantCultureIgnoreCase));
+										 .FirstOrDefault(x => ((IScheduleBlock)x).FileName.Equals(block_uid, StringComparison.InvariantCultureIgnoreCase));
 
 					if (right_block == null)
 					{
@@ -85,7 +83,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 			}
 			catch (Exception ex)
 			{
-				DebugLog.DoDbgLog("MAIN", "OpenAddAnnounceAction", ex.ToString(), EVT_LOG_TYPE.System_Error);
+				DebugLog.DoDbgLog("MAIN", "OpenAddAnnounceAction", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 			}
 		}
 
@@ -99,7 +97,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 				{
 					// Only separator elements of type recorded material are counted, the same pair
 					// of values GetNewAnnounce assigns and the export filters on.
-					if (!((elem.PhonoType == PhonoTypes.TC_SEPARATOR)
+					if (!((elem.PhonoType == PhonoTypes.PTYPE_PLACEHOLDER)
 						&& (elem.Type == MediaType.MT_RECORDED_MATERIAL)))
 						continue;
 
@@ -129,7 +127,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 		private static IMediaElem GetNewAnnounce(int sequence_number)
 		{
 			IMediaElem announce = SolrovanEnvironment.MdbEngineImpl.CreateNewMediaElem();
-			announce.PhonoType = PhonoTypes.TC_SEPARATOR;
+			announce.PhonoType = PhonoTypes.PTYPE_PLACEHOLDER;
 			announce.Type = MediaType.MT_RECORDED_MATERIAL;
 			announce.Name = String.Format(Properties.Resources.AnnounceText, sequence_number);
 
@@ -243,7 +241,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 					{
 						foreach (IMediaElem elem in block.Elements)
 						{
-							if (elem.PhonoType == PhonoTypes.TC_SEPARATOR && elem.Type == MediaType.MT_RECORDED_MATERIAL)
+							if (elem.PhonoType == PhonoTypes.PTYPE_PLACEHOLDER && elem.Type == MediaType.MT_RECORDED_MATERIAL)
 							{
 								Range temp_range = excel_cells[row, 2]; //B
 								// The start time is taken as milliseconds and added to a fixed
@@ -303,7 +301,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 			catch(Exception ex)
 			{
 				MessageBox.Show(@"Произошла ошибка при экспорте в компоновщик. Попробуйте еще раз.", "Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-				DebugLog.DoDbgLog("MAIN", "OpenComposerXlsExportAction", ex.ToString(), EVT_LOG_TYPE.System_Error);
+				DebugLog.DoDbgLog("MAIN", "OpenComposerXlsExportAction", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 			}
 		}
 
@@ -373,7 +371,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 			return _actions ?? (_actions = new List<IAction>
 			                                                             {
 			                                                             	new OpenAddAnnounceAction(),
-			                                                             	new OpenComposerXlsExportAction(((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.Ontology))
+			                                                             	new OpenComposerXlsExportAction(((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.PluginPersonal))
 			                                                             });
 		}
 

@@ -89,7 +89,7 @@ namespace ImportFromSoundEmpire.Extenders
                 var ips = ExtenderSite as IPluginSitePersist;
                 if (ips != null)
                 {
-                    settings_set_root = ips.GetSettingsNode(SettingsScope.CurrentUser);
+                    settings_set_root = ips.GetSettingsNode(SettingsScope.PluginPersonal);
                 }
 
                 var tab_form = new ImportFromSoundEmpireForm(settings_set_root);

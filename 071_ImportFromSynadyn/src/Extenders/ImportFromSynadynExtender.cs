@@ -103,7 +103,7 @@ namespace ImportFromSynadyn.Extenders
             }
             catch (Exception ex)
             {
-                Solrovan.Sys.DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", ex.ToString(), Solrovan.Sys.EVT_LOG_TYPE.EVT_CODE_DBG_EXCEPTION);
+                Solrovan.Sys.DebugLog.DoDbgLog("MAIN", "ImportFromSynadyn", ex.ToString(), Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
             }
         }
 

@@ -7,8 +7,8 @@ using System.Data.SqlClient;
 
 namespace Solrovan.Plugins.Extenders
 {
-	[DependsFromAttribute(typeof(MdbHistoryViewer))]
-	[ExtenderAttribute("Mdb.DeletedItemsContextMenu")]
+	[DependsFrom(typeof(MdbHistoryViewer))]
+	[Extender("Mdb.DeletedItemsContextMenu")]
 	public class DeletedMenuExtender : IBasePlugin, IActionExtender
 	{
 		IPluginSite PluginSite;
@@ -133,7 +133,7 @@ namespace Solrovan.Plugins.Extenders
 			}
 			catch (Exception ex)
 			{
-				DebugLog.DoDbgLog("MAIN", "Mdb.DeletedItemsContextMenu", ex.ToString(), EVT_LOG_TYPE.ELT_ERROR);
+				DebugLog.DoDbgLog("MAIN", "Mdb.DeletedItemsContextMenu", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 				return false;
 			}
 		}
@@ -149,7 +149,7 @@ namespace Solrovan.Plugins.Extenders
 			}
 			catch (Exception ex)
 			{
-				DebugLog.DoDbgLog("MAIN", "Mdb.DeletedItemsContextMenu", ex.ToString(), EVT_LOG_TYPE.ELT_ERROR);
+				DebugLog.DoDbgLog("MAIN", "Mdb.DeletedItemsContextMenu", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 			}
 			finally
 			{
@@ -169,7 +169,7 @@ namespace Solrovan.Plugins.Extenders
 			try
 			{
 				MdbHistoryForm HistoryForm = new MdbHistoryForm();
-				var dbConnectionString = MdbEngine.GetDbConnectionString(DB_STR_TYPE.Access_PH);
+				var dbConnectionString = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
 				// The finally block still runs DbDisconnection on this early return.
 				if (!this.DbConnection(dbConnectionString))
 				{
@@ -185,7 +185,7 @@ namespace Solrovan.Plugins.Extenders
 			}
 			catch (Exception ex)
 			{
-				DebugLog.DoDbgLog("MAIN", "Mdb.DeletedItemsContextMenu", ex.ToString(), EVT_LOG_TYPE.ELT_ERROR);
+				DebugLog.DoDbgLog("MAIN", "Mdb.DeletedItemsContextMenu", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
 			}
 			finally
 			{
