@@ -36,6 +36,7 @@ namespace StationHost
             { "MediaElemFields", typeof(IExtPropertyProvider) },
             { "Schedule.ItemContextMenu", typeof(IActionExtender) },
             { "Mdb.ItemContextMenu", typeof(IActionExtender) },
+            { "Mdb.DeletedItemsContextMenu", typeof(IActionExtender) },
             { "ScheduleEditorExtender", typeof(IActionExtender) },
             { "BlockHandlerPropertyEditorExtender", typeof(IPropertyWnd) },
             { "DbImportPOP3Preprocessors", typeof(IDbImportPreprocessor) },

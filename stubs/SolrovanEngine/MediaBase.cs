@@ -1,6 +1,6 @@
 // Stand-in for the native engine's media database (behind IMdbEngine). The native engine and its
 // SQL database are not in the tree: the media elements are read from the sample engine file and
-// kept in memory; its dialogs and SQL requests are not there.
+// kept in memory; its dialogs are not there, and of its requests only the element filter of the plug-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,9 +35,37 @@ namespace SolrovanEngine
 
         public IMediaElem CreateNewMediaElem() { return new MediaElem { Name = "", FileName = "", IdNumber = "" }; }
 
+        /// <summary>
+        /// The element of an audio file: its sampling frequency and number of samples are read from
+        /// the header of a WAV file (other files get an empty markup).
+        /// </summary>
         public IMediaElem CreateMediaElemFromFile(string file_name)
         {
-            return new MediaElem { Name = System.IO.Path.GetFileNameWithoutExtension(file_name), FileName = file_name, IdNumber = "" };
+            var markup = new Markup();
+            using (var reader = new System.IO.BinaryReader(System.IO.File.OpenRead(file_name)))
+                if (reader.BaseStream.Length >= 12 && new string(reader.ReadChars(4)) == "RIFF" && reader.ReadInt32() > 0 && new string(reader.ReadChars(4)) == "WAVE")
+                {
+                    int block_align = 0;
+                    while (reader.BaseStream.Length - reader.BaseStream.Position >= 8)
+                    {
+                        string id = new string(reader.ReadChars(4));
+                        int size = reader.ReadInt32();
+                        long next = reader.BaseStream.Position + size + (size & 1);
+                        if (id == "fmt ")
+                        {
+                            reader.ReadInt16();
+                            reader.ReadInt16();
+                            markup.SamplingFrequency = reader.ReadInt32();
+                            reader.ReadInt32();
+                            block_align = reader.ReadInt16();
+                        }
+                        else if (id == "data" && block_align > 0)
+                            markup.SmplTotalSize = size / block_align;
+                        reader.BaseStream.Position = next;
+                    }
+                }
+            int size_ms = markup.SamplingFrequency > 0 ? (int)(markup.SmplTotalSize * 1000L / markup.SamplingFrequency) : 0;
+            return new MediaElem { Name = System.IO.Path.GetFileNameWithoutExtension(file_name), FileName = file_name, IdNumber = "", CurrentMarkup = markup, PlanSize = size_ms };
         }
 
         public IMediaElem MdbGetById(uint id) { return FindElemByDbId(id); }
@@ -72,7 +100,32 @@ namespace SolrovanEngine
         }
 
         public List<uint> GetIdsByRequest(string req) { throw new NotSupportedException("SQL requests need the media database, which is not in this build"); }
-        public List<IMediaElem> GetMediaElemsByRequest(string req) { throw new NotSupportedException("SQL requests need the media database, which is not in this build"); }
+        /// <summary>
+        /// The engine's element filter as plug-ins write it: "where " and clauses joined by " or ",
+        /// each a list of "[[PH]].Field=value" and "[[ATTRIB_VALS]].Field=value" joined by " and ".
+        /// Fields: PH RemoteCmd, Type, DbId; ATTRIB_VALS Name (a category value), Type (the media type).
+        /// </summary>
+        public List<IMediaElem> GetMediaElemsByRequest(string req)
+        {
+            var cond = new System.Text.RegularExpressions.Regex(@"\[\[(PH|ATTRIB_VALS)\]\]\.(\w+)\s*=\s*('(?:[^']|'')*'|-?\d+)");
+            string body = req.Trim();
+            if (body.StartsWith("where ", StringComparison.OrdinalIgnoreCase)) body = body.Substring(6);
+            var clauses = System.Text.RegularExpressions.Regex.Split(body, @"\)\s+or\s+\(", System.Text.RegularExpressions.RegexOptions.IgnoreCase)
+                .Select(c => cond.Matches(c).Cast<System.Text.RegularExpressions.Match>().Select(m => new[] { m.Groups[1].Value + "." + m.Groups[2].Value, m.Groups[3].Value.Trim('\'').Replace("''", "'") }).ToList()).ToList();
+            Func<MediaElem, string[], bool> holds = (e, c) =>
+            {
+                switch (c[0])
+                {
+                    case "PH.RemoteCmd": return e.RemoteCmd == uint.Parse(c[1]);
+                    case "PH.DbId": return e.DbId == uint.Parse(c[1]);
+                    case "PH.Type": case "ATTRIB_VALS.Type": return (int)e.Type == int.Parse(c[1]);
+                    case "ATTRIB_VALS.Name": return e.Category != null && e.Category.Any(v => v.Name == c[1]);
+                    default: throw new NotSupportedException("No field " + c[0] + " in the engine's requests");
+                }
+            };
+            lock (_elems)
+                return _elems.Values.Where(e => clauses.Any(c => c.Count > 0 && c.All(x => holds(e, x)))).Select(e => (IMediaElem)e.Clone()).ToList();
+        }
 
         public IList<DbAttributeInfo> GetAttributes()
         {

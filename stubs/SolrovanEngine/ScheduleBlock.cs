@@ -28,7 +28,8 @@ namespace SolrovanEngine
         public int DeltaTimeMin { get; set; }
         public int DeltaTimeMax { get; set; }
         public int Size { get; set; }
-        public int RealSize { get; set; }
+        /// <summary>The engine counts it from the plan sizes of the elements.</summary>
+        public int RealSize { get { return _elements.Sum(e => e.PlanSize); } set { } }
         public string Name { get; set; }
         public string Comment { get; set; }
         public string Description { get; set; }

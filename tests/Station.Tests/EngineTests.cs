@@ -21,7 +21,7 @@ namespace Station.Tests
         [Fact]
         public void Schedule_manager_opens_a_schedule_of_the_sample_engine_file()
         {
-            IScheduleFolder folder = ScheduleManager.GetScheduleFolders(false).Single();
+            IScheduleFolder folder = ScheduleManager.GetScheduleFolders(false).Single(f => f.Name == "Main");
             using (ISchedule sch = folder.OpenSchedule(SampleDay))
             {
                 var blocks = sch.Blocks.Cast<IScheduleBlock>().ToList();
