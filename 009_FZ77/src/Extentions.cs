@@ -111,7 +111,7 @@ namespace FZ77
         public static WaveFormat AsWaveFormat(this IDmAudioFormat audioFormat)
         {
             // Float samples need the IEEE float format; other types are treated as integer PCM.
-            if(audioFormat.SampleType == AudioSampleTypes.ASAMPLE_FLOAT32)
+            if(audioFormat.SampleType == AudioSampleTypes.Float)
             {
                 return WaveFormat.CreateIeeeFloatWaveFormat(audioFormat.SamplesPerSec, audioFormat.Channels);
             }
@@ -132,7 +132,7 @@ namespace FZ77
             {
                 var stream = sampleSrc.Streams[streamIndex];
                 var unmanagedFormat = stream.Format;
-                if (stream.Format.Type == EDmType.DMT_Audio)
+                if (stream.Format.Type == EDmType.Audio)
                 {
                     return (IDmAudioFormat)unmanagedFormat;
                 }

@@ -5,10 +5,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Solrovan;
 using Solrovan.Sys;
-using D23Provider;
-using Solrovan.Prm;
 using Solrovan.Plugins;
-using Solrovan.SolrovanEnvironment;
+using static Solrovan.SolrovanEnvironment;
 using FZ77.Properties;
 using TaskProgressIndication.Model;
 using TaskProgressIndication;
@@ -123,7 +121,7 @@ namespace FZ77
             ReportCreator = new ReportCreator(Schedule, r);
             ReportCreator.OnCancel += () => this.Invoke(new Action(() => EndProcess()));
             ReportCreator.OnError += (e) => this.Invoke(new Action(() => {
-                DebugLog.DoDbgLog("MAIN", "FZ77", e.ToString(), EVT_LOG_TYPE.ADV_SEVERE);
+                DebugLog.DoDbgLog("MAIN", "FZ77", e.ToString(), EVT_LOG_TYPE.DL_ERROR);
                 MessageBox.Show(this, e.Message, Resources.ReportError, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 EndProcess();
             }));

@@ -1,10 +1,9 @@
 using Solrovan;
-using D23Provider;
 using TaskProgressIndication.Model;
 using System.Windows.Forms;
 using ClosedXML.Excel;
 using Solrovan.Sys;
-using Solrovan.SolrovanEnvironment;
+using static Solrovan.SolrovanEnvironment;
 using FZ77.Properties;
 using Solrovan.Plugins;
 using TaskProgressIndication;

@@ -37,10 +37,10 @@ namespace FZ77
         private void LogError(string message)
         {
             errorList.Add(message);
-            LogMessage(message, EVT_LOG_TYPE.LOG_ERROR);
+            LogMessage(message, EVT_LOG_TYPE.DL_ERROR);
         }
 
-        private void LogMessage(string message, EVT_LOG_TYPE evtLogType=EVT_LOG_TYPE.LOG_NONE)
+        private void LogMessage(string message, EVT_LOG_TYPE evtLogType=EVT_LOG_TYPE.DL_NONE)
         {
             var logFilePath = Path.Combine(Settings.OutputFolderPath, "log.txt");
             new FileInfo(logFilePath).Directory.Create();
@@ -437,7 +437,7 @@ namespace FZ77
                 // to the second.
                 OutputFolderPath = Path.Combine(Settings.OutputFolderPath, Schedule.Name + " - " + DateTime.Now.ToString("yyyyMMddHHmmss"));
 
-                LogMessage(string.Format(Properties.Resources.ProcessStart, Schedule.Name, OutputFolderPath), EVT_LOG_TYPE.LOG_NONE);
+                LogMessage(string.Format(Properties.Resources.ProcessStart, Schedule.Name, OutputFolderPath), EVT_LOG_TYPE.DL_NONE);
                 var time = DateTime.Now;
                 
                 progress.Title = "Чтение расписаний";
@@ -513,7 +513,7 @@ namespace FZ77
                             // every temp file.
                             convertedElements.Clear();
 
-                            LogMessage(string.Format(Properties.Resources.ProcessComplete, (DateTime.Now - time).ToString("hh\\:mm\\:ss")), EVT_LOG_TYPE.LOG_NONE);
+                            LogMessage(string.Format(Properties.Resources.ProcessComplete, (DateTime.Now - time).ToString("hh\\:mm\\:ss")), EVT_LOG_TYPE.DL_NONE);
                             if (OnComplete != null)
                                 OnComplete();
                         }

@@ -47,7 +47,7 @@ namespace FZ77
         private static IValueContainerEditable GetContainer(IPluginSite site)
         {
             return
-                ((IPluginSitePersist)site).GetSettingsNode(SettingsScope.SS_USER) as IValueContainerEditable;
+                ((IPluginSitePersist)site).GetSettingsNode(SettingsScope.PluginPersonal) as IValueContainerEditable;
         }
 
         public static ReportSettings Load(string scheduleName, IPluginSite pluginSite)

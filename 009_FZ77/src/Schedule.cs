@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using FZ77.Properties;
 
 using Solrovan;
-using Solrovan.Database;
 using Solrovan.AirSchedule;
-using Solrovan.SolrovanEnvironment;
+using static Solrovan.SolrovanEnvironment;
 
 using TaskProgressIndication;
 

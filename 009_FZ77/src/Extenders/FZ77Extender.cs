@@ -2,7 +2,6 @@ using Solrovan;
 using Solrovan.Actions;
 using Solrovan.Helpers;
 using Solrovan.Plugins;
-using NetHelpers.Images;
 using FZ77.Properties;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,7 +118,7 @@ namespace FZ77.Extenders
                 !SolrovanEnvironment.MdbEngineImpl.IsConnected)
             {
                 DebugLog.DoDbgLog("MAIN", Title,
-                    Resources.DbShouldBeEnabled, EVT_LOG_TYPE.EVT_Warning);
+                    Resources.DbShouldBeEnabled, EVT_LOG_TYPE.DL_WARN);
                 return;
             }
 
@@ -131,7 +130,7 @@ namespace FZ77.Extenders
             }
             catch (Exception e)
             {
-                DebugLog.DoDbgLog("MAIN", Title, e.ToString(), EVT_LOG_TYPE.EVT_Error);
+                DebugLog.DoDbgLog("MAIN", Title, e.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
