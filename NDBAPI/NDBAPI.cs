@@ -4,9 +4,9 @@ using D3Model;
 namespace NDBAPI
 {
     /// <summary>
-    /// The links between media items and the search of the items they link to.
+    /// The links between media items, the search of the items they link to, and the link types.
     /// </summary>
-    public interface IMdbEngine
+    public interface IMdbEngine : IMdbLinkTypeOperations
     {
         IDbLink[] GetLinkedMediaItems(IDbItem source_item);
         void UpdateLinkedMediaItems(IDbItem source_item, IEnumerable<IDbLink> linked_items);

@@ -100,14 +100,23 @@ namespace StationHost
 
         /// <summary>
         /// All named assemblies are searched for extenders before the kernel plug-ins are created;
-        /// a plug-in that fails to start, or that the licence check refuses, is logged and left out.
+        /// an assembly whose types do not load, and a plug-in that fails to start or that the
+        /// licence check refuses, is logged and left out.
         /// </summary>
         public void Start()
         {
             MainThreadContext = SynchronizationContext.Current;
             SetEnvironment();
             foreach (string name in _config.Assemblies)
-                PluginManager.SearchForExtentions(Assembly.Load(name));
+                try
+                {
+                    PluginManager.SearchForExtentions(Assembly.Load(name));
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    // Under Mono the types of an assembly that use WPF do not load.
+                    DebugLog.DoDbgLog("MAIN", "Station", "Assembly " + name + " not searched for extenders: " + ex.LoaderExceptions[0].Message, EVT_LOG_TYPE.DL_WARN);
+                }
             foreach (PluginEntry entry in _config.Plugins)
                 PluginManager.SearchForExtentions(Assembly.Load(entry.Assembly));
             KernelPlugins = Points["KernelPlugins"].CreateInstance("Kernel");

@@ -67,7 +67,7 @@ namespace ImagePane.Plugin
 			else
 			{
 				var msg = $"{ImagePaneProperty}: wpfControlViewModel not be a null when called method GuiToObject";
-				DebugLog.DoDbgLog(ImagePaneProperty, @"GuiToObject", msg, EVT_LOG_TYPE.LOG_TYPE_WARNING);
+				DebugLog.DoDbgLog(ImagePaneProperty, @"GuiToObject", msg, EVT_LOG_TYPE.DL_WARN);
 			}
 
 			return true;
@@ -82,7 +82,7 @@ namespace ImagePane.Plugin
 			if (!MediaElemHelper.TryValidateMediaItem(object_to_edit, out var item) || _wpfControlViewModel == null)
 			{
 				var msg1 = $"{ImagePaneProperty}: ViewModel or object_to_edit not be a null when called method ObjectToGui";
-				DebugLog.DoDbgLog(ImagePaneProperty, @"ObjectToGui", msg1, EVT_LOG_TYPE.LOG_TYPE_ERROR);
+				DebugLog.DoDbgLog(ImagePaneProperty, @"ObjectToGui", msg1, EVT_LOG_TYPE.DL_ERROR);
 				return;
 			}
 
@@ -110,7 +110,7 @@ namespace ImagePane.Plugin
 			{
 				if (_configurationContainer == null)
 				{
-					var settingsNode = ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.Computer) as IValueContainerEditable;
+					var settingsNode = ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.PluginShared) as IValueContainerEditable;
 					if ((_configurationContainer = settingsNode.FindNode(ImagePaneProperty)) == null)
 					{
 						_configurationContainer = settingsNode.CreateNode(ImagePaneProperty, string.Empty);
@@ -135,7 +135,7 @@ namespace ImagePane.Plugin
 			if(_winformsControl != null || _wpfControlViewModel != null)
 			{
 				var msg = $"{ImagePaneProperty}: winform control or view model not closed before created new wfcontrol";
-				DebugLog.DoDbgLog(ImagePaneProperty, _createChildWndProp, msg, EVT_LOG_TYPE.LOG_TYPE_WARNING);
+				DebugLog.DoDbgLog(ImagePaneProperty, _createChildWndProp, msg, EVT_LOG_TYPE.DL_WARN);
 				DestroyWindow();
 			}
 
@@ -161,7 +161,7 @@ namespace ImagePane.Plugin
 				is_ok = false;
 				var exceptionOutput = ExceptionToStringExpander.GetExpandedException(ex);
 				var msg = $"{ImagePaneProperty}: Can not set parrent to child window";
-				DebugLog.DoDbgLog(ImagePaneProperty, _createChildWndProp, msg + exceptionOutput, EVT_LOG_TYPE.LOG_TYPE_ERROR);
+				DebugLog.DoDbgLog(ImagePaneProperty, _createChildWndProp, msg + exceptionOutput, EVT_LOG_TYPE.DL_ERROR);
 			}
 
 			return is_ok;
@@ -177,7 +177,7 @@ namespace ImagePane.Plugin
 			else
 			{
 				var msg = $"{ImagePaneProperty}: winforms control not created before set size";
-				DebugLog.DoDbgLog(ImagePaneProperty, @"SetWindowPosSize", msg, EVT_LOG_TYPE.LOG_TYPE_WARNING);
+				DebugLog.DoDbgLog(ImagePaneProperty, @"SetWindowPosSize", msg, EVT_LOG_TYPE.DL_WARN);
 			}
 		}
 

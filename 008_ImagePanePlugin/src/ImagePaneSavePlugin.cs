@@ -132,7 +132,7 @@ namespace ImagePane.Plugin
 				{
 					var exceptionOutput = ExceptionToStringExpander.GetExpandedException(ex);
 					DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, _saveExternal, exceptionOutput,
-						EVT_LOG_TYPE.LOG_TYPE_ERROR);
+						EVT_LOG_TYPE.DL_ERROR);
 				}
 
 				// Deleted entries leave the list even when the database removal failed.
@@ -160,14 +160,14 @@ namespace ImagePane.Plugin
 					{
 						var exceptionOutput = ExceptionToStringExpander.GetExpandedException(ex);
 						DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, _saveExternal, $"{ImagePanePlugin.ImagePaneProperty}: {exceptionOutput}",
-							EVT_LOG_TYPE.LOG_TYPE_ERROR);
+							EVT_LOG_TYPE.DL_ERROR);
 						item.State = MediaItemState.Faulted;
 					}
 
 					if (imageElem == null)
 					{
 						var msg = $"{ImagePanePlugin.ImagePaneProperty}: IMediaElem can not be a null";
-						DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, _saveExternal, msg, EVT_LOG_TYPE.LOG_TYPE_ERROR);
+						DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, _saveExternal, msg, EVT_LOG_TYPE.DL_ERROR);
 						item.State = MediaItemState.Faulted;
 					}
 					else
@@ -199,7 +199,7 @@ namespace ImagePane.Plugin
 			catch (Exception ex)
 			{
 				var exceptionOutput = ExceptionToStringExpander.GetExpandedException(ex);
-				DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, _saveExternal, exceptionOutput, EVT_LOG_TYPE.LOG_TYPE_ERROR);
+				DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, _saveExternal, exceptionOutput, EVT_LOG_TYPE.DL_ERROR);
 			}
 		}
 		#endregion

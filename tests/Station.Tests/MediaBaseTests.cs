@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using ImagePane.Plugin;
+using ImagePane.Plugin.Model;
 using ImportFromSoundEmpire;
 using Solrovan;
 using Solrovan.Actions;
@@ -47,6 +49,26 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Image_pane_puts_an_added_picture_into_the_media_base_when_the_item_is_saved()
+        {
+            IMediaElem item = MdbEngine.MdbInsert(MdbEngine.CreateMediaElemFromFile(WriteWav(Path.Combine(PluginJobsTests.TempFolder(), "song.wav"), 44100, 4410)));
+            string picture = Path.Combine(PluginJobsTests.TempFolder(), "cover.png");
+            File.WriteAllBytes(picture, new byte[16]);
+            var fields = BehindTheCheck.Extender<ImagePaneSavePlugin>("MediaElemFields", "MediaBase");
+            var pictures = (ImagePanePropertyInfo)fields.GetProperty(item, fields.Properties.First());
+            Assert.Empty(pictures.Items);
+            // As the page's view model hands the edited list back to the item.
+            pictures.Items.Add(new MediaItemWithState(new MediaItemLocal(picture), MediaItemState.Inserted));
+            fields.SetProperty(item, pictures, pictures);
+
+            fields.SaveExternal(item);
+
+            MediaItemWithState saved = pictures.Items.Single();
+            Assert.Equal(MediaItemState.NotChanged, saved.State);
+            Assert.Equal("cover", MdbEngine.MdbGetById(saved.DbItem.DbIdentity).Name);
+        }
+
+        [Fact]
         public void Synadyn_import_reads_audio_files_and_their_descriptions_into_the_media_base()
         {
             string dir = PluginJobsTests.TempFolder();
@@ -75,7 +97,7 @@ namespace Station.Tests
             return id;
         }
 
-        static void WriteWav(string path, int rate, int samples)
+        static string WriteWav(string path, int rate, int samples)
         {
             using (var w = new BinaryWriter(File.Create(path)))
             {
@@ -83,6 +105,7 @@ namespace Station.Tests
                 w.Write("fmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
                 w.Write("data".ToCharArray()); w.Write(samples * 2); w.Write(new byte[samples * 2]);
             }
+            return path;
         }
 
         [Fact]

@@ -41,14 +41,14 @@ namespace ImagePane.Plugin.Model
 			Count = 0;
 			if (!MediaElemHelper.IsDbItem(mediaElem)) return;
 
-			using (DebugLog.LogDuration(ImagePanePlugin.ImagePaneProperty, @"Performance", @"GetCountRelatedMediaItems")) {
+			using (DebugLog.LogDuration(ImagePanePlugin.ImagePaneProperty, @"Performance", @"GetCountRelatedMediaItems", EVT_LOG_TYPE.DL_TEXT, TimeSpan.Zero)) {
 				var item = new DbItem(mediaElem.DbId);
 				try {
 					Count = ImagePaneModel.DbEngine.GetCountRelatedMediaItems(new IDbItem[] { item });
 				}
 				catch (Exception ex) {
 					var exceptionOutput = ExceptionToStringExpander.GetExpandedException(ex);
-					DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, "ImagePaneCountPropertyInfo.SetCount", exceptionOutput, EVT_LOG_TYPE.LOG_TYPE_ERROR);
+					DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, "ImagePaneCountPropertyInfo.SetCount", exceptionOutput, EVT_LOG_TYPE.DL_ERROR);
 				}
 			}
 		}

@@ -2,6 +2,7 @@ using D3Model;
 using Solrovan.Sys;
 using NDB;
 using NDBAPI;
+using IMdbEngine = NDBAPI.IMdbEngine;
 
 namespace ImagePane.Plugin.Model
 {
@@ -30,7 +31,7 @@ namespace ImagePane.Plugin.Model
 				{
 					if (_dbEngine != null) return _dbEngine;
 
-					var connStr = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_REMOTE);
+					var connStr = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
 					if (string.IsNullOrEmpty(connStr))
 					{
 						_dbEngine = new BadMdbEngine();

@@ -49,7 +49,7 @@ namespace ImagePane.Plugin.Model
 			catch (Exception ex)
 			{
 				var exceptionOutput = ExceptionToStringExpander.GetExpandedException(ex);
-				DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, UIDProperty, exceptionOutput, EVT_LOG_TYPE.LOG_TYPE_ERROR);
+				DebugLog.DoDbgLog(ImagePanePlugin.ImagePaneProperty, UIDProperty, exceptionOutput, EVT_LOG_TYPE.DL_ERROR);
 			}
 			// A failed or empty query yields an empty list, never null, for database items.
 			if (mediaItems != null && mediaItems.Any())
