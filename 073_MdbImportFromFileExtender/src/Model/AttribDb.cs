@@ -162,7 +162,7 @@ namespace MdbImportFromFileExtender.Model
 	    }
     }
 
-	public class AttributeWithType : Attribute
+	public class AttributeWithType : Solrovan.Attribute
 	{
 		public MediaType MType { get; private set; }
 

@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Controls;
 using Solrovan;
 using Solrovan.Sys;
-using Solrovan.Utilities.Internal;
 using MdbImportFromFileExtender.ViewModels;
 
 namespace MdbImportFromFileExtender.Model
@@ -146,7 +145,7 @@ namespace MdbImportFromFileExtender.Model
 					if (attribDb != null)
 					{
 						var allUserAttrs = attribDb.GetUserAttributes();
-						var elemAttrs = allUserAttrs.Where(c => attrMap.Any(map => map.Key == c.Name && (defaultMediaType == c.MType || c.MType == MediaType.AUX))).ToList();
+						var elemAttrs = allUserAttrs.Where(c => attrMap.Any(map => map.Key == c.Name && (defaultMediaType == c.MType || c.MType == MediaType.MID_MEDIATYPE_ANY))).ToList();
 
 						foreach (var att in elemAttrs)
 						{

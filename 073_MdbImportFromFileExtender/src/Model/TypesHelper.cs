@@ -104,15 +104,15 @@ namespace MdbImportFromFileExtender.Model
 		{
 			switch (type)
 			{
-				case MediaType.COMMERCIAL:
+				case MediaType.MT_COMMERCIALS:
 					return Resources.MT_COMMERCIALS;
-				case MediaType.JINGLE:
+				case MediaType.MT_JINGLES:
 					return Resources.MT_JINGLES;
-				case MediaType.MUSIC:
+				case MediaType.MT_MUSIC:
 					return Resources.MT_MUSIC;
-				case MediaType.NEWS:
+				case MediaType.MT_NEWS:
 					return Resources.MT_NEWS;
- 				case MediaType.PROGRAM:
+ 				case MediaType.MT_RECORDED_MATERIAL:
 					return Resources.MT_PROGRAM;
 			}
 			// AUX and any other type with no case here get an empty display name.

@@ -3,11 +3,7 @@ using System.Windows;
 using System.Collections.Generic;
 using System.Text;
 using Solrovan;
-using Solrovan.Extensions;
-using Solrovan.Core;
 using Solrovan.Sys;
-using Solrovan.Extensions.Implementation;
-using Solrovan.Core.Implementation;
 using MdbImportFromFileExtender.Model;
 
 namespace MdbImportFromFileExtender.ViewModels

@@ -102,7 +102,7 @@ namespace MdbImportFromFileExtender.ViewModels
         {
             try
             {
-                return MdbEngine.GetDbConnectionString(DB_STR_TYPE.WithTransaction);
+                return MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
             }
             catch (Exception ex)
             {
