@@ -67,7 +67,7 @@ namespace RemoteIssueCreator.ViewModels
 			_issueManager		= new RemoteIssueManager();
 			_issueManager.Initialize(service_uri);
 
-			AppModel.DebugLog?.Log(@"IssuesViewModel created");
+			AppModel.DebugLog?.Log(@"IssuesViewModel created", string.Empty);
 
 			// авто-вход можно выполнить только, если есть кеширование - т.к. нужен пароль
 			if(!_issueManager.Logged)
