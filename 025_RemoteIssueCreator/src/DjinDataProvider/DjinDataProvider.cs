@@ -146,7 +146,8 @@ namespace RemoteIssueCreator.DjinDataProvider
         }
 
         /// <summary>
-        /// A zip archive of the files of the map in the temporary folder, named file_name; null when
+        /// A zip archive of the files of the map in the temporary folder, named file_name (an earlier
+        /// archive of that name is replaced); null when
         /// the map is empty. With the speed limit the files are read in pieces with pauses, so the
         /// disks of a station on air are not held up.
         /// </summary>
@@ -155,6 +156,7 @@ namespace RemoteIssueCreator.DjinDataProvider
             if (map == null || map.Count == 0)
                 return null;
             string path = Path.Combine(Path.GetTempPath(), file_name);
+            File.Delete(path);
             using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
                 foreach (KeyValuePair<string, string> entry in map)
                     using (Stream source = new FileStream(entry.Value, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
