@@ -132,9 +132,9 @@ namespace Solrovan.Sys
             _log.DoDbgLog(_stream, subj, string.Format(body_fmt, args), type);
         }
 
-        public void Log(string subj, string body_fmt, params object[] args) { Write(EVT_LOG_TYPE.DL_NONE, subj, body_fmt, args); }
+        public void Log(string subj, string body_fmt = "", params object[] args) { Write(EVT_LOG_TYPE.DL_NONE, subj, body_fmt, args); }
         public void Info(string subj, string body_fmt, params object[] args) { Write(EVT_LOG_TYPE.DL_TEXT, subj, body_fmt, args); }
-        public void Warning(string subj, string body_fmt, params object[] args) { Write(EVT_LOG_TYPE.DL_WARN, subj, body_fmt, args); }
+        public void Warning(string subj, string body_fmt = "", params object[] args) { Write(EVT_LOG_TYPE.DL_WARN, subj, body_fmt, args); }
         public void Error(string subj, string body_fmt, params object[] args) { Write(EVT_LOG_TYPE.DL_ERROR, subj, body_fmt, args); }
     }
 }
