@@ -64,7 +64,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.FastManagers
 			AppModel.Init(() => new BroadcastModelManager(BroadcastDbContextFactory.Build, new GenericModelCache()));
 
 			
-			string connection_string = MdbEngine.GetDbConnectionString(DB_STR_TYPE.CONFIG_DATABASE);
+			string connection_string = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
 			_cachedDataProvider = new BroadcastCachedDataProvider(connection_string);
 			// Re-raises cache events with this manager as the sender.
 			_cachedDataProvider.DataChanged += (sender, args) => { DataChanged?.Invoke(this, args); };

@@ -184,7 +184,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 			// SQL rowversion arrives as 8 big-endian bytes. They are reversed so that BitConverter
 			// on a little-endian machine yields the numeric order, for example 00..00 01 00
 			// becomes 256.
-			timestamp = timestamp_bytes == null ? 0 : BitConverter.ToUInt64(timestamp_bytes.Reverse().ToArray(), 0);
+			timestamp = timestamp_bytes == null ? 0 : BitConverter.ToUInt64(Enumerable.Reverse(timestamp_bytes).ToArray(), 0);
 
 			return timestamp_bytes != null;
 		}
