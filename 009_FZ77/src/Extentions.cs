@@ -31,7 +31,7 @@ namespace FZ77
         public static TimeSpan? GetAirTime(this IMediaElem element)
         {
             // Будем считать, что периода нет
-            if (element.Cmd.HasFlag(TypeCmd.TYPE_CMD_PLAY_PLAY) && element.StartTime >= 0)
+            if (element.Cmd.HasFlag(TypeCmd.PLCMD_FIX_TIME) && element.StartTime >= 0)
             {
                 // StartTime is in milliseconds; 10000 ticks make one millisecond. Only play
                 // commands with a non-negative start count.
