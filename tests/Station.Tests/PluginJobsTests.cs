@@ -110,7 +110,7 @@ namespace Station.Tests
 
         static readonly Lazy<string> TempRoot = new Lazy<string>(() =>
         {
-            string root = Path.Combine(Path.GetTempPath(), "station-tests");
+            string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "station-tests");
             if (Directory.Exists(root)) Directory.Delete(root, true);
             return root;
         });
