@@ -95,6 +95,14 @@ namespace TORBEVIA.Administration.Base
         /// right appended here becomes 58.
         /// </summary>
         [LocalizedDisplayName("ACC_PLAYER_CONTROL", typeof(Resources))]              ACC_PLAYER_CONTROL,
+        /// <summary>
+        /// Rights that the administration service (D3Administration) names and no resource holds: the two page rights and
+        /// the custom grid date start on, every other right starts off (ControlAccess.SetNested).
+        /// </summary>
+        [Description("Common")]              AR_Pg_GetDeleteInsertCopyExportImport,
+        [Description("Common")]              AR_Pg_GetDeleteInsertCopyExportImportMIS,
+        [Description("Common")]              AR_Pg_GetGridViewSchedule_UseCustomDateOnGrid,
+        [Description("Common")]              ADM_ADMIN__ADMIN,
         
         /// <summary>
         /// The media planner rights start at a fixed base, so the general block can grow without

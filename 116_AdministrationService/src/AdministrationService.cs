@@ -17,8 +17,8 @@ using D3Administration;
 using D3Services;
 using D3Services.Services;
 using NetHelpers;
-using Directory = TORBEVIA.Administration.Base.Interfaces.Directory;
-using Properties = D3Administration.Properties.Resources;
+using D3Services.Base.Interfaces;
+using Properties = TORBEVIA.Administration.Base.Properties.Resources;
 
 namespace Administration.Service
 {

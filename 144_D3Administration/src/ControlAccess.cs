@@ -14,7 +14,6 @@ namespace D3Administration
 	using TORBEVIA.Administration.Base;
 	using TORBEVIA.Administration.Base.Interfaces;
 	using TORBEVIA.Core;
-	using TORBEVIA.Core.Unix;
 	using TORBEVIA.Schedule.Types;
 	using Interfaces;
 	using IPermission = TORBEVIA.Administration.Base.Interfaces.IPermission;
@@ -297,10 +296,10 @@ namespace D3Administration
 				_debugLogStream.Write (LogLevelEnum.Info, "Administration permission read from db");
 			else
 			{
-				_debugLogStream.Write (LogLevelEnum.Warn, "Couldn't load access rights from db");
+				_debugLogStream.Write (LogLevelEnum.Warning, "Couldn't load access rights from db");
 				string path_to_pwd = Path.Combine (AppDomain.CurrentDomain.BaseDirectory, @"App_Data\admin2.pwd");
 				if (!LoadConfiguration (path_to_pwd))
-					_debugLogStream.Write (LogLevelEnum.Warn, "Administration configuration not complete");
+					_debugLogStream.Write (LogLevelEnum.Warning, "Administration configuration not complete");
 				// This line is written even when LoadConfiguration returned false.
 				_debugLogStream.Write (LogLevelEnum.Info, @"Administration permission read from App_Data\admin2.pwd");
 			}
@@ -603,9 +602,9 @@ namespace D3Administration
 			if (id_int != (int)RightsId.AR_Pg_GetDeleteInsertCopyExportImportMIS &&
 				id_int != (int) RightsId.AR_Pg_GetDeleteInsertCopyExportImport &&
 				id_int != (int) RightsId.AR_Pg_GetGridViewSchedule_UseCustomDateOnGrid)
-				pm = new ResourcePermission (value, id, null, PermissionState.off);
+				pm = new ResourcePermission (value, id, null, PermissionState.Deny);
 			else
-				pm = new ResourcePermission (value, id, null, PermissionState.on);
+				pm = new ResourcePermission (value, id, null, PermissionState.Allow);
 			gr_group.Rights.TryAdd (id, pm);
 		}
 

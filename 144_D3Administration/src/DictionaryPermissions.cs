@@ -88,7 +88,7 @@ namespace D3Administration
                     switch (_state)
                     {
                         case (int)PermissionState.Allow:
-                        case (int)PermissionState.DENY:
+                        case (int)PermissionState.Deny:
                             state = (PermissionState)_state;
                             break;
                     }
@@ -119,7 +119,7 @@ namespace D3Administration
                 }
                 if (!TryAdd(resource_permission))
                 {
-                    Debug.WriteLine(LogLevelEnum.INFO, string.Format("TryAdd(per) {0} {1}",resource_permission.UID,resource_permission.DisplayName));
+                    Debug.WriteLine(LogLevelEnum.Info, string.Format("TryAdd(per) {0} {1}",resource_permission.UID,resource_permission.DisplayName));
                 }
             }
         }

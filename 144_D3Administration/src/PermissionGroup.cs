@@ -164,7 +164,7 @@ namespace D3Administration
             IResourceInstance ret_val;
             if (!Resources.TryRemove(i_resource_instance.UID,out ret_val))
             {
-                Debug.WriteLine(LogLevelEnum.INFO, "Удалить ресурс не получилось");
+                Debug.WriteLine(LogLevelEnum.Info, "Удалить ресурс не получилось");
             }
         }
 
@@ -225,11 +225,11 @@ namespace D3Administration
         {
             if (string.IsNullOrEmpty(unique_right_id))
             {
-                Debug.WriteLine(LogLevelEnum.INFO,"unique_right_id Is Null Or Empty");
+                Debug.WriteLine(LogLevelEnum.Info,"unique_right_id Is Null Or Empty");
             }
             if ((int) permission_state == (-1))
             {
-                Debug.WriteLine(LogLevelEnum.INFO,"Default right permission can only be ALLOW or DENY");
+                Debug.WriteLine(LogLevelEnum.Info,"Default right permission can only be ALLOW or DENY");
             }
             else
             { 
