@@ -39,7 +39,7 @@ namespace D3Administration
                             group.Description = propertie.Value.ToString();
                             break;
                         case "Disabled":
-                            group.Disabled = (bool)propertie.Value;
+                            group.Disabled = Convert.ToBoolean(propertie.Value);
                             break;
                     }
                 }

@@ -58,7 +58,7 @@ namespace D3Administration
                             descr = propertie.Value.ToString();
                             break;
                         case "Disabled":
-                            disabled = (bool)propertie.Value;
+                            disabled = Convert.ToBoolean(propertie.Value);
                             break;
                         case "Psw":
                             psw = propertie.Value.ToString();
