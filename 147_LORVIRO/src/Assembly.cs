@@ -1188,13 +1188,16 @@ namespace LORVIRO
     public enum LORVIROEndpoint
     {
         Production,
-        Test
+        Test,
+        ObbeVex
     }
 
     public enum LORVIROInstantiationMode
     {
         Singleton = 0,
         Multi = 1,
+        /// <summary> An adapter of its own for each caller (one a LORVIRO account), as Multi gives. </summary>
+        MTAInterface = 2,
     }
 
     [DataContract(

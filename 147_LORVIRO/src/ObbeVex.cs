@@ -26,13 +26,14 @@ namespace LORVIRO
         private const int KeepAliveTimeout = 1000 * 60 * 11;
 
         /// <summary>
-        /// Fixed server addresses for the two LORVIROEndpoint values. Any other enum value throws
-        /// KeyNotFoundException in GetInterface.
+        /// Server addresses for the LORVIROEndpoint values.
         /// </summary>
         private static readonly IDictionary<LORVIROEndpoint, string> endpoints = new Dictionary<LORVIROEndpoint, string>
         {
             { LORVIROEndpoint.Production, "net.tcp://lorviro.example:24198/LORVIROService/" },
             { LORVIROEndpoint.Test, "net.tcp://lorviro-test.example:24198/LORVIROService/" },
+            // The server of this site: its address is the program's setting "LORVIRO.ObbeVex" (appSettings).
+            { LORVIROEndpoint.ObbeVex, System.Configuration.ConfigurationManager.AppSettings["LORVIRO.ObbeVex"] },
         };
 
         private static readonly ConcurrentDictionary<string, IObbeVex> instances = new ConcurrentDictionary<string, IObbeVex>();
@@ -57,6 +58,7 @@ namespace LORVIRO
                     break;
 
                 case LORVIROInstantiationMode.Multi:
+                case LORVIROInstantiationMode.MTAInterface:
                     // Multi mode always builds a new adapter and replaces the stored one for that
                     // URI. Adapters already handed out stay alive and connected on their own.
                     ret = instances.AddOrUpdate(uri, k => new ObbeVex(uri), (k, i) => new ObbeVex(uri));

@@ -18,7 +18,7 @@ namespace TORBEVIA.LORVIRO.Base
         {
             if ((SettingItem = item) == null)
                 throw new ArgumentNullException();
-            ObbeVex = ObbeVex.GetInterface(LORVIROEndpoint.ObbeVex, LORVIROInstantiationMode.MTAInterface);
+            ObbeVex = global::LORVIRO.ObbeVex.GetInterface(LORVIROEndpoint.ObbeVex, LORVIROInstantiationMode.MTAInterface);
             StateEx = new ObbeVexStateEx(false, ObbeVexState.Unknown, null);
             LogStream = customDebugLogStream;
         }
@@ -53,10 +53,10 @@ namespace TORBEVIA.LORVIRO.Base
                 string eTxt = null;
                 if (e != null)
                     eTxt = DebugLogStream.ExpandException(e);
-                DebugLogStream.Error(string.Format("IObbeVex with login {0} changed state from {1} to {2}! ErrorText: {3}", SettingItem.Login, oldState, ObbeVexState.Error, eTxt), theme);
+                DebugLogStream.Write(LogLevelEnum.Error, string.Format("IObbeVex with login {0} changed state from {1} to {2}! ErrorText: {3}", SettingItem.Login, oldState, ObbeVexState.Error, eTxt), theme);
             }
             else if (oldState != newState)
-                DebugLogStream.Info(string.Format("IObbeVex with login {0} changed state from {1} to {2}!",SettingItem.Login, oldState, newState), theme);
+                DebugLogStream.Write(LogLevelEnum.Info, string.Format("IObbeVex with login {0} changed state from {1} to {2}!",SettingItem.Login, oldState, newState), theme);
         }
 
         public void SetIsLogin(bool isLogin)
