@@ -52,7 +52,8 @@ namespace LORVIRO
 
             // search for client certificate
             X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.OpenExistingOnly);
+            // ReadOnly rather than OpenExistingOnly: Windows always has the "My" stores, Mono has none until one is opened.
+            store.Open(OpenFlags.ReadOnly);
             // The true argument keeps only certificates that pass validation, so expired or
             // untrusted ones are skipped.
             X509Certificate2Collection CertCollection = store.Certificates.Find(X509FindType.FindByIssuerName, SigningCAName, true);    
@@ -78,7 +79,7 @@ namespace LORVIRO
             else
             {
                 X509Store storeLocal = new X509Store(StoreName.My, StoreLocation.LocalMachine);
-                storeLocal.Open(OpenFlags.OpenExistingOnly);
+                storeLocal.Open(OpenFlags.ReadOnly);
                 // Same filter as the CurrentUser search, applied to the machine store.
                 X509Certificate2Collection CertCollectionLocal = storeLocal.Certificates.Find(X509FindType.FindByIssuerName, SigningCAName, true);
                 CertCollectionLocal.RemoveRange(CertCollectionLocal.Find(X509FindType.FindBySubjectName, DNSIdentityName, false));
