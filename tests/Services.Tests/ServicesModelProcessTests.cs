@@ -92,7 +92,7 @@ namespace Services.Tests
                 Directory.Delete(folder, true);
             var start = new ProcessStartInfo("script", "-qec \"mono ServicesModelProcess.exe Meter1/hostA/8101/AudioMeterService" +
                 " -run_service=SettingsService{ServiceSettings:{Port:8012}} -run_service=LicenceService{ServiceSettings:{Port:8011}}" +
-                " -run_service=DBService{ServiceSettings:{Port:8013}}\" /dev/null")
+                " -run_service=DBService{ServiceSettings:{Port:8013}} -run_service=AdministrationService{ServiceSettings:{Port:8014}}\" /dev/null")
             {
                 WorkingDirectory = root,
                 UseShellExecute = false,
@@ -129,6 +129,7 @@ namespace Services.Tests
                 Assert.Contains("Module: SettingsService DENIED by licence manager", log);
                 Assert.Contains("Module: LicenceService DENIED by licence manager", log);
                 Assert.Contains("Module: DBService DENIED by licence manager", log);
+                Assert.Contains("Module: AdministrationService DENIED by licence manager", log);
             }
         }
     }
