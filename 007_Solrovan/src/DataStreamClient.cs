@@ -32,7 +32,7 @@ namespace Solrovan
             // Подключаемся к Icecast серверу
             if (!proStreamClient.Connect())
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "SendMetadataToProStream", "Could not connected with ProStream", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "SendMetadataToProStream", "Could not connected with ProStream", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -40,7 +40,7 @@ namespace Solrovan
             byte[] sendData = System.Text.Encoding.UTF8.GetBytes(xml.ToString());
             if (!proStreamClient.SendData(sendData))
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "SendMetadataToProStream", "SendData return false", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "SendMetadataToProStream", "SendData return false", EVT_LOG_TYPE.DL_ERROR);
             }
 
             // Called even when the send fails, so no socket stays open between updates.

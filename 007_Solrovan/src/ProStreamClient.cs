@@ -86,7 +86,7 @@ namespace Solrovan
 
             if (!string.IsNullOrEmpty(errorStr))
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "Connect", errorStr, EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "Connect", errorStr, EVT_LOG_TYPE.DL_ERROR);
             }
 
             if (tempSocket != null)
@@ -105,7 +105,7 @@ namespace Solrovan
 
             if (iphostentry == null)
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "Connect", "Can`t resolve a host name or IP address to IPHostEntry instance", EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "Connect", "Can`t resolve a host name or IP address to IPHostEntry instance", EVT_LOG_TYPE.DL_ERROR);
                 return null;
             }
 
@@ -135,7 +135,7 @@ namespace Solrovan
 
             if (!string.IsNullOrEmpty(errorStr))
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "Connect", errorStr, EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "Connect", errorStr, EVT_LOG_TYPE.DL_ERROR);
             }
 
             // Null when no address accepted the connection.
@@ -162,7 +162,7 @@ namespace Solrovan
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "SendData", ex.Message, EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "SendData", ex.Message, EVT_LOG_TYPE.DL_ERROR);
                 return false;
             }
 
@@ -189,7 +189,7 @@ namespace Solrovan
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("ProStreamPlugin", "ReceiveData", ex.Message, EVT_LOG_TYPE.EVT_LOG_ERROR);
+                DebugLog.DoDbgLog("ProStreamPlugin", "ReceiveData", ex.Message, EVT_LOG_TYPE.DL_ERROR);
             }
 
             return empty_1024;

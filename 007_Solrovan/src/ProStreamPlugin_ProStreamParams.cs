@@ -57,7 +57,7 @@ namespace Solrovan
                     }
                     catch (Exception e)
                     {
-                        Sys.DebugLog.DoDbgLog("ProStreamPlugin", "ProcessConfig", e.Message, Sys.EVT_LOG_TYPE.EVT_LOG_ERROR);
+                        Sys.DebugLog.DoDbgLog("ProStreamPlugin", "ProcessConfig", e.Message, Sys.EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
                 case "player":
@@ -72,7 +72,7 @@ namespace Solrovan
                     }
                     catch (Exception e)
                     {
-                        Sys.DebugLog.DoDbgLog("ProStreamPlugin", "ProcessConfig", e.Message, Sys.EVT_LOG_TYPE.EVT_LOG_ERROR);
+                        Sys.DebugLog.DoDbgLog("ProStreamPlugin", "ProcessConfig", e.Message, Sys.EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
                 case "maincmdsource":
@@ -94,12 +94,12 @@ namespace Solrovan
                         {
                             switch (str.ToUpper())
                             {
-                                case "UNDEFINED": MediaTypes.Add(MediaType.Undefined); break;
-                                case "COMMERCIALS": MediaTypes.Add(MediaType.Commercials); break;
-                                case "JINGLES": MediaTypes.Add(MediaType.Jingles); break;
-                                case "MUSIC": MediaTypes.Add(MediaType.Music); break;
-                                case "PROGRAM": MediaTypes.Add(MediaType.Program); break;
-                                case "NEWS": MediaTypes.Add(MediaType.News); break;
+                                case "UNDEFINED": MediaTypes.Add(MediaType.MT_UNDEFINED); break;
+                                case "COMMERCIALS": MediaTypes.Add(MediaType.MT_COMMERCIALS); break;
+                                case "JINGLES": MediaTypes.Add(MediaType.MT_JINGLES); break;
+                                case "MUSIC": MediaTypes.Add(MediaType.MT_MUSIC); break;
+                                case "PROGRAM": MediaTypes.Add(MediaType.MT_RECORDED_MATERIAL); break;
+                                case "NEWS": MediaTypes.Add(MediaType.MT_NEWS); break;
                             }
                         }
                     }

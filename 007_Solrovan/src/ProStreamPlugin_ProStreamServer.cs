@@ -88,7 +88,7 @@ namespace Solrovan
                 }
                 catch (Exception ex)
                 {
-                    DebugLog.DoDbgLog("ProStreamPlugin", "DoRequestHandler", ex.Message, EVT_LOG_TYPE.EVT_LOG_ERROR);
+                    DebugLog.DoDbgLog("ProStreamPlugin", "DoRequestHandler", ex.Message, EVT_LOG_TYPE.DL_ERROR);
                 }
             }
         }

@@ -190,7 +190,7 @@ namespace Solrovan.Plugins
                     DebugLog.DoDbgLog("MAIN",
                                       log_sub_id,
                                       "Client host is disconnected.",
-                                      EVT_LOG_TYPE.EVT_ERROR);
+                                      EVT_LOG_TYPE.DL_ERROR);
                     break;
 
             }
@@ -239,7 +239,7 @@ namespace Solrovan.Plugins
                                                      DebugLog.DoDbgLog("MAIN",
                                                                        log_sub_id,
                                                                        string.Format("Not connected to {0}:{1}", nodeHost, nodePort),
-                                                                       EVT_LOG_TYPE.EVT_ERROR);
+                                                                       EVT_LOG_TYPE.DL_ERROR);
                                                  }
                                              }
                                          }
@@ -295,7 +295,7 @@ namespace Solrovan.Plugins
                 DebugLog.DoDbgLog("MAIN",
                                   log_sub_id,
                                   ex.ToString(),
-                                  EVT_LOG_TYPE.EVT_ERROR);
+                                  EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -379,7 +379,7 @@ namespace Solrovan.Plugins
                 DebugLog.DoDbgLog("MAIN",
                                   log_sub_id,
                                   string.Format("Event: SWITCH_IND STR_ID = {0}, ON = {1} not sended.", group.In, on),
-                                  EVT_LOG_TYPE.EVT_ERROR);
+                                  EVT_LOG_TYPE.DL_ERROR);
         }
 
         private void Reserve(bool value, int gpi_num)
@@ -397,7 +397,7 @@ namespace Solrovan.Plugins
                 DebugLog.DoDbgLog("MAIN",
                                   log_sub_id,
                                   e.ToString(),
-                                  EVT_LOG_TYPE.EVT_ERROR);
+                                  EVT_LOG_TYPE.DL_ERROR);
             }
         }
 

@@ -10,7 +10,6 @@ using Solrovan.Helpers;
 using Solrovan.Plugins.Properties;
 using NetHelpers.Localized;
 using Solrovan.Unisex;
-using Solrovan.Plugins.Helpers;
 
 namespace Solrovan.Plugins
 {
@@ -42,7 +41,7 @@ namespace Solrovan.Plugins
 			{
 				IPluginSitePersist persistent = (IPluginSitePersist)PluginSite;
 
-				settingsContainer = persistent.GetSettingsNode(SettingsScope.ApplicationCategory);
+				settingsContainer = persistent.GetSettingsNode(SettingsScope.PluginShared);
 			}
 
 			EventSubscription = EventManager.Connect(this, site.UniqueId);

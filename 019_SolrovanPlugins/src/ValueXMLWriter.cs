@@ -77,7 +77,7 @@ namespace Solrovan.Plugins
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", ex.ToString(), EVT_LOG_TYPE.MIN);
+                DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Solrovan.Plugins
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", ex.ToString(), EVT_LOG_TYPE.MIN);
+                DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -159,12 +159,12 @@ namespace Solrovan.Plugins
                 {
                     if (i == 2)
                     {
-                        DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", "File was not opened for write. Operation failed", EVT_LOG_TYPE.NON);
+                        DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", "File was not opened for write. Operation failed", EVT_LOG_TYPE.DL_NONE);
                         throw ex;
                     }
                     else
                     {
-                        DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", "File was not opened for write. Sleep 200ms", EVT_LOG_TYPE.NON);
+                        DebugLog.DoDbgLog("MAIN", "DoValuesToXMLWriter", "File was not opened for write. Sleep 200ms", EVT_LOG_TYPE.DL_NONE);
                     }
                 }
                 // Reached only after a failed attempt, because a successful write breaks out

@@ -56,13 +56,13 @@ namespace AutoReserveReceiver
             // and no timer.
             if(SenderAddress is null || !SenderAddress.IsValid)
             {
-                DebugLog.DoDbgLog("MAIN", "AutoReserveReceiver", "Sender address was not set", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("MAIN", "AutoReserveReceiver", "Sender address was not set", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
             if (SwitcherAddress is null || !SwitcherAddress.IsValid)
             {
-                DebugLog.DoDbgLog("MAIN", "AutoReserveReceiver", "Switcher address was not set", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("MAIN", "AutoReserveReceiver", "Switcher address was not set", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
             FentetorChronos.AddScheduler(this);
@@ -139,7 +139,7 @@ namespace AutoReserveReceiver
                     OnHostConected(evt);
                     break;
                 default:
-                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Unknown event:" + evt.Type, EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Unknown event:" + evt.Type, EVT_LOG_TYPE.DL_ERROR);
                     break;
             }
             return null;
@@ -175,14 +175,14 @@ namespace AutoReserveReceiver
                 TimeSpan kmsec;
                 if (!TimeSpan.TryParse("00" + ks.Substring(2), out kmsec))
                 {
-                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Can't parse time:" + ks, EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Can't parse time:" + ks, EVT_LOG_TYPE.DL_ERROR);
                     continue;
                 }
                 // Hours of 24 or more may only close a block (OFF). An ON point at or after
                 // midnight has no day left to run in.
                 if (time_of_day>=OneDay && on!=false)
                 {
-                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Block starts ater day end. Ignored. Time:" + ks, EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Block starts ater day end. Ignored. Time:" + ks, EVT_LOG_TYPE.DL_ERROR);
                     continue;
                 }
                 time_of_day = time_of_day + kmsec;
@@ -197,9 +197,9 @@ namespace AutoReserveReceiver
             if(items.Count!=0)
             {
                 if ((items.Count % 2) == 1)
-                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Number of points should be EVEN", EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Number of points should be EVEN", EVT_LOG_TYPE.DL_ERROR);
                 if(!items.First().On || items.Last().On)
-                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "First point should be ON and last OFF", EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "First point should be ON and last OFF", EVT_LOG_TYPE.DL_ERROR);
             }
             // If the day has no point at 00:00, an OFF point is inserted there so every day begins
             // in a known state.
@@ -253,7 +253,7 @@ namespace AutoReserveReceiver
                 {
                     debug += "\n\t" + ti.ToString();
                 }
-                DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Current state is:\n"+debug, EVT_LOG_TYPE.UNDEFINED);
+                DebugLog.DoDbgLog("MAIN", PluginSite.UniqueId, "Current state is:\n"+debug, EVT_LOG_TYPE.DL_NONE);
             }
             // Called outside the lock, which is only taken to guard Timelines against concurrent
             // use by OnReserveInfo and GetItems.

@@ -127,7 +127,7 @@ namespace Solrovan.Plugins
                 // The renew thread gets 5 s to notice the signal and is aborted after that.
                 if (!thrSubscribeUpdate.Join(5000))
                 {
-                    DebugLog.DoDbgLog(LogEventID, UniqueID, "Thread SubscribeUpdate is Aborted!", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog(LogEventID, UniqueID, "Thread SubscribeUpdate is Aborted!", EVT_LOG_TYPE.DL_ERROR);
                     thrSubscribeUpdate.Abort();
                 }
 
@@ -175,7 +175,7 @@ namespace Solrovan.Plugins
                 }
                 else
                 {
-                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event ASK_NOTIFY. Player module name is \"" + module_name + "\".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event ASK_NOTIFY. Player module name is \"" + module_name + "\".", EVT_LOG_TYPE.DL_ERROR);
                 }
             }
         }
@@ -261,7 +261,7 @@ namespace Solrovan.Plugins
                                     elem_node = notify_progress.FindNode(cache.elem_name);
                                 if (elem_node == null)
                                 {
-                                    DebugLog.DoDbgLog("MAIN", UniqueID, "Element name \"" + cache.elem_name + "\" is not found in node \"PROGRESS\".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                                    DebugLog.DoDbgLog("MAIN", UniqueID, "Element name \"" + cache.elem_name + "\" is not found in node \"PROGRESS\".", EVT_LOG_TYPE.DL_ERROR);
                                     continue;
                                 }
 
@@ -287,7 +287,7 @@ namespace Solrovan.Plugins
                                     }
                                     else
                                     {
-                                        DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event SET_VALUE_OPTIONS. Value ID = \"" + value_id_rcs + "\".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                                        DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event SET_VALUE_OPTIONS. Value ID = \"" + value_id_rcs + "\".", EVT_LOG_TYPE.DL_ERROR);
                                         return null;
                                     }
                                 }
@@ -301,7 +301,7 @@ namespace Solrovan.Plugins
                                 evt_send_elems.Sender = UniqueID;
                                 // The timer runs only while the player reports a nonzero position.
                                 // A position of 0 is treated as a stopped, merely loaded element.
-                                evt_send_elems.SetValue("State", ((elmPosS10 != 0) ? ETimerState.ETS_NORMAL : ETimerState.ETS_STOPPED).ToString());
+                                evt_send_elems.SetValue("State", ((elmPosS10 != 0) ? ETimerState.Running : ETimerState.Stopped).ToString());
                                 evt_send_elems.SetValue("StartPos", Convert.ToSingle(elmSizeS10) / 10f);
                                 // StartPos is SIZE_S10 / 10 and Position is the remainder,
                                 // (SIZE_S10 - POS_S10) / 10. For example, SIZE_S10 = 1200 and
@@ -316,7 +316,7 @@ namespace Solrovan.Plugins
                                     }
                                 }
                                 else
-                                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt_send_elems.Type + ".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt_send_elems.Type + ".", EVT_LOG_TYPE.DL_ERROR);
                             }
 
                             // When the player reports no elements, this sends an empty queue
@@ -333,7 +333,7 @@ namespace Solrovan.Plugins
                                 ec.EventElems.Receiver = sitem.GetValueServerEventAddress();
                                 ec.EventElems.Sender = UniqueID;
                                 if (!EventManager.FireEvent(ec.EventElems))
-                                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + ec.EventElems.Type + ".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + ec.EventElems.Type + ".", EVT_LOG_TYPE.DL_ERROR);
 
                                 // Clearing the event means the queue is sent once per change, not
                                 // on every progress notice. An empty queue is an exception: the
@@ -347,7 +347,7 @@ namespace Solrovan.Plugins
             }
             catch (Exception e)
             {
-                DebugLog.DoDbgLog("MAIN", UniqueID, e.ToString(), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                DebugLog.DoDbgLog("MAIN", UniqueID, e.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
 
             return null;
@@ -370,7 +370,7 @@ namespace Solrovan.Plugins
                         {
                             Dictionary<string, ISchedule> sch_current = this.schedulesCacheByDate[dtKey];
                             this.schedulesCacheByDate.Remove(this.schedulesCacheByDate.Keys.First());
-                            DebugLog.DoDbgLog(this.LogEventID, this.EventEndPointName, string.Format("Clear cache for schedules {0}, schedules count = {1}.", dtKey, sch_current.Count), EVT_LOG_TYPE.EVT_LOG_TYPE_UNKNOWN);
+                            DebugLog.DoDbgLog(this.LogEventID, this.EventEndPointName, string.Format("Clear cache for schedules {0}, schedules count = {1}.", dtKey, sch_current.Count), EVT_LOG_TYPE.DL_NONE);
                             lock (sch_current)
                             {
                                 foreach (string name in sch_current.Keys)
@@ -398,11 +398,11 @@ namespace Solrovan.Plugins
                                         else
                                             func();
 
-                                        DebugLog.DoDbgLog(this.LogEventID, this.EventEndPointName, string.Format("Schedule {0} \"{1}\" disposed.", name, dt.ToString("dd.MM.yyyy")), EVT_LOG_TYPE.EVT_LOG_TYPE_UNKNOWN);
+                                        DebugLog.DoDbgLog(this.LogEventID, this.EventEndPointName, string.Format("Schedule {0} \"{1}\" disposed.", name, dt.ToString("dd.MM.yyyy")), EVT_LOG_TYPE.DL_NONE);
                                     }
                                     catch (Exception e)
                                     {
-                                        DebugLog.DoDbgLog("MAIN", this.EventEndPointName, e.ToString(), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                                        DebugLog.DoDbgLog("MAIN", this.EventEndPointName, e.ToString(), EVT_LOG_TYPE.DL_ERROR);
                                     }
                                 }
                             }
@@ -464,7 +464,7 @@ namespace Solrovan.Plugins
                                     if (f.Name == scheduleName)
                                     {
                                         schedule = f.OpenSchedule(schedule_dt);
-                                        DebugLog.DoDbgLog(this.LogEventID, this.EventEndPointName, string.Format("OpenSchedule: {0} \"{1}\"", schedule_dt, scheduleName),             EVT_LOG_TYPE.EVT_LOG_TYPE_UNKNOWN);
+                                        DebugLog.DoDbgLog(this.LogEventID, this.EventEndPointName, string.Format("OpenSchedule: {0} \"{1}\"", schedule_dt, scheduleName),             EVT_LOG_TYPE.DL_NONE);
                                         break;
                                     }
                                 }
@@ -482,7 +482,7 @@ namespace Solrovan.Plugins
                     catch (Exception e)
                     {
                         schedule = null;
-                        DebugLog.DoDbgLog("MAIN", this.EventEndPointName, e.ToString(), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                        DebugLog.DoDbgLog("MAIN", this.EventEndPointName, e.ToString(), EVT_LOG_TYPE.DL_ERROR);
                     }
                     if (schedule != null)
                         schedules.Add(scheduleName, schedule);
@@ -492,7 +492,7 @@ namespace Solrovan.Plugins
 
             if (schedule == null)
             {
-                DebugLog.DoDbgLog("MAIN", this.EventEndPointName, string.Format("Schedule \"{0}\" not found.", scheduleName), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                DebugLog.DoDbgLog("MAIN", this.EventEndPointName, string.Format("Schedule \"{0}\" not found.", scheduleName), EVT_LOG_TYPE.DL_ERROR);
                 return false;
             }
 
@@ -541,7 +541,7 @@ namespace Solrovan.Plugins
             }
             catch (Exception e)
             {
-                DebugLog.DoDbgLog("MAIN", this.EventEndPointName, e.ToString(), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                DebugLog.DoDbgLog("MAIN", this.EventEndPointName, e.ToString(), EVT_LOG_TYPE.DL_ERROR);
                 return false;
             }
             //>
@@ -627,7 +627,7 @@ namespace Solrovan.Plugins
                 }
                 if (!bSchedule)
                 {
-                    DebugLog.DoDbgLog("MAIN", this.EventEndPointName, string.Format("Schedule \"{0}\" is not found", item.Schedule), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("MAIN", this.EventEndPointName, string.Format("Schedule \"{0}\" is not found", item.Schedule), EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
             }
@@ -719,7 +719,7 @@ namespace Solrovan.Plugins
                     elem_node = notify_progress.FindNode(cache.elem_name);
                 if (elem_node == null)
                 {
-                    DebugLog.DoDbgLog("MAIN", UniqueID, "Element name \"" + cache.elem_name + "\" is not found in node \"PROGRESS\".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("MAIN", UniqueID, "Element name \"" + cache.elem_name + "\" is not found in node \"PROGRESS\".", EVT_LOG_TYPE.DL_ERROR);
                     continue;
                 }
                 uint elmPosS10 = Convert.ToUInt32(elem_node.GetValue("POS_S10"));
@@ -744,7 +744,7 @@ namespace Solrovan.Plugins
                 IValueContainer elem_node = notify_progress.FindNode(elemsCache[k].elem_name);
                 if (elem_node == null)
                 {
-                    DebugLog.DoDbgLog("MAIN", UniqueID, "Element name \"" + elemsCache[k].elem_name + "\" is not found in node \"PROGRESS\".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("MAIN", UniqueID, "Element name \"" + elemsCache[k].elem_name + "\" is not found in node \"PROGRESS\".", EVT_LOG_TYPE.DL_ERROR);
                     continue;
                 }
 
@@ -789,7 +789,7 @@ namespace Solrovan.Plugins
                 }
 
                 if (!EventManager.FireEvent(evt))
-                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt.Type + ".", EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt.Type + ".", EVT_LOG_TYPE.DL_ERROR);
             }
             catch
             {

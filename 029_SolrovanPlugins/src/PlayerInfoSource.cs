@@ -218,7 +218,7 @@ namespace Solrovan.Plugins
                 var siteWithPersist = (IPluginSitePersist)this.PluginSite;
                 // Without an IPluginSitePersist site, settingsContainer stays null, and both
                 // loading and saving saved entries are skipped.
-                this.settingsContainer = siteWithPersist.GetSettingsNode(SettingsScope.Instance);
+                this.settingsContainer = siteWithPersist.GetSettingsNode(SettingsScope.PluginPersonal);
             }
             
             this._do = new DoPlayerInfoSource(site.UniqueId, this.LogEventID, this);

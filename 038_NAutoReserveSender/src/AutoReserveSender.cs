@@ -102,12 +102,12 @@ namespace NAutoReserveSender
 
         void DbgLogErr(string str)
         {
-            Solrovan.Sys.DebugLog.DoDbgLog("MAIN", "AutoReserveSender", str, Solrovan.Sys.EVT_LOG_TYPE.ELT_ERROR);
+            Solrovan.Sys.DebugLog.DoDbgLog("MAIN", "AutoReserveSender", str, Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
         }
 
         void DbgLogMsg(string str)
         {
-            Solrovan.Sys.DebugLog.DoDbgLog("MAIN", "AutoReserveSender", str, Solrovan.Sys.EVT_LOG_TYPE.ELT_ALL);
+            Solrovan.Sys.DebugLog.DoDbgLog("MAIN", "AutoReserveSender", str, Solrovan.Sys.EVT_LOG_TYPE.DL_TEXT);
         }
 
         public bool ProcessConfig(string[] strings)
@@ -231,9 +231,9 @@ namespace NAutoReserveSender
             int last_end_reserve = -1;
             // Blocks are assumed to arrive in start-time order; the merge compares each block only
             // with the last open interval, so out-of-order blocks could leave gaps or overlaps.
-            foreach (var block in schedule.Blocks)
+            foreach (Solrovan.AirSchedule.IScheduleBlock block in schedule.Blocks)
             {
-                if (block.BlockBehaviour == Solrovan.AirSchedule.EBlockBehaviour.EBB_REDIRECT ||
+                if (block.BlockBehaviour == Solrovan.AirSchedule.EBlockBehaviour.BB_RETR ||
                     block.Size == 0)
                     continue;
                 // Both ends are clamped to one day, so a block running past midnight ends at 24:00

@@ -43,7 +43,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         private void SendException(string message, Exception exception)
         {
             DebugLog.DoDbgLog("BackgroundPlayerControl", "MSG", string.Format(message + ": {0}\n{1}",
-                exception.Message, exception.StackTrace), EVT_LOG_TYPE.ELT_MODULE_ERR);
+                exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             BgrPlayerManager.Activate();
             HighLightButton();
 
-            DebugLog.DoDbgLog( "BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Activate control", EVT_LOG_TYPE.ELT_MODULE_INFO_WITH_RES );
+            DebugLog.DoDbgLog( "BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Activate control", EVT_LOG_TYPE.DL_TEXT );
         }
 
         private void disableControlButton_Click(object sender, EventArgs e)
@@ -245,7 +245,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             BgrPlayerManager.Deactivate();
             HighLightButton();
 
-            DebugLog.DoDbgLog("BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Deactivate control", EVT_LOG_TYPE.ELT_MODULE_INFO_WITH_RES);
+            DebugLog.DoDbgLog("BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Deactivate control", EVT_LOG_TYPE.DL_TEXT);
         }
     }
 }

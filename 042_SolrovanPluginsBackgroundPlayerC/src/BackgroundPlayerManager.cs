@@ -36,7 +36,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             TimerNotify.Start();
 
             ManagerActivated = true;
-            DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "Activate BackgroundPlayerManager", EVT_LOG_TYPE.ELT_MODULE_INFO_WITH_RES);
+            DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "Activate BackgroundPlayerManager", EVT_LOG_TYPE.DL_TEXT);
         }
 
         public void ReSubscribeEvents()
@@ -58,7 +58,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             EventSubscription = null;
 
             ManagerActivated = false;
-            DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "Deactivate BackgroundPlayerManager", EVT_LOG_TYPE.ELT_MODULE_INFO_WITH_RES);
+            DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "Deactivate BackgroundPlayerManager", EVT_LOG_TYPE.DL_TEXT);
         }
 
         private void OnTimerNotifyTick(Object sender, EventArgs e)
@@ -73,7 +73,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         {
             if (addr == null)
             {
-                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "NotifyPlayer Address is NULL", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "NotifyPlayer Address is NULL", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -123,7 +123,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         {
             if (Settings.MainPlayerEvtAddr == null)
             {
-                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "MainPlayer NotifyPlayer Address is NULL", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "MainPlayer NotifyPlayer Address is NULL", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -138,7 +138,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             if (node == null)
             {
                 DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, 
-                    "MainPlayer. Can`t find node PROGRESS", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                    "MainPlayer. Can`t find node PROGRESS", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -235,7 +235,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         {
             if (Settings.BgrPlayerEvtAddr == null)
             {
-                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "Background NotifyPlayer Address is NULL", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "Background NotifyPlayer Address is NULL", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -249,7 +249,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             if (node == null)
             {
                 DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName,
-                    "BgrPlayer. Can`t find node PROGRESS", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                    "BgrPlayer. Can`t find node PROGRESS", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -295,7 +295,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         {
             if (Settings.BgrPlayerEvtAddr == null)
             {
-                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "SendNotifyToBackgroundPlayer. Background NotifyPlayer Address is NULL", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "SendNotifyToBackgroundPlayer. Background NotifyPlayer Address is NULL", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -314,7 +314,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         {
             if (Settings.BgrPlayerEvtAddr == null)
             {
-                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "ChangeBackgroundPlayerMode. Background NotifyPlayer Address is NULL", EVT_LOG_TYPE.ELT_MODULE_ERR);
+                DebugLog.DoDbgLog("BackgroundPlayerControl", EventEndPointName, "ChangeBackgroundPlayerMode. Background NotifyPlayer Address is NULL", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 

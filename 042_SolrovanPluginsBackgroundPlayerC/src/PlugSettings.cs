@@ -12,7 +12,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
     {
         public PlugSettings( IPluginSitePersist environment)
         {
-            settingsContainer = environment.GetSettingsNode(SettingsScope.SS_USER);
+            settingsContainer = environment.GetSettingsNode(SettingsScope.PluginPersonal);
         }
 
         public string MainPlayerAddr

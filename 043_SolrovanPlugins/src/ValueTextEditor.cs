@@ -32,7 +32,7 @@ namespace Solrovan.Plugins
             if (this.PluginSite is IPluginSitePersist)
             {
                 IPluginSitePersist persist_site = (IPluginSitePersist)this.PluginSite;
-                this.settingsContainer = persist_site.GetSettingsNode(SettingsScope.GLOBAL_SETTINGS);
+                this.settingsContainer = persist_site.GetSettingsNode(SettingsScope.PluginShared);
             }
             // The value server object must exist before any config line arrives, because
             // ProcessConfig writes straight into it.

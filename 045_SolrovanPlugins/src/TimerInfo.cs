@@ -98,15 +98,15 @@ namespace Solrovan.Plugins {
 
     public void Start() {
       lock(this) {
-        if (State == ETimerState.Started)
+        if (State == ETimerState.Running)
           return;
 
         // Only an empty timer jumps to the start position; a stopped one resumes from where it
         // stopped, but elapsed time restarts from now while Step still counts from StartPos.
-        if (State == ETimerState.Empty)
+        if (State == ETimerState.Idle)
           Position = _StartPos;
 
-        State = ETimerState.Started;
+        State = ETimerState.Running;
 
         StartTime = GetCurrentTime();
 
@@ -130,7 +130,7 @@ namespace Solrovan.Plugins {
 
     public void Step() {
       lock(this) {
-        if (State != ETimerState.Started)
+        if (State != ETimerState.Running)
           return;
 
         // Elapsed seconds since the last Start; e.g. 2500 ms gives 2.5, so an up-timer from 10
@@ -161,10 +161,10 @@ namespace Solrovan.Plugins {
 
     public void Stop() {
       lock(this) {
-        if (State != ETimerState.Started)
+        if (State != ETimerState.Running)
           return;
 
-        State = ETimerState.Stoped;
+        State = ETimerState.Stopped;
 
         DoNotify(true);
 
@@ -175,7 +175,7 @@ namespace Solrovan.Plugins {
 
     public void Reset() {
       lock(this) {
-        State = ETimerState.Empty;
+        State = ETimerState.Idle;
         Position = _StartPos;
 
         DoNotify(true);

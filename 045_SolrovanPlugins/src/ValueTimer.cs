@@ -137,7 +137,7 @@ namespace Solrovan.Plugins {
       PluginSite = site;
       if (PluginSite is IPluginSitePersist) {
         IPluginSitePersist psp = (IPluginSitePersist) PluginSite;
-        settingsContainer = psp.GetSettingsNode(SettingsScope.Plugin);
+        settingsContainer = psp.GetSettingsNode(SettingsScope.PluginPersonal);
       }
 
       _do = new DoValueTimer(site.UniqueId, LogEventID);

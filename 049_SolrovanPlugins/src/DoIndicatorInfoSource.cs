@@ -93,7 +93,7 @@ namespace Solrovan.Plugins
             {
                 HashSet<string> nodes = new HashSet<string>();
 
-                DebugLog.DoDbgLog(LogEventID, UniqueID, "Start request loop.", EVT_LOG_TYPE.PROGRAM);
+                DebugLog.DoDbgLog(LogEventID, UniqueID, "Start request loop.", EVT_LOG_TYPE.DL_TEXT);
                 while (doConnection)
                 {
                     // FPS must be positive. The pause uses integer division: 25 gives 40 ms, and
@@ -119,7 +119,7 @@ namespace Solrovan.Plugins
                         }
                     }
                 }
-                DebugLog.DoDbgLog(LogEventID, UniqueID, "Stop request loop.", EVT_LOG_TYPE.PROGRAM);
+                DebugLog.DoDbgLog(LogEventID, UniqueID, "Stop request loop.", EVT_LOG_TYPE.DL_TEXT);
             });
             thrConnect.Name = "DO_MTR_SENDING_THR";
             thrConnect.Start();

@@ -70,7 +70,7 @@ namespace Solrovan.Plugins
                 IPluginSitePersist service =
                     (IPluginSitePersist)PluginSite;
                 settingsContainer = service.GetSettingsNode(
-                    SettingsScope.UserPlugin);
+                    SettingsScope.PluginPersonal);
             }            
 
             _do = new DoIndicatorInfoSource(site.UniqueId, LogEventID, 25);

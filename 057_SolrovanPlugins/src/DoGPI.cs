@@ -88,7 +88,7 @@ namespace Solrovan.Plugins
 
             if (!EventManager.FireEvent(evt))
                 DebugLog.DoDbgLog("MAIN", _UniqueID, "Failed to send event SET_VALUE. Value name \"" + item.ValueName + "\".",
-                EVT_LOG_TYPE.LOGEVENT_TYPE_DBG_LOG_RELEATED_ERROR);
+                EVT_LOG_TYPE.DL_ERROR);
         }
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace Solrovan.Plugins
             if (site is IPluginSitePersist)
             {
                 IPluginSitePersist psp = (IPluginSitePersist)PluginSite;
-                settingsContainer = psp.GetSettingsNode(SettingsScope.Client);
+                settingsContainer = psp.GetSettingsNode(SettingsScope.PluginPersonal);
             }
 
             _do = new DoGPI(site.UniqueId, LogEventID);

@@ -5,9 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Net.Sockets;
 using Solrovan;
-using Solrovan.Data;
 using Solrovan.Events;
-using Solrovan.Events.Plugins;
 using D3API;
 using D3API.Common;
 

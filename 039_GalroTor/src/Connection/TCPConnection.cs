@@ -18,10 +18,6 @@ namespace GalroTor.Connection
         bool Connect();
         void Disconnect();
         bool SendEvent(byte[] to);
-        /// <summary>
-        /// The overload with answer also returns the reply received for the sent bytes.
-        /// </summary>
-        bool SendEvent(byte[] to, out byte[] answer);
 
         System.Net.Sockets.Socket Client { get; }
 

@@ -68,14 +68,14 @@ namespace GalroTor.Plugins
                         int port = 0;
                         if (!int.TryParse(ss[1], out port))
                         {
-                            DebugLog.DoDbgLog("MAIN", EventEndPointName, "Option Port not correctly.", EVT_LOG_TYPE.ERROR);
+                            DebugLog.DoDbgLog("MAIN", EventEndPointName, "Option Port not correctly.", EVT_LOG_TYPE.DL_ERROR);
                             return false;
                         }
                         connection.Port = port;
                     }
                     else
                     {
-                        DebugLog.DoDbgLog("MAIN", EventEndPointName, "Option Address and Port not correctly.", EVT_LOG_TYPE.ERROR);
+                        DebugLog.DoDbgLog("MAIN", EventEndPointName, "Option Address and Port not correctly.", EVT_LOG_TYPE.DL_ERROR);
                         return false;
                     }
 
@@ -89,7 +89,7 @@ namespace GalroTor.Plugins
                     // throw, which is not caught here.
                     if (s.Length % 2 != 0)
                     {
-                        DebugLog.DoDbgLog("MAIN", EventEndPointName, "Option Terminator not correctly.", EVT_LOG_TYPE.ERROR);
+                        DebugLog.DoDbgLog("MAIN", EventEndPointName, "Option Terminator not correctly.", EVT_LOG_TYPE.DL_ERROR);
                         return false;
                     }
 
@@ -248,13 +248,13 @@ namespace GalroTor.Connection.Plugins
                     continue;
 
                 if (_Started)
-                    DebugLog.DoDbgLog("MAIN", UniqueID, string.Format("Disconnected {0}:{1}", Host, Port), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", UniqueID, string.Format("Disconnected {0}:{1}", Host, Port), EVT_LOG_TYPE.DL_ERROR);
 
                 try
                 {
                     if (!this.Connect())
                     {
-                        DebugLog.DoDbgLog("MAIN", UniqueID, string.Format("Not connection to {0}:{1}", Host, Port), EVT_LOG_TYPE.ERROR);
+                        DebugLog.DoDbgLog("MAIN", UniqueID, string.Format("Not connection to {0}:{1}", Host, Port), EVT_LOG_TYPE.DL_ERROR);
                         continue;
                     }
 
@@ -263,7 +263,7 @@ namespace GalroTor.Connection.Plugins
                 }
                 catch (Exception ex)
                 {
-                    DebugLog.DoDbgLog("MAIN", UniqueID, ex.ToString(), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MAIN", UniqueID, ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
                 }
             }
 
@@ -384,7 +384,7 @@ namespace GalroTor.Connection.Plugins
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("MAIN", UniqueID, ex.ToString(), EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("MAIN", UniqueID, ex.ToString(), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -516,7 +516,7 @@ namespace GalroTor.Connection.Plugins
         private IEvent ErrorMessage(string message, string receiver)
         {
             // Create event object.
-            DebugLog.DoDbgLog("MAIN", UniqueID, message, EVT_LOG_TYPE.ERROR);
+            DebugLog.DoDbgLog("MAIN", UniqueID, message, EVT_LOG_TYPE.DL_ERROR);
             IEvent reply = EventManager.CreateFentetorEvent();
             reply.Type = "ERROR";
             reply.Receiver = receiver;
@@ -536,7 +536,7 @@ namespace GalroTor.Connection.Plugins
 
             bool rt = EventManager.FireEvent(evt);
             if (!rt)
-                DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt.Type + ".", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt.Type + ".", EVT_LOG_TYPE.DL_ERROR);
         }
 
         private void SendConnectedState(bool state, string error)
@@ -553,7 +553,7 @@ namespace GalroTor.Connection.Plugins
 
             bool rt = EventManager.FireEvent(evt);
             if (!rt)
-                DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt.Type + ".", EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog("MAIN", UniqueID, "Failed to send event " + evt.Type + ".", EVT_LOG_TYPE.DL_ERROR);
         }
 
     }

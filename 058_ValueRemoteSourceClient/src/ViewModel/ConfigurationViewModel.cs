@@ -33,7 +33,7 @@ namespace ValueRemoteSource.Client.ViewModel
 			_channelFactory = new ChannelFactory<IValueRemoteSourceContract>(new NetTcpBinding { MaxReceivedMessageSize = 256 * 1024, MaxBufferSize = 256 * 1024, MaxBufferPoolSize = 256 * 1024 },
 																			 new EndpointAddress(connectionString));
 			DebugLog.DoDbgLog(Constants.ValueRemoteSourceClient, @"Created ChannelFactory", string.Format(@"Connection string: {0}", connectionString),
-							  EVT_LOG_TYPE.EVT_DEBUG);
+							  EVT_LOG_TYPE.DL_TEXT);
 		}
 
 		#endregion

@@ -83,7 +83,7 @@ namespace ValueXPlayer.Plugins
         }
         private IValueContainerEditable _configurationContainer
         {
-            get { return ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.Application) as IValueContainerEditable; }
+            get { return ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.PluginShared) as IValueContainerEditable; }
         }
         private void LoadConfiguration()
         {

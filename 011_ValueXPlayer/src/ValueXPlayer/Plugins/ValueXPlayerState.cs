@@ -148,11 +148,11 @@ namespace ValueXPlayer.Plugins
                 // Exact float comparison; any difference at all counts as started.
                 if (StartPosition != Position)
                 {
-                    return ETimerState.ETS_STARTED;
+                    return ETimerState.Running;
                 }
                 else
                 {
-                    return ETimerState.ETS_STOPED;
+                    return ETimerState.Stopped;
                 }
 
             }
@@ -242,7 +242,7 @@ namespace ValueXPlayer.Plugins
 
             ret.SetValue(_positionPropertyForProgress, 0f);
             ret.SetValue(_startPositionPropertyForProgress, 0f);
-            ret.SetValue(_progressStateProperty, ETimerState.ETS_UNKNOWN.ToString());
+            ret.SetValue(_progressStateProperty, ETimerState.Idle.ToString());
 
             return ret;
         }

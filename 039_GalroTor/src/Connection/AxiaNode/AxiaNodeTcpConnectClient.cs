@@ -9,8 +9,6 @@ using D3API.Common;
 using GalroTor.Connection;
 using Solrovan;
 using Solrovan.Events;
-using Solrovan.Containers;
-using Solrovan.Objects;
 
 namespace GalroTor.Connection.AxiaNode
 {

@@ -7,8 +7,6 @@ using D3API.Common;
 using GalroTor.Connection;
 using Solrovan;
 using Solrovan.Events;
-using Solrovan.Containers;
-using Solrovan.Objects;
 
 namespace GalroTor.Connection.Plugins
 {
@@ -41,7 +39,7 @@ namespace GalroTor.Connection.Plugins
             if (string.IsNullOrEmpty(_LogEventID))
                 _LogEventID = "MAIN";
             
-            EventSubscription = EventManager.Connect(this);
+            EventSubscription = EventManager.Connect(this, null);
 
             // An empty address keeps the default module id, so subscriptions use its event address
             // with no host.

@@ -70,7 +70,7 @@ namespace ValueXPlayer.Plugins
             {
                 var valueXPlayerSetWnd = new ValueXPlayerWindow();
                 // Settings are read from the user scope, so each user gets separate player lists.
-                var settingsNode = ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.User);
+                var settingsNode = ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.PluginPersonal);
                 _viewModel = new ValueXPlayerWindowViewModel(valueXPlayerSetWnd, settingsNode);
                 // The close handler clears _viewModel so that the next click opens a new window.
                 _viewModel.ViewCore.Closed += CloseEventHandler;
