@@ -7,7 +7,6 @@ using D3API.Common;
 using D3API.Common.Action;
 using D3API.Common.Plugin;
 using Solrovan.Helpers;
-using Solrovan.IO;
 using Solrovan.Plugins;
 using Solrovan;
 using Solrovan.Practices.Prism.Extender.ViewModel;

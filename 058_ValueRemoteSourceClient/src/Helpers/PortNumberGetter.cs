@@ -1,6 +1,5 @@
 using D3API.Common.ValueContainer;
 using Solrovan;
-using Solrovan.Conversion;
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;

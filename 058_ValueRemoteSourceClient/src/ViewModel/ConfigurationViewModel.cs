@@ -10,7 +10,6 @@ using Solrovan.Practices.Prism.Extender.View;
 using Solrovan.Practices.Prism.Extender.ViewModel;
 using ValueRemoteSource.Client.Model;
 using ValueRemoteSource.Client.View;
-using ValueRemoteSource.Common;
 using ValueRemoteSource.Client.Properties;
 using Solrovan.Sys;
 

@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.XPath;
+using Solrovan;
 using Solrovan.Helpers;
 using Solrovan.Practices.Prism.Extender.View;
 using Microsoft.Practices.Prism.Commands;

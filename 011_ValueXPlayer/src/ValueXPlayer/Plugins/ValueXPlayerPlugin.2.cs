@@ -1,9 +1,5 @@
-using D23API.Project.Configuration;
 using D3API.Common.Plugin;
-using D3API.Player.Plugin.PlayerInfoSources;
 using Solrovan;
-using Solrovan.Collections;
-using Solrovan.Factories;
 using Solrovan.Helpers;
 using Solrovan.Plugins;
 using Solrovan.Serialization;

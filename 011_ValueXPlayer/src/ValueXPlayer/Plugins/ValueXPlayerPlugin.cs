@@ -1,9 +1,5 @@
-using D23API.Project.Configuration;
 using D3API.Common.Plugin;
-using D3API.Player.Plugin.PlayerInfoSources;
 using Solrovan;
-using Solrovan.Collections;
-using Solrovan.Factories;
 using Solrovan.Helpers;
 using Solrovan.Plugins;
 using Solrovan.Serialization;
@@ -220,6 +216,13 @@ namespace ValueXPlayer.Plugins
 			valueXPlayer.Dispose();
 			return isDelete;
         }
+		/// <summary>
+		/// The endpoint is replaced by one of the new settings, as the players window edits one.
+		/// </summary>
+		public bool TuneObject(string uid, ValueXPlayerConfiguration settings)
+		{
+			return settings != null && DeleteObject(uid) && CreateObject(settings) != null;
+		}
 		#endregion
 		#region IManagedFactory
 		public string UID { get { return Constants.FactoryUID; } }
@@ -261,5 +264,4 @@ namespace ValueXPlayer.Plugins
 		public event Action<string> FactoryChanged;
 		#endregion
 	}
-	public enum XPlayerItemState { Loaded, Playing }
 }

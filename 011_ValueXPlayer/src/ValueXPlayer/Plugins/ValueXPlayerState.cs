@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using D23API;
-using D23Common.Common.Utility;
 using Solrovan;
 using Solrovan.AirSchedule;
 using Solrovan.Events;
-using Solrovan.MetaData;
 using Solrovan.Plugins;
 using D3API.Common;
 using D3API.Common.ValueContainer;
-using D23API.Plugins.Common;
 
 namespace ValueXPlayer.Plugins
 {
@@ -462,7 +459,7 @@ namespace ValueXPlayer.Plugins
         private void SetStateAsNoConnection()
         {
             XPlayerState.IsPlaying = false;
-            XPlayerState.XPlayerMode = XPlayerMode.UNKNOWN;
+            XPlayerState.XPlayerMode = XPlayerMode.NoConnection;
             RaiseXPlayerStateChanged();
         }
 
@@ -537,8 +534,8 @@ namespace ValueXPlayer.Plugins
                 paramsNode.TryGetValue(ref mode, _modeProperty);
             }
             // An undefined mode value keeps the previous mode. A missing MODE reads as 0, which is
-            // Playlist.
-            if (Enum.IsDefined(typeof(XPlayerMode), (int)mode))
+            // Man.
+            if (Enum.IsDefined(typeof(XPlayerMode), mode))
             {
                 XPlayerState.XPlayerMode = (XPlayerMode)mode;
             }

@@ -10,15 +10,5 @@ namespace ValueXPlayer.Plugins
         PLAYING,
         FAULT
     }
-    /// <summary>
-    /// OnEventParamHandler casts the numeric MODE value straight to this enum, so member order
-    /// fixes the wire values: Playlist 0, Live 1, Resource 2, UNKNOWN 3.
-    /// </summary>
-    public enum XPlayerMode
-    {
-        Playlist,
-        Live,
-        Resource,
-        UNKNOWN
-    }
+
 }

@@ -23,7 +23,7 @@ namespace ValueXPlayer.Plugins
         /// <summary>
         /// На плеере не запущен механизм управления
         /// </summary>
-        [LocalizedDescription("NoConnection", typeof(ValueXPlayer.Plugins.Properties.Resources))]
+        [LocalizedDescription("NoConnection", typeof(global::ValueXPlayer.Plugins.Properties.Resources))]
         NoConnection = 3,
     }
 }
