@@ -73,10 +73,10 @@ namespace ValueRemoteSource.Client
             if (_viewModel == null)
             {
                 IPluginSitePersist plugin_site = (IPluginSitePersist)Site;
-                IValueContainer local_config = plugin_site.GetSettingsNode(SettingsScope.Local);
-                IValueContainer local_misc_config = plugin_site.GetSettingsNode(SettingsScope.LocalMisc);
-                // The client port is read from local settings, while the view model gets the
-                // LocalMisc node.
+                // The port is read where the service stores it, in the station's shared settings;
+                // the view model gets the plug-in's personal node.
+                IValueContainer local_config = SolrovanEnvironment.ConfigurationImpl.GetSharedSettings().GetSharedSettings();
+                IValueContainer local_misc_config = plugin_site.GetSettingsNode(SettingsScope.PluginPersonal);
                 var port = PortNumberGetter.GetPortNumberClient(local_config);
                 ConfigurationWindow view = new ConfigurationWindow();
                 _viewModel = new ConfigurationViewModel(view, port, local_misc_config);

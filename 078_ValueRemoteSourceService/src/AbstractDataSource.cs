@@ -121,10 +121,10 @@ namespace ValueRemoteSource.Service
             }
             switch (((DataSourcePropertyTreeNode)dataSourceNode.Current).SelectedDocumentType)
             {
-                case DocumentTypeEnum.Text:
+                case DocumentTypeEnum.PlainText:
                     rDataSource = new Model.TextDataSource(dataSourceNode);
                     break;
-                case DocumentTypeEnum.Xml:
+                case DocumentTypeEnum.XML:
                     rDataSource = new XMLDataSource(dataSourceNode);
                     break;
             }
@@ -167,7 +167,7 @@ namespace ValueRemoteSource.Service
             {
                 switch (_dataSourceNode.SelectedDocumentSource)
                 {
-                    case DocumentSourceEnum.LocalFile:
+                    case DocumentSourceEnum.FileSystem:
                         if (!File.Exists(_dataSourceNode.Value))
                         {
                             FentetorException.AssertAndLog(string.Format("ValueRemoteSource.Service: File does not exist in file system, path: {0}", _dataSourceNode.Value));
@@ -175,7 +175,7 @@ namespace ValueRemoteSource.Service
                         }
                         rStream = File.OpenRead(_dataSourceNode.Value);
                         break;
-                    case DocumentSourceEnum.WebFile:
+                    case DocumentSourceEnum.Web:
                         var webClient = new WebClient();
                         rStream = webClient.OpenRead(_dataSourceNode.Value);
                         break;
@@ -199,16 +199,16 @@ namespace ValueRemoteSource.Service
                 case EncodingEnum.Default:
                     rCoding = Encoding.Default;
                     break;
-                case EncodingEnum.Windows_1251:
+                case EncodingEnum.Win1251:
                     rCoding = Encoding.GetEncoding(1251);
                     break;
-                case EncodingEnum.Windows_1252:
+                case EncodingEnum.Win1252:
                     rCoding = Encoding.GetEncoding(1252);
                     break;
                 case EncodingEnum.UTF8:
                     rCoding = Encoding.UTF8;
                     break;
-                case EncodingEnum.Unicode:
+                case EncodingEnum.UTF16:
                     rCoding = Encoding.Unicode;
                     break;
                 default:

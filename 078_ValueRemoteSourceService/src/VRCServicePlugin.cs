@@ -45,7 +45,7 @@ namespace ValueRemoteSource.Service
         {
             get
             {
-                return Site.GetSettingsNode(SettingsScope.GlobalPerMachine) as IValueContainerEditable;
+                return ((IPluginSitePersist)Site).GetSettingsNode(SettingsScope.PluginShared) as IValueContainerEditable;
             }
         }
 
@@ -61,7 +61,8 @@ namespace ValueRemoteSource.Service
 
             LoadConfiguration();
 
-            IValueContainer settingsNode = Site.GetSettingsNode(SettingsScope.Global);
+            // The port goes where the configuration client reads it, the station's shared settings.
+            IValueContainer settingsNode = SolrovanEnvironment.ConfigurationImpl.GetSharedSettings().GetSharedSettings();
 
             long portNumberForService = PortNumberGetter.GetPortNumberForService(settingsNode);
             string connectionString = string.Format("net.tcp://localhost:{0}/", portNumberForService);
@@ -98,7 +99,7 @@ namespace ValueRemoteSource.Service
 
                     switch (currentItem.State)
                     {
-                        case NodeState.Created:
+                        case NodeState.Inserted:
                             if (currentParentBackingNode != null)
                             {
                                 FentetorException.AssertAndLog(string.Format("PropertyTreeNodeContract with ID = {0} is already added", currentItem.ID));
@@ -123,7 +124,7 @@ namespace ValueRemoteSource.Service
                                 _propertyNodes.Remove(currentParentBackingNode);
                                 break;
                             }
-                        case NodeState.Created:
+                        case NodeState.Inserted:
                             {
                                 currentParentBackingNode = AbstractDataSource.CreateDataSource(currentItem);
                                 _propertyNodes.Add(currentParentBackingNode);
@@ -144,7 +145,7 @@ namespace ValueRemoteSource.Service
                                 break;
                             }
                     }
-                    currentParentBackingNode.RootNode.Current.State = NodeState.Saved;
+                    currentParentBackingNode.RootNode.Current.State = NodeState.NotChanged;
                 }
             }
             DebugLog.DoDbgLog(Constants.ValueRemoteSourceService, "Finished ReceivedChanges", string.Empty);
@@ -158,7 +159,7 @@ namespace ValueRemoteSource.Service
 
             switch (currentItem.State)
             {
-                case NodeState.Created:
+                case NodeState.Inserted:
                     if (currentParentBackingNode != null)
                     {
                         FentetorException.AssertAndLog(string.Format("PropertyTreeNodeContract with ID = {0} is already added", currentItem.ID));
@@ -182,7 +183,7 @@ namespace ValueRemoteSource.Service
                         parentList.Remove(currentParentBackingNode);
                         break;
                     }
-                case NodeState.Created:
+                case NodeState.Inserted:
                     {
                         currentParentBackingNode = new PropertyTreeNodeContract(currentItem);
                         parentList.Add(currentParentBackingNode);
@@ -198,7 +199,7 @@ namespace ValueRemoteSource.Service
                         break;
                     }
             }
-            currentParentBackingNode.Current.State = NodeState.Saved;
+            currentParentBackingNode.Current.State = NodeState.NotChanged;
         }
 
         public PropertyTreeNodeContract[] GetNodes()
@@ -239,7 +240,7 @@ namespace ValueRemoteSource.Service
                                 nStart += Environment.NewLine.Length;
                             }
                         }
-                        originalVariableNode.State = NodeState.Saved;
+                        originalVariableNode.State = NodeState.NotChanged;
                     }
                 }
             }

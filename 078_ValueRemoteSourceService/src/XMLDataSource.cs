@@ -104,7 +104,7 @@ namespace ValueRemoteSource.Service
 					}
 					result = this.XPathSelectorHandler(_xmlDocument, mainSelector.Value);
 					break;
-				case SelectorTypeEnum.RegularExpressions:
+				case SelectorTypeEnum.RegExp:
 					string ctx = string.IsNullOrEmpty(Context) ? _xmlDocument.InnerXml : Context;
 					result = this.RegExpSelectorHandler(ctx, mainSelector.Value);
 					break;

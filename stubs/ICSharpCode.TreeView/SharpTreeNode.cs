@@ -1,5 +1,5 @@
 // Stand-in for ICSharpCode.TreeView.SharpTreeNode (ICSharpCode.TreeView is not served): a tree node
-// whose Children collection keeps each child's Parent.
+// whose Children collection keeps each child's Parent, and which can be expanded or hidden.
 using System.Collections.ObjectModel;
 
 namespace ICSharpCode.TreeView
@@ -9,6 +9,10 @@ namespace ICSharpCode.TreeView
         private SharpTreeNodeCollection _children;
 
         public SharpTreeNode Parent { get; internal set; }
+
+        public bool IsExpanded { get; set; }
+
+        public bool IsHidden { get; set; }
 
         public SharpTreeNodeCollection Children
         {

@@ -69,7 +69,7 @@ namespace ValueRemoteSource.Client.Model
             // Перебираем все дочерние узлы
             var result = new List<PropertyTreeNodeContract>();
             PropertyTreeNodeContract newChild;
-            foreach (var current in rootNode.Children)
+            foreach (SharpTreeNodeAdapter current in rootNode.Children)
             {
                 if((newChild = GetItem(current)) != null)
                 {
@@ -107,7 +107,7 @@ namespace ValueRemoteSource.Client.Model
             var result = new PropertyTreeNodeContract(cloned);
 
             // Перебираем все дочерние элементы 
-            foreach(var current in currentNode.Children)
+            foreach(SharpTreeNodeAdapter current in currentNode.Children)
             {
                 // Unchanged children are filtered here, so GetItem never adds a null to Childrens.
                 if(current.Node.State != NodeState.NotChanged)

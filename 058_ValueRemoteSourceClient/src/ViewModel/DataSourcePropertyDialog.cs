@@ -315,7 +315,7 @@ namespace ValueRemoteSource.Client.ViewModel
         public static ValidationResult CheckPath(string value, ValidationContext context)
         {
             var validateModel = (DataSourcePropertyDialog)context.ObjectInstance;
-            if((validateModel.SelectedDocumentSource == DocumentSourceEnum.ValueRemoteSource) && !value.StartsWith("http://", StringComparison.CurrentCultureIgnoreCase))
+            if((validateModel.SelectedDocumentSource == DocumentSourceEnum.Web) && !value.StartsWith("http://", StringComparison.CurrentCultureIgnoreCase))
             {
                 return new ValidationResult("Path must be containt protocol: http", new[] { context.MemberName });
             }

@@ -25,7 +25,7 @@ namespace ValueRemoteSource.Client.ViewModel
 									  DocumentTypeEnum dataSourceType, SelectorTypeEnum? parentSelectorType , IValueContainer rootConfigurationNode)
 			: base(view, treeNode, rootConfigurationNode)
 		{
-			if (State == DialogStateEnum.Add)
+			if (State == NodeState.Inserted)
 			{
 				// Type choice is locked only when adding; when editing, the selector type is
 				// always left editable.

@@ -33,7 +33,7 @@ namespace ValueRemoteSource.Client.ViewModel
         /// The one-argument constructor passes "Variable" as the default name.
         /// </summary>
         public VariablePropertyTreeNode(string name, DataSourcePropertyTreeNode parent, string value = null)
-            : base(name, NodeTypeEnum.Variable, value: value, parent: parent)
+            : base(name, NodeTypeEnum.Variable, option: null, value: value, parent: parent)
         {
         }
 

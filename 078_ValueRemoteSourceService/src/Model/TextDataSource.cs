@@ -25,7 +25,7 @@ namespace ValueRemoteSource.Service.Model
         public TextDataSource(PropertyTreeNodeContract dataSourceNode)
             : base(dataSourceNode)
         {
-            if (_dataSourceNode.SelectedDocumentType != DocumentTypeEnum.Text)
+            if (_dataSourceNode.SelectedDocumentType != DocumentTypeEnum.PlainText)
             {
                 FentetorException.AssertAndLog("DataSourceNode transfer in constructor of TextDataSource as parameter has invalid SelectedDocumentType");
             }
@@ -68,7 +68,7 @@ namespace ValueRemoteSource.Service.Model
                 case SelectorTypeEnum.XPath:
                     FentetorException.AssertAndLog("Can not use XPath in text document");
                     return returnValue;
-                case SelectorTypeEnum.RegularExpression:
+                case SelectorTypeEnum.RegExp:
                     string current = string.IsNullOrEmpty(Context) ? _textContext : Context;
                     returnValue = RegExpSelectorHandler(current, node.Value);
                     break;

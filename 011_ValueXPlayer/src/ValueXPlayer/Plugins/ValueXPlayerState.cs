@@ -391,7 +391,7 @@ namespace ValueXPlayer.Plugins
 
             _eventServerConnection = EventManager.Connect(this, "ValueXPlayerThread");
             _eventServerConnection.Subscribe(Constants.NotifyProperty, Constants.NotifyProperty, _valueXPlayerConfiguration.EventSender, _valueXPlayerConfiguration.EventSenderHost);
-            _eventServerConnection.Subscribe(_hostDisconnectedProperty);
+            _eventServerConnection.Subscribe(_hostDisconnectedProperty, null, null);
 
             if ((_valueXPlayerHandler = handler) == null)
             {

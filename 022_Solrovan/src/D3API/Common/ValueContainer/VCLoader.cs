@@ -201,7 +201,7 @@ namespace D3API.Common.ValueContainer
             Load(cont, path, ref ret);
             return ret;
         }
-        public static uint Load(IValueContainer cont, string path, uint def)
+        public static uint Load(this IValueContainer cont, string path, uint def)
         {
             uint ret = def;
             Load(cont, path, ref ret);

@@ -284,5 +284,59 @@ namespace ValueXPlayer.Plugins.Properties {
                 return ResourceManager.GetString("XPlayersConfigurator", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Player.
+        /// </summary>
+        public static string EventSender {
+            get {
+                return ResourceManager.GetString("EventSender", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Schedule.
+        /// </summary>
+        public static string ScheduleEx {
+            get {
+                return ResourceManager.GetString("ScheduleEx", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value server.
+        /// </summary>
+        public static string RecieverModuleEx {
+            get {
+                return ResourceManager.GetString("RecieverModuleEx", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Variable.
+        /// </summary>
+        public static string RecieverVariable {
+            get {
+                return ResourceManager.GetString("RecieverVariable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Elements.
+        /// </summary>
+        public static string NumElState {
+            get {
+                return ResourceManager.GetString("NumElState", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to .
+        /// </summary>
+        public static string InterfaceEndLine {
+            get {
+                return ResourceManager.GetString("InterfaceEndLine", resourceCulture);
+            }
+        }
     }
 }
