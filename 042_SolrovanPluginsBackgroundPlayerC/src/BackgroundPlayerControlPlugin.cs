@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using D2API;
 using D3API;
 
 using Solrovan.Sys;
@@ -10,7 +9,7 @@ using Solrovan.Unisex;
 
 namespace Solrovan.Plugins.BackgroundPlayerControl
 {
-    public partial class BackgroundPlayerControlPlugin : UserControl, IWindowPlugin
+    public partial class BackgroundPlayerControlPlugin : UserControl, IBasePlugin, IWindowPlugin, IConfigMember
     {
         /// <summary>
         /// Filled in by SetSite. ProcessConfig and the settings dialog write into it, so SetSite

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using D2API;
 using D3API;
 using Solrovan.Events;
 

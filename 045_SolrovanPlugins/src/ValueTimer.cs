@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Solrovan;
 using Solrovan.Actions;
-using D3API.Logging;
 using Solrovan.Plugins.Properties;
 using D3API.Common;
 

@@ -19,7 +19,7 @@ namespace Solrovan.Plugins
         "txt_Category_Value_Server", typeof(D3API.Common.Properties.Resources))]
     [LocalizedDisplayName("txt_IndicatorInfoSource", typeof(Resources))]
     [LocalizedDescription("txt_IndicatorInfoSource_descr", typeof(Resources))]
-    public partial class IndicatorInfoSource : UserControl, 
+    public partial class IndicatorInfoSource : UserControl, IBasePlugin, IConfigMember,
         IWindowPlugin
     {
         private const string log_sub_id = "IndicatorInfoSource";

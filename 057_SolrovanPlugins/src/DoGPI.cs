@@ -4,14 +4,12 @@ using System.Text;
 
 namespace Solrovan.Plugins
 {
-    using Solrovan.Devices;
     using Solrovan.Events;
     using Solrovan.Sys;
 
     using D3API.Common.Helper;
     using D3API.Common.ValueContainer;
     using D3API.Generic;
-    using Solrovan.Utility;
 
     /// <summary>
     /// Event endpoint that maps remote GPI bits and indicator lamps to named on/off values and

@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MonoGPI;
 using Solrovan.Plugins.Properties;
 using Solrovan.Unisex;
-using D23;
 using D3API;
 
 namespace Solrovan.Plugins
