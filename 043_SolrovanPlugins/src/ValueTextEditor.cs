@@ -1,8 +1,5 @@
 using D23API;
 using D3API.Generic;
-using D3APICommon;
-using D3APICommon.Services;
-using D3APICommon.Services.Log;
 using Solrovan.Plugins.Properties;
 using Solrovan.Unisex;
 using System;
