@@ -36,7 +36,7 @@ namespace Solrovan
             // Any other device type leaves DataStream null, and OnEvent would then throw.
             if (StreamParams.StreamDeviceType == ProStreamDeviceType.Omnia)
             {
-                DataStream = new ProStreamClient(StreamParams.IpAddress, StreamParams.Port);
+                DataStream = new DataStreamClient(StreamParams.IpAddress, StreamParams.Port);
             }
             else if (StreamParams.StreamDeviceType == ProStreamDeviceType.Sound4)
             {
