@@ -18,7 +18,7 @@ namespace Solrovan.Plugins
 	[LocalizedHelpURI(@"url_ValueXmlWriterHelp", typeof(Solrovan.Plugins.Properties.Resources))]
 	[LocalizedDescription(@"txt_ValueXmlWriter_desc", typeof(Solrovan.Plugins.Properties.Resources))]
 	[LocalizedDisplayName(@"txt_ValueXmlWriter", typeof(Solrovan.Plugins.Properties.Resources))]
-	public partial class ValueXMLWriter : UserControl, IWindowPlugin, IEventEndPoint
+	public partial class ValueXMLWriter : UserControl, IBasePlugin, IWindowPlugin, IConfigMember, IEventEndPoint
 	{
 		/// <summary>
 		/// Stays false until CreateChildWnd runs, and UpdateList does nothing while it is false.

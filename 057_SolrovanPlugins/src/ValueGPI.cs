@@ -7,7 +7,7 @@ using D3API;
 
 namespace Solrovan.Plugins
 {
-    public class ValueGPI : UserControl, IWindowPlugin
+    public class ValueGPI : UserControl, IBasePlugin, IWindowPlugin, IConfigMember
     {
         IPluginSite PluginSite = null;
         IValueContainer settingsContainer = null;

@@ -254,7 +254,16 @@ namespace Solrovan.Plugins
 				if (!PluginManager.OnceLoaded.Contains(ass))
 				{
 					PluginManager.OnceLoaded.Add(ass);
-					types = ass.GetExportedTypes();
+					try
+					{
+						types = ass.GetExportedTypes();
+					}
+					catch (ReflectionTypeLoadException e)
+					{
+						// A runtime without a library that some types name (WPF under Mono) still gives
+						// the other types to search.
+						types = Array.FindAll(e.Types, t => t != null && t.IsVisible);
+					}
 					foreach (Type type2 in types)
 					{
 						type = type2;
