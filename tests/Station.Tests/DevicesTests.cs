@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Solrovan;
+using Solrovan.AirSchedule;
+using Solrovan.Events;
+using Solrovan.Plugins;
+using Xunit;
+
+namespace Station.Tests
+{
+    /// <summary>
+    /// The device and stream plug-ins of the sample configuration (issue 16) with the stand-ins of
+    /// the devices on free ports of this machine; the other config lines as the sample has them.
+    /// </summary>
+    public class DevicesTests
+    {
+        static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void GPI_node_switcher_puts_the_node_output_on_its_reserve_stream_when_the_indicator_turns_on()
+        {
+            using (var node = new AxiaNode.AxiaNode(IPAddress.Loopback, FreePort()))
+            {
+                node.Destinations[1] = "239.192.0.1";
+                node.Start();
+                var du_man = new BusEndPoint("DU_MAN", "NO_SUCH_EVENT");
+                ValueClientsTests.Started("GpiAxiaNodeSwitcher", l => l[0] == "ip" ? new[] { "ip", "127.0.0.1:" + node.Port } : l);
+
+                // The node's destinations as the switcher reads them after the login: the main stream.
+                Assert.Equal(0, du_man.Next("SWITCH_IND").GetValue("ON"));
+                du_man.Fire("DU_IND_ON", null, "IND_ID", "DU_OUT1");
+
+                IEvent told = du_man.Next("SWITCH_IND");
+                Assert.Equal(1, told.GetValue("ON"));
+                Assert.Equal("DU_IN1", told.GetValue("STR_ID"));
+                Assert.Equal("239.192.0.2", node.Destinations[1]);
+            }
+        }
+
+        [Fact]
+        public void Auto_reserve_receiver_switches_the_output_at_the_time_of_the_senders_interval()
+        {
+            var switcher = new BusEndPoint("Switcher", "NO_SUCH_EVENT");
+            var sender = (NAutoReserveSender.AutoReserveSender)ValueClientsTests.Started("AutoReserveSender");
+            ValueClientsTests.Started("AutoReserveReceiver");
+            // A block of today's schedule two seconds from now, two seconds long (times in ms).
+            IScheduleFolder folder = ScheduleManager.GetScheduleFolder("SCHEDULE\\MAIN");
+            ISchedule today = folder.OpenSchedule(DateTime.Today);
+            IScheduleBlock block = SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(null, today, EBlockBehaviour.BB_BROADAST, default(BlockType), TimeSpan.Zero, "Reserve test");
+            int start = (int)(DateTime.Now - DateTime.Today).TotalMilliseconds + 2000;
+            block.Time = start;
+            block.Size = 2000;
+            DateTime begin = DateTime.Today.AddMilliseconds(start);
+
+            switcher.Fire("SCHEDULE_CHANGED", null, "schedule_path", today.Path, "schedule_date", DateTime.Today.ToFileTimeUtc());
+
+            IValueContainer on = ((IValueContainer)switcher.Next("SWITCH_BY_SCH")).FindNode("0000");
+            Assert.True(DateTime.Now >= begin.AddMilliseconds(-500), "switched before the interval");
+            Assert.Equal("OUT1", on.GetValue("Output"));
+            Assert.Equal(1, on.GetValue("ReserveOn"));
+            IValueContainer off = ((IValueContainer)switcher.Next("SWITCH_BY_SCH")).FindNode("0000");
+            Assert.Equal(0, off.GetValue("ReserveOn"));
+        }
+
+        [Fact]
+        public void Auto_reserve_sender_merges_overlapping_blocks_and_leaves_relayed_ones_out()
+        {
+            var sender = (NAutoReserveSender.AutoReserveSender)ValueClientsTests.Started("AutoReserveSender");
+            var receiver = new BusEndPoint("AutoReserveReceiver", "NO_SUCH_EVENT");
+            ISchedule day = ScheduleManager.GetScheduleFolder("SCHEDULE\\MAIN").OpenSchedule(DateTime.Today.AddDays(3));
+            foreach (var b in new[] { new[] { 1000, 1000, 0 }, new[] { 1500, 2500, 0 }, new[] { 5000, 1000, 1 }, new[] { 7000, 1000, 0 } })
+            {
+                IScheduleBlock block = SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(null, day, b[2] == 1 ? EBlockBehaviour.BB_RETR : EBlockBehaviour.BB_BROADAST, default(BlockType), TimeSpan.Zero);
+                block.Time = b[0];
+                block.Size = b[1];
+            }
+
+            Assert.True(sender.OnScheduleChanged(new NAutoReserveSender.ScheduleFolderInfo("OUT7"), day));
+
+            var info = (IValueContainer)receiver.Next("AUTO_RESERVE_INFO");
+            Assert.Equal("OUT7", info.GetValue("out_id"));
+            Assert.Equal(new[] { "i00:00:01.000", "i00:00:04.000", "i00:00:07.000", "i00:00:08.000" },
+                         info.FindNode("blocks").Cast<IValueContainer>().Select(n => n.ContainerName));
+        }
+
+        [Fact]
+        public void ProStream_sends_the_artist_and_title_the_player_plays_to_the_Omnia_processor()
+        {
+            using (var omnia = new Omnia.Omnia(IPAddress.Loopback, FreePort()))
+            {
+                omnia.Start();
+                ValueClientsTests.Started("ProStream", l => l[0] == "port" ? new[] { "port", omnia.Port.ToString() } : l);
+                var player = new BusEndPoint("SJMEMC", "NO_SUCH_EVENT");
+
+                EventBus.WaitFor(() =>
+                {
+                    IEvent evt = EventManager.CreateFentetorEvent();
+                    evt.Type = "NOTIFY";
+                    evt.Sender = "SJMEMC";
+                    evt.Receiver = "ProStream";
+                    IValueContainer progress = ((IValueContainer)evt).CreateNode("PROGRESS", "");
+                    progress.SetValue("ELEMS", 1);
+                    IValueContainer elem = progress.CreateNode("ELEM_0", "");
+                    elem.SetValue("NAME", "Morning song");
+                    elem.SetValue("ARTIST", "House band");
+                    elem.SetValue("ELEM_TYPE", (int)MediaType.MT_MUSIC);
+                    EventManager.FireEvent(evt);
+                    Tuple<string, string> now;
+                    return omnia.NowPlaying.TryTake(out now, 500) && now.Item1 == "House band" && now.Item2 == "Morning song";
+                }, "the now-playing document at the processor");
+            }
+        }
+    }
+}

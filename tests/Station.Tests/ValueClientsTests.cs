@@ -1,0 +1,169 @@
+extern alias ValueGPI;
+extern alias ValueTextEditor;
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using D3API.Common.Action;
+using Scheduler;
+using Solrovan;
+using Solrovan.Actions;
+using Solrovan.Events;
+using Solrovan.Plugins;
+using Solrovan.Plugins.ScheduledTasks;
+using StationHost;
+using Xunit;
+
+namespace Station.Tests
+{
+    /// <summary>
+    /// The value server's clients of the sample configuration (issue 16), created behind the licence
+    /// check and handed their config lines as the station's start hands them.
+    /// </summary>
+    public class ValueClientsTests
+    {
+        /// <summary>
+        /// A plug-in of the sample configuration, its config lines (changed where a test points one
+        /// elsewhere) handed before ConfigFinished, as the station's start hands them.
+        /// </summary>
+        internal static IBasePlugin Started(string id, Func<string[], string[]> change = null)
+        {
+            StationHost.Station station = TestStation.Started;
+            PluginEntry entry = StationConfig.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg")).Plugins.Single(p => p.Id == id);
+            var site = new LinesFirstSite(new StationSite(id, station), entry.Lines.Select(l => change == null ? l : change(l)).ToArray());
+            Type type = Assembly.Load(entry.Assembly).GetType(entry.Class, true);
+            IBasePlugin plugin = null;
+            station.MainThreadContext.Send(_ => plugin = PluginManager.CreateLicensedPluginObject(type, site), null);
+            return plugin;
+        }
+
+        /// <summary>The station's site of a plug-in, which hands the config lines when the plug-in is created.</summary>
+        class LinesFirstSite : IPluginSite, IPluginSitePersist
+        {
+            readonly StationSite _site;
+            readonly string[][] _lines;
+
+            public LinesFirstSite(StationSite site, string[][] lines) { _site = site; _lines = lines; }
+
+            public string UniqueId { get { return _site.UniqueId; } }
+
+            public object this[string index] { get { return _site[index]; } set { _site[index] = value; } }
+
+            public void OnCreatePlugin(IBasePlugin created_plugin)
+            {
+                foreach (string[] line in _lines)
+                    Assert.True(((IConfigMember)created_plugin).ProcessConfig(line), string.Join(" ", line));
+            }
+
+            public void OnShutdownPlugin() { }
+
+            public IValueContainer GetSettingsNode(SettingsScope scope) { return _site.GetSettingsNode(scope); }
+
+            public object Do(string method, params object[] args) { return _site.Do(method, args); }
+        }
+
+        internal static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        [Fact]
+        public void Value_XML_writer_writes_the_value_to_its_file_when_the_value_server_is_told_a_new_one()
+        {
+            PluginJobsTests.ValueServer();
+            string file = Path.Combine(PluginJobsTests.TempFolder(), "studio9.xml");
+            var writer = (IConfigMember)Started("ValueXMLWriter");
+            Assert.True(writer.ProcessConfig(new[] { "SettingItem", "Studio9;\"" + file + "\";;\"\";\"\";\"\";0;ValueServer" }));
+
+            new BusEndPoint("XmlWriterTester", "NO_SUCH_EVENT").Fire("SET_VALUE:Studio9", "ValueServer", "ON_AIR", "Jazz hour");
+
+            EventBus.WaitFor(() => File.Exists(file) && File.ReadAllText(file).Contains("Jazz hour"), "the value in the XML file");
+        }
+
+        [Fact]
+        public void Value_text_editor_sends_its_text_to_the_value_server_and_reads_it_back()
+        {
+            PluginJobsTests.ValueServer();
+            var editor = Started("ValueTextEditor");
+            var work = (ValueTextEditor::ValueTextEditor.DoValueTextEditor)Field(editor, "_do");
+            var item = work.Items.Fixed.Single(i => i.ValueName == "OnAirText");
+            IEvent told = null;
+            work.ReceivedSetValue += e => told = e;
+
+            item.CurrentText = "<b>Live</b> from the studio";
+            item.Format = ValueTextEditor::Solrovan.Plugins.SettingItem.EValueTextFormat.flash;
+            Assert.True(work.SendWrite(item));
+            EventBus.WaitFor(() => { told = null; work.SendRead(item); System.Threading.Thread.Sleep(200); return told != null && (string)told.GetValue("value") == item.CurrentText; }, "the text back from the value server");
+            Assert.Equal("flash", told.GetValue("format"));
+        }
+
+        [Fact]
+        public void Value_timer_started_by_the_task_scheduler_action_publishes_its_count_down()
+        {
+            PluginJobsTests.ValueServer();
+            var listener = new BusEndPoint("TimerListener", "SET_VALUE:NewsTime");
+            Started("ValueTimer");
+            ActionInfo run = PluginJobsTests.ScheduledTask<ValueTimerActions>("RunValueTimer");
+            var args = (ValueTimer.TimerActionArgs)((IActionWithArgs)run.Action).CreateArgObject();
+            args.ValueTimerName = "NewsTimer";
+
+            TaskInProgress task = PluginJobsTests.Run(new ActionStep(new ActionWithArgs(run, args), NextStepCondition.Any, "Start the news timer"));
+
+            Assert.Equal(ActionResult.Success, task.WholeTaskResult);
+            IValueContainer time = null;
+            EventBus.WaitFor(() =>
+            {
+                time = (IValueContainer)listener.Next("SET_VALUE:NewsTime");
+                return (string)time.GetValue("State") == "Running" && Convert.ToSingle(time.GetValue("Position")) < 60f;
+            }, "a running count down");
+            Assert.Equal(60f, Convert.ToSingle(time.GetValue("StartPos")));
+        }
+
+        [Fact]
+        public void Value_timer_counts_up_to_its_stop_position_and_resets_when_set_to()
+        {
+            var timer = new TimerInfo { TimerID = "Up", ValueName = "UpTime", StartPos = 0, StopPos = 0.2f, Autoreset = true };
+            ETimerStateRecorder states = new ETimerStateRecorder(timer);
+            timer.Start();
+            System.Threading.Thread.Sleep(300);
+            timer.Step();
+
+            Assert.Equal(new[] { "Running", "Stopped", "Idle" }, states.Sent);
+            Assert.Equal(0f, timer.Position);
+        }
+
+        class ETimerStateRecorder
+        {
+            public readonly System.Collections.Generic.List<string> Sent = new System.Collections.Generic.List<string>();
+            public ETimerStateRecorder(TimerInfo timer) { timer.SendToValueServer = t => Sent.Add(t.State.ToString()); }
+        }
+
+        [Fact]
+        public void Indicator_info_source_sends_the_levels_of_its_test_signal_to_the_value_server()
+        {
+            PluginJobsTests.ValueServer();
+            var listener = new BusEndPoint("LevelListener", "SET_VALUE:TestLevel");
+            Started("IndicatorInfoSource");
+
+            var level = (IValueContainer)listener.Next("SET_VALUE:TestLevel");
+            float left = Convert.ToSingle(level.GetValue("L"));
+            Assert.InRange(left, -60f, 0f);
+            Assert.Equal(left, Convert.ToSingle(level.GetValue("PL")));
+        }
+
+        [Fact]
+        public void ValueGPI_sends_the_state_of_an_indicator_to_the_value_server_when_it_turns_on()
+        {
+            PluginJobsTests.ValueServer();
+            var listener = new BusEndPoint("GpiListener", "SET_VALUE:StudioLamp");
+            var gpi = (IConfigMember)Started("ValueGPI");
+            var lamp = new ValueGPI::Solrovan.Plugins.SettingItem { SourceHost = "", ValueName = "StudioLamp", IndID = "LAMP1", Description = "Studio" };
+            Assert.True(gpi.ProcessConfig(new[] { "SettingItem", lamp.ToString() }));
+            Assert.Equal(0, listener.Next("SET_VALUE:StudioLamp").GetValue("State"));
+
+            new BusEndPoint("DU_MAN", "NO_SUCH_EVENT").Fire("DU_IND_ON", null, "IND_ID", "LAMP1");
+
+            EventBus.WaitFor(() => (int)listener.Next("SET_VALUE:StudioLamp").GetValue("State") == 1, "the lamp on in the value server");
+        }
+    }
+}
