@@ -50,11 +50,14 @@ namespace Solrovan.Plugins
             }
         }
 
+        /// <summary>
+        /// The remote factories call and hear the farm at its UID, "FactoryFarm".
+        /// </summary>
         public string EventEndPointName
         {
             get
             {
-                return this.Site.UniqueId;
+                return UID;
             }
         }
 
@@ -73,7 +76,7 @@ namespace Solrovan.Plugins
             if (result != null)
             {
                 caller.AddKnownType(result.GetType());
-                return caller.ReturnEvent(Site.UniqueId, incoming.Sender, result);
+                return caller.ReturnEvent(EventEndPointName, incoming.Sender, result);
             }
 
             return null;

@@ -21,7 +21,8 @@ namespace EventSystem
 
         public string EventEndPointName;
         private bool IsDisposed;
-        private IEvent MySubscribeEvent;
+        /// <summary>Every subscription made, in order; each (re)connect sends them all.</summary>
+        private readonly System.Collections.Generic.List<IEvent> MySubscribeEvents = new System.Collections.Generic.List<IEvent>();
 
         public EventServerConnection()
         {
@@ -29,13 +30,13 @@ namespace EventSystem
         }
 
         /// <summary>
-        /// Sends a clone, so the stored subscription stays untouched by whatever the event manager
+        /// Sends clones, so the stored subscriptions stay untouched by whatever the event manager
         /// does with the one it fires.
         /// </summary>
         public void ReSubscribe()
         {
-            if (MySubscribeEvent != null)
-                EventManager.FireEvent((IEvent)MySubscribeEvent.Clone());
+            foreach (IEvent subscription in Subscriptions())
+                EventManager.FireEvent((IEvent)subscription.Clone());
         }
 
         public bool Connected { get; private set; }
@@ -57,7 +58,16 @@ namespace EventSystem
             if (!_sync.WaitOne())
                 return;
 
-            Connected = EventManager.FireEvent(MySubscribeEvent);
+            bool sent = true;
+            foreach (IEvent subscription in Subscriptions())
+                sent = EventManager.FireEvent(subscription) && sent;
+            Connected = sent;
+        }
+
+        private IEvent[] Subscriptions()
+        {
+            lock (MySubscribeEvents)
+                return MySubscribeEvents.ToArray();
         }
 
         public void Disconnect()
@@ -97,12 +107,14 @@ namespace EventSystem
             }
 
             // Stored as a clone so later edits to evt do not change what ReSubscribe sends.
-            MySubscribeEvent = (IEvent)evt.Clone();
+            IEvent subscription = (IEvent)evt.Clone();
+            lock (MySubscribeEvents)
+                MySubscribeEvents.Add(subscription);
             _sync.Set();
 
             // Once connected, a new subscription goes out at once.
             if (Connected)
-                EventManager.FireEvent(MySubscribeEvent);
+                EventManager.FireEvent(subscription);
         }
 
         public void Subscribe(string type, string receiver, string sender)
@@ -118,6 +130,8 @@ namespace EventSystem
             evt.Sender = EventEndPointName;
 
             _sync.Reset();
+            lock (MySubscribeEvents)
+                MySubscribeEvents.Clear();
 
             EventManager.FireEvent(evt);
         }

@@ -401,9 +401,25 @@ namespace EventSystem
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// The event as XML: an element named as its container, the event type as its TYPE
+        /// attribute, an element with the text of each value and one for each sub container.
+        /// </summary>
         public string SaveToXmlStr()
         {
-            throw new NotImplementedException();
+            System.Xml.Linq.XElement root = ToXml(this);
+            root.SetAttributeValue("TYPE", Type);
+            return root.ToString();
+        }
+
+        static System.Xml.Linq.XElement ToXml(TORBEVIA.Core.IValueContainer container)
+        {
+            var element = new System.Xml.Linq.XElement(System.Xml.XmlConvert.EncodeLocalName(container.Name));
+            foreach (IValue value in container.Values)
+                element.Add(new System.Xml.Linq.XElement(System.Xml.XmlConvert.EncodeLocalName(value.Name), value.Value));
+            foreach (TORBEVIA.Core.IValueContainer child in container.Containers)
+                element.Add(ToXml(child));
+            return element;
         }
 
         public bool LoadFromXmlStr(string str)

@@ -30,10 +30,14 @@ namespace EventSystem
             if (received_event.Receiver != null && received_event.Receiver == this.EventEndPointName)
             {
                 // Sent, not posted: the event counts as handled only when OnEvent has returned.
+                IEvent reply = null;
                 if (this.MainThread != null)
-                    this.MainThread.Send(e => this.EndPoint.OnEvent((IEvent)e), received_event);
+                    this.MainThread.Send(e => reply = this.EndPoint.OnEvent((IEvent)e), received_event);
                 else
-                    this.EndPoint.OnEvent(received_event);
+                    reply = this.EndPoint.OnEvent(received_event);
+                // The event an endpoint returns is its answer, sent on to its receiver.
+                if (reply != null)
+                    EventManager.FireEvent(reply);
             }
         }
     }

@@ -176,7 +176,8 @@ namespace SolrovanEngine
 
         public IScheduleFolder GetScheduleFolder(string schedule_file_path)
         {
-            return _folders.FirstOrDefault(f => string.Equals(f.Path, schedule_file_path, StringComparison.OrdinalIgnoreCase));
+            // A path of this machine may have '/' where the engine file writes '\'.
+            return _folders.FirstOrDefault(f => string.Equals(f.Path.Replace('/', '\\'), schedule_file_path.Replace('/', '\\'), StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>

@@ -36,11 +36,12 @@ namespace Station.Tests
                 ValueClientsTests.Started("GpiAxiaNodeSwitcher", l => l[0] == "ip" ? new[] { "ip", "127.0.0.1:" + node.Port } : l);
 
                 // The node's destinations as the switcher reads them after the login: the main stream.
-                Assert.Equal(0, du_man.Next("SWITCH_IND").GetValue("ON"));
+                EventBus.WaitFor(() => { lock (node.Commands) return node.Commands.Contains("DST"); }, "the switcher asks the node");
+                Assert.Equal(0, Convert.ToInt32(du_man.Next("SWITCH_IND").GetValue("ON")));
                 du_man.Fire("DU_IND_ON", null, "IND_ID", "DU_OUT1");
 
                 IEvent told = du_man.Next("SWITCH_IND");
-                Assert.Equal(1, told.GetValue("ON"));
+                Assert.Equal(1, Convert.ToInt32(told.GetValue("ON")));
                 Assert.Equal("DU_IN1", told.GetValue("STR_ID"));
                 Assert.Equal("239.192.0.2", node.Destinations[1]);
             }
@@ -53,7 +54,7 @@ namespace Station.Tests
             var sender = (NAutoReserveSender.AutoReserveSender)ValueClientsTests.Started("AutoReserveSender");
             ValueClientsTests.Started("AutoReserveReceiver");
             // A block of today's schedule two seconds from now, two seconds long (times in ms).
-            IScheduleFolder folder = ScheduleManager.GetScheduleFolder("SCHEDULE\\MAIN");
+            IScheduleFolder folder = ScheduleManager.GetScheduleFolder("SCHEDULE/MAIN");
             ISchedule today = folder.OpenSchedule(DateTime.Today);
             IScheduleBlock block = SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(null, today, EBlockBehaviour.BB_BROADAST, default(BlockType), TimeSpan.Zero, "Reserve test");
             int start = (int)(DateTime.Now - DateTime.Today).TotalMilliseconds + 2000;
@@ -63,20 +64,30 @@ namespace Station.Tests
 
             switcher.Fire("SCHEDULE_CHANGED", null, "schedule_path", today.Path, "schedule_date", DateTime.Today.ToFileTimeUtc());
 
-            IValueContainer on = ((IValueContainer)switcher.Next("SWITCH_BY_SCH")).FindNode("0000");
+            // The output is off from the start of the day until the interval begins.
+            IValueContainer on = Switched(switcher, 1);
             Assert.True(DateTime.Now >= begin.AddMilliseconds(-500), "switched before the interval");
             Assert.Equal("OUT1", on.GetValue("Output"));
-            Assert.Equal(1, on.GetValue("ReserveOn"));
-            IValueContainer off = ((IValueContainer)switcher.Next("SWITCH_BY_SCH")).FindNode("0000");
-            Assert.Equal(0, off.GetValue("ReserveOn"));
+            Switched(switcher, 0);
+            Assert.True(DateTime.Now >= begin.AddMilliseconds(1500), "switched back before the interval's end");
+        }
+
+        static IValueContainer Switched(BusEndPoint switcher, int reserve_on)
+        {
+            while (true)
+            {
+                IValueContainer output = ((IValueContainer)switcher.Next("SWITCH_BY_SCH")).FindNode("0000");
+                if (Convert.ToInt32(output.GetValue("ReserveOn")) == reserve_on)
+                    return output;
+            }
         }
 
         [Fact]
         public void Auto_reserve_sender_merges_overlapping_blocks_and_leaves_relayed_ones_out()
         {
             var sender = (NAutoReserveSender.AutoReserveSender)ValueClientsTests.Started("AutoReserveSender");
-            var receiver = new BusEndPoint("AutoReserveReceiver", "NO_SUCH_EVENT");
-            ISchedule day = ScheduleManager.GetScheduleFolder("SCHEDULE\\MAIN").OpenSchedule(DateTime.Today.AddDays(3));
+            var receiver = new BusEndPoint("ReserveInfoListener", "AUTO_RESERVE_INFO");
+            ISchedule day = ScheduleManager.GetScheduleFolder("SCHEDULE/MAIN").OpenSchedule(DateTime.Today.AddDays(3));
             foreach (var b in new[] { new[] { 1000, 1000, 0 }, new[] { 1500, 2500, 0 }, new[] { 5000, 1000, 1 }, new[] { 7000, 1000, 0 } })
             {
                 IScheduleBlock block = SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(null, day, b[2] == 1 ? EBlockBehaviour.BB_RETR : EBlockBehaviour.BB_BROADAST, default(BlockType), TimeSpan.Zero);

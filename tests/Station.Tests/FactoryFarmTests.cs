@@ -1,34 +1,47 @@
-using System.Linq;
+using System;
+using Solrovan;
+using Solrovan.Events;
 using Solrovan.Plugins;
 using ValueXPlayer.Plugins;
-using ValueXPlayer.Plugins.ViewModel;
 using Xunit;
 
 namespace Station.Tests
 {
     /// <summary>
-    /// The FactoryFarm kernel plug-in with the Value X-Player factory in its point, reached over the
-    /// event bus as the X-Player window reaches it.
+    /// The FactoryFarm kernel plug-in, which defines the FactoryFarm point, with the Value X-Player
+    /// factory (011) in the set it creates for that point.
     /// </summary>
     public class FactoryFarmTests
     {
         [Fact]
-        public void X_player_factory_creates_a_player_asked_for_over_the_event_bus_and_lists_it()
+        public void X_player_factory_in_the_farms_point_follows_the_mode_its_X_player_notifies()
         {
             var farm = BehindTheCheck.Kernel<FactoryFarm>();
-            // The factory is an extender in the set that the farm created for its point.
-            BehindTheCheck.Extender<ValueXPlayerPlugin>((ExtensionPointInstance)ValueClientsTests.Field(farm, "Extenders"));
-            var factory = new RemoteFactoryAdv<ValueXPlayerConfiguration, ValueXPlayerState, string, string>();
-            factory.SetKnownTypes(new[] { typeof(Solrovan.Events.EvtAddress) });
-            factory.FactoryId = Constants.FactoryUID;
-            var player = new ValueXPlayerConfiguration(new Solrovan.Events.EvtAddress(null, "SJMEMC"), "Main", new Solrovan.Events.EvtAddress(null, "ValueServer"), "XPlayer1");
+            var factory = BehindTheCheck.Extender<ValueXPlayerPlugin>((ExtensionPointInstance)ValueClientsTests.Field(farm, "Extenders"));
+            var player = new ValueXPlayerConfiguration(new EvtAddress(null, "XPLAYER7"), "Main", new EvtAddress(null, "ValueServer"), "XPlayer7");
+            ValueXPlayerState told = null;
+            factory.ObjectChanged += (uid, state) => { if (uid == player.UID && state.IsPlaying) told = state; };
 
             Assert.Equal(player.UID, factory.CreateObject(player));
-
             Assert.Contains(player.UID, factory.GetObjectIds());
-            Assert.Equal("XPlayer1", factory.GetSettings(player.UID).RecieverVariable);
+
+            // The X-player tells its parameters: playing, in live mode.
+            EventBus.WaitFor(() =>
+            {
+                IEvent evt = EventManager.CreateFentetorEvent();
+                evt.Type = "NOTIFY";
+                evt.Sender = "XPLAYER7";
+                evt.Receiver = "NOTIFY";
+                IValueContainer param = ((IValueContainer)evt).CreateNode("PARAMS", "");
+                param.SetValue("PLAYING", 1u);
+                param.SetValue("MODE", (uint)XPlayerMode.Live);
+                EventManager.FireEvent(evt);
+                System.Threading.Thread.Sleep(200);
+                return told != null;
+            }, "the X-player's state at the factory");
+            Assert.Equal(XPlayerMode.Live, told.XPlayerMode);
+            Assert.Same(told, factory.GetObjState(player.UID));
             Assert.True(factory.DeleteObject(player.UID));
-            Assert.DoesNotContain(player.UID, factory.GetObjectIds());
         }
     }
 }

@@ -23,10 +23,23 @@ namespace Station.Tests
     public class ValueClientsTests
     {
         /// <summary>
-        /// A plug-in of the sample configuration, its config lines (changed where a test points one
+        /// A plug-in of the sample configuration (one per id), its config lines (changed where a test points one
         /// elsewhere) handed before ConfigFinished, as the station's start hands them.
         /// </summary>
         internal static IBasePlugin Started(string id, Func<string[], string[]> change = null)
+        {
+            lock (StartedPlugins)
+            {
+                IBasePlugin started;
+                if (!StartedPlugins.TryGetValue(id, out started))
+                    StartedPlugins.Add(id, started = Start(id, change));
+                return started;
+            }
+        }
+
+        static readonly System.Collections.Generic.Dictionary<string, IBasePlugin> StartedPlugins = new System.Collections.Generic.Dictionary<string, IBasePlugin>();
+
+        static IBasePlugin Start(string id, Func<string[], string[]> change)
         {
             StationHost.Station station = TestStation.Started;
             PluginEntry entry = StationConfig.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg")).Plugins.Single(p => p.Id == id);
@@ -85,6 +98,8 @@ namespace Station.Tests
         {
             PluginJobsTests.ValueServer();
             var editor = Started("ValueTextEditor");
+            // Its window, as the station's main window makes it: the values are shown on its thread.
+            TestStation.Started.MainThreadContext.Send(_ => ((System.Windows.Forms.Control)editor).Handle.ToString(), null);
             var work = (ValueTextEditor::ValueTextEditor.DoValueTextEditor)Field(editor, "_do");
             var item = work.Items.Fixed.Single(i => i.ValueName == "OnAirText");
             IEvent told = null;
@@ -128,14 +143,14 @@ namespace Station.Tests
             System.Threading.Thread.Sleep(300);
             timer.Step();
 
-            Assert.Equal(new[] { "Running", "Stopped", "Idle" }, states.Sent);
+            Assert.Equal(new[] { "Running 0", "Running 0.2", "Stopped 0.2", "Idle 0" }, states.Sent);
             Assert.Equal(0f, timer.Position);
         }
 
         class ETimerStateRecorder
         {
             public readonly System.Collections.Generic.List<string> Sent = new System.Collections.Generic.List<string>();
-            public ETimerStateRecorder(TimerInfo timer) { timer.SendToValueServer = t => Sent.Add(t.State.ToString()); }
+            public ETimerStateRecorder(TimerInfo timer) { timer.SendToValueServer = t => Sent.Add(t.State + " " + t.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         }
 
         [Fact]
@@ -159,11 +174,11 @@ namespace Station.Tests
             var gpi = (IConfigMember)Started("ValueGPI");
             var lamp = new ValueGPI::Solrovan.Plugins.SettingItem { SourceHost = "", ValueName = "StudioLamp", IndID = "LAMP1", Description = "Studio" };
             Assert.True(gpi.ProcessConfig(new[] { "SettingItem", lamp.ToString() }));
-            Assert.Equal(0, listener.Next("SET_VALUE:StudioLamp").GetValue("State"));
+            Assert.Equal(0, Convert.ToInt32(listener.Next("SET_VALUE:StudioLamp").GetValue("State")));
 
-            new BusEndPoint("DU_MAN", "NO_SUCH_EVENT").Fire("DU_IND_ON", null, "IND_ID", "LAMP1");
+            new BusEndPoint("LampSource", "NO_SUCH_EVENT").Fire("DU_IND_ON", null, "IND_ID", "LAMP1");
 
-            EventBus.WaitFor(() => (int)listener.Next("SET_VALUE:StudioLamp").GetValue("State") == 1, "the lamp on in the value server");
+            EventBus.WaitFor(() => Convert.ToInt32(listener.Next("SET_VALUE:StudioLamp").GetValue("State")) == 1, "the lamp on in the value server");
         }
     }
 }

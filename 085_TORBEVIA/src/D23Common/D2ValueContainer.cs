@@ -46,9 +46,12 @@ namespace D23Common
             get { return base.Values; }
         }
 
+        /// <summary>
+        /// The sub containers, as Solrovan.IValueContainer enumerates them; the values are in Values.
+        /// </summary>
         public IEnumerator GetEnumerator()
         {
-            return Values.GetEnumerator();
+            return Containers.GetEnumerator();
         }
 
         /// <summary>
