@@ -16,6 +16,12 @@ namespace Station.Tests
     /// </summary>
     public class DevicesTests
     {
+        public DevicesTests()
+        {
+            // The station (and its event bus) is up before a test connects to the bus.
+            Assert.NotNull(TestStation.Started);
+        }
+
         static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -129,6 +135,33 @@ namespace Station.Tests
                     return omnia.NowPlaying.TryTake(out now, 500) && now.Item1 == "House band" && now.Item2 == "Morning song";
                 }, "the now-playing document at the processor");
             }
+        }
+
+        [Fact]
+        public void Background_player_control_starts_the_background_player_when_the_main_player_plays_nothing_and_stops_it_before_a_video()
+        {
+            var background = new BusEndPoint("SJMEMC2", "NO_SUCH_EVENT");
+            ValueClientsTests.Started("BackgroundPlayerControl");
+
+            // The main player's playlist is empty: background music on.
+            IValueContainer mode = null;
+            EventBus.WaitFor(() =>
+            {
+                IEvent evt = EventManager.CreateFentetorEvent();
+                evt.Type = "NOTIFY";
+                evt.Sender = "SJMEMC";
+                evt.Receiver = "BackgroundPlayerManager";
+                ((IValueContainer)evt).CreateNode("PROGRESS", "").SetValue("ELEMS", 0);
+                EventManager.FireEvent(evt);
+                return background.Received.TryTake(out IEvent got, 500) && got.Type == "SET_MODE" && (mode = (IValueContainer)got) != null;
+            }, "SET_MODE at the background player");
+            Assert.Equal(1, Convert.ToInt32(mode.GetValue("MODE_VALUE")));
+
+            // The background player plays; the main player plays a video: background music off.
+            ValueClientsTests.Notify("SJMEMC2", "BackgroundPlayerManager", 50, 1000);
+            ValueClientsTests.Notify("SJMEMC", "BackgroundPlayerManager", 100, 6000, video: true);
+            Assert.Equal(0, Convert.ToInt32(background.Next("SET_MODE").GetValue("MODE_VALUE")));
+            background.Next("STOP");
         }
     }
 }

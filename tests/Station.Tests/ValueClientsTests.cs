@@ -22,6 +22,12 @@ namespace Station.Tests
     /// </summary>
     public class ValueClientsTests
     {
+        public ValueClientsTests()
+        {
+            // The station (and its event bus) is up before a test connects to the bus.
+            Assert.NotNull(TestStation.Started);
+        }
+
         /// <summary>
         /// A plug-in of the sample configuration (one per id), its config lines (changed where a test points one
         /// elsewhere) handed before ConfigFinished, as the station's start hands them.
@@ -179,6 +185,47 @@ namespace Station.Tests
             new BusEndPoint("LampSource", "NO_SUCH_EVENT").Fire("DU_IND_ON", null, "IND_ID", "LAMP1");
 
             EventBus.WaitFor(() => Convert.ToInt32(listener.Next("SET_VALUE:StudioLamp").GetValue("State")) == 1, "the lamp on in the value server");
+        }
+
+        /// <summary>
+        /// A NOTIFY of a player with its progress: one element, POS_S10 of its SIZE_S10 played (flags as
+        /// numbers: the event frames carry no booleans).
+        /// </summary>
+        internal static void Notify(string player, string receiver, int pos_s10, int size_s10, bool video = false)
+        {
+            IEvent evt = EventManager.CreateFentetorEvent();
+            evt.Type = "NOTIFY";
+            evt.Sender = player;
+            evt.Receiver = receiver;
+            IValueContainer param = ((IValueContainer)evt).CreateNode("PARAMS", "");
+            param.SetValue("MODE", 1u);
+            param.SetValue("PLAYING", 1u);
+            IValueContainer progress = ((IValueContainer)evt).CreateNode("PROGRESS", "");
+            progress.SetValue("ELEMS", 1);
+            IValueContainer elem = progress.CreateNode("ELEM_0", "");
+            elem.SetValue("ID", 1u);
+            elem.SetValue("POS_S10", (uint)pos_s10);
+            elem.SetValue("SIZE_S10", (uint)size_s10);
+            elem.SetValue("IS_VIDEO", video ? 1 : 0);
+            EventManager.FireEvent(evt);
+        }
+
+        [Fact]
+        public void Player_info_source_sends_the_time_left_of_the_playing_element_to_the_value_server()
+        {
+            PluginJobsTests.ValueServer();
+            var listener = new BusEndPoint("ProgressListener", "SET_VALUE:Studio.progress.0");
+            Started("PlayerInfoSource");
+
+            IValueContainer timer = null;
+            EventBus.WaitFor(() =>
+            {
+                Notify("PLAYER5", "PlayerInfoSource", 300, 1200);
+                return listener.Received.TryTake(out IEvent got, 500) && (timer = (IValueContainer)got) != null;
+            }, "the element's timer at the value server");
+            Assert.Equal("Running", timer.GetValue("State"));
+            Assert.Equal(120f, Convert.ToSingle(timer.GetValue("StartPos")));
+            Assert.Equal(90f, Convert.ToSingle(timer.GetValue("Position")));
         }
     }
 }
