@@ -1,3 +1,4 @@
+extern alias IndicatorInfoSource;
 using System;
 using System.Linq;
 using System.Net;
@@ -162,6 +163,25 @@ namespace Station.Tests
             ValueClientsTests.Notify("SJMEMC", "BackgroundPlayerManager", 100, 6000, video: true);
             Assert.Equal(0, Convert.ToInt32(background.Next("SET_MODE").GetValue("MODE_VALUE")));
             background.Next("STOP");
+        }
+
+        [Fact]
+        public void Node_meters_come_through_the_TCP_connect_module_to_the_indicator_sources_meter_client()
+        {
+            using (var node = new AxiaNode.AxiaNode(IPAddress.Loopback, FreePort()))
+            {
+                node.Meters[3] = new[] { -120, -131, -200, -210 };
+                node.Start();
+                ValueClientsTests.Started("AxiaNodeLink", l => l[0] == "Address" ? new[] { "Address", "127.0.0.1:" + node.Port } : l);
+                var meters = new IndicatorInfoSource::Solrovan.Plugins.NodeMTRConnect("MeterTest", "MAIN", "AxiaNodeLink");
+                int[] got = null;
+                meters.Metr += (mtr, num, peak_l, peak_r, rms_l, rms_r) => { if (mtr == "ICH" && num == 3) got = new[] { peak_l, peak_r, rms_l, rms_r }; };
+
+                EventBus.WaitFor(() => { meters.SendQueryMTR(); System.Threading.Thread.Sleep(300); return got != null; }, "the meters of the node");
+
+                Assert.Equal(node.Meters[3], got);
+                Assert.Contains("MTR", node.Commands);
+            }
         }
     }
 }
