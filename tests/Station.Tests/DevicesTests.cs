@@ -172,8 +172,12 @@ namespace Station.Tests
             {
                 node.Meters[3] = new[] { -120, -131, -200, -210 };
                 node.Start();
-                ValueClientsTests.Started("AxiaNodeLink", l => l[0] == "Address" ? new[] { "Address", "127.0.0.1:" + node.Port } : l);
                 var meters = new IndicatorInfoSource::Solrovan.Plugins.NodeMTRConnect("MeterTest", "MAIN", "AxiaNodeLink");
+                bool linked = false;
+                meters.ConnectionState += state => linked |= state;
+                ValueClientsTests.Started("AxiaNodeLink", l => l[0] == "Address" ? new[] { "Address", "127.0.0.1:" + node.Port } : l);
+                // The module's first attempt to connect comes ten seconds after its start.
+                EventBus.WaitFor(() => linked, "the module's link to the node");
                 int[] got = null;
                 meters.Metr += (mtr, num, peak_l, peak_r, rms_l, rms_r) => { if (mtr == "ICH" && num == 3) got = new[] { peak_l, peak_r, rms_l, rms_r }; };
 
