@@ -263,7 +263,12 @@ namespace GalroTor.Connection
                 completeArgsSend.SetBuffer(to, 0, to.Length);
             }
 
-            return client.SendAsync(completeArgsSend);
+            if (client.SendAsync(completeArgsSend))
+                return true;
+            // A send that completes at once raises no Completed event, so it is finished here.
+            ProcessSend(completeArgsSend);
+            eventSync.Set();
+            return completeArgsSend.SocketError == SocketError.Success;
         }
         #endregion
 
