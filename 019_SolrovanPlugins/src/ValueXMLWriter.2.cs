@@ -10,7 +10,6 @@ using Solrovan.Helpers;
 using Solrovan.Plugins.Properties;
 using NetHelpers.Localized;
 using Solrovan.Unisex;
-using Solrovan.Plugins.Helpers;
 
 namespace Solrovan.Plugins
 {
@@ -19,7 +18,7 @@ namespace Solrovan.Plugins
 	[LocalizedHelpURI(@"url_ValueXmlWriterHelp", typeof(Solrovan.Plugins.Properties.Resources))]
 	[LocalizedDescription(@"txt_ValueXmlWriter_desc", typeof(Solrovan.Plugins.Properties.Resources))]
 	[LocalizedDisplayName(@"txt_ValueXmlWriter", typeof(Solrovan.Plugins.Properties.Resources))]
-	public partial class ValueXMLWriter : UserControl, IWindowPlugin, IEventEndPoint
+	public partial class ValueXMLWriter : UserControl, IBasePlugin, IWindowPlugin, IConfigMember, IEventEndPoint
 	{
 		/// <summary>
 		/// Stays false until CreateChildWnd runs, and UpdateList does nothing while it is false.
@@ -42,7 +41,7 @@ namespace Solrovan.Plugins
 			{
 				IPluginSitePersist persistent = (IPluginSitePersist)PluginSite;
 
-				settingsContainer = persistent.GetSettingsNode(SettingsScope.ApplicationCategory);
+				settingsContainer = persistent.GetSettingsNode(SettingsScope.PluginShared);
 			}
 
 			EventSubscription = EventManager.Connect(this, site.UniqueId);

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using D2API;
 using D3API;
 
 using Solrovan.Sys;
@@ -10,7 +9,7 @@ using Solrovan.Unisex;
 
 namespace Solrovan.Plugins.BackgroundPlayerControl
 {
-    public partial class BackgroundPlayerControlPlugin : UserControl, IWindowPlugin
+    public partial class BackgroundPlayerControlPlugin : UserControl, IBasePlugin, IWindowPlugin, IConfigMember
     {
         /// <summary>
         /// Filled in by SetSite. ProcessConfig and the settings dialog write into it, so SetSite
@@ -43,7 +42,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
         private void SendException(string message, Exception exception)
         {
             DebugLog.DoDbgLog("BackgroundPlayerControl", "MSG", string.Format(message + ": {0}\n{1}",
-                exception.Message, exception.StackTrace), EVT_LOG_TYPE.ELT_MODULE_ERR);
+                exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         /// <summary>
@@ -230,7 +229,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             BgrPlayerManager.Activate();
             HighLightButton();
 
-            DebugLog.DoDbgLog( "BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Activate control", EVT_LOG_TYPE.ELT_MODULE_INFO_WITH_RES );
+            DebugLog.DoDbgLog( "BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Activate control", EVT_LOG_TYPE.DL_TEXT );
         }
 
         private void disableControlButton_Click(object sender, EventArgs e)
@@ -245,7 +244,7 @@ namespace Solrovan.Plugins.BackgroundPlayerControl
             BgrPlayerManager.Deactivate();
             HighLightButton();
 
-            DebugLog.DoDbgLog("BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Deactivate control", EVT_LOG_TYPE.ELT_MODULE_INFO_WITH_RES);
+            DebugLog.DoDbgLog("BackgroundPlayerControl", "BackgroundPlayerControlPlugin", "Deactivate control", EVT_LOG_TYPE.DL_TEXT);
         }
     }
 }

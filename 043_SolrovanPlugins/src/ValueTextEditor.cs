@@ -1,8 +1,5 @@
 using D23API;
 using D3API.Generic;
-using D3APICommon;
-using D3APICommon.Services;
-using D3APICommon.Services.Log;
 using Solrovan.Plugins.Properties;
 using Solrovan.Unisex;
 using System;
@@ -32,7 +29,7 @@ namespace Solrovan.Plugins
             if (this.PluginSite is IPluginSitePersist)
             {
                 IPluginSitePersist persist_site = (IPluginSitePersist)this.PluginSite;
-                this.settingsContainer = persist_site.GetSettingsNode(SettingsScope.GLOBAL_SETTINGS);
+                this.settingsContainer = persist_site.GetSettingsNode(SettingsScope.PluginShared);
             }
             // The value server object must exist before any config line arrives, because
             // ProcessConfig writes straight into it.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Solrovan;
 using Solrovan.Actions;
-using D3API.Logging;
 using Solrovan.Plugins.Properties;
 using D3API.Common;
 
@@ -137,7 +136,7 @@ namespace Solrovan.Plugins {
       PluginSite = site;
       if (PluginSite is IPluginSitePersist) {
         IPluginSitePersist psp = (IPluginSitePersist) PluginSite;
-        settingsContainer = psp.GetSettingsNode(SettingsScope.Plugin);
+        settingsContainer = psp.GetSettingsNode(SettingsScope.PluginPersonal);
       }
 
       _do = new DoValueTimer(site.UniqueId, LogEventID);

@@ -4,14 +4,12 @@ using System.Text;
 
 namespace Solrovan.Plugins
 {
-    using Solrovan.Devices;
     using Solrovan.Events;
     using Solrovan.Sys;
 
     using D3API.Common.Helper;
     using D3API.Common.ValueContainer;
     using D3API.Generic;
-    using Solrovan.Utility;
 
     /// <summary>
     /// Event endpoint that maps remote GPI bits and indicator lamps to named on/off values and
@@ -88,7 +86,7 @@ namespace Solrovan.Plugins
 
             if (!EventManager.FireEvent(evt))
                 DebugLog.DoDbgLog("MAIN", _UniqueID, "Failed to send event SET_VALUE. Value name \"" + item.ValueName + "\".",
-                EVT_LOG_TYPE.LOGEVENT_TYPE_DBG_LOG_RELEATED_ERROR);
+                EVT_LOG_TYPE.DL_ERROR);
         }
 
         /// <summary>

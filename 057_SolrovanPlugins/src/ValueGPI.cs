@@ -1,15 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MonoGPI;
 using Solrovan.Plugins.Properties;
 using Solrovan.Unisex;
-using D23;
 using D3API;
 
 namespace Solrovan.Plugins
 {
-    public class ValueGPI : UserControl, IWindowPlugin
+    public class ValueGPI : UserControl, IBasePlugin, IWindowPlugin, IConfigMember
     {
         IPluginSite PluginSite = null;
         IValueContainer settingsContainer = null;
@@ -109,7 +107,7 @@ namespace Solrovan.Plugins
             if (site is IPluginSitePersist)
             {
                 IPluginSitePersist psp = (IPluginSitePersist)PluginSite;
-                settingsContainer = psp.GetSettingsNode(SettingsScope.Client);
+                settingsContainer = psp.GetSettingsNode(SettingsScope.PluginPersonal);
             }
 
             _do = new DoGPI(site.UniqueId, LogEventID);

@@ -93,26 +93,35 @@ namespace Station.Tests
         public void Bus_monitor_shows_the_events_of_the_bus_that_pass_its_type_filter()
         {
             UserControl monitor = Shown("NotifyMonitor");
-            OnStation(() =>
+            Func<bool, int> monitoring = on => OnStation(() =>
             {
                 Control bar = monitor.Controls[0].Controls.OfType<FlowLayoutPanel>().Single();
                 Control[] items = bar.Controls.Cast<Control>().ToArray();
-                ((CheckBox)items.Single(c => c.Text == "On")).Checked = true;
+                ((CheckBox)items.Single(c => c.Text == "On")).Checked = on;
                 items[Array.FindIndex(items, c => c is Label && c.Text == "Type") + 1].Text = "MON_TEST";
                 ((Button)items.Single(c => c.Text == "Apply")).PerformClick();
                 return 0;
             });
-            var sender = new BusEndPoint("MonitorTester", "NO_SUCH_EVENT");
+            monitoring(true);
+            try
+            {
+                var sender = new BusEndPoint("MonitorTester", "NO_SUCH_EVENT");
 
-            sender.Fire("OTHER_EVENT", null, "N", 1);
-            sender.Fire("MON_TEST_1", null, "N", 2);
+                sender.Fire("OTHER_EVENT", null, "N", 1);
+                sender.Fire("MON_TEST_1", null, "N", 2);
 
-            var grid = Find<DataGridView>(monitor, "LogDgv");
-            EventBus.WaitFor(() => OnStation(() => grid.RowCount) == 1, "the monitor shows the event");
-            System.Threading.Thread.Sleep(500);
-            Assert.Equal(new object[] { "MonitorTester", "MON_TEST_1" },
-                OnStation(() => new[] { "Sender", "Type" }.Select(c => grid.Rows[0].Cells[c].Value).ToArray()));
-            Assert.Equal(1, OnStation(() => grid.RowCount));
+                var grid = Find<DataGridView>(monitor, "LogDgv");
+                EventBus.WaitFor(() => OnStation(() => grid.RowCount) == 1, "the monitor shows the event");
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal(new object[] { "MonitorTester", "MON_TEST_1" },
+                    OnStation(() => new[] { "Sender", "Type" }.Select(c => grid.Rows[0].Cells[c].Value).ToArray()));
+                Assert.Equal(1, OnStation(() => grid.RowCount));
+            }
+            finally
+            {
+                // The monitor takes every event of the bus while it is on: the other tests' requests too.
+                monitoring(false);
+            }
         }
 
         [Fact]

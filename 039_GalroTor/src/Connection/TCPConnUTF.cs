@@ -5,9 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Net.Sockets;
 using Solrovan;
-using Solrovan.Data;
 using Solrovan.Events;
-using Solrovan.Events.Plugins;
 using D3API;
 using D3API.Common;
 
@@ -265,7 +263,12 @@ namespace GalroTor.Connection
                 completeArgsSend.SetBuffer(to, 0, to.Length);
             }
 
-            return client.SendAsync(completeArgsSend);
+            if (client.SendAsync(completeArgsSend))
+                return true;
+            // A send that completes at once raises no Completed event, so it is finished here.
+            ProcessSend(completeArgsSend);
+            eventSync.Set();
+            return completeArgsSend.SocketError == SocketError.Success;
         }
         #endregion
 

@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.XPath;
+using Solrovan;
 using Solrovan.Helpers;
 using Solrovan.Practices.Prism.Extender.View;
 using Microsoft.Practices.Prism.Commands;
@@ -24,7 +25,7 @@ namespace ValueRemoteSource.Client.ViewModel
 									  DocumentTypeEnum dataSourceType, SelectorTypeEnum? parentSelectorType , IValueContainer rootConfigurationNode)
 			: base(view, treeNode, rootConfigurationNode)
 		{
-			if (State == DialogStateEnum.Add)
+			if (State == NodeState.Inserted)
 			{
 				// Type choice is locked only when adding; when editing, the selector type is
 				// always left editable.
