@@ -14,6 +14,7 @@ using System.ComponentModel;
 using Configurator;
 using TORBEVIA.Core.Helpers;
 using TORBEVIA.Schedule.Types;
+using IValueContainer = TORBEVIA.Core.IValueContainer;
 
 namespace DBApi
 {
@@ -214,12 +215,12 @@ namespace DBApi
 
             public static PictStretch BackgroundStretch
             {
-                get { return PictStretch.ASPECT_FILL; }
+                get { return PictStretch.UniformToFill; }
             }
 
             public static VisualEffects CurrentEffect
             {
-                get { return VisualEffects.NoEffect; }
+                get { return VisualEffects.Off; }
             }
 
             public static int ButtonsCornerRound
@@ -313,12 +314,12 @@ namespace DBApi
 
             public static Figures FigureType
             {
-                get { return Figures.FigureEmpty; ; }
+                get { return Figures.Rectangle; ; }
             }
 
             public static HorizontalAlignmentEnum HorizontalTextAlignment
             {
-                get { return HorizontalAlignmentEnum.horizontalAlignmentLeft; }
+                get { return HorizontalAlignmentEnum.Left; }
             }
 
             public static uint IconColor
@@ -333,22 +334,22 @@ namespace DBApi
 
             public static PictStretch IconStretch
             {
-                get { return PictStretch.ASPECT_FILL; }
+                get { return PictStretch.UniformToFill; }
             }
 
             public static PrerollModes PrerollMode
             {
-                get { return PrerollModes.Disabled; }
+                get { return PrerollModes.PREROLL_MODE_NEVER; }
             }
 
             public static StartTypeEnum StartType
             {
-                get { return StartTypeEnum.Virtual; }
+                get { return StartTypeEnum.ByPrev; }
             }
 
             public static VerticalAlignmentEnum VerticalTextAlignment
             {
-                get { return VerticalAlignmentEnum.verticalAlignmentTop; }
+                get { return VerticalAlignmentEnum.Top; }
             }
 
             public static CommonZoneSettings ZoneIcon
@@ -393,7 +394,7 @@ namespace DBApi
 
             public static IndicatorFireEnum ByStop
             {
-                get { return IndicatorFireEnum.Undefined; }
+                get { return IndicatorFireEnum.Start; }
             }
 
             public static uint? FadeOutMs
@@ -801,7 +802,7 @@ namespace DBApi
             buttonInfo.Id = button.id.ToString ();
             buttonInfo.LocationX = button.x.ToUint ();
             buttonInfo.LocationY = button.y.ToUint ();
-            buttonInfo.Loop = button.Mode.ToLoop ();
+            buttonInfo.LoopAll = button.Mode.ToLoop ();
             buttonInfo.PlayingItems = new ObservableCollection<PlayingItem> (
                 button.SJM_BTN_TO_PH.Select (a => ToPlayingItem (a, api, ph_db_items)));
             buttonInfo.PrerollMode = ButtonDefaults.PrerollMode;
@@ -936,12 +937,12 @@ namespace DBApi
         }
 
         /// <summary>
-        /// If both bits are set, Over is checked first and wins over Drop. A null mode means Block.
+        /// If both bits are set, Over is checked first and wins over Drop. A null mode means Normal.
         /// </summary>
         private static ButtonTypes ToButtonTypes (this int? value)
         {
             if (value == null)
-                return ButtonTypes.Block;
+                return ButtonTypes.Normal;
 
             var buttonMode = (ButtonMode)value;
             if ((buttonMode & ButtonMode.BPCHAN_MODE_OVER) != 0) // over mode
@@ -949,7 +950,7 @@ namespace DBApi
             else if ((buttonMode & ButtonMode.BPCHAN_MODE_DROP) != 0) // drop mode
                 return ButtonTypes.Drop;
             else
-                return ButtonTypes.Block;
+                return ButtonTypes.Normal;
         }
 
         private static bool ToLoop (this int? value)
@@ -1050,10 +1051,10 @@ namespace DBApi
             var mode = (ElementMode)value;
             // If both bits are set, ON wins over MID. With neither bit set the level is LowGain.
             if ((mode & mask_high) != 0)
-                return GainLevels.HighGain;
+                return GainLevels.High;
             if ((mode & mask_medium) != 0)
-                return GainLevels.MediumGain;
-            return GainLevels.LowGain;
+                return GainLevels.Medium;
+            return GainLevels.Low;
         }
 
         private static bool ToMain (this int value)
@@ -1919,7 +1920,7 @@ namespace DBApi
             else if (button.ButtonType == ButtonTypes.Drop)
                 mode |= ButtonMode.BPCHAN_MODE_DROP;
 
-            if (button.Loop)
+            if (button.LoopAll)
                 mode |= ButtonMode.BPCHAN_MODE_LOOP;
 
             // A null TimeStretch sets neither bit, so ToTimeStretch reads it back as null.
@@ -1967,19 +1968,19 @@ namespace DBApi
         private static int ToMode (this PlayingItem item)
         {
             var mode = ElementMode.BPEL_MODE_NONE;
-            if (item.Levels[0] == GainLevels.HighGain)
+            if (item.Levels[0] == GainLevels.High)
                 mode |= ElementMode.BPEL_MODE_BALANCE_L_ON;
-            else if (item.Levels[0] == GainLevels.MediumGain)
+            else if (item.Levels[0] == GainLevels.Medium)
                 mode |= ElementMode.BPEL_MODE_BALANCE_L_MID;
 
-            if (item.Levels[1] == GainLevels.HighGain)
+            if (item.Levels[1] == GainLevels.High)
                 mode |= ElementMode.BPEL_MODE_BALANCE_M_ON;
-            else if (item.Levels[1] == GainLevels.MediumGain)
+            else if (item.Levels[1] == GainLevels.Medium)
                 mode |= ElementMode.BPEL_MODE_BALANCE_M_MID;
 
-            if (item.Levels[2] == GainLevels.HighGain)
+            if (item.Levels[2] == GainLevels.High)
                 mode |= ElementMode.BPEL_MODE_BALANCE_R_ON;
-            else if (item.Levels[2] == GainLevels.MediumGain)
+            else if (item.Levels[2] == GainLevels.Medium)
                 mode |= ElementMode.BPEL_MODE_BALANCE_R_MID;
 
             if (item.Main)
@@ -2121,7 +2122,7 @@ namespace DBApi
         /// </summary>
         /// <param name="mode">PH mode</param>
         /// <returns></returns>
-        public static bool IsMainPhonogram (int mode)
+        public static bool IsMainPhonogram (this int mode)
         {
             return ToMain (mode);
         }
@@ -2131,7 +2132,7 @@ namespace DBApi
         /// </summary>
         /// <param name="from">phonogram from DataBase</param>
         /// <param name="to">two row container with buttons and phonograms(with xml label info insde)</param>
-        public static bool ResetPhonoInfo (PH from, SJM_BUTTONS to)
+        public static bool ResetPhonoInfo (this PH from, SJM_BUTTONS to)
         {
             bool changed = false;
             var container = ChunkStorage.ConvertBinaryToValueContainer (HexConverter.HexStringToByteArray (to.NcRoot));

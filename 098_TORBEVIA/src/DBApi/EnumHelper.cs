@@ -7,7 +7,7 @@ namespace DBApi
         /// <summary>
         /// Преобразует строку в значение перечисления без учета регистра.
         /// </summary>
-        public static T ToEnum<T>(this string value, T default_value) where T : struct, IConvertible
+        public static T ToEnum<T>(this string value, T default_value = default(T)) where T : struct, IConvertible
         {
             if (!typeof (T).IsEnum)
             {

@@ -184,7 +184,7 @@ namespace TORBEVIA.Core
         /// <summary>
         /// Скопировать подконтейнеры и значения одного контейнера в другой
         /// </summary>
-        public static void CopyContainer(IValueContainer from, IValueContainer to)
+        public static void CopyContainer(this IValueContainer from, IValueContainer to)
         {
             foreach (IValueContainer cont in from.Containers)
             {

@@ -11,6 +11,8 @@ using Solrovan.Plugins;
 using NJM;
 using NJM.Model;
 using TORBEVIA.Diagnostics;
+using CreationPolicy = System.ComponentModel.Composition.CreationPolicy;
+using INamedUnique = NJM.Model.INamedUnique;
 
 namespace TORBEVIA.NJM.Manager
 {
@@ -178,6 +180,14 @@ namespace TORBEVIA.NJM.Manager
 			using (var api = _mdbProvider.GetDbService<IDBApi>())
 			{
 				return api.GetLayoutsWithLog(_logStream, _uids, out failed_to_load);
+			}
+		}
+
+		public string GetLayoutsChangeStamp()
+		{
+			using (var api = _mdbProvider.GetDbService<IDBApi>())
+			{
+				return api.GetLayoutsChangeStamp();
 			}
 		}
 

@@ -6,7 +6,7 @@ using System.Linq;
 using D23API;
 using D23API.Fields;
 using DBApi;
-using BRAVENOR.Model;
+using NJM.Model;
 using TORBEVIA.Core;
 
 namespace TORBEVIA.Schedule.Types
@@ -278,7 +278,7 @@ namespace TORBEVIA.Schedule.Types
 
 						if (log_stream != null)
 						{
-							log_stream.WriteFormat(LogLevelEnum.LOG_ERROR, "Failed to parse layout \"{0}\" with id={1}", layout.Name ?? "?", layout.id);
+							log_stream.Write(LogLevelEnum.Error, "Failed to parse layout \"{0}\" with id={1}", null, layout.Name ?? "?", layout.id);
 						}
 					}
 					else
@@ -479,6 +479,23 @@ namespace TORBEVIA.Schedule.Types
 				return time_pages;
 			}
 			return time_layout;
+		}
+
+		/// <summary>
+		/// A stamp of the whole set of layouts: their count and the highest row version among the layouts and pages,
+		/// so that it changes when a layout is added, deleted or edited.
+		/// </summary>
+		public static string GetLayoutsChangeStamp(this IDBApi api)
+		{
+			using (DBEntities ctx = (DBEntities) api.Context)
+			{
+				var stamp = ctx.Database.SqlQuery<Int64?>(
+					@"select MAX(stamp) from (
+					select CAST( SJM_LAYOUTS.TmStamp as BIGINT ) as stamp from SJM_LAYOUTS
+					union all
+					select CAST( SJM_PAGES.TmStamp as BIGINT ) from SJM_PAGES) as stamps").SingleOrDefault().ToLong();
+				return ctx.SJM_LAYOUTS.Count() + ":" + stamp;
+			}
 		}
 
 		public static void UpdateButtonPhonograms(this IDBApi api, List<int> buttons)
