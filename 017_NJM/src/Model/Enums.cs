@@ -354,6 +354,21 @@ namespace NJM.Model
       TriangleLeft,
       [EnumDisplayName("Figures_Circle", typeof(Resources))]
       Circle,
+      // The figures that 122's button views draw and its test data and stored defaults name.
+      ChamferBlock,
+      DirectedChamferBlock,
+      Tag,
+      DirectedTag,
+      RightDirectedRoundOnly,
+      LeftDirectedRoundOnly,
+      RightDirectedOnly,
+      LeftDirectedOnly,
+      Rhomb,
+      Pigotina,
+      Ts,
+      Star,
+      Hexagon,
+      Pentagon,
    }
 
 

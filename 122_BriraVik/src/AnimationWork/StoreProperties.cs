@@ -7,7 +7,6 @@ using CommonAttributes.PropertyEditor;
 using BriraVik.Properties;
 using System.ComponentModel;
 using NJM.Model;
-using NJM.Classes;
 using System.Linq;
 using System.Collections.Generic;
 using TORBEVIA.Core;
@@ -21,6 +20,7 @@ using BriraVik.NewDesign.Pages;
 
 namespace BriraVik.AnimationWork
 {
+    using Resources = BriraVik.Properties.Resources;
     [DataContract]
     [GroupForTab("PropsGroupFader", typeof(NJM.Properties.Resources), "PropsTabFader_ResName")]
     [GroupForTab("PropsGroupCommon", typeof(NJM.Properties.Resources), "PropsTabButtons_ResName")]

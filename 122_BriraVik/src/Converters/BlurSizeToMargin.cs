@@ -55,7 +55,7 @@ namespace BriraVik.Converters {
                     if(Double.IsInfinity(left+top+right+bottom) || Double.IsNaN(left+top+right+bottom))
                         return new Thickness();
                     return  new Thickness(left, top, right, bottom);
-                case Figures.Ellipse: //ellipse
+                case Figures.Circle: //ellipse
                     catetOne = sqrt * prop;
                     catetTwo = a*prop;
                     right = t*(-1);

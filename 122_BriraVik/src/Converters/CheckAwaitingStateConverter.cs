@@ -24,9 +24,8 @@ namespace BriraVik.Converters
             {
                 switch((ButtonStates)value) 
                 {
-                    case ButtonStates.awaiting:
-                    case ButtonStates.awaitingHotKey:
-                    case ButtonStates.awaitingAndNext:
+                    case ButtonStates.Awaiting:
+                    case ButtonStates.Awaiting | ButtonStates.Next:
                         return true;
                     default:
                         break;
@@ -36,9 +35,9 @@ namespace BriraVik.Converters
             {
                 switch((ButtonStates)value) 
                 {
-                    case ButtonStates.awaiting:
-                    case ButtonStates.awaingNext:
-                    case ButtonStates.awaitingAndNext:
+                    case ButtonStates.Awaiting:
+                    case ButtonStates.Next:
+                    case ButtonStates.Awaiting | ButtonStates.Next:
                         return true;
                 }
             }

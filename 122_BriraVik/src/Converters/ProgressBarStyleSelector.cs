@@ -49,7 +49,7 @@ namespace BriraVik.Converters  {
             // A direct nullable cast: null gives Collapsed, but a value of any other type throws
             // InvalidCastException.
             var val = (AnimationWork.JinglesHeaderView?)value;
-            return (val == AnimationWork.JinglesHeaderView.Stantdart ? Visibility.Visible : Visibility.Collapsed);
+            return (val == AnimationWork.JinglesHeaderView.StandartView ? Visibility.Visible : Visibility.Collapsed);
         }
 
         public object ConvertBack(object value, Type target_type, object parameter, CultureInfo culture) => null;

@@ -6,6 +6,7 @@ using NJM.Properties;
 
 namespace BriraVik.Model2
 {
+    using Resources = NJM.Properties.Resources;
 	/// <summary>
 	/// The GroupForTab attributes place each named property group on the common tab; a property's
 	/// GroupForItem name has to match one of these group names.
@@ -290,7 +291,7 @@ namespace BriraVik.Model2
 		/// ExtractProperties makes the editor show the zone's own properties inline instead of one
 		/// nested item.
 		/// </summary>
-		[ExtractProperties(CommonAttributes.PropertyEditor.UsageContextEnum.Editor)]
+		[ExtractProperties(CommonAttributes.PropertyEditor.UsageContextEnum.PropertyEditor)]
 		public CommonZoneSettings ZoneIcon
 		{
 			get { return _zoneIcon; }
@@ -301,7 +302,7 @@ namespace BriraVik.Model2
 			}
 		}
 
-		[ExtractProperties(CommonAttributes.PropertyEditor.UsageContextEnum.Editor)]
+		[ExtractProperties(CommonAttributes.PropertyEditor.UsageContextEnum.PropertyEditor)]
 		public CommonZoneSettings ZoneText
 		{
 			get { return _zoneText; }

@@ -163,6 +163,12 @@ namespace BriraVik.TEST
             return 0;
         }
 
+        public string GetLayoutsChangeStamp()
+        {
+            // As GetLastModificationTime, the test layouts carry no time: only their count changes the stamp.
+            return Layouts.Count + ":0";
+        }
+
 
         public string[] GetAvailableDevices()
         {

@@ -112,7 +112,7 @@ namespace BriraVik.TEST
                     // Linked buttons are added first and marked Available, so they wait for a
                     // click.
                     var pb = new JTestPlayingButton(btnLink.BtnId);
-                    pb.State = ButtonStates.Available;
+                    pb.State = ButtonStates.None;
                     PlayingButtons.Add(pb);
                 }
 
@@ -273,7 +273,7 @@ namespace BriraVik.TEST
             for (uint i = 0; i < 12; i++)
             {
                 top += 3;
-                buttons.Add(new JTestButton(string.Format("{0}", IdIncrement), 1, top, w, h, Figures.Ellipse, page + "Type O Negative - The Misinterpretation Of Silence And Its Disastrous Consequences", "C:\\_obvavan\\work\\design\\all\\Exclamation_32.png", p, 0) { ButtonType = ButtonTypes.Loop, Loop = true });
+                buttons.Add(new JTestButton(string.Format("{0}", IdIncrement), 1, top, w, h, Figures.Circle, page + "Type O Negative - The Misinterpretation Of Silence And Its Disastrous Consequences", "C:\\_obvavan\\work\\design\\all\\Exclamation_32.png", p, 0) { LoopAll = true });
                 // Column x is (uint)(7 + 2 + 1) = 10; the third column is (uint)((7 + 2 + 1 + 1) *
                 // 2) = 22.
                 buttons.Add(new JTestButton("but_" + IdIncrement, (uint)(w + p + 1), top, w, h, Figures.Star, page + "Lost In The Echo", "../Images/guitar.png", p, 0));

@@ -23,7 +23,7 @@ namespace BriraVik.TEST
         public JTestPlayingButton(string buttonId)
         {
             ButtonId = buttonId;
-            State = ButtonStates.Waiting;
+            State = ButtonStates.Awaiting;
             _timer.Elapsed += TimerOnElapsed;
             _timer.Enabled = true;
             PlayDuration = 10;

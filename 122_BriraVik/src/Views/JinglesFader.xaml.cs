@@ -26,11 +26,11 @@ namespace BriraVik.Views
                 var fPos = StoreProperties.Instance.FaderPos;
                 switch (fPos)
                 {
-                    case SjmFaderPos.PlayingA:
+                    case SjmFaderPos.SJM_FADER_POS_LEFT:
                         { slider.Value = -1.0; break; }
-                    case SjmFaderPos.CenterOfGravity:
+                    case SjmFaderPos.SJM_FADER_POS_CENTER:
                         { slider.Value = 0.0; break; }
-                    case SjmFaderPos.PlayingB:
+                    case SjmFaderPos.SJM_FADER_POS_RIGHT:
                         { slider.Value = 1.0; break; }
                 }
             }

@@ -23,9 +23,9 @@ namespace BriraVik.Converters.ContentConverters
 
             switch(v.Value) 
             {
-                case PictStretch.Fitting:
+                case PictStretch.Fill:
                     return Stretch.Fill;
-                case PictStretch.Normal:
+                case PictStretch.None:
                     return Stretch.None;
                 case PictStretch.Uniform:
                     return Stretch.Uniform;

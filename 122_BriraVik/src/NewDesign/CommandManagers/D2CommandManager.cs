@@ -10,6 +10,7 @@ using BriraVik.Properties;
 
 namespace BriraVik.NewDesign.CommandManagers
 {
+    using Resources = BriraVik.Properties.Resources;
 	/// <summary>
 	/// Singleton that registers this module's hotkey actions with the host and runs them against
 	/// one layout; every method except the station-status pair does nothing until Init has
@@ -279,7 +280,7 @@ namespace BriraVik.NewDesign.CommandManagers
 			{
 				if (_logStream != null)
 					_logStream.WriteException(ex, "Error while getting MainStation status", "GetMainStationStatus");
-				return StationStates.Unknown;
+				return StationStates.Undefined;
 			}
 		}
 

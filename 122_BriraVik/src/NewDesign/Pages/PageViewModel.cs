@@ -17,6 +17,7 @@ using BriraVik.Properties;
 
 namespace BriraVik.NewDesign.Pages
 {
+    using Resources = BriraVik.Properties.Resources;
     /// <summary>
     /// View model for one page: draws its grid, background and air-channel icon from the wrapped
     /// page, and reports page edits to the layout's undo/redo manager.
@@ -148,18 +149,18 @@ namespace BriraVik.NewDesign.Pages
             // channel value clears the icon.
             switch (OriginalPage.BeatPlayerChannel)
             {
-                case BeatPlayerChannelEnum.A:
+                case BeatPlayerChannelEnum.BeatPlayerChannelA:
                     PageIcon = ImageFactory.Instance.GetBitmapImage("System_AirChannelA", OriginalPage.ButtonTextColor, 20, 20);
                     break;
 
-                case BeatPlayerChannelEnum.B:
+                case BeatPlayerChannelEnum.BeatPlayerChannelB:
                     PageIcon = ImageFactory.Instance.GetBitmapImage("System_AirChannelB", OriginalPage.ButtonTextColor, 20, 20);
                     break;
 
-                case BeatPlayerChannelEnum.C:
+                case BeatPlayerChannelEnum.BeatPlayerChannelC:
                     PageIcon = ImageFactory.Instance.GetBitmapImage("System_AirChannelC", OriginalPage.ButtonTextColor, 20, 20);
                     break;
-                case BeatPlayerChannelEnum.D:
+                case BeatPlayerChannelEnum.BeatPlayerChannelD:
                     PageIcon = ImageFactory.Instance.GetBitmapImage("System_AirChannelD", OriginalPage.ButtonTextColor, 20, 20);
                     break;
                 default:
@@ -398,19 +399,19 @@ namespace BriraVik.NewDesign.Pages
             var page_buttons =
                 Layout.LayoutButtons.Where(
                     x => OriginalPage.Buttons.Contains(x.OriginalButton) && x.OriginalPlayingButton != null).ToList();
-            var is_playing = page_buttons.Any(x => (x.OriginalPlayingButton.State & ButtonStates.Play) != 0);
-            var is_waiting = page_buttons.Any(x => (x.OriginalPlayingButton.State & ButtonStates.Wait) != 0);
+            var is_playing = page_buttons.Any(x => (x.OriginalPlayingButton.State & ButtonStates.Playing) != 0);
+            var is_waiting = page_buttons.Any(x => (x.OriginalPlayingButton.State & ButtonStates.Awaiting) != 0);
             if (is_playing)
             {
-                PageHighlightState = ButtonStates.Play;
+                PageHighlightState = ButtonStates.Playing;
             }
             else if (is_waiting)
             {
-                PageHighlightState = ButtonStates.Wait;
+                PageHighlightState = ButtonStates.Awaiting;
             }
             else
             {
-                PageHighlightState = ButtonStates.Normal;
+                PageHighlightState = ButtonStates.None;
             }
         }
     }

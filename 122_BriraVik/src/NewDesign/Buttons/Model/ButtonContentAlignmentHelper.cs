@@ -15,7 +15,7 @@ namespace BriraVik.NewDesign.Buttons.Model
             // explicit centre.
             switch (button.IconHorizontalAlignment)
             {
-                case ButtonContentHorizontalAlignmentEnum.default_:
+                case ButtonContentHorizontalAlignmentEnum.Default:
                     // A page value other than Left or Right centres the icon.
                     switch (page.IconHorizontalAlignment)
                     {
@@ -29,10 +29,10 @@ namespace BriraVik.NewDesign.Buttons.Model
                             return HorizontalAlignment.Center;
                     }
 
-                case ButtonContentHorizontalAlignmentEnum.left:
+                case ButtonContentHorizontalAlignmentEnum.Left:
                     return HorizontalAlignment.Left;
 
-                case ButtonContentHorizontalAlignmentEnum.right:
+                case ButtonContentHorizontalAlignmentEnum.Right:
                     return HorizontalAlignment.Right;
 
                 default:
@@ -46,7 +46,7 @@ namespace BriraVik.NewDesign.Buttons.Model
             // level give Center.
             switch (button.IconVerticalAlignment)
             {
-                case ButtonContentVerticalAlignmentEnum.default_:
+                case ButtonContentVerticalAlignmentEnum.Default:
                     switch (page.IconVerticalAlignment)
                     {
                         case PageButtonContentVerticalAlignmentEnum.Top:
@@ -59,10 +59,10 @@ namespace BriraVik.NewDesign.Buttons.Model
                             return VerticalAlignment.Center;
                     }
 
-                case ButtonContentVerticalAlignmentEnum.top:
+                case ButtonContentVerticalAlignmentEnum.Top:
                     return VerticalAlignment.Top;
 
-                case ButtonContentVerticalAlignmentEnum.bottom:
+                case ButtonContentVerticalAlignmentEnum.Bottom:
                     return VerticalAlignment.Bottom;
 
                 default:
@@ -76,7 +76,7 @@ namespace BriraVik.NewDesign.Buttons.Model
             // rather than its icon setting.
             switch (button.TitleHorizontalAlignment)
             {
-                case ButtonContentHorizontalAlignmentEnum.default_:
+                case ButtonContentHorizontalAlignmentEnum.Default:
                     switch (page.TitleHorizontalAlignment)
                     {
                         case PageButtonContentHorizontalAlignmentEnum.Left:
@@ -89,10 +89,10 @@ namespace BriraVik.NewDesign.Buttons.Model
                             return HorizontalAlignment.Center;
                     }
 
-                case ButtonContentHorizontalAlignmentEnum.left:
+                case ButtonContentHorizontalAlignmentEnum.Left:
                     return HorizontalAlignment.Left;
 
-                case ButtonContentHorizontalAlignmentEnum.right:
+                case ButtonContentHorizontalAlignmentEnum.Right:
                     return HorizontalAlignment.Right;
 
                 default:
@@ -112,13 +112,13 @@ namespace BriraVik.NewDesign.Buttons.Model
                 case ButtonIconTitlePositionEnum.Default:
 
                     var value = page.IconTitlePosition;
-                    if (value == PageButtonIconTitlePositionEnum.Above)
+                    if (value == PageButtonIconTitlePositionEnum.IconAboveTitle)
                     {
                         return true;
                     }
                     return false;
 
-                case ButtonIconTitlePositionEnum.Above:
+                case ButtonIconTitlePositionEnum.IconAboveTitle:
                     return true;
 
                 default:

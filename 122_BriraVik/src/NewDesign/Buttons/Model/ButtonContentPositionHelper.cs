@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using BRAVENOR.Model;
+using NJM.Model;
 using BriraVik.NewDesign.Buttons.ViewModels;
 
 namespace BriraVik.NewDesign.Buttons.Model
@@ -25,7 +25,7 @@ namespace BriraVik.NewDesign.Buttons.Model
 			double iconLeftOffset;
 			double iconTopOffset;
 
-			if (model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatically)
+			if (model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatic)
 			{
 				iconLeftOffset = CalculateIconAutomaticLeftOffset(icon_element, parent, model);
 				iconTopOffset = CalculateIconAutomaticTopOffset(icon_element, parent, model, title_actual_height);
@@ -51,7 +51,7 @@ namespace BriraVik.NewDesign.Buttons.Model
 		/// </summary>
 		private static void CheckImagePosition(BaseButtonViewModel model)
 		{
-			if (model.OriginalButton.ContentPositioningMode != ContentPositioningModeEnum.Manually)
+			if (model.OriginalButton.ContentPositioningMode != ContentPositioningModeEnum.Manual)
 			{
 				return;
 			}
@@ -78,7 +78,7 @@ namespace BriraVik.NewDesign.Buttons.Model
 		{
 			double titleLeftOffset;
 			double titleTopOffset;
-			if (model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatically)
+			if (model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatic)
 			{
 				titleLeftOffset = CalculateTitleAutomaticLeftOffset(title_element, parent, model);
 				titleTopOffset = CalculateTitleAutomaticTopOffset(title_element, parent, model);
@@ -145,7 +145,7 @@ namespace BriraVik.NewDesign.Buttons.Model
 			double bitmap_height,
 			double bitmap_width)
 		{
-			if (model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatically)
+			if (model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatic)
 			{
 				// Fits the bitmap's aspect ratio into the full width or half the height, whichever
 				// is smaller: pad 100x80 with a square bitmap is capped at 40x40 by half height.

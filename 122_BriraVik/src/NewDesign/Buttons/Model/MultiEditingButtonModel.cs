@@ -1,12 +1,13 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using CommonAttributes.PropertyEditor;
-using BRAVENOR.Model;
-using BRAVENOR.Properties;
+using NJM.Model;
+using NJM.Properties;
 using BriraVik.NewDesign.UndoRedoManagers;
 
 namespace BriraVik.NewDesign.Buttons.Model
 {
+    using Resources = NJM.Properties.Resources;
 	[GroupForTab("GroupContentAlignment", typeof(Resources), "TabCommon")]
 	[GroupForTab("GroupCommon", typeof(Resources), "TabCommon")]
 	[GroupForTab("GroupButtonBeatSettings", typeof(Resources), "TabCommon")]
@@ -67,7 +68,7 @@ namespace BriraVik.NewDesign.Buttons.Model
 			ButtonType = Button.ButtonType;
 
 			// Зациклить
-			Loop = Button.Loop;
+			Loop = Button.LoopAll;
 
 			// Цвет фона
 			BackColor = Button.BackColor;

@@ -6,7 +6,6 @@ using Configurator;
 using TORBEVIA.Schedule.Types;
 using NJM;
 using NJM.Model;
-using Schedule;
 using BELTEZO;
 using System.ComponentModel.Composition.Hosting;
 
@@ -69,7 +68,7 @@ namespace BriraVik.NewDesign.Buttons.Utils
 		public static void UpdateButtonFromLabelsInfo( this IButton button )
 		{
 			button.Bpm = 0;
-			button.AllowedBeats = AllowedBeatsEnum.Free;
+			button.AllowedBeats = AllowedBeatsEnum.None;
 			var main = GetMainPhonogram( button.PlayingItems.ToList() );
 			if ( main == null )
 				return;
@@ -101,7 +100,7 @@ namespace BriraVik.NewDesign.Buttons.Utils
 				// A non-zero mask with no bit in that range, such as only bit 0, falls back to
 				// Four.
 				if ( bi.CrossBeatsMask != 0 )
-					if ( button.AllowedBeats == AllowedBeatsEnum.Free )
+					if ( button.AllowedBeats == AllowedBeatsEnum.None )
 						button.AllowedBeats = ToAllowedBeats( 1 );
 			}
 			else
@@ -288,31 +287,31 @@ namespace BriraVik.NewDesign.Buttons.Utils
 		{
 			switch ( beats )
 			{
-				case AllowedBeatsEnum.Free:
+				case AllowedBeatsEnum.None:
 					BeatInfoHelper.SetBeatMasks( info, 0 );
 					break;
 
-				case AllowedBeatsEnum.Four:
+				case AllowedBeatsEnum.Full:
 					BeatInfoHelper.SetBeatMasks( info, 1 );
 					break;
 
-				case AllowedBeatsEnum.Eight:
+				case AllowedBeatsEnum.Half:
 					BeatInfoHelper.SetBeatMasks( info, 2 );
 					break;
 
-				case AllowedBeatsEnum.Sixteen:
+				case AllowedBeatsEnum.Quarter:
 					BeatInfoHelper.SetBeatMasks( info, 4 );
 					break;
 
-				case AllowedBeatsEnum.ThirtyTwo:
+				case AllowedBeatsEnum.Eighth:
 					BeatInfoHelper.SetBeatMasks( info, 8 );
 					break;
 
-				case AllowedBeatsEnum.SixtyFour:
+				case AllowedBeatsEnum.Sixteenth:
 					BeatInfoHelper.SetBeatMasks( info, 16 );
 					break;
 
-				case AllowedBeatsEnum.OneHundreadAndTwentyEight:
+				case AllowedBeatsEnum.ThirtySecond:
 					BeatInfoHelper.SetBeatMasks( info, 32 );
 					break;
 			}
@@ -323,19 +322,19 @@ namespace BriraVik.NewDesign.Buttons.Utils
 			switch ( cross )
 			{
 				case 1:
-					return AllowedBeatsEnum.Four;
+					return AllowedBeatsEnum.Full;
 				case 2:
-					return AllowedBeatsEnum.Eight;
+					return AllowedBeatsEnum.Half;
 				case 4:
-					return AllowedBeatsEnum.Sixteen;
+					return AllowedBeatsEnum.Quarter;
 				case 8:
-					return AllowedBeatsEnum.ThirtyTwo;
+					return AllowedBeatsEnum.Eighth;
 				case 16:
-					return AllowedBeatsEnum.SixtyFour;
+					return AllowedBeatsEnum.Sixteenth;
 				case 32:
-					return AllowedBeatsEnum.OneHundreadAndTwentyEight;
+					return AllowedBeatsEnum.ThirtySecond;
 				default:
-					return AllowedBeatsEnum.Free;
+					return AllowedBeatsEnum.None;
 			}
 		}
 

@@ -9,13 +9,10 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using NJM.Model;
 using BriraVik.AnimationWork;
-using BriraVik.Buttons.DragAndDrop;
 using BriraVik.Converters;
 using BriraVik.NewDesign.Buttons.Model;
 using BriraVik.NewDesign.Buttons.Utils;
 using BriraVik.NewDesign.Buttons.ViewModels.Support;
-using BriraVik.NewDesign.DragAndDrop;
-using BriraVik.NewDesign.EditControl;
 using BriraVik.NewDesign.Layout.ViewModels;
 using BriraVik.NewDesign.Pages;
 using BriraVik.NewDesign.UndoRedoManagers;
@@ -23,12 +20,11 @@ using BriraVik.NewDesign.Utils;
 using BriraVik.NewDesign.Utils.Converters;
 using BriraVik.NewDesign.Utils.ImageUtils;
 using BriraVik.NewDesign.Utils.ViewHelpers;
-using BriraVik.NewDesign.Utils.Windows;
 using BriraVik.Properties;
-using TORBEVIA.Media.MediaSystem;
 
 namespace BriraVik.NewDesign.Buttons.ViewModels
 {
+    using Resources = BriraVik.Properties.Resources;
 	/// <summary>
 	/// Base view model for one playout button: it maps the button's grid cells to page pixels,
 	/// draws border, icons, title and countdown, and reports edits of the button and its links to
@@ -274,7 +270,7 @@ namespace BriraVik.NewDesign.Buttons.ViewModels
 				BorderThickness = StoreProperties.Instance.FigureStrokeThickness;
 				Z = 2;
 			}
-			else if (OriginalPlayingButton != null && (OriginalPlayingButton.State & ButtonStates.StateUninitiated) != 0)
+			else if (OriginalPlayingButton != null && (OriginalPlayingButton.State & ButtonStates.Awaiting) != 0)
 			{
 				var color = StoreProperties.Instance.FigureStrokeAwaitingColor;
 				BorderBrush = UintToBrushConverter.CreateSolidColorBrush(color, UintToBrushConverter.ElementType.None);
@@ -349,7 +345,7 @@ namespace BriraVik.NewDesign.Buttons.ViewModels
 			LeftIconsArea.DropImageVisibility = OriginalButton.ButtonType == ButtonTypes.Drop && StoreProperties.Instance.ShowIconDrop ? Visibility.Visible : Visibility.Collapsed;
 			LeftIconsArea.OverImageVisibility = OriginalButton.ButtonType == ButtonTypes.Over && StoreProperties.Instance.ShowIconOver ? Visibility.Visible : Visibility.Collapsed;
 			LeftIconsArea.FaderImageVisibility = OriginalButton.Sliderable && StoreProperties.Instance.ShowIconFader ? Visibility.Visible : Visibility.Collapsed;
-			RightIconsArea.LoopImageVisibility = OriginalButton.Loop && StoreProperties.Instance.ShowIconLoop ? Visibility.Visible : Visibility.Collapsed;
+			RightIconsArea.LoopImageVisibility = OriginalButton.LoopAll && StoreProperties.Instance.ShowIconLoop ? Visibility.Visible : Visibility.Collapsed;
 
 			if (LeftIconsArea.DropImageVisibility == Visibility.Visible)
 				LeftIconsArea.DropImage = ImageFactory.Instance.GetBitmapImage("vIcon_NJM_Drop", OriginalPage.ButtonTextColor);
@@ -362,23 +358,23 @@ namespace BriraVik.NewDesign.Buttons.ViewModels
 
 			// A button channel of None falls back to the page channel; any value other than A to D
 			// hides the channel icon.
-			var button_beat_channel = OriginalButton.BeatPlayerChannel == BeatPlayerChannelEnum.None ?
+			var button_beat_channel = OriginalButton.BeatPlayerChannel == BeatPlayerChannelEnum.BeatPlayerChannelDefault ?
 									OriginalPage.BeatPlayerChannel : OriginalButton.BeatPlayerChannel;
 			switch (button_beat_channel)
 			{
-				case BeatPlayerChannelEnum.ChA:
+				case BeatPlayerChannelEnum.BeatPlayerChannelA:
 					RightIconsArea.AirChannelImageSource = ImageFactory.Instance.GetBitmapImage("System_AirChannelA", OriginalPage.ButtonTextColor, 20, 20);
 					RightIconsArea.AirChannelImageVisibility = Visibility.Visible;
 					break;
-				case BeatPlayerChannelEnum.ChB:
+				case BeatPlayerChannelEnum.BeatPlayerChannelB:
 					RightIconsArea.AirChannelImageSource = ImageFactory.Instance.GetBitmapImage("System_AirChannelB", OriginalPage.ButtonTextColor, 20, 20);
 					RightIconsArea.AirChannelImageVisibility = Visibility.Visible;
 					break;
-				case BeatPlayerChannelEnum.ChC:
+				case BeatPlayerChannelEnum.BeatPlayerChannelC:
 					RightIconsArea.AirChannelImageSource = ImageFactory.Instance.GetBitmapImage("System_AirChannelC", OriginalPage.ButtonTextColor, 20, 20);
 					RightIconsArea.AirChannelImageVisibility = Visibility.Visible;
 					break;
-				case BeatPlayerChannelEnum.ChD:
+				case BeatPlayerChannelEnum.BeatPlayerChannelD:
 					RightIconsArea.AirChannelImageSource = ImageFactory.Instance.GetBitmapImage("System_AirChannelD", OriginalPage.ButtonTextColor, 20, 20);
 					RightIconsArea.AirChannelImageVisibility = Visibility.Visible;
 					break;

@@ -39,7 +39,7 @@ namespace BriraVik.NewDesign.Buttons.ViewModels
 
             // Any state other than Play re-arms the timer, but the remaining time is still
             // recalculated below.
-            if (this.ParrentButton.OriginalPlayingButton.State != NJM.Model.ButtonStates.Play)
+            if (this.ParrentButton.OriginalPlayingButton.State != NJM.Model.ButtonStates.Playing)
             {
                 _timerEnabled = true;
             }

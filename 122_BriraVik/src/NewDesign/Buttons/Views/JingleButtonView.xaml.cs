@@ -87,7 +87,7 @@ namespace BriraVik.NewDesign.Buttons.Views
 			// This is a one-shot conversion. Automatic layout is first turned into manual offsets
 			// measured from the current layout, and then the flag is cleared so it runs only once.
 			if(model.NeedConvertContentToCustomMode) {
-				if(model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatically) {
+				if(model.OriginalButton.ContentPositioningMode == ContentPositioningModeEnum.Automatic) {
 					ButtonContentPositionHelper.ApplyManuallyContentPositioningMode(
 																					model, _iconImage, _titleTextBlock, 
 																					_imageGrid, _titleTextBlock.ActualHeight
@@ -238,7 +238,7 @@ namespace BriraVik.NewDesign.Buttons.Views
 
 					// The state is reset so a later playing clip is seen as a change and starts
 					// the pulse again.
-					_lastPlayingButtonState = ButtonStates.Nothing;
+					_lastPlayingButtonState = ButtonStates.None;
 				}
 			}
 		}
@@ -442,7 +442,7 @@ namespace BriraVik.NewDesign.Buttons.Views
 			if(model.OriginalPlayingButton != null) {
 				// While a playing button is set but idle, the existing glow is left as it is and
 				// is not removed.
-				if(model.OriginalPlayingButton.State == ButtonStates.Nothing) {
+				if(model.OriginalPlayingButton.State == ButtonStates.None) {
 					return;
 				}
 
@@ -471,7 +471,7 @@ namespace BriraVik.NewDesign.Buttons.Views
 					from_opacity = StoreProperties.Instance.OpacityPlaying1;
 					to_opacity = StoreProperties.Instance.OpacityPlaying2;
 				}
-				else if((model.OriginalPlayingButton.State & ButtonStates.Nextplaying) != 0) {
+				else if((model.OriginalPlayingButton.State & ButtonStates.Next) != 0) {
 					from_color_brush = new SolidColorBrush(UintToBrushConverter.CreateColor(StoreProperties.Instance.NextPlayingColor1, UintToBrushConverter.ElementType.None));
 					to_color_brush = new SolidColorBrush(UintToBrushConverter.CreateColor(StoreProperties.Instance.NextPlayingColor2, UintToBrushConverter.ElementType.None));
 					from_opacity = StoreProperties.Instance.OpacityNext1;

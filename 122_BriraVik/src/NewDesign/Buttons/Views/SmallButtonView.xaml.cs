@@ -9,7 +9,6 @@ using System.Windows.Shapes;
 using BriraVik.AnimationWork;
 using BriraVik.NewDesign.Buttons.ViewModels;
 using NJM.Model;
-using BriraVik.NewDesign.Utils.Commands;
 using BriraVik.NewDesign.Utils.Converters;
 using BriraVik.NewDesign.Utils.ViewHelpers;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;

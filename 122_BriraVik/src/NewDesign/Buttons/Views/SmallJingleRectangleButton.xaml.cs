@@ -10,7 +10,6 @@ using System.Windows.Shapes;
 using BriraVik.AnimationWork;
 using BriraVik.NewDesign.Buttons.ViewModels;
 using NJM.Model;
-using BriraVik.NewDesign.Utils.BusinessLogic;
 using BriraVik.NewDesign.Utils.Converters;
 using BriraVik.NewDesign.Utils.ViewHelpers;
 
@@ -194,7 +193,7 @@ namespace BriraVik.NewDesign.Buttons.Views
                 {
                     // Pulses only while the Played flag is set; null clears the animation and
                     // leaves the fixed 0.4 opacity.
-                    var hasPlayed = !((model.OriginalPlayingButton.State & ButtonStates.Played) == 0);
+                    var hasPlayed = !((model.OriginalPlayingButton.State & ButtonStates.Playing) == 0);
 
                     _shapeBlurPath.BeginAnimation(OpacityProperty, hasPlayed ? _shapeBlurPathOpacityAnimation : null);
                 }
@@ -262,7 +261,7 @@ namespace BriraVik.NewDesign.Buttons.Views
                 Double opacity1;
                 Double opacity2;
 
-                if ((model.OriginalPlayingButton.State & ButtonStates.Played) != 0)
+                if ((model.OriginalPlayingButton.State & ButtonStates.Playing) != 0)
                 {
                     dataContextV1 =
                         new SolidColorBrush(

@@ -18,6 +18,7 @@ using BriraVik.ViewModels.Support;
 
 namespace BriraVik.NewDesign.Dialogs.ViewModels
 {
+    using Resources = BriraVik.Properties.Resources;
 	public class BaseDialogViewModel : BaseNotifier
 	{
 		public BaseDialogViewModel()

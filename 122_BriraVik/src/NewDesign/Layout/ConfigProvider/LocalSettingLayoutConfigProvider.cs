@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using BRAVENOR.Model;
+using NJM.Model;
 using BriraVik.Properties;
 
 namespace BriraVik.NewDesign.Layout.ConfigProvider
 {
+  using Settings = BriraVik.Properties.Settings;
   /// <summary>
   /// Provider for getting configs from local settings file.
   /// </summary>

@@ -35,6 +35,7 @@ using Timer = System.Timers.Timer;
 
 namespace BriraVik.NewDesign.Layout.ViewModels
 {
+    using Resources = BriraVik.Properties.Resources;
 	/// <summary>
 	/// View model for one jingle player's button layouts. It loads the layout list and the selected
 	/// layout's pages and buttons, and switches between player mode and editor mode. Button, link
@@ -1437,9 +1438,9 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 
 			selected_button.ContentMoveMode = BaseButtonViewModel.ContentMoveModeEnum.MoveTitle;
 
-			if (selected_button.OriginalButton.ContentPositioningMode != ContentPositioningModeEnum.Custom)
+			if (selected_button.OriginalButton.ContentPositioningMode != ContentPositioningModeEnum.Manual)
 			{
-				selected_button.OriginalButton.ContentPositioningMode = ContentPositioningModeEnum.Custom;
+				selected_button.OriginalButton.ContentPositioningMode = ContentPositioningModeEnum.Manual;
 				selected_button.Layout.UndoRedoManager.StartGroupChanging();
 			}
 		}
@@ -1451,9 +1452,9 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 
 			selected_button.ContentMoveMode = BaseButtonViewModel.ContentMoveModeEnum.MoveIcon;
 
-			if (selected_button.OriginalButton.ContentPositioningMode != ContentPositioningModeEnum.Custom)
+			if (selected_button.OriginalButton.ContentPositioningMode != ContentPositioningModeEnum.Manual)
 			{
-				selected_button.OriginalButton.ContentPositioningMode = ContentPositioningModeEnum.Custom;
+				selected_button.OriginalButton.ContentPositioningMode = ContentPositioningModeEnum.Manual;
 				selected_button.Layout.UndoRedoManager.StartGroupChanging();
 			}
 		}
@@ -1896,7 +1897,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 							x.OriginalButton.ButtonType = editing_button.ButtonType;
 							break;
 						case "Loop":
-							x.OriginalButton.Loop = editing_button.Loop;
+							x.OriginalButton.LoopAll = editing_button.Loop;
 							break;
 						case "BackColor":
 							x.OriginalButton.BackColor = editing_button.BackColor;
@@ -2444,11 +2445,11 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 			switch (StoreProperties.Instance.OnAirDefaultMode)
 			{
 				case OnAirChangeMode.OnAir:
-					D2CommandManager.Instance.SetMainStationStatus(StationStates.OnAir);
+					D2CommandManager.Instance.SetMainStationStatus(StationStates.Main);
 					break;
 
 				case OnAirChangeMode.NotOnAir:
-					D2CommandManager.Instance.SetMainStationStatus(StationStates.NotOnAir);
+					D2CommandManager.Instance.SetMainStationStatus(StationStates.NotMain);
 					break;
 			}
 		}
@@ -2457,7 +2458,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 		{
 			// When the state is unknown (null), nothing is sent. Otherwise the current state is
 			// toggled.
-			if (OnAirMode != null) D2CommandManager.Instance.SetMainStationStatus(OnAirMode.Value ? StationStates.NotOnAir : StationStates.OnAir);
+			if (OnAirMode != null) D2CommandManager.Instance.SetMainStationStatus(OnAirMode.Value ? StationStates.NotMain : StationStates.Main);
 		}
 
 		public void UpdateMainStationState()
@@ -2470,10 +2471,10 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 				{
 					switch (station_states)
 					{
-						case StationStates.OnAir:
+						case StationStates.Main:
 							OnAirMode = true;
 							break;
-						case StationStates.NotOnAir:
+						case StationStates.NotMain:
 							OnAirMode = false;
 							break;
 						default:

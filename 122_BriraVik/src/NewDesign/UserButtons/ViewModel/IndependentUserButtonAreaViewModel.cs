@@ -183,7 +183,7 @@ namespace BriraVik.NewDesign.UserButtons.ViewModel
 
             // A copy with no channel or back colour of its own takes them from its source page, so
             // it plays and looks as it did there.
-            if (btn_model.BeatPlayerChannel == BeatPlayerChannelEnum.no && layout_button.OriginalPage != null)
+            if (btn_model.BeatPlayerChannel == BeatPlayerChannelEnum.BeatPlayerChannelDefault && layout_button.OriginalPage != null)
                 btn_model.BeatPlayerChannel = layout_button.OriginalPage.BeatPlayerChannel;
 
             // A fresh id and empty follow-on list keep the copy from clashing with or chaining
@@ -192,7 +192,7 @@ namespace BriraVik.NewDesign.UserButtons.ViewModel
             btn_model.NextButtons.Clear();
             // Stored position is how the slot is restored on the next load.
             btn_model.UserButtonPosition = index;
-            btn_model.TitleHorizontalAlignment = ButtonContentHorizontalAlignmentEnum.center;
+            btn_model.TitleHorizontalAlignment = ButtonContentHorizontalAlignmentEnum.Center;
 
             if (btn_model.BackColor == 0 && layout_button.OriginalPage != null)
                 btn_model.BackColor = layout_button.OriginalPage.ButtonBackColor;

@@ -22,6 +22,7 @@ using Size = System.Windows.Size;
 
 namespace BriraVik.NewDesign.Utils.ImageUtils
 {
+    using Resources = BriraVik.Properties.Resources;
     /// <summary>
     /// Singleton that turns icon and picture uids into rendered bitmaps. Built-in xaml, svg and
     /// bitmap icons are loaded once in the constructor; themed pictures on disk are reached through

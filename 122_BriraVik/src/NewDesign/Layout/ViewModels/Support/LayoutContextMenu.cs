@@ -1,6 +1,5 @@
 using TORBEVIA.Core;
 using NJM.Model;
-using NJM.Utils;
 using BriraVik.NewDesign.Buttons.Utils;
 using BriraVik.NewDesign.Buttons.ViewModels;
 using BriraVik.NewDesign.UndoRedoManagers;

@@ -6,6 +6,7 @@ using BriraVik.Properties;
 
 namespace BriraVik.NewDesign.Utils.ImageUtils.ImageFileProviders.FileManagers
 {
+    using Resources = BriraVik.Properties.Resources;
     /// <summary>
     /// Keeps each theme as a subfolder of NJM_IMAGES under the root path, with each picture stored
     /// as a file named by its picture name. Every method returns null or false when it fails rather
