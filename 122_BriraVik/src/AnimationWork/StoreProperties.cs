@@ -1146,12 +1146,12 @@ namespace BriraVik.AnimationWork
 
         private IEnumerable<IButton> GenerateDemoButtons()
         {
-            var clearButton = new CommonJmButton(1, 1, 5, 18, Figures.Pigotina, "Button 1");
+            var clearButton = new CommonJmButton(1, 1, 5, 18, Figures.Pigotina, "Button 1", null, 0, 0);
             clearButton.Id = "1";
             clearButton.NextButtons.Add(new ButtonLink("2", true));
             yield return clearButton;
 
-            var button1 = new CommonJmButton(7, 1, 5, 18, Figures.Ts, "Button 2");
+            var button1 = new CommonJmButton(7, 1, 5, 18, Figures.Ts, "Button 2", null, 0, 0);
             button1.Id = "2";
             yield return button1;
         }

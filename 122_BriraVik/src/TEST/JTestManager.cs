@@ -43,11 +43,9 @@ namespace BriraVik.TEST
             Layouts.Add(layout);
 
             // Indexes 0 to 2 rely on the three layouts added just above, in that order.
-            Layouts[0].LayoutGroups.Add("1");
-            Layouts[0].LayoutGroups.Add("5");
-            Layouts[1].LayoutGroups.Add("2");
-            Layouts[1].LayoutGroups.Add("4");
-            Layouts[2].LayoutGroups.Add("3");
+            Layouts[0].LayoutGroups = new List<string> { "1", "5" };
+            Layouts[1].LayoutGroups = new List<string> { "2", "4" };
+            Layouts[2].LayoutGroups = new List<string> { "3" };
         }
 
         public IPlayer GetPlayer(INamedUnique player_info)

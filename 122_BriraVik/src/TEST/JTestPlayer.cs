@@ -95,7 +95,7 @@ namespace BriraVik.TEST
             var existing = PlayingButtons.FirstOrDefault(c => c.ButtonId == button_id);
             if (existing != null)
             {
-                existing.Dispose();
+                ((IDisposable)existing).Dispose();
                 PlayingButtons.Remove(existing);
                 // отключаем кнопки ссылок
                 var removed = PlayingButtons.Where(pb => origButt.NextButtons.Any(c => c.BtnId == pb.ButtonId)).ToArray();
@@ -135,7 +135,7 @@ namespace BriraVik.TEST
             // stopped first.
             for (int i = PlayingButtons.Count - 1; i >= 0; i--)
             {
-               list[i].Dispose();
+               ((IDisposable)list[i]).Dispose();
                list.RemoveAt(i);
             }
         }

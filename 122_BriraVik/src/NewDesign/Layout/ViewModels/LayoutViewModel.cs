@@ -350,7 +350,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 					? null
 					: SelectedPage.OriginalPage.Title;
 
-				LogStream.WriteInfo("Reloading current layout from view (NJM)");
+				LogStream.WriteInfo("NJM", "Reloading current layout from view (NJM)");
 				ReloadCurrentLayout(true);
 				UpdatePlayingButtons();
 
@@ -429,7 +429,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 		{
 			if (_userButtons != null && _userButtons.SelectionMode) _userButtons.ResetSelectionMode();
 
-			UserButtons = StoreProperties.Instance.UserButtonsMode == UserButtonsModeEnum.Dependent
+			UserButtons = StoreProperties.Instance.UserButtonsMode == UserButtonMode.Dependent
 				? _userButtonsDependent
 				: _userButtonsIndependent;
 		}

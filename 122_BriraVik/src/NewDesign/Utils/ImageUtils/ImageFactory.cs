@@ -528,8 +528,9 @@ namespace BriraVik.NewDesign.Utils.ImageUtils
             var icon_width = width <= 0 ? ICON_SIZE : width;
             var icon_height = height <= 0 ? ICON_SIZE : height;
 
-            var icon_color = color.CreateSolidColorBrush
+            var icon_color = UintToBrushConverter.CreateSolidColorBrush
             (
+                color,
                 UintToBrushConverter.ElementType.ButtonTextForeground
             );
 
@@ -760,8 +761,9 @@ namespace BriraVik.NewDesign.Utils.ImageUtils
             var icon_width = width <= 0 ? ICON_SIZE : width;
             var icon_height = height <= 0 ? ICON_SIZE : height;
 
-            var icon_color = color.CreateSolidColorBrush
+            var icon_color = UintToBrushConverter.CreateSolidColorBrush
             (
+                color,
                 UintToBrushConverter.ElementType.ButtonTextForeground
             );
 
