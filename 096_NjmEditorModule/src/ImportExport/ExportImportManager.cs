@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using NJM.Model;
-using D2Schedule;
 using NjmEditorModule.ImportExport.Logic;
 using TORBEVIA.Schedule.Types;
 using BriraVik.NewDesign.Utils.ImageUtils;

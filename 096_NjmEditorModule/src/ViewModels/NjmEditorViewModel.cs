@@ -14,7 +14,6 @@ using Contracts.Settings;
 using Controls;
 using Controls.Helpers;
 using Controls.ViewModels;
-using D23.Extensions;
 using TORBEVIA.Core;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;

@@ -3,14 +3,11 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using BriraVik.NewDesign.Pages;
-using BriraVik.NewDesign.Playlist;
 
-using D23;
 using BriraVik;
 
 using Contracts.Settings;
 using NjmEditorModule.ViewModels;
-using PageView = BriraVik.NewDesign.Pages.PageView;
 using Settings = NjmEditorModule.Properties.Settings;
 
 namespace NjmEditorModule.Views2

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Contracts.Events;
-using Contracts.Layouts;
 using Contracts.Settings;
 using Controls;
 using Controls.AttachedProperties;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
-using D2Schedule;
 using TORBEVIA.Schedule.Types;
 using NJM.Model;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using BELTEZO;
-using TORBEVIA.Administration.Base.Smartree;
 using TORBEVIA.Core;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
