@@ -25,6 +25,7 @@ using NjmEditorModule.ViewModels;
 using NjmEditorModule.Views;
 using GroupSelector = NjmEditorModule.Views.GroupSelector;
 using GroupsEditor = NjmEditorModule.Views.GroupsEditor;
+using BriraVik.NewDesign.UndoRedoManagers;
 
 namespace NjmEditorModule.Behaviors
 {
@@ -130,7 +131,7 @@ namespace NjmEditorModule.Behaviors
 
          // The main menu shows this separator only for the tab header view and the inline menu
          // only for the combo box view, so exactly one of the two has it when built.
-         MenuRoot.Children.Add(new SeparatorMenuItem("ChangeLayoutSeparator", StoreProperties.Instance.HeaderView == JinglesHeaderView.Tabs));
+         MenuRoot.Children.Add(new SeparatorMenuItem("ChangeLayoutSeparator", StoreProperties.Instance.HeaderView == JinglesHeaderView.StandartView));
          MenuRoot.Children.Add(new MenuItemBase(BriraVik.Properties.Resources.titleChangeLayout, null, null, new DelegateCommand(LoadLayout)) { IsVisible = true });
 
          MenuInlineRoot = new MenuItemBase( null, null, null, null) { IsVisible = true };
@@ -157,7 +158,7 @@ namespace NjmEditorModule.Behaviors
          MenuInlineRoot.Children.Add(new MenuItemBase(BriraVik.Properties.Resources.menu_ClearAllUserButtons, null, null, new DelegateCommand(ClearAllUserButtons)) { IsVisible = false });
          MenuInlineRoot.Children.Add(new MenuItemBase(BriraVik.Properties.Resources.menu_CollapseUserButtons, null, null, new DelegateCommand(CollapseUserButtons)) { IsVisible = false });
 
-         MenuInlineRoot.Children.Add(new SeparatorMenuItem("ChangeLayoutSeparator", StoreProperties.Instance.HeaderView == JinglesHeaderView.ComboBox));
+         MenuInlineRoot.Children.Add(new SeparatorMenuItem("ChangeLayoutSeparator", StoreProperties.Instance.HeaderView == JinglesHeaderView.Inline));
          MenuInlineRoot.Children.Add(new MenuItemBase(BriraVik.Properties.Resources.titleChangeLayout, null, null, new DelegateCommand(LoadLayout)) { IsVisible = true });
       }
 
@@ -271,7 +272,7 @@ namespace NjmEditorModule.Behaviors
                 MainVm.Layout.DeletePage(pageVm);
                 MainVm.Layout.UndoRedoManager.UpdateItemChanges(pageVm.OriginalPage, MainVm.Layout,
                                                                  oneElementChanging == 1 ? BriraVik.Properties.Resources.undoRedoRemovePage : BriraVik.Properties.Resources.undoRedoGroupRemovePage,
-                                                                 ChangeType.Delete, pageVm,
+                                                                 ChangeType.Remove, pageVm,
                                                                  (op, pvm) => MainVm.Layout.RestorePage(pvm as PageViewModel, index),
                                                                  (op, pvm) => MainVm.Layout.DeletePage(pvm as PageViewModel));
 

@@ -54,9 +54,9 @@ namespace NjmEditorModule.Converters
             // is drawn higher.
             _dicAlignments = new Dictionary<GainLevels, VerticalAlignment>
             {
-                {GainLevels.LOW, VerticalAlignment.Bottom},
-                {GainLevels.MEDIUM, VerticalAlignment.Center},
-                {GainLevels.HIGH, VerticalAlignment.Top}
+                {GainLevels.Low, VerticalAlignment.Bottom},
+                {GainLevels.Medium, VerticalAlignment.Center},
+                {GainLevels.High, VerticalAlignment.Top}
             };
         }
     }

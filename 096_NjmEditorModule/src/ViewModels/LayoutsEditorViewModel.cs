@@ -180,7 +180,7 @@ namespace NjmEditorModule.ViewModels
                     // Each layout is copied into a plain LayoutInfo, so the manager receives no
                     // editor objects.
                     var l = new LayoutInfo(layout.Id, layout.Title, layout.ReadyForAir, layout.Master);
-                    l.LayoutGroups.AddRange(layout.LayoutGroups);
+                    l.LayoutGroups = new List<string>(layout.LayoutGroups);
                     newLayouts.Add(l);
                 }
                 _njmManager.ChangeLayouts(newLayouts.ToArray());

@@ -184,7 +184,7 @@ namespace NjmEditorModule.ViewModels
             // reloads the layout.
             _timerSaving.Elapsed += delegate
             {
-                LogStream.Write(LogLevelEnum.INFORM, "Saving layout is stopped by timeout.", LOG_THEME);
+                LogStream.Write(LogLevelEnum.Info, "Saving layout is stopped by timeout.", LOG_THEME);
                 WaitingPanelMessage = NjmPlayer.StateDescription;
                 Layout.ReloadCurrentLayout(true);
             };
@@ -330,7 +330,7 @@ namespace NjmEditorModule.ViewModels
             catch (Exception ex)
             {
                 var info = string.Format("Error while exporting layout:\r\n{0}", ex);
-                LogStream.Write(LogLevelEnum.ERROR, info, LOG_THEME);
+                LogStream.Write(LogLevelEnum.Error, info, LOG_THEME);
                 MessageBox.Show(info, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -417,7 +417,7 @@ namespace NjmEditorModule.ViewModels
             catch (Exception ex)
             {
                 var info = string.Format("Error while importing layout:\r\n{0}", ex);
-                LogStream.Write(LogLevelEnum.ERROR, info, LOG_THEME);
+                LogStream.Write(LogLevelEnum.Error, info, LOG_THEME);
                 MessageBox.Show(info, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
@@ -600,7 +600,7 @@ namespace NjmEditorModule.ViewModels
             {
                 // The message says "exporting", but this path copies pages.
                 var info = string.Format("Error while exporting layout:\r\n{0}", ex);
-                LogStream.Write(LogLevelEnum.ERROR, info, LOG_THEME);
+                LogStream.Write(LogLevelEnum.Error, info, LOG_THEME);
                 MessageBox.Show(info, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -630,7 +630,7 @@ namespace NjmEditorModule.ViewModels
             catch (Exception ex)
             {
                 var info = string.Format("Error while resetting phonograms:\r\n{0}", ex);
-                LogStream.Write(LogLevelEnum.ERROR, info, LOG_THEME);
+                LogStream.Write(LogLevelEnum.Error, info, LOG_THEME);
                 MessageBox.Show(info, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -649,7 +649,7 @@ namespace NjmEditorModule.ViewModels
             catch (Exception ex)
             {
                 var info = string.Format("Error while saving layout:\r\n{0}", ex);
-                LogStream.Write(LogLevelEnum.ERROR, info, "Назначение элемента на кнопку");
+                LogStream.Write(LogLevelEnum.Error, info, "Назначение элемента на кнопку");
                 MessageBox.Show(info, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return null;
             }
@@ -690,7 +690,7 @@ namespace NjmEditorModule.ViewModels
             catch (Exception ex)
             {
                 var info = string.Format("Error while saving layout:\r\n{0}", ex);
-                LogStream.Write(LogLevelEnum.ERROR, info, "Назначение элемента на кнопку");
+                LogStream.Write(LogLevelEnum.Error, info, "Назначение элемента на кнопку");
                 MessageBox.Show(info, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return null;
             }

@@ -111,7 +111,7 @@ namespace NjmEditorModule.Views
       njm_editor.Layout.SelectedPage = page_vm;
       // Registers the insert for undo: undo deletes the page view model and redo restores it; -1
       // is passed to RestorePage as its position.
-      njm_editor.Layout.UndoRedoManager.UpdateItemChanges(page, njm_editor.Layout, BriraVik.Properties.Resources.undoRedoAddPage, ChangeType.ItemAdded, page_vm, (op, pvm) => njm_editor.Layout.DeletePage(pvm as BriraVik.NewDesign.Pages.PageViewModel), (op, pvm) => njm_editor.Layout.RestorePage(pvm as BriraVik.NewDesign.Pages.PageViewModel, -1));
+      njm_editor.Layout.UndoRedoManager.UpdateItemChanges(page, njm_editor.Layout, BriraVik.Properties.Resources.undoRedoAddPage, ChangeType.Add, page_vm, (op, pvm) => njm_editor.Layout.DeletePage(pvm as BriraVik.NewDesign.Pages.PageViewModel), (op, pvm) => njm_editor.Layout.RestorePage(pvm as BriraVik.NewDesign.Pages.PageViewModel, -1));
       Close();
     }
 

@@ -139,7 +139,7 @@ namespace NjmEditorModule.Views2
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
-            bool has_menu = MenuModel.Children.Any(x => x.Name == Resources.menu_PlaybackSettings || x.Name == Resources.menu_Properties);
+            bool has_menu = MenuModel.Children.Any(x => x.Name == BriraVik.Properties.Resources.menu_PlaybackSettings || x.Name == BriraVik.Properties.Resources.menu_Properties);
             if (has_menu)
             {
                 return;
@@ -148,13 +148,13 @@ namespace NjmEditorModule.Views2
             MenuModel.Children.Add(new SeparatorMenuItem("PropertiesSeparator", true));
 
             DelegateCommand pb_settings = new DelegateCommand(MenuItem_OnClickPlaybackSettings);
-            CommonMenuItem item = new CommonMenuItem(Resources.menu_PlaybackSettings, null, null, pb_settings) { IsVisible = true };
+            CommonMenuItem item = new CommonMenuItem(BriraVik.Properties.Resources.menu_PlaybackSettings, null, null, pb_settings) { IsVisible = true };
             MenuModel.Children.Add(item);
 
             // The editor view model is looked up at click time rather than at load, because the
             // visual parent may not be set yet.
             DelegateCommand properties = new DelegateCommand(() => ShowNjmSettingsWindow(this, GetMainEditorVm().NjmPlayer));
-            item = new CommonMenuItem(Resources.menu_Properties, null, null, properties) { IsVisible = true };
+            item = new CommonMenuItem(BriraVik.Properties.Resources.menu_Properties, null, null, properties) { IsVisible = true };
             MenuModel.Children.Add(item);
         }
 
@@ -208,7 +208,7 @@ namespace NjmEditorModule.Views2
                 return;
             }
 
-            MessageBoxResult r = MessageBox.Show(Resources.questionHasChangesLayout, Resources.titleChangeLayout, 
+            MessageBoxResult r = MessageBox.Show(BriraVik.Properties.Resources.questionHasChangesLayout, BriraVik.Properties.Resources.titleChangeLayout, 
                 MessageBoxButton.YesNoCancel, MessageBoxImage.Warning);
 
             switch (r)

@@ -852,7 +852,7 @@ namespace DBApi
         /// Returns 0 when there is no main element, and no fallback is used then. Returns null when
         /// the labels lack usable data, so the caller falls back to the database columns.
         /// </summary>
-        public static float? CalculateDurationFromPlayingItems (IEnumerable<PlayingItem> playing_items)
+        public static float? CalculateDurationFromPlayingItems (this IEnumerable<PlayingItem> playing_items)
         {
             var item = playing_items.FirstOrDefault (x => x.Main);
             if (item == null)

@@ -206,13 +206,13 @@ namespace NjmEditorModule.ImportExport.Logic
             }
             if (ImageFactory.Instance.IsRemoteImageUid(name))
             {
-                var theme = ImageNameConverter.GetThemeFromUid(name, ImageNameConverter.IconType.Multi);
-                var imgName = ImageNameConverter.GetNameFromUid(name, ImageNameConverter.IconType.Multi);
+                var theme = ImageNameConverter.GetThemeFromUid(name, ImageNameConverter.IconType.Remote);
+                var imgName = ImageNameConverter.GetNameFromUid(name, ImageNameConverter.IconType.Remote);
 
                 byte[] content = null;
-                ImageFormat format = ImageFormat.PNG;
+                ImageFormat format = ImageFormat.Png;
 
-                if (!_imageFileManager.GetImage(theme, imgName, ref content, ref format))
+                if (!_imageFileManager.GetImage(theme, imgName, out content, out format))
                 {
                     return false;
                 }

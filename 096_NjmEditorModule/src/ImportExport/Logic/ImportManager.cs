@@ -323,7 +323,7 @@ namespace NjmEditorModule.ImportExport.Logic
 				// An image that already exists under the same name is reused and not overwritten.
 				if (_imageFileManager.IsImageExist(theme, image_name))
 				{
-					return ImageNameConverter.CreateUid(theme, image_name, ImageNameConverter.IconType.ListLayoutButtonIconClosed);
+					return ImageNameConverter.CreateUid(theme, image_name, ImageNameConverter.IconType.Remote);
 				}
 				var path = LocalNameFromSourceName(directory, name, false);
 				if (!File.Exists(path))
@@ -332,13 +332,13 @@ namespace NjmEditorModule.ImportExport.Logic
 				}
 				if (_imageFileManager.SaveImage(theme, image_name, File.ReadAllBytes(path), false))
 				{
-					return ImageNameConverter.CreateUid(theme, image_name, ImageNameConverter.IconType.ListLayoutButtonIconClosed);
+					return ImageNameConverter.CreateUid(theme, image_name, ImageNameConverter.IconType.Remote);
 				}
 			}
 			else
 			{
-				var theme = ImageNameConverter.GetThemeFromUid(name, ImageNameConverter.IconType.ListLayoutButtonIconClosed);
-				var image = ImageNameConverter.GetNameFromUid(name, ImageNameConverter.IconType.ListLayoutButtonIconClosed);
+				var theme = ImageNameConverter.GetThemeFromUid(name, ImageNameConverter.IconType.Remote);
+				var image = ImageNameConverter.GetNameFromUid(name, ImageNameConverter.IconType.Remote);
 				if (_imageFileManager.IsImageExist(theme, image))
 				{
 					return name;
