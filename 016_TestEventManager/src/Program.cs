@@ -36,6 +36,9 @@ namespace TestEventManager
                 Program.EvtCaller.Subscribe("evt_method_protocol", null, EvtAddress.GetEvtAddress("D3_Host", "NjmPlayer"), null);
 
                 Program.Player = new SJMPlayer(Program.EvtCaller);
+                // The player's changes, in the extended form that names it, go out to the bus.
+                Program.Player.PropertyChanged += Program.EvtCaller.OnPropertyChanged;
+                Program.Player.PlayingButtons.CollectionChanged += Program.EvtCaller.OnCollectionChanged;
 
                 // The serializer has to know these concrete types ahead of time to send or receive
                 // them where interfaces are declared.
@@ -80,14 +83,15 @@ namespace TestEventManager
         }
 
         /// <summary>
-        /// Maps an interface name to the object that serves calls for it; any other name gives
-        /// null.
+        /// Maps an interface name, or the player's object id that the NJM manager calls, to the object that
+        /// serves calls for it; any other name gives null.
         /// </summary>
         public object Locator(string s)
         {
             switch (s)
             {
                 case nameof(IPlayer):
+                case ConstName.OBJID_SJM:
                     return Player;
                  
                 case nameof(NJM.Model.IManager):

@@ -79,15 +79,16 @@ namespace TORBEVIA.NJM.Manager
 		}
 
 		/// <summary>
-		/// Maps an object id from an incoming event to its target: "OBJID_SJM" gives the player
-		/// made by the last GetPlayer call (null before then), an empty id gives this manager, and
-		/// any other id gives null.
+		/// Maps an object id from an incoming event to its target: "OBJID_SJM", and "IPlayer" (the instance id
+		/// that the player asks the remote state for), give the player made by the last GetPlayer call (null
+		/// before then), an empty id gives this manager, and any other id gives null.
 		/// </summary>
 		private object Locator(string s)
 		{
 			switch (s)
 			{
 				case "OBJID_SJM":
+				case "IPlayer":
 					return NjmPlayer;
 				case "":
 					return this;
