@@ -51,7 +51,7 @@ namespace Njm.Tests
 
         public static void WaitFor(Func<bool> condition, string what)
         {
-            DateTime deadline = DateTime.Now.AddSeconds(30);
+            DateTime deadline = DateTime.Now.AddSeconds(60);
             while (!condition())
             {
                 Assert.True(DateTime.Now < deadline, "Timed out: " + what);
@@ -108,10 +108,15 @@ namespace Njm.Tests
                 using (var container = new CompositionContainer(catalog))
                 {
                     var manager = ComposeManager(container);
-                    var player = manager.GetPlayer(manager.AvailablePlayers.Single());
-
-                    // Once on the bus, the player asks the fake for its state; the answer clears the connection text.
-                    EventBus.WaitFor(() => player.StateDescription == null, "the fake player's state");
+                    // Once on the bus, a player asks the fake for its state; the answer clears the connection text.
+                    // Until the fake is on the bus too, the request finds no receiver: a new player asks again.
+                    IPlayer player = null;
+                    EventBus.WaitFor(() =>
+                    {
+                        player = manager.GetPlayer(manager.AvailablePlayers.Single());
+                        Thread.Sleep(2000);
+                        return player.StateDescription == null;
+                    }, "the fake player's state");
                     player.ClickButton("7");
                     EventBus.WaitFor(() => player.PlayingButtons.Any(b => b.ButtonId == "7"), "the clicked button playing");
                     Assert.Equal(5234, player.PlayingButtons.First(b => b.ButtonId == "7").PlayPosition);
