@@ -7,6 +7,7 @@ using DBApi;
 using Moq;
 using NJM;
 using NJM.Model;
+using BriraVik.NewDesign.Layout.ConfigProvider;
 using NjmEditorModule.ImportExport.Logic;
 using TORBEVIA.Schedule.Types;
 using Xunit;
@@ -95,6 +96,21 @@ namespace Njm.Tests
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void Layout_settings_keep_the_allowed_groups_that_still_exist()
+        {
+            var manager = new Mock<IManager>();
+            manager.Setup(m => m.GetGroups()).Returns(new[] { new GroupInfo { Id = "1" }, new GroupInfo { Id = "3" } });
+            var provider = new LocalSettingLayoutConfigProvider(manager.Object);
+
+            provider.SaveAllowedLayoutGroupIds(new List<string> { "1", "2", "3" });
+
+            Assert.Equal(new[] { "1", "3" }, provider.GetAllowedLayoutGroupIds());
+            // The group that is gone was dropped from the settings as well.
+            manager.Setup(m => m.GetGroups()).Returns(new[] { new GroupInfo { Id = "1" }, new GroupInfo { Id = "2" }, new GroupInfo { Id = "3" } });
+            Assert.Equal(new[] { "1", "3" }, provider.GetAllowedLayoutGroupIds());
         }
 
         [Fact]
