@@ -95,7 +95,7 @@ namespace BriraVik.TEST
             var existing = PlayingButtons.FirstOrDefault(c => c.ButtonId == button_id);
             if (existing != null)
             {
-                existing.Dispose();
+                ((IDisposable)existing).Dispose();
                 PlayingButtons.Remove(existing);
                 // отключаем кнопки ссылок
                 var removed = PlayingButtons.Where(pb => origButt.NextButtons.Any(c => c.BtnId == pb.ButtonId)).ToArray();
@@ -112,7 +112,7 @@ namespace BriraVik.TEST
                     // Linked buttons are added first and marked Available, so they wait for a
                     // click.
                     var pb = new JTestPlayingButton(btnLink.BtnId);
-                    pb.State = ButtonStates.Available;
+                    pb.State = ButtonStates.None;
                     PlayingButtons.Add(pb);
                 }
 
@@ -135,7 +135,7 @@ namespace BriraVik.TEST
             // stopped first.
             for (int i = PlayingButtons.Count - 1; i >= 0; i--)
             {
-               list[i].Dispose();
+               ((IDisposable)list[i]).Dispose();
                list.RemoveAt(i);
             }
         }
@@ -273,7 +273,7 @@ namespace BriraVik.TEST
             for (uint i = 0; i < 12; i++)
             {
                 top += 3;
-                buttons.Add(new JTestButton(string.Format("{0}", IdIncrement), 1, top, w, h, Figures.Ellipse, page + "Type O Negative - The Misinterpretation Of Silence And Its Disastrous Consequences", "C:\\_obvavan\\work\\design\\all\\Exclamation_32.png", p, 0) { ButtonType = ButtonTypes.Loop, Loop = true });
+                buttons.Add(new JTestButton(string.Format("{0}", IdIncrement), 1, top, w, h, Figures.Circle, page + "Type O Negative - The Misinterpretation Of Silence And Its Disastrous Consequences", "C:\\_obvavan\\work\\design\\all\\Exclamation_32.png", p, 0) { LoopAll = true });
                 // Column x is (uint)(7 + 2 + 1) = 10; the third column is (uint)((7 + 2 + 1 + 1) *
                 // 2) = 22.
                 buttons.Add(new JTestButton("but_" + IdIncrement, (uint)(w + p + 1), top, w, h, Figures.Star, page + "Lost In The Echo", "../Images/guitar.png", p, 0));

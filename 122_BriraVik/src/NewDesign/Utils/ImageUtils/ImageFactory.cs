@@ -22,6 +22,7 @@ using Size = System.Windows.Size;
 
 namespace BriraVik.NewDesign.Utils.ImageUtils
 {
+    using Resources = BriraVik.Properties.Resources;
     /// <summary>
     /// Singleton that turns icon and picture uids into rendered bitmaps. Built-in xaml, svg and
     /// bitmap icons are loaded once in the constructor; themed pictures on disk are reached through
@@ -527,8 +528,9 @@ namespace BriraVik.NewDesign.Utils.ImageUtils
             var icon_width = width <= 0 ? ICON_SIZE : width;
             var icon_height = height <= 0 ? ICON_SIZE : height;
 
-            var icon_color = color.CreateSolidColorBrush
+            var icon_color = UintToBrushConverter.CreateSolidColorBrush
             (
+                color,
                 UintToBrushConverter.ElementType.ButtonTextForeground
             );
 
@@ -759,8 +761,9 @@ namespace BriraVik.NewDesign.Utils.ImageUtils
             var icon_width = width <= 0 ? ICON_SIZE : width;
             var icon_height = height <= 0 ? ICON_SIZE : height;
 
-            var icon_color = color.CreateSolidColorBrush
+            var icon_color = UintToBrushConverter.CreateSolidColorBrush
             (
+                color,
                 UintToBrushConverter.ElementType.ButtonTextForeground
             );
 
