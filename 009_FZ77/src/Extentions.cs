@@ -23,7 +23,7 @@ namespace FZ77
 
 		public static string GetAttributeValue(this IMediaElem element, string name)
 		{
-			List<AttributeValue> list = element.GetAttributeValuesByName(name);
+			List<AttributeValue> list = element.GetAttibuteValues(new Solrovan.Attribute(name));
 			string result = list == null ? "" : string.Join(";", list.ConvertAll(value => value.Name));
 			return result == "" ? null : result;
 		}
@@ -35,7 +35,7 @@ namespace FZ77
             {
                 // StartTime is in milliseconds; 10000 ticks make one millisecond. Only play
                 // commands with a non-negative start count.
-                return new TimeSpan(element.StartTime * 10000);
+                return new TimeSpan(element.StartTime * 10000L);
             }
             return null;
         }
@@ -48,7 +48,7 @@ namespace FZ77
                 // Playtime is in samples; e.g. 441000 samples at 44100 Hz give 10 seconds
                 // (10000000 ticks per second).
                 return new TimeSpan(
-                    10000000 * element.CurrentMarkup.Playtime / element.CurrentMarkup.SamplingFrequency);
+                    10000000L * element.CurrentMarkup.Playtime / element.CurrentMarkup.SamplingFrequency);
             }
             else
             {

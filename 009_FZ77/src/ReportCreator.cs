@@ -202,7 +202,7 @@ namespace FZ77
                         // Scheduled items inside a timed block are already archived on their own,
                         // so that span is removed from the recording of any live segment still
                         // open across the block.
-                        if (onair != null && block.Type == TScheduleBlockType.SBK_TIMED_BLOCK && onairEnd != null)
+                        if (onair != null && block.Type == (int)BlockType.BLK_TYPE_TIMED && onairEnd != null)
                             onair.ExcludeInterval(new Interval(day + onairEnd.Value, day + onairEndEx.Value));
                     }
                 progress.Position++;

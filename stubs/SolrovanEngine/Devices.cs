@@ -81,13 +81,15 @@ namespace SolrovanEngine
     {
         readonly FileStream _file;
         readonly DmAudioFormat _format;
-        readonly long _dataEnd;
+        readonly long _dataStart, _dataEnd;
         long _frames;
+        DmTime _givenPosition, _givenDuration;
 
         WaveSource(FileStream file, DmAudioFormat format, long data_length)
         {
             _file = file;
             _format = format;
+            _dataStart = file.Position;
             _dataEnd = file.Position + data_length;
             Streams = new List<IDmStreamInfo> { new DmStreamInfo(format) };
             Duration = new DmTime(data_length / format.BlockAlign, new DmFractional(1, format.SamplesPerSec));
@@ -127,14 +129,35 @@ namespace SolrovanEngine
         public DmTime Duration { get; private set; }
         public List<IDmStreamInfo> Streams { get; private set; }
 
+        long Frames(DmTime time)
+        {
+            return time.Ticks.Den == 0 ? 0 : time.Value * time.Ticks.Num * _format.SamplesPerSec / time.Ticks.Den;
+        }
+
+        static bool Same(DmTime a, DmTime b)
+        {
+            return a.Value == b.Value && a.Ticks.Num == b.Ticks.Num && a.Ticks.Den == b.Ticks.Den;
+        }
+
+        /// <summary>
+        /// The samples that follow the last ones read; a position that the caller set in the sample
+        /// (not the one this source gave it) is read from, and a duration that the caller set is the
+        /// most that is read (at most a buffer).
+        /// </summary>
         public bool GetMediaSample(IDmSample ms)
         {
             var buffer = (DmBuffer)ms.Buffers[0];
-            int count = (int)Math.Min(buffer.Data.Length / _format.BlockAlign * _format.BlockAlign, _dataEnd - _file.Position);
+            if (!Same(ms.AudioPosition, _givenPosition))
+                _frames = Math.Max(0, Frames(ms.AudioPosition));
+            long frames = buffer.Data.Length / _format.BlockAlign;
+            if (!Same(ms.AudioDuration, _givenDuration) && Frames(ms.AudioDuration) > 0)
+                frames = Math.Min(frames, Frames(ms.AudioDuration));
+            _file.Position = Math.Min(_dataEnd, _dataStart + _frames * _format.BlockAlign);
+            int count = (int)Math.Min(frames * _format.BlockAlign, _dataEnd - _file.Position);
             buffer.DataSize = count <= 0 ? 0 : _file.Read(buffer.Data, 0, count);
             var ticks = new DmFractional(1, _format.SamplesPerSec);
-            ms.AudioPosition = new DmTime(_frames, ticks);
-            ms.AudioDuration = new DmTime(buffer.DataSize / _format.BlockAlign, ticks);
+            ms.AudioPosition = _givenPosition = new DmTime(_frames, ticks);
+            ms.AudioDuration = _givenDuration = new DmTime(buffer.DataSize / _format.BlockAlign, ticks);
             _frames += buffer.DataSize / _format.BlockAlign;
             return buffer.DataSize > 0;
         }

@@ -12,10 +12,22 @@ namespace SolrovanEngine
     public class MediaBase : IMdbEngine
     {
         readonly Dictionary<uint, MediaElem> _elems;
+        readonly List<DbAttributeInfo> _attributes = new List<DbAttributeInfo> { new DbAttributeInfo(Solrovan.Attribute.CategoryDbId, "Category"), new DbAttributeInfo(Solrovan.Attribute.ArtistDbId, "Artist"), new DbAttributeInfo(Solrovan.Attribute.AuthorDbId, "Author") };
 
-        public MediaBase(IEnumerable<MediaElem> elems)
+        /// <summary>The ids of the attributes of the catalogue by name, for the values of an element asked for by name.</summary>
+        internal static readonly Dictionary<string, uint> AttributeIds = new Dictionary<string, uint>();
+
+        /// <summary>
+        /// The attribute catalogue: Category, Artist, Author and the ATTRIBUTE elements (ID, NAME, TYPE: a MediaType name) of the engine file.
+        /// </summary>
+        public MediaBase(IEnumerable<MediaElem> elems, IEnumerable<System.Xml.Linq.XElement> attributes = null)
         {
             _elems = elems.ToDictionary(e => e.DbId);
+            foreach (var a in attributes ?? Enumerable.Empty<System.Xml.Linq.XElement>())
+                _attributes.Add(new DbAttributeInfo((uint)a.Attribute("ID"), (string)a.Attribute("NAME")) { Type = (MediaType)Enum.Parse(typeof(MediaType), (string)a.Attribute("TYPE") ?? "MID_MEDIATYPE_ANY") });
+            lock (AttributeIds)
+                foreach (var a in _attributes)
+                    AttributeIds[a.Name] = a.DbId;
         }
 
         public bool TurnedOn { get { return true; } }
@@ -71,15 +83,17 @@ namespace SolrovanEngine
         public IMediaElem MdbGetById(uint id) { return FindElemByDbId(id); }
 
         /// <summary>
-        /// A copy of the source goes into the base under a new id.
+        /// A copy of the source goes into the base under a new id; an element of the base (its id is
+        /// there) is written back under its id.
         /// </summary>
         public IMediaElem MdbInsert(IMediaElem source)
         {
             var copy = (MediaElem)source.Clone();
             lock (_elems)
             {
-                copy.DbId = _elems.Count == 0 ? 1 : _elems.Keys.Max() + 1;
-                _elems.Add(copy.DbId, copy);
+                if (copy.DbId == 0 || !_elems.ContainsKey(copy.DbId))
+                    copy.DbId = _elems.Count == 0 ? 1 : _elems.Keys.Max() + 1;
+                _elems[copy.DbId] = copy;
             }
             return (IMediaElem)copy.Clone();
         }
@@ -129,7 +143,7 @@ namespace SolrovanEngine
 
         public IList<DbAttributeInfo> GetAttributes()
         {
-            return new List<DbAttributeInfo> { new DbAttributeInfo(Solrovan.Attribute.CategoryDbId, "Category"), new DbAttributeInfo(Solrovan.Attribute.ArtistDbId, "Artist"), new DbAttributeInfo(Solrovan.Attribute.AuthorDbId, "Author") };
+            return _attributes.ToList();
         }
 
         public IDataTreeTable GetDataTreeTable() { return null; }

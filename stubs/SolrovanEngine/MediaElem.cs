@@ -59,17 +59,29 @@ namespace SolrovanEngine
         public List<AttributeValue> Author { get { return GetAttibuteValues(new Solrovan.Attribute(Solrovan.Attribute.AuthorDbId)); } set { _attributes[Solrovan.Attribute.AuthorDbId] = value; } }
 
         /// <summary>
+        /// An attribute given by name (no id) is the one of that name in the media base's catalogue.
+        /// </summary>
+        static uint IdOf(Solrovan.Attribute attrib)
+        {
+            uint id = attrib.DbId;
+            if (id == 0 && attrib.Name != null)
+                lock (MediaBase.AttributeIds)
+                    MediaBase.AttributeIds.TryGetValue(attrib.Name, out id);
+            return id;
+        }
+
+        /// <summary>
         /// Null when the element has no values of the attribute, as the engine answers.
         /// </summary>
         public List<AttributeValue> GetAttibuteValues(Solrovan.Attribute attrib)
         {
             List<AttributeValue> values;
-            return _attributes.TryGetValue(attrib.DbId, out values) && values != null && values.Count > 0 ? values : null;
+            return _attributes.TryGetValue(IdOf(attrib), out values) && values != null && values.Count > 0 ? values : null;
         }
 
         public void SetAttibuteValues(Solrovan.Attribute attribute, List<AttributeValue> attib_values)
         {
-            _attributes[attribute.DbId] = attib_values;
+            _attributes[IdOf(attribute)] = attib_values;
         }
 
         public void ImportFrom(IMediaElem mediaElem, bool audio_marks)

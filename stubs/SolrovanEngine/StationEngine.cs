@@ -6,7 +6,7 @@ using System.Xml.Linq;
 namespace SolrovanEngine
 {
     /// <summary>
-    /// The engine file: ENGINE with an MDB element of ELEM elements, FOLDER elements of SCHEDULE
+    /// The engine file: ENGINE with an MDB element of ELEM and ATTRIBUTE elements, FOLDER elements of SCHEDULE
     /// elements (see MediaElem, ScheduleFolder, Schedule, ScheduleBlock) and DEVICE elements.
     /// </summary>
     public class StationEngine
@@ -24,7 +24,7 @@ namespace SolrovanEngine
         public StationEngine(string engine_file)
         {
             XElement root = XElement.Load(engine_file);
-            MediaBase = new MediaBase(root.Elements("MDB").Elements("ELEM").Select(MediaElem.FromXml));
+            MediaBase = new MediaBase(root.Elements("MDB").Elements("ELEM").Select(MediaElem.FromXml), root.Elements("MDB").Elements("ATTRIBUTE"));
             ScheduleManager = new EngineScheduleManager(root.Elements("FOLDER").Select(ScheduleFolder.FromXml));
             Reports = new EngineReports(Configuration.GetSystemPath());
             DmManager.Devices.AddRange(root.Elements("DEVICE").Select(DmDeviceInfo.FromXml));

@@ -97,7 +97,7 @@ namespace Station.Tests
             return id;
         }
 
-        static string WriteWav(string path, int rate, int samples)
+        internal static string WriteWav(string path, int rate, int samples)
         {
             using (var w = new BinaryWriter(File.Create(path)))
             {

@@ -4,8 +4,8 @@ using D3API.Properties;
 namespace Solrovan.AirSchedule
 {
     /// <summary>
-    /// The values are single bits (1, 2, 4, 0x10, 0x40000000, with 0x8 skipped), but the enum has
-    /// no [Flags]. IScheduleBlock.Type stores them as int.
+    /// The values are single bits (1, 2, 4, 8, 0x10, 0x40000000), but the enum has no [Flags].
+    /// IScheduleBlock.Type stores them as int.
     /// </summary>
     public enum BlockType
     {
@@ -17,6 +17,12 @@ namespace Solrovan.AirSchedule
 
         [LocalizedDisplayName("BLK_TYPE_PROG", typeof(Resources))]
         BLK_TYPE_PROG = 0x00000004,
+
+        /// <summary>
+        /// A block whose elements go on air at their own times (009 cuts them out of a live recording).
+        /// </summary>
+        [LocalizedDisplayName("BLK_TYPE_TIMED", typeof(Resources))]
+        BLK_TYPE_TIMED = 0x00000008,
 
         [LocalizedDisplayName("BLK_TYPE_MUS", typeof(Resources))]
         BLK_TYPE_MUS  = 0x00000010,

@@ -28,6 +28,16 @@ namespace Solrovan.SolrovanMedia
             Value = value;
             Ticks = ticks;
         }
+
+        /// <summary>
+        /// The sum in the ticks of the left time; the right one is counted over into them when its ticks differ.
+        /// </summary>
+        public static DmTime operator +(DmTime a, DmTime b)
+        {
+            if (a.Ticks.Num == b.Ticks.Num && a.Ticks.Den == b.Ticks.Den)
+                return new DmTime(a.Value + b.Value, a.Ticks);
+            return new DmTime(a.Value + b.Value * b.Ticks.Num * a.Ticks.Den / ((long)b.Ticks.Den * a.Ticks.Num), a.Ticks);
+        }
     }
 
     /// <summary>

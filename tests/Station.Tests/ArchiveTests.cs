@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using ClosedXML.Excel;
+using FZ77;
+using FZ77.Extenders;
+using NAudio.Wave;
+using Solrovan;
+using Solrovan.Actions;
+using Solrovan.AirSchedule;
+using Solrovan.Sys;
+using TaskProgressIndication.Model;
+using Xunit;
+
+namespace Station.Tests
+{
+    /// <summary>
+    /// The FZ-77 archive (009), created behind the licence check: its menu action, and the archive that its
+    /// dialog starts for a schedule and an interval.
+    /// </summary>
+    public class ArchiveTests
+    {
+        public ArchiveTests()
+        {
+            Assert.NotNull(TestStation.Started);
+        }
+
+        /// <summary>An element of a schedule that went on air at the time of day (the player fixes its start).</summary>
+        static IMediaElem Aired(IMediaElem elem, TimeSpan at, string onair = null)
+        {
+            var aired = (SolrovanEngine.MediaElem)elem.Clone();
+            aired.Cmd |= TypeCmd.PLCMD_FIX_TIME;
+            aired.StartTime = (int)at.TotalMilliseconds;
+            if (onair != null) aired.SetAttibuteValues(new Solrovan.Attribute("Onair"), new List<AttributeValue> { new AttributeValue(onair) });
+            return aired;
+        }
+
+        static void Block(DateTime day, BlockType type, TimeSpan time, IMediaElem elem)
+        {
+            ISchedule sch = ScheduleManager.GetScheduleFolders(false).Single(f => f.Name == "Main").OpenSchedule(day);
+            var block = (IScheduleBlockEditable)SolrovanEnvironment.ScheduleManagerImpl.CreateBlock(new FileEditInfo(), sch, EBlockBehaviour.BB_BROADAST, type, time, "Block " + time);
+            block.BeginEdit(new FileEditInfo());
+            block.InsertElement(elem, 0);
+            block.EndEdit();
+        }
+
+        /// <summary>The plainest register template: a table row and the two disk counts, under the names the archive fills.</summary>
+        static string Template(string dir)
+        {
+            string path = Path.Combine(dir, "Template.xlsx");
+            using (var book = new XLWorkbook())
+            {
+                IXLWorksheet sheet = book.AddWorksheet("Register");
+                sheet.Cell(1, 1).Value = "Disks";
+                book.NamedRanges.Add("DisksCount", sheet.Range("B1"));
+                book.NamedRanges.Add("TotalDisksCount", sheet.Range("C1"));
+                book.NamedRanges.Add("Table", sheet.Range("A3:J3"));
+                book.SaveAs(path);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void Archive_of_a_day_cuts_the_aired_item_and_the_live_segment_without_its_timed_block_writes_the_register_and_marks_the_item_submitted()
+        {
+            Assert.Equal("FZ77", BehindTheCheck.MainMenu<FZ77Extender>().GetActionsFor("Extenders").Single().Info.UID);
+            string dir = PluginJobsTests.TempFolder();
+            DateTime day = DateTime.Today.AddDays(-20);
+            IMediaElem song = MdbEngine.CreateMediaElemFromFile(MediaBaseTests.WriteWav(Path.Combine(dir, "song.wav"), 8000, 16000));
+            song.SetAttibuteValues(new Solrovan.Attribute("Creator"), new List<AttributeValue> { new AttributeValue("Composer A") });
+            song = MdbEngine.MdbInsert(song);
+            // The air log of the day: one recording from 10:00:00, a minute long.
+            Directory.CreateDirectory(Path.Combine(dir, "logs", day.ToString("yyyy-MM-dd")));
+            MediaBaseTests.WriteWav(Path.Combine(dir, "logs", day.ToString("yyyy-MM-dd"), "10-00-00.wav"), 8000, 480000);
+            IMediaElem marker = MdbEngine.CreateNewMediaElem();
+            marker.CurrentMarkup = new Markup(8000);
+            marker.Name = "Morning show";
+            Block(day, BlockType.BLK_TYPE_PROG, new TimeSpan(10, 0, 0), Aired(marker, new TimeSpan(10, 0, 0), "start"));
+            Block(day, BlockType.BLK_TYPE_TIMED, new TimeSpan(10, 0, 20), Aired(song, new TimeSpan(10, 0, 20)));
+            Block(day, BlockType.BLK_TYPE_PROG, new TimeSpan(10, 0, 40), Aired(marker, new TimeSpan(10, 0, 40), "stop"));
+            var settings = new ReportSettings("Main") { AudioLogsFolderPath = Path.Combine(dir, "logs"), TemplatePath = Template(dir), OutputFolderPath = Path.Combine(dir, "out"),
+                IntervalFrom = day, IntervalUntil = day.EndOfDay(), Bitrate = 128 };
+            Directory.CreateDirectory(settings.OutputFolderPath);
+            settings.Validate();
+            var creator = new ReportCreator(FZ77.Schedule.GetSchedules().Single(s => s.Name == "Main"), settings);
+            var finished = new ManualResetEvent(false);
+            Exception error = null;
+            creator.OnComplete += () => finished.Set();
+            creator.OnError += e => { error = e; finished.Set(); };
+
+            creator.DoProgressive(new TaskProgressItem());
+
+            Assert.True(finished.WaitOne(30000), "the archive did not finish");
+            Assert.Null(error);
+            Assert.Empty(creator.ErrorList);
+            string[] files = Directory.GetFiles(Path.Combine(creator.OutputFolderPath, "Disk_1")).OrderBy(f => f).ToArray();
+            Assert.Equal(new[] { "01 - song.mp3", "02 - Morning show.mp3" }, files.Select(Path.GetFileName));
+            using (var cut = new WaveFileReader(files[0]))
+                Assert.Equal(TimeSpan.FromSeconds(2), cut.TotalTime);
+            // From 10:00:00 to 10:00:40 less the timed block's 10:00:20 to 10:00:22.
+            using (var live = new WaveFileReader(files[1]))
+                Assert.Equal(TimeSpan.FromSeconds(38), live.TotalTime);
+            using (var register = new XLWorkbook(Path.Combine(creator.OutputFolderPath, "Report.xlsx")))
+            {
+                IXLWorksheet sheet = register.Worksheet(1);
+                Assert.Equal(1, sheet.Cell("B1").GetValue<int>());
+                Assert.Equal(2, sheet.Cell("C1").GetValue<int>());
+                Assert.Contains(sheet.CellsUsed(), c => c.GetString() == "Composer A");
+            }
+            Assert.Equal("Yes", MdbEngine.FindElemByDbId(song.DbId).GetAttibuteValues(new Solrovan.Attribute("Submitted")).Single().Name);
+        }
+    }
+}
