@@ -1,11 +1,20 @@
 // Stand-in for ICSharpCode.TreeView.SharpTreeNode (ICSharpCode.TreeView is not served): a tree node
-// whose Children collection keeps each child's Parent.
+// whose Children collection keeps each child's Parent; the root tells its tree view when the tree changes.
+using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 
 namespace ICSharpCode.TreeView
 {
-    public class SharpTreeNode
+    public class SharpTreeNode : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void RaisePropertyChanged(string name)
+        {
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(name));
+        }
+
         private SharpTreeNodeCollection _children;
 
         public SharpTreeNode Parent { get; internal set; }
@@ -13,6 +22,30 @@ namespace ICSharpCode.TreeView
         public SharpTreeNodeCollection Children
         {
             get { return _children ?? (_children = new SharpTreeNodeCollection(this)); }
+        }
+
+        private bool _isExpanded;
+
+        public bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set
+            {
+                if (_isExpanded == value) return;
+                _isExpanded = value;
+                RaisePropertyChanged("IsExpanded");
+                OnTreeChanged();
+            }
+        }
+
+        /// <summary>Raised on the root when a node of its tree is added, removed, expanded or collapsed.</summary>
+        internal event Action TreeChanged;
+
+        internal void OnTreeChanged()
+        {
+            SharpTreeNode root = this;
+            while (root.Parent != null) root = root.Parent;
+            if (root.TreeChanged != null) root.TreeChanged();
         }
     }
 
@@ -29,12 +62,14 @@ namespace ICSharpCode.TreeView
         {
             item.Parent = _owner;
             base.InsertItem(index, item);
+            _owner.OnTreeChanged();
         }
 
         protected override void RemoveItem(int index)
         {
             this[index].Parent = null;
             base.RemoveItem(index);
+            _owner.OnTreeChanged();
         }
     }
 }

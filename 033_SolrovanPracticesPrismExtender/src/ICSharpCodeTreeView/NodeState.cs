@@ -8,6 +8,10 @@ namespace Solrovan.Practices.Prism.Extender.ICSharpCodeTreeView
         Inserted,
         Updated,
         Deleted,
-        NotChanged
+        NotChanged,
+        /// <summary>
+        /// A root whose last child was removed (046's filter tree).
+        /// </summary>
+        Empty
     }
 }

@@ -93,7 +93,7 @@ namespace MdbHistoryBrowser.Models
                     _checkTablesByVersionProp, 
                     string.Format("{0}:\t{1}", "MdbHistoryBrowser", 
                                                 Properties.Resources.TableNotExists), 
-                                                EVT_LOG_TYPE.ELT_ERROR);
+                                                EVT_LOG_TYPE.DL_ERROR);
                 return TableState.TableNotExists;
             }
             // A null version is treated as up to date; only a known version below 4 requires
@@ -105,7 +105,7 @@ namespace MdbHistoryBrowser.Models
                     string.Format("{0}:\t{1}", 
                                     "MdbHistoryBrowser", 
                                     Properties.Resources.NeedUpdates), 
-                                    EVT_LOG_TYPE.ELT_ERROR);
+                                    EVT_LOG_TYPE.DL_ERROR);
                 return TableState.NeedUpdates;
             }
             return TableState.OK;
@@ -191,7 +191,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser", 
                                         "GetKeys", 
                                         message, 
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
                 // On any failure the caller gets an empty key list instead of an exception.
                 idArray = new int[] { };
             }
@@ -239,7 +239,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser",
                                         "GetData",
                                         message,
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
                 return elemGroped;
             }
             finally
@@ -308,7 +308,7 @@ namespace MdbHistoryBrowser.Models
                     DebugLog.DoDbgLog("MdbHistoryBrowser",
                                             _getAttributesProp,
                                             message,
-                                            EVT_LOG_TYPE.ELT_ERROR);
+                                            EVT_LOG_TYPE.DL_ERROR);
                 }
                 finally
                 {
@@ -321,6 +321,43 @@ namespace MdbHistoryBrowser.Models
                 }
                 return _attributes;
             }
+        }
+
+        /// <summary>
+        /// The attribute values of the ids (AttrVal_ID of the history rows), each with the name of its
+        /// attribute, read apart from the context; null when the query fails.
+        /// </summary>
+        public List<AttributeItem> GetAttributes(string[] ids)
+        {
+            var keys = ids.Select(int.Parse).ToArray();
+            List<AttributeItem> items = null;
+            try
+            {
+                Monitor.Enter(_entityConnection);
+                items = KeyEntities.ATTRIB_VALS
+                                   .Where(o => keys.Contains(o.id))
+                                   .Select(o => new { o.id, AttrName = o.ATTRIBS.Name, o.Name })
+                                   .ToList()
+                                   .Select(o => new AttributeItem(o.id, o.AttrName, o.Name))
+                                   .ToList();
+            }
+            catch (Exception exc)
+            {
+                var error = ExceptionToStringExpander.GetExpandedException(exc);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", _getAttributesProp,
+                                  string.Format("{0}: Exception in GetAttributes {1}", "MdbHistoryBrowser", error),
+                                  EVT_LOG_TYPE.DL_ERROR);
+            }
+            finally
+            {
+                if (_keyEntities != null)
+                {
+                    _keyEntities.Dispose();
+                }
+                _keyEntities = null;
+                Monitor.Exit(_entityConnection);
+            }
+            return items;
         }
 
         /// <summary>
@@ -370,7 +407,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser",
                                         "GetAttributesValues",
                                         message,
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
             }
             finally
             {
@@ -423,7 +460,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser",
                                         "GetUsersNames",
                                         message,
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
             }
             finally
             {
@@ -476,7 +513,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser",
                                         "GetHosts",
                                         message,
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
             }
             finally
             {
@@ -521,7 +558,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser",
                                         "ExistsElem",
                                         message,
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
             }
             finally
             {
@@ -578,7 +615,7 @@ namespace MdbHistoryBrowser.Models
                 DebugLog.DoDbgLog("MdbHistoryBrowser",
                                         "GetTitle",
                                         message,
-                                        EVT_LOG_TYPE.ELT_ERROR);
+                                        EVT_LOG_TYPE.DL_ERROR);
             }
             finally
             {
@@ -624,7 +661,7 @@ namespace MdbHistoryBrowser.Models
                     DebugLog.DoDbgLog("MdbHistoryBrowser",
                                             "Get Names",
                                             message,
-                                            EVT_LOG_TYPE.ELT_ERROR);
+                                            EVT_LOG_TYPE.DL_ERROR);
                 }
                 finally
                 {
@@ -689,7 +726,7 @@ namespace MdbHistoryBrowser.Models
             DebugLog.DoDbgLog("MdbHistoryBrowser", 
                                 "Finalize", 
                                 _finalizeMsg,
-                                EVT_LOG_TYPE.ELT_WARNING);
+                                EVT_LOG_TYPE.DL_WARN);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace MdbHistoryBrowser.Models
             if (type == null)
             {
                 string error = string.Format("{0}: Can not ResolveName typeName = {1}, typeNamespace = {2}", "MdbHistoryBrowser", typeName, typeNamespace);
-                DebugLog.DoDbgLog("MdbHistoryBrowser", "ResolveName Error", error, EVT_LOG_TYPE.EVT_ERROR);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", "ResolveName Error", error, EVT_LOG_TYPE.DL_ERROR);
 
             }
             return type;
@@ -69,7 +69,7 @@ namespace MdbHistoryBrowser.Models
             if (!isOk)
             {
                 string error = string.Format("{0}: Can not TryResolveType typeName = {1}, typeNamespace = {2}", "MdbHistoryBrowser", typeName, typeNamespace);
-                DebugLog.DoDbgLog("MdbHistoryBrowser", "TryResolveType Error", error, EVT_LOG_TYPE.EVT_ERROR);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", "TryResolveType Error", error, EVT_LOG_TYPE.DL_ERROR);
             }
             return isOk;
         }

@@ -2,6 +2,7 @@ using Solrovan.Helpers;
 using Solrovan.Practices.Prism.Extender.View;
 using Solrovan.Practices.Prism.Extender.ViewModel;
 using MdbHistoryBrowser.ViewModels.Filters;
+using CombinerFilterEnum = TORBEVIA.ExpressionFilter.CombinerFilterEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;

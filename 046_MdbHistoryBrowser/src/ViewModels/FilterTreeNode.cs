@@ -12,6 +12,7 @@ using MdbHistoryBrowser.Models;
 using MdbHistoryBrowser.ViewModels.Filters;
 using Microsoft.Practices.Prism.Commands;
 using MdbHistoryBrowser.Properties;
+using CombinerFilterEnum = TORBEVIA.ExpressionFilter.CombinerFilterEnum;
 
 namespace MdbHistoryBrowser.ViewModels
 {
@@ -76,7 +77,7 @@ namespace MdbHistoryBrowser.ViewModels
             root.AddChildItem(nodeProps); 
             #endregion
 
-            List<string> attrNames = PH_History_Provider.Attributes;
+            string[] attrNames = PH_History_Provider.Attributes;
             {
                 MenuItemSelf<Type> nodeAttrs = new MenuItemSelf<Type>(Resources.Attributes);
                 Type typeAttr = typeof(FilteredAttributes);
@@ -295,7 +296,7 @@ namespace MdbHistoryBrowser.ViewModels
                                 var method = (MethodCallExpression)body;
                                 body = System.Linq.Expressions.Expression.Call(propExpr, method.Method, method.Arguments);
                             }
-                            Expression<Func<ATTRIB_VALS, bool>> exprVals = Expression.Lambda<Func<ATTRIB_VALS, bool>>(body, param);
+                            Expression<Func<ATTRIB_VALS, bool>> exprVals = System.Linq.Expressions.Expression.Lambda<Func<ATTRIB_VALS, bool>>(body, param);
                             var txtFilter = (TextFilterBase<PH_HISTORY>)currentFilterBase;
                             string attribName = (string)txtFilter.ExtendedParams;
                             // Attribute value ids are selected by attribute name first, then by

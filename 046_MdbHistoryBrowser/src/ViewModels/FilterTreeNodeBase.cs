@@ -1,19 +1,11 @@
-using Solrovan.HMS.Db;
-using Solrovan.HMS.Db.Model;
-using Solrovan.Practices.Prism.Event;
 using Solrovan.Practices.Prism.Extender.ICSharpCodeTreeView;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using MdbHistoryBrowser.Helpers;
 using MdbHistoryBrowser.Models;
-using MdbHistoryBrowser.Models.DAO.HMS.Local;
 using MdbHistoryBrowser.Properties;
 using MdbHistoryBrowser.ViewModels.Filters;
-using MdbHistoryBrowser.Views.HMS;
-using MdbHistoryBrowser.Views.HMS.Local;
-using MdbHistoryBrowser.Wrappers;
-using MdbHistoryBrowser.Wrappers.ADTPin;
 using LinqKit;
 using NetHelpers;
 using System;
@@ -27,9 +19,7 @@ using System.Runtime.Serialization;
 using System.Reflection;
 using IdDesc = System.Collections.Generic.KeyValuePair<int, string>;
 using System.ComponentModel;
-using EvtArgsShowNotif = Solrovan.Practices.Prism.Event.EvtArgsShowNotif;
-using EvtArgsShowPopupType = Solrovan.Practices.Prism.Event.EvtArgsShowPopupType;
-using EvtArgsShowNotifType = Solrovan.Practices.Prism.Event.EvtArgsShowNotifType;
+using CombinerFilterEnum = TORBEVIA.ExpressionFilter.CombinerFilterEnum;
 
 namespace MdbHistoryBrowser.ViewModels
 {
@@ -142,7 +132,7 @@ namespace MdbHistoryBrowser.ViewModels
                 // cannot be filtered on.
                 if (string.IsNullOrEmpty(desc))
                 {
-                    DebugLog.DoDbgLog("MdbHistoryBrowser", "GetRootMenuItems", string.Format("{0}: Description of property can not be a null or empty", "MdbHistoryBrowser"), EVT_LOG_TYPE._WRN);
+                    DebugLog.DoDbgLog("MdbHistoryBrowser", "GetRootMenuItems", string.Format("{0}: Description of property can not be a null or empty", "MdbHistoryBrowser"), EVT_LOG_TYPE.DL_WARN);
                     continue;
                 }
                 var menuItem=new PropertyMenuItemSelf<System.Type>(p.Name, desc, order, FieldCommand, p.PropertyType);

@@ -9,7 +9,6 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using System.Windows;
 using D3API.Common.Helpers;
-using Solrovan.Practices.Prism.Extender.Attributes;
 using Solrovan.Practices.Prism.Extender.ICSharpCodeTreeView;
 using Solrovan.Practices.Prism.Extender.View;
 using Solrovan.Practices.Prism.Extender.ViewModel;
@@ -23,6 +22,7 @@ using MdbHistoryBrowser.ViewModels.Filters;
 using MdbHistoryBrowser.ViewModels.WrapperCollection;
 using MdbHistoryBrowser.Views;
 using Resources = MdbHistoryBrowser.Properties.Resources;
+using CombinerFilterEnum = TORBEVIA.ExpressionFilter.CombinerFilterEnum;
 
 namespace MdbHistoryBrowser.ViewModels
 {
@@ -139,7 +139,7 @@ namespace MdbHistoryBrowser.ViewModels
             if (string.IsNullOrEmpty(Connection = ConnectionString.GetEFConnectionString("Models.PH_History_EF")))
             {
                 // Строка подключения пустая. Не можем создать подключение к базе
-                DebugLog.DoDbgLog("MdbHistoryBrowser", "Create MainWindowViewModel", string.Format("{0}: Connection string is empty! Can not create database provider", "MdbHistoryBrowser"), EVT_LOG_TYPE.ET_ERROR);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", "Create MainWindowViewModel", string.Format("{0}: Connection string is empty! Can not create database provider", "MdbHistoryBrowser"), EVT_LOG_TYPE.DL_ERROR);
                 // Выводим сообщение
                 MessageBox.Show((Window)View, Resources.ConnectionNotExists, Resources.Error, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 // Returning here leaves _provider, MainWindowView and _guiScheduler unset, so
@@ -255,7 +255,7 @@ namespace MdbHistoryBrowser.ViewModels
                                         param.LoadTitle();
                                     }
                                     // Состояние в базе
-                                    if (param.StateInDB == StateInDB.Unknown)
+                                    if (param.StateInDB == PhStateInDB.NoCheked)
                                     {
                                         param.CheckStateInDB();
                                     }
@@ -502,7 +502,7 @@ namespace MdbHistoryBrowser.ViewModels
             newNode.FieldCommand.Execute(menuItem);
             // Marking the node as Changed takes the root out of the Unchanged state, which
             // disables ExecuteCommand until the tree is committed again.
-            newNode.State = NodeState.Changed;
+            newNode.State = NodeState.Updated;
             SelectedItem = newNode;
         }
 
@@ -552,7 +552,7 @@ namespace MdbHistoryBrowser.ViewModels
             // node's new parent.
             node.UpdateParentState();
             
-            node.State = NodeState.Changed;
+            node.State = NodeState.Updated;
             SelectedItem = node;
         }
 
@@ -670,7 +670,7 @@ namespace MdbHistoryBrowser.ViewModels
                         // CanExecute: дерево находится в обычном режиме и
                         // у корневого узла есть дочерние элементы
                         () => ProviderIsDefined && 
-                            RootTreeNode.State == NodeState.Unchanged &&
+                            RootTreeNode.State == NodeState.NotChanged &&
                             RootTreeNode.Children.Any());
                 }
                 return _executeCommand;
@@ -696,7 +696,7 @@ namespace MdbHistoryBrowser.ViewModels
                 // Произошли ошибки при построении запроса
                 var msg = ExceptionToStringExpander.GetExpandedException(ex);
                 var s = string.Format("{0}: Can not apply filter. Exception: {1}", "MdbHistoryBrowser", msg);
-                DebugLog.DoDbgLog("MdbHistoryBrowser", "ExecuteCommand", s, EVT_LOG_TYPE.ET_ERROR);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", "ExecuteCommand", s, EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -802,7 +802,7 @@ namespace MdbHistoryBrowser.ViewModels
                 writer.WriteAttributeString("xmlns", "icsc", null, "http://ICSharpCode.TreeView");
 
                 // Записываем
-                DebugLog.DoDbgLog("MdbHistoryBrowser", _saveSettingsCommandProp, _beginProp, EVT_LOG_TYPE.ET_DEBUG);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", _saveSettingsCommandProp, _beginProp, EVT_LOG_TYPE.DL_TEXT);
                 try
                 {
                     // Записываем содержимое
@@ -817,11 +817,11 @@ namespace MdbHistoryBrowser.ViewModels
                     string msg = ExceptionToStringExpander.GetExpandedException(ex);
                     string s = string.Format("{0}: Can not save settings. Exception: {1}", "MdbHistoryBrowser", msg);
                     DebugLog.DoDbgLog("MdbHistoryBrowser", _saveSettingsCommandProp, s,
-                                           EVT_LOG_TYPE.ET_ERROR);
+                                           EVT_LOG_TYPE.DL_ERROR);
                 }
                 finally
                 {
-                    DebugLog.DoDbgLog("MdbHistoryBrowser", _saveSettingsCommandProp, _endProp, EVT_LOG_TYPE.ET_DEBUG);
+                    DebugLog.DoDbgLog("MdbHistoryBrowser", _saveSettingsCommandProp, _endProp, EVT_LOG_TYPE.DL_TEXT);
                 }
             }
         }
@@ -866,7 +866,7 @@ namespace MdbHistoryBrowser.ViewModels
                 // Резолвер
                 var resolver = new PhHistoryResolver();
                 // Читаем
-                DebugLog.DoDbgLog("MdbHistoryBrowser", _loadSettingsCommandProp, _beginProp, EVT_LOG_TYPE.ET_DEBUG);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", _loadSettingsCommandProp, _beginProp, EVT_LOG_TYPE.DL_TEXT);
                 try
                 {
                     // Going through the property setter moves the StateChanged subscription to the
@@ -887,11 +887,11 @@ namespace MdbHistoryBrowser.ViewModels
                     // Произошли ошибки при десериализации
                     string msg = ExceptionToStringExpander.GetExpandedException(ex);
                     string s = string.Format("{0}: Can not load settings. Exception: {1}", "MdbHistoryBrowser", msg);
-                    DebugLog.DoDbgLog("MdbHistoryBrowser", _loadSettingsCommandProp, s, EVT_LOG_TYPE.ET_ERROR);
+                    DebugLog.DoDbgLog("MdbHistoryBrowser", _loadSettingsCommandProp, s, EVT_LOG_TYPE.DL_ERROR);
                 }
                 finally
                 {
-                    DebugLog.DoDbgLog("MdbHistoryBrowser", _loadSettingsCommandProp, _endProp, EVT_LOG_TYPE.ET_DEBUG);
+                    DebugLog.DoDbgLog("MdbHistoryBrowser", _loadSettingsCommandProp, _endProp, EVT_LOG_TYPE.DL_TEXT);
                 }
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Linq.Expressions;
 using LinqKit;
+using TORBEVIA.ExpressionFilter;
 
 namespace MdbHistoryBrowser.ViewModels.Filters
 {

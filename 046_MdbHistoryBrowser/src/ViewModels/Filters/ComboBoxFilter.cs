@@ -4,7 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Solrovan.Helpers;
-using Solrovan.Prism;
+using TORBEVIA.ExpressionFilter;
 
 namespace MdbHistoryBrowser.ViewModels.Filters
 {

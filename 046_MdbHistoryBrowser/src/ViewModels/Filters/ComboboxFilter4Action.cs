@@ -4,6 +4,7 @@ using MdbHistoryBrowser.Models;
 using System.Linq.Expressions;
 using LinqKit;
 using System.Runtime.Serialization;
+using TORBEVIA.ExpressionFilter;
 
 namespace MdbHistoryBrowser.ViewModels.Filters
 {

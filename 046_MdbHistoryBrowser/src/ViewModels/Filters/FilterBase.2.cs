@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Solrovan.Helpers;
-using Solrovan.Prism;
 using Microsoft.Practices.Prism.Commands;
 using MdbHistoryBrowser.Properties;
 

@@ -3,6 +3,7 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Commands;
 using MdbHistoryBrowser.Properties;
+using TORBEVIA.ExpressionFilter;
 
 namespace MdbHistoryBrowser.ViewModels.Filters
 {

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using LinqKit;
 using MdbHistoryBrowser.Models;
 using MdbHistoryBrowser.Properties;
+using TORBEVIA.ExpressionFilter;
 
 namespace MdbHistoryBrowser.ViewModels.Filters
 {

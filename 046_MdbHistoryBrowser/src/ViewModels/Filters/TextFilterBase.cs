@@ -3,6 +3,7 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Microsoft.Practices.Prism.Commands;
 using MdbHistoryBrowser.Properties;
+using TORBEVIA.ExpressionFilter;
 
 namespace MdbHistoryBrowser.ViewModels.Filters
 {
@@ -17,6 +18,12 @@ namespace MdbHistoryBrowser.ViewModels.Filters
 		
 		[DataMember(Name=_stringValueProp)]
 		string _stringValue;
+
+		public TextFilterBase(string propName, bool canDelete = true, Enum mark = null) :
+			base(TextFilterEnum.Contains, propName,
+			     new TextFilterEnum?[] { TextFilterEnum.Not, TextFilterEnum.IgnoreCase },
+			     new TextFilterEnum?[] { TextFilterEnum.IgnoreCase }, canDelete, mark)
+		{ }
 
 		[OnDeserialized]
 		void OnDeserializedMethod(StreamingContext context)

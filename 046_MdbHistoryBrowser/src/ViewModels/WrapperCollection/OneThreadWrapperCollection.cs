@@ -59,7 +59,7 @@ namespace MdbHistoryBrowser.ViewModels.WrapperCollection
             {
                 string eMsg = ExceptionToStringExpander.GetExpandedException(ex);
                 string msg = string.Format("{0} LoadPage ResetEvent.Set() Exception: {1}", "MdbHistoryBrowser", eMsg);
-                DebugLog.DoDbgLog("MdbHistoryBrowser", "LoadPage", msg, EVT_LOG_TYPE.ERR);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", "LoadPage", msg, EVT_LOG_TYPE.DL_ERROR);
 
                 // If the event was already disposed, the collection is torn down so no further
                 // pages are queued.
@@ -126,7 +126,7 @@ namespace MdbHistoryBrowser.ViewModels.WrapperCollection
             {
                 string eMsg = ExceptionToStringExpander.GetExpandedException(ex);
                 string msg = string.Format("{0} PageLoadThread Wait Exception: {1}", "MdbHistoryBrowser", eMsg);
-                DebugLog.DoDbgLog("MdbHistoryBrowser", "Dispose", msg, EVT_LOG_TYPE.ERR);
+                DebugLog.DoDbgLog("MdbHistoryBrowser", "Dispose", msg, EVT_LOG_TYPE.DL_ERROR);
             }
 
             _cancelTokenSource.Dispose();
@@ -139,7 +139,7 @@ namespace MdbHistoryBrowser.ViewModels.WrapperCollection
         ~OneThreadWrapperCollection()
         {
             if (!_isDisposed) Dispose();
-            DebugLog.DoDbgLog("MdbHistoryBrowser", "Finalize", _finalizeMsg, EVT_LOG_TYPE.MSG);
+            DebugLog.DoDbgLog("MdbHistoryBrowser", "Finalize", _finalizeMsg, EVT_LOG_TYPE.DL_TEXT);
         }
     }
 } 

@@ -36,7 +36,7 @@ namespace MdbHistoryBrowser.Views.Filters
                 // uses a single input.
                 switch (filter.SelectedItem.Value)
                 {
-                    case ViewModels.Filters.DataFilterEnum.Between:
+                    case TORBEVIA.ExpressionFilter.DataFilterEnum.Between:
                         dataTemplate = GetDataTemplateFromString(element, "DoubleDateFilterInstance");
                         break;
                     default:
@@ -49,7 +49,7 @@ namespace MdbHistoryBrowser.Views.Filters
                 var filter = (ViewModels.Filters.TimeToDateFilter<T>)item;
                 switch (filter.SelectedItem.Value)
                 {
-                    case ViewModels.Filters.DataFilterEnum.Between:
+                    case TORBEVIA.ExpressionFilter.DataFilterEnum.Between:
                         dataTemplate = GetDataTemplateFromString(element, "DoubleTimeToDateFilterInstance");
                         break;
                     default:
