@@ -12,7 +12,6 @@ using TORBEVIA.Media;
 using TORBEVIA.ScheduleManager;
 using TORBEVIA.ScheduleManager.Extensions;
 using TORBEVIA.Schedule;
-using TORBEVIA.Schedule.Extensions;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.Schedule.Types.Interfaces;
 using PlayerContract;
@@ -70,6 +69,21 @@ namespace IntegrationAdapter
                     .Where(vals => vals.intgr_SyncDataBases.intgr_Stations.UID == station_uid)
                     .ToDictionary(vals => vals.ExternalPartition ?? 0, vals => (PartitionEnum) vals.ATTRIB_VALS.Type);
                 return q;
+            }
+        }
+
+        /// <summary>
+        /// The import category of each partition of the station: the category that its sync writes
+        /// the items of that partition into.
+        /// </summary>
+        protected Dictionary<PartitionEnum, string> GetImportCategories(string station_id)
+        {
+            using(var ctx = (DBEntities)MDBApi.Context)
+            {
+                return ctx
+                    .intgr_SyncToAttrVals
+                    .Where(vals => vals.intgr_SyncDataBases.intgr_Stations.UID == station_id)
+                    .ToDictionary(vals => (PartitionEnum) vals.ATTRIB_VALS.Type, vals => vals.ATTRIB_VALS.Name);
             }
         }
 
@@ -328,7 +342,7 @@ namespace IntegrationAdapter
             // The per-partition attribute cache is used when present; otherwise the layout falls
             // back to the MDB provider.
             var cache = (_dbAttribsCache != null && _dbAttribsCache.TryGetValue(partition, out att_cache)) ? (object)att_cache : _mdbProvider;
-            TypesFactory.ScheduleItem.ConstructLayout(prop_layout, cache, storage,  partition, true);
+            TORBEVIA.Schedule.TypesFactory.ScheduleItem.ConstructLayout(prop_layout, cache, storage,  partition, true);
         }
 
         public virtual void SetFieldMapping(string station_id, IEnumerable<IFieldMapping> mapping)
@@ -440,7 +454,7 @@ namespace IntegrationAdapter
             }
             UserLog.LogError("Import schedule", "No block template with id {0}", template_name);
             template_block = SchTypeFactory.CreateMediaBlock(0);
-            template_block.Type = BlockTypes.Rotation;
+            template_block.Type = BlockTypes.MusicBlock;
             template_block.Title = "Missed template:" + template_name;
             return template_block;
         }

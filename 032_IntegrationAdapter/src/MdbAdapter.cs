@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.IO;
 using System.Linq;
+using System.Text;
 using D23API.Fields;
 using TORBEVIA.Core;
 using TORBEVIA.Diagnostics;
@@ -81,7 +82,7 @@ namespace IntegrationAdapter
             var atr_vals = new List<MediaAttributeValue>();
             foreach (PartitionEnum partition in Enum.GetValues(typeof(PartitionEnum)))
             {
-                if (partition == PartitionEnum.None)
+                if (partition == PartitionEnum.MT_UNDEFINED)
                 {
                     continue;
                 }
@@ -123,7 +124,7 @@ namespace IntegrationAdapter
         protected override List<FieldValueWithTitle> GetAvailableCategories(string station_id, string part_string = null)
         {
             var atr_vals = new List<MediaAttributeValue>();
-            PartitionEnum part = PartitionEnum.None;
+            PartitionEnum part = PartitionEnum.MT_UNDEFINED;
 
             // part_string must be the numeric value of a PartitionEnum. int.Parse throws on
             // anything else. Null or empty means all partitions.
@@ -132,10 +133,10 @@ namespace IntegrationAdapter
 
             foreach (PartitionEnum partition in Enum.GetValues(typeof(PartitionEnum)))
             {
-                if (partition == PartitionEnum.None)
+                if (partition == PartitionEnum.MT_UNDEFINED)
                     continue;
 
-                if (part == PartitionEnum.None || part == partition)
+                if (part == PartitionEnum.MT_UNDEFINED || part == partition)
                     atr_vals.AddRange(MDBApi.GetAttributeValuesByName(GetAdapterCategory(station_id, "%"), 1, partition));
             }
 
@@ -194,7 +195,7 @@ namespace IntegrationAdapter
             var sch_cat_datas = new Dictionary<string, MediaItemInfo>();
             foreach (PartitionEnum part in Enum.GetValues(typeof(PartitionEnum)))
             {
-                if (part == PartitionEnum.None)
+                if (part == PartitionEnum.MT_UNDEFINED)
                     continue;
                 // Reads the whole station subtree, so items in nested categories are included.
                 IEnumerable<IDataBaseItem> db = MDBApi.GetCategoryContentRecursive(GetAdapterCategory(station_id), part, true);
@@ -241,7 +242,7 @@ namespace IntegrationAdapter
             {
                 foreach (PartitionEnum partition in Enum.GetValues(typeof(PartitionEnum)))
                 {
-                    if (partition == PartitionEnum.None)
+                    if (partition == PartitionEnum.MT_UNDEFINED)
                         continue;
                     var item_list = items[index].Where(x => x.PartitionType == partition);
                     if (item_list.Any())
@@ -293,6 +294,60 @@ namespace IntegrationAdapter
         }
 
         /// <summary>
+        /// Takes the station's "Deleted" category off the items again, as DeleteDbItems put it on.
+        /// </summary>
+        public override void RestoreDbItems(string station_id, IEnumerable<string> ids, PartitionEnum partition)
+        {
+            string deleted = GetAdapterCategory(station_id, "Deleted");
+            foreach (var item in MDBApi.GetItems(ids.Select(int.Parse)))
+            {
+                var categories = item.MediaItem.PropertyStorage.GetMdbAttribute(1);
+                if (categories == null || categories.Values.RemoveAll(x => string.Compare(x.AttributeValue, deleted, true) == 0) == 0)
+                    continue;
+                MDBApi.UpdateItem(item);
+            }
+        }
+
+        /// <summary>
+        /// The media base has no music schedule of its own: the interval is empty.
+        /// </summary>
+        public override IMediaScheduleIntervalInfo GetSchedule(string station_id, DateTime from, DateTime to, string postfix)
+        {
+            return new MediaScheduleIntervalInfoImpl { BeginDate = from, EndDate = to };
+        }
+
+        /// <summary>
+        /// The media base keeps its own play history: nothing goes to another system.
+        /// </summary>
+        public override void ReconcileItem(string station_id, string schedule_pos, DateTime air_time, TimeSpan air_runtime)
+        {
+            DebugLog.Write(LogLevelEnum.Debug, string.Format("Station:{0} item in pos:{1} aired:{2} dur:{3}", station_id, schedule_pos, air_time, air_runtime), "ReconcileItem");
+        }
+
+        public override string AddScheduleItem(string station_id, string schedule_pos, bool before_or_after, string id_number, PartitionEnum partition)
+        {
+            throw new NotSupportedException("The media base has no music schedule");
+        }
+
+        public override void ChangeScheduleItem(string station_id, string schedule_pos, string id_number, PartitionEnum partition)
+        {
+            throw new NotSupportedException("The media base has no music schedule");
+        }
+
+        public override void DeleteScheduleItem(string station_id, string schedule_pos)
+        {
+            throw new NotSupportedException("The media base has no music schedule");
+        }
+
+        /// <summary>
+        /// The media base has no rotation of its own to offer variants from.
+        /// </summary>
+        public override IEnumerable<MediaItemInfo> GetVariants(string station_id, string schedule_pos, DateTime datetime, int max_count, List<FieldOperation> filter, string postfix)
+        {
+            return Enumerable.Empty<MediaItemInfo>();
+        }
+
+        /// <summary>
         /// Get partitions
         /// </summary>
         public override IEnumerable<PartitionInfo> GetPartitions()
@@ -300,7 +355,7 @@ namespace IntegrationAdapter
             var atr_vals = new List<PartitionInfo>();
             foreach (PartitionEnum partition in Enum.GetValues(typeof(PartitionEnum)))
             {
-                if (partition == PartitionEnum.None)
+                if (partition == PartitionEnum.MT_UNDEFINED)
                 {
                     continue;
                 }

@@ -366,7 +366,7 @@ namespace IntegrationAdapter
 
 				// Defaults to Music. Fields read before the category field is reached use this
 				// default partition in ConfigAttrVals.
-				var track_partition = PartitionEnum.Music;
+				var track_partition = PartitionEnum.MT_MUSIC;
 				var edit_date = default(DateTime);
 
 				var is_unknown_category = false;
@@ -474,7 +474,7 @@ namespace IntegrationAdapter
 			List<FieldOperationDescription> text_operations = null;
 			List<FieldOperationDescription> number_operations = null;
 
-			if (purpose == FieldPurposes.Condition)
+			if (purpose == FieldPurposes.Filtering)
 			{
 				text_operations = new List<FieldOperationDescription>
 					{
@@ -508,14 +508,14 @@ namespace IntegrationAdapter
 					    Title = FindNodeAttributeValue(field_node, "name")
 				    };
 
-				if (purpose == FieldPurposes.Condition)
+				if (purpose == FieldPurposes.Filtering)
 				{
 					switch (f.Type)
 					{
 						case "21":  //TEXT
 						case "22":  //BOOLEAN
 							f.AvailableOperations = text_operations;
-							f.Options = FieldOptions.AvailableValues;
+							f.Options = FieldOptions.EnumerableValues;
 							break;
 						// This type gets the numeric comparison operations.
 						case "13":
@@ -527,7 +527,7 @@ namespace IntegrationAdapter
 							// operations.
 							if (f.UID == MM_CAT_SELECTOR)
 							{
-								f.Options = FieldOptions.AvailableValues;
+								f.Options = FieldOptions.EnumerableValues;
 								f.AvailableOperations = CategoryOperations;
 							}
 							break;
@@ -1002,7 +1002,7 @@ namespace IntegrationAdapter
 		{
 			// Music maps to "0" and every other partition to "1"; the constants are reused as
 			// partition flags.
-			return partition != PartitionEnum.Music ? 
+			return partition != PartitionEnum.MT_MUSIC ? 
 				MARK_DELETED : 
 				MARK_RESTORE;
 		}

@@ -4,18 +4,13 @@ using System.Linq;
 using TORBEVIA.Administration.Base.Interfaces;
 using TORBEVIA.Core;
 using TORBEVIA.Integration.Base.Adapter;
-using TORBEVIA.Integration.Base.DataModel;
-using TORBEVIA.Integration.Base.Extensions;
-using D3.ReturnTypes;
 using TORBEVIA.Schedule.Types;
 using Contracts;
 using TORBEVIA.Schedule.Types.Interfaces;
 using DBApi;
 using D23API;
-using D23API.Extensions;
 using D23API.Fields;
 using PlayerContract;
-using PlayerContract.Data;
 
 namespace IntegrationAdapter
 {
@@ -491,6 +486,71 @@ namespace IntegrationAdapter
 
         #endregion
 
+        /// <summary>
+        /// The items of the two test categories (and the categories under them) with their time
+        /// stamps, keyed by their identity.
+        /// </summary>
+        public Dictionary<string, MediaItemInfo> GetAllExternalItems(string station_id)
+        {
+            var clauses = new List<string>();
+            var parameters = new List<object>();
+            foreach (string category in _attrVals.Values)
+            {
+                var value = _mdbApi.FindByName(category, 1);
+                if (value == null)
+                    continue;
+                clauses.Add(string.Format(PH_IN, "@p" + parameters.Count));
+                parameters.Add(new System.Data.SqlClient.SqlParameter("@p" + parameters.Count, value.Id));
+            }
+            var result = new Dictionary<string, MediaItemInfo>();
+            if (clauses.Count == 0)
+                return result;
+            using (var ctx = _mdbApi.Context)
+                foreach (var row in ctx.Database.SqlQuery<ExternalRow>(string.Format(NEW_BASE_QUERY, string.Join(SQL_OR_SEPARATOR, clauses)), parameters.ToArray()))
+                    result[row.UID.ToString()] = new MediaItemInfo(row.UID.ToString()) { Timestamp = row.Timestamp };
+            return result;
+        }
+
+        /// <summary>A row of NEW_BASE_QUERY.</summary>
+        private class ExternalRow
+        {
+            public int UID { get; set; }
+            public long Timestamp { get; set; }
+        }
+
+        /// <summary>
+        /// The test fields take any value: none is offered.
+        /// </summary>
+        public IEnumerable<object> GetAvailableValues(string station_id, FieldDescription field)
+        {
+            return Enumerable.Empty<object>();
+        }
+
+        /// <summary>
+        /// A deleted test item goes into the DEL category under its test category.
+        /// </summary>
+        public void DeleteDbItems(string station_id, IEnumerable<string> ids, PartitionEnum partition)
+        {
+            foreach (var dbi in _mdbApi.GetItems(ids.Select(s => Convert.ToInt32(s))))
+            {
+                dbi.MediaItem.PropertyStorage.AddMdbAttributeValue(1, _attrVals[(int)dbi.Partition] + "\\" + DEL_CAT);
+                _mdbApi.UpdateItem(dbi);
+            }
+        }
+
+        /// <summary>
+        /// Takes the DEL category of DeleteDbItems off the items again.
+        /// </summary>
+        public void RestoreDbItems(string station_id, IEnumerable<string> ids, PartitionEnum partition)
+        {
+            foreach (var dbi in _mdbApi.GetItems(ids.Select(s => Convert.ToInt32(s))))
+            {
+                var categories = dbi.MediaItem.PropertyStorage.GetMdbAttribute(1);
+                if (categories != null && categories.Values.RemoveAll(x => x.AttributeValue.EndsWith("\\" + DEL_CAT)) > 0)
+                    _mdbApi.UpdateItem(dbi);
+            }
+        }
+
         public bool IsRestoreSupported { get { return true; } }
         public IEnumerable<PartitionInfo> GetPartitions()
         {
@@ -502,6 +562,34 @@ namespace IntegrationAdapter
         #region Schedule
 
         public bool IsDeleteSupported { get { return true; } }
+
+        /// <summary>
+        /// The test system has no music schedule: the interval is empty.
+        /// </summary>
+        public IMediaScheduleIntervalInfo GetSchedule(string station_id, DateTime from, DateTime to, string postfix)
+        {
+            return new MediaScheduleIntervalInfoImpl { BeginDate = from, EndDate = to };
+        }
+
+        public string AddScheduleItem(string station_id, string schedule_pos, bool before_or_after, string id_number, PartitionEnum partition)
+        {
+            throw new NotSupportedException("The test system has no music schedule");
+        }
+
+        public void ChangeScheduleItem(string station_id, string schedule_pos, string id_number, PartitionEnum partition)
+        {
+            throw new NotSupportedException("The test system has no music schedule");
+        }
+
+        public void DeleteScheduleItem(string station_id, string schedule_pos)
+        {
+            throw new NotSupportedException("The test system has no music schedule");
+        }
+
+        public IEnumerable<MediaItemInfo> GetVariants(string station_id, string schedule_pos, DateTime datetime, int max_count, List<FieldOperation> filter, string postfix)
+        {
+            return Enumerable.Empty<MediaItemInfo>();
+        }
 
         #endregion
 

@@ -8,6 +8,7 @@ namespace D23API.Fields
     [Flags]
     public enum FieldOptions
     {
+        None = 0,
         EnumerableValues = 1,
         /// <summary>
         /// The field's values come as a list (the service's GetAvailableValues).
