@@ -111,5 +111,29 @@ namespace Station.Tests
             }
             Assert.Equal("Yes", MdbEngine.FindElemByDbId(song.DbId).GetAttibuteValues(new Solrovan.Attribute("Submitted")).Single().Name);
         }
+
+        [Fact]
+        public void Register_puts_each_file_on_the_first_disk_with_room_and_refuses_a_file_larger_than_a_disk()
+        {
+            string dir = PluginJobsTests.TempFolder();
+            var report = new Report(Path.Combine(dir, "Template.xlsx"), Path.Combine(dir, "out"), 100);
+            Func<string, long, ConvertedElement> cut = (name, size) =>
+            {
+                IMediaElem elem = MdbEngine.CreateNewMediaElem();
+                elem.Name = name;
+                elem.CurrentMarkup = new Markup(8000);
+                string file = Path.Combine(dir, name);
+                File.WriteAllBytes(file, new byte[size]);
+                return new ConvertedElement(new SimpleElement(elem)) { FileName = file, FileSize = size };
+            };
+
+            report.Add(cut("a", 60));
+            report.Add(cut("b", 60));
+            report.Add(cut("c", 30));
+
+            Assert.Equal(new[] { "01 - a.mp3", "02 - c.mp3" }, Directory.GetFiles(Path.Combine(dir, "out", "Disk_1")).Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Equal(new[] { 90L, 60L }, report.Disks.Select(d => d.Size));
+            Assert.Throws<Exception>(() => report.Add(cut("d", 101)));
+        }
     }
 }

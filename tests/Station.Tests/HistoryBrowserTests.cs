@@ -40,5 +40,19 @@ namespace Station.Tests
 
             Assert.Equal(new[] { 1 }, rows.Where(selected).Select(r => r.ID));
         }
+
+        [Fact]
+        public void Action_filter_tells_an_item_moved_to_the_trash_from_other_changes_by_its_deleted_mark()
+        {
+            var deleted = new ComboboxFilter4Action { SelectedValue = PH_HISTORY_ACTION.ph_deleted };
+            var updated = new ComboboxFilter4Action { SelectedValue = PH_HISTORY_ACTION.ph_updated };
+            var trash = Row(1, "anna", PH_HISTORY_ACTION.ph_updated);
+            trash.Name = "Deleted";
+            trash.Value = "1";
+            var rows = new[] { trash, Row(2, "anna", PH_HISTORY_ACTION.ph_updated), Row(3, "anna", PH_HISTORY_ACTION.ph_created) };
+
+            Assert.Equal(new[] { 1 }, rows.Where(deleted.QueryExpression.Compile()).Select(r => r.ID));
+            Assert.Equal(new[] { 2 }, rows.Where(updated.QueryExpression.Compile()).Select(r => r.ID));
+        }
     }
 }
