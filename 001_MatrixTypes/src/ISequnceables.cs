@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Solrovan.Events;
 using Solrovan;
 using MatrixTypes;
@@ -6,11 +7,14 @@ namespace MatrixTypes
 {
     /// <summary>
     /// The numbers are stored as integers in the configuration "Type" value, so they must not be
-    /// renumbered.
+    /// renumbered. The matrix configurator (003) stores the description ("in"/"out") as a device
+    /// pin's type and in its id.
     /// </summary>
     public enum InputType
     {
+        [Description("in")]
         Input = 0,
+        [Description("out")]
         Output = 1,
         Undefined = 2
     }

@@ -21,7 +21,7 @@ namespace MatrixConfigurator
             var node = confNode.FindNode(_matrixConfProp) ?? confNode.CreateNode(_matrixConfProp, string.Empty);
             var editor = new EditorView();
             var viewModel = new MatrixConfigViewModel(editor, inputCont, outputCont, node);
-            return viewModel.ShowDialog();
+            return viewModel.ShowDialog(null);
         }
 
     }

@@ -1,3 +1,4 @@
+using InputType = MatrixTypes.InputType;
 using System;
 using Solrovan;
 using MatrixConfigurator.Helper;

@@ -1,12 +1,11 @@
+using InputType = MatrixTypes.InputType;
 using System;
 using System.Collections.Generic;
 using Solrovan;
 using D3API.Common.ValueContainer;
 using MatrixConfigurator.Helper;
 using Solrovan.Practices.Prism.Extender;
-using Solrovan.IO;
 using System.Linq.Expressions;
-using Solrovan.Collections;
 using ValueContainer = D3API.Common.ValueContainer;
 
 namespace MatrixConfigurator.Model

@@ -1,3 +1,4 @@
+using InputType = MatrixTypes.InputType;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +7,7 @@ using Solrovan;
 using Solrovan.Practices.Prism.Extender.View;
 using Solrovan.Practices.Prism.Extender.ViewModel;
 using MatrixConfigurator.Helper;
+using EnumDescription = MatrixConfigurator.Helper.EnumDescription;
 using MatrixConfigurator.Model;
 using MatrixConfigurator.ViewModel.System;
 using Microsoft.Practices.Prism.Commands;
