@@ -59,7 +59,7 @@ namespace ControlSettings
       private const string OverloadHoldTimeStringDefault = "0:0:3";
       private const string LevelNotDefinedTimeoutStringDefault = "0:0:10";
       private const double ZeroLabeldBFSDefault = 0d;
-      private const PeakMeterStereoScaleControl.ScaleType ScaleDefault = PeakMeterStereoScaleControl.ScaleType.Logarithmic;
+      private const PeakMeterStereoScaleControl.ScaleType ScaleDefault = PeakMeterStereoScaleControl.ScaleType.Log;
       #endregion
 
       /// <summary>

@@ -129,7 +129,7 @@ namespace ControlSettings.Controls
          result.BorderThickness = pmsCtrl.BorderThickness.Left;
 
          // Labels
-         result.Labels = new DoubleArrayTypeConverter().ConvertToString(pmsCtrl.Labels);
+         result.Labels = new DoubleArrayConverter().ConvertToString(pmsCtrl.Labels);
 
          return result;
       }
@@ -186,7 +186,7 @@ namespace ControlSettings.Controls
          pmsCtrl.BorderThickness = new System.Windows.Thickness(settings.BorderThickness);
 
          // Labels
-         pmsCtrl.Labels = (double[])new DoubleArrayTypeConverter().ConvertFromString(settings.Labels);
+         pmsCtrl.Labels = (double[])new DoubleArrayConverter().ConvertFromString(settings.Labels);
       }
    }
 }
