@@ -363,8 +363,7 @@ namespace Solrovan.Plugins
                             if (valueNode == null)
                                 continue;
 
-                            // Each value goes in its own node, VALUE_<id>: CreateNode returns the
-                            // node of an existing path, so the id is part of the path.
+                            // Each value goes in its own node, VALUE_<id>.
                             IValueContainer value = ((IValueContainer)values).CreateNode("VALUE_" + key, key);
 
                             // ID, чтобы значение можно было определить на клиентской стороне

@@ -14,30 +14,40 @@ namespace D23Common
         {
         }
 
+        /// <summary>
+        /// Adds a new child node each call, as the event protocols expect: a list is a row of
+        /// same-named nodes (for example "pin" or "mix_args"). The parents that a path such as
+        /// "A\B" names are found, or created when missing.
+        /// </summary>
         public Solrovan.IValueContainer CreateNode(string path, string name_for_user)
         {
-            Solrovan.IValueContainer container = null;
-
-            // Lookup and insertion happen under one lock, so two concurrent callers with the same
-            // path get the same node instead of a duplicate.
             using (var locker = new TORBEVIA.Core.DbgLock(ValuesCollection))
             {
-                container = FindNode(path);
-                if (container != null)
+                int cut = path.LastIndexOf('\\');
+                D2ValueContainer parent = this;
+                if (cut >= 0)
                 {
-                    return container;
+                    string parentPath = path.Substring(0, cut);
+                    parent = (D2ValueContainer)(FindNode(parentPath) ?? CreateNode(parentPath, ""));
                 }
-                // The new node is named with the full path, so FindNode later matches the same
-                // path string.
-                container = new D2ValueContainer(path);
-                AddContainer((TORBEVIA.Core.IValueContainer)container);
+                var container = new D2ValueContainer(path.Substring(cut + 1));
+                parent.AddContainer(container);
+                return container;
             }
-            return container;
         }
 
+        /// <summary>
+        /// The first child of each name along a path such as "A\B"; null when one is missing.
+        /// </summary>
         public Solrovan.IValueContainer FindNode(string path)
         {
-            TORBEVIA.Core.IValueContainer cont = GetContainer(path);
+            ValueContainer cont = this;
+            foreach (string part in path.Split('\\'))
+            {
+                cont = cont.GetContainer(part) as ValueContainer;
+                if (cont == null)
+                    return null;
+            }
             return cont as Solrovan.IValueContainer;
         }
 
@@ -46,14 +56,17 @@ namespace D23Common
             get { return base.Values; }
         }
 
+        /// <summary>
+        /// The child nodes, as the callers of Solrovan.IValueContainer read them.
+        /// </summary>
         public IEnumerator GetEnumerator()
         {
-            return Values.GetEnumerator();
+            return Containers.GetEnumerator();
         }
 
         /// <summary>
         /// Copies child containers before values, depth first; name_for_user is passed empty, and
-        /// existing nodes are reused by CreateNode.
+        /// each child becomes a new node.
         /// </summary>
         public static void CopyContainer(TORBEVIA.Core.IValueContainer from, Solrovan.IValueContainer to)
         {
