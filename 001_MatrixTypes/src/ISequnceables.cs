@@ -86,4 +86,24 @@ namespace MatrixTypes
 
     #endregion
 
+    #region Solrovan Item Event Interface Definitions
+
+    /// <summary>
+    /// An item that is loaded from, removed through and saved into events (IDefaultItemLoadEvent,
+    /// IDefaultItemRemoveEvent, IDefaultItemSaveEvent).
+    /// </summary>
+    public interface IDefaultItemEvent : IDefaultItemLoadEvent, IDefaultItemRemoveEvent, IDefaultItemSaveEvent
+    {
+    }
+
+    /// <summary>
+    /// An item that is loaded from a container, removed from one and saved as a new node of one
+    /// (IDefaultItemLoadEvent, IDefaultItemRemoveEvent2, IDefaultItemSaveEvent2).
+    /// </summary>
+    public interface IDefaultItemEvent2 : IDefaultItemLoadEvent, IDefaultItemRemoveEvent2, IDefaultItemSaveEvent2
+    {
+    }
+
+    #endregion
+
 }

@@ -939,6 +939,8 @@ namespace MatrixTypes
     {
         List<MatrixPin> Items { get; set; }
 
+        void Load(IValueContainer container);
+
     }
 
     public interface IMatrixStatus

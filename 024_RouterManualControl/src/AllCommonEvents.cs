@@ -1,5 +1,4 @@
 using Solrovan;
-using Solrovan.Xml;
 using MatrixTypes;
 using System.Collections.Generic;
 

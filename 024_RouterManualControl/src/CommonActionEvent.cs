@@ -41,7 +41,7 @@ namespace RouterManualControl
             {
                 DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG", 
                     String.Format("Can`t read StartTime field for action id:{0}. Exception text:{1}", 
-                        action.Id, ex.Message), EVT_LOG_TYPE.EVT_WARNING);
+                        action.Id, ex.Message), EVT_LOG_TYPE.DL_WARN);
             }
             return;
         }

@@ -1,5 +1,4 @@
 using D3API.Common.Generic;
-using Solrovan.Xml;
 using MatrixTypes;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using Solrovan.Events;
-using Solrovan.Library;
 
 namespace RouterManualControl
 {

@@ -1,4 +1,3 @@
-using Solrovan.Xml;
 using MatrixTypes;
 
 namespace RouterManualControl

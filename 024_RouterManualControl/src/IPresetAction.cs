@@ -1,6 +1,5 @@
 using System;
 using Solrovan;
-using Solrovan.Xml;
 using MatrixTypes;
 using D3API.Common;
 using D3API;

@@ -1,6 +1,4 @@
 using Solrovan;
-using Solrovan.Library;
-using Solrovan.Xml;
 
 namespace RouterManualControl
 {

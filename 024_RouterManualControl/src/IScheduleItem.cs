@@ -1,5 +1,4 @@
 using System;
-using Solrovan.Xml;
 using MatrixTypes;
 
 namespace RouterManualControl

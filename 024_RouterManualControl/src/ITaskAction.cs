@@ -1,6 +1,4 @@
 using System;
-using Solrovan.Library;
-using Solrovan.Xml;
 using MatrixTypes;
 
 namespace RouterManualControl

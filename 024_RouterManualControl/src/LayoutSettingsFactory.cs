@@ -174,7 +174,7 @@ namespace RouterManualControl
         public void LoadSettings(Solrovan.Plugins.IPluginSitePersist sitePersist)
         {
 
-            var cur_settings = sitePersist.GetSettingsNode(SettingsScope.UserSettings);
+            var cur_settings = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
             if (cur_settings == null) return;
             var layoutSettings = cur_settings.FindNode(SettingsNodeName);
             if (layoutSettings == null) return;
@@ -209,7 +209,7 @@ namespace RouterManualControl
         /// <param name="sitePersist">序列化存储管理器</param>
         public void SaveSettings(Solrovan.Plugins.IPluginSitePersist sitePersist)
         {
-            var cur_settings = sitePersist.GetSettingsNode(SettingsScope.UserSettings);
+            var cur_settings = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
             if (cur_settings == null) return;
             var layoutSettings = cur_settings.FindNode(SettingsNodeName);
             if (layoutSettings == null)

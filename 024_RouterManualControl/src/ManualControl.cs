@@ -7,22 +7,13 @@ using D3API;
 using D3API.Common;
 using D3API.Common.Serializable;
 using D3API.Common.ValueContainer;
-using D3API.Network;
 using D3API.PropertyGrid;
-using D3API.Server;
-using D3API.Server.Events;
 using Solrovan;
 using Solrovan.Serialization;
 using MatrixTypes;
 using NetHelpers.Localized;
 using Peakmeter;
 using Peakmeter.Converters;
-using D3APICommon;
-using D3APICommon.Controls.Common.CoordinateSystem;
-using D3APICommon.Controls.Common.ElementsState;
-using D3APICommon.Controls.Common.Enums;
-using D3APICommon.Controls.Common.Interfaces;
-using D3APICommon.DataManager;
 using System.Windows.Forms;
 using ControlSettings;
 
@@ -30,20 +21,14 @@ using ControlSettings;
 namespace RouterManualControl
 {
     /// <summary>
-    /// Writes a value whether or not the key exists yet. An existing key keeps the type it was
-    /// first stored with, and a new key gets whatever type AddValue infers from the value.
+    /// Writes a value whether or not the key exists yet; the container's own SetValue replaces an
+    /// existing key, so saving twice into the same node does not add the key a second time.
     /// </summary>
     internal static class ValueContainerExtension
     {
         public static void SetValue(this IValueContainer container, string key, object value)
         {
-            // Replace is used for a key that is already present so that saving twice into the same
-            // node does not add the key a second time.
-            if (container.ValueExists(key)) {
-                container.Replace(key, value, container[key].Type);
-            } else {
-                container.AddValue(key, value);
-            }
+            container.SetValue(key, value);
         }
     }
 
@@ -442,7 +427,7 @@ namespace RouterManualControl
     }
 
     // Пользовательский объект Layout
-    public class LayoutItem : CustomValue, ILayoutItem
+    public class LayoutItem : CustomValue, ILayoutItem, ICommonValueLocationPath
     {
         /// <summary>
         /// Groups are kept in the order they are loaded and saved.

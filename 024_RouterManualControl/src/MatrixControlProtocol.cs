@@ -1,3 +1,4 @@
+using Solrovan;
 using Solrovan.Events;
 using Solrovan.Sys;
 using D3API.Common.ValueContainer;
@@ -178,7 +179,7 @@ namespace RouterManualControl
            // receives only what the event manager delivers unsubscribed.
            if (string.IsNullOrEmpty(matrixSettings.Address))
 		   {
-			   DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG", string.Format("Event address for matrix \"{0}\" was not specified", matrixSettings.Name), EVT_LOG_TYPE.ELT_APP_DATA);
+			   DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG", string.Format("Event address for matrix \"{0}\" was not specified", matrixSettings.Name), EVT_LOG_TYPE.DL_TEXT);
 			   return;
 		   }
 

@@ -10,7 +10,7 @@ namespace RouterManualControl
     /// <summary>
     /// Описывает одну точку размещения видимых контролов
     /// </summary>
-    public class MatrixLayoutItem : CustomValue, IMatrixLayoutItem
+    public class MatrixLayoutItem : CustomValue, IMatrixLayoutItem, ICommonValueLocationPath
     {
         private bool active = false;
         private List<VisibleMatrixPin> visiblePins = new List<VisibleMatrixPin>();

@@ -45,7 +45,7 @@ namespace RouterManualControl
         // settings
         public void LoadSettings(IPluginSitePersist sitePersist)
         {
-            IValueContainer settingsRoot = sitePersist.GetSettingsNode(SettingsScope.User);
+            IValueContainer settingsRoot = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
             // No user settings node means the current in-memory value is kept unchanged.
             if (settingsRoot == null)
                 return; // Abort -  use default sttings
@@ -61,7 +61,7 @@ namespace RouterManualControl
 
         public void SaveSettings(IPluginSitePersist sitePersist)
         {
-            IValueContainer settingsRoot = sitePersist.GetSettingsNode(SettingsScope.User);
+            IValueContainer settingsRoot = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
             if (settingsRoot == null)
                 return; // Abort - we cannot save anything
 

@@ -11,7 +11,7 @@ namespace RouterManualControl
   /// A named preset of input-to-output connections with gains, stored as a "preset" node with
   /// "mix_args" children.
   /// </summary>
-  public class PresetItem : ICustomItem
+  public class PresetItem : IPresetItem
   {
     #region .ctor
 

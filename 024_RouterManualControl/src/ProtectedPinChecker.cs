@@ -78,7 +78,7 @@ namespace RouterManualControl
                         // cannot trigger the prompt, because CheckProtectedPin returns false for
                         // it.
                         DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG", string.Format("CheckProtectedPin. Output pin with is {0} don`t exists", item.OutputPin.Id),
-                                          EVT_LOG_TYPE.Error);
+                                          EVT_LOG_TYPE.DL_ERROR);
                         continue;
                     }
 

@@ -15,7 +15,7 @@ namespace RouterManualControl
     private IValueContainer settingsContainer
     {
       // The node is fetched from the plugin site on every access, always in user scope.
-      get { return PluginSite.GetSettingsNode(SettingsScope.User); }
+      get { return PluginSite.GetSettingsNode(SettingsScope.PluginPersonal); }
     }
     private int timeout = 30;
     private IPflItem currentPfl = new PflItem();

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using RouterManualControl.Properties;
 using System.Windows.Forms;
 using D3API;
-using D23Contracts;
 
 namespace RouterManualControl
 {

@@ -331,7 +331,7 @@ namespace RouterManualControl
         {
             // The message is used as the start of the format string, so a brace inside it would
             // break the formatting.
-            DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.EVMSG_EXCEPTION);
+            DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         /// <summary>
@@ -558,7 +558,7 @@ namespace RouterManualControl
                 bool needReset = pin != null;
                 if (needReset)
                 {
-                    needReset = (pin.DefCapsFlags & AudioPinDefCaps.UseAssigned) != AudioPinDefCaps.UseAssigned;
+                    needReset = (pin.DefCapsFlags & PinCaps.capsUsedAsCuePin) != PinCaps.capsUsedAsCuePin;
                 }
 
                 if (!needReset)
@@ -696,7 +696,7 @@ namespace RouterManualControl
                 // For a reset the view still stores the fake pin, so the output column shows its
                 // text, while the request itself carries no input.
                 itemArg.InputPin = resetCommutation ? null : needPin;
-                itemArg.Action = resetCommutation ? MixAction.Reset : MixAction.Commutation;
+                itemArg.Action = resetCommutation ? MixAction.DelConn : MixAction.SetConn;
 
                 pinView.CommunicateMatrixPin = needPin;
 
@@ -705,7 +705,7 @@ namespace RouterManualControl
                 return;
             }
 
-            itemArg.Action = resetCommutation ? MixAction.Reset : MixAction.Commutation;
+            itemArg.Action = resetCommutation ? MixAction.DelConn : MixAction.SetConn;
             itemArg.InputPin = resetCommutation ? null : needPin;
 
             pinView.CommunicateMatrixPin = needPin;
@@ -801,7 +801,7 @@ namespace RouterManualControl
             }
 
             MatrixPin pin = pins.FirstOrDefault(x => x.Id == curPflPin.Id
-                && (x.DefCapsFlags & AudioPinDefCaps.UseAssigned) == AudioPinDefCaps.UseAssigned);
+                && (x.DefCapsFlags & PinCaps.capsUsedAsCuePin) == PinCaps.capsUsedAsCuePin);
             if (pin != null)
             {
                 return;
@@ -888,7 +888,7 @@ namespace RouterManualControl
 
             // Protection cannot be changed on an unavailable pin. The operator is told, and no
             // request is sent.
-            if ((matrixPin.DefCapsFlags & AudioPinDefCaps.Unavailable) == AudioPinDefCaps.Unavailable)
+            if ((matrixPin.DefCapsFlags & PinCaps.capsNoConnDiscControl) == PinCaps.capsNoConnDiscControl)
             {
                 MessageBox.Show(string.Format(Resources.BlockingUnavailable, matrixPin.UserName), Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -904,10 +904,9 @@ namespace RouterManualControl
             List<MatrixStateArgs> stateItems = new List<MatrixStateArgs>();
             MatrixStateArgs stateArg = new MatrixStateArgs();
             stateArg.MatrixPin = matrixPin;
-            // This toggles the current protection. The bits apply the change after the take, not
-            // right away.
+            // This toggles the current protection: the bits switch it on or off.
             stateArg.ActionBits = matrixPin.PinProtected ?
-                StateActionBits.ResetPinProtectedAfterTake : StateActionBits.SetPinProtectedAfterTake;
+                StateActionBits.actProtectOff : StateActionBits.actProtectOn;
             stateItems.Add(stateArg);
 
             matrix.SetPinState(stateItems);
@@ -1121,7 +1120,7 @@ namespace RouterManualControl
             }
 
             IValueContainer outValues = EventManager.CreateFentetorEvent();
-            IValueContainer inValues = ((IPluginSitePersist)PluginSite).GetSettingsNode(SettingsScope.Global);
+            IValueContainer inValues = ((IPluginSitePersist)PluginSite).GetSettingsNode(SettingsScope.PluginShared);
             // The editor writes into outValues. Only when it returns true is the result loaded
             // into the configuration and saved.
             if (!MatrixConfigurator.Configurator.DoModalEdit(config.Node, outValues, inValues))
@@ -1222,8 +1221,8 @@ namespace RouterManualControl
             CommutationMatrixSplitContainer.Panel1.Controls.Clear();
             CommutationMatrixSplitContainer.Panel2.Controls.Clear();
 
-            Panel first = (UISettings.ViewDirection == MatrixViewDirection.Normal) ? LeftPanel : RightPanel;
-            Panel second = (UISettings.ViewDirection == MatrixViewDirection.Normal) ? RightPanel : LeftPanel;
+            Panel first = (UISettings.ViewDirection == MainPanelViewDirection.Direct) ? LeftPanel : RightPanel;
+            Panel second = (UISettings.ViewDirection == MainPanelViewDirection.Direct) ? RightPanel : LeftPanel;
 
             CommutationMatrixSplitContainer.Panel1.Controls.Add(first);
             CommutationMatrixSplitContainer.Panel2.Controls.Add(second);
@@ -1249,7 +1248,7 @@ namespace RouterManualControl
 
             // A source input that is offline or disabled is refused before the target row is
             // checked.
-            if (matrixPin.OperationState != AudioPinOpState.PinOnline || matrixPin.PinDisabled)
+            if (matrixPin.OperationState != AudioPinOpState.stateOnline || matrixPin.PinDisabled)
             {
                 e.Effect = DragDropEffects.None;
                 return;
@@ -2094,7 +2093,7 @@ namespace RouterManualControl
             /// <returns>Статус states.OperationState</returns>
             public bool IsPinOnline()
             {
-                return matrixPin.OperationState == AudioPinOpState.PinOnline;
+                return matrixPin.OperationState == AudioPinOpState.stateOnline;
             }
 
             /// <summary>
@@ -2121,13 +2120,13 @@ namespace RouterManualControl
 
                 // пин недоступен для коммутации, оставляем функццию для работы переключения коммутации в Drag-Drop
                 // и реагирования на двойной клик в таблице на пины в состоянии, не пригодном для коммутации
-                if ((matrixPin.DefCapsFlags & AudioPinDefCaps.Unavailable) == AudioPinDefCaps.Unavailable)
+                if ((matrixPin.DefCapsFlags & PinCaps.capsNoConnDiscControl) == PinCaps.capsNoConnDiscControl)
                 {
                     return true;
                 }
 
                 // пин уже вставлен в уже приставленный для коммутации - т.е. занятый другой коммутацией
-                if ((matrixPin.DefCapsFlags & AudioPinDefCaps.UseAssigned) == AudioPinDefCaps.UseAssigned)
+                if ((matrixPin.DefCapsFlags & PinCaps.capsUsedAsCuePin) == PinCaps.capsUsedAsCuePin)
                 {
                     return true;
                 }

@@ -2,7 +2,6 @@ using D3API.Common.Plugin;
 using Solrovan;
 using Solrovan.Helpers;
 using Solrovan.Plugins;
-using Solrovan.Plugins.Interfaces;
 using NetHelpers.Localized;
 
 namespace RouterManualControl

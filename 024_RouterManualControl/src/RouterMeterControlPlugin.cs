@@ -6,10 +6,10 @@ using System.Windows.Forms;
 using D3API.Common;
 using D3API.Common.Forms;
 using D3API.Common.Generic;
-using D3API.Matrix;
 using D3API.PropertyGrid;
 using Solrovan.Plugins;
 using Solrovan.Sys;
+using Solrovan.Unisex;
 using MatrixTypes;
 using NetHelpers.Localized;
 using RouterManualControl.CommonForms;
@@ -217,7 +217,7 @@ namespace RouterManualControl
         /// </summary>
         private void SendException(String message, Exception exception)
         {
-            DebugLog.DoDbgLog("RouterScheduleControlPlugin", "MSG", String.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.EL_TERMINATE);
+            DebugLog.DoDbgLog("RouterScheduleControlPlugin", "MSG", String.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         #endregion

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Solrovan.Unisex;
 using Solrovan.Sys;
 using Solrovan.Plugins;
-using RouterManualControl.Configuration;
 using RouterManualControl.CmnSettings;
 using RouterManualControl.Templates;
 using RouterManualControl.CommonForms;
@@ -325,7 +324,7 @@ namespace RouterManualControl
 
         private void SendException(string message, Exception exception)
         {
-            Solrovan.Sys.DebugLog.DoDbgLog("RouterScheduleControlPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+            Solrovan.Sys.DebugLog.DoDbgLog("RouterScheduleControlPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         private void LoadSettings()
@@ -994,7 +993,7 @@ namespace RouterManualControl
 
         private void OnGridViewDataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            DebugLog.DoDbgLog("RouterScheduleControlPlugin", "MSG", string.Format("OnGridViewDataError. Error: {0}", e.Exception.Message), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+            DebugLog.DoDbgLog("RouterScheduleControlPlugin", "MSG", string.Format("OnGridViewDataError. Error: {0}", e.Exception.Message), EVT_LOG_TYPE.DL_ERROR);
         }
 
         private void PrevItemButton_Click(object sender, EventArgs e)

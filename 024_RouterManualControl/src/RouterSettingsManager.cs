@@ -1,6 +1,3 @@
-using Fentetor.jogi;
-using Fentetor.MatrixProtocolDecoders;
-using Fentetor.MatrixProtocolDecoders.Decoders;
 
 namespace RouterManualControl
 {

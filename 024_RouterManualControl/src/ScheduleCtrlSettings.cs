@@ -40,7 +40,7 @@ namespace RouterManualControl
         /// </summary>
         public void LoadSettings(IPluginSitePersist sitePersist)
         {
-            IValueContainer vcMain = sitePersist.GetSettingsNode(SettingsScope.Global);
+            IValueContainer vcMain = sitePersist.GetSettingsNode(SettingsScope.PluginShared);
             IValueContainer vcRoot = vcMain.FindNode(SettingsRootNodeName);
             if (vcRoot == null)
                 return;
@@ -60,7 +60,7 @@ namespace RouterManualControl
         /// </summary>
         public void SaveSettings(IPluginSitePersist sitePersist)
         {
-            IValueContainer vcMain = sitePersist.GetSettingsNode(SettingsScope.Global);
+            IValueContainer vcMain = sitePersist.GetSettingsNode(SettingsScope.PluginShared);
             IValueContainer vcRoot = vcMain.FindNode(SettingsRootNodeName);
             if (vcRoot == null)
                 vcRoot = vcMain.CreateNode(SettingsRootNodeName, SettingsRootNodeName);

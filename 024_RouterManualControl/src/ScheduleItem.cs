@@ -174,7 +174,7 @@ namespace RouterManualControl
                 // On a read error StartTime keeps its previous value and the rest of the load goes
                 // on.
                 DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG",
-                    String.Format("Can`t read StartDate field for template id:{0}. Exception text:{1}", id, ex.Message), EVT_LOG_TYPE.EVT_WARNING);
+                    String.Format("Can`t read StartDate field for template id:{0}. Exception text:{1}", id, ex.Message), EVT_LOG_TYPE.DL_WARN);
             }
             // Only the first "action" child that the factory recognises is loaded; any later ones
             // are ignored.

@@ -144,7 +144,7 @@ namespace RouterManualControl
 			}
 		}
 
-		ItemState itemState = ItemState.Default;
+		ItemState itemState = ItemState.None;
 		public ItemState State
         {
 			get
@@ -198,7 +198,7 @@ namespace RouterManualControl
             {
                 // On a read error the date keeps its previous value and loading continues.
                 DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG",
-                    String.Format("Can`t read StartDate field for template id:{0}. Exception text:{1}", id, ex.Message), EVT_LOG_TYPE.EVT_WARNING);
+                    String.Format("Can`t read StartDate field for template id:{0}. Exception text:{1}", id, ex.Message), EVT_LOG_TYPE.DL_WARN);
             }
 
             try
@@ -209,7 +209,7 @@ namespace RouterManualControl
             catch (Exception ex)
             {
                 DebugLog.DoDbgLog("RouterManualControlPlugin", "MSG",
-                    String.Format("Can`t read EndDate field for template id:{0}. Exception text:{1}", id, ex.Message), EVT_LOG_TYPE.EVT_WARNING);
+                    String.Format("Can`t read EndDate field for template id:{0}. Exception text:{1}", id, ex.Message), EVT_LOG_TYPE.DL_WARN);
             }
 
             isActive = VCLoader.Load(container, "IsActive", false);

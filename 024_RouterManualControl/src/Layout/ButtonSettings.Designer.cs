@@ -179,7 +179,7 @@ namespace RouterManualControl.Layout
             List<ISettingsObject> objects = new List<ISettingsObject>();
 
             IButtonSettings bts = (IButtonSettings)buttonSettings.Clone();
-            objects.Add(new SettingsObject(Resources.ButtonSetting_Category, bts, SettingsObjectStates.Editable));
+            objects.Add(new SettingsObject(Resources.ButtonSetting_Category, bts, SettingsObjectStates.Present));
 
             MultiplyPropertyEditor editor  = new MultiplyPropertyEditor();
             editor.              Text      = Resources.ButtonAppearanceEdit;

@@ -337,7 +337,7 @@ namespace RouterManualControl.Layout
             List<ISettingsObject> settObjs = new List<ISettingsObject>();
             settObjs.Add(new SettingsObject(
                 Properties.Resources.ButtonSetting_Indicator_DisplayName,
-                indicatorGroupSettings, SettingsObjectStates.None));
+                indicatorGroupSettings, SettingsObjectStates.Present));
 
             MultiplyPropertyEditor form = new MultiplyPropertyEditor();
             form.Text = Properties.Resources.IndicatorsAppearanceEdit;
@@ -581,9 +581,9 @@ namespace RouterManualControl.Layout
                 {
                     return false;
                 }
-                // Pins of type Freeze are accepted without a lookup; any other pin must be found
+                // Pins of type Undefined (a reset) are accepted without a lookup; any other pin must be found
                 // by Id among the matrix inputs.
-                if (commutAction.InputPin.InputType != InputType.Freeze)
+                if (commutAction.InputPin.InputType != InputType.Undefined)
                 {
                     ICustomItem pin = matrixCtrl.FindPin(
                         commutAction.InputPin.Id, InputType.Input);
@@ -597,7 +597,7 @@ namespace RouterManualControl.Layout
                     return false;
                 }
                 // The same rule holds for the output pin, looked up among the outputs.
-                if (commutAction.OutputPin.InputType != InputType.Freeze)
+                if (commutAction.OutputPin.InputType != InputType.Undefined)
                 {
                     ICustomItem pin = matrixCtrl.FindPin(
                         commutAction.OutputPin.Id, InputType.Output);
@@ -771,7 +771,7 @@ namespace RouterManualControl.Layout
             List<ISettingsObject> settObjs = new List<ISettingsObject>();
             settObjs.Add(new SettingsObject(
                 Properties.Resources.ButtonSetting_Category,
-                buttonGroupSettings, SettingsObjectStates.None));
+                buttonGroupSettings, SettingsObjectStates.Present));
 
             MultiplyPropertyEditor form = new MultiplyPropertyEditor();
             form.Text = Properties.Resources.ButtonsAppearanceEdit;

@@ -151,7 +151,7 @@ namespace RouterManualControl.Layout
         }
 
         /// <summary>
-        /// Only Run buttons are clickable; every other type is shown flat and disabled, but all of
+        /// Only Button-type buttons are clickable; indicators are shown flat and disabled, but all of
         /// them still follow route state for highlighting.
         /// </summary>
         private void CreateButtons(List<IButtonData> buttons)
@@ -163,7 +163,7 @@ namespace RouterManualControl.Layout
                 btn.Tag = button;
                 btn.MinimumSize = new Size(35, 35);
                 btn.MaximumSize = new Size(250, 55);
-                if (button.ButtonSettings.ButtonType == ButtonType.Run)
+                if (button.ButtonSettings.ButtonType == ButtonType.Button)
                 {
                     btn.Click += OnButtonClick;
                 }

@@ -130,7 +130,7 @@ namespace RouterManualControl.Layout
             // Works on a second copy so a cancelled editor does not alter the pending settings.
             var indSett = (IIndicatorSettings)indicatorSettings.Clone();
 
-            settings.Add(new SettingsObject(Resources.ButtonSetting_Indicator_DisplayName, indSett, SettingsObjectStates.AsIs));
+            settings.Add(new SettingsObject(Resources.ButtonSetting_Indicator_DisplayName, indSett, SettingsObjectStates.Present));
 
             var propertyEditor = new MultiplyPropertyEditor();
             propertyEditor.Text = Resources.IndicatorAppearanceEdit;

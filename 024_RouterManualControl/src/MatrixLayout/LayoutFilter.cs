@@ -12,16 +12,6 @@ namespace RouterManualControl.MatrixLayout
 	#endregion
 
 	/// <summary>
-	/// Returns true when another layout already uses the item's name. The save is then refused.
-	/// </summary>
-	public delegate bool CheckLayoutName(IMatrixLayoutItem item);
-
-	/// <summary>
-	/// The handler reports its outcome through asyncResult. Only a SuccessResult closes the dialog.
-	/// </summary>
-	public delegate void TryToSaveLayout(object sender, IMatrixLayoutItem layoutItem, IAcyncResult asyncResult);
-
-	/// <summary>
 	/// Modal editor for one layout filter. The caller supplies the duplicate-name check and the
 	/// save through the two events below.
 	/// </summary>
@@ -60,8 +50,8 @@ namespace RouterManualControl.MatrixLayout
 			InputListView.Items.Clear();
 			OutputListView.Items.Clear();
 
-			List<VisibleMatrixPin> outputPins = layoutItem.VisiblePins.FindAll(pin => pin.InputType == InputType.Destination);
-			List<VisibleMatrixPin> inputPins = layoutItem.VisiblePins.FindAll(pin => pin.InputType == InputType.Source);
+			List<VisibleMatrixPin> outputPins = layoutItem.VisiblePins.FindAll(pin => pin.InputType == InputType.Output);
+			List<VisibleMatrixPin> inputPins = layoutItem.VisiblePins.FindAll(pin => pin.InputType == InputType.Input);
 
 			SetAvailablePinsList(OutputListView, outputPins);
 			SetAvailablePinsList(InputListView, inputPins);

@@ -7,9 +7,6 @@ using RouterManualControl.Properties;
 
 namespace RouterManualControl.Templates
 {
-    public delegate CheckTemplateResult CheckTemplate(IScheduleTemplate template);
-    public delegate void TryToSaveTemplate(object sender, IScheduleTemplate template, IAcyncResult asyncResult);
-
     public class TemplateEditor : Form
     {
         public event CheckTemplate OnCheckTemplate;
