@@ -128,7 +128,8 @@ namespace StationHost
             }
             PluginManager.FinishConfig();
             if (ConfigFinished != null) ConfigFinished();
-            MainMenu = Points["MainMenu"].CreateInstance(null);
+            // The set is named "Service": menu extenders know their site as "MainMenu.Service-<type>".
+            MainMenu = Points["MainMenu"].CreateInstance("Service");
             new Thread(AnnounceInitComplete) { IsBackground = true, Name = "SYS_INIT_COMPLETE" }.Start();
         }
 

@@ -21,7 +21,7 @@ namespace RouterManualControl
     /// Router Meter Control Plugin
     /// </summary>
     [DependsFrom(typeof(RouterMatrixManager))]
-    public class RouterMeterControlPlugin : UserControl, IWindowPlugin
+    public class RouterMeterControlPlugin : UserControl, IBasePlugin, IWindowPlugin
     {
         /// <summary>
         /// Instance of PluginSite

@@ -12,7 +12,7 @@ namespace TORBEVIA.Core
 	/// types are wrapped in "Object" as an XmlSerializableValue.
 	/// </summary>
 	[DataContract(Namespace = "http://solrovan.ru")]
-	public class ValueBase : NameBase, IValue
+	public class ValueBase : NameBase, IValue, Solrovan.IValue
 	{
 		public ValueBase(string name, object value)
 			: base(name)
