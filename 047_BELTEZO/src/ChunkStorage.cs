@@ -511,6 +511,14 @@ namespace BELTEZO
                         bw.Write((Int32)src.Value);
                         break;
                     }
+                case TypeCode.Boolean:
+                    {
+                        // The format has no boolean: a flag is the DWORD 1 or 0.
+                        rec.Type = ValueTypes.TVTYPE_DWORD;
+                        StructHelper.WriteStruct(bw, rec);
+                        bw.Write((bool)src.Value ? 1 : 0);
+                        break;
+                    }
                 case TypeCode.UInt32:
                     {
                         rec.Type = ValueTypes.TVTYPE_DWORD;

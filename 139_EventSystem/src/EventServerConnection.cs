@@ -6,8 +6,8 @@ using Solrovan.Events;
 namespace EventSystem
 {
     /// <summary>
-    /// Holds the last subscription built by Subscribe so it can be sent when the connection comes
-    /// up and again on request.
+    /// Holds the subscriptions built by Subscribe (an endpoint may subscribe to several event
+    /// types) so they can be sent when the connection comes up and again on request.
     /// </summary>
     public class EventServerConnection : IEventServerConnection
     {
@@ -21,7 +21,7 @@ namespace EventSystem
 
         public string EventEndPointName;
         private bool IsDisposed;
-        private IEvent MySubscribeEvent;
+        private readonly System.Collections.Generic.List<IEvent> MySubscribeEvents = new System.Collections.Generic.List<IEvent>();
 
         public EventServerConnection()
         {
@@ -29,13 +29,19 @@ namespace EventSystem
         }
 
         /// <summary>
-        /// Sends a clone, so the stored subscription stays untouched by whatever the event manager
-        /// does with the one it fires.
+        /// Sends clones, so the stored subscriptions stay untouched by whatever the event manager
+        /// does with the ones it fires.
         /// </summary>
         public void ReSubscribe()
         {
-            if (MySubscribeEvent != null)
-                EventManager.FireEvent((IEvent)MySubscribeEvent.Clone());
+            foreach (IEvent subscription in Subscriptions())
+                EventManager.FireEvent((IEvent)subscription.Clone());
+        }
+
+        private IEvent[] Subscriptions()
+        {
+            lock (MySubscribeEvents)
+                return MySubscribeEvents.ToArray();
         }
 
         public bool Connected { get; private set; }
@@ -53,11 +59,16 @@ namespace EventSystem
                 return;
 
             // Blocks with no timeout until a subscription exists, so the first connect never fires
-            // a null subscription.
+            // without one.
             if (!_sync.WaitOne())
                 return;
 
-            Connected = EventManager.FireEvent(MySubscribeEvent);
+            // Connected first: a subscription added meanwhile goes out by itself (the server keeps
+            // a repeated one once).
+            Connected = true;
+            foreach (IEvent subscription in Subscriptions())
+                if (!EventManager.FireEvent(subscription))
+                    Connected = false;
         }
 
         public void Disconnect()
@@ -97,12 +108,14 @@ namespace EventSystem
             }
 
             // Stored as a clone so later edits to evt do not change what ReSubscribe sends.
-            MySubscribeEvent = (IEvent)evt.Clone();
+            IEvent subscription = (IEvent)evt.Clone();
+            lock (MySubscribeEvents)
+                MySubscribeEvents.Add(subscription);
             _sync.Set();
 
             // Once connected, a new subscription goes out at once.
             if (Connected)
-                EventManager.FireEvent(MySubscribeEvent);
+                EventManager.FireEvent(subscription);
         }
 
         public void Subscribe(string type, string receiver, string sender)
@@ -118,6 +131,8 @@ namespace EventSystem
             evt.Sender = EventEndPointName;
 
             _sync.Reset();
+            lock (MySubscribeEvents)
+                MySubscribeEvents.Clear();
 
             EventManager.FireEvent(evt);
         }

@@ -164,7 +164,7 @@ namespace MatrixServer
                 {
                     Handle(evt, reply, notices);
                 }
-                catch (MatrixException ex)
+                catch (Exception ex)
                 {
                     reply.SetValue("res", "error");
                     reply.SetValue("error", ex.Message);
@@ -178,7 +178,7 @@ namespace MatrixServer
             return null;
         }
 
-        /// <summary>A request the matrix refuses; the reply carries its text.</summary>
+        /// <summary>A request the matrix refuses (as any request it fails on); the reply carries its text.</summary>
         class MatrixException : Exception
         {
             public MatrixException(string message) : base(message) { }

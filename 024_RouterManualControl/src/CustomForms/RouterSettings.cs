@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using MatrixTypes;
 using RouterManualControl.Properties;
 using Solrovan.Events;
 
 namespace RouterManualControl
 {
     /// <summary>
-    /// The router settings: the event addresses of the main and the reserve matrix, and the time
-    /// a matrix request may take. The settings change only on OK.
+    /// The router settings: the event addresses of the main and the reserve matrix, the time a
+    /// matrix request may take, and the prelisten (PFL) output, one of the active matrix's
+    /// outputs. The settings change only on OK.
     /// </summary>
     public class RouterSettings : Form
     {
@@ -17,6 +20,7 @@ namespace RouterManualControl
         private readonly TextBox MainAddressTextBox = new TextBox();
         private readonly TextBox ReserveAddressTextBox = new TextBox();
         private readonly NumericUpDown TimeoutUpDown = new NumericUpDown();
+        private readonly ComboBox PflOutputComboBox = new ComboBox();
         private readonly Button ApplyBtn = new Button();
         private readonly Button CancelBtn = new Button();
 
@@ -27,7 +31,7 @@ namespace RouterManualControl
             Text = "Router";
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            ClientSize = new Size(340, 190);
+            ClientSize = new Size(340, 236);
             ShowInTaskbar = false;
 
             int top = 8;
@@ -36,12 +40,14 @@ namespace RouterManualControl
             TimeoutUpDown.Minimum = 0;
             TimeoutUpDown.Maximum = 3600;
             AddRow("Timeout, s", TimeoutUpDown, ref top);
+            PflOutputComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            AddRow(Resources.Apply_Prelisten, PflOutputComboBox, ref top);
 
             ApplyBtn.Text = "OK";
-            ApplyBtn.Location = new Point(170, 155);
+            ApplyBtn.Location = new Point(170, 201);
             ApplyBtn.Click += ApplyBtn_Click;
             CancelBtn.Text = "Cancel";
-            CancelBtn.Location = new Point(255, 155);
+            CancelBtn.Location = new Point(255, 201);
             CancelBtn.DialogResult = DialogResult.Cancel;
             Controls.Add(ApplyBtn);
             Controls.Add(CancelBtn);
@@ -50,6 +56,17 @@ namespace RouterManualControl
             MainAddressTextBox.Text = settings.FirstMatrixSettings.Address;
             ReserveAddressTextBox.Text = settings.SecondMatrixSettings.Address;
             TimeoutUpDown.Value = Math.Min(Math.Max(settings.Timeout, 0), 3600);
+
+            // The outputs of the active matrix, and the current PFL output even when it has none.
+            IMatrixControl matrix = RouterMatrixManager.MatrixManager.ActiveMatrixControl;
+            List<MatrixPin> outputs = matrix != null ? matrix.GetOutputPins() : new List<MatrixPin>();
+            MatrixPin current = settings.CurrentPfl.DstPin;
+            if (current != null && !string.IsNullOrEmpty(current.Id) && !outputs.Exists(pin => pin.Id == current.Id))
+                outputs.Add(current);
+            PflOutputComboBox.DisplayMember = "UserName";
+            PflOutputComboBox.Items.Add(new MatrixPin());
+            PflOutputComboBox.Items.AddRange(outputs.ToArray());
+            PflOutputComboBox.SelectedItem = outputs.Find(pin => current != null && pin.Id == current.Id) ?? PflOutputComboBox.Items[0];
         }
 
         /// <summary>
@@ -92,6 +109,7 @@ namespace RouterManualControl
             settings.FirstMatrixSettings.EvtAddress = new EvtAddress(mainAddress);
             settings.SecondMatrixSettings.EvtAddress = new EvtAddress(reserveAddress);
             settings.Timeout = (int)TimeoutUpDown.Value;
+            settings.CurrentPfl.DstPin = (MatrixPin)PflOutputComboBox.SelectedItem;
             DialogResult = DialogResult.OK;
         }
     }
