@@ -42,5 +42,9 @@ namespace Solrovan
         /// </summary>
         void ImportFrom(IMediaElem mediaElem, bool audio_marks);
         ExtProperty.IExtPropertyContainer DynamicData { get; }
+        /// <summary>
+        /// True for a video clip, false for audio.
+        /// </summary>
+        bool IsVideo { get; }
     }
 }

@@ -42,6 +42,7 @@ namespace SolrovanEngine
         public Markup CurrentMarkup { get; set; }
         public bool[][] DayTimeRestriction { get; set; }
         public IExtPropertyContainer DynamicData { get { return _dynamicData; } }
+        public bool IsVideo { get; set; }
 
         public List<AttributeValue> Category { get { return GetAttibuteValues(new Solrovan.Attribute(Solrovan.Attribute.CategoryDbId)); } set { _attributes[Solrovan.Attribute.CategoryDbId] = value; } }
         public List<AttributeValue> Artist { get { return GetAttibuteValues(new Solrovan.Attribute(Solrovan.Attribute.ArtistDbId)); } set { _attributes[Solrovan.Attribute.ArtistDbId] = value; } }
@@ -91,7 +92,8 @@ namespace SolrovanEngine
         }
 
         /// <summary>
-        /// ELEM element: DBID, TYPE (a MediaType name), NAME, FILE, IDNUMBER, SIZE (ms), ARTIST.
+        /// ELEM element: DBID, TYPE (a MediaType name), NAME, FILE, IDNUMBER, SIZE (ms), ARTIST,
+        /// VIDEO (true for a video clip).
         /// </summary>
         public static MediaElem FromXml(XElement e)
         {
@@ -104,6 +106,7 @@ namespace SolrovanEngine
                 IdNumber = (string)e.Attribute("IDNUMBER") ?? "",
                 PlanSize = (int?)e.Attribute("SIZE") ?? 0,
                 PhonoType = PhonoTypes.PTYPE_PHONOGRAM,
+                IsVideo = (bool?)e.Attribute("VIDEO") ?? false,
             };
             if (e.Attribute("ARTIST") != null)
                 elem.Artist = new List<AttributeValue> { new AttributeValue((string)e.Attribute("ARTIST")) };
@@ -116,6 +119,8 @@ namespace SolrovanEngine
                 new XAttribute("FILE", FileName ?? ""), new XAttribute("IDNUMBER", IdNumber ?? ""), new XAttribute("SIZE", PlanSize));
             if (Artist != null)
                 e.Add(new XAttribute("ARTIST", Artist[0].Name));
+            if (IsVideo)
+                e.Add(new XAttribute("VIDEO", true));
             return e;
         }
     }

@@ -78,7 +78,7 @@ namespace Solrovan.ManCamSystem.CameraControl
             DebugLog.DoDbgLog("PhysCameraControlPlugin", "MSG",
                 string.Format(message + ": {0}\n{1}",
                 exception.Message,
-                exception.StackTrace), EVT_LOG_TYPE.ERROR);
+                exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         #endregion
@@ -105,7 +105,7 @@ namespace Solrovan.ManCamSystem.CameraControl
 
         public bool CreateChildWnd(object parent_window)
         {
-            string connStr = MdbEngine.GetDbConnectionString(DB_STR_TYPE.NAPOLI_INI);
+            string connStr = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
             return Initialize(parent_window, connStr, 0, Configuration.GetCurrentCulture());
         }
 
@@ -872,7 +872,7 @@ namespace Solrovan.ManCamSystem.CameraControl
             {
                 if (deviceDriverProxy == null)
                 {
-                    DebugLog.DoDbgLog("PhysCameraControlPlugin", "MSG", "Device driver proxy not initialized", EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("PhysCameraControlPlugin", "MSG", "Device driver proxy not initialized", EVT_LOG_TYPE.DL_ERROR);
                     return null;
                 }
 

@@ -329,7 +329,7 @@ namespace Solrovan.ManCamSystem.CameraManager
                     ICustomItem physDetector = Settings.DetectorManager.Find(detectorAddr);
                     if (physDetector == null)
                     {
-                        DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find detector with id {0}", detectorAddr), EVT_LOG_TYPE.ELT_ERR);
+                        DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find detector with id {0}", detectorAddr), EVT_LOG_TYPE.DL_ERROR);
                         return;
                     }
                     if (physDevice == null)
@@ -359,7 +359,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Exception in PlayerCheckState:{0}", ex.Message), EVT_LOG_TYPE.ELT_ERR);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Exception in PlayerCheckState:{0}", ex.Message), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -527,7 +527,7 @@ namespace Solrovan.ManCamSystem.CameraManager
 
                         if (string.IsNullOrEmpty(detectorAddress))
                         {
-                            DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Can`t find NotifyPlayer module address in background handler", EVT_LOG_TYPE.ELT_ERR);
+                            DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Can`t find NotifyPlayer module address in background handler", EVT_LOG_TYPE.DL_ERROR);
                             continue;
                         }
                         else
@@ -696,7 +696,7 @@ namespace Solrovan.ManCamSystem.CameraManager
                 {
                     if (virtualDevice.VirtualDevice == null)
                     {
-                        DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "UpdateActiveDeviceOnRemoteControl. VirtualDevice is NULL", EVT_LOG_TYPE.ELT_ERR);
+                        DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "UpdateActiveDeviceOnRemoteControl. VirtualDevice is NULL", EVT_LOG_TYPE.DL_ERROR);
                         return;
                     }
                     activeDeviceId = virtualDevice.VirtualDevice.Id;
@@ -732,7 +732,7 @@ namespace Solrovan.ManCamSystem.CameraManager
                 {
                     // Maps with no source or no virtual device are skipped. Only VideoDevice
                     // entries are reported.
-                    if (deviceMap.SourceType == SourceType.None || deviceMap.VirtualDevice == null)
+                    if (deviceMap.SourceType == VideoSourceType.NotUsed || deviceMap.VirtualDevice == null)
                     {
                         continue;
                     }
@@ -752,7 +752,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, ex.Message, EVT_LOG_TYPE.ELT_ERR);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, ex.Message, EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -780,7 +780,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             TitrationItem titrationItem = scene.TitrationItems.Find(x => x.DeviceId == camId);
             if (titrationItem == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find titration item for camera {0}", camId), EVT_LOG_TYPE.ELT_ERR);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find titration item for camera {0}", camId), EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -840,7 +840,7 @@ namespace Solrovan.ManCamSystem.CameraManager
 
             if (modeChanged && OnModeChanged != null)
             {
-                OnModeChanged(newAutomaticMode ? ModeType.Auto : ModeType.Manual);
+                OnModeChanged(newAutomaticMode ? ModeType.Automatic : ModeType.Manual);
             }
         }
 
@@ -907,14 +907,14 @@ namespace Solrovan.ManCamSystem.CameraManager
                         if (value.Name == StatusEventName)
                         {
                             // A channel with no status value keeps DetectorState.None.
-                            state = Convert.ToBoolean(value.Value) ? DetectorState.Active : DetectorState.NotActive;
+                            state = Convert.ToBoolean(value.Value) ? DetectorState.Activating : DetectorState.NotActive;
                         }
                     }
 
                     ICustomItem detector = this.Settings.DetectorManager.Find(id);
                     if (detector == null)
                     {
-                        DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find detector for id {0}", id), EVT_LOG_TYPE.ELT_ERR);
+                        DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find detector for id {0}", id), EVT_LOG_TYPE.DL_ERROR);
                         continue;
                     }
                     // Dictionary.Add throws if the same detector appears in two channels of one
@@ -978,7 +978,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             int datesDelim = result.blkFileName.LastIndexOf('\\');
             if (datesDelim == -1)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "ExtractPlayerData. Bad blkFileName", EVT_LOG_TYPE.ELT_WARN);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "ExtractPlayerData. Bad blkFileName", EVT_LOG_TYPE.DL_WARN);
                 return result;
             }
             string blkName = result.blkFileName.Substring(datesDelim + 1, result.blkFileName.Length - datesDelim - 1);
@@ -986,7 +986,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             int dateBegIndex = datesTemp.LastIndexOf('\\');
             if (dateBegIndex == -1)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "ExtractPlayerData. Bad dateBegIndex.", EVT_LOG_TYPE.ELT_WARN);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "ExtractPlayerData. Bad dateBegIndex.", EVT_LOG_TYPE.DL_WARN);
                 return result;
             }
 
@@ -999,13 +999,13 @@ namespace Solrovan.ManCamSystem.CameraManager
             IScheduleFolder metaFolder = ScheduleManager.GetScheduleFolder(folderInternalPath);
             if (metaFolder == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("ExtractPlayerData. Try to get schedule folder: {0}. IScheduleFolder is null.", folderInternalPath), EVT_LOG_TYPE.ELT_WARN);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("ExtractPlayerData. Try to get schedule folder: {0}. IScheduleFolder is null.", folderInternalPath), EVT_LOG_TYPE.DL_WARN);
                 return result;
             }
             ISchedule metaSchedule = metaFolder.OpenSchedule(playerDate);
             if (metaSchedule == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("ExtractPlayerData. Try to load schedule on date {0}. ISchedule is null.", playerDate.ToShortDateString()), EVT_LOG_TYPE.ELT_WARN);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("ExtractPlayerData. Try to load schedule on date {0}. ISchedule is null.", playerDate.ToShortDateString()), EVT_LOG_TYPE.DL_WARN);
                 return result;
             }
             foreach (IScheduleBlock block in metaSchedule.Blocks)
@@ -1183,7 +1183,7 @@ namespace Solrovan.ManCamSystem.CameraManager
 
                     if (OnModeChanged != null)
                     {
-                        OnModeChanged(newMode ? ModeType.Auto : ModeType.Manual);
+                        OnModeChanged(newMode ? ModeType.Automatic : ModeType.Manual);
                     }
 
                     break;
@@ -1202,13 +1202,13 @@ namespace Solrovan.ManCamSystem.CameraManager
             IModuleAddress moduleAddress = this.Settings.ModuleAddressManager.GetModuleByName(moduleName);
             if (moduleAddress == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find Address for module {0}", moduleName), EVT_LOG_TYPE.ELT_ERR);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find Address for module {0}", moduleName), EVT_LOG_TYPE.DL_ERROR);
                 return string.Empty;
             }
 
             if (string.IsNullOrEmpty(moduleAddress.Address))
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Module Address is NULL for module {0}", moduleName), EVT_LOG_TYPE.ELT_ERR);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Module Address is NULL for module {0}", moduleName), EVT_LOG_TYPE.DL_ERROR);
                 return string.Empty;
             }
 
@@ -1222,7 +1222,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             // Without a physical device, nothing is sent to camera control or to the panel.
             if (freshActivedevice.PhysDevice == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Physical device is NULL for virtual device {0}", freshActivedevice.VirtualDevice.Name), EVT_LOG_TYPE.ELT_ERR);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Physical device is NULL for virtual device {0}", freshActivedevice.VirtualDevice.Name), EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 

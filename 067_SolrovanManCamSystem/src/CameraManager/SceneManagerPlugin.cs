@@ -82,7 +82,7 @@ namespace Solrovan.ManCamSystem.CameraManager
 
 		private void SendException(string message, Exception exception)
 		{
-			DebugLog.DoDbgLog("CameraManagerPlugin","MSG",string.Format(message+": {0}\n{1}", exception.Message, exception.StackTrace),EVT_LOG_TYPE.ERRORs);
+			DebugLog.DoDbgLog("CameraManagerPlugin","MSG",string.Format(message+": {0}\n{1}", exception.Message, exception.StackTrace),EVT_LOG_TYPE.DL_ERROR);
 		}
 		
 		#endregion
@@ -154,7 +154,7 @@ namespace Solrovan.ManCamSystem.CameraManager
         public bool CreateChildWnd(object parent_window)
         {
             // The system database connection and current culture are passed with user id 0.
-            return Initialize(parent_window, MdbEngine.GetDbConnectionString(DB_STR_TYPE.SYSTEM), 0, Configuration.GetCurrentCulture());
+            return Initialize(parent_window, MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET), 0, Configuration.GetCurrentCulture());
         }
 
         public void SetWindowPosSize(int x, int y, int cx, int cy)

@@ -1,7 +1,6 @@
 namespace Solrovan.ManCamSystem.CameraManager
 {
     using System;
-    using MrBrown.NetHelpers;
     using Solrovan.Plugins;
     using Solrovan.ManCamSystem.Objects;
     using Solrovan.ManCamSystem.Objects.Driver;
@@ -30,7 +29,7 @@ namespace Solrovan.ManCamSystem.CameraManager
         {
             // Load and Save read this container without a null check, so SetSitePersist must be
             // called before either of them.
-            settingsContainer = environment.GetSettingsNode(SettingsScope.PluginSite);
+            settingsContainer = environment.GetSettingsNode(SettingsScope.PluginPersonal);
         }
 
         /// <summary>

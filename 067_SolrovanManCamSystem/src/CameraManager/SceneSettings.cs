@@ -236,17 +236,17 @@ namespace Solrovan.ManCamSystem.CameraManager
             PriorityMenuItem.DropDown.Items.Add(itemHigh);
 
             ToolStripItem itemNormalTop = new ToolStripMenuItem(Resources.Str_PriorityAboveMiddle);
-            itemNormalTop.Tag = DetectorPriority.NormalTop;
+            itemNormalTop.Tag = DetectorPriority.AboveMiddle;
             itemNormalTop.Click += SetPriority_Click;
             PriorityMenuItem.DropDown.Items.Add(itemNormalTop);
 
             ToolStripItem itemNormal = new ToolStripMenuItem(Resources.Str_PriorityMiddle);
-            itemNormal.Tag = DetectorPriority.Normal;
+            itemNormal.Tag = DetectorPriority.Middle;
             itemNormal.Click += SetPriority_Click;
             PriorityMenuItem.DropDown.Items.Add(itemNormal);
 
             ToolStripItem itemNormalForRemove = new ToolStripMenuItem(Resources.Str_PriorityBelowMiddle);
-            itemNormalForRemove.Tag = DetectorPriority.NormaBottom;
+            itemNormalForRemove.Tag = DetectorPriority.BelowMiddle;
             itemNormalForRemove.Click += SetPriority_Click;
             PriorityMenuItem.DropDown.Items.Add(itemNormalForRemove);
 

@@ -9,7 +9,6 @@ using Solrovan.Sys;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Services;
 using Solrovan.AirSchedule;
-using Solrovan.NCSA;
 using System.Threading;
 using Solrovan.ManCamSystem.Objects.Driver;
 using Solrovan.ManCamSystem.Objects;
@@ -103,12 +102,12 @@ namespace Solrovan.ManCamSystem.CaptionManager
             IModuleAddress notifyAddress = CaptionSettings.ModuleAddressManager.GetModuleByName("NotifyPlayer");
             if (notifyAddress == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Can`t find NotifyPlayer Address", EVT_LOG_TYPE.Error);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Can`t find NotifyPlayer Address", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
             if (string.IsNullOrEmpty(notifyAddress.Address))
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "NotifyPlayer Address is NULL", EVT_LOG_TYPE.Error);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "NotifyPlayer Address is NULL", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
             
@@ -172,7 +171,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                     "ManCamSystem", 
                     EventEndPointName, 
                     string.Format("Can`t find Address for module {0}", moduleName),
-                    EVT_LOG_TYPE.Error);
+                    EVT_LOG_TYPE.DL_ERROR);
                 // An empty string means the address could not be resolved. Callers compare with it
                 // or send to it.
                 return string.Empty;
@@ -183,7 +182,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                     "ManCamSystem", 
                     EventEndPointName, 
                     string.Format("Module Address is NULL for module {0}", moduleName),
-                    EVT_LOG_TYPE.Error);
+                    EVT_LOG_TYPE.DL_ERROR);
                 return string.Empty;
             }
             return notifyAddress.Address;
@@ -255,14 +254,14 @@ namespace Solrovan.ManCamSystem.CaptionManager
             int idxBlk = CurrentPlayerElem.blkFileName.LastIndexOf('\\');
             if (idxBlk == -1)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Bad blkFileName", EVT_LOG_TYPE.Warning);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Bad blkFileName", EVT_LOG_TYPE.DL_WARN);
                 return;
             }
             string pathName = CurrentPlayerElem.blkFileName.Substring(0, idxBlk);
             int dateBegIndex = pathName.LastIndexOf('\\');
             if (dateBegIndex == -1)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Bad dateBegIndex", EVT_LOG_TYPE.Warning);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Bad dateBegIndex", EVT_LOG_TYPE.DL_WARN);
                 return;
             }
 
@@ -278,7 +277,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             if (folder == null)
             {
                 DebugLog.DoDbgLog("ManCamSystem", EventEndPointName,
-                    string.Format("Try to get schedule folder: {0}. IScheduleFolder is null.", pathName), EVT_LOG_TYPE.Warning);
+                    string.Format("Try to get schedule folder: {0}. IScheduleFolder is null.", pathName), EVT_LOG_TYPE.DL_WARN);
                 return;
             }
 
@@ -286,7 +285,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             if (schedule == null)
             {
                 DebugLog.DoDbgLog("ManCamSystem", EventEndPointName,
-                    string.Format("Try to load schedule on date {0}. ISchedule is null.", scheduleDate.ToShortDateString()), EVT_LOG_TYPE.Warning);
+                    string.Format("Try to load schedule on date {0}. ISchedule is null.", scheduleDate.ToShortDateString()), EVT_LOG_TYPE.DL_WARN);
                 return;
             }
 
@@ -315,7 +314,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                             CurrentPlayerElem.runtime = GetElemRuntimeDuration(elem.CurrentMarkup);
                             CurrentPlayerElem.blockType = blockType;
                             CurrentPlayerElem.blockUserAttribs = GetAttributesList(block.Values);
-                            CurrentPlayerElem.elemUserAttribs = GetAttributesList(elem.Values);
+                            CurrentPlayerElem.elemUserAttribs = GetAttributesList((elem as IValueContainer)?.Values);
                             CurrentPlayerElem.playingElem = elem.IsVideo ? PlayingElem.Video : PlayingElem.Audio;
                         }
                         continue;
@@ -335,7 +334,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                     nextElem.artist = helper.GetArtist();
 
                     nextElem.blockUserAttribs = GetAttributesList(block.Values);
-                    nextElem.elemUserAttribs = GetAttributesList(elem.Values);
+                    nextElem.elemUserAttribs = GetAttributesList((elem as IValueContainer)?.Values);
                     nextElem.playingElem = elem.IsVideo ? PlayingElem.Video : PlayingElem.Audio;
 
                     NextPlayerElem = nextElem;
@@ -432,7 +431,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             }
             catch (Exception exc)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Exception in TitrationActionSequenceChecker:{0}", exc.Message), EVT_LOG_TYPE.Error);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Exception in TitrationActionSequenceChecker:{0}", exc.Message), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -451,14 +450,14 @@ namespace Solrovan.ManCamSystem.CaptionManager
 
         private double GetElemRuntimeDuration(Markup markup)
         {
-            // Playable runtime in seconds is the total samples minus the K1, K2, K9 and K10 marks,
+            // Playable runtime in seconds is the total samples minus the roll-in, roll-out, start-this and start-next marks,
             // divided by the sampling frequency. For example, 4,800,000 samples minus 480,000 of
             // marks at 48,000 Hz gives 90.00 s, rounded to two decimals.
             double runtime = markup.SmplTotalSize;
-            runtime -= markup.GetMark(Markup.LabelId.K1);
-            runtime -= markup.GetMark(Markup.LabelId.K2);
-            runtime -= markup.GetMark(Markup.LabelId.K9);
-            runtime -= markup.GetMark(Markup.LabelId.K10);
+            runtime -= markup.GetMark(Markup.LabelId.ID_ROLL_IN);
+            runtime -= markup.GetMark(Markup.LabelId.ID_ROLL_OUT);
+            runtime -= markup.GetMark(Markup.LabelId.ID_START_THIS);
+            runtime -= markup.GetMark(Markup.LabelId.ID_START_NEXT);
             runtime /= markup.SamplingFrequency;
             double runtimeRounded = Math.Round(runtime, 2, MidpointRounding.AwayFromZero);
             return runtimeRounded;
@@ -513,12 +512,12 @@ namespace Solrovan.ManCamSystem.CaptionManager
                     }
                 }
 
-                if (sequence.ElementMediaType != MediaType.None && (int)sequence.ElementMediaType == elem.elemType)
+                if (sequence.ElementMediaType != MediaType.MT_UNDEFINED && (int)sequence.ElementMediaType == elem.elemType)
                 {
                     matchingWeight |= elementMediaTypeMask;
                 }
 
-                if (sequence.BlockMediaType != MediaType.None && (int)sequence.BlockMediaType == elem.blockType)
+                if (sequence.BlockMediaType != BlockMediaType.UNDEFINED && (int)sequence.BlockMediaType == elem.blockType)
                 {
                     matchingWeight |= blockMediaTypeMask;
                 }
@@ -564,10 +563,10 @@ namespace Solrovan.ManCamSystem.CaptionManager
                 if (!string.IsNullOrEmpty(sequence.BlockUserAttribute))
                     necessaryMatches |= blockAttributeMask;
 
-                if (sequence.ElementMediaType != MediaType.None)
+                if (sequence.ElementMediaType != MediaType.MT_UNDEFINED)
                     necessaryMatches |= elementMediaTypeMask;
 
-                if (sequence.BlockMediaType != MediaType.None)
+                if (sequence.BlockMediaType != BlockMediaType.UNDEFINED)
                     necessaryMatches |= blockMediaTypeMask;
                 
                 if (!string.IsNullOrEmpty(sequence.ElementUserAttribute))
@@ -598,12 +597,12 @@ namespace Solrovan.ManCamSystem.CaptionManager
                     }
                 }
 
-                if (sequence.ElementMediaType != MediaType.None && (int)sequence.ElementMediaType == elem.elemType)
+                if (sequence.ElementMediaType != MediaType.MT_UNDEFINED && (int)sequence.ElementMediaType == elem.elemType)
                 {
                     matchingWeight |= elementMediaTypeMask;
                 }
 
-                if (sequence.BlockMediaType != MediaType.None && (int)sequence.BlockMediaType == elem.blockType)
+                if (sequence.BlockMediaType != BlockMediaType.UNDEFINED && (int)sequence.BlockMediaType == elem.blockType)
                 {
                     matchingWeight |= blockMediaTypeMask;
                 }
@@ -661,14 +660,14 @@ namespace Solrovan.ManCamSystem.CaptionManager
                 {
                     DebugLog.DoDbgLog(
                         "ManCamSystem",
-                        EventEndPointName, "Bad args on GenerateTitrationEvents", EVT_LOG_TYPE.Error);
+                        EventEndPointName, "Bad args on GenerateTitrationEvents", EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
                 if (args.Count != 5)
                 {
                     DebugLog.DoDbgLog(
                         "ManCamSystem",
-                        EventEndPointName, "Args.Count != 5 on GenerateTitrationEvents", EVT_LOG_TYPE.Error);
+                        EventEndPointName, "Args.Count != 5 on GenerateTitrationEvents", EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
                 TimeSpan elemAge = (TimeSpan)args[0];
@@ -680,7 +679,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                 if (currentElem == null)
                 {
                     DebugLog.DoDbgLog("ManCamSystem", EventEndPointName,
-                        "CurrentElem is null on GenerateTitrationEvents", EVT_LOG_TYPE.Warning);
+                        "CurrentElem is null on GenerateTitrationEvents", EVT_LOG_TYPE.DL_WARN);
                     return;
                 }
 
@@ -694,7 +693,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                 if (seq.ActionSequence.Count == 0)
                 {
                     DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, 
-                        string.Format("ActionSequence Count is 0 for element: {0}", currentElem.ToString()), EVT_LOG_TYPE.Warning);
+                        string.Format("ActionSequence Count is 0 for element: {0}", currentElem.ToString()), EVT_LOG_TYPE.DL_WARN);
                     return;
                 }
 
@@ -777,7 +776,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             }
             catch (Exception exc)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Exception in OnGenerateTitrationEvents:{0}", exc.Message), EVT_LOG_TYPE.Error);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Exception in OnGenerateTitrationEvents:{0}", exc.Message), EVT_LOG_TYPE.DL_ERROR);
             }
         }
 
@@ -952,7 +951,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             TitrationAction titrAction = CaptionSettings.ActionManager.Actions.Find((act) => act.Name == titrationAction);
             if(titrAction == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find titration action: {0}", titrationAction), EVT_LOG_TYPE.Error);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, string.Format("Can`t find titration action: {0}", titrationAction), EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -981,7 +980,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
                     "ManCamSystem", 
                     EventEndPointName, 
                     string.Format("Can`t find action with name:{0}", titrationAction), 
-                    EVT_LOG_TYPE.Error);
+                    EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 

@@ -16,7 +16,6 @@ using Solrovan.Helpers;
 
 
 using Solrovan.ManCamSystem.Objects;
-using Solrovan.ManCamSystem.Srvs;
 using Solrovan.ManCamSystem.CaptionManager;
 using Solrovan.Unisex;
 using Newtonsoft.Json;
@@ -71,7 +70,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
 
         private void SendException(string message, Exception exception)
         {
-            DebugLog.DoDbgLog("CameraManagerPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.EVT_LOG_TYPE_ERROR);
+            DebugLog.DoDbgLog("CameraManagerPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
         public void SetSite(IPluginSite environment)
@@ -90,7 +89,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
 
             // Settings must be loaded before the sequence panel is built, because the panel
             // receives this same Settings instance.
-            Settings.SetSitePersist(environment);
+            Settings.SetSitePersist((IPluginSitePersist)environment);
             Settings.Load();
 
             MainSplitContainer.Panel2.Controls.Add(new SequenceSettingsDlg(Settings));
@@ -125,7 +124,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
 
         public bool CreateChildWnd(object parent_window)
         {
-            return Initialize(parent_window, MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_READ_RETRANS_WRITE_MAN), 0, Configuration.GetCurrentCulture());
+            return Initialize(parent_window, MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET), 0, Configuration.GetCurrentCulture());
         }
 
         public void SetWindowPosSize(int x, int y, int cx, int cy)

@@ -41,7 +41,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
         /// </summary>
         public void SetSitePersist(IPluginSitePersist environment)
         {
-            settingsContainer = environment.GetSettingsNode(SettingsScope.PLAYOUT);
+            settingsContainer = environment.GetSettingsNode(SettingsScope.PluginShared);
         }
 
         /// <summary>

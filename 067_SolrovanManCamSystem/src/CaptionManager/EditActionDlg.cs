@@ -7,11 +7,6 @@ using System.Drawing;
 
 namespace Solrovan.ManCamSystem.CaptionManager
 {
-    /// <summary>
-    /// Handlers receive a clone of the action, so a test run does not alter the one being edited.
-    /// </summary>
-    public delegate void CheckAction(TitrationAction action_val);
-
     public partial class EditActionDlg : Form
     {
         TitrationAction             action;

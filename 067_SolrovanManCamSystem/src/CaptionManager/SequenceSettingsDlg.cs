@@ -17,34 +17,34 @@ namespace Solrovan.ManCamSystem.CaptionManager
         /// <summary>
         /// Each menu item carries its enum value in Tag, and OnToolStripItemClick dispatches on the
         /// Tag's type. A new item therefore needs a Tag of one of the four handled enum types. The
-        /// Reset items set the Undefined or UNDEFINED value.
+        /// Reset items set the MT_UNDEFINED or UNDEFINED value.
         /// </summary>
         public SequenceSettingsDlg( CaptionSettings settings )
         {
             InitializeComponent();
 
             var toolStripItem = ElementTypeMenuItem.DropDownItems.Add( Resources.Str_AdvertisingStr );
-            toolStripItem.Tag = MediaType.Advertising;
+            toolStripItem.Tag = MediaType.MT_COMMERCIALS;
             toolStripItem.Click += OnToolStripItemClick;
 
             toolStripItem = ElementTypeMenuItem.DropDownItems.Add( Resources.Str_JinglesStr );
-            toolStripItem.Tag = MediaType.Jingles;
+            toolStripItem.Tag = MediaType.MT_JINGLES;
             toolStripItem.Click += OnToolStripItemClick;
 
             toolStripItem = ElementTypeMenuItem.DropDownItems.Add( Resources.Str_MusicStr );
-            toolStripItem.Tag = MediaType.Music;
+            toolStripItem.Tag = MediaType.MT_MUSIC;
             toolStripItem.Click += OnToolStripItemClick;
 
             toolStripItem = ElementTypeMenuItem.DropDownItems.Add( Resources.Str_BroadcastsStr );
-            toolStripItem.Tag = MediaType.Broadcasts;
+            toolStripItem.Tag = MediaType.MT_PROMOS;
             toolStripItem.Click += OnToolStripItemClick;
 
             toolStripItem = ElementTypeMenuItem.DropDownItems.Add( Resources.Str_NewsStr );
-            toolStripItem.Tag = MediaType.News;
+            toolStripItem.Tag = MediaType.MT_NEWS;
             toolStripItem.Click += OnToolStripItemClick;
 
             toolStripItem = ElementTypeMenuItem.DropDownItems.Add( Resources.Str_Reset );
-            toolStripItem.Tag = MediaType.Undefined;
+            toolStripItem.Tag = MediaType.MT_UNDEFINED;
             toolStripItem.Click += OnToolStripItemClick;
 
             toolStripItem = BlockTypeMenuItem.DropDownItems.Add( Resources.Str_AdvertisingStr );
@@ -433,7 +433,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             var actionSequence = ( TitrationActionSequence )sequenceDataGridView.SelectedRows[ 0 ].DataBoundItem;
             if( null == actionSequence )
             {
-                DebugLog.DoDbgLog( "ManCamSystem", "OnActionsGridRowsRemoved", "Can`t find actionSequence.", EVT_LOG_TYPE.ELT_ERROR );
+                DebugLog.DoDbgLog( "ManCamSystem", "OnActionsGridRowsRemoved", "Can`t find actionSequence.", EVT_LOG_TYPE.DL_ERROR );
                 return;
             }
 
@@ -445,7 +445,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             var action = ( SequenceAction )actionsDataGridView.SelectedRows[ 0 ].DataBoundItem;
             if( null == action )
             {
-                DebugLog.DoDbgLog( "ManCamSystem", "OnActionsGridRowsRemoved", "Can`t find action", EVT_LOG_TYPE.ELT_ERROR );
+                DebugLog.DoDbgLog( "ManCamSystem", "OnActionsGridRowsRemoved", "Can`t find action", EVT_LOG_TYPE.DL_ERROR );
                 return;
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Solrovan.Core;
 using Solrovan.Events;
 using Solrovan.ManCamSystem.Objects;
 using Solrovan.Plugins;
@@ -9,13 +8,6 @@ using Solrovan.Sys;
 
 namespace Solrovan.ManCamSystem.Detector
 {
-    /// <summary>
-    /// Callbacks through which the emulator reads and changes state owned by the window.
-    /// </summary>
-    public delegate void ChangeActiveDevice(string deviceId);
-    public delegate string GetActiveDevice();
-    public delegate void UpdateTitrationData(TitrationAction action);
-    
     /// <summary>
     /// Event endpoint that answers the camera-control module as a switcher would and forwards
     /// caption status events to the window.
@@ -45,7 +37,7 @@ namespace Solrovan.ManCamSystem.Detector
 		public void Activate(IPluginSitePersist environment)
 		{
 			// Settings node is stored but not read in this class.
-			settingsContainer = environment.GetSettingsNode( SettingsScope.LocalMachine );
+			settingsContainer = environment.GetSettingsNode( SettingsScope.PluginShared );
 
 			EventSubscription = EventManager.Connect(this, "DeviceEmulatorThread");
 

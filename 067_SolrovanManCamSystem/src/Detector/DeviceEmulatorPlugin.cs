@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
-using Solrovan.Core;
 using Solrovan.Events;
 using Solrovan.Helpers;
 using Solrovan.ManCamSystem.Objects;
@@ -317,7 +316,7 @@ namespace Solrovan.ManCamSystem.Detector
 		{
 			DebugLog.DoDbgLog("CameraManagerPlugin", "MSG",
 				string.Format( message + ": {0}\n{1}", exception.Message, exception.StackTrace),
-				EVT_LOG_TYPE.ERROR);
+				EVT_LOG_TYPE.DL_ERROR);
 		}
         #endregion
 
@@ -347,7 +346,7 @@ namespace Solrovan.ManCamSystem.Detector
 		public bool CreateChildWnd(object parent_window) // creates the window
 		{
 			return Initialize(parent_window,
-							MdbEngine.GetDbConnectionString(DB_STR_TYPE.EVENTSERVER),
+							MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET),
 							0,
 							Configuration.GetCurrentCulture());
 		}

@@ -55,7 +55,7 @@ namespace Solrovan.ManCamSystem.Detector
         /// </summary>
         public void Activate(IPluginSitePersist environment)
         {
-            settingsContainer = environment.GetSettingsNode(SettingsScope.Global);
+            settingsContainer = environment.GetSettingsNode(SettingsScope.PluginShared);
             EventSubscription = EventManager.Connect(this, "SignalDeviceDetectorThread");
             ReSubscribeEvents();
             LoadSettings();
@@ -242,14 +242,14 @@ namespace Solrovan.ManCamSystem.Detector
             IModuleAddress mod = addressManager.GetModuleByName(moduleName);
             if (mod == null)
             {
-                DebugLog.DoDbgLog(StaticModuleName.CommonModuleName, EventEndPointName, string.Format("Can`t find Address for module {0}", moduleName), EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog(StaticModuleName.CommonModuleName, EventEndPointName, string.Format("Can`t find Address for module {0}", moduleName), EVT_LOG_TYPE.DL_ERROR);
                 return string.Empty;
             }
             if (!string.IsNullOrEmpty(mod.Address))
                 return mod.Address;
             else
             {
-                DebugLog.DoDbgLog(StaticModuleName.CommonModuleName, EventEndPointName, string.Format("Module Address is NULL for module {0}", moduleName), EVT_LOG_TYPE.ERROR);
+                DebugLog.DoDbgLog(StaticModuleName.CommonModuleName, EventEndPointName, string.Format("Module Address is NULL for module {0}", moduleName), EVT_LOG_TYPE.DL_ERROR);
                 return string.Empty;
             }
 
@@ -328,7 +328,7 @@ namespace Solrovan.ManCamSystem.Detector
             IDmManager DmManager = SolrovanEnvironment.DmManagerImpl;
             if (DmManager == null)
             {
-                DebugLog.DoDbgLog(StaticModuleName.CommonModuleName, "SignalChecker", "IDmManager does not exist", EVT_LOG_TYPE.FATAL_ERROR);
+                DebugLog.DoDbgLog(StaticModuleName.CommonModuleName, "SignalChecker", "IDmManager does not exist", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 

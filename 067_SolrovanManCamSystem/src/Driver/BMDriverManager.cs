@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 
-using Solrovan.Core;
 using Solrovan.Events;
 using Solrovan.ManCamSystem.Objects;
 using Solrovan.ManCamSystem.Objects.Driver;
@@ -47,7 +46,7 @@ namespace Solrovan.ManCamSystem.Driver
 			if (connectingThread != null && connectingThread.ThreadState == ThreadState.Running)
 				connectingThread.Join(5000);
 
-			Sys.DebugLog.DoDbgLog("ManCamSystem", "BlackMagicDriver", "Connection with BlackMagic lost", Sys.EVT_LOG_TYPE.WARNING);
+			Sys.DebugLog.DoDbgLog("ManCamSystem", "BlackMagicDriver", "Connection with BlackMagic lost", Sys.EVT_LOG_TYPE.DL_WARN);
 
 			connectingThread = new Thread(ConnectWithDevice);
 			connectingThread.Start();

@@ -134,7 +134,7 @@ namespace Solrovan.ManCamSystem.Driver
 				Sys.DebugLog.DoDbgLog("BlackMagicATEM Driver", 
 									  "Start driver error", 
 									  String.Format("Error: {0}", ex.Message), 
-									  Sys.EVT_LOG_TYPE.ERROR);
+									  Sys.EVT_LOG_TYPE.DL_ERROR);
 			}
 		}
 		#endregion

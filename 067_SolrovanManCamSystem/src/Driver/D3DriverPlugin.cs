@@ -5,7 +5,6 @@ using Solrovan.Plugins;
 using System.ComponentModel;
 using System.Threading;
 using Solrovan.Events;
-using Solrovan.Term;
 using Solrovan.Sys;
 using Solrovan.ManCamSystem.Objects;
 using Solrovan.ManCamSystem.Objects.Driver;
@@ -154,7 +153,7 @@ namespace Solrovan.ManCamSystem.Driver
             {
                 if( !Orad3dPlayDriver.IsConnected() )
                 {
-                    DebugLog.DoDbgLog( "ManCamSystem", "OradDriverManager", "Connection with Orad3dPlay lost", EVT_LOG_TYPE.EVT_ERR );
+                    DebugLog.DoDbgLog( "ManCamSystem", "OradDriverManager", "Connection with Orad3dPlay lost", EVT_LOG_TYPE.DL_ERROR );
                     Orad3dPlayDriver.Connect();
                 }
 

@@ -54,7 +54,7 @@ namespace Solrovan.ManCamSystem.Driver
             titrationDrv = new MagicSoftCG(Address, InpPort, OutPort);
             if (!titrationDrv.Connect())
             {
-                DebugLog.DoDbgLog(GetType().Name, "Activate", "Can not connected with MagicSoftCG", EVT_LOG_TYPE.ONLY_ERROR);
+                DebugLog.DoDbgLog(GetType().Name, "Activate", "Can not connected with MagicSoftCG", EVT_LOG_TYPE.DL_ERROR);
             }
 
             EventSubscription = EventManager.Connect(this, "MagicSoftCGThread");
@@ -109,7 +109,7 @@ namespace Solrovan.ManCamSystem.Driver
                     titrationDrv.Disconnect();
                     if (!titrationDrv.Connect())
                     {
-                        DebugLog.DoDbgLog(GetType().Name, "ApplyTextData", "Can not connected with MagicSoftCG", EVT_LOG_TYPE.ONLY_ERROR);
+                        DebugLog.DoDbgLog(GetType().Name, "ApplyTextData", "Can not connected with MagicSoftCG", EVT_LOG_TYPE.DL_ERROR);
                         continue;
                     }
                 }

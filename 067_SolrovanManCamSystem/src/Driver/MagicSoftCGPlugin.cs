@@ -60,7 +60,7 @@ namespace Solrovan.ManCamSystem.Driver
                     }
                     catch (Exception ex)
                     {
-                        Solrovan.Sys.DebugLog.DoDbgLog("MagicSoftCGManager", "ProcessConfig", ex.Message, Solrovan.Sys.EVT_LOG_TYPE.ERROR);
+                        Solrovan.Sys.DebugLog.DoDbgLog("MagicSoftCGManager", "ProcessConfig", ex.Message, Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
                 
@@ -71,7 +71,7 @@ namespace Solrovan.ManCamSystem.Driver
                     }
                     catch(Exception ex)
                     {
-                        Solrovan.Sys.DebugLog.DoDbgLog("MagicSoftCGManager", "ProcessConfig", ex.Message, Solrovan.Sys.EVT_LOG_TYPE.ERROR);
+                        Solrovan.Sys.DebugLog.DoDbgLog("MagicSoftCGManager", "ProcessConfig", ex.Message, Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
 				    

@@ -242,7 +242,7 @@ namespace Solrovan.ManCamSystem.Driver
             {
                 if (!graphicsClipMap.ContainsKey(deviceId))
                 {
-                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t find layer with port number of {0}", deviceId), EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t find layer with port number of {0}", deviceId), EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
@@ -252,7 +252,7 @@ namespace Solrovan.ManCamSystem.Driver
                 // ahead.
                 if (!skyClient.Start())
                 {
-                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t start layer with port number of {0}", deviceId), EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t start layer with port number of {0}", deviceId), EVT_LOG_TYPE.DL_ERROR);
                 }
 
                 // The map entry's "use" flag reflects whether PlaySetClip succeeded, and
@@ -271,7 +271,7 @@ namespace Solrovan.ManCamSystem.Driver
 
             if (!layers.Contains(deviceId))
             {
-                DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t find layer with port number of {0}", deviceId), EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t find layer with port number of {0}", deviceId), EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -279,7 +279,7 @@ namespace Solrovan.ManCamSystem.Driver
 
             if (!client.Start())
             {
-                DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t start layer with port number of {0}", deviceId), EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t start layer with port number of {0}", deviceId), EVT_LOG_TYPE.DL_ERROR);
             }
 
             client.Close();
@@ -379,7 +379,7 @@ namespace Solrovan.ManCamSystem.Driver
                             if (!unFilteredParams.ContainsKey("DelayDuration"))
                             {
                                 DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t find {0} value ", "DelayDuration"), 
-                                    EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                                    EVT_LOG_TYPE.DL_ERROR);
                                 // Here "continue" applies to the foreach, so only this action is
                                 // skipped and the remaining simple actions still run.
                                 continue;
@@ -388,7 +388,7 @@ namespace Solrovan.ManCamSystem.Driver
                             if (!unFilteredParams.ContainsKey("ClipName"))
                             {
                                 DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t find {0} value ", "ClipName"),
-                                    EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                                    EVT_LOG_TYPE.DL_ERROR);
                                 continue;
                             }
 
@@ -456,7 +456,7 @@ namespace Solrovan.ManCamSystem.Driver
             {
                 if (arg == null)
                 {
-                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", "DoStartElementWithDelayedStop args is empty", EVT_LOG_TYPE.C_EVT_LOG_TYPE_FATAL);
+                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", "DoStartElementWithDelayedStop args is empty", EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
@@ -464,14 +464,14 @@ namespace Solrovan.ManCamSystem.Driver
 
                 if (args.Count != 4)
                 {
-                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", "DoStartElementWithDelayedStop args list count fail", EVT_LOG_TYPE.C_EVT_LOG_TYPE_FATAL);
+                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", "DoStartElementWithDelayedStop args list count fail", EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
                 string deviceId = Convert.ToString(args[0]);
                 if (String.IsNullOrEmpty(deviceId))
                 {
-                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", "DoStartElementWithDelayedStop device ID is null or empty", EVT_LOG_TYPE.C_EVT_LOG_TYPE_FATAL);
+                    DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", "DoStartElementWithDelayedStop device ID is null or empty", EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 
@@ -491,7 +491,7 @@ namespace Solrovan.ManCamSystem.Driver
                     if (!client.AppendText(item.Key, item.Value))
                     {
                         DebugLog.DoDbgLog("SkylarkClient", "SkylarkDriverManager", string.Format("Can`t AppendText to feed {0} with port {1} ", item.Key, deviceId),
-                            EVT_LOG_TYPE.C_EVT_LOG_TYPE_ERROR);
+                            EVT_LOG_TYPE.DL_ERROR);
                     }
                 }
 
@@ -508,7 +508,7 @@ namespace Solrovan.ManCamSystem.Driver
             {
                 DebugLog.DoDbgLog("ManCamSystem", EventEndPointName,
                     string.Format("Exception in DoStartElementWithDelayedStop:{0}", ex.Message),
-                    EVT_LOG_TYPE.C_EVT_LOG_TYPE_FATAL);
+                    EVT_LOG_TYPE.DL_ERROR);
             }
         }
     }

@@ -2,9 +2,7 @@ using System;
 using Solrovan.Plugins;
 using System.ComponentModel;
 using Solrovan.Events;
-using Solrovan.Term;
 using Solrovan.Sys;
-using Solrovan.Connect.Skylark;
 
 namespace Solrovan.ManCamSystem.Driver
 {

@@ -113,7 +113,7 @@ namespace Solrovan.ManCamSystem.Driver
                     }
                     catch (Exception ex)
                     {
-                        DebugLog.DoDbgLog(GetType().Name, "ProcessConfig", "Can`t read vaue of Device Driver Port. " + ex.Message, EVT_LOG_TYPE.ONLY_ERROR);
+                        DebugLog.DoDbgLog(GetType().Name, "ProcessConfig", "Can`t read vaue of Device Driver Port. " + ex.Message, EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
             }
@@ -126,7 +126,7 @@ namespace Solrovan.ManCamSystem.Driver
         {
             if (_deviceSettings.Count == 0)
             {
-                DebugLog.DoDbgLog("CameraDriverPlugin", "ConfigFinished", "Can`t find camera devices", EVT_LOG_TYPE.ONLY_ERROR);
+                DebugLog.DoDbgLog("CameraDriverPlugin", "ConfigFinished", "Can`t find camera devices", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 

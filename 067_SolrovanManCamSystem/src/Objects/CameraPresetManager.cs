@@ -21,7 +21,7 @@ namespace Solrovan.ManCamSystem.Objects
         public CameraPresetManager(string camera_id)
         {
             this._cameraId = camera_id;
-            this._dbAccessor = new DbAccessor(Sys.MdbEngine.GetDbConnectionString(Sys.DB_STR_TYPE.DEFAULT));
+            this._dbAccessor = new DbAccessor(Sys.MdbEngine.GetDbConnectionString(Sys.DB_STR_TYPE.DB_STR_TYPE_ADO_NET));
         }
 
         private Objects.Driver.IDevicePreset RowToPreset(System.Data.DataRow row)

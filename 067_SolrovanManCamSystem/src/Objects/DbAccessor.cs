@@ -71,7 +71,7 @@ namespace Solrovan.ManCamSystem.Objects
                         "SYSTEM_CAMERA_CONTROL",
                         "MSG",
                         string.Format("{0}\n{1}", ex.Message, ex.StackTrace),
-                        EVT_LOG_TYPE.Alarm);
+                        EVT_LOG_TYPE.DL_WARN);
                 }
             }
 
@@ -102,7 +102,7 @@ namespace Solrovan.ManCamSystem.Objects
                         "SYSTEM_CAMERA_CONTROL",
                         "MSG",
                         string.Format("{0}\n{1}", ex.Message, ex.StackTrace),
-                        EVT_LOG_TYPE.Alarm);
+                        EVT_LOG_TYPE.DL_WARN);
                 }
             }
 
@@ -166,7 +166,7 @@ namespace Solrovan.ManCamSystem.Objects
                         "SYSTEM_CAMERA_CONTROL",
                         "MSG",
                         string.Format("{0}", msg),
-                        EVT_LOG_TYPE.Alarm);
+                        EVT_LOG_TYPE.DL_WARN);
                     return 0;
                 }
                 finally
@@ -218,7 +218,7 @@ namespace Solrovan.ManCamSystem.Objects
                         "SYSTEM_CAMERA_CONTROL",
                         "MSG",
                         "Database error: " + ex.Message + "\n" + ex.StackTrace,
-                        EVT_LOG_TYPE.Alarm);
+                        EVT_LOG_TYPE.DL_WARN);
 
                     return 0;
                 }

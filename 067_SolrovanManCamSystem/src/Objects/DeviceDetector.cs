@@ -161,10 +161,10 @@ namespace Solrovan.ManCamSystem.Objects
         }
 
         /// <summary>
-        /// Only Input is shown as a microphone; every other type is shown as a player.
+        /// A microphone is shown as a microphone; every other type is shown as a player.
         /// </summary>
         public string DetectorTypeName =>
-            DetectorType == DetectorType.Input
+            DetectorType == DetectorType.Microphone
             ? Solrovan.ManCamSystem.Properties.Resources.Str_Microphone
             : Solrovan.ManCamSystem.Properties.Resources.Str_Player;
 
@@ -193,7 +193,7 @@ namespace Solrovan.ManCamSystem.Objects
             PhysDevice = man.CreateMediaDevice(deviceInfo);
             if (PhysDevice == null)
             {
-                DebugLog.DoDbgLog("DeviceDetectorObject", "MSG", string.Format("Can`t create MediaDevice. Detector name:{0}", Name), (EVT_LOG_TYPE)EVT_LOG_TYPE.TEST_MSG);
+                DebugLog.DoDbgLog("DeviceDetectorObject", "MSG", string.Format("Can`t create MediaDevice. Detector name:{0}", Name), (EVT_LOG_TYPE)EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Solrovan.Application.Core.MVP;
 
 namespace Solrovan.ManCamSystem.Objects
 {

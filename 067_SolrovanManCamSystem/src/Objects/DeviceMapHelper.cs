@@ -1,5 +1,3 @@
-using Solrovan.Application.Core.MVP;
-using Solrovan.D3.APICommon;
 using Solrovan.ManCamSystem.Properties;
 
 namespace Solrovan.ManCamSystem.Objects

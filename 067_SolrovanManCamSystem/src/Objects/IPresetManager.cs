@@ -34,7 +34,7 @@ namespace Solrovan.ManCamSystem.Objects
         {
             get
             {
-                return this._presets.Collections();
+                return (List<IDevicePreset>)this._presets.Collections();
             }
         }
 

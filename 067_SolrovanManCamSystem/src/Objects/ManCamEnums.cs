@@ -530,7 +530,7 @@ namespace Solrovan.ManCamSystem.Objects
             }
             catch (Exception e)
             {
-                Sys.DebugLog.DoDbgLog("ManCamSystem", "SortException", e.Message, Sys.EVT_LOG_TYPE.ONLY_ERROR);
+                Sys.DebugLog.DoDbgLog("ManCamSystem", "SortException", e.Message, Sys.EVT_LOG_TYPE.DL_ERROR);
             }
         }
 

@@ -70,7 +70,7 @@ namespace Solrovan.ManCamSystem.Objects
         /// Replaces the whole list; entries are read as Module_0 through Module_{count-1} under the
         /// stored count.
         /// </summary>
-        public void Load(Solrovan.Sys.Settings.IValueContainer rootNode)
+        public void Load(Solrovan.IValueContainer rootNode)
         {
             this.RemoveAll();
 
@@ -92,7 +92,7 @@ namespace Solrovan.ManCamSystem.Objects
         /// Entries are renumbered by list position, not by Id, so Save followed by Load keeps both
         /// the order and the ids.
         /// </summary>
-        public void Save(Solrovan.Sys.Settings.IValueContainer rootNode)
+        public void Save(Solrovan.IValueContainer rootNode)
         {
             rootNode.SetValue("CountOfModuleAddress", this.ModuleAddressList.Count);
             for (int idx = 0; idx < this.ModuleAddressList.Count; idx++)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Solrovan.Sys.Settings;
 
 namespace Solrovan.ManCamSystem.Objects
 {
@@ -48,7 +47,7 @@ namespace Solrovan.ManCamSystem.Objects
         /// A null container leaves the list as it is, whereas a missing count converts to zero and
         /// adds nothing.
         /// </summary>
-        public void Load(Solrovan.Sys.Settings.IValueContainer container)
+        public void Load(Solrovan.IValueContainer container)
         {
             if (container == null)
                 return;
@@ -69,7 +68,7 @@ namespace Solrovan.ManCamSystem.Objects
             }
         }
 
-        public void Save(Solrovan.Sys.Settings.IValueContainer container)
+        public void Save(Solrovan.IValueContainer container)
         {
             if (container == null)
                 return;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Solrovan.Application.Core.MVP;
 using Solrovan.Sys;
 
 namespace Solrovan.ManCamSystem.Objects

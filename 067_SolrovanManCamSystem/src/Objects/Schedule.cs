@@ -130,7 +130,7 @@ namespace Solrovan.ManCamSystem.Objects
                 }
                 catch (Exception ex)
                 {
-                    DebugLog.DoDbgLog("CameraManagerPlugin", "MSG", string.Format("{0}\n{1}", ex.Message, ex.StackTrace), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("CameraManagerPlugin", "MSG", string.Format("{0}\n{1}", ex.Message, ex.StackTrace), EVT_LOG_TYPE.DL_ERROR);
                 }
             }
         }

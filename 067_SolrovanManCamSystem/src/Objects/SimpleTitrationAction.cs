@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using CWAN32;
 using Microsoft.Win32;
 using Solrovan.Sys;
-using Solrovan.WinForms;
 
 namespace Solrovan.ManCamSystem.Objects
 {

@@ -5,16 +5,6 @@ namespace Solrovan.ManCamSystem.Objects
     using System.Collections.Generic;
     using System.Threading;
 
-    /// <summary>
-    /// Raised only when the shown camera changes; the old map can be null when the previous device
-    /// had no map.
-    /// </summary>
-    public delegate void SwitchView(DeviceMap oldActiveDevice, DeviceMap freshActiveDevice);
-    /// <summary>
-    /// The action comes from the scene's logic parameters and the file name from the caption item
-    /// matched to the new camera.
-    /// </summary>
-    public delegate void EnterTitration(string action, string titrationFile);
 
     /// <summary>
     /// Chooses the camera to show from microphone states. State changes and switch decisions both
@@ -116,7 +106,7 @@ namespace Solrovan.ManCamSystem.Objects
             try
             {
                 List<object> args = (List<object>)arg;
-                if (args.Count != 2) { DebugLog.DoDbgLog(ModuleName, "UpdateDetectorsStatusThread", "args.Count != 2", EVT_LOG_TYPE.CRIT); return; }
+                if (args.Count != 2) { DebugLog.DoDbgLog(ModuleName, "UpdateDetectorsStatusThread", "args.Count != 2", EVT_LOG_TYPE.DL_ERROR); return; }
 
                 Thread prevThread = (Thread)args[0];
                 // Polling every 50 ms stands in for a join. The wait ends once the previous update
@@ -162,7 +152,7 @@ namespace Solrovan.ManCamSystem.Objects
                     }
                 }
             }
-            catch (Exception ex) { DebugLog.DoDbgLog(ModuleName, "UpdateDeviceStatus", string.Format("Exception in UpdateDetectorsStatusThread:{0}", ex.Message), EVT_LOG_TYPE.CRIT); }
+            catch (Exception ex) { DebugLog.DoDbgLog(ModuleName, "UpdateDeviceStatus", string.Format("Exception in UpdateDetectorsStatusThread:{0}", ex.Message), EVT_LOG_TYPE.DL_ERROR); }
         }
 
         public void MonitorStart()
@@ -185,14 +175,14 @@ namespace Solrovan.ManCamSystem.Objects
                 {
                     if (dev.VirtualDevice == null)
                     {
-                        DebugLog.DoDbgLog(ModuleName, "MonitorStart", string.Format("Can`t find virtual device for preset {0}", activeScene.Name), EVT_LOG_TYPE.CRIT);
+                        DebugLog.DoDbgLog(ModuleName, "MonitorStart", string.Format("Can`t find virtual device for preset {0}", activeScene.Name), EVT_LOG_TYPE.DL_ERROR);
                         continue;
                     }
 
-                    // Priority-transient and external sources never take part in automatic
+                    // Unused and external sources never take part in automatic
                     // switching. A large view that has detectors is skipped here, so it can enter
                     // the list only through its microphones.
-                    if (dev.SourceType != VideoSourceType.PriorityTransient &&
+                    if (dev.SourceType != VideoSourceType.NotUsed &&
                         dev.SourceType != VideoSourceType.ExternalView)
                     {
                         if (dev.SourceType == VideoSourceType.LargeView && dev.DeviceDetectors.Count > 0) continue;
@@ -204,7 +194,7 @@ namespace Solrovan.ManCamSystem.Objects
             // Если не нашлось камер со статистикой - выйдем.
             else
             {
-                DebugLog.DoDbgLog(ModuleName, "MonitorStart", string.Format("Can`t find common view camera for preset {0}", activeScene.Name), EVT_LOG_TYPE.CRIT);
+                DebugLog.DoDbgLog(ModuleName, "MonitorStart", string.Format("Can`t find common view camera for preset {0}", activeScene.Name), EVT_LOG_TYPE.DL_ERROR);
                 // With no device map, the monitor thread is not started, but the stop flag stays
                 // as MonitorStop left it.
                 return;
@@ -340,7 +330,7 @@ namespace Solrovan.ManCamSystem.Objects
                         }
                     }
                 }
-                catch (Exception ex) { DebugLog.DoDbgLog(ModuleName, "SwitchMonitorThreadCycle", string.Format("Exception in SwitchMonitor: {0}", ex.Message), EVT_LOG_TYPE.CRIT); }
+                catch (Exception ex) { DebugLog.DoDbgLog(ModuleName, "SwitchMonitorThreadCycle", string.Format("Exception in SwitchMonitor: {0}", ex.Message), EVT_LOG_TYPE.DL_ERROR); }
             }
         }
 

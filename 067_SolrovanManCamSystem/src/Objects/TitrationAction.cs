@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Solrovan.Events;
-using Solrovan.Logic.Common;
 using System;
 
 namespace Solrovan.ManCamSystem.Objects

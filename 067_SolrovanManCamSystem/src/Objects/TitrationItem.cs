@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using CWAN32;
 using Microsoft.Win32;
 using Solrovan.Sys;
-using Solrovan.WinForms;
 
 namespace Solrovan.ManCamSystem.Objects
 {

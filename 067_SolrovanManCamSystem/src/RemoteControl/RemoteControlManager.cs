@@ -192,12 +192,12 @@ namespace Solrovan.ManCamSystem.RemoteControl
             var sceneManagerModuleAddress = Settings.ModuleAddressManager.GetModuleByName("SceneManagerPlugin");
             if (sceneManagerModuleAddress == null)
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Can`t find ModuleAddress", EVT_LOG_TYPE.EVT_LOG_MONITOR_USER_1);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "Can`t find ModuleAddress", EVT_LOG_TYPE.DL_TEXT);
                 return String.Empty;
             }
             if (String.IsNullOrEmpty(sceneManagerModuleAddress.Address))
             {
-                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "ModuleAddress is NULL", EVT_LOG_TYPE.EVT_LOG_MONITOR_USER_1);
+                DebugLog.DoDbgLog("ManCamSystem", EventEndPointName, "ModuleAddress is NULL", EVT_LOG_TYPE.DL_TEXT);
                 return String.Empty;
             }
             return sceneManagerModuleAddress.Address;

@@ -28,7 +28,7 @@ namespace Solrovan.ManCamSystem.RemoteControl
 
         public RemoteControlManagerSettings(IPluginSitePersist environment)
         {
-            settingsContainer = environment.GetSettingsNode(SettingsScope.ePER_USER);
+            settingsContainer = environment.GetSettingsNode(SettingsScope.PluginPersonal);
 
             // Device shortcuts are built from every schedule's video devices, read once when this
             // object is constructed.

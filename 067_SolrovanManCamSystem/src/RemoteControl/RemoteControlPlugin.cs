@@ -82,7 +82,7 @@ namespace Solrovan.ManCamSystem.RemoteControl
         }
         void SendException(string message, Exception exception)
         {
-            DebugLog.DoDbgLog("CameraManagerPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.EVT_ERROR);
+            DebugLog.DoDbgLog("CameraManagerPlugin", "MSG", string.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace), EVT_LOG_TYPE.DL_ERROR);
         }
 
 
@@ -158,7 +158,7 @@ namespace Solrovan.ManCamSystem.RemoteControl
             // The user id is always passed as 0 here.
             return Initialize(
                     parent_window, // entry window of embedding environment
-                    MdbEngine.GetDbConnectionString(DB_STR_TYPE.ConStrType_MDB),    // Connection string to plugin's database
+                    MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET),    // Connection string to plugin's database
                     0,								// userID 			
                     Solrovan.Sys.Configuration.GetCurrentCulture());         // Culture to use for localization
         }
@@ -698,7 +698,7 @@ namespace Solrovan.ManCamSystem.RemoteControl
             catch (Exception ex)
             {
                 DebugLog.DoDbgLog("ManCamSystem", "OnControlSizeChanged Error", ex.Message,
-                                   EVT_LOG_TYPE.EVT_ERROR);
+                                   EVT_LOG_TYPE.DL_ERROR);
             }
         }
 

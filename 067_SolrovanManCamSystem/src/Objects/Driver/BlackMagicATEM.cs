@@ -1,6 +1,5 @@
 using BMDSwitcherAPI;
 using Solrovan.Sys;
-using Solrovan.Sys.Etc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,7 +41,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
             if (SwitcherDiscovery == null)
             {
-                DebugLog.DoDbgLog("BlackMagicATEM Driver", "CBMDSwitcherDiscovery", "Could not create Switcher Discovery Instance. ATEM Switcher Software may not be installed.", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                DebugLog.DoDbgLog("BlackMagicATEM Driver", "CBMDSwitcherDiscovery", "Could not create Switcher Discovery Instance. ATEM Switcher Software may not be installed.", EVT_LOG_TYPE.DL_TEXT);
             }
 
             // The monitors and their handlers are created once and reused across connections.
@@ -75,13 +74,13 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 switch (cConnectResult)
                 {
                     case _BMDSwitcherConnectToFailure.bmdSwitcherConnectToFailureIncompatibleFirmware:
-                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Switcher has incompatible firmware", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Switcher has incompatible firmware", EVT_LOG_TYPE.DL_TEXT);
                         break;
                     case _BMDSwitcherConnectToFailure.bmdSwitcherConnectToFailureNoResponse:
-                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "No response from Switcher", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "No response from Switcher", EVT_LOG_TYPE.DL_TEXT);
                         break;
                     default:
-                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Connection failed for unknown reason", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Connection failed for unknown reason", EVT_LOG_TYPE.DL_TEXT);
                         break;
                 }
 
@@ -147,7 +146,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             // arrive, but Connect still returns true.
             if (MixEffectBlock == null)
             {
-                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitcherConnected", "Unexpected: Could not get first mix effect block", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitcherConnected", "Unexpected: Could not get first mix effect block", EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 
@@ -177,7 +176,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitchDevice", ex.Message, EVT_LOG_TYPE.LOG_SEVERITY_5);
+                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitchDevice", ex.Message, EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 

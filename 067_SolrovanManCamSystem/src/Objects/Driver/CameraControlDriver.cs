@@ -57,7 +57,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             {
                 // A failure while building drivers is only logged, so the object can exist with
                 // just the drivers added before the exception.
-                DebugLog.DoDbgLog("CameraControlDriver", "CameraControlDriver", ex.Message, EVT_LOG_TYPE.EVT_LOG_ALARM);
+                DebugLog.DoDbgLog("CameraControlDriver", "CameraControlDriver", ex.Message, EVT_LOG_TYPE.DL_WARN);
             }
         }
         #endregion
@@ -77,7 +77,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         {
             if (_activeCamera.Item == null)
             {
-                DebugLog.DoDbgLog("CameraControlDriver", "CameraControlDriver", "Active driver for camera not selected", EVT_LOG_TYPE.EVT_LOG_WARNING);
+                DebugLog.DoDbgLog("CameraControlDriver", "CameraControlDriver", "Active driver for camera not selected", EVT_LOG_TYPE.DL_WARN);
                 return false;
             }
 

@@ -112,7 +112,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             catch (Exception ex)
             {
                 isOpen = false;
-                DebugLog.DoDbgLog("DeviceDriverProxy", "Connect", ex.Message, EVT_LOG_TYPE.EVT_LOG_ALARM);
+                DebugLog.DoDbgLog("DeviceDriverProxy", "Connect", ex.Message, EVT_LOG_TYPE.DL_WARN);
             }
         }
 

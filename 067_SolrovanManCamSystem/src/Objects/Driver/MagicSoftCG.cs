@@ -86,17 +86,17 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         private void OnReceiveData(byte[] data)
         {
             string response = Encoding.UTF8.GetString(data);
-            Sys.DebugLog.DoDbgLog("MagicSoftCG", "ReceiveData", response, Sys.EVT_LOG_TYPE.EVL_NONE);
+            Sys.DebugLog.DoDbgLog("MagicSoftCG", "ReceiveData", response, Sys.EVT_LOG_TYPE.DL_TEXT);
         }
 
         private void OnSendErrorMessage(string msg)
         {
-            Sys.DebugLog.DoDbgLog("MagicSoftCG", "SendErrorMessage", msg, Sys.EVT_LOG_TYPE.EVL_ERROR_LOG);
+            Sys.DebugLog.DoDbgLog("MagicSoftCG", "SendErrorMessage", msg, Sys.EVT_LOG_TYPE.DL_ERROR);
         }
 
         private void OnResultErrorMessage(string msg)
         {
-            Sys.DebugLog.DoDbgLog("MagicSoftCG", "ResultErrorMessage", msg, Sys.EVT_LOG_TYPE.EVL_ERROR_LOG);
+            Sys.DebugLog.DoDbgLog("MagicSoftCG", "ResultErrorMessage", msg, Sys.EVT_LOG_TYPE.DL_ERROR);
         }
     }
 }

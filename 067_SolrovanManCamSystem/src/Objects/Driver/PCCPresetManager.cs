@@ -25,7 +25,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         //Methods
         public void LoadPresets(Solrovan.Plugins.IPluginSitePersist sitePersist)
         {
-            var settingsNode = sitePersist.GetSettingsNode(SettingsScope.User);
+            var settingsNode = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
             if (settingsNode == null)
                 return;
 
@@ -56,7 +56,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         public void SavePresets(Solrovan.Plugins.IPluginSitePersist sitePersist)
         {
             //Creating saving scheme
-            var settingsNode = sitePersist.GetSettingsNode(SettingsScope.User);
+            var settingsNode = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
             if (settingsNode == null)
                 return;
 

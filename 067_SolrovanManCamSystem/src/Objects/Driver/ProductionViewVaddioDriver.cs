@@ -392,7 +392,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 if (!this.serialPort.IsOpen)
                 {
                     DebugLog.DoDbgLog("VaddioDriver", "ProductionView",
-                                             string.Format("Can`t open serial port {0}", serialPortName), EVT_LOG_TYPE.TYPE_ERROR);
+                                             string.Format("Can`t open serial port {0}", serialPortName), EVT_LOG_TYPE.DL_ERROR);
                 }
             }
 
@@ -405,7 +405,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 if (!this.serialPort.IsOpen)
                 {
                     DebugLog.DoDbgLog("VaddioDriver", "ProductionView",
-                                             string.Format("Can`t open serial port {0}", this.serialPort.PortName), EVT_LOG_TYPE.TYPE_ERROR);
+                                             string.Format("Can`t open serial port {0}", this.serialPort.PortName), EVT_LOG_TYPE.DL_ERROR);
                     return;
                 }
 

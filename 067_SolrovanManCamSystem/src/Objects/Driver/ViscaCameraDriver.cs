@@ -372,7 +372,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
                 Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                 string.Format("VISCAPacket Command was not equals. Send cmd:{0}, receive cmd:{1}", packet.Command, result.Command),
-                Sys.EVT_LOG_TYPE.SYS_ERROR);
+                Sys.EVT_LOG_TYPE.DL_ERROR);
 
                 return 0;
             }
@@ -731,7 +731,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 {
                     Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                         string.Format("Can`t open serial port {0}", serialPortName),
-                        Sys.EVT_LOG_TYPE.SYS_ERROR);
+                        Sys.EVT_LOG_TYPE.DL_ERROR);
                 }
             }
 
@@ -745,7 +745,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                     {
                         Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                         string.Format("Can`t open serial port {0}", serialPort.PortName),
-                        Sys.EVT_LOG_TYPE.SYS_ERROR);
+                        Sys.EVT_LOG_TYPE.DL_ERROR);
 
                         return null;
                     }
@@ -777,7 +777,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                     {
                         Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                         string.Format("Can`t open serial port {0}", serialPort.PortName),
-                        Sys.EVT_LOG_TYPE.SYS_ERROR);
+                        Sys.EVT_LOG_TYPE.DL_ERROR);
 
                         return;
                     }
@@ -837,7 +837,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 {
                     Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                     string.Format("Camera receive error pack:0x {0} for cmd:{1}", BitConverter.ToString(error.Packet.ToArray()).Replace("-", " "), _serialPortCommand.Command.ToString("X2")),
-                    Sys.EVT_LOG_TYPE.SYS_ERROR);
+                    Sys.EVT_LOG_TYPE.DL_ERROR);
                 }
 
                 return _receivePacketAggregator.GetLastCompleted();
@@ -889,7 +889,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 {
                     Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                         string.Format("Can`t connect to camera with address:{0}, port:{1}", _ipAddress, _port),
-                        Sys.EVT_LOG_TYPE.SYS_ERROR);
+                        Sys.EVT_LOG_TYPE.DL_ERROR);
                 }
                 return isConnect;
             }
@@ -955,7 +955,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 {
                     Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                     string.Format("Camera receive error pack:0x {0} for cmd:{1}", BitConverter.ToString(error.Packet.ToArray()).Replace("-", " "), _viscaResult.Command.ToString("X2")),
-                     Sys.EVT_LOG_TYPE.SYS_ERROR);
+                     Sys.EVT_LOG_TYPE.DL_ERROR);
 
                     _autoEvent.Set();
                     return;
@@ -972,7 +972,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             {
                 Solrovan.Sys.DebugLog.DoDbgLog("ViscaCameraDriver", "ViscaCameraDriver",
                    string.Format("Camera tcp error:{0}", msg),
-                   Sys.EVT_LOG_TYPE.SYS_ERROR);
+                   Sys.EVT_LOG_TYPE.DL_ERROR);
 
                 // Wakes any waiting sync sender so it returns with the one-byte default result
                 // instead of hanging.

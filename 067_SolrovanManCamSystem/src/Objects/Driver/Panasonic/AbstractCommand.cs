@@ -56,7 +56,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                     "PanasonicDriver",
                     "PanasonicCommand",
                     string.Format("SetSpeed fail: {0}", result),
-                    Sys.EVT_LOG_TYPE.Warning);
+                    Sys.EVT_LOG_TYPE.DL_WARN);
             }
 
             return returned;
@@ -81,7 +81,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                     "PanasonicDriver",
                     "PanasonicCommand",
                     string.Format("Get fail: {0}", result),
-                    Sys.EVT_LOG_TYPE.Warning);
+                    Sys.EVT_LOG_TYPE.DL_WARN);
 
                 return ErrorResult;
             }
@@ -98,7 +98,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                     "PanasonicDriver",
                     "PanasonicCommand",
                     string.Format("GetPosition fail: {0}", ex.Message),
-                    Sys.EVT_LOG_TYPE.Alarm);
+                    Sys.EVT_LOG_TYPE.DL_WARN);
             }
 
             return val;
@@ -118,7 +118,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                     "PanasonicDriver",
                     "PanasonicCommand",
                     string.Format("Set fail: {0}", result),
-                    Sys.EVT_LOG_TYPE.Warning);
+                    Sys.EVT_LOG_TYPE.DL_WARN);
             }
 
             return returned;

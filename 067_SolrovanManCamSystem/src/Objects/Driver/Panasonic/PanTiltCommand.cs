@@ -45,7 +45,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                         "PanasonicDriver",
                         "PanasonicCommand",
                         string.Format("GetPanTiltPosition fail: {0}", ex.Message),
-                        Sys.EVT_LOG_TYPE.Alarm);
+                        Sys.EVT_LOG_TYPE.DL_WARN);
                 }
             }
 
@@ -108,7 +108,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                     "PanasonicDriver",
                     "PanasonicCommand",
                     string.Format("SetPosition (pan, tilt) fail: {0}", result),
-                    Sys.EVT_LOG_TYPE.Warning);
+                    Sys.EVT_LOG_TYPE.DL_WARN);
             }
 
             return returned;

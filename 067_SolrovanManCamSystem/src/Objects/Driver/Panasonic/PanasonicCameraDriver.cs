@@ -1,4 +1,3 @@
-using Solrovan.Core;
 using Solrovan.Plugins;
 using Solrovan.Sys;
 using System;

@@ -60,7 +60,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.ViscaJvc
 			catch (Exception e)
 			{
 				var error = $"Failed to POST command '{request.Command}' to '{_client.BaseAddress}' - Exception details: {e.GetExpandedException()}";
-				DebugLog.DoDbgLog("ViscaJvcHttpClient", "ViscaJvcHttpClient", error, EVT_LOG_TYPE.EVT_TERMINAL);
+				DebugLog.DoDbgLog("ViscaJvcHttpClient", "ViscaJvcHttpClient", error, EVT_LOG_TYPE.DL_ERROR);
 				return new ViscaJvcCommandResponse { IsSuccess = false };
 			}
 		}
@@ -136,7 +136,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.ViscaJvc
 			if (!response.IsSuccess)
 			{
 				var error = $"Failed to POST command '{request.Command}' to '{_client.BaseAddress}' - returned result '{response.Result}'";
-				DebugLog.DoDbgLog("ViscaJvcHttpClient", "ViscaJvcHttpClient", error, EVT_LOG_TYPE.EVT_TERMINAL);
+				DebugLog.DoDbgLog("ViscaJvcHttpClient", "ViscaJvcHttpClient", error, EVT_LOG_TYPE.DL_ERROR);
 			}
 
 			// Clearing the ID makes the next call log in again; this call still returns the
