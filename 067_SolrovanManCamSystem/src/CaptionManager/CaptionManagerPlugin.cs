@@ -28,7 +28,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
     [LocalizedCategory("txt_Cameras_Management_System", typeof(D3API.Common.Properties.Resources))]
     [NetHelpers.Localized.LocalizedDisplayNameAttribute("Str_CaptionManagerPlugin", typeof(ManCamSystem.Properties.Resources))]
 
-    public partial class CaptionManagerPlugin : UserControl, IWindowPlugin
+    public partial class CaptionManagerPlugin : UserControl, IBasePlugin, IWindowPlugin, IConfigMember, IConfigPart
     {
         private CaptionSettings Settings = new CaptionSettings();
         private IPluginSite PluginSite = null;

@@ -22,7 +22,7 @@ namespace Solrovan.ManCamSystem.RemoteControl
     [LocalizedDescription("Str_RemoteControlDescription", typeof(Resources))]
     [LocalizedCategory("txt_Cameras_Management_System", typeof(D3API.Common.Properties.Resources))]
     [LocalizedHelpURI("Str_RemoteControlUrlHelp", typeof(Resources))]
-    public class RemoteControlPlugin : UserControl, IWindowPlugin, IRemoteControl
+    public class RemoteControlPlugin : UserControl, IBasePlugin, IWindowPlugin, IRemoteControl, IConfigMember, IConfigPart
     {
         public enum UpdateEvent
         {
