@@ -114,7 +114,7 @@ namespace StationHost
             {
                 try
                 {
-                    var site = new StationSite(entry.Id, this);
+                    var site = new StationSite(entry.Id, this, entry);
                     AddPlugin(entry, PluginManager.CreatePluginObject(entry.Assembly, entry.Class, site, new List<Type> { typeof(IBasePlugin) }), site);
                 }
                 catch (LicenseException ex)
@@ -134,11 +134,19 @@ namespace StationHost
         }
 
         /// <summary>
-        /// Takes a created plug-in of the configuration and hands it its config lines.
+        /// Takes a created plug-in of the configuration (its site has handed it its config lines).
         /// </summary>
         internal void AddPlugin(PluginEntry entry, IBasePlugin plugin, StationSite site)
         {
             Plugins.Add(new PluginWithSite(plugin, site));
+        }
+
+        /// <summary>
+        /// Hands a plug-in of the configuration its config lines, before its ConfigFinished (the
+        /// plug-in manager calls ConfigFinished at once for a plug-in created after the start).
+        /// </summary>
+        internal void Configure(PluginEntry entry, IBasePlugin plugin)
+        {
             foreach (string[] line in entry.Lines)
             {
                 var member = plugin as IConfigMember;

@@ -10,11 +10,14 @@ namespace StationHost
     public class StationSite : IPluginSite, IPluginSitePersist
     {
         readonly Station _station;
+        readonly PluginEntry _entry;
 
-        public StationSite(string unique_id, Station station)
+        /// <summary>The site of a plug-in; entry: the configuration's entry that names it, if any.</summary>
+        public StationSite(string unique_id, Station station, PluginEntry entry = null)
         {
             UniqueId = unique_id;
             _station = station;
+            _entry = entry;
         }
 
         public string UniqueId { get; private set; }
@@ -25,7 +28,15 @@ namespace StationHost
             set { throw new FentetorException("Attempt to set unknown property:" + index); }
         }
 
-        public void OnCreatePlugin(IBasePlugin created_plugin) { }
+        /// <summary>
+        /// The plug-in manager calls this after SetSite and before ConfigFinished: a plug-in of the
+        /// configuration gets its config lines here, also when it is created after the start.
+        /// </summary>
+        public void OnCreatePlugin(IBasePlugin created_plugin)
+        {
+            if (_entry != null)
+                _station.Configure(_entry, created_plugin);
+        }
 
         public void OnShutdownPlugin() { }
 

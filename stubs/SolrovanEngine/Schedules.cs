@@ -142,7 +142,8 @@ namespace SolrovanEngine
         public void AskOpenAhead() { }
 
         /// <summary>
-        /// FOLDER element: ID, NAME, PATH, MAIN, and its SCHEDULE elements.
+        /// FOLDER element: ID, NAME, PATH, MAIN, its SCHEDULE elements, and its advanced settings
+        /// (a NODE element, as ParamTree writes it).
         /// </summary>
         public static ScheduleFolder FromXml(XElement e)
         {
@@ -154,6 +155,9 @@ namespace SolrovanEngine
                 MainScheduleId = (uint?)e.Attribute("MAIN") ?? 0,
                 AdvancedNode = new ParamTree("ADVANCED"),
             };
+            XElement advanced = e.Element("NODE");
+            if (advanced != null)
+                ((ParamTree)folder.AdvancedNode).FromXml(advanced);
             foreach (XElement s in e.Elements("SCHEDULE"))
                 ((Schedule)folder.OpenSchedule(DateTime.Parse((string)s.Attribute("DATE")))).SetByXML(s.ToString());
             return folder;

@@ -72,10 +72,10 @@ namespace Station.Tests
             }
         }
 
-        /// <summary>A plug-in of the configuration, in its station site, handed its config lines by the station.</summary>
+        /// <summary>A plug-in of the configuration, in its station site, handed its config lines by the station before its ConfigFinished.</summary>
         public static IBasePlugin Plugin(StationHost.Station station, PluginEntry entry)
         {
-            var site = new StationSite(entry.Id, station);
+            var site = new StationSite(entry.Id, station, entry);
             Type type = Assembly.Load(entry.Assembly).GetType(entry.Class, true);
             IBasePlugin plugin = PluginManager.CreateLicensedPluginObject(type, site);
             station.AddPlugin(entry, plugin, site);

@@ -171,7 +171,10 @@ namespace Solrovan.ManCamSystem.Driver
 
             //Metadata
             driverHost.Description.Behaviors.Add(new ServiceMetadataBehavior());
-            driverHost.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
+            // Mono's net.tcp opens a listener per endpoint and cannot share the service's port with
+            // the metadata endpoint (which only client generators use); under Mono it is left out.
+            if (Type.GetType("Mono.Runtime") == null)
+                driverHost.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
 
             driverHost.Open();
 

@@ -95,6 +95,9 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 ICommunicationObject ico = this.deviceDriver as ICommunicationObject;
                 // The fault handler only clears isOpen; the monitor thread does the reconnecting.
                 ico.Faulted += new EventHandler(OnCommunicationFaulted);
+                // Opened before the first call, so that callers on other threads do not race the
+                // implicit open (under Mono a one-way call returns while the channel still opens).
+                ico.Open();
 
                 isOpen = true;
                 
@@ -193,7 +196,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         }
 
         /// <summary>
-        /// Null while disconnected, so callers must check for null before use.
+        /// Null while disconnected, so callers must check for null before use. Calls through it go
+        /// one at a time (see OneAtATime).
         /// </summary>
         public IDeviceDriver DeviceDriver
         {
@@ -202,7 +206,54 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 if (!IsOpen)
                     return null;
 
-                return this.deviceDriver;
+                IDeviceDriver channel = this.deviceDriver;
+                lock (gatedLock)
+                {
+                    if (gatedChannel == null || gatedFor != channel)
+                    {
+                        gatedChannel = (IDeviceDriver)new OneAtATime(channel, callGate).GetTransparentProxy();
+                        gatedFor = channel;
+                    }
+                    return gatedChannel;
+                }
+            }
+        }
+
+        private readonly object callGate = new object();
+        private readonly object gatedLock = new object();
+        private IDeviceDriver gatedChannel;
+        private IDeviceDriver gatedFor;
+
+        /// <summary>
+        /// Passes the calls of several threads to the channel one at a time. The service handles
+        /// one call at a time anyway (InstanceContextMode.Single); Mono's duplex channel mixes up
+        /// the replies of request-reply calls made side by side.
+        /// </summary>
+        private sealed class OneAtATime : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private readonly IDeviceDriver channel;
+            private readonly object gate;
+
+            public OneAtATime(IDeviceDriver channel, object gate) : base(typeof(IDeviceDriver))
+            {
+                this.channel = channel;
+                this.gate = gate;
+            }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                try
+                {
+                    object result;
+                    lock (gate)
+                        result = call.MethodBase.Invoke(channel, call.InArgs);
+                    return new System.Runtime.Remoting.Messaging.ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                }
+                catch (System.Reflection.TargetInvocationException ex)
+                {
+                    return new System.Runtime.Remoting.Messaging.ReturnMessage(ex.InnerException, call);
+                }
             }
         }
         #endregion
@@ -233,7 +284,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
         /// <summary>
         /// Polls once a second: every 120 s it sends CheckState over a healthy channel, and at
-        /// least 5 s after the last reconnect attempt it reconnects a faulted channel.
+        /// least 5 s after the last reconnect attempt it reconnects a faulted (or missing) channel.
         /// </summary>
         void OnCheckConnectionThread()
         {
@@ -258,7 +309,9 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                     prevCheckState = DateTime.Now;
                 }
 
-                if (ico != null && ico.State == CommunicationState.Faulted &&
+                // A channel that could not be made at all is made again too: Mono's duplex channel
+                // connects as it is created, so a service not up yet leaves no channel.
+                if ((ico == null || ico.State == CommunicationState.Faulted) &&
                     ts2.TotalSeconds >= CONNECT_INTV_SEC)
                 {
                     Connect();

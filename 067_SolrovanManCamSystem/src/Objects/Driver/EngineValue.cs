@@ -112,7 +112,10 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
     #endregion
 
+    // Camera is a known type here as on the service contract: Mono's WCF does not apply a
+    // contract's ServiceKnownType to its operations.
     [DataContractAttribute(Namespace = "vendor.example/camera_driver")]
+    [KnownType(typeof(Camera))]
     public abstract class ICamera
     {
         [DataMemberAttribute]

@@ -9,9 +9,14 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 {
 	/// <summary>
 	/// Base for all stored presets. Data members are serialized through DataContract under this
-	/// namespace.
+	/// namespace. The presets the camera service passes are known types here as on the service
+	/// contract: Mono's WCF does not apply a contract's ServiceKnownType to its operations.
 	/// </summary>
 	[DataContract(Namespace = "solrovan.ru/camera_device_preset")]
+	[KnownType(typeof(ViscaPreset))]
+	[KnownType(typeof(Panasonic.PanasonicPreset))]
+	[KnownType(typeof(ViscaJvc.ViscaJvcPreset))]
+	[KnownType(typeof(PrecissionControllerPreset))]
 	public abstract class IDevicePreset
 	{
 		[DataMember]

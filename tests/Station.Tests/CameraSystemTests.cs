@@ -1,0 +1,450 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using Solrovan;
+using Solrovan.AirSchedule;
+using Solrovan.ManCamSystem.CameraControl;
+using Solrovan.ManCamSystem.CaptionManager;
+using Solrovan.ManCamSystem.Detector;
+using Solrovan.ManCamSystem.Objects;
+using Solrovan.ManCamSystem.Objects.Driver;
+using Solrovan.ManCamSystem.Objects.Driver.Panasonic;
+using Solrovan.ManCamSystem.Objects.Driver.ViscaJvc;
+using Solrovan.SolrovanMedia;
+using StationHost;
+using StudioDevices;
+using Xunit;
+
+namespace Station.Tests
+{
+    /// <summary>
+    /// The studio's devices (stubs/StudioDevices) at the addresses of the sample settings: the
+    /// cameras of the engine's schedule folder (engine.xml), the caption engines of station.cfg.
+    /// </summary>
+    static class Studio
+    {
+        static readonly object Lock = new object();
+        static bool _started;
+
+        public static ViscaCamera Visca { get; private set; }
+        public static PanasonicCamera Panasonic { get; private set; }
+        public static JvcCamera Jvc { get; private set; }
+        public static MagicSoftCg Cg { get; private set; }
+        public static Orad3DPlay Orad { get; private set; }
+        public static Skylark Skylark { get; private set; }
+
+        /// <summary>The config line of a plug-in of the sample configuration ("port" -> "15123").</summary>
+        public static string Config(string id, string key)
+        {
+            PluginEntry entry = StationConfig.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg")).Plugins.Single(p => p.Id == id);
+            return entry.Lines.Single(l => l[0] == key)[1];
+        }
+
+        public static void Start()
+        {
+            lock (Lock)
+            {
+                if (_started) return;
+                TestStation.Started.ToString();
+                IScheduleFolder folder = ScheduleManager.GetScheduleFolders(true).Single(f => f.Name == Config("PhysCameraControl", "schedule_name"));
+                List<VideoDevice> cameras = new Schedule(folder).VideoDevices;
+                Func<CameraProtocolType, VideoDevice> camera = protocol => cameras.Single(c => c.ProtocolType == protocol);
+                Visca = new ViscaCamera(int.Parse(camera(CameraProtocolType.Visca).Port), int.Parse(camera(CameraProtocolType.Visca).Id));
+                Panasonic = new PanasonicCamera(int.Parse(camera(CameraProtocolType.Panasonic).Port));
+                Jvc = new JvcCamera(int.Parse(camera(CameraProtocolType.ViscaJvc).Port));
+                Cg = new MagicSoftCg(int.Parse(Config("MagicSoftCG", "inpport")), int.Parse(Config("MagicSoftCG", "outport")));
+                Orad = new Orad3DPlay(int.Parse(Config("Orad3DPlay", "port")));
+                Skylark = new Skylark(int.Parse(Config("Skylark", "port")));
+                Visca.Start();
+                Panasonic.Start();
+                Jvc.Start();
+                Cg.Start();
+                Orad.Start();
+                Skylark.Start();
+                _started = true;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The studio's microphones as the engine's recording devices: each delivers a 1 kHz tone at the
+    /// level the test sets, in stereo 16-bit buffers at 48 kHz. The engine stand-in has no recording
+    /// devices; its other calls go to it.
+    /// </summary>
+    class StudioMicrophones : IDmManager
+    {
+        readonly IDmManager _engine;
+        public readonly Dictionary<string, Microphone> Devices = new Dictionary<string, Microphone>();
+
+        public StudioMicrophones(IDmManager engine, params string[] ids)
+        {
+            _engine = engine;
+            foreach (string id in ids)
+                Devices.Add(id, new Microphone(id));
+        }
+
+        public List<IDmDeviceInfo> GetMediaDevicesInfo() { return _engine.GetMediaDevicesInfo().Concat(Devices.Values).ToList(); }
+        public IDmDevice CreateMediaDevice(IDmDeviceInfo info) { return info as Microphone ?? _engine.CreateMediaDevice(info); }
+        public IDmSample CreateMediaSample(IEnumerable<IDmStreamInfo> streams) { return _engine.CreateMediaSample(streams); }
+        public void DeleteMediaDevice(IDmDevice device) { if (!(device is Microphone)) _engine.DeleteMediaDevice(device); }
+        public IDmSampleSrc OpenMediaFile(string file) { return _engine.OpenMediaFile(file); }
+        public IDmSampleDst CreateMediaFile(string file) { return _engine.CreateMediaFile(file); }
+        public IDmSampleSrc OpenMediaElem(IMediaElem elem) { return _engine.OpenMediaElem(elem); }
+        public LoudnessCalcResult CalculateAudioLogLoudness(string file, DateTime from, DateTime to, double gain, Solrovan.Actions.IProgressCallback callback)
+        {
+            return _engine.CalculateAudioLogLoudness(file, from, to, gain, callback);
+        }
+
+        public class Microphone : IDmDeviceInfo, IDmDevice, IDmSample, IDmBuffer, IDmStreamInfo, IDmAudioFormat
+        {
+            const int Frames = 2048;
+            readonly List<IDmSampleProcessor> _processors = new List<IDmSampleProcessor>();
+            readonly short[] _pcm = new short[Frames * 2];
+            GCHandle _pinned;
+            Thread _thread;
+            volatile bool _started;
+
+            public Microphone(string id)
+            {
+                Id = id;
+                _pinned = GCHandle.Alloc(_pcm, GCHandleType.Pinned);
+            }
+
+            /// <summary>The tone's amplitude, 0 to 1 of full scale.</summary>
+            public double Level { get; set; }
+
+            public string Id { get; private set; }
+            public bool IsRecorder { get { return true; } }
+            public List<EDmType> MediaTypes { get { return new List<EDmType> { EDmType.Audio }; } }
+
+            public List<IDmStreamInfo> Streams { get { return new List<IDmStreamInfo> { this }; } }
+            public bool SetStreamFormat(int stream_index, IDmFormat format) { return true; }
+            public bool IsStarted { get { return _started; } }
+
+            public bool Start()
+            {
+                if (_started) return true;
+                _started = true;
+                _thread = new Thread(Record) { IsBackground = true, Name = "Microphone " + Id };
+                _thread.Start();
+                return true;
+            }
+
+            public bool Stop()
+            {
+                _started = false;
+                return true;
+            }
+
+            public void AddProcessor(IDmSampleProcessor processor) { lock (_processors) _processors.Add(processor); }
+            public void DelProcessor(IDmSampleProcessor processor) { lock (_processors) _processors.Remove(processor); }
+            public void Dispose() { _started = false; }
+
+            void Record()
+            {
+                long frame = 0;
+                while (_started)
+                {
+                    for (int i = 0; i < Frames; i++, frame++)
+                        _pcm[2 * i] = _pcm[2 * i + 1] = (short)(Level * 32767 * Math.Sin(2 * Math.PI * 1000 * frame / 48000.0));
+                    IDmSampleProcessor[] processors;
+                    lock (_processors) processors = _processors.ToArray();
+                    foreach (IDmSampleProcessor processor in processors)
+                        processor.SetMediaSample(this);
+                    Thread.Sleep(Frames * 1000 / 48000);
+                }
+            }
+
+            public DmTime AudioPosition { get; set; }
+            public DmTime AudioDuration { get; set; }
+            public List<IDmBuffer> Buffers { get { return new List<IDmBuffer> { this }; } }
+
+            public IDmStreamInfo StreamInfo { get { return this; } }
+            public int DataSize { get { return _pcm.Length * 2; } }
+            public IntPtr GetRawData() { return _pinned.AddrOfPinnedObject(); }
+
+            public IDmFormat Format { get { return this; } }
+            public IDmInfo Info { get { return null; } }
+
+            public EDmType Type { get { return EDmType.Audio; } }
+            public object FormatId { get { return "PCM"; } }
+            public string FormatDescription { get { return "PCM 48 kHz 16 bit stereo"; } }
+            public int SamplesPerSec { get { return 48000; } set { } }
+            public int Channels { get { return 2; } set { } }
+            public int BitsPerSample { get { return 16; } set { } }
+            public AudioSampleTypes SampleType { get { return AudioSampleTypes.Int; } set { } }
+        }
+    }
+
+    /// <summary>
+    /// The camera system (067) with the studio's device stand-ins: its plug-ins are those of the
+    /// sample configuration and settings, created behind the licence check.
+    /// </summary>
+    public class CameraSystemTests
+    {
+        static readonly object Lock = new object();
+        static DeviceDriverProxy _service;
+
+        static T OnStation<T>(Func<T> job)
+        {
+            T result = default(T);
+            TestStation.Started.MainThreadContext.Send(_ => result = job(), null);
+            return result;
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// The camera service (the PhysCameraControl plug-in hosts it) and a client of it, as the
+        /// camera control window and the scene manager connect.
+        /// </summary>
+        static IDeviceDriver Service()
+        {
+            lock (Lock)
+            {
+                Studio.Start();
+                BehindTheCheck.Configured("PhysCameraControl");
+                if (_service == null)
+                {
+                    _service = new DeviceDriverProxy(Studio.Config("CameraControl", "device_driver_address"), int.Parse(Studio.Config("CameraControl", "device_driver_port")));
+                    _service.Open();
+                }
+                EventBus.WaitFor(() => _service.DeviceDriver != null, "the camera service answers");
+                return _service.DeviceDriver;
+            }
+        }
+
+        static ICamera Camera(IDeviceDriver service, string name)
+        {
+            ICamera camera = service.GetDevices().SingleOrDefault(c => c.Name == name);
+            Assert.True(camera != null, "the camera service has no camera " + name);
+            return camera;
+        }
+
+        [Fact]
+        public void Loudest_microphone_puts_its_camera_on_the_switcher_and_the_speakers_name_on_the_caption_engine()
+        {
+            Studio.Start();
+            var emulator = (DeviceEmulatorPlugin)BehindTheCheck.Configured("DeviceEmulator");
+            BehindTheCheck.Configured("MagicSoftCG");
+            BehindTheCheck.Configured("CaptionManager");
+            BehindTheCheck.Configured("SceneManager");
+
+            // The studio's microphones at the engine, and the signal detector that listens to them
+            // and reports to the scene manager, as its plug-in (not in the tree) makes it.
+            var microphones = new StudioMicrophones(SolrovanEnvironment.DmManagerImpl, "rec_host", "rec_guest");
+            SolrovanEnvironment.DmManagerImpl = microphones;
+            // Its settings as its plug-in keeps them: each detector's microphone (the recording
+            // device) and the scene manager's detector id, the levels in dB that switch it on and off.
+            var site = new StationSite("SignalDetector", TestStation.Started);
+            IValueContainer settings = site.GetSettingsNode(Solrovan.Plugins.SettingsScope.PluginShared).CreateNode("SignalDetectorSettings", "");
+            settings.SetValue("SignalDevicesCount", 2);
+            string[][] devices = { new[] { "mic_host", "Host microphone", "rec_host" }, new[] { "mic_guest", "Guest microphone", "rec_guest" } };
+            for (int i = 0; i < devices.Length; i++)
+            {
+                string prefix = "SignalDevice_" + i + "\\";
+                settings.SetValue(prefix + "UniqId", devices[i][0]);
+                settings.SetValue(prefix + "Id", devices[i][0]);
+                settings.SetValue(prefix + "Name", devices[i][1]);
+                settings.SetValue(prefix + "RecDevId", devices[i][2]);
+                settings.SetValue(prefix + "TopLevelValue", "-10");
+                settings.SetValue(prefix + "BottomLevelValue", "-20");
+                settings.SetValue(prefix + "BottomLevelResponsePeriod", "3000");
+                settings.SetValue(prefix + "UsingLeftChannel", 1);
+                settings.SetValue(prefix + "UsingRightChannel", 1);
+            }
+            var detector = new SignalDetector { DeviceDetectorCountLimit = 8 };
+            try
+            {
+                detector.Activate(site);
+                // The detector reports a microphone when its state changes: it is on the bus first.
+                EventBus.WaitFor(() => Field<Solrovan.Events.IEventServerConnection>(detector, "EventSubscription").Connected, "the signal detector is on the event bus");
+
+                // The guest speaks, the host's microphone only hears the room.
+                microphones.Devices["rec_guest"].Level = 0.9;
+                microphones.Devices["rec_host"].Level = 0.001;
+
+                // The detector tells its state on a change and when asked (Detecting); asked every
+                // two seconds here, so that a report sent before the scene manager subscribed is
+                // told again.
+                DateTime ask = DateTime.Now.AddSeconds(2);
+                EventBus.WaitFor(() =>
+                {
+                    if (DateTime.Now > ask) { detector.Detecting(); ask = DateTime.Now.AddSeconds(2); }
+                    return Field<string>(emulator, "ActiveDeviceId") == "3";
+                }, "the switcher takes camera 3, the guest's close-up");
+                EventBus.WaitFor(() => Studio.Cg.Variable("lower_third_name") == "Oleg Ivanov", "the guest's name on the lower third");
+                EventBus.WaitFor(() => Studio.Cg.Lines.Contains("*PROJECT_PLAY*lower_third"), "the lower third is played");
+            }
+            finally
+            {
+                detector.Deactivate();
+            }
+        }
+
+        [Fact]
+        public void Camera_control_window_lists_the_cameras_of_the_service_and_moves_the_chosen_one_home()
+        {
+            Service();
+            var panel = (CameraControlPlugin)BehindTheCheck.Configured("CameraControl");
+            OnStation(() => { if (panel.Parent == null) { var window = new Form(); panel.CreateChildWnd(window); window.Show(); } return 0; });
+            var hostButton = Field<Button>(panel, "Cam2Button");
+            EventBus.WaitFor(() => OnStation(() => (hostButton.Tag as ICamera)?.Name == "Host"), "the window's second camera button is the Host camera");
+
+            OnStation(() => { hostButton.PerformClick(); return 0; });
+            EventBus.WaitFor(() => _service.DeviceDriver.GetActiveCamera()?.Name == "Host", "the service's active camera is Host");
+            OnStation(() => { Field<Button>(panel, "HomeBtn").PerformClick(); return 0; });
+
+            EventBus.WaitFor(() => Studio.Panasonic.Pan == 0x7FFF && Studio.Panasonic.Tilt == 0x7FFF, "the Panasonic camera turns to its home position");
+            Assert.Contains("#APC7FFF7FFF", Studio.Panasonic.Commands);
+        }
+
+        [Fact]
+        public void Preset_sent_to_the_camera_service_moves_the_VISCA_camera()
+        {
+            IDeviceDriver service = Service();
+            service.SetActiveCamera(Camera(service, "Wide"));
+            service.SelectPreset(new ViscaPreset
+            {
+                Name = "Desk", PanPosition = 0x0240, TiltPosition = -0x0080, PanSpeed = 12, TiltSpeed = 10,
+                ZoomPosition = 0x1800, FocusAuto = true, AutoMode = true, WhiteBalanceType = CameraWhiteBalanceType.Auto,
+            });
+
+            EventBus.WaitFor(() => Studio.Visca.Pan == 0x0240 && Studio.Visca.Tilt == -0x0080 && Studio.Visca.Zoom == 0x1800,
+                "the VISCA camera at the preset's pan, tilt and zoom");
+            Assert.True(Studio.Visca.FocusAuto && Studio.Visca.ExposureAuto);
+            Assert.Contains(Studio.Visca.Commands, c => c == "81 01 06 02 0C 0A 00 02 04 00 0F 0F 08 00 FF");
+        }
+
+        [Fact]
+        public void Preset_sent_to_the_camera_service_moves_the_Panasonic_camera()
+        {
+            IDeviceDriver service = Service();
+            service.SetActiveCamera(Camera(service, "Host"));
+            service.SelectPreset(new PanasonicPreset
+            {
+                Name = "Host close", PanPosition = 0x9000, TiltPosition = 0x7200, ZoomPosition = 0x800,
+                FocusAuto = true, IrisAuto = true, FullStateModeAuto = true, WhiteBalanceAuto = true,
+            });
+
+            EventBus.WaitFor(() => Studio.Panasonic.Pan == 0x9000 && Studio.Panasonic.Tilt == 0x7200 && Studio.Panasonic.Zoom == 0x800,
+                "the Panasonic camera at the preset's pan, tilt and zoom");
+            Assert.Contains("#AXZ800", Studio.Panasonic.Commands);
+        }
+
+        [Fact]
+        public void Preset_sent_to_the_camera_service_recalls_the_JVC_cameras_preset_memory()
+        {
+            IDeviceDriver service = Service();
+            Studio.Jvc.StorePreset(4, 1200, -300, 2500);
+            service.SetActiveCamera(Camera(service, "Guest"));
+            service.SelectPreset(new ViscaJvcPreset { Name = "Guest close", CameraPresetId = 4 });
+
+            EventBus.WaitFor(() => Studio.Jvc.Pan == 1200 && Studio.Jvc.Tilt == -300 && Studio.Jvc.Zoom == 2500, "the JVC camera at its preset 4");
+            Assert.Contains("SetPTZPreset {\"No\":4,\"Operation\":\"Move\"}", Studio.Jvc.Commands);
+        }
+
+        [Fact]
+        public void JVC_preset_the_camera_does_not_hold_leaves_the_camera_where_it_is()
+        {
+            IDeviceDriver service = Service();
+            service.SetActiveCamera(Camera(service, "Guest"));
+            service.SelectPreset(new ViscaJvcPreset { Name = "Not stored", CameraPresetId = 9 });
+            EventBus.WaitFor(() => Studio.Jvc.Commands.Contains("SetPTZPreset {\"No\":9,\"Operation\":\"Move\"}"), "the JVC camera is asked for preset 9");
+
+            Studio.Jvc.StorePreset(5, 100, 100, 100);
+            service.SelectPreset(new ViscaJvcPreset { Name = "Stored", CameraPresetId = 5 });
+            EventBus.WaitFor(() => Studio.Jvc.Pan == 100 && Studio.Jvc.Zoom == 100, "the camera still takes the next preset");
+        }
+
+        /// <summary>The caption manager of the sample configuration, with its drivers, as the station creates them.</summary>
+        static CaptionManager Captions()
+        {
+            Studio.Start();
+            BehindTheCheck.Configured("Orad3DPlay");
+            BehindTheCheck.Configured("Skylark");
+            return Field<CaptionManager>(BehindTheCheck.Configured("CaptionManager"), "TitrationMan");
+        }
+
+        static TitrationAction Action(string device, string cmd, string ctrl_id, params string[] parameters)
+        {
+            var simple = new SimpleTitrationAction { Name = cmd, Cmd = cmd, DeviceId = ctrl_id };
+            for (int i = 0; i < parameters.Length; i += 2)
+                simple.Params.Add(new KeyValuePair<string, string>(parameters[i], parameters[i + 1]));
+            var action = new TitrationAction { Name = cmd + " on " + device, DeviceName = device };
+            action.SimpleActions.Add(simple);
+            return action;
+        }
+
+        [Fact]
+        public void Caption_sent_to_Orad_3DPlay_is_played_and_its_reply_comes_back_to_the_caption_manager()
+        {
+            CaptionManager captions = Captions();
+            var replies = new List<string>();
+            ExecutedResultList collect = list => { lock (replies) replies.AddRange(list); };
+            captions.OnExecutedCommandResultList += collect;
+            try
+            {
+                var now = new PlayerElem { title = "Morning song", artist = "House band", posS10 = 10 };
+                EventBus.WaitFor(() => Studio.Orad.Connections > 0, "the Orad driver is connected");
+                captions.SendActionMessage(Action("Orad", "On", "song_title", "title", "%c.artist% - %c.title%"), now, null);
+
+                EventBus.WaitFor(() => Studio.Orad.Lines.Any(l => l.Contains("<UID>song_title</UID>")), "Orad 3DPlay gets the command");
+                string command = Studio.Orad.Lines.Last(l => l.Contains("<UID>song_title</UID>"));
+                Assert.Contains("<Name>CtrlPlay</Name>", command);
+                Assert.Contains("<Arg><Value>House band - Morning song</Value></Arg>", command);
+                EventBus.WaitFor(() => { lock (replies) return replies.Any(r => r.Contains("<UID>song_title</UID>") && r.Contains("<Result>OK</Result>")); },
+                    "the engine's reply reaches the caption manager");
+            }
+            finally
+            {
+                captions.OnExecutedCommandResultList -= collect;
+            }
+        }
+
+        [Fact]
+        public void Movie_clip_asked_of_Skylark_is_played_on_its_channel()
+        {
+            CaptionManager captions = Captions();
+            captions.SendActionMessage(Action("Skylark", "PlayMovieClip", "Channel 1", "Video", "%c.elem.video%"),
+                new PlayerElem { title = "News intro", elemUserAttribs = new Dictionary<string, string> { { "Video", "news_intro.mov" } } }, null);
+
+            EventBus.WaitFor(() => Studio.Skylark.Calls.Any(c => c.Contains("news_intro.mov")), "Skylark is asked to play the clip");
+            Assert.Contains(Studio.Skylark.Calls, c => c.Contains("Channel 1") && c.Contains("news_intro.mov"));
+        }
+
+        [Fact]
+        public void Module_address_dialog_changes_the_address_only_on_OK()
+        {
+            var addresses = new ModuleAddressManager();
+            addresses.AddModule("CaptionManagerPlugin");
+            addresses.AddModule("PhysCameraControlPlugin", ModuleAddressType.URI);
+            OnStation(() =>
+            {
+                using (var dialog = new Solrovan.ManCamSystem.CmnForms.HostsSettingsForm(addresses))
+                {
+                    // Shown as the scene manager's menu shows it (a button clicks only when it is visible).
+                    dialog.Show();
+                    var grid = dialog.Controls.OfType<DataGridView>().Single();
+                    grid.Rows[1].Cells["Address"].Value = "net.tcp://127.0.0.1:15110/DeviceDriverService";
+                    dialog.CancelButton.PerformClick();
+                    Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
+                    Assert.Equal("PhysCameraControlPlugin", addresses.GetModuleByName("PhysCameraControlPlugin").Address);
+                    grid.Rows[1].Cells["Address"].Value = "net.tcp://127.0.0.1:15110/DeviceDriverService";
+                    dialog.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                }
+                return 0;
+            });
+            Assert.Equal("net.tcp://127.0.0.1:15110/DeviceDriverService", addresses.GetModuleByName("PhysCameraControlPlugin").Address);
+            Assert.Equal("CaptionManagerPlugin", addresses.GetModuleByName("CaptionManagerPlugin").Address);
+        }
+    }
+}
