@@ -291,6 +291,35 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Operators_remote_in_manual_mode_puts_the_chosen_camera_on_the_switcher()
+        {
+            Studio.Start();
+            var emulator = (DeviceEmulatorPlugin)BehindTheCheck.Configured("DeviceEmulator");
+            BehindTheCheck.Configured("SceneManager");
+            var remote = (Solrovan.ManCamSystem.RemoteControl.RemoteControlPlugin)BehindTheCheck.Configured("RemoteControl");
+            OnStation(() => { if (remote.Parent == null) { var window = new Form { Width = 800, Height = 600 }; remote.CreateChildWnd(window); remote.Dock = DockStyle.Fill; window.Show(); } return 0; });
+            var cameras = Field<GroupBox>(remote, "ControlButtonsPanel");
+            Func<string, Button> camera = name => cameras.Controls.OfType<Button>().FirstOrDefault(b => b.Text == name && b.Visible);
+            EventBus.WaitFor(() => OnStation(() => camera("Host") != null), "the remote shows the scene's cameras");
+
+            try
+            {
+                // The operator takes over and cuts to the host.
+                OnStation(() => { Field<Button>(remote, "ManualModeBtn").PerformClick(); return 0; });
+                EventBus.WaitFor(() => OnStation(() => !Field<bool>(remote, "AutomaticMode")), "the remote is in manual mode");
+                EventBus.WaitFor(() =>
+                {
+                    OnStation(() => { camera("Host").PerformClick(); return 0; });
+                    return Field<string>(emulator, "ActiveDeviceId") == "2";
+                }, "the switcher takes camera 2, the host's close-up");
+            }
+            finally
+            {
+                OnStation(() => { Field<Button>(remote, "AutomaticModeBtn").PerformClick(); return 0; });
+            }
+        }
+
+        [Fact]
         public void Camera_control_window_lists_the_cameras_of_the_service_and_moves_the_chosen_one_home()
         {
             Service();
@@ -419,6 +448,17 @@ namespace Station.Tests
 
             EventBus.WaitFor(() => Studio.Skylark.Calls.Any(c => c.Contains("news_intro.mov")), "Skylark is asked to play the clip");
             Assert.Contains(Studio.Skylark.Calls, c => c.Contains("Channel 1") && c.Contains("news_intro.mov"));
+        }
+
+        [Fact]
+        public void Vision_mixer_that_does_not_answer_leaves_the_ATEM_driver_unconnected()
+        {
+            // No ATEM switcher at the mixer's address (127.0.0.1 in station.cfg).
+            TestStation.Started.ToString();
+            var mixer = new BlackMagicATEM();
+            Assert.False(mixer.Connect(Studio.Config("VisionMixer", "ip")));
+            Assert.False(mixer.IsConnected());
+            Assert.Equal("-1", mixer.GetActiveDeviceId());
         }
 
         [Fact]

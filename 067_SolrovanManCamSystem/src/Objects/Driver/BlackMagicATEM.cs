@@ -32,8 +32,14 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         public BlackMagicATEM()
         {
             // The result is not checked. If the calling thread's apartment is already fixed, the
-            // call leaves it unchanged.
-            System.Threading.Thread.CurrentThread.TrySetApartmentState(System.Threading.ApartmentState.MTA);
+            // call leaves it unchanged (Mono refuses any change on a running thread: it throws).
+            try
+            {
+                System.Threading.Thread.CurrentThread.TrySetApartmentState(System.Threading.ApartmentState.MTA);
+            }
+            catch (System.Threading.ThreadStateException)
+            {
+            }
 
             SwitcherDiscovery = new CBMDSwitcherDiscoveryClass();
             SwitcherMon = new SwitcherMonitor();
