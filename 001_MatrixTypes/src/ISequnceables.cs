@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Solrovan.Events;
 using Solrovan;
 using MatrixTypes;
@@ -6,11 +7,14 @@ namespace MatrixTypes
 {
     /// <summary>
     /// The numbers are stored as integers in the configuration "Type" value, so they must not be
-    /// renumbered.
+    /// renumbered. The matrix configurator (003) stores the description ("in"/"out") as a device
+    /// pin's type and in its id.
     /// </summary>
     public enum InputType
     {
+        [Description("in")]
         Input = 0,
+        [Description("out")]
         Output = 1,
         Undefined = 2
     }
@@ -78,6 +82,26 @@ namespace MatrixTypes
     public interface IDefaultItemRemoveEvent2
     {
         void Remove(IValueContainer container);
+    }
+
+    #endregion
+
+    #region Solrovan Item Event Interface Definitions
+
+    /// <summary>
+    /// An item that is loaded from, removed through and saved into events (IDefaultItemLoadEvent,
+    /// IDefaultItemRemoveEvent, IDefaultItemSaveEvent).
+    /// </summary>
+    public interface IDefaultItemEvent : IDefaultItemLoadEvent, IDefaultItemRemoveEvent, IDefaultItemSaveEvent
+    {
+    }
+
+    /// <summary>
+    /// An item that is loaded from a container, removed from one and saved as a new node of one
+    /// (IDefaultItemLoadEvent, IDefaultItemRemoveEvent2, IDefaultItemSaveEvent2).
+    /// </summary>
+    public interface IDefaultItemEvent2 : IDefaultItemLoadEvent, IDefaultItemRemoveEvent2, IDefaultItemSaveEvent2
+    {
     }
 
     #endregion

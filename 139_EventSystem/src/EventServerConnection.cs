@@ -6,8 +6,8 @@ using Solrovan.Events;
 namespace EventSystem
 {
     /// <summary>
-    /// Holds the last subscription built by Subscribe so it can be sent when the connection comes
-    /// up and again on request.
+    /// Holds the subscriptions built by Subscribe (an endpoint may subscribe to several event
+    /// types) so they can be sent when the connection comes up and again on request.
     /// </summary>
     public class EventServerConnection : IEventServerConnection
     {
@@ -21,7 +21,6 @@ namespace EventSystem
 
         public string EventEndPointName;
         private bool IsDisposed;
-        /// <summary>Every subscription made, in order; each (re)connect sends them all.</summary>
         private readonly System.Collections.Generic.List<IEvent> MySubscribeEvents = new System.Collections.Generic.List<IEvent>();
 
         public EventServerConnection()
@@ -31,12 +30,18 @@ namespace EventSystem
 
         /// <summary>
         /// Sends clones, so the stored subscriptions stay untouched by whatever the event manager
-        /// does with the one it fires.
+        /// does with the ones it fires.
         /// </summary>
         public void ReSubscribe()
         {
             foreach (IEvent subscription in Subscriptions())
                 EventManager.FireEvent((IEvent)subscription.Clone());
+        }
+
+        private IEvent[] Subscriptions()
+        {
+            lock (MySubscribeEvents)
+                return MySubscribeEvents.ToArray();
         }
 
         public bool Connected { get; private set; }
@@ -54,20 +59,16 @@ namespace EventSystem
                 return;
 
             // Blocks with no timeout until a subscription exists, so the first connect never fires
-            // a null subscription.
+            // without one.
             if (!_sync.WaitOne())
                 return;
 
-            bool sent = true;
+            // Connected first: a subscription added meanwhile goes out by itself (the server keeps
+            // a repeated one once).
+            Connected = true;
             foreach (IEvent subscription in Subscriptions())
-                sent = EventManager.FireEvent(subscription) && sent;
-            Connected = sent;
-        }
-
-        private IEvent[] Subscriptions()
-        {
-            lock (MySubscribeEvents)
-                return MySubscribeEvents.ToArray();
+                if (!EventManager.FireEvent(subscription))
+                    Connected = false;
         }
 
         public void Disconnect()

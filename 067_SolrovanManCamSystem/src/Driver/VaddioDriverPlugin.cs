@@ -113,7 +113,7 @@ namespace Solrovan.ManCamSystem.Driver
                     }
                     catch (Exception ex)
                     {
-                        DebugLog.DoDbgLog(GetType().Name, "ProcessConfig", "Can`t read vaue of Device Driver Port. " + ex.Message, EVT_LOG_TYPE.ONLY_ERROR);
+                        DebugLog.DoDbgLog(GetType().Name, "ProcessConfig", "Can`t read vaue of Device Driver Port. " + ex.Message, EVT_LOG_TYPE.DL_ERROR);
                     }
                     break;
             }
@@ -126,7 +126,7 @@ namespace Solrovan.ManCamSystem.Driver
         {
             if (_deviceSettings.Count == 0)
             {
-                DebugLog.DoDbgLog("CameraDriverPlugin", "ConfigFinished", "Can`t find camera devices", EVT_LOG_TYPE.ONLY_ERROR);
+                DebugLog.DoDbgLog("CameraDriverPlugin", "ConfigFinished", "Can`t find camera devices", EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -171,7 +171,10 @@ namespace Solrovan.ManCamSystem.Driver
 
             //Metadata
             driverHost.Description.Behaviors.Add(new ServiceMetadataBehavior());
-            driverHost.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
+            // Mono's net.tcp opens a listener per endpoint and cannot share the service's port with
+            // the metadata endpoint (which only client generators use); under Mono it is left out.
+            if (Type.GetType("Mono.Runtime") == null)
+                driverHost.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
 
             driverHost.Open();
 

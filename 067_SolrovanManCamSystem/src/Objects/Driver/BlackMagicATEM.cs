@@ -1,6 +1,5 @@
 using BMDSwitcherAPI;
 using Solrovan.Sys;
-using Solrovan.Sys.Etc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,8 +32,14 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         public BlackMagicATEM()
         {
             // The result is not checked. If the calling thread's apartment is already fixed, the
-            // call leaves it unchanged.
-            System.Threading.Thread.CurrentThread.TrySetApartmentState(System.Threading.ApartmentState.MTA);
+            // call leaves it unchanged (Mono refuses any change on a running thread: it throws).
+            try
+            {
+                System.Threading.Thread.CurrentThread.TrySetApartmentState(System.Threading.ApartmentState.MTA);
+            }
+            catch (System.Threading.ThreadStateException)
+            {
+            }
 
             SwitcherDiscovery = new CBMDSwitcherDiscoveryClass();
             SwitcherMon = new SwitcherMonitor();
@@ -42,7 +47,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
             if (SwitcherDiscovery == null)
             {
-                DebugLog.DoDbgLog("BlackMagicATEM Driver", "CBMDSwitcherDiscovery", "Could not create Switcher Discovery Instance. ATEM Switcher Software may not be installed.", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                DebugLog.DoDbgLog("BlackMagicATEM Driver", "CBMDSwitcherDiscovery", "Could not create Switcher Discovery Instance. ATEM Switcher Software may not be installed.", EVT_LOG_TYPE.DL_TEXT);
             }
 
             // The monitors and their handlers are created once and reused across connections.
@@ -75,13 +80,13 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                 switch (cConnectResult)
                 {
                     case _BMDSwitcherConnectToFailure.bmdSwitcherConnectToFailureIncompatibleFirmware:
-                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Switcher has incompatible firmware", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Switcher has incompatible firmware", EVT_LOG_TYPE.DL_TEXT);
                         break;
                     case _BMDSwitcherConnectToFailure.bmdSwitcherConnectToFailureNoResponse:
-                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "No response from Switcher", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "No response from Switcher", EVT_LOG_TYPE.DL_TEXT);
                         break;
                     default:
-                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Connection failed for unknown reason", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                        DebugLog.DoDbgLog("BlackMagicATEM Driver", "Connect", "Connection failed for unknown reason", EVT_LOG_TYPE.DL_TEXT);
                         break;
                 }
 
@@ -147,7 +152,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             // arrive, but Connect still returns true.
             if (MixEffectBlock == null)
             {
-                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitcherConnected", "Unexpected: Could not get first mix effect block", EVT_LOG_TYPE.LOG_SEVERITY_5);
+                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitcherConnected", "Unexpected: Could not get first mix effect block", EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 
@@ -177,7 +182,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             }
             catch (Exception ex)
             {
-                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitchDevice", ex.Message, EVT_LOG_TYPE.LOG_SEVERITY_5);
+                DebugLog.DoDbgLog("BlackMagicATEM Driver", "SwitchDevice", ex.Message, EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 
