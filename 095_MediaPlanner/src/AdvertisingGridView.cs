@@ -401,7 +401,7 @@ namespace MediaPlanner
                 builder.AppendFormat("Position={0}, ", block.DateTime.ToString());
                 builder.AppendFormat("PlacementMethod={0}", spotRef.Value.PlacementMethod);
            
-                mediaGrid.Component.WriteLog(builder.ToString(), Actions.LinkObjectClient);
+                mediaGrid.Component.WriteLog(builder.ToString(), Actions.AddSpot);
             }
             catch
             {
@@ -443,7 +443,7 @@ namespace MediaPlanner
                 builder.AppendFormat("Position={0}, ", block.DateTime.ToString());
                 builder.AppendFormat("PlacementMethod={0}", spotRef.Value.PlacementMethod);
 
-                mediaGrid.Component.WriteLog(builder.ToString(), Actions.LinkObjectClient);
+                mediaGrid.Component.WriteLog(builder.ToString(), Actions.AddSpot);
             }
             catch
             {
@@ -503,7 +503,7 @@ namespace MediaPlanner
                 builder.AppendFormat("Position={0}, ", block.DateTime.ToString());
                 builder.AppendFormat("PlacementMethod={0}", spotRef.Value.PlacementMethod);
 
-                mediaGrid.Component.WriteLog(builder.ToString(), Actions.LinkObjectClient);
+                mediaGrid.Component.WriteLog(builder.ToString(), Actions.AddSpot);
             }
             catch
             {
@@ -572,7 +572,7 @@ namespace MediaPlanner
                 builder.AppendFormat("PositionFrom={0}({1}), ", spot.Id, srcBlock.DateTime.ToString());
                 builder.AppendFormat("PositionTo={0}", dstBlock.DateTime.ToString());
 
-                mediaGrid.Component.WriteLog(builder.ToString(), Actions.MoveMarker);
+                mediaGrid.Component.WriteLog(builder.ToString(), Actions.MoveSpot);
             }
             catch
             {
@@ -617,7 +617,7 @@ namespace MediaPlanner
                 builder.AppendFormat("Spot={0}({1}), ", spotRef.Value.Id, spotRef.Value.Text);
                 builder.AppendFormat("Position={0}({1})", spotRef.Id, block.DateTime.ToString());
 
-                mediaGrid.Component.WriteLog(builder.ToString(), Actions.RemoveMarker);
+                mediaGrid.Component.WriteLog(builder.ToString(), Actions.DeleteSpot);
             }
             catch
             {
@@ -656,7 +656,7 @@ namespace MediaPlanner
                     builder.AppendFormat("Spot={0}({1}), ", spotRef.Value.Id, spotRef.Value.Text);
                     builder.AppendFormat("Position={0}({1})", spotRef.Id, block.DateTime.ToString());
 
-                    mediaGrid.Component.WriteLog(builder.ToString(), Actions.RemoveMarker);
+                    mediaGrid.Component.WriteLog(builder.ToString(), Actions.DeleteSpot);
                 }
             }
 
@@ -781,7 +781,7 @@ namespace MediaPlanner
             builder.AppendFormat("Bonus={0}, ", attrib.Bonus.HasValue ? (attrib.Bonus.Value ? "true" : "false") : "none");
             builder.AppendFormat("Placement={0}", attrib.Placement);
 
-            mediaGrid.Component.WriteLog(builder.ToString(), Actions.ChangeMarker);
+            mediaGrid.Component.WriteLog(builder.ToString(), Actions.ChangeSpotAttributes);
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace MediaPlanner
             // the caller.
             try
             {
-                CallbackTable.SendMessage(EVT_LOG_TYPE.L_ALERT, message);
+                CallbackTable.SendMessage(EVT_LOG_TYPE.DL_WARN, message);
             }
             catch (Exception)
             { }

@@ -1092,7 +1092,7 @@ namespace MediaPlanner
                 int hash = bindItem.GetHash(availableHashParams);
                 if (bindItemsList.ContainsKey(hash))
                 {
-                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "BindItem key already contains", EVT_LOG_TYPE.EVT_LOG_WARNING);
+                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "BindItem key already contains", EVT_LOG_TYPE.DL_WARN);
                     return;
                 }
                 else
@@ -1456,7 +1456,7 @@ namespace MediaPlanner
                     {
                         if (phRef.Value.MediaPlan.Schedule != null && phRef.Value.MediaPlan.Schedule.Id != schedule)
                         {
-                            Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.EVT_LOG_WARNING);
+                            Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.DL_WARN);
                             continue;
                         }
                     }
@@ -1471,7 +1471,7 @@ namespace MediaPlanner
                             {
                                 if (!phRef.Value.MediaPlan.ScheduleItems.Exists(testSched => testSched.Id == schedule))
                                 {
-                                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.EVT_LOG_WARNING);
+                                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.DL_WARN);
                                     continue;
                                 }
                             }

@@ -1113,7 +1113,7 @@ namespace MediaPlanner
                 //спотов из другого плана не считаем
                 spotReleases.RemoveAll(x => !x.Phonogram.MediaPlan.ScheduleExists(dontExcludeScheduleId.Value));
 
-            if (blockOccupationType == BlockOccupationType.CurrentMediaplan)
+            if (blockOccupationType == BlockOccupationType.OnlyCurrentSpots)
                 spotReleases.RemoveAll(x => x.MediaPlan.Id != mediaPlan.Id);
 
 
@@ -1762,7 +1762,7 @@ namespace MediaPlanner
                 log_builder.AppendFormat("SpotFrom={0}({1}), ", change.Value.Id, change.Value.Text);
                 log_builder.AppendFormat("SpotTo={0}({1})", change.Key.Id, change.Key.Text);
 
-                this.mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.ChangePhonogroup);
+                this.mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.SpotsReplaced);
             }
            
 
@@ -1913,7 +1913,7 @@ namespace MediaPlanner
             log_builder.AppendFormat("ReleaseDate={0}, ", positionAttr.ReleaseDate.HasValue ? positionAttr.ReleaseDate.Value.ToString() : "none");
             log_builder.AppendFormat("Bonus={0}, ", positionAttr.Bonus.HasValue ? (positionAttr.Bonus.Value ? "true" : "false") : "none");
             log_builder.AppendFormat("Placement={0}", positionAttr.Placement);
-            mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.ChangeMediaPlan);
+            mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.CustomAction);
         }
 
         public void SetPhonogramReleased(int row, int column, int? planNumber, bool? value, int refItemNum)
@@ -2413,7 +2413,7 @@ namespace MediaPlanner
 
         private bool CheckOnlyCurrentSpotsFunc(BlockOccupationType occupation, Phonogram ph)
         {
-            return this.blockOccupationType == BlockOccupationType.CurrentMediaplan &&
+            return this.blockOccupationType == BlockOccupationType.OnlyCurrentSpots &&
                 (ph.MediaPlan != this.MediaPlan);
         }
 
@@ -2573,7 +2573,7 @@ namespace MediaPlanner
                 log_builder.AppendFormat("Spot={0}({1}), ", newPhonogram.Value.Id, newPhonogram.Value.Text);
                 log_builder.AppendFormat("Position={0}, ", block.DateTime.ToString());
                 log_builder.AppendFormat("PlacementMethod={0}", newPhonogram.Value.PlacementMethod);
-                mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.InsertPhonogroup);
+                mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.AddSpot);
             }
         }
 
@@ -2703,7 +2703,7 @@ namespace MediaPlanner
                     log_builder.AppendFormat("Contractor={0}({1}), ", mediaPlan.Covenantee.Id, mediaPlan.Covenantee.Name);
                     log_builder.AppendFormat("Spot={0}({1}), ", reference.Value.Id, reference.Value.Text);
                     log_builder.AppendFormat("Position={0}({1})", reference.Id, block.DateTime.ToString());
-                    mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.DeletePhonogroup);
+                    mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.DeleteSpot);
 
                     // With makeEvent false, the caller must update the first and last cache and
                     // raise the block event itself.

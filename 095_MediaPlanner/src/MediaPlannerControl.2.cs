@@ -120,7 +120,7 @@ namespace MediaPlanner
 			{
 				// Creating a covenantee needs the update right even though no responsible manager
 				// exists yet.
-				bool right = this.component.CheckPermission(RIGHTS.MP_covenantee_update, false);
+				bool right = this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_OWN_COVENANTEE, false);
 				if (!right) return;
 
 				mode = false;
@@ -132,10 +132,10 @@ namespace MediaPlanner
 
 				// The second argument differs from the other permission checks; InsAll is compared
 				// with false only to pick the read-only branch for covenantees of other managers.
-				var InsAll = component.CheckPermission(RIGHTS.MP_covenantee_select_all, true);
+				var InsAll = component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_COVENANTEE, true);
 				// Editing one's own covenantee needs the plain update right; editing anyone else's
 				// needs the update-all right.
-				var right = component.CheckPermission(canEditContractor ? RIGHTS.MP_covenantee_update : RIGHTS.MP_covenantee_update_all, false);
+				var right = component.CheckPermission(canEditContractor ? RIGHTS.ACC_MP_EDIT_OWN_COVENANTEE : RIGHTS.ACC_MP_EDIT_OTHER_COVENANTEE, false);
 
                 if (covenantee.IsNew())
 				{
@@ -249,7 +249,7 @@ namespace MediaPlanner
 					sb.AppendFormat("NetworkDst={0}({1}), ", network.Id, network.Name);
 					sb.AppendFormat("ScheduleSrc={0}({1}), ", mediaPlan.Schedule.Id, mediaPlan.Schedule.Name);
 					sb.AppendFormat("ScheduleDst={0}({1})", schedule.Id, schedule.Name);
-					WriteLog(sb.ToString(), Actions.MediaplanMove);
+					WriteLog(sb.ToString(), Actions.MoveMediaPlan);
 
 					component.DataAccessor.MoveMediaPlan(mediaPlan, covenantee, network, schedule, date_time);
 
@@ -508,7 +508,7 @@ namespace MediaPlanner
 			// update-all right.
 			bool isRightUser = covenantee.ResponsibleManager == component.GetCurrentUser();
 			
-			if (!component.CheckPermission(isRightUser ? RIGHTS.MP_covenantee_update : RIGHTS.MP_covenantee_update_all, false))
+			if (!component.CheckPermission(isRightUser ? RIGHTS.ACC_MP_EDIT_OWN_COVENANTEE : RIGHTS.ACC_MP_EDIT_OTHER_COVENANTEE, false))
 				return;
 
 			DialogResult dlgResult = MessageBox.Show(string.Format(Resources.Str_CovenanteeRemoveConfirmation, covenantee.Name), Resources.Str_Confirmation,
@@ -518,7 +518,7 @@ namespace MediaPlanner
 			{
 				component.DataAccessor.DeleteCovenantee(covenantee);
 
-				WriteLog(string.Format("@ Delete contractor @ Contractor={0}({1})", covenantee.Id, covenantee.Name), Actions.Delete);
+				WriteLog(string.Format("@ Delete contractor @ Contractor={0}({1})", covenantee.Id, covenantee.Name), Actions.DeleteContractor);
 				// The row is removed at once for immediate feedback and the grid is then reloaded
 				// without a target id, which selects the first row.
 				this.covenanteesGrid.Rows.Remove(this.covenanteesGrid.SelectedRows[0]);
@@ -588,7 +588,7 @@ namespace MediaPlanner
 
 		private DataTable LoadCovenantee()
 		{
-			DataTable dt = component.DataAccessor.CreateCovenanteeTableView( component.CheckPermission(RIGHTS.MP_covenantee_select_all, true) ? null : component.GetCurrentUser() );
+			DataTable dt = component.DataAccessor.CreateCovenanteeTableView( component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_COVENANTEE, true) ? null : component.GetCurrentUser() );
 			return dt;
 		}
 
@@ -743,7 +743,7 @@ namespace MediaPlanner
 			query += "insert @Spots(plan_num, spots_cnt) ";
 			// Version 1 is counted once the plan reaches Deal status or higher, version 0 before
 			// that; the counts are grouped per plan number.
-			query += string.Format("SELECT plan_number as plan_num, count(plan_number) as spots_cnt from mp_positions where mediaplans_id={0} and version={1} group by plan_number ", mp.Id, mp.Status >= MediaPlanStatus.Deal ? 1 : 0);
+			query += string.Format("SELECT plan_number as plan_num, count(plan_number) as spots_cnt from mp_positions where mediaplans_id={0} and version={1} group by plan_number ", mp.Id, mp.Status >= MediaPlanStatus.Reserved ? 1 : 0);
 			query += string.Format("update @Spots set spot_name = (select Name from ph where id in (select ph_id from mp_phonograms where mediaplan_id={0} and plan_num = plan_number)) ", mp.Id);
 			query += "select *from @Spots";
 
@@ -875,7 +875,7 @@ namespace MediaPlanner
 			sb.AppendFormat("From={0}, ", mediaplan.BeginDate.ToString());
 			sb.AppendFormat("To={0}, ", mediaplan.EndDate.ToString());
 			sb.AppendFormat("Status={0}", mediaplan.Status);
-			WriteLog(sb.ToString(), Actions.MediaplanRead);
+			WriteLog(sb.ToString(), Actions.OpenMediaPlan);
 		}
 
 		#endregion Control events

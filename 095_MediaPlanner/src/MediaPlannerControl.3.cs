@@ -51,7 +51,7 @@ namespace MediaPlanner
 			newValues.AppendFormat("To={0}, ",
 			   mediaPlan.EndDate.ToString());
 
-			WriteLog(newValues.ToString(), Actions.ChangeMediaPlan);
+			WriteLog(newValues.ToString(), Actions.CustomAction);
 		}
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace MediaPlanner
 			// CurrentChanged, which return early while suspended, do not overwrite the remembered
 			// plan id with the first row.
 			bindingSourceMediaPlans.SuspendBinding();
-			DataTable dataSource = component.DataAccessor.CreateMediaPlanTableView(covenanteeId, component.CheckPermission(RIGHTS.VIEW_MEDIAPLAN, true) ? null : component.GetCurrentUser());
+			DataTable dataSource = component.DataAccessor.CreateMediaPlanTableView(covenanteeId, component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_MP, true) ? null : component.GetCurrentUser());
 			bindingSourceMediaPlans.DataSource = dataSource;
 			//Fix. При создании новых или редактировании существующих медиапланов всегда перескакивает на самый верхний.
 			bindingSourceMediaPlans.ResumeBinding();
@@ -148,7 +148,7 @@ namespace MediaPlanner
 			}
 			else if (mediaPlan.ContainsOwner(component.GetCurrentUser().Id))
 			{
-				if (component.CheckPermission(RIGHTS.EDIT_MEDIAPLAN))
+				if (component.CheckPermission(RIGHTS.ACC_MP_EDIT_OWN_MP))
 				{
 					readOnly = false;
 				}
@@ -157,11 +157,11 @@ namespace MediaPlanner
 			{
 				// Someone who is not an owner can edit with the account-edit right, or only view
 				// with the view right.
-				if (component.CheckPermission(RIGHTS.EDIT_MEDIAPLAN_ACCOUNT, false, Properties.Resources.Str_MpOnlyForReading))
+				if (component.CheckPermission(RIGHTS.ACC_MP_EDIT_OTHER_MP, false, Properties.Resources.Str_MpOnlyForReading))
 				{
 					readOnly = false;
 				}
-				else if (component.CheckPermission(RIGHTS.VIEW_MEDIAPLAN))
+				else if (component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_MP))
 				{
 					readOnly = true;
 				}
@@ -513,7 +513,7 @@ namespace MediaPlanner
 					// Only plans whose earlier status was Coordinated or below have their version
 					// 1 placements dropped from the grid before the status is restored; higher
 					// earlier statuses keep their spots.
-					if (current.PrevStatus.HasValue && current.PrevStatus <= MediaPlanStatus.Coordinated)
+					if (current.PrevStatus.HasValue && current.PrevStatus <= MediaPlanStatus.Approved)
 					{
 						MediaGrid mediaGrid = component.GetMediaGrid(current.Network);
 						mediaGrid.ClearBlocks();
@@ -524,7 +524,7 @@ namespace MediaPlanner
 					// PrevStatus.Value is read here for every expired plan, so the status restore
 					// depends on PrevStatus being set whenever a reservation is.
 					component.WriteLog(string.Format("@ Change mediaplan status @ Mediaplan={0}({1}), Status={2}",
-						current.Id, current.Name, current.PrevStatus.Value.ToString()), Actions.ChangeMediaPlanStatus);
+						current.Id, current.Name, current.PrevStatus.Value.ToString()), Actions.ChangeStatus);
 					current.Status = current.PrevStatus.Value;
 					current.ReservTerm = null;
 					current.ReservDateFrom = null;
@@ -539,7 +539,7 @@ namespace MediaPlanner
 			var mediaPlan = GetSelectedMediaPlan();
 			if (mediaPlan != null)
 			{
-				bool editable = component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.EDIT_MEDIAPLAN : RIGHTS.EDIT_MEDIAPLAN_ACCOUNT, false);
+				bool editable = component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.ACC_MP_EDIT_OWN_MP : RIGHTS.ACC_MP_EDIT_OTHER_MP, false);
 				if (!editable)
 				{
 					return;
@@ -580,7 +580,7 @@ namespace MediaPlanner
 					oldValues.AppendFormat("Status={0}",
 						mediaPlan.Status);
 					component.DataAccessor.DeleteMediaPlan(mediaPlan);
-					WriteLog(oldValues.ToString(), Actions.DeleteMediaPlan);
+					WriteLog(oldValues.ToString(), Actions.DeleteMediaplan);
 					component.GetMediaGrid(mediaPlan.Network).EliminateMediaPlanPhonograms(mediaPlan);
 
 					// The row is removed at once, and then the whole grid is rebuilt from the
@@ -604,7 +604,7 @@ namespace MediaPlanner
 
 		private void addPaymentBtn_Click(object sender, EventArgs e)
 		{
-			if (!component.CheckPermission(RIGHTS.EDIT_PAYMENT))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST))
 			{
 				return;
 			}
@@ -626,7 +626,7 @@ namespace MediaPlanner
 				return;
 			}
 			int id = GetSelectedPayment().Id;
-			if (!component.CheckPermission(RIGHTS.EDIT_PAYMENT))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST))
 			{
 				return;
 			}
@@ -643,7 +643,7 @@ namespace MediaPlanner
 
 		private void removePaymentBtn_Click(object sender, EventArgs e)
 		{
-			if (!this.component.CheckPermission(RIGHTS.EDIT_PAYMENT))
+			if (!this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST))
 			{
 				return;
 			}
@@ -814,14 +814,14 @@ namespace MediaPlanner
 			MediaPlan mediaPlan = GetSelectedMediaPlan();
 			if (mediaPlan == null)
 				return;
-			bool flag = component.CheckPermission(RIGHTS.UPDATE_MEDIAPLAN_OWNERS);
+			bool flag = component.CheckPermission(RIGHTS.ACC_MP_EDIT_MANAGER_LIST);
 			if (!flag)
 			{
 				return;
 			}
 			bool editable = component.CheckPermission(
 				mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ?
-				RIGHTS.EDIT_MEDIAPLAN : RIGHTS.EDIT_MEDIAPLAN_ACCOUNT, false);
+				RIGHTS.ACC_MP_EDIT_OWN_MP : RIGHTS.ACC_MP_EDIT_OTHER_MP, false);
 			// Without edit rights the owner editor is not shown, but the grid row below is still
 			// refreshed.
 			if (editable)

@@ -48,7 +48,7 @@ namespace MediaPlanner
             int layer1 = 0;
             // Plans at Sender status or later ask which version (layer) to copy; earlier statuses
             // always copy layer 0.
-            if (currentMediaPlan.Status >= MediaPlanStatus.Sender)
+            if (currentMediaPlan.Status >= MediaPlanStatus.Reserved)
             {
                 SelectVersion selectLayerForm = new SelectVersion();
                 if (DialogResult.Cancel == selectLayerForm.ShowDialog())
@@ -121,7 +121,7 @@ namespace MediaPlanner
                 sb.AppendFormat("@ Schedules={0}, ", scheduleIds);
                 sb.AppendFormat("@ Layer={0} ", layer1);
 
-                WriteLog(sb.ToString(), Actions.CopyMediaplan);
+                WriteLog(sb.ToString(), Actions.CopyMediaPlan);
 
                 UpdateMediaPlanGrid();
             }
@@ -222,7 +222,7 @@ namespace MediaPlanner
 
 		private void viewingGridsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (!component.CheckPermission(RIGHTS.VIEW_MP_SCHEDULE_GRID, false)) return;
+			if (!component.CheckPermission(RIGHTS.ACC_MP_GRID_MODE, false)) return;
 
 			// The schedule-grid picker defaults to tomorrow's date.
 			AdvertisingScheduleChangeForm changeForm = new AdvertisingScheduleChangeForm(this, null, null, DateTime.Now + TimeSpan.FromDays(1));
@@ -379,7 +379,7 @@ namespace MediaPlanner
 			        logMessage.AppendFormat("Contractor={0}({1}), ", mediaPlan.Covenantee.Id, mediaPlan.Covenantee.Name);
 			        logMessage.AppendFormat("Network={0}({1}), ", mediaPlan.Network.Id, mediaPlan.Network.Name);
 			        logMessage.AppendFormat("Schedules={0}", schedules);
-			        this.component.WriteLog(logMessage.ToString(), Actions.ExtractSchedule);
+			        this.component.WriteLog(logMessage.ToString(), Actions.ExtractScheduleFromMediaPlan);
 			        // Only the extracted plan's cache entry is cleared; the return skips the grid
 			        // refresh that follows the finally block.
 			        this.component.DataAccessor.ClearMediaPlanCache(mediaPlan.Id);
@@ -539,7 +539,7 @@ namespace MediaPlanner
                     // still holds its type from before the transform.
                     sb.AppendFormat("ToType={0}", (mediaPlan.PlanType == MediaPlanType.Local) ? MediaPlanType.MultiLocal.ToString() : MediaPlanType.Local.ToString());
 
-                    WriteLog(sb.ToString(), Actions.TransformMediaplan);
+                    WriteLog(sb.ToString(), Actions.TransformMediaPlan);
 
                     component.DataAccessor.ClearMediaPlanCache(mediaPlan.Id);
                 }
@@ -641,7 +641,7 @@ namespace MediaPlanner
 			        sb.AppendFormat("Network={0}({1}), ", mediaPlan.Network.Id, mediaPlan.Network.Name);
 			        sb.AppendFormat("Schedules={0}", String.Join(",", extractScheduleForm.CheckedSchedulesId.ToArray()));
 
-			        this.component.WriteLog(sb.ToString(), Actions.MediaplanSchedulesEdit);
+			        this.component.WriteLog(sb.ToString(), Actions.EditSchedulesInMediaplan);
 			        this.component.DataAccessor.ClearMediaPlanCache(mediaPlan.Id);
 		        }
 	        }

@@ -112,7 +112,7 @@ namespace MediaPlanner
         {
             if (string.IsNullOrEmpty(dbConnectionString))
             {
-                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, MediaPlanner.Properties.Resources.Str_EmptyDbConnection);
+                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, MediaPlanner.Properties.Resources.Str_EmptyDbConnection);
                 MessageBox.Show(MediaPlanner.Properties.Resources.Str_EmptyDbConnection, MediaPlanner.Properties.Resources.Str_Alert, 
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
@@ -142,7 +142,7 @@ namespace MediaPlanner
                 if (ComponentDbActualVersion > actualDbVersion)
                 {
                     string message = string.Format(MediaPlanner.Properties.Resources.Str_CheckMdbMpUpdate, actualDbVersion, this.ComponentDbActualVersion);
-                    callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, message);
+                    callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, message);
                     MessageBox.Show(message, MediaPlanner.Properties.Resources.Str_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                  }
@@ -220,7 +220,7 @@ namespace MediaPlanner
                 this.UserId = userId;
                 this.Enabled = userId > 0;
 
-                this.WriteLog(String.Format("@ Change logged user @ User={0}({1})", userId, userId > 0 ? Solrovan.Sys.Administration.CurrentUser.Login : ""), Actions.ChangeUser);                
+                this.WriteLog(String.Format("@ Change logged user @ User={0}({1})", userId, userId > 0 ? Solrovan.Sys.Administration.CurrentUser.Login : ""), Actions.ChangeLoggedUser);                
                 
                 result = true;
 
@@ -256,7 +256,7 @@ namespace MediaPlanner
         {
             if (Solrovan.Sys.Administration.CurrentUser == null)
             {
-                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, MediaPlanner.Properties.Resources.Str_NotUsers);
+                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, MediaPlanner.Properties.Resources.Str_NotUsers);
                 MessageBox.Show(MediaPlanner.Properties.Resources.Str_NotUsers, MediaPlanner.Properties.Resources.Str_Alert, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
@@ -354,7 +354,7 @@ namespace MediaPlanner
 
             //наступаю на грабли преждевременного уничтожения!
             //Да, к сожалению, в DataAccessor идет закрытие связи с БД, в связи с чем далее остающийся код может работать неадекватно
-            callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_INFORMATION, "Component destroyed");            
+            callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_OK, "Component destroyed");            
         }
 
         public IntPtr GetControlHandle()
@@ -400,7 +400,7 @@ namespace MediaPlanner
             {
                 _alertsQueue.Enqueue(message);
                 this.WriteLog(String.Format("@ Debug message @ {0}", message), Actions.DebugMessage);
-                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_WARNING, message);
+                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_WARN, message);
             }
             catch (Exception)
             {
@@ -452,7 +452,7 @@ namespace MediaPlanner
 
         private void SendException(string message, Exception exception)
         {
-            this.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, String.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace));
+            this.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, String.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace));
         }
 
         public MediaGrid GetMediaGrid(Network network)

@@ -565,7 +565,7 @@ namespace MediaPlanner
             log.AppendFormat("To={0}, ", form.MediaPlan.EndDate.ToString());
             log.AppendFormat("Status={0}", form.MediaPlan.Status);
 
-            WriteLog(log.ToString(), Actions.CloseMediaplan);
+            WriteLog(log.ToString(), Actions.CloseMediaPlan);
 
             //Обнуляем фонограммы т.е. с ними не будет дёргания процессора
             form.MediaPlan.ReloadPhonograms();
@@ -619,7 +619,7 @@ namespace MediaPlanner
             trailersGrid.Columns["CovenanteeColumn"].Visible = true;
 
             //Проставляем значения по умолчанию для фильтра статусов МП
-            ((DataGridViewTextBoxColumnEx)mediaplansGrid.Columns["mediaPlanStatusColumn"]).FilterType = FilterType.List;
+            ((DataGridViewTextBoxColumnEx)mediaplansGrid.Columns["mediaPlanStatusColumn"]).FilterType = FilterType.Multiple;
 
             reports = new Dictionary<ReportTypes, IReportParams>();
 

@@ -203,7 +203,7 @@ namespace MediaPlanner
 
         private void button1_Click(object sender, EventArgs e)
         {
-            if (!component.CheckPermission(RIGHTS.sRight_MediaPlanner_Accounts, false))
+            if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false))
             {
                 return;
             }

@@ -561,7 +561,7 @@ namespace MediaPlanner
             // covenanteeNameColumn
             // 
             this.covenanteeNameColumn.DataPropertyName = "name";
-            this.covenanteeNameColumn.FilterType = storm.controls.FilterType.String;
+            this.covenanteeNameColumn.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.covenanteeNameColumn, "covenanteeNameColumn");
             this.covenanteeNameColumn.Name = "covenanteeNameColumn";
             this.covenanteeNameColumn.ReadOnly = true;
@@ -579,7 +579,7 @@ namespace MediaPlanner
             // responsibleManagerColumn
             // 
             this.responsibleManagerColumn.DataPropertyName = "userFullName";
-            this.responsibleManagerColumn.FilterType = storm.controls.FilterType.Enum;
+            this.responsibleManagerColumn.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.responsibleManagerColumn, "responsibleManagerColumn");
             this.responsibleManagerColumn.Name = "responsibleManagerColumn";
             this.responsibleManagerColumn.ReadOnly = true;
@@ -588,7 +588,7 @@ namespace MediaPlanner
             // covenanteeContactsColumn
             // 
             this.covenanteeContactsColumn.DataPropertyName = "contacts";
-            this.covenanteeContactsColumn.FilterType = storm.controls.FilterType.String;
+            this.covenanteeContactsColumn.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.covenanteeContactsColumn, "covenanteeContactsColumn");
             this.covenanteeContactsColumn.Name = "covenanteeContactsColumn";
             this.covenanteeContactsColumn.ReadOnly = true;
@@ -597,7 +597,7 @@ namespace MediaPlanner
             // InsertionTime
             // 
             this.InsertionTime.DataPropertyName = "InsertionTime";
-            this.InsertionTime.FilterType = storm.controls.FilterType.Date;
+            this.InsertionTime.FilterType = storm.controls.FilterType.DateTime;
             resources.ApplyResources(this.InsertionTime, "InsertionTime");
             this.InsertionTime.Name = "InsertionTime";
             this.InsertionTime.ReadOnly = true;
@@ -607,7 +607,7 @@ namespace MediaPlanner
             // ModificationTime
             // 
             this.ModificationTime.DataPropertyName = "ModificationTime";
-            this.ModificationTime.FilterType = storm.controls.FilterType.Date;
+            this.ModificationTime.FilterType = storm.controls.FilterType.DateTime;
             resources.ApplyResources(this.ModificationTime, "ModificationTime");
             this.ModificationTime.Name = "ModificationTime";
             this.ModificationTime.ReadOnly = true;
@@ -617,7 +617,7 @@ namespace MediaPlanner
             // Organization1
             // 
             this.Organization1.DataPropertyName = "Organization1";
-            this.Organization1.FilterType = storm.controls.FilterType.String;
+            this.Organization1.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.Organization1, "Organization1");
             this.Organization1.Name = "Organization1";
             this.Organization1.ReadOnly = true;
@@ -626,7 +626,7 @@ namespace MediaPlanner
             // Organization2
             // 
             this.Organization2.DataPropertyName = "Organization2";
-            this.Organization2.FilterType = storm.controls.FilterType.String;
+            this.Organization2.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.Organization2, "Organization2");
             this.Organization2.Name = "Organization2";
             this.Organization2.ReadOnly = true;
@@ -635,7 +635,7 @@ namespace MediaPlanner
             // Organization3
             // 
             this.Organization3.DataPropertyName = "Organization3";
-            this.Organization3.FilterType = storm.controls.FilterType.String;
+            this.Organization3.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.Organization3, "Organization3");
             this.Organization3.Name = "Organization3";
             this.Organization3.ReadOnly = true;
@@ -796,7 +796,7 @@ namespace MediaPlanner
             // CovenanteeColumn
             // 
             this.CovenanteeColumn.DataPropertyName = "CovenanteeName";
-            this.CovenanteeColumn.FilterType = storm.controls.FilterType.String;
+            this.CovenanteeColumn.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.CovenanteeColumn, "CovenanteeColumn");
             this.CovenanteeColumn.Name = "CovenanteeColumn";
             this.CovenanteeColumn.ReadOnly = true;
@@ -812,7 +812,7 @@ namespace MediaPlanner
             // trailerNameColumn
             // 
             this.trailerNameColumn.DataPropertyName = "Text";
-            this.trailerNameColumn.FilterType = storm.controls.FilterType.String;
+            this.trailerNameColumn.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.trailerNameColumn, "trailerNameColumn");
             this.trailerNameColumn.Name = "trailerNameColumn";
             this.trailerNameColumn.ReadOnly = true;
@@ -872,7 +872,7 @@ namespace MediaPlanner
             // MediaPlanName
             // 
             this.MediaPlanName.DataPropertyName = "MediaPlanName";
-            this.MediaPlanName.FilterType = storm.controls.FilterType.String;
+            this.MediaPlanName.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.MediaPlanName, "MediaPlanName");
             this.MediaPlanName.Name = "MediaPlanName";
             this.MediaPlanName.ReadOnly = true;
@@ -1267,7 +1267,7 @@ namespace MediaPlanner
             // paymentIdColumn
             // 
             this.paymentIdColumn.DataPropertyName = "id";
-            this.paymentIdColumn.FilterType = storm.controls.FilterType.SimpleValue;
+            this.paymentIdColumn.FilterType = storm.controls.FilterType.Single;
             resources.ApplyResources(this.paymentIdColumn, "paymentIdColumn");
             this.paymentIdColumn.Name = "paymentIdColumn";
             this.paymentIdColumn.ReadOnly = true;
@@ -1276,7 +1276,7 @@ namespace MediaPlanner
             // accountNumber
             // 
             this.accountNumber.DataPropertyName = "account_number";
-            this.accountNumber.FilterType = storm.controls.FilterType.SimpleValue;
+            this.accountNumber.FilterType = storm.controls.FilterType.Single;
             resources.ApplyResources(this.accountNumber, "accountNumber");
             this.accountNumber.Name = "accountNumber";
             this.accountNumber.ReadOnly = true;
@@ -1285,7 +1285,7 @@ namespace MediaPlanner
             // payment_date
             // 
             this.payment_date.DataPropertyName = "payment_date";
-            this.payment_date.FilterType = storm.controls.FilterType.SimpleValue;
+            this.payment_date.FilterType = storm.controls.FilterType.Single;
             resources.ApplyResources(this.payment_date, "payment_date");
             this.payment_date.Name = "payment_date";
             this.payment_date.ReadOnly = true;
@@ -1296,7 +1296,7 @@ namespace MediaPlanner
             this.price.DataPropertyName = "price";
             dataGridViewCellStyle3.Format = "N2";
             this.price.DefaultCellStyle = dataGridViewCellStyle3;
-            this.price.FilterType = storm.controls.FilterType.SimpleValue;
+            this.price.FilterType = storm.controls.FilterType.Single;
             resources.ApplyResources(this.price, "price");
             this.price.Name = "price";
             this.price.ReadOnly = true;
@@ -1305,7 +1305,7 @@ namespace MediaPlanner
             // order_number
             // 
             this.order_number.DataPropertyName = "order_number";
-            this.order_number.FilterType = storm.controls.FilterType.SimpleValue;
+            this.order_number.FilterType = storm.controls.FilterType.Single;
             resources.ApplyResources(this.order_number, "order_number");
             this.order_number.Name = "order_number";
             this.order_number.ReadOnly = true;
@@ -1667,7 +1667,7 @@ namespace MediaPlanner
             // mediaplanNameColumn
             // 
             this.mediaplanNameColumn.DataPropertyName = "name";
-            this.mediaplanNameColumn.FilterType = storm.controls.FilterType.String;
+            this.mediaplanNameColumn.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.mediaplanNameColumn, "mediaplanNameColumn");
             this.mediaplanNameColumn.Name = "mediaplanNameColumn";
             this.mediaplanNameColumn.ReadOnly = true;
@@ -1676,7 +1676,7 @@ namespace MediaPlanner
             // nameDetailedColumn
             // 
             this.nameDetailedColumn.DataPropertyName = "name_detailed";
-            this.nameDetailedColumn.FilterType = storm.controls.FilterType.String;
+            this.nameDetailedColumn.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.nameDetailedColumn, "nameDetailedColumn");
             this.nameDetailedColumn.Name = "nameDetailedColumn";
             this.nameDetailedColumn.ReadOnly = true;
@@ -1685,7 +1685,7 @@ namespace MediaPlanner
             // dateBeginColumn
             // 
             this.dateBeginColumn.DataPropertyName = "begin_date";
-            this.dateBeginColumn.FilterType = storm.controls.FilterType.Date;
+            this.dateBeginColumn.FilterType = storm.controls.FilterType.DateTime;
             resources.ApplyResources(this.dateBeginColumn, "dateBeginColumn");
             this.dateBeginColumn.Name = "dateBeginColumn";
             this.dateBeginColumn.ReadOnly = true;
@@ -1694,7 +1694,7 @@ namespace MediaPlanner
             // dateEndColumn
             // 
             this.dateEndColumn.DataPropertyName = "end_date";
-            this.dateEndColumn.FilterType = storm.controls.FilterType.Date;
+            this.dateEndColumn.FilterType = storm.controls.FilterType.DateTime;
             resources.ApplyResources(this.dateEndColumn, "dateEndColumn");
             this.dateEndColumn.Name = "dateEndColumn";
             this.dateEndColumn.ReadOnly = true;
@@ -1703,7 +1703,7 @@ namespace MediaPlanner
             // dateCreationColumn
             // 
             this.dateCreationColumn.DataPropertyName = "creation_date";
-            this.dateCreationColumn.FilterType = storm.controls.FilterType.Date;
+            this.dateCreationColumn.FilterType = storm.controls.FilterType.DateTime;
             resources.ApplyResources(this.dateCreationColumn, "dateCreationColumn");
             this.dateCreationColumn.Name = "dateCreationColumn";
             this.dateCreationColumn.ReadOnly = true;
@@ -1713,7 +1713,7 @@ namespace MediaPlanner
             // dateModificationColumn
             // 
             this.dateModificationColumn.DataPropertyName = "modify_date";
-            this.dateModificationColumn.FilterType = storm.controls.FilterType.Date;
+            this.dateModificationColumn.FilterType = storm.controls.FilterType.DateTime;
             resources.ApplyResources(this.dateModificationColumn, "dateModificationColumn");
             this.dateModificationColumn.Name = "dateModificationColumn";
             this.dateModificationColumn.ReadOnly = true;
@@ -1722,7 +1722,7 @@ namespace MediaPlanner
             // mediaPlanFrequencyColumn
             // 
             this.mediaPlanFrequencyColumn.DataPropertyName = "sheduleName";
-            this.mediaPlanFrequencyColumn.FilterType = storm.controls.FilterType.Enum;
+            this.mediaPlanFrequencyColumn.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.mediaPlanFrequencyColumn, "mediaPlanFrequencyColumn");
             this.mediaPlanFrequencyColumn.Name = "mediaPlanFrequencyColumn";
             this.mediaPlanFrequencyColumn.ReadOnly = true;
@@ -1731,7 +1731,7 @@ namespace MediaPlanner
             // Schedules
             // 
             this.Schedules.DataPropertyName = "schedules_text_list";
-            this.Schedules.FilterType = storm.controls.FilterType.String;
+            this.Schedules.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.Schedules, "Schedules");
             this.Schedules.Name = "Schedules";
             this.Schedules.ReadOnly = true;
@@ -1741,7 +1741,7 @@ namespace MediaPlanner
             // mediaPlanStatusColumn
             // 
             this.mediaPlanStatusColumn.DataPropertyName = "status";
-            this.mediaPlanStatusColumn.FilterType = storm.controls.FilterType.Enum;
+            this.mediaPlanStatusColumn.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.mediaPlanStatusColumn, "mediaPlanStatusColumn");
             this.mediaPlanStatusColumn.Name = "mediaPlanStatusColumn";
             this.mediaPlanStatusColumn.ReadOnly = true;
@@ -1752,7 +1752,7 @@ namespace MediaPlanner
             this.mediaPlanCostColumn.DataPropertyName = "cost";
             dataGridViewCellStyle4.Format = "N2";
             this.mediaPlanCostColumn.DefaultCellStyle = dataGridViewCellStyle4;
-            this.mediaPlanCostColumn.FilterType = storm.controls.FilterType.Currency;
+            this.mediaPlanCostColumn.FilterType = storm.controls.FilterType.Range;
             resources.ApplyResources(this.mediaPlanCostColumn, "mediaPlanCostColumn");
             this.mediaPlanCostColumn.Name = "mediaPlanCostColumn";
             this.mediaPlanCostColumn.ReadOnly = true;
@@ -1763,7 +1763,7 @@ namespace MediaPlanner
             this.ReleasedCost.DataPropertyName = "releasedCost";
             dataGridViewCellStyle5.Format = "N2";
             this.ReleasedCost.DefaultCellStyle = dataGridViewCellStyle5;
-            this.ReleasedCost.FilterType = storm.controls.FilterType.Currency;
+            this.ReleasedCost.FilterType = storm.controls.FilterType.Range;
             resources.ApplyResources(this.ReleasedCost, "ReleasedCost");
             this.ReleasedCost.Name = "ReleasedCost";
             this.ReleasedCost.ReadOnly = true;
@@ -1790,7 +1790,7 @@ namespace MediaPlanner
             // PaymentWay
             // 
             this.PaymentWay.DataPropertyName = "payment_way";
-            this.PaymentWay.FilterType = storm.controls.FilterType.Enum;
+            this.PaymentWay.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.PaymentWay, "PaymentWay");
             this.PaymentWay.Name = "PaymentWay";
             this.PaymentWay.ReadOnly = true;
@@ -1809,7 +1809,7 @@ namespace MediaPlanner
             this.Balance.DataPropertyName = "balance";
             dataGridViewCellStyle7.Format = "N2";
             this.Balance.DefaultCellStyle = dataGridViewCellStyle7;
-            this.Balance.FilterType = storm.controls.FilterType.Currency;
+            this.Balance.FilterType = storm.controls.FilterType.Range;
             resources.ApplyResources(this.Balance, "Balance");
             this.Balance.Name = "Balance";
             this.Balance.ReadOnly = true;
@@ -1818,7 +1818,7 @@ namespace MediaPlanner
             // User
             // 
             this.User.DataPropertyName = "userName";
-            this.User.FilterType = storm.controls.FilterType.Enum;
+            this.User.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.User, "User");
             this.User.Name = "User";
             this.User.ReadOnly = true;
@@ -1827,7 +1827,7 @@ namespace MediaPlanner
             // MediaplanType
             // 
             this.MediaplanType.DataPropertyName = "type";
-            this.MediaplanType.FilterType = storm.controls.FilterType.Enum;
+            this.MediaplanType.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.MediaplanType, "MediaplanType");
             this.MediaplanType.Name = "MediaplanType";
             this.MediaplanType.ReadOnly = true;
@@ -1855,7 +1855,7 @@ namespace MediaPlanner
             // TariffScale
             // 
             this.TariffScale.DataPropertyName = "tariff_scale_text_list";
-            this.TariffScale.FilterType = storm.controls.FilterType.String;
+            this.TariffScale.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.TariffScale, "TariffScale");
             this.TariffScale.Name = "TariffScale";
             this.TariffScale.ReadOnly = true;

@@ -13,7 +13,6 @@ using NetHelpers;
 using storm.controls;
 using storm.controls.planningGrid;
 
-using CallBacksTable = D23API.Broadcasts.Advertising.CallBacksTable;
 
 namespace MediaPlanner
 {

@@ -274,7 +274,7 @@ namespace MediaPlanner {
 
             // Without the bill edit right, CheckPermission decides what the user sees and the
             // method stops.
-            if (!component.CheckPermission(RIGHTS.MPE_ACCOUNT_EDIT, false)) {
+            if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false)) {
                 return;
             }
 
@@ -308,7 +308,7 @@ namespace MediaPlanner {
                         sb.AppendFormat("Date={0}", acc.Date);
                     }
 
-                    component.WriteLog(sb.ToString(), Utilities.Actions.MediaPlanDelete);
+                    component.WriteLog(sb.ToString(), Utilities.Actions.DeleteMediaplan);
                 }
 
                 // The selected row is removed at once, then the grids are reloaded from the data
@@ -330,7 +330,7 @@ namespace MediaPlanner {
             if (acc == null) {
                 return;
             }
-            if (!component.CheckPermission(RIGHTS.MPE_ACCOUNT_EDIT, false)) {
+            if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false)) {
                 return;
             }
             using (HourGlassCursor HourGlass_cc = new HourGlassCursor()) {
@@ -359,7 +359,7 @@ namespace MediaPlanner {
                     return;
                 }
 
-                if (!component.CheckPermission(RIGHTS.MPE_ACCOUNT_EDIT, false)) {
+                if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false)) {
                     return;
                 }
                 using (var billForm = new BillForm(component, plan, this)) {
@@ -423,7 +423,7 @@ namespace MediaPlanner {
             // Users without MPE_MEDIAPLAN_OTHERS see only payments whose media plan they own. This
             // runs on the fetched table before it is bound, so the grid never shows the hidden
             // rows.
-            if (!component.CheckPermission(RIGHTS.MPE_MEDIAPLAN_OTHERS, true)) {
+            if (!component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_MP, true)) {
                 FilterPaymentsAccountsByUser(dt, "mediaplan_id");
             }
 
@@ -501,7 +501,7 @@ namespace MediaPlanner {
             if (!this.accountsFilter) {
                 accountsTable = component.DataAccessor.CreateAccountsTableView();
                 // The same ownership rule as for payments is applied to the unfiltered bill list.
-                if (!component.CheckPermission(RIGHTS.MPE_MEDIAPLAN_OTHERS, true)) {
+                if (!component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_MP, true)) {
                     FilterPaymentsAccountsByUser(accountsTable, "mediaplan_id");
                 }
             } else {

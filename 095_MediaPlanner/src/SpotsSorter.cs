@@ -104,7 +104,7 @@ namespace MediaPlanner
 
                 if (posAttr == null) 
                 {
-                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("PositionAttribute is null for schedule:{0} and position:{1}", phCmprRef.Value.CurrentSchedule.Id, phCmprRef.Id), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("PositionAttribute is null for schedule:{0} and position:{1}", phCmprRef.Value.CurrentSchedule.Id, phCmprRef.Id), EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
 
@@ -141,7 +141,7 @@ namespace MediaPlanner
                 var attr = phCmprRef[schedule.Id];
                 if (attr == null)
                 {
-                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("PositionAttribute is null for schedule:{0} and position:{1}", phCmprRef.Value.CurrentSchedule.Id, phCmprRef.Id), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("PositionAttribute is null for schedule:{0} and position:{1}", phCmprRef.Value.CurrentSchedule.Id, phCmprRef.Id), EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
 
@@ -182,7 +182,7 @@ namespace MediaPlanner
                 }
                 catch(Exception)
                 {
-                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("SortSpots. PositionAttribute is null for schedule:{0} and position:{1} || position:{2}", schedule.Id, itemLeft.Id, itemRight.Id), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("SortSpots. PositionAttribute is null for schedule:{0} and position:{1} || position:{2}", schedule.Id, itemLeft.Id, itemRight.Id), EVT_LOG_TYPE.DL_ERROR);
                     return 0;
                 }
             });
@@ -209,7 +209,7 @@ namespace MediaPlanner
 
                 if (attr == null)
                 {
-                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("PositionAttribute is null for schedule:{0} and position:{1}", phCmprRef.Value.CurrentSchedule.Id, phCmprRef.Id), EVT_LOG_TYPE.ERROR);
+                    DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", string.Format("PositionAttribute is null for schedule:{0} and position:{1}", phCmprRef.Value.CurrentSchedule.Id, phCmprRef.Id), EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
 

@@ -480,7 +480,7 @@ namespace MediaPlanner.DataAccess
                         // The last argument is 0 for spots without a plan and for plans before
                         // Ended, and 1 for ended plans. A spot without a plan is counted under
                         // media plan id 0.
-                        p.SpotsCount = GetSpotsCount(planMediaPlanId, (int)p.PlanNumber, p.MediaPlan != null ? (p.MediaPlan.Status < MediaPlanStatus.Ended ? 0 : 1) : 0);
+                        p.SpotsCount = GetSpotsCount(planMediaPlanId, (int)p.PlanNumber, p.MediaPlan != null ? (p.MediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1) : 0);
                         p.SubstSpots = this.GetReplacementSpots(p);
                         if (!row.IsNull("broadcast_id")) {
 	                        int broadcast_id = (int)row["broadcast_id"];

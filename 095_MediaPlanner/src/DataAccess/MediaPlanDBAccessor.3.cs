@@ -495,7 +495,7 @@ namespace MediaPlanner.DataAccess
             {
                 if (dbConnection == null)
                 {
-                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t create connection", Solrovan.Sys.EVT_LOG_TYPE.ERR);
+                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t create connection", Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
                 dbConnection.Open();
@@ -517,7 +517,7 @@ namespace MediaPlanner.DataAccess
         {
             if (dbConnection == null)
             {
-                Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t close connection", Solrovan.Sys.EVT_LOG_TYPE.ERR);
+                Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t close connection", Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -573,7 +573,7 @@ namespace MediaPlanner.DataAccess
                 if (item.Value != null &&
                     item.Value.MediaPlan != null)
                 {
-                    if (item.Value.MediaPlan.PlanType == MediaPlanType.Schedule)
+                    if (item.Value.MediaPlan.PlanType == MediaPlanType.Local)
                     {
                         if (item.Value.MediaPlan.Schedule != null &&
                             item.Value.MediaPlan.Schedule.Id != schedule)
@@ -582,7 +582,7 @@ namespace MediaPlanner.DataAccess
                                 "MEDIA_PLANNER", "MSG",
                                 string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data",
                                               item.Value.MediaPlan.Name, schedule),
-                                Solrovan.Sys.EVT_LOG_TYPE.WARN);
+                                Solrovan.Sys.EVT_LOG_TYPE.DL_WARN);
                             continue;
                         }
                     }
@@ -593,7 +593,7 @@ namespace MediaPlanner.DataAccess
                             "MEDIA_PLANNER", "MSG",
                             string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data",
                                           item.Value.MediaPlan.Name, schedule),
-                            Solrovan.Sys.EVT_LOG_TYPE.WARN);
+                            Solrovan.Sys.EVT_LOG_TYPE.DL_WARN);
                         continue;
                     }
                 }

@@ -83,8 +83,8 @@ namespace MediaPlanner.DataAccess
                 app.ExternalReportProcessor = (string)row["external_processor_name"];
             int procType = (int)row["processor_type"];
             // A processor_type value that is not defined in ReportProcessorType is read as
-            // Standart instead of being cast to an undefined enum value.
-            app.ProcessorType = Enum.IsDefined(typeof(ReportProcessorType), procType) ? (ReportProcessorType)procType : ReportProcessorType.Standart;
+            // Xslt instead of being cast to an undefined enum value.
+            app.ProcessorType = Enum.IsDefined(typeof(ReportProcessorType), procType) ? (ReportProcessorType)procType : ReportProcessorType.Xslt;
             if (string.IsNullOrEmpty(template.Name))
                 template.Name = !row.IsNull("name") ? (string)row["name"] : "CustomReport";
             template.ReportApplications.Add(app);

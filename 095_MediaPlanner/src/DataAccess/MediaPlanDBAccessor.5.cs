@@ -126,7 +126,7 @@ namespace MediaPlanner.DataAccess
                     // current root path before the permission check, so the right is checked
                     // against the real path.
                     string path = scheds.Path.Replace("{ROOT}", Solrovan.Sys.Configuration.GetCurrentRootPath());
-                    return !Solrovan.Sys.Administration.CheckPermission(RIGHTS.RIGHT_READ, path, "Schedule");
+                    return !Solrovan.Sys.Administration.CheckPermission(RIGHTS.ACC_RESOURCE_ACCESS, path, "Schedule");
                 });
             }
             return schedules;
@@ -178,7 +178,7 @@ namespace MediaPlanner.DataAccess
         private List<Network> CheckAvailableNetworks(List<Network> networks)
         {
             // Network permissions are keyed by the numeric id as a string, not by a path.
-            networks.RemoveAll(network => !Solrovan.Sys.Administration.CheckPermission(RIGHTS.RIGHT_READ, network.Id.ToString(), "Network"));
+            networks.RemoveAll(network => !Solrovan.Sys.Administration.CheckPermission(RIGHTS.ACC_RESOURCE_ACCESS, network.Id.ToString(), "Network"));
             return networks;
         }
         #endregion

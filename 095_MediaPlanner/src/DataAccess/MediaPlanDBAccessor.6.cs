@@ -259,8 +259,8 @@ namespace MediaPlanner.DataAccess
                 return new Dictionary<int, int>();
             }
 
-            var simpleMediaplanSpots = GetSpotsCount(mediaplansId, MediaPlanType.Simple);
-            var complexMediaplanSpots = GetSpotsCount(mediaplansId, MediaPlanType.Complex);
+            var simpleMediaplanSpots = GetSpotsCount(mediaplansId, 0);
+            var complexMediaplanSpots = GetSpotsCount(mediaplansId, 1);
             // Complex counts win on duplicate ids, because ConcatDicts only adds keys that dst
             // lacks. The merged dictionary is the complex one, which is changed in place.
             ConcatDicts(complexMediaplanSpots, simpleMediaplanSpots);
@@ -311,7 +311,7 @@ namespace MediaPlanner.DataAccess
             parameters["end_date"] = endDate.Date;
             // Statuses are compared as a numeric range from Actual to Closed inclusive, so this
             // relies on the numeric order of the MediaPlanStatus values.
-            parameters["begin_status"] = (int)MediaPlanner.ObjectModel.MediaPlanStatus.Actual;
+            parameters["begin_status"] = (int)MediaPlanner.ObjectModel.MediaPlanStatus.None;
             parameters["end_status"] = (int)MediaPlanner.ObjectModel.MediaPlanStatus.Closed;
 
             var result = Select(where, parameters);

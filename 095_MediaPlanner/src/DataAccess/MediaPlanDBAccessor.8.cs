@@ -181,7 +181,7 @@ namespace MediaPlanner.DataAccess {
             
             // Only a local plan has its schedule switched. For other plan types the schedule
             // blocks of the batch stay off even when the schedule differs.
-            if (mediaPlan.PlanType == MediaPlanType.LocalMediaPlan && schedule.Id != mediaPlan.Schedule.Id) {
+            if (mediaPlan.PlanType == MediaPlanType.Local && schedule.Id != mediaPlan.Schedule.Id) {
                 parms["change_schedule"] = 1;
                 mediaPlan.Schedule = schedule;
             }

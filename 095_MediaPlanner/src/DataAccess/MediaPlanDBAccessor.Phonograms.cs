@@ -85,7 +85,7 @@ namespace MediaPlanner.DataAccess
                     // The status flag is 0 before FORSTAT and 1 from FORSTAT on. A spot with no
                     // media plan passes plan id 0 and flag 0.
                     phonogram.SpotsCount = GetSpotsCount((phonogram.MediaPlan != null ? phonogram.MediaPlan.Id : 0), phonogram.PlanNumber, 
-                        phonogram.MediaPlan != null ? (phonogram.MediaPlan.Status < MediaPlanStatus.FORSTAT ? 0 : 1) : 0);
+                        phonogram.MediaPlan != null ? (phonogram.MediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1) : 0);
 
                     phonogram.SubstSpots = GetReplacementSpots(phonogram);
 
@@ -595,7 +595,7 @@ namespace MediaPlanner.DataAccess
 			return Convert.ToInt32(SelectScalar(query, param)) > 0;
 		}
 
-        public List<PhonogramAttribute> GetAttributes(Solrovan.MediaType attr_type = Solrovan.MediaType.TYPE_RADIO)
+        public List<PhonogramAttribute> GetAttributes(Solrovan.MediaType attr_type = Solrovan.MediaType.MT_COMMERCIALS)
         {
             // The default filter returns only radio attributes.
             var sql = "SELECT id, name, type FROM attribs WHERE type=" + (int)attr_type;

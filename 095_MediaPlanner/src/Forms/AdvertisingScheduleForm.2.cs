@@ -128,7 +128,7 @@ namespace MediaPlanner.Forms
 				sb.AppendFormat("@ Network={0}({1}), ", AdvertisingNetwork.Id, AdvertisingNetwork.Name);
 				sb.AppendFormat("Schedule={0}({1}), ", AdvertisingSchedule.Id, AdvertisingSchedule.Name);
 				sb.AppendFormat("Date={0}", currentDate.ToShortDateString());
-				CurrentComponent.WriteLog(sb.ToString(), MediaPlanner.Utilities.Actions.CloseAdvertisingSchedule);
+				CurrentComponent.WriteLog(sb.ToString(), MediaPlanner.Utilities.Actions.CloseAdvertising);
 
 			}
 			catch(Exception ex)
@@ -175,7 +175,7 @@ namespace MediaPlanner.Forms
             excepted.Add(MediaPlanner.Utilities.ShortCutType.RestorePosition);
 
             // Users without the move-spots right get no MoveUp or MoveDown items.
-            if (!CurrentComponent.CheckPermission(Solrovan.Sys.RIGHTS.MediaPlanner_MoveSpots, true))
+            if (!CurrentComponent.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GRID_MODE, true))
             {
                 excepted.Add(MediaPlanner.Utilities.ShortCutType.MoveUp);
                 excepted.Add(MediaPlanner.Utilities.ShortCutType.MoveDown);
@@ -275,7 +275,7 @@ namespace MediaPlanner.Forms
             excepted.Add(MediaPlanner.Utilities.ShortCutType.VisibleSpots);
             excepted.Add(MediaPlanner.Utilities.ShortCutType.NoVisibleSpots);
 
-            if (!CurrentComponent.CheckPermission(Solrovan.Sys.RIGHTS.MediaPlanner_MoveSpots, true))
+            if (!CurrentComponent.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GRID_MODE, true))
             {
                 excepted.Add(MediaPlanner.Utilities.ShortCutType.MoveUp);
                 excepted.Add(MediaPlanner.Utilities.ShortCutType.MoveDown);

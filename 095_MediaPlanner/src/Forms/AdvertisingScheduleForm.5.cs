@@ -20,7 +20,6 @@ using SourceGrid;
 using SourceGrid.Cells;
 using storm.controls.planningGrid;
 using System.Runtime.InteropServices;
-using ExternalStatus = storm.controls.ExternalStatus;
 using ExternalStatusFilter = storm.controls.ExternalStatusFilter;
 
 namespace MediaPlanner.Forms
@@ -661,7 +660,7 @@ namespace MediaPlanner.Forms
                 logBuilder.AppendFormat("@ Network={0}({1}), ", AdvertisingNetwork.Id, AdvertisingNetwork.Name);
                 logBuilder.AppendFormat("Schedule={0}({1}), ", AdvertisingSchedule.Id, AdvertisingSchedule.Name);
                 logBuilder.AppendFormat("Date={0}", currentDate.ToShortDateString());
-                CurrentComponent.WriteLog(logBuilder.ToString(), Actions.Edit);
+                CurrentComponent.WriteLog(logBuilder.ToString(), Actions.SaveAdvertising);
             }
             catch (Exception Ex)
             {

@@ -454,7 +454,7 @@ namespace MediaPlanner.Forms
             mpComponent.CreateShortcutEvent(id, ShortCutType.DepthTwoWeeks, CallEvent);
             // The two period depth shortcuts are registered only for users with order-management
             // rights.
-            if (mpComponent.CheckPermission(RIGHTS.ORDER_MANAGEMENT, true))
+            if (mpComponent.CheckPermission(RIGHTS.ACC_MP_GRID_MODE, true))
             {
                 mpComponent.CreateShortcutEvent(id, ShortCutType.DepthMediaplanPeriod, CallEvent);
                 mpComponent.CreateShortcutEvent(id, ShortCutType.DepthCampaignPeriod, CallEvent);

@@ -11,7 +11,6 @@ using SourceGrid.Cells;
 using storm.controls.planningGrid;
 using SourceGrid.Cells.Controllers;
 using Wintellect.PowerCollections;
-using WindowInfo = storm.controls.planningGrid.WindowInfo;
 
 namespace MediaPlanner.Forms
 {
@@ -394,19 +393,19 @@ namespace MediaPlanner.Forms
             // grid view keeps its previous mode.
             if (BlockOccupationBtn.Checked)
             {
-                this.advertisingGridView.BlockOccupationType = BlockOccupationType.BlockOccupationWithoutFillType;
+                this.advertisingGridView.BlockOccupationType = BlockOccupationType.Trailers;
                 return;
             }
 
             if (BlockFreeSecondsOccupationBtn.Checked)
             {
-                this.advertisingGridView.BlockOccupationType = BlockOccupationType.FreeSecondsOccupationType;
+                this.advertisingGridView.BlockOccupationType = BlockOccupationType.FreeSeconds;
                 return;
             }
 
             if (BlockFillSecondsOccupationBtn.Checked)
             {
-                this.advertisingGridView.BlockOccupationType = BlockOccupationType.FillSecondsOccupationType;
+                this.advertisingGridView.BlockOccupationType = BlockOccupationType.OccupiedSeconds;
                 return;
             }
         }
@@ -608,7 +607,7 @@ namespace MediaPlanner.Forms
 
                         // Adding by double click works only for GroupLocal plans; other plan types
                         // are ignored here.
-                        if(mp.PlanType != MediaPlanType.GroupLocal)
+                        if(mp.PlanType != MediaPlanType.Local)
                             break;
 
                         if (grid == VerticalGrid && CanSpotAddToVerticalGrid())

@@ -554,7 +554,7 @@ namespace MediaPlanner.Forms
             writeString.AppendFormat(@"Network={0}({1}), ", mediaPlanSelected.Network.Id, mediaPlanSelected.Network.Name);
             writeString.AppendFormat(@"Schedules={0}", sExtractedSchedules);
 
-            CurrentComponent.WriteLog(writeString.ToString(), Actions.ExtractSchedule);
+            CurrentComponent.WriteLog(writeString.ToString(), Actions.ExtractScheduleFromMediaPlan);
             // The cached plan data is dropped so the rebuild reloads the plan after extraction.
             CurrentComponent.DataAccessor.ClearMediaPlanCache(mediaPlanSelected.Id);
             RebuildFormAndUpdateData(currentDate);

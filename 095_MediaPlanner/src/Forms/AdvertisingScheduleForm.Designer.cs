@@ -882,7 +882,7 @@ namespace MediaPlanner.Forms
             // mediaplanNameColumn2
             // 
             this.mediaplanNameColumn2.DataPropertyName = "name";
-            this.mediaplanNameColumn2.FilterType = storm.controls.FilterType.TextFilter;
+            this.mediaplanNameColumn2.FilterType = storm.controls.FilterType.RegularString;
             resources.ApplyResources(this.mediaplanNameColumn2, "mediaplanNameColumn2");
             this.mediaplanNameColumn2.Name = "mediaplanNameColumn2";
             this.mediaplanNameColumn2.ReadOnly = true;
@@ -891,7 +891,7 @@ namespace MediaPlanner.Forms
             // mediaPlanStatusColumn
             // 
             this.mediaPlanStatusColumn.DataPropertyName = "status";
-            this.mediaPlanStatusColumn.FilterType = storm.controls.FilterType.MenuFilter;
+            this.mediaPlanStatusColumn.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.mediaPlanStatusColumn, "mediaPlanStatusColumn");
             this.mediaPlanStatusColumn.Name = "mediaPlanStatusColumn";
             this.mediaPlanStatusColumn.ReadOnly = true;
@@ -927,7 +927,7 @@ namespace MediaPlanner.Forms
             this.Balance.DataPropertyName = "balance";
             dataGridViewCellStyle1.Format = "N2";
             this.Balance.DefaultCellStyle = dataGridViewCellStyle1;
-            this.Balance.FilterType = storm.controls.FilterType.DecimalFilter;
+            this.Balance.FilterType = storm.controls.FilterType.Range;
             resources.ApplyResources(this.Balance, "Balance");
             this.Balance.Name = "Balance";
             this.Balance.ReadOnly = true;
@@ -936,7 +936,7 @@ namespace MediaPlanner.Forms
             // User
             // 
             this.User.DataPropertyName = "userName";
-            this.User.FilterType = storm.controls.FilterType.MenuFilter;
+            this.User.FilterType = storm.controls.FilterType.Multiple;
             resources.ApplyResources(this.User, "User");
             this.User.Name = "User";
             this.User.ReadOnly = true;

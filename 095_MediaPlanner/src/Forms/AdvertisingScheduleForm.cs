@@ -463,7 +463,7 @@ namespace MediaPlanner.Forms
             log.AppendFormat("@ Network={0}({1}), ", AdvertisingNetwork.Id, AdvertisingNetwork.Name);
             log.AppendFormat("Schedule={0}({1}), ", AdvertisingSchedule.Id, AdvertisingSchedule.Name);
             log.AppendFormat("Date={0}", currentDate.ToShortDateString());
-            CurrentComponent.WriteLog(log.ToString(), Actions.OpenAdvertisingSchedule);
+            CurrentComponent.WriteLog(log.ToString(), Actions.OpenAdvertising);
         }
 
         private void colorComboBoxConflicts_OnValueChanged(object sender, EventArgs e)

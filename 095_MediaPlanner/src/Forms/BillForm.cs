@@ -68,7 +68,7 @@ namespace MediaPlanner.Forms
 				// The end date gets one extra day, so the last day of the plan is counted. A plan
 				// from 1 to 10 March is counted over the range 1 March to 11 March. The last
 				// argument is true once the plan status is OnCoordination or later.
-				account.SpotsCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatusEnum.OnCoordination ? false : true);
+				account.SpotsCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? false : true);
 				addPaymentBtn.Enabled = false;
 				changePaymentBtn.Enabled = false;
 				removePaymentBtn.Enabled = false;
@@ -79,7 +79,7 @@ namespace MediaPlanner.Forms
 			List<Covenantee> covenantees = component.DataAccessor.GetCovenantees();
 			// Users without ACCOUNT_VIEW_ALL_ROW see only the clients whose responsible manager
 			// they are.
-			if (!component.CheckPermission(RIGHTS.ACCOUNT_VIEW_ALL_ROW, true))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_COVENANTEE, true))
 				covenantees = covenantees.Where(c => c.ResponsibleManager.Id == component.LogginUserId).ToList();
 			covenanteeComboBox.DataSource = covenantees;
 			covenanteeComboBox.DisplayMember = "Name";
@@ -311,7 +311,7 @@ namespace MediaPlanner.Forms
 
 			List<MediaPlan> mediaPlans = component.DataAccessor.GetMediaPlans(contractor);
 			// Users without PROJECT_VIEW_ALL see only the plans they own.
-			if (!component.CheckPermission(RIGHTS.PROJECT_VIEW_ALL, true))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_MP, true))
 				mediaPlans = mediaPlans.Where(c => c.ContainsOwner(component.LogginUserId)).ToList();
 			mediaPlanComboBox.Items.Clear();
 			mediaPlanComboBox.Text = "";
@@ -390,7 +390,7 @@ namespace MediaPlanner.Forms
 				}
 				logString.Append(newMpsString);
 
-				component.WriteLog(logString.ToString(), Actions.ACC_CREATE);
+				component.WriteLog(logString.ToString(), Actions.CreateBill);
 			}
 			else
 			{
@@ -398,7 +398,7 @@ namespace MediaPlanner.Forms
 				updatelogString.AppendFormat("@ Update bill @ Name={0}, ", number);
 				logString.Append(updatelogString);
 
-				component.WriteLog(logString.ToString(), Actions.ACC_UPDATE);
+				component.WriteLog(logString.ToString(), Actions.ChangeBill);
 
 				//========================
 				// Запись изменений в лог
@@ -406,19 +406,19 @@ namespace MediaPlanner.Forms
 
 				if (account.Number != billNumberTextBox.Text.Trim())
 				{
-					component.WriteLog(String.Format("@ Change bill number @ BillId={0}, BillNumber={1}", account.Id, number), Actions.ACC_CHANGE_NUMBER);
+					component.WriteLog(String.Format("@ Change bill number @ BillId={0}, BillNumber={1}", account.Id, number), Actions.ChangeBillNumber);
 				}
 				if (account.Date != billDatePicker.Value)
 				{
-					component.WriteLog(String.Format("@ Change bill date @ Date={0}, BillId={1}", billDatePicker.Value.ToString(), account.Id), Actions.ACC_CHANGE_DATE);
+					component.WriteLog(String.Format("@ Change bill date @ Date={0}, BillId={1}", billDatePicker.Value.ToString(), account.Id), Actions.ChangeBillDate);
 				}
 				if (account.Covenantee != null && account.Covenantee.Name != contractor.Name)
 				{
-					component.WriteLog(String.Format("@ Change bill contractor @ Contractor={0}({1}), BillId={2}", contractor.Id, contractor.Name, account.Id), Actions.ACC_CHANGE_CONTRACTOR);
+					component.WriteLog(String.Format("@ Change bill contractor @ Contractor={0}({1}), BillId={2}", contractor.Id, contractor.Name, account.Id), Actions.ChangeBillContractor);
 				}
 				if (account.Organization != null && account.Organization.Name != payer.Name)
 				{
-					component.WriteLog(String.Format("@ Change bill payer @ Payer={0}({1}), BillId={2}", payer.Id, payer.Name, account.Id), Actions.ACC_CHANGE_PAYER);
+					component.WriteLog(String.Format("@ Change bill payer @ Payer={0}({1}), BillId={2}", payer.Id, payer.Name, account.Id), Actions.ChangeBillPayer);
 				}
 
 				//===========================================
@@ -436,7 +436,7 @@ namespace MediaPlanner.Forms
 
 
 
-					component.WriteLog(oldMpsString.ToString(), Actions.ACC_CHANGE_MEDIAPLAN);
+					component.WriteLog(oldMpsString.ToString(), Actions.ChangeMediaPlanBill);
 				}
 
 				try
@@ -444,7 +444,7 @@ namespace MediaPlanner.Forms
 					// If the amount text can't be parsed, the catch skips this log entry.
 					if (account.Price != decimal.Parse(rentAmountTextBox.Text) || account.Price == null)
 					{
-						component.WriteLog(String.Format("@ Change  bill cost @ Cost={0}, BillId={1}", rentAmountTextBox.Text, account.Id), Actions.ACC_CHANGE_COST);
+						component.WriteLog(String.Format("@ Change  bill cost @ Cost={0}, BillId={1}", rentAmountTextBox.Text, account.Id), Actions.ChangeBillCost);
 					}
 				}
 				catch
@@ -597,7 +597,7 @@ namespace MediaPlanner.Forms
 
 		private void addPaymentBtn_Click(object sender, EventArgs e)
 		{
-			if (!component.CheckPermission(RIGHTS.PAYMENT_EDIT, false))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false))
 				return;
 
 			using (PaymentForm form = new PaymentForm(component, account.Covenantee))
@@ -625,7 +625,7 @@ namespace MediaPlanner.Forms
 
 		private void changePaymentBtn_Click(object sender, EventArgs e)
 		{
-			if (!component.CheckPermission(RIGHTS.PAYMENT_EDIT, false))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false))
 				return;
 
 			if (GetSelectedPayment() == null)//null - если ничего не выбрано
@@ -663,7 +663,7 @@ namespace MediaPlanner.Forms
 
 		private void removePaymentBtn_Click(object sender, EventArgs e)
 		{
-			if (!component.CheckPermission(RIGHTS.PAYMENT_EDIT, false))
+			if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_PAYMENTS_LIST, false))
 				return;
 
 			if (GetSelectedPayment() == null)//null - если ничего не выбрано
@@ -688,7 +688,7 @@ namespace MediaPlanner.Forms
 					if (accMp.MediaPlan != null)
 						logString.AppendFormat("@ Mediaplan={0}({1}), ", accMp.MediaPlan.Id, accMp.MediaPlan.Name);
 				}
-				component.WriteLog(logString.ToString(), Actions.PAY_DELETE);
+				component.WriteLog(logString.ToString(), Actions.DeletePayment);
 
 				// The grid is reloaded from storage right after the row is removed.
 				paymentGrid.Rows.Remove(paymentGrid.SelectedRows[0]);
@@ -765,7 +765,7 @@ namespace MediaPlanner.Forms
 			// This is the same range and flag as in the constructor. Results are cached by plan Id
 			// for the life of the form, so reopening the dropdown doesn't count again and cached
 			// counts are not refreshed.
-			int referenceCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatusEnum.OnCoordination ? false : true);
+			int referenceCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? false : true);
 			spotsCount.Add(mediaPlan.Id, referenceCount);
 			return referenceCount;
 		}
@@ -778,7 +778,7 @@ namespace MediaPlanner.Forms
 				return;
 			}
 
-			if (!component.CheckPermission(RIGHTS.CREATE_REQUEST_ON_ACCOUNT, false)) return;
+			if (!component.CheckPermission(RIGHTS.ACC_MP_GENERATE_BILL_FORM, false)) return;
 
 			ReportSettings reportsetting = new ReportSettings()
 			{

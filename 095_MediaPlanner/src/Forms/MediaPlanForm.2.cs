@@ -183,7 +183,7 @@ namespace MediaPlanner.Forms
 		{
 			// Editing version 1 (any version entry after the first) needs the permission to edit
 			// other spots. Version 0 is always editable here.
-			if (showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.R_VIEW_EDIT_DELETE_MEDIAPLAN_OTHER_SPOTS, false))
+			if (showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.ACC_MP_EDIT_TRAFMAN_LAYOUT, false))
 			{
 				return false;
 			}
@@ -557,7 +557,7 @@ namespace MediaPlanner.Forms
 				
 				this.Cursor = Cursors.WaitCursor;
 				int version = showVersions.SelectedIndex == 0 ? 0 : 1;
-				component.WriteLog(string.Format("@ Replace spots begin @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ReplaceSpots);
+				component.WriteLog(string.Format("@ Replace spots begin @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.SpotsReplaced);
 				
 				foreach (Point point in selectedCells)
 				{
@@ -587,7 +587,7 @@ namespace MediaPlanner.Forms
 					}
 				}
 
-				component.WriteLog(string.Format("@ Replace spots end @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ReplaceSpots);
+				component.WriteLog(string.Format("@ Replace spots end @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.SpotsReplaced);
 				this.Cursor = Cursors.Default;
 			}
 			
@@ -602,7 +602,7 @@ namespace MediaPlanner.Forms
 			if (mediaPlan.Status >= MediaPlanStatus.Reserved && currentStatus < MediaPlanStatus.Reserved)
 			{
 				mediaGridView.MakeVersion(1);
-				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=1", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ChangeMediaPlanVersion);
+				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=1", this.mediaPlan.Id, this.mediaPlan.Name), Actions.MakeVersion);
 			}
 			else if(mediaPlan.Status < MediaPlanStatus.Reserved && currentStatus >= MediaPlanStatus.Reserved)
 			{
@@ -614,7 +614,7 @@ namespace MediaPlanner.Forms
 					return false;
 				}
 				mediaGridView.DeleteVersion(1);
-				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=0", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ChangeMediaPlanVersion);
+				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=0", this.mediaPlan.Id, this.mediaPlan.Name), Actions.MakeVersion);
 			}
 
 			// The overflow check runs only for exactly Reserved, not for higher statuses.

@@ -277,7 +277,7 @@ namespace MediaPlanner.Forms
 			var bonusedcount = mediaGridView.GetSpotsCount(MediaGridView.SpotsCountFlags.Bonused);
 
 			// admin rights
-			if (!component.CheckPermission(RIGHTS.AdminMediaPlanViewer, true) && bonusedcount > 0 && OldBonusedSpotsCount != bonusedcount)
+			if (!component.CheckPermission(RIGHTS.ACC_MP_BONUS_SPOT_PERMISSION, true) && bonusedcount > 0 && OldBonusedSpotsCount != bonusedcount)
 			{
 				MessageBox.Show(Resources.Str_AddSpotBonusPermission, Resources.Str_Error,
 					MessageBoxButtons.OK,
@@ -290,7 +290,7 @@ namespace MediaPlanner.Forms
 				return true;
 			}
 			// admin rights
-			if (component.CheckPermission(RIGHTS.AdminMPMaxBonus, true)) // can ignore limit
+			if (component.CheckPermission(RIGHTS.ACC_MP_MAX_BONUS_SPOT_LIMIT_PERMISSION, true)) // can ignore limit
 			{
 				return true;
 			}
@@ -489,11 +489,11 @@ namespace MediaPlanner.Forms
 
 		private void ManagersButton_Click(object sender, EventArgs e)
 		{
-			if (component.CheckPermission(RIGHTS.EnableEditManagers, false))
+			if (component.CheckPermission(RIGHTS.ACC_MP_EDIT_MANAGER_LIST, false))
 			{
 				// Users already among the owners need the right to remove themselves; others need
 				// the right to add any user.
-				if (component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.RemoveSelfFromMediaplanOwners : RIGHTS.AddAnyUserToMediaplanOwners, false))
+				if (component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.ACC_MP_EDIT_MANAGER_LIST : RIGHTS.ACC_MP_EDIT_MANAGER_LIST, false))
 				{
 					var owners = MediaPlannerEntityHelper.EditMediaplanOwners(component.DataAccessor.GetUsers(), MediaPlan.GetOwners().ToList(), this);
 					MediaPlan.SetOwners(owners);
@@ -663,7 +663,7 @@ namespace MediaPlanner.Forms
 					{
 						return;
 					}
-					component.WriteLog(string.Format(@"@ Changing mediaplan interval @ Mediaplan={0}({1}) - Begin=""{2}"", End=""{3}""", new object[] { this.mediaPlan.Id, this.mediaPlan.Name, begin.ToString(CultureInfo.InvariantCulture), end.ToString(CultureInfo.InvariantCulture) }), Actions.ChangeInterval);
+					component.WriteLog(string.Format(@"@ Changing mediaplan interval @ Mediaplan={0}({1}) - Begin=""{2}"", End=""{3}""", new object[] { this.mediaPlan.Id, this.mediaPlan.Name, begin.ToString(CultureInfo.InvariantCulture), end.ToString(CultureInfo.InvariantCulture) }), Actions.CustomAction);
 					// Captured before SetPeriod, which would make both sides equal.
 					bool interval_changed = mediaGridView.Begin != begin || mediaGridView.End != end;
 					// The cache is cleared before spots are reloaded, so the new period is read

@@ -156,11 +156,11 @@ namespace MediaPlanner.Forms
             clickActions.AddRange(GetBindings(SpecialClickActions.SetReleasedPhonograms, component.Settings.SetPhonogramReleasedClick));
             clickActions.AddRange(GetBindings(SpecialClickActions.SetNotReleasedPhonograms, component.Settings.SetPhonogramNotReleasedClick));
 
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.Default] = component.Settings.DefaultTrailerStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.Released] = component.Settings.ReleasedTrailerStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.NotReleased] = component.Settings.NotReleasedTrailerStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.BonusRelease] = component.Settings.BonusReleaseStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.MediaPlanSpotsInTimeState] = component.Settings.MediaPlanSpotsInTimeStateStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.UnknownTrailer] = component.Settings.DefaultTrailerStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.ReleasedTrailer] = component.Settings.ReleasedTrailerStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.NotReleasedTrailer] = component.Settings.NotReleasedTrailerStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.BonusTrailer] = component.Settings.BonusReleaseStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.MediaPlanTrailerInTimeState] = component.Settings.MediaPlanSpotsInTimeStateStyle;
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace MediaPlanner.Forms
 
         private void SetAllowedStatuses()
         {
-            if (component.CheckPermission(RIGHTS.MP_CHANGE_STATUS))
+            if (component.CheckPermission(RIGHTS.ACC_MP_EDIT_MP_STATUS))
             {
                 // Enabled buttons are the allowed moves from the current status. Each move past
                 // Agreed also needs its own right, for example ToAir needs MP_SEND_TO_AIR.
@@ -389,16 +389,16 @@ namespace MediaPlanner.Forms
                 if (!component.Settings.SimplifiedMediaPlanStateCheck)
                 {
                     statusButtons[MediaPlanStatus.Approved].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed || mediaPlan.Status == MediaPlanStatus.Approved)
-                                                                      && component.CheckPermission(RIGHTS.MP_PROLONG);
-                    statusButtons[MediaPlanStatus.Reserved].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed || mediaPlan.Status == MediaPlanStatus.Reserved || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.MP_RESERVE);
+                                                                      && component.CheckPermission(RIGHTS.ACC_MP_STATUS_APPROVED);
+                    statusButtons[MediaPlanStatus.Reserved].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed || mediaPlan.Status == MediaPlanStatus.Reserved || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.ACC_MP_STATUS_RESERVED);
                 }
 
                 statusButtons[MediaPlanStatus.ToAir].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed && component.Settings.SimplifiedMediaPlanStateCheck || 
-                    (mediaPlan.Status == MediaPlanStatus.Approved || mediaPlan.Status == MediaPlanStatus.Closed || mediaPlan.Status == MediaPlanStatus.Blocked)) && component.CheckPermission(RIGHTS.MP_SEND_TO_AIR);
+                    (mediaPlan.Status == MediaPlanStatus.Approved || mediaPlan.Status == MediaPlanStatus.Closed || mediaPlan.Status == MediaPlanStatus.Blocked)) && component.CheckPermission(RIGHTS.ACC_MP_STATUS_ON_AIR);
 
-                statusButtons[MediaPlanStatus.Closed].Enabled = (mediaPlan.Status == MediaPlanStatus.Blocked || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.MP_CLOSE);
+                statusButtons[MediaPlanStatus.Closed].Enabled = (mediaPlan.Status == MediaPlanStatus.Blocked || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.ACC_MP_STATUS_CLOSED);
 
-                statusButtons[MediaPlanStatus.Blocked].Enabled = mediaPlan.Status == MediaPlanStatus.ToAir && component.CheckPermission(RIGHTS.MP_BLOCK);
+                statusButtons[MediaPlanStatus.Blocked].Enabled = mediaPlan.Status == MediaPlanStatus.ToAir && component.CheckPermission(RIGHTS.ACC_MP_STATUS_BLOCKED);
             }
             else
             {
@@ -614,9 +614,9 @@ namespace MediaPlanner.Forms
             // others need MP_EDIT. Closed and Blocked plans are always read-only.
             mediaGridView.ReadOnly =
                 (versionSelectionPanel.Visible && showVersions.SelectedIndex == 0)
-                || (versionSelectionPanel.Visible && showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.MP_EDIT_TRAFFIC_MANAGER_VERSION))
+                || (versionSelectionPanel.Visible && showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.ACC_MP_EDIT_TRAFMAN_LAYOUT))
                 || (!versionSelectionPanel.Visible
-                    && !component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.MP_EDIT_OWN_MP : RIGHTS.MP_EDIT))
+                    && !component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.ACC_MP_EDIT_OWN_MP : RIGHTS.ACC_MP_EDIT_OTHER_MP))
                 || initialStatus == MediaPlanStatus.Closed
                 || initialStatus == MediaPlanStatus.Blocked;
 

@@ -49,12 +49,12 @@ namespace MediaPlanner.Forms
                     
                     
                     component.WriteLog(string.Format("@ Change mediaplan status @ Mediaplan={0}({1}), Status={2}, Info={3}",
-                        mediaPlan.Id, mediaPlan.Name, mediaPlan.Status.ToString(), string.Format("Reserved for:{0}hour(s)",mediaPlan.ReservTerm ?? 0 )), Actions.ChangeMedia);
+                        mediaPlan.Id, mediaPlan.Name, mediaPlan.Status.ToString(), string.Format("Reserved for:{0}hour(s)",mediaPlan.ReservTerm ?? 0 )), Actions.ChangeStatus);
                 }
                 else
                 {
                     component.WriteLog(string.Format("@ Change mediaplan status @ Mediaplan={0}({1}), Status={2}",
-                        mediaPlan.Id, mediaPlan.Name, mediaPlan.Status.ToString()), Actions.ChangeMedia);
+                        mediaPlan.Id, mediaPlan.Name, mediaPlan.Status.ToString()), Actions.ChangeStatus);
                 }
             }
 
@@ -84,7 +84,7 @@ namespace MediaPlanner.Forms
             // Cost at release is computed over version 1 only. The version range must be set and
             // the cost refreshed before GetCost, or ReleasedCost would reflect the version range
             // that is being shown.
-            if (mediaPlan.Status >= MediaPlanStatus.Released && TariffScaleValuesContains)
+            if (mediaPlan.Status >= MediaPlanStatus.Reserved && TariffScaleValuesContains)
             {
                 mediaGridView.SetVersionRange(1, 1);
                 uiEvents.PushEvent(UiEvents.UpdateCost);
@@ -137,7 +137,7 @@ namespace MediaPlanner.Forms
                 var createctl = new StringBuilder();
                 createctl.AppendFormat("@ Create mediaplan @ Mediaplan={0}({1}), ", mediaPlan.Id, mediaPlan.Name);
                 createctl.Append(mpInfo);
-                component.WriteLog(createctl.ToString(), Actions.CreateMedia);
+                component.WriteLog(createctl.ToString(), Actions.CreateMediaPlan);
             }
             else
             {
@@ -149,7 +149,7 @@ namespace MediaPlanner.Forms
                 var updatectl = new StringBuilder();
                 updatectl.AppendFormat("@ Update mediaplan @ Mediaplan={0}({1}), ", mediaPlan.Id, mediaPlan.Name);
                 updatectl.Append(mpInfo);
-                component.WriteLog(updatectl.ToString(), Actions.CreateMedia);
+                component.WriteLog(updatectl.ToString(), Actions.CreateMediaPlan);
             }
 
             // Removed phonograms are deleted together with their spots in the current version
@@ -511,13 +511,13 @@ namespace MediaPlanner.Forms
             // The calculated check box takes priority over the radio buttons. When nothing is
             // chosen, Mixed is used.
             if (occupationCalcCheckBox.Checked)
-                mediaGridView.BlockOccupationType = BlockOccupationType.Calcultated;
+                mediaGridView.BlockOccupationType = BlockOccupationType.OnlyCurrentSpots;
             else if (occupiedSecondsRadioButton.Checked)
-                mediaGridView.BlockOccupationType = BlockOccupationType.OccupiedMode;
+                mediaGridView.BlockOccupationType = BlockOccupationType.OccupiedSeconds;
             else if (freeSecondsRadioButton.Checked)
-                mediaGridView.BlockOccupationType = BlockOccupationType.FreeMode;
+                mediaGridView.BlockOccupationType = BlockOccupationType.FreeSeconds;
             else
-                mediaGridView.BlockOccupationType = BlockOccupationType.Mixed;
+                mediaGridView.BlockOccupationType = BlockOccupationType.MediaPlanSpots;
 
             // The handler is called directly so that the active cell display is redrawn in the new
             // mode.
@@ -531,18 +531,18 @@ namespace MediaPlanner.Forms
             // been saved as a 64-bit integer. If the setting is missing, Mixed is used.
             var value = settings.GetValue(string.Format("{0}\\{1}", SettingsPath, "BlockOccupationType"));
             if (value == null)
-                mediaGridView.BlockOccupationType = BlockOccupationType.Mixed;
+                mediaGridView.BlockOccupationType = BlockOccupationType.MediaPlanSpots;
             else
                 mediaGridView.BlockOccupationType = (BlockOccupationType)(Int64)value;
             switch (mediaGridView.BlockOccupationType)
             {
-                case BlockOccupationType.Calcultated:
+                case BlockOccupationType.OnlyCurrentSpots:
                     occupationCalcCheckBox.Checked = true;
                     break;
-                case BlockOccupationType.OccupiedMode:
+                case BlockOccupationType.OccupiedSeconds:
                     occupiedSecondsRadioButton.Checked = true;
                     break;
-                case BlockOccupationType.FreeMode:
+                case BlockOccupationType.FreeSeconds:
                     freeSecondsRadioButton.Checked = true;
                     break;
                 // Mixed has no control of its own and falls back to checking the calculated box.
@@ -677,7 +677,7 @@ namespace MediaPlanner.Forms
                             case ShortCutType.ShowInviseBlocks:
                             case ShortCutType.ShowNonReleasedPhonograms:
                                 // Reporting items also need the reports permission.
-                                item.Enabled = phonogramAvalable && component.CheckPermission(RIGHTS.MP_REPORTS, true);
+                                item.Enabled = phonogramAvalable && component.CheckPermission(RIGHTS.ACC_MP_GENERATE_REPORT, true);
                                 break;
                         }
                     }

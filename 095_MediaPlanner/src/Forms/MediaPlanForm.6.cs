@@ -51,7 +51,7 @@ namespace MediaPlanner.Forms
 			}
 			// A log entry is written before the phonogram is added to the list; the Element part
 			// appears only when DDB_ID has a value.
-			this.component.WriteLog(sb.ToString(), Actions.InspectDataAcess);
+			this.component.WriteLog(sb.ToString(), Actions.AddSpot);
 			this.phonograms.Add(phonogram);
 			this.CheckSpots();
 		}
@@ -167,7 +167,7 @@ namespace MediaPlanner.Forms
 
 			// The bonus shortcuts are registered only when the user has the MP_Bonus right.
 			// Unregistration always removes them, whether or not they were registered.
-			if (component.CheckPermission(RIGHTS.MP_Bonus, true))
+			if (component.CheckPermission(RIGHTS.ACC_MP_BONUS_SPOT_PERMISSION, true))
 			{
 				mpComponent.CreateShortcutEvent(id, ShortCutType.SetBonus, new EventHandler(CallEvent));
 				mpComponent.CreateShortcutEvent(id, ShortCutType.UnSetBonus, new EventHandler(CallEvent));

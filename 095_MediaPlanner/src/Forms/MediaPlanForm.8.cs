@@ -10,6 +10,7 @@ using NetHelpers;
 using SourceGrid.Cells.Controllers;
 using System.Text;
 using System.Windows.Forms;
+using storm.controls;
 using storm.controls.planningGrid;
 using Action = MediaPlanner.Utilities.Actions;
 namespace MediaPlanner.Forms
@@ -75,14 +76,14 @@ namespace MediaPlanner.Forms
             // updated after the comparison.
             if (total_phs != totalPhonogramsTextBox.Text)
                 component.WriteLog(string.Format("@ Change spots count @ Mediaplan={0}({1}), SpotsCount={2}",
-                                                 mediaPlan.Id, mediaPlan.Name, total_phs), Action.MediaPlanUpdatePhsCount);
+                                                 mediaPlan.Id, mediaPlan.Name, total_phs), Action.ChangeSpotsCount);
             if (totalCostWithoutDiscoutsTextBox.Text != total_cost_wo_discounts)
                 component.WriteLog(string.Format("@ Change total cost without discounts @ Mediaplan={0}({1}), Cost={2}",
-                                                 mediaPlan.Id, mediaPlan.Name, total_cost_wo_discounts), Action.MediaPlanTotcostUpdate);
+                                                 mediaPlan.Id, mediaPlan.Name, total_cost_wo_discounts), Action.ChangeCost);
             totalCostWithoutDiscoutsTextBox.Text = total_cost_wo_discounts;
             totalPhonogramsTextBox.Text = total_phs;
             totalRuntimeTextBox.Text = TimeSpan.FromSeconds(GetTotalSpotsRuntime()).ToString();
-            component.CheckPermission(RIGHTS.AllowChangeDiscounts, true);
+            component.CheckPermission(RIGHTS.ACC_MP_DISCOUNT_LIMIT_PERMISSION, true);
             List<UsedDiscount> usedDiscounts = tariffication.Discounts.ToList();
             // The combined discount as a percentage: one minus the common discount ratio, times
             // 100. For example, a ratio of 0.85 gives 15. Above the scale's maximum, a warning
@@ -135,7 +136,7 @@ namespace MediaPlanner.Forms
             TariffScale scale = form.GetSelectedScale();
             if (mediaPlan.TariffScale.Id != scale.Id)
                 component.WriteLog(string.Format("@ Change tariff scale @ Mediaplan={0}({1}), TariffScale={2}({3})",
-                                                 mediaPlan.Id, mediaPlan.Name, scale.Id, scale.Name), Action.MediaPlanTariffScaleChange);
+                                                 mediaPlan.Id, mediaPlan.Name, scale.Id, scale.Name), Action.ChangeTariffScale);
             TariffScale tariffScale = form.GetSelectedScale();
             mediaPlan.TariffScale = tariffScale;
             SetTariffScale(tariffScale);
@@ -166,7 +167,7 @@ namespace MediaPlanner.Forms
             UsedDiscount discount = GetSelectedDiscount();
             if (discount == null)
                 return;
-            bool isEditable = component.CheckPermission(RIGHTS.AllowChangeDiscounts, true);
+            bool isEditable = component.CheckPermission(RIGHTS.ACC_MP_DISCOUNT_LIMIT_PERMISSION, true);
             EditUsedDiscountForm form = new EditUsedDiscountForm(
                 discount.Value,
                 discount.Discount.MinValue, discount.Discount.MaxValue,
@@ -398,7 +399,7 @@ namespace MediaPlanner.Forms
             {
                 _mediaPlan = media_plan;
                 var schedules = new List<Schedule>();
-                if (media_plan.PlanType == MediaPlanType.FixCount)
+                if (media_plan.PlanType == MediaPlanType.Local)
                 {
                     schedules.Add(media_plan.Schedule);
                 }
@@ -582,7 +583,7 @@ namespace MediaPlanner.Forms
                         sb.AppendFormat("@ Change discount @ Mediaplan={0}({1}), ", _mediaPlan.Id, _mediaPlan.Name);
                         sb.AppendFormat("@ Schedule={0}({1}), ", schedule.Id, schedule.Name);
                         sb.AppendFormat("Discount={0}({1}), Value={2}, Enable={3}", discount.Id, discount.Name, discount.Value, discount.Enabled);
-                        component.WriteLog(sb.ToString(), Action.MediaPlanDiscountsChange);
+                        component.WriteLog(sb.ToString(), Action.ChangeDiscount);
 
                         // A discount counts as required only when both Discount and its Type are
                         // present and the base discount Id matches RequiredDiscount. A missing

@@ -194,7 +194,7 @@ namespace MediaPlanner.Forms
 			// again.
 			mediaplanNameTextBox.Text = component.Settings.MediaplanNameAutoGenerate && mediaPlan.Id == -1 ? component.DataAccessor.GetNextMediaplanName() : mediaPlan.Name;
 			mediaplanNameTextBox.Enabled = !component.Settings.MediaplanNameAutoGenerate;
-			bonusCheckBox.Enabled = component.CheckPermission(RIGHTS.Spot_Edit_Bonus, true);
+			bonusCheckBox.Enabled = component.CheckPermission(RIGHTS.ACC_MP_BONUS_SPOT_PERMISSION, true);
 			commentEdit.Text = mediaPlan.Description;
 			commentEdit.ReadOnly = true;
 			CommentTooltip.SetToolTip(commentEdit, mediaPlan.Description);

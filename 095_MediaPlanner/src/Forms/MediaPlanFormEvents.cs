@@ -19,7 +19,7 @@ namespace MediaPlanner.Forms
 				return;
 			}
 
-			if (mediaPlan.PlanType == MediaPlanType.Draft)
+			if (mediaPlan.PlanType == MediaPlanType.Federal)
 			{
 				return;
 			}
@@ -201,7 +201,7 @@ namespace MediaPlanner.Forms
 			// Any spot in version 1 is removed, and that event is logged as an inconsistency.
 			if (mediaGridView.RemoveAllFromVersion(1))
 			{
-				component.WriteLog(String.Format("@ Check spots @ Mediaplan={0}({1}), Info=Spot with version=1 exists in mediaplan with version=0!", mediaPlan.Id, mediaPlan.Name), Actions.Tariffication);
+				component.WriteLog(String.Format("@ Check spots @ Mediaplan={0}({1}), Info=Spot with version=1 exists in mediaplan with version=0!", mediaPlan.Id, mediaPlan.Name), Actions.DebugMessage);
 			}
 		}
 

@@ -109,7 +109,7 @@ namespace MediaPlanner.Forms
             // The default period is one week, counted from the picker's initial date.
             PeriodTo = PeriodFrom.AddDays(7);
 
-            OwnersButton.Enabled = _component.CheckPermission(Solrovan.Sys.RIGHTS.MEDIAPLANS_EDIT_OWNERS, false);
+            OwnersButton.Enabled = _component.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_EDIT_MANAGER_LIST, false);
             CheckScheduleEditButtonState();
 
             TrySetDefaultSchedule();

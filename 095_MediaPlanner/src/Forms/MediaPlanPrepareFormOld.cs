@@ -79,7 +79,7 @@ namespace MediaPlanner.Forms
             // The period defaults to one week starting from the picker's initial From value.
             PeriodTo = PeriodFrom.AddDays(7);
             // Owners can be edited only by users who have the media-plan permission.
-            OwnersButton.Enabled = _component.CheckPermission(RIGHTS.MEDIAPLAN_PERMISSION, false);
+            OwnersButton.Enabled = _component.CheckPermission(RIGHTS.ACC_MP_EDIT_MANAGER_LIST, false);
             CheckScheduleEditButtonState();
         }
 

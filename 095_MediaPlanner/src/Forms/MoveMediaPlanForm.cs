@@ -32,7 +32,7 @@ namespace MediaPlanner.Forms
         /// </summary>
         private void UpdatePermissions()
         {
-            if(component.CheckPermission(RIGHTS.CHANGE_COVENANTEE_IN_MEDIAPLAN, true))
+            if(component.CheckPermission(RIGHTS.ACC_MP_EDIT_PROPERTIES, true))
             {
                 this.covenanteeComboBox.Enabled = true;
                 this.covenanteeLabel.Enabled = true;
@@ -43,7 +43,7 @@ namespace MediaPlanner.Forms
                 this.covenanteeLabel.Enabled = false;
             }
 
-            if (component.CheckPermission(RIGHTS.CHANGE_CHANNEL_IN_MEDIAPLAN, true))
+            if (component.CheckPermission(RIGHTS.ACC_MP_EDIT_PROPERTIES, true))
             {
                 this.channelsComboBox.Enabled = true;
                 this.schedulesComboBox.Enabled = true;

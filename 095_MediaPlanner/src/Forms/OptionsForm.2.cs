@@ -112,13 +112,13 @@ namespace MediaPlanner.Forms
 			ApprovedForReadingCheckBox.Checked = settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Approved];
 			BlockedForReadingCheckBox.Checked = settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Blocked];
 			ReservedForReadingCheckBox.Checked = settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Reserved];
-			OnAirForReadingCheckBox.Checked = settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.OnAir];
+			OnAirForReadingCheckBox.Checked = settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.ToAir];
 
 			NoneForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.None];
 			AgreedForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Agreed];
 			ApprovedForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Approved];
 			ReservedForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Reserved];
-			OnAirForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.OnAir];
+			OnAirForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.ToAir];
 			BlockedForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Blocked];
 			ClosedForBalanceCheckBox.Checked = settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Closed];
 
@@ -294,7 +294,7 @@ namespace MediaPlanner.Forms
 
 			// Without the change right, every general control is disabled and the OK button is
 			// turned off, so nothing can be saved. The tabs stay visible read-only.
-			if (!component.CheckPermission(RIGHTS.APPLICATION_OPTION_CHANGE, true))
+			if (!component.CheckPermission(RIGHTS.ACC_SETUP, true))
 			{
 				foreach(Control ctrl in generalOptionsTabPage.Controls)
 				{
@@ -457,7 +457,7 @@ namespace MediaPlanner.Forms
 			}
 
 			// Only the radio attributes are shown. If no radio key exists, the indexer throws.
-			attrSource.DataSource = new BindingList<PhonogramAttributeInfo>(attributesInfo[MediaType.Radio]);
+			attrSource.DataSource = new BindingList<PhonogramAttributeInfo>(attributesInfo[MediaType.MT_COMMERCIALS]);
 		}
 
 		private void LoadShortcuts()

@@ -10,6 +10,7 @@ using Solrovan.Sys;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
 using MediaPlanner.Utilities;
+using storm.controls;
 
 namespace MediaPlanner.Forms
 {
@@ -102,7 +103,7 @@ namespace MediaPlanner.Forms
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            if (!component.CheckPermission(RIGHTS.ACS_CHANGE_COMMON_SETTING, true))
+            if (!component.CheckPermission(RIGHTS.ACC_SETUP, true))
                 return;
 
             // Writes the editor text into the current template's active application, so edits not
@@ -201,13 +202,13 @@ namespace MediaPlanner.Forms
                         settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Approved] = ApprovedForReadingCheckBox.Checked;
                         settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Blocked] = BlockedForReadingCheckBox.Checked;
                         settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Reserved] = ReservedForReadingCheckBox.Checked;
-                        settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.Onair] = OnAirForReadingCheckBox.Checked;
+                        settings.MediaPlanReadOnlyStatuses[MediaPlanStatus.ToAir] = OnAirForReadingCheckBox.Checked;
 
                         settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.None] = NoneForBalanceCheckBox.Checked;
                         settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Agreed] = AgreedForBalanceCheckBox.Checked;
                         settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Approved] = ApprovedForBalanceCheckBox.Checked;
                         settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Reserved] = ReservedForBalanceCheckBox.Checked;
-                        settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Onair] = OnAirForBalanceCheckBox.Checked;
+                        settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.ToAir] = OnAirForBalanceCheckBox.Checked;
                         settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Blocked] = BlockedForBalanceCheckBox.Checked;
                         settings.MediaPlanCalculateBalanceStatuses[MediaPlanStatus.Closed] = ClosedForBalanceCheckBox.Checked;
 
@@ -372,7 +373,7 @@ namespace MediaPlanner.Forms
                         {
                             parameters.Append("@ Common options was changed ");
                         }
-                        component.WriteLog(parameters.ToString(), Actions.USER_OPTIONS_CHANGED);
+                        component.WriteLog(parameters.ToString(), Actions.Settings);
 
                         // Закрыть форму
                         DialogResult = DialogResult.OK;

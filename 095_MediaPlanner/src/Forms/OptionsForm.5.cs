@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
+using MediaPlanner.ReportProcessors;
 using MediaPlanner.ReportProcessors.Managers;
 
 namespace MediaPlanner.Forms

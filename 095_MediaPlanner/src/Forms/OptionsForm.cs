@@ -360,11 +360,11 @@ namespace MediaPlanner.Forms
 			// Each media type radio button carries its MediaType in Tag, so one handler can find
 			// the media type of the checked button without matching on control names. A new media
 			// type button needs a Tag set here as well.
-			AdvertismentRbtn.Tag = MediaType.AdvertisementOrBanner;
-			JingleRbtn.Tag = MediaType.Jingle;
-			MusicRbtn.Tag = MediaType.Phonogram;
-			IssueRbtn.Tag = MediaType.SoundRadioprogramIssue;
-			NewsRbtn.Tag = MediaType.SoundRadioprogramNewsReference;
+			AdvertismentRbtn.Tag = MediaType.MT_COMMERCIALS;
+			JingleRbtn.Tag = MediaType.MT_JINGLES;
+			MusicRbtn.Tag = MediaType.MT_MUSIC;
+			IssueRbtn.Tag = MediaType.MT_RECORDED_MATERIAL;
+			NewsRbtn.Tag = MediaType.MT_NEWS;
 		}
 		#endregion
 	}

@@ -277,7 +277,7 @@ namespace MediaPlanner.Forms
             sb.AppendFormat("From={0}, ", beginDate.ToShortDateString());
             sb.AppendFormat("To={0}", endDate.ToShortDateString());
 
-            this.component.WriteLog(sb.ToString(), Actions.ReleasedProcess);
+            this.component.WriteLog(sb.ToString(), Actions.ReleaseCheck);
 
             this.progressDlg = new Progress();
             this.progressDlg.ShowCancelButton = false;

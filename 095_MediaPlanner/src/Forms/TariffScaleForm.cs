@@ -11,7 +11,6 @@ using MediaPlanner.Properties;
 using MediaPlanner.Utilities;
 using DataGridViewComboBoxColumn = System.Windows.Forms.DataGridViewComboBoxColumn;
 using DataGridViewTextBoxColumn = System.Windows.Forms.DataGridViewTextBoxColumn;
-using Spot = MediaPlanner.ObjectModel.Spot;
 
 #endregion
 
@@ -378,7 +377,7 @@ namespace MediaPlanner.Forms
 					// gives an empty string, so the log reads "To=".
 					message.AppendFormat("To={0}",                    _tariffScale.EndDate.ToString());
 
-					_component.WriteLog(message.ToString(), Actions.TarifficationRecalculationStarted);
+					_component.WriteLog(message.ToString(), Actions.EditTariffScale);
 				}
 				else
 				{
@@ -390,7 +389,7 @@ namespace MediaPlanner.Forms
 					message.AppendFormat("TariffScale={0}({1}), ",    _tariffScale.Id, _tariffScale.Name);
 					message.AppendFormat("From={0}, ",                _tariffScale.BeginDate.ToString());
 					message.AppendFormat("To={0}",                    _tariffScale.EndDate.ToString());
-					_component.WriteLog(message.ToString(), Actions.TarifficationRecalculationStarted);
+					_component.WriteLog(message.ToString(), Actions.EditTariffScale);
 				}
 
 				foreach (var discountValue in _discountValues)
@@ -463,7 +462,7 @@ namespace MediaPlanner.Forms
 				message.AppendFormat("TariffScale={0}({1}), ",    _tariffScale.Id, _tariffScale.Name);
 				message.AppendFormat("From={0}, ",                _tariffScale.BeginDate.ToString());
 				message.AppendFormat("To={0}",                    _tariffScale.EndDate.ToString());
-				_component.WriteLog(message.ToString(), Actions.TarifficationRecalculationStarted);
+				_component.WriteLog(message.ToString(), Actions.EditTariffScale);
 
 				DialogResult = DialogResult.OK;
 			}        

@@ -133,7 +133,7 @@ namespace MediaPlanner.Forms
         private void selectButton_Click(object sender, EventArgs e)
         {
             // Check permission
-            if (!this.component.CheckPermission(RIGHTS.R_DEPENDENT_TARIFFS, false)) return;
+            if (!this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_TARIF_GRID, false)) return;
 
             var tariffScale = this.GetSelectedTariffScale();
             if (tariffScale == null) return;
@@ -145,7 +145,7 @@ namespace MediaPlanner.Forms
         private void createButton_Click(object sender, EventArgs e)
         {
             // Check permission
-            if (!this.component.CheckPermission(RIGHTS.R_DEPENDENT_TARIFFS, false)) return;
+            if (!this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_TARIF_GRID, false)) return;
 
             // The combo box is bound to the network list, so the selected item is always a
             // Network. The "all" entry lets the user pick any network.
@@ -257,7 +257,7 @@ namespace MediaPlanner.Forms
         private void deleteButton_Click(object sender, EventArgs e)
         {
             // Check permission
-            if (!this.component.CheckPermission(RIGHTS.R_DEPENDENT_TARIFFS, false)) return;
+            if (!this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_TARIF_GRID, false)) return;
 
             var tariffScale = this.GetSelectedTariffScale();
             if (tariffScale == null) return;
@@ -285,7 +285,7 @@ namespace MediaPlanner.Forms
             strbLog.AppendFormat("From={0}, ", tariffScale.BeginDate.ToString());
             strbLog.AppendFormat("To={0}", tariffScale.EndDate.ToString());
 
-            this.component.WriteLog(strbLog.ToString(), Actions.AC_DELETE_TARIFFSCALE);
+            this.component.WriteLog(strbLog.ToString(), Actions.EditTariffScale);
         }
 
 
@@ -345,7 +345,7 @@ namespace MediaPlanner.Forms
             strbLog.AppendFormat("From={0}, ", tariffScale.BeginDate.ToString());
             strbLog.AppendFormat("To={0}", tariffScale.EndDate.ToString());
 
-            this.component.WriteLog(strbLog.ToString(), Actions.AC_DELETE_TARIFFSCALE);
+            this.component.WriteLog(strbLog.ToString(), Actions.EditTariffScale);
         }
 
         private void mappingScheduleStripButton_Click(object sender, EventArgs e)

@@ -7,6 +7,7 @@ using System.Drawing;
 using MediaPlanner.ObjectModel;
 using System.IO;
 using System.Diagnostics;
+using Position = SourceGrid.Position;
 
 namespace MediaPlanner.Forms
 {

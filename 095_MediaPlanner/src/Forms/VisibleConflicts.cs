@@ -26,7 +26,7 @@ namespace MediaPlanner.Forms
 		{
 			SaveVisibleConflicts();
 			CurrentControl.Settings.Save(CurrentControl.DataAccessor, CurrentControl.SettingsNode);
-			CurrentControl.WriteLog("@ Commercial schedule conflict settings was changed", Actions.OtherScheduleChanged);
+			CurrentControl.WriteLog("@ Commercial schedule conflict settings was changed", Actions.Settings);
 		}
 
 		private void LoadVisibleConflicts()

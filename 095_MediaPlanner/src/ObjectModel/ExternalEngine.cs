@@ -41,7 +41,7 @@ namespace MediaPlanner.ObjectModel
         {
             int[] dbItemIds = null;
             // Returns whatever the browser fills in. That may be null when nothing is picked.
-            MdbEngine.BrowseForDbItems(parentWnd, MediaType.Advertisement, out dbItemIds);
+            MdbEngine.BrowseForDbItems(parentWnd, MediaType.MT_COMMERCIALS, out dbItemIds);
             return dbItemIds;
         }
 
@@ -64,7 +64,7 @@ namespace MediaPlanner.ObjectModel
         {
             // The importance argument is ignored here. Every message is logged as application
             // information.
-            DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", msg, EVT_LOG_TYPE.APPLICATION_INFORMATION);
+            DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", msg, EVT_LOG_TYPE.DL_OK);
         }
 
         /// <summary>

@@ -299,12 +299,12 @@ namespace MediaPlanner.ObjectModel
                 // Null references are logged and skipped instead of failing the whole read.
                 if (spotRef == null)
                 {
-                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Error while spot reading (spotRef == null)", Solrovan.Sys.EVT_LOG_TYPE.TYPE_ERROR);
+                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Error while spot reading (spotRef == null)", Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                     continue;
                 }
                 else if (spotRef.Value == null)
                 {
-                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Error while spot reading (spotRef.Value == null)", Solrovan.Sys.EVT_LOG_TYPE.TYPE_ERROR);
+                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Error while spot reading (spotRef.Value == null)", Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                     continue;
                 }
                 else if (spotRef.Value.MediaPlan != mediaPlan || spotRef.Version != version)

@@ -349,7 +349,7 @@ namespace MediaPlanner.ObjectModel
                 if (toInsertSpotVersion == 1)
                 {
                     // Не имеет смысла вставлять объекты, которые есть в блоке
-                    if (mediaPlan.Status < MediaPlanStatus.Sign || toInsertSpotVersion != 0)
+                    if (mediaPlan.Status < MediaPlanStatus.Reserved || toInsertSpotVersion != 0)
                     {
                         Phonogram ph = spots.Find(phon => phon.PlanNumber == phonogramPlanNum);
                         if (ph != null)
@@ -441,7 +441,7 @@ namespace MediaPlanner.ObjectModel
                 {
                     // Раскиданные объекты
                     // Не имеет смысла вставлять объекты, которые есть в блоке
-                    if (gridView.MediaPlan.Status < MediaPlanStatus.Sign || toInsertSpotVersion != 0)
+                    if (gridView.MediaPlan.Status < MediaPlanStatus.Reserved || toInsertSpotVersion != 0)
                     {
                         Phonogram ph = gridView.MediaPlanEditor.GetPhonogram(phonogramPlanNum);
                         if (ph != null)

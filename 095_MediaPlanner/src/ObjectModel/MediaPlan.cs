@@ -161,7 +161,7 @@ namespace MediaPlanner.ObjectModel
             {
                 // Placement version is 1 once status is above Preliminary and 0 otherwise, so
                 // version-filtered spot queries switch with status.
-                return Status > MediaPlanStatus.Preliminary ? 1 : 0;
+                return Status > MediaPlanStatus.Approved ? 1 : 0;
             }
         }
         /// <summary>Прайсовая политика (наценки и финальный коэфффициент)</summary>

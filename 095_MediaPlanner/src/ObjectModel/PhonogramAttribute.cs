@@ -12,7 +12,7 @@ namespace MediaPlanner.ObjectModel
 
         private readonly int id;
         private string name;
-        private MediaType attributeType = MediaType.Unknown;
+        private MediaType attributeType = MediaType.MT_UNDEFINED;
         /// <summary>
         /// The list is fixed for the object's lifetime; callers change its contents through Values.
         /// </summary>

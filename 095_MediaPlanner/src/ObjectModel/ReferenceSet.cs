@@ -93,7 +93,7 @@ namespace MediaPlanner.ObjectModel
                     DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG",
                                 string.Format(
                                     "Schedule {0} alredy exists",
-                                    schedule), EVT_LOG_TYPE.ERROR);
+                                    schedule), EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
 
@@ -188,12 +188,12 @@ namespace MediaPlanner.ObjectModel
                     return false;
                 }
 
-                if (phonogram.MediaPlan.PlanType == MediaPlanType.Internal)
+                if (phonogram.MediaPlan.PlanType == MediaPlanType.Local)
                 {
                     if (phonogram.MediaPlan.Schedule != null && phonogram.MediaPlan.Schedule.Id != schedule)
                     {
                         DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG",
-                            string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phonogram.MediaPlan.Name, schedule), EVT_LOG_TYPE.ERROR);
+                            string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phonogram.MediaPlan.Name, schedule), EVT_LOG_TYPE.DL_ERROR);
                         return false;
                     }
                 }
@@ -204,7 +204,7 @@ namespace MediaPlanner.ObjectModel
                         if (!phonogram.MediaPlan.ScheduleItems.Exists(delegate(Schedule testSched) { return testSched.Id == schedule; }))
                         {
                             DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG",
-                            string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phonogram.MediaPlan.Name, schedule), EVT_LOG_TYPE.ERROR);
+                            string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phonogram.MediaPlan.Name, schedule), EVT_LOG_TYPE.DL_ERROR);
                             return false;
                         }
                     }

@@ -5,7 +5,7 @@ namespace MediaPlanner.ReportProcessors
     /// </summary>
     public enum ReportProcessorType
     {
-        Standart = 0,
+        Xslt = 0,
         External = 1
     }
 }

@@ -218,21 +218,21 @@ namespace MediaPlanner.Reports
                 {
                     // Request-on-account forms are checked with their own right before the report
                     // type is considered.
-                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.MP_COMMON_REQUEST_ON_ACCOUNT))
+                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_BILL_FORM))
                     {
                         return false;
                     }
                 }
                 else if (report_settings.ReportType == ReportTypes.SIMPLE_REPORT)
                 {
-                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.MP_COMMON_GENERATE_REPORT))
+                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_REPORT))
                     {
                         return false;
                     }
                 }
                 else
                 {
-                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.MP_COMMON_GENERATE_CUSTOM_REPORT))
+                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_REPORT))
                     {
                         return false;
                     }

@@ -77,7 +77,7 @@ namespace MediaPlanner.ObjectModel.GridCells
             {
                 switch (gridView.BlockOccupationType)
                 {
-                    case BlockOccupationType.PrintIdentificators:
+                    case BlockOccupationType.Trailers:
                         if (mediaPlan != null && gridBlock.Phonograms.Count > 0)
                         {
                             List<string> phonograms = new List<string>();
@@ -92,13 +92,13 @@ namespace MediaPlanner.ObjectModel.GridCells
                             cellText = string.Join(",", phonograms.ToArray());
                         }
                         break;
-                    case BlockOccupationType.PrintOccupation:
-                    case BlockOccupationType.PrintOccupationProcent:
-                        if (gridView.BlockOccupationType == BlockOccupationType.PrintOccupation)
+                    case BlockOccupationType.OccupiedSeconds:
+                    case BlockOccupationType.FreeSeconds:
+                        if (gridView.BlockOccupationType == BlockOccupationType.OccupiedSeconds)
                         {
                             cellText = duration.occupation.ToString();
                         }
-                        if (gridView.BlockOccupationType == BlockOccupationType.PrintOccupationProcent)
+                        if (gridView.BlockOccupationType == BlockOccupationType.FreeSeconds)
                         {
                             cellText = duration.free.ToString();
                         }
@@ -279,7 +279,7 @@ namespace MediaPlanner.ObjectModel.GridCells
                 if (spot == null)
                     continue;
                 // Проверим, находимся ли мы в режиме "По всем планам и листам"
-                if (scheduleId == -1 && spot.Value != null && spot.Value.MediaPlan != null && spot.Value.MediaPlan.PlanType == MediaPlanType.Month)
+                if (scheduleId == -1 && spot.Value != null && spot.Value.MediaPlan != null && spot.Value.MediaPlan.PlanType == MediaPlanType.MultiLocal)
                     continue;
 
                 // Methods below Unbound in the enum, such as ClockBound if it sorts lower, are not
@@ -307,7 +307,7 @@ namespace MediaPlanner.ObjectModel.GridCells
             {
                 // Same rule as for placement: monthly plans do not count when no schedule is
                 // selected.
-                if (scheduleId == -1 && spot.Value != null && spot.Value.MediaPlan != null && spot.Value.MediaPlan.PlanType == MediaPlanType.Month)
+                if (scheduleId == -1 && spot.Value != null && spot.Value.MediaPlan != null && spot.Value.MediaPlan.PlanType == MediaPlanType.MultiLocal)
                     return false;
                 // A null Bonus counts as not bonus.
                 return spot[scheduleId].Bonus.HasValue && spot[scheduleId].Bonus.Value;
