@@ -284,7 +284,7 @@ namespace MediaPlanner
                 }
                 catch (Exception ex)
                 {
-                    component.SendMessage(ObjectModel.EventType.Error, ex.Message);
+                    component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
                 }
                 // Errors are reported through the component rather than thrown, so a failed query
                 // yields null.
@@ -489,7 +489,7 @@ namespace MediaPlanner
                     }
                     catch (Exception ex)
                     {
-                        Component.SendMessage(EventType.Error, String.Format("Can`t create temporary block. Message: {0}", ex.Message));
+                        Component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, String.Format("Can`t create temporary block. Message: {0}", ex.Message));
                     }
                 }
                 // Every spot that misses its exact block is recorded as invalid, even when it was
@@ -877,7 +877,7 @@ namespace MediaPlanner
 				block.Date = date;
 				// Blocks whose offset reaches the next day are reported and left out of the list.
 				if (block.DayOffset.Days >= 1)
-					component.CallbackTable.SendMessage(EventType.Error, String.Format("Clock {0} crosses day boundary at {1}", block.Clock.Name, date.ToShortDateString()));
+					component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, String.Format("Clock {0} crosses day boundary at {1}", block.Clock.Name, date.ToShortDateString()));
 				else
 					newList.Add(block);
 			}
@@ -1265,7 +1265,7 @@ namespace MediaPlanner
             }
             catch (Exception ex)
             {
-                component.SendMessage(EventType.Error, ex.Message);
+                component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
                 return;
             }
 
@@ -1338,7 +1338,7 @@ namespace MediaPlanner
                 }
                 catch (Exception ex)
                 {
-                    component.SendMessage(EventType.Error, ex.Message);
+                    component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
                 }
             }
 

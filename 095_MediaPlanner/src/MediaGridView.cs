@@ -1782,21 +1782,21 @@ namespace MediaPlanner
                 return false;
             }
 
-            if(settings.PhonogramBroadcastNotEqualsToBlockBroadcast == MediaPlanner.ObjectModel.ConflictType.Error)
+            if(settings.PhonogramBroadcastNotEqualsToBlockBroadcast == ConflictWorkType.Disallow)
             if (SpotConflicts.GetBroadcastEqualsConflict(block, settings, new List<Phonogram>() { spot }).Any())
             {
                 mediaGrid.Component.SendAlert(Resources.AlertBroadcastNotEqualError);
                 return false;
             }
 
-            if(settings.PhWithBroadcastInBlockWithoutBroadcast == MediaPlanner.ObjectModel.ConflictType.Error)
+            if(settings.PhWithBroadcastInBlockWithoutBroadcast == ConflictWorkType.Disallow)
             if (SpotConflicts.GetPhWithBroadcastInBlockWithoutBroadcastConflict(block, settings, new List<Phonogram>() { spot }).Any())
             {
                 mediaGrid.Component.SendAlert(Resources.AlertBlocWithoutBroadcastError);
                 return false;
             }
 
-            if (settings.PhWithoutBroadcastInBlockWithBroadcast == MediaPlanner.ObjectModel.ConflictType.Error)
+            if (settings.PhWithoutBroadcastInBlockWithBroadcast == ConflictWorkType.Disallow)
            if (SpotConflicts.GetPhWithoutBroadcastInBlockWithBroadcastConflict(block, settings, new List<Phonogram>() { spot }).Any())
             {
                 mediaGrid.Component.SendAlert(Resources.AlertPhWithoutBroadcastError);
@@ -1804,12 +1804,12 @@ namespace MediaPlanner
             }
 
             // With duplicates set as an error, the same spot may appear only once in the new set.
-            if (settings.SeveralSpotsInBlock == MediaPlanner.ObjectModel.ConflictType.Error && spotsChanging.Contains(spot))
+            if (settings.SeveralSpotsInBlock == ConflictWorkType.Disallow && spotsChanging.Contains(spot))
             {
                 mediaGrid.Component.SendAlert(String.Format(Resources.AlertSpotDuplicateError, existingSpot.DDB_ID, existingSpot.Text));
                 return false;
             }
-            if (settings.SpotsWithSamePositions == ConflictType.Error && spot.PlacementMethod >= TrailerPlacementMethod.Overlap)
+            if (settings.SpotsWithSamePositions == ConflictWorkType.Disallow && spot.PlacementMethod >= TrailerPlacementMethod.Overlap)
             {
                 var scheds = new List<Schedule>();
                 if (this.mediaPlan.PlanType == MediaPlanType.Local)
@@ -3264,7 +3264,7 @@ namespace MediaPlanner
             {
                 // With duplicates set as an error, a block holds each spot once, so phonogram and
                 // version are enough. Otherwise the reference number tells copies apart.
-                if (settings.SeveralSpotsInBlock == ConflictType.Error)
+                if (settings.SeveralSpotsInBlock == ConflictWorkType.Disallow)
                     return phRef.Value == release.Phonogram && phRef.Version == release.Version;
                 return phRef.Number == release.ReferenceItemNumber && phRef.Value == release.Phonogram && phRef.Version == release.Version;
             });

@@ -749,7 +749,7 @@ namespace MediaPlanner
 
 			string tooltip = string.Empty;
 
-			if (mp.PlanType == RedactionType.RadioSpot)
+			if (mp.PlanType == MediaPlanType.Local)
 			{
 				tooltip += string.Format("{0}: {1}\n", Resources.Str_Schedule, mp.Schedule.Name);
 

@@ -12,6 +12,7 @@ using System.Collections.Concurrent;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
+using MediaPlanner.Forms;
 
 namespace MediaPlanner
 {    

@@ -23,6 +23,7 @@ using MediaPlanner.Reports;
 using MediaPlanner.Utilities;
 using NetHelpers.Localized;
 using storm.controls;
+using Solrovan.Sys;
 
 
 #endregion
@@ -271,7 +272,7 @@ namespace MediaPlanner
             if (!Directory.Exists(settings.LogbookPath))
             {
                 SendMessage(
-                    MessageType.Error,
+                    EVT_LOG_TYPE.DL_ERROR,
                     string.Format(Resources.Str_PathIsNotExist, settings.LogbookPath));
 
                 settings.LogbookPath = AppDomain.CurrentDomain.BaseDirectory;
@@ -820,7 +821,7 @@ namespace MediaPlanner
 
         private void UpdateAttributes()
         {
-            component.DataAccessor.CreateAttribute("Activity", "ACTIVITY", (int)AttributeType.EditForm);
+            component.DataAccessor.CreateAttribute("Activity", "ACTIVITY", (int)Solrovan.MediaType.MT_COMMERCIALS);
         }
 
         private void CreateReportsIfNotExists()

@@ -9,15 +9,15 @@ namespace storm.controls.planningGrid
     [Serializable()]
     public sealed class MouseClickInfo
     {
-        public readonly bool DoubleClick;
+        public readonly bool IsDoubleClick;
         public readonly MouseButtons MouseButtons;
-        public readonly Keys KeyModifiers;
+        public readonly Keys ModifierKeys;
 
         public MouseClickInfo(bool doubleClick, MouseButtons mouseButtons, Keys keyModifiers)
         {
-            DoubleClick = doubleClick;
+            IsDoubleClick = doubleClick;
             MouseButtons = mouseButtons;
-            KeyModifiers = keyModifiers;
+            ModifierKeys = keyModifiers;
         }
 
         public static bool operator ==(MouseClickInfo a, MouseClickInfo b)
@@ -26,7 +26,7 @@ namespace storm.controls.planningGrid
                 return true;
             if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
                 return false;
-            return a.DoubleClick == b.DoubleClick && a.MouseButtons == b.MouseButtons && a.KeyModifiers == b.KeyModifiers;
+            return a.IsDoubleClick == b.IsDoubleClick && a.MouseButtons == b.MouseButtons && a.ModifierKeys == b.ModifierKeys;
         }
 
         public static bool operator !=(MouseClickInfo a, MouseClickInfo b)
@@ -41,7 +41,7 @@ namespace storm.controls.planningGrid
 
         public override int GetHashCode()
         {
-            return DoubleClick.GetHashCode() ^ MouseButtons.GetHashCode() ^ KeyModifiers.GetHashCode();
+            return IsDoubleClick.GetHashCode() ^ MouseButtons.GetHashCode() ^ ModifierKeys.GetHashCode();
         }
     }
 }

@@ -8,6 +8,7 @@ using Wintellect.PowerCollections;
 using NetHelpers;
 using System.ComponentModel;
 using System.Linq;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -467,7 +468,7 @@ namespace MediaPlanner.DataAccess
                         // spot, both in memory and, through modifyIDs, in the database.
                         if ((p.Type.IsShowSpot()) && row.IsNull("ph_id"))
                         {
-                            component.CallbackTable.SendMessage(CallbackMessageType.Error, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик.Преобразован в тип 'Спонсорский прокат'", p.Id));
+                            component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик.Преобразован в тип 'Спонсорский прокат'", p.Id));
                             modifyIDs.Add(p.Id);
                             p.Type = SpotShowTypeExt.GetCustomSpotShowType(component.SpotShowTypes, (int)SpotType.SponsoringSpot);
                         }
@@ -500,7 +501,7 @@ namespace MediaPlanner.DataAccess
                             // of the first spot, even though it is deleted from the database
                             // below.
                             deleteIDs.Add((int)row["id"]);
-                            component.CallbackTable.SendMessage(CallbackMessageType.Error, string.Format("Ошибка в БД: найдены ролики с дублирующимися номерами. Id исходного ролика - {0}", phonogram.Id));
+                            component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: найдены ролики с дублирующимися номерами. Id исходного ролика - {0}", phonogram.Id));
                         }
                     }
                     var item = new Phonogram.ReferenceItem();

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
 using System.Drawing;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -503,7 +504,7 @@ namespace MediaPlanner.DataAccess
             catch (Exception ex)
             {
                 string s = String.Format("Error connecting to database: {0}\n{1}", ex.Message, ex.StackTrace);
-                component.CallbackTable.SendMessage((int)MessageLevel.Error, s);
+                component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, s);
                 return false;
             }
             return true;
@@ -853,7 +854,7 @@ namespace MediaPlanner.DataAccess
                     }
                     catch (Exception ex)
                     {
-                        component.CallbackTable.SendMessage((int)MessageLevel.Error, "Deserialize Exception: " + ex.Message + "\n" + ex.StackTrace);
+                        component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Deserialize Exception: " + ex.Message + "\n" + ex.StackTrace);
                     }
                 }
             }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using MediaPlanner.Collections;
 using MediaPlanner.ObjectModel;
+using MediaPlanner.ReportProcessors;
 
 namespace MediaPlanner.DataAccess
 {

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using MediaPlanner.ObjectModel;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -664,7 +665,7 @@ namespace MediaPlanner.DataAccess
                         trans.Rollback();
                     }
                     var msg = string.Format("An error with the database (ExecuteMultiInsertQuery): {0}\n{1}\n", e.Message, e.StackTrace);
-                    component.CallbackTable.SendMessage((byte)CallbackEventLevels.CallbackLevelError, msg);
+                    component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, msg);
                     // The error has been reported to the host, so the caller only sees 0.
                     return 0;
                 }
@@ -716,7 +717,7 @@ namespace MediaPlanner.DataAccess
                         paramsString += string.Format("{0}={1};", param.Key, param.Value);
                     }
                     var msg = string.Format("An error with the database: {0}\n{1}\n{2}\n{3}", e.Message, e.StackTrace, cmd, paramsString);
-                    component.CallbackTable.SendMessage((byte)CallbackEventLevels.CallbackLevelError, msg);
+                    component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, msg);
                     return 0;
                 }
                 finally

@@ -4,6 +4,7 @@ using System.Linq;
 using Wintellect.PowerCollections;
 using System.Data;
 using MediaPlanner.ObjectModel;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -73,7 +74,7 @@ namespace MediaPlanner.DataAccess
                     phonogram.Type = SpotShowTypeExt.GetCustomSpotShowType(component.SpotShowTypes, Converter.ToInt32((short)r["type"]));
                     if (phonogram.Type.IsShowSpot() && (r["ph_id"] == DBNull.Value))
                     {
-                        component.CallbackTable.SendMessage(MessageType.Error, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик." +
+                        component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик." +
                             "Преобразован в тип 'Спонсорский прокат'", phonogram.Id));
                         spotsWidoutPH.Add(phonogram.Id);
                         // Type 1 is the sponsoring show type that the error message above

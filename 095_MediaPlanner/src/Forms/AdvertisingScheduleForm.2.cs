@@ -14,6 +14,7 @@ using MediaPlanner.Utilities;
 using SourceGrid;
 using storm.controls;
 using Solrovan;
+using Solrovan.Sys;
 
 #endregion
 
@@ -133,7 +134,7 @@ namespace MediaPlanner.Forms
 			}
 			catch(Exception ex)
 			{
-				CurrentComponent.SendMessage(MessageType.Error, ex.Message);
+				CurrentComponent.SendMessage(EVT_LOG_TYPE.DL_ERROR, ex.Message);
 			}
         } // OnFormClosed
 

@@ -17,9 +17,12 @@ using SourceGrid.Cells.Controllers;
 
 using SourceGrid.Selection;
 using SourceGrid;
+using Position = SourceGrid.Position;
 using SourceGrid.Cells;
+using Cell = SourceGrid.Cells.Cell;
 using storm.controls.planningGrid;
 using System.Runtime.InteropServices;
+using Solrovan.Sys;
 using ExternalStatusFilter = storm.controls.ExternalStatusFilter;
 
 namespace MediaPlanner.Forms
@@ -587,8 +590,8 @@ namespace MediaPlanner.Forms
             RebuildFormAndUpdateData(currentDate);
 
             // The date-change callback is invoked only when one is set.
-            if (kt != null)
-                kt(currentDate);
+            if (DateTimeChanged != null)
+                DateTimeChanged(currentDate);
         }
 
         private void prevDateBtn_Click(object sender, EventArgs e)
@@ -666,7 +669,7 @@ namespace MediaPlanner.Forms
             {
                 // On an error the change indicator stays on, so the user can see the data is not
                 // saved.
-                CurrentComponent.SendMessage(SendMessageTypes.Error, Ex.Message);
+                CurrentComponent.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, Ex.Message);
                 return;
             }
             IndicateChanges(false);

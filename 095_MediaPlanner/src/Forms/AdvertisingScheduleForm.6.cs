@@ -176,7 +176,7 @@ namespace MediaPlanner.Forms
                 return;
             }
             // если заказ есть в версиях, то его нельзя удалить
-            if (CurrentComponent.DataAccessor.SpotExistsInVersion(ph, VersionSpots.OnlySpotVersion))
+            if (CurrentComponent.DataAccessor.SpotExistsInVersion(ph, (int)MediaPlanVersion.BusinessProcess))
             {
                 MessageBox.Show(Resources.Str_SpotDoesNotRemove, Resources.Str_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;

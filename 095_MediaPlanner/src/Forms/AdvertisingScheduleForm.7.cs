@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Drawing;
 using SourceGrid;
+using Position = SourceGrid.Position;
 using MediaPlanner.Utilities;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.ObjectModel.GridCells;
@@ -11,6 +12,7 @@ using SourceGrid.Cells;
 using storm.controls.planningGrid;
 using SourceGrid.Cells.Controllers;
 using Wintellect.PowerCollections;
+using Solrovan.Sys;
 
 namespace MediaPlanner.Forms
 {
@@ -238,7 +240,7 @@ namespace MediaPlanner.Forms
             // why the warning names multilocal spots.
             if (spot == null)
             {
-                CurrentComponent.CallbackTable.SendMessage(MessageType.Warning, Properties.Resources.Str_MultilocalSpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_WARN, Properties.Resources.Str_MultilocalSpotDoesNotExist);
                 return;
             }
 
@@ -634,7 +636,7 @@ namespace MediaPlanner.Forms
 
             if (spot == null)
             {
-                CurrentComponent.CallbackTable.SendMessage(MessageType.Warning, Properties.Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_WARN, Properties.Resources.Str_SpotDoesNotExist);
                 return;
             }
 

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using SourceGrid;
+using Position = SourceGrid.Position;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 using MediaPlanner.ObjectModel;
@@ -15,6 +16,7 @@ using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
 using storm.controls;
 using NetHelpers;
+using DragDropData = MediaPlanner.Forms.VerticalViewGrid.DragDropData;
 
 namespace MediaPlanner.Forms
 {

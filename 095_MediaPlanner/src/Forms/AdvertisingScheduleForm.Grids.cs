@@ -10,6 +10,7 @@ namespace MediaPlanner.Forms
     using System.Windows.Forms;
 
     using SourceGrid;
+    using Position = SourceGrid.Position;
     using SourceGrid.Cells;
     using SourceGrid.Cells.Editors;
     using SourceGrid.Cells.Models;
@@ -22,6 +23,7 @@ namespace MediaPlanner.Forms
     using Color = System.Drawing.Color;
 
     using D3API;
+    using DragDropData = MediaPlanner.Forms.VerticalViewGrid.DragDropData;
 
     #endregion
 
@@ -349,13 +351,13 @@ namespace MediaPlanner.Forms
 
         /// <summary>
         /// A spot can be dragged only when its placement in this schedule ranks below
-        /// TopUnavailable in the enum order.
+        /// ClockBound in the enum order.
         /// </summary>
         private bool CanSpotDragDrop(ReferenceSet<Phonogram>.ReferenceItem spotRef)
         {
             PositionAttribute attr = spotRef[AdvertisingSchedule.Id];
 
-            return attr.Placement < DictPlacementType.TopUnavailable;
+            return attr.Placement < TrailerPlacementMethod.ClockBound;
         }
 
         private void OnVerticalGridMouseMove(object sender, MouseEventArgs e)

@@ -406,7 +406,7 @@ namespace MediaPlanner.Forms
             this.PaymentColor.DataPropertyName = "PaymentColor";
             MediaplanType.ImageIdDataSource = "mediaplanTypeId";
             MediaplanType.ImagePairs = new List<ImageViewPair>();
-            MediaplanType.ImagePairs.Add(new ImageViewPair((int)MediaplanTypeId.Temporary, Resources.A));
+            MediaplanType.ImagePairs.Add(new ImageViewPair((int)MediaPlanType.MultiLocal, Resources.A));
             // Grid settings need the component and this form, so they are created before the first
             // rebuild below.
             this.gridSettings = new GridSettings(this.CurrentComponent, this);

@@ -9,6 +9,7 @@ using MediaPlanner.ObjectModel.GridCells;
 using MediaPlanner.Properties;
 using MediaPlanner.Utilities;
 using SourceGrid;
+using Position = SourceGrid.Position;
 using SourceGrid.Cells;
 using Wintellect.PowerCollections;
 using CellLocation = storm.controls.planningGrid.CellLocation;

@@ -368,7 +368,7 @@ namespace MediaPlanner.Forms
 			// The new number is one above the highest plan number. For example, numbers 1, 2 and 5
 			// give 6.
 			freepos = (short)(Math.Max(maxpos, freepos) + 1);
-			if (type.Item1.Template == Template.Joint)
+			if (type.Item1.Template == SpotType.SponsoringSpot)
 			{
 				var phonograms = component.DataAccessor.GetExternalPhonograms(this);
 				foreach (IPhonogramItem phonogram in phonograms)
@@ -418,7 +418,7 @@ namespace MediaPlanner.Forms
 			Phonogram toChange = (Phonogram)trailersGrid.SelectedRows[0].DataBoundItem;
 			if (toChange == null)
 			{
-				component.CallbackTable.SendMessage(Callback.CallbackSeverity.Error, "Spot not exists");
+				component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Spot not exists");
 				return;
 			}
 			// The form edits the spot's local variant when there is one, but the selected spot is
@@ -426,7 +426,7 @@ namespace MediaPlanner.Forms
 			Phonogram phonogram = toChange.AvailableLocalSpot == null ? toChange : toChange.AvailableLocalSpot;
 			if (phonogram == null)
 			{
-				component.CallbackTable.SendMessage(Callback.CallbackSeverity.Error, "Multilocal spot not exists");
+				component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Multilocal spot not exists");
 				return;
 			}
 
@@ -666,7 +666,7 @@ namespace MediaPlanner.Forms
 						if (invSpot.Spot.Version != version || invSpot.Spot.Value.MediaPlan != mediaPlan)
 							continue;
 
-						component.CallbackTable.SendMessage(Callback.CallbackSeverity.Error,
+						component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
 						                                    string.Format("Cannot find grid block for phonogram \"{2}\" beginning at {0} on channel {1} mediaplan {3}",
 						                                                  invSpot.SpotDate, invSpot.Spot.Value.MediaPlan.Network.Name, invSpot.Spot.Value.Text, invSpot.Spot.Value.MediaPlanName));
 					}

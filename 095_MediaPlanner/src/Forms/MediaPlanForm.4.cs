@@ -164,25 +164,19 @@ namespace MediaPlanner.Forms
         }
 
         /// <summary>
-        /// The query is lazy, so the names are parsed when AddRange enumerates it. Enum.Parse is
-        /// case-sensitive and throws ArgumentException for an unknown name. Each settings entry
+        /// The query is lazy: the bindings are made when AddRange enumerates it. Each settings entry
         /// yields one binding.
         /// </summary>
         private IEnumerable<MouseActionBinding> GetBindings(MouseAction action, IEnumerable<MouseButtonInfo> buttons)
         {
             return from button in buttons
-                   let mouseButton = (MouseButtons)Enum.Parse(typeof(MouseButtons), button.Button)
-                   let additionalKeys = (AdditionalKeys)Enum.Parse(typeof(AdditionalKeys), button.Keys)
-                   select new MouseActionBinding(mouseButton, additionalKeys, action);
+                   select new MouseActionBinding(action, button);
         }
 
         private IEnumerable<ClickActionBinding> GetBindings(ClickAction action, IEnumerable<MouseClickInfo> buttons)
         {
             return from button in buttons
-                   let mouseButton = (MouseButtons)Enum.Parse(typeof(MouseButtons), button.Button)
-                   let additionalKeys = (AdditionalKeys)Enum.Parse(typeof(AdditionalKeys), button.Keys)
-                   let clicks = (MouseClicks)Enum.Parse(typeof(MouseClicks), button.Clicks)
-                   select new ClickActionBinding(mouseButton, additionalKeys, clicks, action);
+                   select new ClickActionBinding(action, button);
         }
 
         /// <summary>

@@ -577,7 +577,7 @@ namespace MediaPlanner.Forms
             phonogramArrangeForm.DialogResult = DialogResult.Cancel;
 
             if ((phonogramArrangeForm.ShowDialog(this) != DialogResult.OK)) return;
-            if ((phonogramArrangeForm.ArrangeType == ArrangeType.Nothing))
+            if ((phonogramArrangeForm.ArrangeType == PhonogramArrangeType.None))
             {
                 return;
             }

@@ -680,18 +680,14 @@ namespace MediaPlanner.Forms
         #region MouseActionBinding
 
         /// <summary>
-        /// Yields the same MouseActionBinding instance once per button, changing only its Button
-        /// between yields. A caller that stores the items (for example with ToList) gets one object
-        /// repeated, carrying the last button; each item must be used before moving to the next.
+        /// Yields one MouseActionBinding per button.
         /// </summary>
         private IEnumerable<MouseActionBinding> EnumerateMouseBindings(MouseAction action,
             IEnumerable<MouseButtonInfo> buttons)
         {
-            var act = new MouseActionBinding(action);
             foreach (var btn in buttons)
             {
-                act.Button = btn;
-                yield return act;
+                yield return new MouseActionBinding(action, btn);
             }
         }
 

@@ -55,6 +55,15 @@ namespace MediaPlanner.Forms
 		private GridSettings gridSettings;
 
 		private ArrangeLostPhonogramsForm phonogramArrangeForm;
+		/// <summary>The plan's tariffication, one per schedule of the plan.</summary>
+		private TarifficationBySchedules tariffication;
+		/// <summary>Whether the plan's tariff scale holds any values (prices are worked out only then).</summary>
+		private bool TariffScaleValuesContains;
+		/// <summary>The number of bonus spots when the plan was loaded.</summary>
+		private int OldBonusedSpotsCount;
+		/// <summary>Set while the block type check boxes are being filled, so their handlers do nothing.</summary>
+		private bool _ignoreBlockTypeCheckBoxes;
+		private bool objectsDisposed;
 		private System.Windows.Forms.ToolStripMenuItem CopySpots;
 		private System.Windows.Forms.ToolStripMenuItem PasteWithAppend;
 		private System.Windows.Forms.ToolStripMenuItem PasteWithRewrite;

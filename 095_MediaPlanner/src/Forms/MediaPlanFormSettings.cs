@@ -5,6 +5,7 @@ namespace MediaPlanner.Forms
 	using global::MediaPlanner.ObjectModel;
 	using global::MediaPlanner.Utilities;
 	using storm.controls;
+	using Solrovan.Sys;
     
 	public partial class MediaPlanForm : System.Windows.Forms.Form, global::MediaPlanner.Forms.IMediaPlanEditor, global::MediaPlanner.Forms.IEditForm
 	{
@@ -235,7 +236,7 @@ namespace MediaPlanner.Forms
 			}
 			catch(Exception ex)
 			{
-				component.SendMessage(WinFMsg.MessageType.Error, ex.Message);
+				component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
 			}
 		}
 

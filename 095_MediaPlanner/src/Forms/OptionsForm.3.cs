@@ -11,6 +11,8 @@ using MediaPlanner.ObjectModel;
 using MediaPlanner.Properties;
 using MediaPlanner.Utilities;
 using storm.controls;
+using Solrovan;
+using MediaPlanner.ReportProcessors;
 
 namespace MediaPlanner.Forms
 {
@@ -471,7 +473,7 @@ namespace MediaPlanner.Forms
         {
             switch (GetCurrentReportProcessorType())
             {
-                case ReportProcessor.AppType.Xslt:
+                case ReportProcessorType.Xslt:
                     return xsltTemplateTextBox;
             }
             // Null is returned for every processor type except XSLT. Callers then skip the paste.
@@ -482,7 +484,7 @@ namespace MediaPlanner.Forms
         {
             switch (GetCurrentReportProcessorType())
             {
-                case ReportProcessor.AppType.Xslt:
+                case ReportProcessorType.Xslt:
                     // The filter is changed only for XSLT. For other types the dialog keeps
                     // whatever filter it last had.
                     openFileDialog.Filter = "XSL files (*.xsl)|*.xsl|XSLT files (*.xslt)|*.xslt|All files (*.*)|*.*";

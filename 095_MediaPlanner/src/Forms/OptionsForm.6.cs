@@ -6,6 +6,9 @@ namespace MediaPlanner.Forms
 
 	public partial class OptionsForm : Form
 	{
+		/// <summary>Reads the name template counter that the counter dialog edits.</summary>
+		private ParseValue<int> vs;
+
 		/// <summary>
 		/// Succeeds only for text fitting Int32; null, empty or overflowing text returns false with
 		/// value 0.

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using MediaPlanner.ObjectModel;
+using Solrovan.Sys;
 
 namespace MediaPlanner.Forms
 {
@@ -142,7 +143,7 @@ namespace MediaPlanner.Forms
             catch (Exception ex)
             {
                 if (MpComponent.CallbackTable != null)
-                    MpComponent.CallbackTable.SendMessage(NameHelper.MessageType.Error,
+                    MpComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
                         string.Format("{0}\n{1}", ex.Message, ex.StackTrace));
             }
         }

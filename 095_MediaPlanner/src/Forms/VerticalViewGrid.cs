@@ -1294,7 +1294,7 @@ namespace MediaPlanner.Forms
             Footer
         }
 
-        private class DragDropData
+        internal class DragDropData
         {
             public object Data;
             public Position Position;

@@ -352,9 +352,9 @@ namespace MediaPlanner.ObjectModel
             {
                 return false;
             }
-            // Each broadcast check only blocks the spot when its setting is AlertError; other
+            // Each broadcast check only blocks the spot when its setting is Disallow; other
             // setting values let the spot through here.
-            if ((PhonogramBroadcastNotEqualsToBlockBroadcast)settings.PhonogramBroadcastNotEqualsToBlockBroadcast == PhonogramBroadcastNotEqualsToBlockBroadcast.AlertError)
+            if (settings.PhonogramBroadcastNotEqualsToBlockBroadcast == ConflictWorkType.Disallow)
             {
                 if (SpotConflicts.GetBroadcastEqualsConflict(this, settings, new List<Phonogram> { newPhonogram.Value }).Any())
                 {
@@ -362,7 +362,7 @@ namespace MediaPlanner.ObjectModel
                     return false;
                 }
             }
-            if ((PhWithBroadcastInBlockWithoutBroadcast)settings.PhWithBroadcastInBlockWithoutBroadcast == PhWithBroadcastInBlockWithoutBroadcast.AlertError)
+            if (settings.PhWithBroadcastInBlockWithoutBroadcast == ConflictWorkType.Disallow)
             {
                 if (SpotConflicts.GetPhWithBroadcastInBlockWithoutBroadcastConflict(this, settings, new List<Phonogram> { newPhonogram.Value }).Any())
                 {
@@ -370,7 +370,7 @@ namespace MediaPlanner.ObjectModel
                     return false;
                 }
             }
-            if ((PhWithoutBroadcastInBlockWithBroadcast)settings.PhWithoutBroadcastInBlockWithBroadcast == PhWithoutBroadcastInBlockWithBroadcast.AlertError)
+            if (settings.PhWithoutBroadcastInBlockWithBroadcast == ConflictWorkType.Disallow)
             {
                 if (SpotConflicts.GetPhWithoutBroadcastInBlockWithBroadcastConflict(this, settings, new List<Phonogram> { newPhonogram.Value }).Any())
                 {
@@ -383,7 +383,7 @@ namespace MediaPlanner.ObjectModel
             {
                 return false;
             }
-            if ((SeveralSpotsInBlock)settings.SeveralSpotsInBlock == SeveralSpotsInBlock.AlertError)
+            if (settings.SeveralSpotsInBlock == ConflictWorkType.Disallow)
             {
                 var clash = blockPhnsRI.Find(ph =>
                     {
@@ -447,7 +447,7 @@ namespace MediaPlanner.ObjectModel
                     msg = String.Format(MediaPlanner.Properties.Resources.Str_SpotsWithSamePositions2, DayOffset.ToString(), sched != null ? sched.Name : schedule_id.ToString());
                     // When the setting is not AlertError, a position clash leaves msg set but
                     // still returns true as a warning.
-                    if ((SpotsWithSamePositions)settings.SpotsWithSamePositions == SpotsWithSamePositions.AlertError)
+                    if (settings.SpotsWithSamePositions == ConflictWorkType.Disallow)
                     {
                         return false;
                     }

@@ -14,6 +14,7 @@ using MediaPlanner.ReportProcessors;
 using MediaPlanner.ReportProcessors.Managers;
 using System.Threading.Tasks;
 using System.Threading;
+using Solrovan.Sys;
 
 namespace MediaPlanner.Reports
 {
@@ -247,7 +248,7 @@ namespace MediaPlanner.Reports
 
                 if (report_template == null)
                 {
-                    report_settings.Component.CallbackTable.SendMessage(MessageLevel.Error, "Report can`t find in DB");
+                    report_settings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Report can`t find in DB");
                     return false;
                 }
 
@@ -301,7 +302,7 @@ namespace MediaPlanner.Reports
 
             if (string.IsNullOrEmpty(template.ActiveApplication.XmlTemplate) && string.IsNullOrEmpty(template.ActiveApplication.XsltTemplate))
             {
-                reportSettings.Component.CallbackTable.SendMessage(Utils.MessageLevel.Error,
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
                     string.Format("Generate report error. Can`t find Xslt or Xml handler for application: '{0}', report: '{1}'", template.ActiveApplication.ApplicationName,
                     template.Name));
                 return false;
@@ -329,8 +330,8 @@ namespace MediaPlanner.Reports
             }
             catch (Exception e)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Resources.Str_ReportCreateError);
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, e.StackTrace.ToString());
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, e.StackTrace.ToString());
                 return false;
             }
 
@@ -385,7 +386,7 @@ namespace MediaPlanner.Reports
                 // single files, would fall back to TEMP instead.
                 if (String.IsNullOrEmpty(reportSettings.Component.Settings.ReportCatalog))
                 {
-                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, "You can set the report save catalog");
+                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "You can set the report save catalog");
                     return false;
                 }
 
@@ -471,8 +472,8 @@ namespace MediaPlanner.Reports
                                 }
                                 catch (Exception ex)
                                 {
-                                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Resources.Str_ReportCreateError);
-                                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, ex.StackTrace);
+                                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
+                                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, ex.StackTrace);
                                     reportSettings.Progress.State = TaskProgressState.Error;
                                 }
                             };
@@ -486,8 +487,8 @@ namespace MediaPlanner.Reports
             }
             catch (Exception e)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Resources.Str_ReportCreateError);
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, e.StackTrace);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, e.StackTrace);
                 return false;
             }
 
@@ -586,17 +587,17 @@ namespace MediaPlanner.Reports
             }
             catch (AggregateException ex)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Properties.Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Properties.Resources.Str_ReportCreateError);
                 foreach (var item in ex.InnerExceptions)
                 {
-                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, item.StackTrace);
+                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, item.StackTrace);
                 }
                 return false;
             }
             catch (Exception e)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Properties.Resources.Str_ReportCreateError);
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, e.StackTrace);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Properties.Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, e.StackTrace);
                 return false;
             }
         }
@@ -631,7 +632,7 @@ namespace MediaPlanner.Reports
             }
             catch (Exception)
             {
-                component.CallbackTable.SendMessage(MessageLevel.Error,
+                component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
                     string.Format("Application start error {0}.", template.ActiveApplication.ExeApplication));
             }
         }

@@ -7,6 +7,7 @@ using MediaPlanner.Properties;
 using storm.controls.planningGrid;
 
 using MediaPlanner.Forms;
+using PhonogramReference = MediaPlanner.ObjectModel.ReferenceSet<MediaPlanner.ObjectModel.Phonogram>.ReferenceItem;
 namespace MediaPlanner.Reports
 {
     public partial class ScheduleReportForm : Form, IReportParams, IDialogReportParams, IMediaPlanEditor
