@@ -64,7 +64,7 @@ namespace MediaPlanner
         {
         }
 
-        public bool CheckPermission(RIGHTS permission, bool silent)
+        public bool CheckPermission(RIGHTS permission, bool silent = true)
         {
             // When permission checking is off every right is granted; the silent flag is not used.
             return !CheckPermissions || CallbackTable.GetPermission((int)permission);

@@ -31,6 +31,9 @@ namespace MediaPlanner
 
         void WriteLog(string log, Actions action);
 
-        bool CheckPermission(RIGHTS permission, bool silent);
+        /// <summary>Whether rights are checked at all (a component without a window may skip them).</summary>
+        bool CheckPermissions { get; }
+
+        bool CheckPermission(RIGHTS permission, bool silent = true);
     }
 }

@@ -965,7 +965,7 @@ namespace MediaPlanner
 		private int GetGridDay(DateTime date, int gridID)
 		{
             List<IDay> list = GridDays.Where(x => x.GridId == gridID).Select(x => (IDay)x).ToList();
-            IDay day = list.GetPriorityDay(date);
+            IDay day = D23API.Broadcasts.Helpers.DayHelpers.GetPriorityDay(list, date);
 			GridDay gridDay = day as GridDay;
 			if (gridDay == null)
 				return -1;

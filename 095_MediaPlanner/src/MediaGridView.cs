@@ -1130,28 +1130,28 @@ namespace MediaPlanner
                 {
                     // Zero or negative free time means full, so a block filled exactly to its
                     // length counts as used.
-                    drawType = block.Duration - duration <= 0 ? MediaBlockFillType.NotEmptyUsed : MediaBlockFillType.NotEmptyFree;
+                    drawType = block.Duration - duration <= 0 ? MediaBlockFillType.Full : MediaBlockFillType.Partial;
                 }
                 else
                 {
-                    drawType = MediaBlockFillType.EmptyFreeAny;
+                    drawType = MediaBlockFillType.Empty;
                 }
 
-                // An empty weekend block is drawn as MidnightSixBlock alone. A non-empty one keeps
+                // An empty weekend block is drawn as Weekend alone. A non-empty one keeps
                 // its fill state and gets the flag added.
-                if (drawType == MediaBlockFillType.EmptyFreeAny && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
-                    drawType = MediaBlockFillType.MidnightSixBlock;
+                if (drawType == MediaBlockFillType.Empty && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
+                    drawType = MediaBlockFillType.Weekend;
 
 
-                if (drawType != MediaBlockFillType.EmptyFreeAny && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
+                if (drawType != MediaBlockFillType.Empty && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
                 {
-                    drawType |= MediaBlockFillType.MidnightSixBlock;
+                    drawType |= MediaBlockFillType.Weekend;
                 }
 
                 // A closed day overrides every other fill state.
                 if (IsDayClosed(block))
                 {
-                    drawType = MediaBlockFillType.ClosedDayBlock;
+                    drawType = MediaBlockFillType.Closed;
                 }
 
             }
@@ -1188,7 +1188,7 @@ namespace MediaPlanner
                 {
                     highLightPlacement = highLightPlacementPosition;
                 }
-                else if (GetMaxPlacement(spotReleases) >= TrailerPlacementMethod.Overlap)
+                else if (GetMaxPlacement(spotReleases) >= TrailerPlacementMethod.FirstInBlock)
                 {
                     highLightPlacement = 0;
                 }
@@ -1809,7 +1809,7 @@ namespace MediaPlanner
                 mediaGrid.Component.SendAlert(String.Format(Resources.AlertSpotDuplicateError, existingSpot.DDB_ID, existingSpot.Text));
                 return false;
             }
-            if (settings.SpotsWithSamePositions == ConflictWorkType.Disallow && spot.PlacementMethod >= TrailerPlacementMethod.Overlap)
+            if (settings.SpotsWithSamePositions == ConflictWorkType.Disallow && spot.PlacementMethod >= TrailerPlacementMethod.FirstInBlock)
             {
                 var scheds = new List<Schedule>();
                 if (this.mediaPlan.PlanType == MediaPlanType.Local)

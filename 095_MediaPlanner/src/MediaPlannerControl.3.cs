@@ -747,7 +747,7 @@ namespace MediaPlanner
 
 			MediaPlanReportForm mpReportForm = new MediaPlanReportForm(component, mediaplan, ReportTypes.MediaPlan);
 
-			ITaskProgress task_progress = new TaskProgress();
+			ITaskProgress task_progress = new Utils.Async.TaskProgress();
 
 			ReportSettings reportSettings = new ReportSettings
 			{
@@ -763,7 +763,7 @@ namespace MediaPlanner
 
 			// The progress dialog opens only when the report has not already finished by the time
 			// GenerateReport returns.
-			if (task_progress.State != TaskProgressState.OK)
+			if (task_progress.State != TaskProgressState.Completed)
 			{
 				ShowPlanReportProgressDialog(task_progress);
 			}
@@ -790,7 +790,7 @@ namespace MediaPlanner
 				// This loop runs inside the dialog's step handler until the task leaves
 				// InProgress. Every 8 ticks of 50 ms (400 ms) the text takes the next of four dot
 				// suffixes, so a full cycle takes 1.6 s.
-				while (task_progress.State == TaskProgressState.InProgress)
+				while (task_progress.State == TaskProgressState.Working)
 				{
 					if (++step >= report_progress.Length * 8)
 						step = 0;

@@ -156,7 +156,7 @@ namespace MediaPlanner
 
                 // A user id of 0 or less leaves the panel disabled.
                 this.Enabled = userId > 0;                
-                this.SetParent(parentWnd);
+                Solrovan.Unisex.WindowRelator.SetParent(this, parentWnd);
 
                 // On first use the last closed day starts at now and is saved at once.
                 if (settings.LastClosedDay == DateTime.MinValue)
@@ -261,7 +261,7 @@ namespace MediaPlanner
                 MessageBox.Show(MediaPlanner.Properties.Resources.Str_NotUsers, MediaPlanner.Properties.Resources.Str_Alert, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
-            return Initialize(parent_window, Solrovan.Sys.MdbEngine.GetDbConnectionString(Solrovan.Sys.DB_STR_TYPE.DS_DB_WITH_PASS), 
+            return Initialize(parent_window, Solrovan.Sys.MdbEngine.GetDbConnectionString(Solrovan.Sys.DB_STR_TYPE.DB_STR_TYPE_ADO_NET), 
                 Solrovan.Sys.Administration.CurrentUser.DbId, Solrovan.Sys.Configuration.GetCurrentCulture());
         }
 
@@ -547,7 +547,7 @@ namespace MediaPlanner
         #endregion Private
         #region IMpLicense Members
 
-        public bool CheckPermission(Solrovan.Sys.RIGHTS permission, bool silent)
+        public bool CheckPermission(Solrovan.Sys.RIGHTS permission, bool silent = true)
         {
             bool result = this.CallbackTable.GetPermission((int)permission);
             if (!result && !silent)

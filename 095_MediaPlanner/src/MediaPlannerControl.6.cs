@@ -147,7 +147,7 @@ namespace MediaPlanner
             {
                 // Values are either one ExternalEngine or a dictionary of engines. Entries of any
                 // other type are skipped.
-                ListDictionary.ValueCollection values = covenanteeFormsDictionary.Values;
+                ICollection values = covenanteeFormsDictionary.Values;
                 foreach (object value in values)
                 {
                     var engines = value as ExternalEngine;
@@ -272,7 +272,7 @@ namespace MediaPlanner
             if (!Directory.Exists(settings.LogbookPath))
             {
                 SendMessage(
-                    EVT_LOG_TYPE.DL_ERROR,
+                    (int)EVT_LOG_TYPE.DL_ERROR,
                     string.Format(Resources.Str_PathIsNotExist, settings.LogbookPath));
 
                 settings.LogbookPath = AppDomain.CurrentDomain.BaseDirectory;
@@ -281,7 +281,7 @@ namespace MediaPlanner
             var logbookActions = new List<LogbookAction>(settings.LogbookActions.ToArray());
             // Only actions listed in the logbook settings are written; any other action is
             // dropped.
-            LogbookAction logbookAction = logbookActions.Find(new LogbookAction(action).ActionPredicate);
+            LogbookAction logbookAction = logbookActions.Find(new LogbookAction(action, true).ActionPredicate);
             if (logbookAction == null)
             {
                 return;

@@ -103,7 +103,7 @@ namespace MediaPlanner
 
             // External advertising trailers are imported into the selected media plan one per
             // external phonogram, under a lock on that plan.
-            if (spotShowType.Template == SpotType.ExternalAdvertising)//add trailer from mediaplan
+            if (spotShowType.Template == SpotType.Standard)//add trailer from mediaplan
             {
                 //блокировка медиаплана
                 MediaPlan mediaPlan = GetSelectedMediaPlan();

@@ -9,6 +9,7 @@ namespace MediaPlanner
         UpdateConflicts,
         UpdateMaximum,
         UpdateStep,
-        UpdateTitle
+        UpdateTitle,
+        UpdatePhonogramsConflicts
     }
 }

@@ -475,7 +475,7 @@ namespace MediaPlanner.DataAccess
                         // Text is kept only for sponsoring spots and is empty for every other
                         // type.
                         p.Text = (p.Type.Template == SpotType.SponsoringSpot && !row.IsNull("text") ? (string)row["text"] : string.Empty);
-                        p.PlacementMethod = (!row.IsNull("placement_method") ? (TrailerPlacementMethod)(int)row["placement_method"] : TrailerPlacementMethod.Default);
+                        p.PlacementMethod = (!row.IsNull("placement_method") ? (TrailerPlacementMethod)(int)row["placement_method"] : TrailerPlacementMethod.Unbound);
                         p.UsePlannedDuration = !row.IsNull("use_planned_duration") ? (bool)row["use_planned_duration"] : false;
                         int planMediaPlanId = p.MediaPlan != null ? p.MediaPlan.Id : 0;
                         // The last argument is 0 for spots without a plan and for plans before
@@ -504,7 +504,7 @@ namespace MediaPlanner.DataAccess
                             component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: найдены ролики с дублирующимися номерами. Id исходного ролика - {0}", phonogram.Id));
                         }
                     }
-                    var item = new Phonogram.ReferenceItem();
+                    var item = new ReferenceSet<IPhonogramItem>.ReferenceItem();
                     // The "as int?" cast yields null for DBNull, so rows without a physical
                     // phonogram take the text branch.
                     int? ph_id = row["ph_id"] as int?;

@@ -134,7 +134,7 @@ namespace MediaPlanner.Forms
 			}
 			catch(Exception ex)
 			{
-				CurrentComponent.SendMessage(EVT_LOG_TYPE.DL_ERROR, ex.Message);
+				CurrentComponent.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
 			}
         } // OnFormClosed
 

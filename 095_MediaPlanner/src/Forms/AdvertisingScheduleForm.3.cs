@@ -19,7 +19,7 @@ namespace MediaPlanner.Forms
 
 	public partial class AdvertisingScheduleForm : Form, IAdvertisingScheduleEditor
 	{
-		private enum ColumnType { Normal, Error }
+		private enum ColumnType { Normal, Error, Assigned }
 
 		#region Layout
 		private void LoadLayout()
@@ -467,7 +467,7 @@ namespace MediaPlanner.Forms
 		#endregion
 		#region Grid
 
-		private Cells.ColumnHeader CreateColumnHeader(string name, ColumnType columnType, bool resize)
+		private Cells.ColumnHeader CreateColumnHeader(string name, ColumnType columnType, bool resize = false)
 		{
 			Cells.ColumnHeader columnHeader = String.IsNullOrEmpty(name) ? new Cells.ColumnHeader() : new Cells.ColumnHeader(name);
 			columnHeader.AutomaticSortEnabled = false;

@@ -25,7 +25,7 @@ namespace MediaPlanner.Forms
         {
             if (ph == null)
             {
-                CurrentComponent.CallbackTable.SendMessage((int)Message.Show_Error, Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_SpotDoesNotExist);
                 return;
             }
 
@@ -34,7 +34,7 @@ namespace MediaPlanner.Forms
             Phonogram phonogram = ph.IsFederalSpot ? ph : ph.AvailableLocalSpot ?? ph;
             if (phonogram == null)
             {
-                CurrentComponent.CallbackTable.SendMessage((int)Message.Show_Error, Resources.Str_MultilocalSpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_MultilocalSpotDoesNotExist);
                 return;
             }
 
@@ -154,7 +154,7 @@ namespace MediaPlanner.Forms
             Phonogram ph = (Phonogram)SpotsGrid.SelectedRows[0].DataBoundItem;
 		    if (ph == null)
             {
-                CurrentComponent.CallbackTable.SendMessage((int)Message.Show_Error, Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_SpotDoesNotExist);
                 return;
             }
             PlayPhonogram(ph);
@@ -165,7 +165,7 @@ namespace MediaPlanner.Forms
             Phonogram ph = (Phonogram)SpotsGrid.SelectedRows[0].DataBoundItem;
             if (ph == null)
             {
-                CurrentComponent.CallbackTable.SendMessage((int)Message.Show_Error, Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_SpotDoesNotExist);
                 return;
             }
 
@@ -260,7 +260,7 @@ namespace MediaPlanner.Forms
             Phonogram ph = (Phonogram)SpotsGrid.SelectedRows[0].DataBoundItem;
             if (ph == null)
             {
-                CurrentComponent.CallbackTable.SendMessage((int)Message.Show_Error, Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_SpotDoesNotExist);
                 return;
             }
 
@@ -281,7 +281,7 @@ namespace MediaPlanner.Forms
             Phonogram ph = (Phonogram)SpotsGrid.SelectedRows[0].DataBoundItem; 
             if (ph == null)
             {
-                CurrentComponent.CallbackTable.SendMessage((int)Message.Show_Error, Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_SpotDoesNotExist);
                 return;
             }
             // maxl stays 0, so the new number is the highest plan number plus one. For existing

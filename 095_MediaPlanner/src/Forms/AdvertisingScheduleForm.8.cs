@@ -143,7 +143,7 @@ namespace MediaPlanner.Forms
             {
                 mi.Checked = false;
                 MpShortcut shortcut = (MpShortcut)mi.Tag;
-                if (shortcut.ShortCutType == ShortCutType.MakeAnywhere && method == TrailerPlacementMethod.Any)
+                if (shortcut.ShortCutType == ShortCutType.MakeAnywhere && method == TrailerPlacementMethod.Unbound)
                     mi.Checked = true;
                 else if (shortcut.ShortCutType == ShortCutType.MakeFirstInBlock && method == TrailerPlacementMethod.FirstInBlock)
                     mi.Checked = true;
@@ -560,7 +560,7 @@ namespace MediaPlanner.Forms
             // The cached plan data is dropped so the rebuild reloads the plan after extraction.
             CurrentComponent.DataAccessor.ClearMediaPlanCache(mediaPlanSelected.Id);
             RebuildFormAndUpdateData(currentDate);
-            if (this.kv != null) this.kv.Invoke();
+            if (this.OnExtractScheduleFinish != null) this.OnExtractScheduleFinish.Invoke();
         }
 
         private bool EditStringForm_OnCheckString(object parent, string sString)

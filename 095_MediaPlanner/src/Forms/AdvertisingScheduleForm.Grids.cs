@@ -447,7 +447,7 @@ namespace MediaPlanner.Forms
                     return;
                 }
 
-                if ((dragCell.Tag is CellState) && ((CellState)dragCell.Tag == CellState.TopBottom))
+                if ((dragCell.Tag is CellState) && ((CellState)dragCell.Tag == CellState.Disabled))
                 {
                     e.Effect = DragDropEffects.None;
                     return;

@@ -47,12 +47,12 @@ namespace MediaPlanner.Forms
         /// <summary>
         /// Network of current mediaplan.
         /// </summary>
-        private readonly Network AdvertisingNetwork;
+        private Network AdvertisingNetwork;
 
         /// <summary>
         /// Schedule of current mediaplan.
         /// </summary>
-        private readonly Schedule AdvertisingSchedule;
+        private Schedule AdvertisingSchedule;
 
         /// <summary>
         /// The beginning first day of the dates range.
@@ -560,7 +560,7 @@ namespace MediaPlanner.Forms
                     // field or attribute would fail here.
                     var attributeType =
                         ((LocalizedDescriptionAttribute)
-                            Attribute.GetCustomAttribute(
+                            System.Attribute.GetCustomAttribute(
                                 typeof(MediaType).GetField(attributeValue.Attribute.AttributeType.ToString()),
                                 typeof(LocalizedDescriptionAttribute)))
                             .Description;

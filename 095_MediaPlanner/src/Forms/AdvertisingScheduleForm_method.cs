@@ -279,7 +279,7 @@ namespace MediaPlanner.Forms
                 AddPhonogram(mediaPlan.Id, newSpot);
             }
 
-            IList<Phonogram> spots = MediaplanSpots.ContainsKey(mediaPlan.Id) ? MediaplanSpots[mediaPlan.Id].ToList() : new List<Phonogram>();
+            List<Phonogram> spots = MediaplanSpots.ContainsKey(mediaPlan.Id) ? MediaplanSpots[mediaPlan.Id].ToList() : new List<Phonogram>();
             // The merge runs after the new spots are added, so the blocks changed before the
             // reload are applied against the full list of saved and new spots.
             advertisingGridView.MergeChangedBlocks(mediaPlan, spots, modifiedBlocks);

@@ -68,7 +68,7 @@ namespace MediaPlanner.Forms
 				// The end date gets one extra day, so the last day of the plan is counted. A plan
 				// from 1 to 10 March is counted over the range 1 March to 11 March. The last
 				// argument is true once the plan status is OnCoordination or later.
-				account.SpotsCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? false : true);
+				account.SpotsCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1);
 				addPaymentBtn.Enabled = false;
 				changePaymentBtn.Enabled = false;
 				removePaymentBtn.Enabled = false;
@@ -765,7 +765,7 @@ namespace MediaPlanner.Forms
 			// This is the same range and flag as in the constructor. Results are cached by plan Id
 			// for the life of the form, so reopening the dropdown doesn't count again and cached
 			// counts are not refreshed.
-			int referenceCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? false : true);
+			int referenceCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1);
 			spotsCount.Add(mediaPlan.Id, referenceCount);
 			return referenceCount;
 		}

@@ -5,5 +5,7 @@ namespace MediaPlanner.Forms
     /// </summary>
     public interface IEditForm
     {
+        /// <summary>Closes the screen, saving its changes first if asked; false if it stays open.</summary>
+        bool Close(bool saveData, bool call_close = true);
     }
 }

@@ -1,3 +1,4 @@
+using MediaPlanner.ObjectModel;
 namespace MediaPlanner.Forms
 {
     /// <summary>
@@ -5,5 +6,9 @@ namespace MediaPlanner.Forms
     /// </summary>
     public interface IMediaPlanEditor
     {
+        Phonogram GetPhonogram(int number);
+
+        /// <summary>The price of the block before discounts.</summary>
+        decimal GetBlockPureCost(GridBlock block);
     }
 }

@@ -357,7 +357,7 @@ namespace MediaPlanner.Forms
             statusButtons[MediaPlanStatus.Blocked].Text = Resources.Str_MediaPlanBlockedStatus;
 
 
-            statusButtons[initialStatus].Status = ProgressStatus.Selected;
+            statusButtons[initialStatus].Status = ProgressStatus.Done;
 
             foreach (var button in statusButtons.Values)
             {
@@ -516,9 +516,9 @@ namespace MediaPlanner.Forms
             switch (button.Status)
             {
                 case ProgressStatus.None:
-                    button.Status = ProgressStatus.Selected;
+                    button.Status = ProgressStatus.Done;
                     break;
-                case ProgressStatus.Selected:
+                case ProgressStatus.Done:
                     button.Status = ProgressStatus.None;
                     break;
             }
@@ -575,7 +575,7 @@ namespace MediaPlanner.Forms
 
             // A row is coloured with the conflict colour if any external phonogram is flagged as
             // removed. The first match is enough.
-            foreach (var innerPhonogram in phonogram.GetExternalPhomograms())
+            foreach (ExternalPhonogram innerPhonogram in phonogram.GetExternalPhomograms())
             {
                 if (innerPhonogram.RemovedFlag)
                 {

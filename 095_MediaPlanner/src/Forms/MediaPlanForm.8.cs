@@ -586,9 +586,9 @@ namespace MediaPlanner.Forms
                         component.WriteLog(sb.ToString(), Action.ChangeDiscount);
 
                         // A discount counts as required only when both Discount and its Type are
-                        // present and the base discount Id matches RequiredDiscount. A missing
+                        // present and the base discount Id matches CovenanteeDiscount. A missing
                         // Discount or Type makes it non-required.
-                        var is_required_discount = discount.Discount != null && discount.Discount.Type != null && discount.Discount.Type.BaseDiscountID == (int)ObjectModel.DiscountType.RequiredDiscount;
+                        var is_required_discount = discount.Discount != null && discount.Discount.Type != null && discount.Discount.Type.BaseDiscountID == (int)ObjectModel.BaseDiscounts.CovenanteeDiscount;
                         if (discount.IsNew())
                         {
                             if (discount.Enabled || is_required_discount)

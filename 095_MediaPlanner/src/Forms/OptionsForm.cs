@@ -352,7 +352,7 @@ namespace MediaPlanner.Forms
 			this.CurrentOption = optionType;
 			// Local options and shared options use the same form. Only the title and the scope
 			// stored in CurrentOption tell them apart.
-			this.Text = CurrentOption == OptionType.LocalOption
+			this.Text = CurrentOption == OptionType.Local
 				? Properties.Resources.Str_LocalOptions
 				: Properties.Resources.Str_CommonOptions;
 

@@ -1075,7 +1075,7 @@ namespace MediaPlanner.Forms
 				get
 				{
 					// Any base type other than Volume is shown as a spot discount.
-					if (_discountValue.Type.BaseDiscountType == BaseDiscountType.Volume)
+					if (_discountValue.Type.BaseDiscountType == BaseDiscountType.VolumeDiscount)
 					{
 						return Resources.Str_VolumeDiscount;
 					}

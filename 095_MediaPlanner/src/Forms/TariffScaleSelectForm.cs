@@ -358,8 +358,8 @@ namespace MediaPlanner.Forms
 
             var map_entities = this.component.DataAccessor.GetScheduleTariffScale()
                 .Select(x => new MapEntitiesForm.MapEntity(
-                    schedules_name_map: schedules_name_map,
-                    tariff_scales_name_map:
+                    left_name_map: schedules_name_map,
+                    right_name_map:
                         tariff_scales.Where(y => y.Network.GetSchedulesList(this.component.DataAccessor).Any(z => z.Id == x.ScheduleId))
                         .ToDictionary(q => q.Id, q => q.Name),
                     id: x.Id,
@@ -371,8 +371,8 @@ namespace MediaPlanner.Forms
             // map form therefore lists every schedule exactly once.
             var addition_entities = schedules_name_map.Keys.Where(x => map_entities.All(y => y.LeftId != x))
                 .Select(x => new MapEntitiesForm.MapEntity(
-                    schedules_name_map: schedules_name_map,
-                    tariff_scales_name_map: tariff_scales
+                    left_name_map: schedules_name_map,
+                    right_name_map: tariff_scales
                         .Where(y => y.Network.GetSchedulesList(this.component.DataAccessor).Any(z => z.Id == x))
                         .ToDictionary(q => q.Id, q => q.Name),
                     id: 0,
@@ -387,13 +387,13 @@ namespace MediaPlanner.Forms
             // The networks passed here include the "all" entry that was inserted at load time.
             var form = new MapEntitiesForm(
                 networks: (List<Network>)this.channelsComboBox.DataSource,
-                title: Resources.ScheduleTariffScalesMapForm_Title,
-                left_clmn_title: Resources.ScheduleTariffScalesMapForm_LeftColunm,
-                right_clmn_title: Resources.ScheduleTariffScalesMapForm_RightColunm,
-                select_from_title: Resources.ScheduleTariffScalesMapForm_SelectFromTitle,
+                form_title: Resources.ScheduleTariffScalesMapForm_Title,
+                left_title: Resources.ScheduleTariffScalesMapForm_LeftColunm,
+                right_title: Resources.ScheduleTariffScalesMapForm_RightColunm,
+                select_form_title: Resources.ScheduleTariffScalesMapForm_SelectFromTitle,
                 map_entities: map_entities,
-                inactive_rights: inactive_scales,
-                all_items_manage: false);
+                obsolete_right_ids: inactive_scales,
+                right_side_unique: false);
 
             // Nothing is written unless the map form returns OK.
             if (form.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)

@@ -5,7 +5,7 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public enum BaseDiscounts
     {
-        CovenanteeDiscount = 0,
+        CovenanteeDiscount = 10,
         BonusDiscount = 1,
         FreePositionDiscount = 2,
         FirstPositionMarkup = 3,

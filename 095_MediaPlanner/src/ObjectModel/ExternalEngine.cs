@@ -14,6 +14,9 @@ namespace MediaPlanner.ObjectModel
 
         private IMediaElem mediaElem;
 
+        /// <summary>The edit window that works through this engine, if any.</summary>
+        public System.Windows.Forms.Form MainForm { get; set; }
+
         #endregion
 
         #region Constructor
@@ -41,7 +44,7 @@ namespace MediaPlanner.ObjectModel
         {
             int[] dbItemIds = null;
             // Returns whatever the browser fills in. That may be null when nothing is picked.
-            MdbEngine.BrowseForDbItems(parentWnd, MediaType.MT_COMMERCIALS, out dbItemIds);
+            MdbEngine.BrowseForDbItems(parentWnd, MediaType.MT_COMMERCIALS, ref dbItemIds);
             return dbItemIds;
         }
 

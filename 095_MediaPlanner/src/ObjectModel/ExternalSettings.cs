@@ -32,7 +32,7 @@ namespace MediaPlanner.ObjectModel
         {
             // Must be called before SetValue or GetValue do anything. Until then writes are
             // silently dropped and reads return null.
-            Container = sitePersist.GetSettingsNode(SettingsScope.PerUser);
+            Container = sitePersist.GetSettingsNode(SettingsScope.PluginPersonal);
         }
 
         /// <summary>

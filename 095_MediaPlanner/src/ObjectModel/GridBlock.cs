@@ -433,9 +433,9 @@ namespace MediaPlanner.ObjectModel
                                               .GroupBy(x => x).ToDictionary(x => x.Key, y => y.Count());
                 var position = spot[schedule_id].Placement;
                 var count = 1;
-                // Only placements at or above InsertedInClock are exclusive; a position already
+                // Only placements at or above FirstInBlock are exclusive; a position already
                 // held by another spot makes count 2.
-                if (position >= TrailerPlacementMethod.InsertedInClock && positionCounts.ContainsKey(position))
+                if (position >= TrailerPlacementMethod.FirstInBlock && positionCounts.ContainsKey(position))
                 {
                     count++;
                 }

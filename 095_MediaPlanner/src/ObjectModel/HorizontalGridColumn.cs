@@ -8,6 +8,7 @@ namespace MediaPlanner.ObjectModel
         TimeColumn,
         TypeColumn,
         DurationColumn,
+        FreeTimeColumn,
         BroadcastColumn
     }
 }

@@ -5,5 +5,9 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public interface IAdvertisingGridColumn
     {
+        bool Visible { get; set; }
+
+        /// <summary>The column's type as a number (the value of its column enum).</summary>
+        int GridColumnTypeInt { get; }
     }
 }

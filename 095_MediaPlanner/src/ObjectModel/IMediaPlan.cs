@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace MediaPlanner.ObjectModel
 {
     /// <summary>
@@ -5,5 +6,6 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public interface IMediaPlan
     {
+        IEnumerable<Phonogram> Phonograms { get; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace MediaPlanner.ObjectModel
 {
     /// <summary>
@@ -5,5 +6,7 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public interface IPhonogramItem
     {
+        /// <summary>The spot's fields as the database stores them.</summary>
+        Dictionary<string, object> GetParameters();
     }
 }

@@ -5,5 +5,8 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public interface ITariffScale
     {
+        TariffScale TariffScale { get; }
+
+        MediaPlannerControl Component { get; }
     }
 }

@@ -5,5 +5,10 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public interface ITariffication
     {
+        void Update(TariffScale tariffScale);
+
+        void Save(TariffScale tariffScale);
+
+        void Remove();
     }
 }

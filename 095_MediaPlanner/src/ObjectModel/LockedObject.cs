@@ -11,6 +11,6 @@ namespace MediaPlanner.ObjectModel
         public int Id;
         public string Name;
         public string Owner;
-        public DateTime BeginDateLocked;
+        public string BeginDateLocked;
     }
 }

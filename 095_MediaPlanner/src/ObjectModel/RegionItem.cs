@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace MediaPlanner.ObjectModel
 {
@@ -18,9 +19,14 @@ namespace MediaPlanner.ObjectModel
 
         public string Name { get; set; }
 
+        /// <summary>The schedules of the preset (null until one is added).</summary>
+        public List<Schedule> ScheduleItems { get; set; }
+
         public object Clone()
         {
-            return MemberwiseClone();
+            var clone = (RegionItem)MemberwiseClone();
+            clone.ScheduleItems = ScheduleItems != null ? new List<Schedule>(ScheduleItems) : null;
+            return clone;
         }
 
         public override string ToString()

@@ -3,7 +3,7 @@ namespace MediaPlanner.ObjectModel
     /// <summary>
     /// The spot that stands in for a federal spot on one schedule (mp_replacement).
     /// </summary>
-    public class ReplacementSpot
+    public class ReplacementSpot : System.ICloneable
     {
         public ReplacementSpot() { }
 
@@ -18,8 +18,19 @@ namespace MediaPlanner.ObjectModel
 
         public int SpotId { get; set; }
 
+        /// <summary>The id of the replacing spot (new_spot_id), 0 while it has none.</summary>
+        public int NewSpotId
+        {
+            get { return Spot != null ? Spot.Id : 0; }
+        }
+
         public Phonogram Spot { get; set; }
 
         public bool LocalSpotUsed { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

@@ -21,6 +21,6 @@ namespace MediaPlanner.ObjectModel
 
         public string NetworkName { get; set; }
 
-        public int Value { get; set; }
+        public int StaticOffsetValue { get; set; }
     }
 }

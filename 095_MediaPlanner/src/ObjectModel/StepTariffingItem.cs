@@ -22,5 +22,16 @@ namespace MediaPlanner.ObjectModel
         public decimal MaxDuration { get; set; }
 
         public decimal Ratio { get; set; }
+
+        /// <summary>Whether a spot of the duration (in seconds) falls in this step.</summary>
+        public bool IsBorder(decimal duration)
+        {
+            return MinDuration <= duration && duration <= MaxDuration;
+        }
+
+        public StepTariffingItem CreateCopy()
+        {
+            return (StepTariffingItem)MemberwiseClone();
+        }
     }
 }

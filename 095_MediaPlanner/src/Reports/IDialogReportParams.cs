@@ -5,7 +5,7 @@ namespace MediaPlanner.Reports
     /// <summary>
     /// A dialog that asks the user for a report's parameters.
     /// </summary>
-    public interface IDialogReportParams
+    public interface IDialogReportParams : IReportParams
     {
         DialogResult ShowDialog();
     }

@@ -20,6 +20,9 @@ namespace MediaPlanner.Reports
 {
     public class ReportHelper
     {
+        /// <summary>The namespace of the report data that the XSLT templates read.</summary>
+        public const string Urn = "urn:www.tract.ru:solrovan2:report-template";
+
         /// <summary>
         /// Depth-first search that sets the text of the first element named s. Descendants are
         /// searched before the node itself. Returns false when no element matches.
@@ -224,7 +227,7 @@ namespace MediaPlanner.Reports
                         return false;
                     }
                 }
-                else if (report_settings.ReportType == ReportTypes.SIMPLE_REPORT)
+                else if (report_settings.ReportType == ReportTypes.MediaPlan)
                 {
                     if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_REPORT))
                     {
@@ -458,7 +461,7 @@ namespace MediaPlanner.Reports
                         }
                         else
                         {
-                            reportSettings.Progress.State = TaskProgressState.Starting;
+                            reportSettings.Progress.State = TaskProgressState.Working;
                             // With a progress object the transform runs on a pool thread and this
                             // method returns true before the file exists. Failures inside the
                             // delegate are reported only through the message table and the Error
@@ -474,7 +477,7 @@ namespace MediaPlanner.Reports
                                 {
                                     reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
                                     reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, ex.StackTrace);
-                                    reportSettings.Progress.State = TaskProgressState.Error;
+                                    reportSettings.Progress.State = TaskProgressState.Failed;
                                 }
                             };
                             System.Threading.Tasks.Task t = System.Threading.Tasks.Task.Run(async);

@@ -174,7 +174,7 @@ namespace MediaPlanner.Reports
             #region organizationInfo
 
             XmlNode rootNode = xmlDocument.CreateNode(XmlNodeType.Element, "tractt:tract-data",
-                                                      Consts.ReportNamespace);
+                                                      ReportHelper.Urn);
             xmlDocument.AppendChild(rootNode);
 
             // An unnamed report-data element always comes first, ahead of the named tables.
@@ -200,7 +200,7 @@ namespace MediaPlanner.Reports
                 List<OrganizationAttribute> attributes = component.DataAccessor.GetOrganizationAttributes(organization);
                 foreach (OrganizationAttribute attr in attributes)
                 {
-                    node = xmlDocument.CreateNode(XmlNodeType.Element, "item", Consts.ReportNamespace);
+                    node = xmlDocument.CreateNode(XmlNodeType.Element, "item", ReportHelper.Urn);
                     node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "attrName", attr.Name));
                     node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "attrValue", attr.Value));
                     tableNode.AppendChild(node);
@@ -246,7 +246,7 @@ namespace MediaPlanner.Reports
                     tableNode.Attributes.Append(attribute);
                     rootNode.AppendChild(tableNode);
 
-                    node = xmlDocument.CreateNode(XmlNodeType.Element, "MediaPlan", Consts.ReportNamespace);
+                    node = xmlDocument.CreateNode(XmlNodeType.Element, "MediaPlan", ReportHelper.Urn);
                     node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "Id", mediaplan.Id.ToString()));
                     node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "BeginDate", mediaplan.BeginDate.ToShortDateString()));
                     node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "EndDate", mediaplan.EndDate.ToShortDateString()));
@@ -259,7 +259,7 @@ namespace MediaPlanner.Reports
 
                     foreach (Phonogram phonogram in mediaplan.Phonograms)
                     {
-                        node = xmlDocument.CreateNode(XmlNodeType.Element, "Spot", Consts.ReportNamespace);
+                        node = xmlDocument.CreateNode(XmlNodeType.Element, "Spot", ReportHelper.Urn);
                         node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "Id", phonogram.Id.ToString()));
                         node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "DbId", phonogram.DDB_ID.ToString()));
                         node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "PlanNumber", phonogram.PlanNumber.ToString()));
@@ -313,7 +313,7 @@ namespace MediaPlanner.Reports
 
             foreach (AccountService service in services)
             {
-                node = xmlDocument.CreateNode(XmlNodeType.Element, "AccountService", Consts.ReportNamespace);
+                node = xmlDocument.CreateNode(XmlNodeType.Element, "AccountService", ReportHelper.Urn);
                 node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "ServiceName", service.ServiceName));
                 node.AppendChild(ReportHelper.CreateColumn(xmlDocument, "ServiceCost", 
                     service.ServiceCost != null ? ((decimal)service.ServiceCost).ToString("N2")
