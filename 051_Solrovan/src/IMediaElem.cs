@@ -14,6 +14,8 @@ namespace Solrovan
         long ModifyFT { get; }
         string Name { get; set; }
         string FileName { get; set; }
+        /// <summary>The sampling frequency of the element\'s audio, in Hz.</summary>
+        uint SamplingFrequency { get; }
         string IdNumber { get; set; }
         uint IdInScheduleBlock { get; }
         PhonoTypes PhonoType { get; set; }

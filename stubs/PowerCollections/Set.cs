@@ -54,6 +54,12 @@ namespace Wintellect.PowerCollections
 
         public void CopyTo(T[] array, int arrayIndex) { items.CopyTo(array, arrayIndex); }
 
+        public void ForEach(Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
+        }
+
         public T[] ToArray()
         {
             var array = new T[items.Count];

@@ -36,6 +36,8 @@ namespace SolrovanEngine
         public long ModifyFT { get; set; }
         public string Name { get; set; }
         public string FileName { get; set; }
+        /// <summary>The engine records new elements at 44.1 kHz.</summary>
+        public uint SamplingFrequency { get; set; } = 44100;
         public string IdNumber { get; set; }
         /// <summary>Given by the block that holds the element.</summary>
         public uint IdInScheduleBlock { get; set; }

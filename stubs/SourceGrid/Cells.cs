@@ -154,7 +154,7 @@ namespace SourceGrid.Cells.Controllers
     public class MouseSelection : ControllerBase
     {
         public bool AutoScrolling { get; private set; }
-        public void StartAutoScroll() { AutoScrolling = true; }
+        public void StartAutoScroll(Grid grid) { AutoScrolling = true; }
         public void StopAutoScroll() { AutoScrolling = false; }
     }
 

@@ -149,6 +149,7 @@ namespace DevAge.Drawing.VisualElements
         public Font Font { get; set; }
         public Color ForeColor { get; set; } = Color.Black;
         public ContentAlignment Alignment { get; set; } = ContentAlignment.MiddleLeft;
+        public System.Windows.Forms.TextFormatFlags TextFormatFlags { get; set; } = System.Windows.Forms.TextFormatFlags.EndEllipsis;
 
         public override SizeF Measure(Graphics g)
         {
@@ -159,7 +160,7 @@ namespace DevAge.Drawing.VisualElements
         {
             if (string.IsNullOrEmpty(Value))
                 return;
-            var flags = System.Windows.Forms.TextFormatFlags.EndEllipsis | System.Windows.Forms.TextFormatFlags.NoPrefix;
+            var flags = TextFormatFlags | System.Windows.Forms.TextFormatFlags.NoPrefix;
             ContentAlignment alignment = AnchorArea != null && AnchorArea.Alignment != null ? AnchorArea.Alignment.Value : Alignment;
             string name = alignment.ToString();
             if (name.StartsWith("Middle")) flags |= System.Windows.Forms.TextFormatFlags.VerticalCenter;

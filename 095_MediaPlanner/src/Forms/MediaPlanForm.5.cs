@@ -797,7 +797,7 @@ namespace MediaPlanner.Forms
             // value to apply to all cells in the second pass.
             foreach (var b in GetSelectionOrActiveBlocks())
             {
-                var releases = mediaGridView.GetPhonogramReleases(b);
+                var releases = mediaGridView.GetPhonogramReleases(b, false);
 
                 foreach (var pr in releases)
                 {
@@ -825,7 +825,7 @@ namespace MediaPlanner.Forms
 
             foreach (var b in GetSelectionOrActiveBlocks())
             {
-                var releases = mediaGridView.GetPhonogramReleases(b);
+                var releases = mediaGridView.GetPhonogramReleases(b, false);
                 foreach (var pr in releases)
                 {
                     if (!pr.Released.HasValue)

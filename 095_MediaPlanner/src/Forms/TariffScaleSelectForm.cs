@@ -576,7 +576,7 @@ namespace MediaPlanner.Forms
             this.inUseColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ScheduleMapColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.HiddenScale = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.tariffScaleContextMenu = new MediaPlanner.Forms.GridContextMenu();
+            this.tariffScaleContextMenu = new MediaPlanner.GridContextMenu();
             this.GetDefaultPaymentTypeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.SetDefaultPaymentTypeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStrip1.SuspendLayout();
