@@ -80,21 +80,21 @@ namespace EltaLix
                 ws.Add(new XElement(x + "WorksheetOptions", new XElement(x + "DoNotDisplayGridlines")));
 
                 //СТРОКА 1
-                table.SetRow($@"МЕДИАПЛАН / ПРИЛОЖЕНИЕ - ПРОТОКОЛ СОГЛАСОВАНИЯ ДОГОВОРНЫХ ЦЕН К ДОГОВОРУ №{umodel.ContractNum} от {umodel.ContractDate:d}г.", rowIndent: 10, styleName: ExcelStyles.Blue_text_lg);
+                table.SetRow($@"МЕДИАПЛАН / ПРИЛОЖЕНИЕ - ПРОТОКОЛ СОГЛАСОВАНИЯ ДОГОВОРНЫХ ЦЕН К ДОГОВОРУ №{umodel.ContractNum} от {umodel.ContractDate:d}г.", rowOffset: 10, styleId: ExcelStyles.Blue_text_lg);
 
                 //СТРОКА 2 - допустимна пустая строка
 
                 //СТРОКА 3
                 table.Add(new XElement(ss + "Row"));
 
-                table.SetRow(@"г.Минск", styleName: ExcelStyles.Blue_text_lg);
-                table.SetRow($@"{umodel.ContractDate:d}г.", styleName: ExcelStyles.Blue_text_lg);
+                table.SetRow(@"г.Минск", styleId: ExcelStyles.Blue_text_lg);
+                table.SetRow($@"{umodel.ContractDate:d}г.", styleId: ExcelStyles.Blue_text_lg);
 
                 //СТРОКА 4
                 table.Add(new XElement(ss + "Row"));
 
-                table.SetRow($@"Рекламодатель: {umodel.CovenanteeName}", styleName: ExcelStyles.TextBold_lg);
-                table.SetRow($@"ТМ: {umodel.TM}", styleName: ExcelStyles.TextBold_lg);
+                table.SetRow($@"Рекламодатель: {umodel.CovenanteeName}", styleId: ExcelStyles.TextBold_lg);
+                table.SetRow($@"ТМ: {umodel.TM}", styleId: ExcelStyles.TextBold_lg);
 
                 //СТРОКА 5
                 table.Add(new XElement(ss + "Row"));
@@ -107,11 +107,11 @@ namespace EltaLix
 
                 // The leading empty cell leaves the first column blank in every table row.
                 Row7.Add(new XElement(ss + "Cell"));
-                Row7.NextCell("Номер", colspan: 2, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
-                Row7.NextCell("Название ролика", colspan: 9, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
-                Row7.NextCell("Хрон-ж", colspan: 2, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
-                Row7.NextCell("Позиция размещения", colspan: 9, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
-                Row7.NextCell("Количество выходов", colspan: 7, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
+                Row7.NextCell("Номер", mergeAcross: 2, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
+                Row7.NextCell("Название ролика", mergeAcross: 9, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
+                Row7.NextCell("Хрон-ж", mergeAcross: 2, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
+                Row7.NextCell("Позиция размещения", mergeAcross: 9, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
+                Row7.NextCell("Количество выходов", mergeAcross: 7, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
 
                 //СТРОКА 8
                 table.Add(new XElement(ss + "Row"));
@@ -125,23 +125,23 @@ namespace EltaLix
                     table.Add(mediainfoRow);
 
                     mediainfoRow.Add(new XElement(ss + "Cell"));
-                    mediainfoRow.NextCell($"Ролик {mediaInfo.LiveNumber}", colspan: 2, styleName: ExcelStyles.BorderThin);
-                    mediainfoRow.NextCell(mediaInfo.Name, colspan: 9, styleName: ExcelStyles.BorderThin_TextLeft);
-                    mediainfoRow.NextCell(mediaInfo.Duration, colspan: 2, styleName: ExcelStyles.BorderThin);
-                    mediainfoRow.NextCell(mediaInfo.Position, colspan: 9, styleName: ExcelStyles.BorderThin_TextLeft);
-                    mediainfoRow.NextCell(mediaInfo.Count, colspan: 7, styleName: ExcelStyles.BorderThin);
+                    mediainfoRow.NextCell($"Ролик {mediaInfo.LiveNumber}", mergeAcross: 2, styleId: ExcelStyles.BorderThin);
+                    mediainfoRow.NextCell(mediaInfo.Name, mergeAcross: 9, styleId: ExcelStyles.BorderThin_TextLeft);
+                    mediainfoRow.NextCell(mediaInfo.Duration, mergeAcross: 2, styleId: ExcelStyles.BorderThin);
+                    mediainfoRow.NextCell(mediaInfo.Position, mergeAcross: 9, styleId: ExcelStyles.BorderThin_TextLeft);
+                    mediainfoRow.NextCell(mediaInfo.Count, mergeAcross: 7, styleId: ExcelStyles.BorderThin);
                 }
 
                 //СТРОКА После последней строки с информацией
                 table.SetRow(
                     $@"Период размещения: {umodel.BeginDate:D} - {umodel.EndDate:D}",
-                    rowIndent: 1,
-                    styleName: ExcelStyles.TextBold);
+                    rowOffset: 1,
+                    styleId: ExcelStyles.TextBold);
 
                 //СТРОКА После последней строки с информацией
                 table.SetRow(
                     $@"Охват: {string.Join(", ", umodel.Regions)}",
-                    styleName: ExcelStyles.TextBold);
+                    styleId: ExcelStyles.TextBold);
 
                 table.Add(new XElement(ss + "Row"));
 
@@ -155,8 +155,8 @@ namespace EltaLix
                 var Row13 = new XElement(ss + "Row");
                 table.Add(Row13);
                 Row13.Add(new XElement(ss + "Cell"));
-                Row13.NextCell("Время", colspan: 2, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
-                Row13.NextCell("Позиция размещения", colspan: 9, rowspan: 2, styleName: ExcelStyles.TableHeader_Default);
+                Row13.NextCell("Время", mergeAcross: 2, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
+                Row13.NextCell("Позиция размещения", mergeAcross: 9, mergeDown: 2, styleId: ExcelStyles.TableHeader_Default);
 
                 table.Add(new XElement(ss + "Row"));
                 var Row15 = new XElement(ss + "Row");
@@ -195,14 +195,14 @@ namespace EltaLix
                 for (int i = 1; i < groupedDatesByMonthArr.Count(); i++)
                 {
                     Row12.NextCell($@"{CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(groupedDatesByMonthArr[i].Key.Month)} {groupedDatesByMonthArr[i].Key.Year}г.",
-                        colspan: groupedDatesByMonthArr[i].Count() - 1, styleName: ExcelStyles.BorderThin_TextBold);
+                        mergeAcross: groupedDatesByMonthArr[i].Count() - 1, styleId: ExcelStyles.BorderThin_TextBold);
                 }
 
                 foreach (var d in allDatesInOneSpot)
                 {
                     // One header cell per date, in the same order as allDatesInOneSpot. The data
                     // rows and the totals row below use that order too, so the columns line up.
-                    Row13.NextCell(d.ConvertDayOfWeek(), rowspan: 1, styleName: StyleManager.GetWeekdayStyleForHeaderTop(d));
+                    Row13.NextCell(d.ConvertDayOfWeek(), mergeDown: 1, styleId: StyleManager.GetWeekdayStyleForHeaderTop(d));
                 }
 
                 // Only the first day needs an explicit Index. Every later day follows it.
@@ -223,19 +223,19 @@ namespace EltaLix
                     }
                     else
                     {
-                        Row15.NextCell(date.Day, styleName: StyleManager.GetWeekdayStyleForHeaderBottom(date));
+                        Row15.NextCell(date.Day, styleId: StyleManager.GetWeekdayStyleForHeaderBottom(date));
                     }
                     ++j;
                 }
                 // Spans two header rows, matching the weekday row and the day-number row.
-                Row13.NextCell("Всего выходов", colspan: 1, rowspan: 2, styleName: ExcelStyles.TableHeader_Font_8);
+                Row13.NextCell("Всего выходов", mergeAcross: 1, mergeDown: 2, styleId: ExcelStyles.TableHeader_Font_8);
                 for (var i = 0; i < umodel.AdditionalColumns.Count; i++)
                 {
                     var headerColumn = umodel.AdditionalColumns[i];
                     // Every additional column spans 2 except the last, which spans 3. The data
                     // rows and the totals row repeat this rule so the columns stay aligned.
-                    Row13.NextCell(headerColumn.Title, colspan: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3), rowspan: 2,
-                        styleName: ExcelStyles.TableHeader_Font_8);
+                    Row13.NextCell(headerColumn.Title, mergeAcross: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3), mergeDown: 2,
+                        styleId: ExcelStyles.TableHeader_Font_8);
                 }
 
                 table.Add(new XElement(ss + "Row", new XAttribute(ss + "Height", 10)));
@@ -250,9 +250,9 @@ namespace EltaLix
                     var dataRow = new XElement(ss + "Row");
                     table.Add(dataRow);
                     dataRow.Add(new XElement(ss + "Cell"));
-                    dataRow.NextCell(row.Time, colspan: 2, styleName: row.IsBonus ? ExcelStyles.YellowColumn : ExcelStyles.LeftColumn_Default);
-                    dataRow.NextCell(row.Position, colspan: 9,
-                        styleName: row.IsBonus ? ExcelStyles.YellowColumn_TextLeft : ExcelStyles.LeftColumn_Text_Left);
+                    dataRow.NextCell(row.Time, mergeAcross: 2, styleId: row.IsBonus ? ExcelStyles.YellowColumn : ExcelStyles.LeftColumn_Default);
+                    dataRow.NextCell(row.Position, mergeAcross: 9,
+                        styleId: row.IsBonus ? ExcelStyles.YellowColumn_TextLeft : ExcelStyles.LeftColumn_Text_Left);
                     foreach (var date in allDatesInOneSpot)
                     {
                         var check_date = date;
@@ -265,11 +265,11 @@ namespace EltaLix
                         // day are sorted and joined with ";" as text.
                         if (result.Count == 1)
                         {
-                            dataRow.NextCell(result.First(), TypeFormat.Number, styleName: StyleManager.GetWeekdayStyle(date, row.IsWeekend, row.IsBonus));
+                            dataRow.NextCell(result.First(), TypeFormat.Number, styleId: StyleManager.GetWeekdayStyle(date, row.IsWeekend, row.IsBonus));
                         }
                         else if (result.Count > 1)
                         {
-                            dataRow.NextCell(string.Join(";", result), styleName: StyleManager.GetWeekdayStyle(date, row.IsWeekend, row.IsBonus));
+                            dataRow.NextCell(string.Join(";", result), styleId: StyleManager.GetWeekdayStyle(date, row.IsWeekend, row.IsBonus));
                         }
                         else
                         {
@@ -281,7 +281,7 @@ namespace EltaLix
                         }
                     }
 
-                    dataRow.NextCell(row.SpotCellInfos.Count(), colspan: 1, styleName: ExcelStyles.RightColumn_Default);
+                    dataRow.NextCell(row.SpotCellInfos.Count(), mergeAcross: 1, styleId: ExcelStyles.RightColumn_Default);
                     for (var i = 0; i < umodel.AdditionalColumns.Count; i++)
                     {
                         var headerColumn = umodel.AdditionalColumns[i];
@@ -289,8 +289,8 @@ namespace EltaLix
                         // indexed by position among rows that have spots. Rows skipped above take
                         // no value.
                         dataRow.NextCell(headerColumn.ColumnCellValues[j1],
-                            colspan: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3),
-                            styleName: headerColumn.IsPercentValue
+                            mergeAcross: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3),
+                            styleId: headerColumn.IsPercentValue
                                 ? ExcelStyles.PercentValue
                                 : ExcelStyles.NumberValue);
                     }
@@ -303,7 +303,7 @@ namespace EltaLix
                 var rowSumm = new XElement(ss + "Row", new XAttribute(ss + "Height", 25));
                 table.Add(rowSumm);
                 rowSumm.Add(new XElement(ss + "Cell"));
-                rowSumm.NextCell("Итого", colspan: 12, styleName: ExcelStyles.TableHeader_Default);
+                rowSumm.NextCell("Итого", mergeAcross: 12, styleId: ExcelStyles.TableHeader_Default);
                 var i1 = 0;
                 foreach (var date in allDatesInOneSpot)
                 {
@@ -311,10 +311,10 @@ namespace EltaLix
                     // showing "1;3" adds 1 here but 2 to that row's "Всего выходов", so i1 can be
                     // smaller than the sum of the per-row totals.
                     var count = umodel.Rows.Count(rc => rc.SpotCellInfos.Any(b => b.Block.Date == @date));
-                    rowSumm.NextCell(count, styleName: ExcelStyles.TableHeader_Default);
+                    rowSumm.NextCell(count, styleId: ExcelStyles.TableHeader_Default);
                     i1 += count;
                 }
-                rowSumm.NextCell(i1, colspan: 1, styleName: ExcelStyles.TableHeader_Default);
+                rowSumm.NextCell(i1, mergeAcross: 1, styleId: ExcelStyles.TableHeader_Default);
 
                 for (var i = 0; i < umodel.AdditionalColumns.Count; i++)
                 {
@@ -323,14 +323,14 @@ namespace EltaLix
                     // an empty header-styled cell keeps the width.
                     if (headerColumn.Total >= 0 && headerColumn.Total.HasValue)
                     {
-                        rowSumm.NextCell(headerColumn.Total, TypeFormat.Number, colspan: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3),
-                            styleName: ExcelStyles.FooterSumm);
+                        rowSumm.NextCell(headerColumn.Total, TypeFormat.Number, mergeAcross: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3),
+                            styleId: ExcelStyles.FooterSumm);
                     }
                     else
                     {
                         rowSumm.NextCell("",
-                            colspan: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3),
-                            styleName: ExcelStyles.TableHeader_Default);
+                            mergeAcross: (i < umodel.AdditionalColumns.Count - 1 ? 2 : 3),
+                            styleId: ExcelStyles.TableHeader_Default);
                     }
                 }
 
@@ -368,17 +368,17 @@ namespace EltaLix
                     var rowPersent1 = new XElement(ss + "Row", new XAttribute(ss + "Height", 25));
                     table.Add(rowPersent1);
                     rowPersent1.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", previousCellCount)));
-                    rowPersent1.NextCell(discountInfo.Title, colspan: booleanInt - 1, styleName: ExcelStyles.BorderThin_TextLeft_Bold);
-                    rowPersent1.NextCell(discountInfo.Value, colspan: norm - 1, styleName: ExcelStyles.TotalPercentValue);
+                    rowPersent1.NextCell(discountInfo.Title, mergeAcross: booleanInt - 1, styleId: ExcelStyles.BorderThin_TextLeft_Bold);
+                    rowPersent1.NextCell(discountInfo.Value, mergeAcross: norm - 1, styleId: ExcelStyles.TotalPercentValue);
                 }
 
                 var rowPersentResult = new XElement(ss + "Row", new XAttribute(ss + "Height", 25));
                 table.Add(rowPersentResult);
                 rowPersentResult.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", previousCellCount)));
-                rowPersentResult.NextCell("Итоговая скидка", colspan: booleanInt - 1,
-                    styleName: ExcelStyles.BorderThin_TextLeft_Bold_Yellow);
-                rowPersentResult.NextCell(umodel.BottomTableInfo.FinalDiscount, colspan: norm - 1,
-                    styleName: ExcelStyles.TotalPercentValue);
+                rowPersentResult.NextCell("Итоговая скидка", mergeAcross: booleanInt - 1,
+                    styleId: ExcelStyles.BorderThin_TextLeft_Bold_Yellow);
+                rowPersentResult.NextCell(umodel.BottomTableInfo.FinalDiscount, mergeAcross: norm - 1,
+                    styleId: ExcelStyles.TotalPercentValue);
 
                 table.Add(new XElement(ss + "Row"));
 
@@ -386,33 +386,33 @@ namespace EltaLix
                 table.Add(rowSummaWithoutNds);
                 rowSummaWithoutNds.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", previousCellCount)));
 
-                rowSummaWithoutNds.NextCell("Стоимость без НДС, бел. руб.", colspan: booleanInt - 1, styleName: ExcelStyles.BorderThin_TextLeft_Bold);
-                rowSummaWithoutNds.NextCell(umodel.BottomTableInfo.TotalCostWoVat, colspan: norm - 1, styleName: ExcelStyles.TotalNumberValue);
+                rowSummaWithoutNds.NextCell("Стоимость без НДС, бел. руб.", mergeAcross: booleanInt - 1, styleId: ExcelStyles.BorderThin_TextLeft_Bold);
+                rowSummaWithoutNds.NextCell(umodel.BottomTableInfo.TotalCostWoVat, mergeAcross: norm - 1, styleId: ExcelStyles.TotalNumberValue);
 
                 //строка ставка НДС
                 var rowPersent = new XElement(ss + "Row", new XAttribute(ss + "Height", 25));
                 table.Add(rowPersent);
                 rowPersent.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", previousCellCount)));
                 rowPersent.NextCell(@"Ставка НДС, %",
-                    colspan: booleanInt - 1,
-                    styleName: ExcelStyles.BorderThin_TextLeft_Bold);
-                rowPersent.NextCell(umodel.BottomTableInfo.VatRate, colspan: norm - 1, styleName: ExcelStyles.TotalPercentValue);
+                    mergeAcross: booleanInt - 1,
+                    styleId: ExcelStyles.BorderThin_TextLeft_Bold);
+                rowPersent.NextCell(umodel.BottomTableInfo.VatRate, mergeAcross: norm - 1, styleId: ExcelStyles.TotalPercentValue);
 
                 var rowSummaNds = new XElement(ss + "Row", new XAttribute(ss + "Height", 25));
                 table.Add(rowSummaNds);
                 rowSummaNds.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", previousCellCount)));
 
-                rowSummaNds.NextCell(@"Сумма НДС, бел. руб.", colspan: booleanInt - 1, styleName: ExcelStyles.BorderThin_TextLeft_Bold);
-                rowSummaNds.NextCell(umodel.BottomTableInfo.VatPrice, colspan: norm - 1, styleName: ExcelStyles.TotalNumberValue);
+                rowSummaNds.NextCell(@"Сумма НДС, бел. руб.", mergeAcross: booleanInt - 1, styleId: ExcelStyles.BorderThin_TextLeft_Bold);
+                rowSummaNds.NextCell(umodel.BottomTableInfo.VatPrice, mergeAcross: norm - 1, styleId: ExcelStyles.TotalNumberValue);
 
                 var rowSummaWithNds = new XElement(ss + "Row", new XAttribute(ss + "Height", 25));
                 table.Add(rowSummaWithNds);
                 rowSummaWithNds.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", previousCellCount)));
 
-                rowSummaWithNds.NextCell("Стоимость с НДС, бел. руб.", colspan: booleanInt - 1,
-                    styleName: ExcelStyles.BorderThin_TextLeft_Bold_Yellow);
-                rowSummaWithNds.NextCell(umodel.BottomTableInfo.TotalCostWithVat, colspan: norm - 1,
-                    styleName: ExcelStyles.TotalNumberValue);
+                rowSummaWithNds.NextCell("Стоимость с НДС, бел. руб.", mergeAcross: booleanInt - 1,
+                    styleId: ExcelStyles.BorderThin_TextLeft_Bold_Yellow);
+                rowSummaWithNds.NextCell(umodel.BottomTableInfo.TotalCostWithVat, mergeAcross: norm - 1,
+                    styleId: ExcelStyles.TotalNumberValue);
 
                 //ПУСТЫЕ 3 СТРОКИ
                 table.Add(new XElement(ss + "Row"));
@@ -425,14 +425,14 @@ namespace EltaLix
                 table.Add(subscribeRow1);
                 // Signature columns start at 4 and at 24, which is 20 further right.
                 subscribeRow1.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", subscribeRow)));
-                subscribeRow1.NextCell("Исполнитель:", 0, styleName: ExcelStyles.TextBold);
+                subscribeRow1.NextCell("Исполнитель:", 0, styleId: ExcelStyles.TextBold);
                 subscribeRow1.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", (subscribeRow + 20))));
-                subscribeRow1.NextCell("Рекламодатель:", 0, styleName: ExcelStyles.TextBold);
+                subscribeRow1.NextCell("Рекламодатель:", 0, styleId: ExcelStyles.TextBold);
 
                 var subscribeRow2 = new XElement(ss + "Row");
                 table.Add(subscribeRow2);
                 subscribeRow2.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", subscribeRow)));
-                subscribeRow2.NextCell("Директор ООО \"Медиа Эфир\"", 0, styleName: ExcelStyles.TextBold);
+                subscribeRow2.NextCell("Директор ООО \"Медиа Эфир\"", 0, styleId: ExcelStyles.TextBold);
 
                 //ПУСТЫЕ 5 СТРОК
                 table.Add(new XElement(ss + "Row"));
@@ -444,10 +444,10 @@ namespace EltaLix
                 var subscribeRow3 = new XElement(ss + "Row");
                 table.Add(subscribeRow3);
                 subscribeRow3.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", subscribeRow)));
-                subscribeRow3.NextCell("_______________________________________________________", colspan: 9);
+                subscribeRow3.NextCell("_______________________________________________________", mergeAcross: 9);
                 subscribeRow3.NextCell("");
                 subscribeRow3.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", (subscribeRow + 20))));
-                subscribeRow3.NextCell("_______________________________________________________", colspan: 9);
+                subscribeRow3.NextCell("_______________________________________________________", mergeAcross: 9);
                 subscribeRow3.NextCell("");
 
                 //ПУСТЫЕ ДВЕ СТРОКИ
@@ -457,17 +457,17 @@ namespace EltaLix
                 var subscribeRow4 = new XElement(ss + "Row");
                 table.Add(subscribeRow4);
                 subscribeRow4.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", subscribeRow)));
-                subscribeRow4.NextCell("Согласовано:", 0, styleName: ExcelStyles.TextItalic);
+                subscribeRow4.NextCell("Согласовано:", 0, styleId: ExcelStyles.TextItalic);
 
                 var subscribeRow5 = new XElement(ss + "Row");
                 table.Add(subscribeRow5);
                 subscribeRow5.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", subscribeRow)));
-                subscribeRow5.NextCell("Заместитель директора по финансам", 0, styleName: ExcelStyles.TextItalic);
+                subscribeRow5.NextCell("Заместитель директора по финансам", 0, styleId: ExcelStyles.TextItalic);
 
                 var subscribeRow6 = new XElement(ss + "Row");
                 table.Add(subscribeRow6);
                 subscribeRow6.Add(new XElement(ss + "Cell", new XAttribute(ss + "Index", subscribeRow)));
-                subscribeRow6.NextCell("Бухгалтер", 0, styleName: ExcelStyles.TextItalic);
+                subscribeRow6.NextCell("Бухгалтер", 0, styleId: ExcelStyles.TextItalic);
             }
 
             // Inserts "_tmp" before the extension: "plan.xlsx" becomes "plan_tmp.xlsx". The XML is

@@ -144,7 +144,7 @@ namespace EltaLix
 
 	    private static List<string> GetRegions(ReportProcessorConfig config, MediaPlan mediaplan)
 	    {
-	        if (mediaplan.PlanType == MediaPlanType.Standart)
+	        if (mediaplan.PlanType == MediaPlanType.Local)
 	            return new List<string> {mediaplan.Schedule.Name};
 
 	        // Non-standard plans list every named schedule item with a positive id as a region.
@@ -234,7 +234,7 @@ namespace EltaLix
 					.Where(x => x.Enabled
 					            && x.Discount != null
 					            && x.Discount.Type != null
-					            && x.Discount.Type.BaseDiscountType == BaseDiscountType.Volume
+					            && x.Discount.Type.BaseDiscountType == BaseDiscountType.VolumeDiscount
 					            && x.Discount.Type.Id != (int)DiscountTypeIdentifiers.GeneralMainVolumeDiscount
 					            && x.Discount.Type.Id != (int)DiscountTypeIdentifiers.PackageNonMainVolumeDiscount)
 					.OrderBy(x => x.Discount.DiscountCombinationType)
@@ -381,8 +381,7 @@ namespace EltaLix
 			string season_discount_name = _customSeasonDiscounts[block.Date.Month - 1];
 			var discount = media_plan.UsedDiscounts.FirstOrDefault(x => x.Discount != null
 			                                                            && x.Discount.Type != null
-			                                                            && x.Discount.Type.BaseDiscountType ==
-			                                                            BaseDiscountType.Season
+			                                                            && x.Discount.Type.BaseDiscountID == (int)BaseDiscounts.SeasonDiscount
 			                                                            && x.Discount.Name.Equals(season_discount_name));
 
 			if (discount == null)
@@ -537,7 +536,7 @@ namespace EltaLix
 			var additional_columns = new List<AdditionalInfoColumn>();
 			var discounts = mediaplan.UsedDiscounts
 					.Where(x => x.Enabled
-					            && x.Discount.Type.BaseDiscountType == BaseDiscountType.Season
+					            && x.Discount.Type.BaseDiscountID == (int)BaseDiscounts.SeasonDiscount
 					            && x.Discount.Type.Id != (int)DiscountTypeIdentifiers.GeneralMainVolumeDiscount
 					            && x.Discount.Type.Id != (int)DiscountTypeIdentifiers.PackageNonMainVolumeDiscount)
 					.OrderBy(x => x.Discount.DiscountCombinationType)

@@ -1,7 +1,7 @@
 // Stand-in for Microsoft.Office.Interop.Excel, the COM interop assembly of Microsoft Excel.
 // Excel is an outside program that is not installed here and no package registry serves its interop
 // assembly, so this holds only the members that 028_Solrovan's plan export (PlanGrid/Excel/Export.cs,
-// PlanData.ExportToExcel) calls. Creating the Application fails as it does on a machine without
+// PlanData.ExportToExcel) and 092's media plan workbook call. Creating the Application fails as it does on a machine without
 // Excel, and the export then reports that Excel is not installed.
 using System.Runtime.InteropServices;
 
@@ -18,18 +18,24 @@ namespace Microsoft.Office.Interop.Excel
         public Workbooks Workbooks { get; private set; }
         public bool Visible { get; set; }
         public Window ActiveWindow { get; private set; }
+        public bool DisplayAlerts { get; set; }
+        public int Hwnd { get; private set; }
         public void Quit() { }
     }
 
     public interface Workbooks
     {
         Workbook Add(object Template);
+        Workbook Open(string Filename, object UpdateLinks, object ReadOnly, object Format, object Password, object WriteResPassword,
+            object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter,
+            object AddToMru, object Local, object CorruptLoad);
     }
 
     public interface Workbook
     {
         object ActiveSheet { get; }
         Sheets Sheets { get; }
+        Sheets Worksheets { get; }
         void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended,
             object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage,
             object TextVisualLayout, object Local);
@@ -38,7 +44,7 @@ namespace Microsoft.Office.Interop.Excel
         void Close(object SaveChanges, object Filename, object RouteWorkbook);
     }
 
-    public interface Sheets
+    public interface Sheets : System.Collections.IEnumerable
     {
         object Add(object Before, object After, object Count, object Type);
     }
@@ -49,6 +55,13 @@ namespace Microsoft.Office.Interop.Excel
         Application Application { get; }
         Range Cells { get; }
         Range Range { get; }
+        Shapes Shapes { get; }
+    }
+
+    public interface Shapes
+    {
+        object AddPicture(string Filename, Microsoft.Office.Core.MsoTriState LinkToFile, Microsoft.Office.Core.MsoTriState SaveWithDocument,
+            float Left, float Top, float Width, float Height);
     }
 
     public interface Range
@@ -106,6 +119,7 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlVAlign { xlVAlignCenter }
     public enum Constants { xlBoth }
     public enum XlWBATemplate { xlWBATWorksheet }
-    public enum XlFileFormat { xlXMLSpreadsheet }
+    public enum XlFileFormat { xlXMLSpreadsheet = 46, xlOpenXMLWorkbook = 51 }
+    public enum XlSaveConflictResolution { xlUserResolution = 1, xlLocalSessionChanges = 2, xlOtherSessionChanges = 3 }
     public enum XlSaveAsAccessMode { xlNoChange }
 }

@@ -11,6 +11,11 @@ namespace MediaPlanner.ObjectModel
         ThirdInBlock = 3,
         LastInBlock = 4,
         ClockBound = 5,
-        LastPosition = 6
+        LastPosition = 6,
+        // Packed placements: the spot goes out two, three, four or more times in the block.
+        MailingList = 7,
+        RightBorder = 8,
+        InBreak = 9,
+        ManyInBreak = 10
     }
 }
