@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 
-using D3API.Action.BaseActions.D2Export;
 using D3API.Common;
 using D3API.Common.Action;
 using D3API.Common.Helpers;
@@ -39,18 +38,18 @@ namespace BPMIntegrationPlugin
       // and log registration run only on the first call.
       if (_actions.Count > 0) return _actions;
 
-      _dbConnectionString = MdbEngine.GetDbConnectionString(DB_STR_TYPE.SqlClient);
+      _dbConnectionString = MdbEngine.GetDbConnectionString(DB_STR_TYPE.DB_STR_TYPE_ADO_NET);
 
-      Sys.DebugLog.Register("BPMIntegrationPlugin", Properties.Resources.LogName, true);
+      DebugLog.Register("BPMIntegrationPlugin", Properties.Resources.LogName, true);
 
       _actions.Add(
         new DelegateAction(
           null,
           StartSyncAction,
-          arg_settings_obj: CreateSettings,
-          id: "BPMIntegrationAction",
-          name: Properties.Resources.ActionTitle,
-          description: Properties.Resources.ActionDescription
+          do_arg: CreateSettings,
+          uid: "BPMIntegrationAction",
+          title: Properties.Resources.ActionTitle,
+          descr: Properties.Resources.ActionDescription
       ));
 
       return _actions;

@@ -40,7 +40,7 @@ namespace BPMIntegrationPlugin
 
         private async Task Auth()
         {
-            _logStream.Info("Try auth");
+            _logStream.Info("Sync", "Try auth");
 
             // A new HttpClient is created on each Auth, and relative service paths such as
             // "0/rest/..." resolve against the ConnectionString base address.
@@ -69,7 +69,7 @@ namespace BPMIntegrationPlugin
             // any other call on this client.
             _client.DefaultRequestHeaders.Add("BPMCSRF", cookie);
 
-            _logStream.Info("Success auth");
+            _logStream.Info("Sync", "Success auth");
         }
 
         public async Task ActualizeMediaplans(List<ExportMediaPlan> mediaplans)

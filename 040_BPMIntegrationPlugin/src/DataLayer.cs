@@ -92,17 +92,17 @@ namespace BPMIntegrationPlugin
         public void FillSpots(List<ExportMediaPlan> mediaplans)
         {
             var t = Stopwatch.StartNew();
-            // Maps a spot's placement method to the base discount that applies to it. Commercial
-            // blocks share the middle-placement discount. A placement missing here makes the
+            // Maps a spot's placement method to the base discount that applies to it. Clock-bound
+            // spots share the free-position discount. A placement missing here makes the
             // lookup below throw KeyNotFoundException.
             var discounts = new Dictionary<TrailerPlacementMethod, BaseDiscounts>
             {
-                {TrailerPlacementMethod.ServiceLineAndLatestPart, BaseDiscounts.ServicelineAndLatestPart},
-                {TrailerPlacementMethod.FirstTrailerWithSectionAndConfession, BaseDiscounts.FirstTrailerWithSectionAndConfession},
-                {TrailerPlacementMethod.FirstTrailerWithSectionAndSevicesLine, BaseDiscounts.FirstTrailerWithSectionAndSevicesLine},
-                {TrailerPlacementMethod.FirstTrailerFirstPartAndServicesLine, BaseDiscounts.FirstTrailerFirstPartAndServicesLine},
-                {TrailerPlacementMethod.MiddleplacementOfTrailers, BaseDiscounts.MiddlePlacementOfTrailers},
-                {TrailerPlacementMethod.ComercialBlock, BaseDiscounts.MiddlePlacementOfTrailers}
+                {TrailerPlacementMethod.LastInBlock, BaseDiscounts.LastPositionMarkup},
+                {TrailerPlacementMethod.FirstInBlock, BaseDiscounts.FirstPositionMarkup},
+                {TrailerPlacementMethod.SecondInBlock, BaseDiscounts.SecondPositionMarkup},
+                {TrailerPlacementMethod.ThirdInBlock, BaseDiscounts.ThirdPositionMarkup},
+                {TrailerPlacementMethod.Unbound, BaseDiscounts.FreePositionDiscount},
+                {TrailerPlacementMethod.ClockBound, BaseDiscounts.FreePositionDiscount}
             };
 
             foreach (var export_mediaplan in mediaplans)
@@ -132,7 +132,7 @@ namespace BPMIntegrationPlugin
 
                 var media_grid = new MediaGrid(_baseComponent, media_plan.Network);
                 var grid_view = MediaGridView.Build(media_grid, media_plan, null, media_plan.BeginDate, media_plan.EndDate);
-                grid_view.MediaGridViewType = MediaGridView.MediaGridType.Commercials;
+                grid_view.MediaGridViewType = MediaGridView.MediaGridType.MediaplanGrid;
                 grid_view.CurrentVersion = media_plan.Version;
                 grid_view.SetVersionRange(media_plan.Version, media_plan.Version);
 
@@ -206,7 +206,7 @@ namespace BPMIntegrationPlugin
                                 {
                                     // A paid spot keeps discounts without a base type plus only
                                     // the base discount matching its placement.
-                                    spot_discounts.RemoveAll(x => x.Discount.Type.BaseDiscountID != null && x.Discount.Type.BaseDiscountID.Value == (int)BaseDiscounts.Bonus); //Удаляем из спота стоимость бонусной скидки.
+                                    spot_discounts.RemoveAll(x => x.Discount.Type.BaseDiscountID != null && x.Discount.Type.BaseDiscountID.Value == (int)BaseDiscounts.BonusDiscount); //Удаляем из спота стоимость бонусной скидки.
 
                                     //Удаляем из спота стоимости всех остальныз скидок
                                     var current_discount = discounts[phonogramItem[schedule.Id].Placement];
@@ -216,7 +216,7 @@ namespace BPMIntegrationPlugin
                                 {
                                     // A bonus spot keeps only the bonus base discount and
                                     // discounts without a base type.
-                                    spot_discounts.RemoveAll(x => x.Discount.Type.BaseDiscountID != null && x.Discount.Type.BaseDiscountID.Value != (int)BaseDiscounts.Bonus);
+                                    spot_discounts.RemoveAll(x => x.Discount.Type.BaseDiscountID != null && x.Discount.Type.BaseDiscountID.Value != (int)BaseDiscounts.BonusDiscount);
                                 }
 
                                 export_spot.Discounts = spot_discounts.Select(y => new ExportDiscount { Title = y.Name, Value = y.Value }).ToList();
@@ -287,7 +287,7 @@ namespace BPMIntegrationPlugin
             var params_report = new MediaPlanner.Reports.MediaPlanReport(_baseComponent, id) { HideEmptyCells = false, HideEmptyRows = false, ShowDiscounts = true, ShowRollInfo = true};
             var report_setting = new MediaPlanner.Reports.ReportSettings { Component = _baseComponent, ReportType = ReportTypes.MediaPlan, ReportParams = params_report, ReportName = string.Empty, ShowReportView = false };
             var report_file_name = string.Empty;
-            MediaPlanner.Reports.ReportHelper.GenerateReport(report_setting, ref report_file_name);
+            MediaPlanner.Reports.ReportHelper.GenerateReport(report_setting, out report_file_name);
             return report_file_name;
         }
 

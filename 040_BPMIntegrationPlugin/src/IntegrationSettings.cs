@@ -1,8 +1,6 @@
 using Solrovan;
 using Solrovan.Actions;
 using D3API.Common.ValueContainer;
-using Solrovan.Diagnostics;
-using NetHelpers.Attributes;
 using System;
 using NetHelpers;
 using NetHelpers.Localized;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using BPMIntegrationPlugin.Models;
 using D3API.Common.Helpers;
 using Solrovan.Actions;
-using Solrovan.Extensions;
 using Solrovan.Sys;
 using MediaPlanner.ObjectModel;
 
@@ -26,7 +25,7 @@ namespace BPMIntegrationPlugin
         public static async Task<LogicLayer> BuildInstance(IProgressCallback callback, IntegrationSettings integration_settings, string db_connection_string)
         {
             var log_stream = new D2LogStream(DebugLog.Implementation, MethodBase.GetCurrentMethod().DeclaringType?.Namespace);
-            log_stream.Info("Sync preparing");
+            log_stream.Info("Sync", "Sync preparing");
 
             // Each call builds a separate DataLayer. The report preparator gets the factory
             // instead of the shared instance, so it can open its own connection.
@@ -59,7 +58,7 @@ namespace BPMIntegrationPlugin
 
         public async Task DoIntegration()
         {
-            _logStream.Info("Sync started");
+            _logStream.Info("Sync", "Sync started");
 
             try
             {
@@ -85,7 +84,7 @@ namespace BPMIntegrationPlugin
                 // resumes from the previous time.
                 UpdateTimestamp(ready_for_send_mediaplans);
 
-                _logStream.Info(_callback.IsCancelled() ? "Sync canceled" : "Sync ended");
+                _logStream.Info("Sync", _callback.IsCancelled() ? "Sync canceled" : "Sync ended");
             }
             catch (Exception exception)
             {
@@ -106,7 +105,7 @@ namespace BPMIntegrationPlugin
                 return;
 
             var sw = Stopwatch.StartNew();
-            _logStream.Info("Sync users");
+            _logStream.Info("Sync", "Sync users");
 
             await _client.SendUsers(_dataLayer.GetUsers());
 
@@ -119,7 +118,7 @@ namespace BPMIntegrationPlugin
                 return;
 
             var sw = Stopwatch.StartNew();
-            _logStream.Info("Sync covenanties");
+            _logStream.Info("Sync", "Sync covenanties");
 
             var internal_covenanties = _dataLayer.GetCovenanties();
             var internal_organizations = _dataLayer.GetOrganizatios();
