@@ -284,7 +284,7 @@ namespace MediaPlanner
                 }
                 catch (Exception ex)
                 {
-                    component.SendMessage(ObjectModel.EventType.Error, ex.Message);
+                    component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
                 }
                 // Errors are reported through the component rather than thrown, so a failed query
                 // yields null.
@@ -489,7 +489,7 @@ namespace MediaPlanner
                     }
                     catch (Exception ex)
                     {
-                        Component.SendMessage(EventType.Error, String.Format("Can`t create temporary block. Message: {0}", ex.Message));
+                        Component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, String.Format("Can`t create temporary block. Message: {0}", ex.Message));
                     }
                 }
                 // Every spot that misses its exact block is recorded as invalid, even when it was
@@ -877,7 +877,7 @@ namespace MediaPlanner
 				block.Date = date;
 				// Blocks whose offset reaches the next day are reported and left out of the list.
 				if (block.DayOffset.Days >= 1)
-					component.CallbackTable.SendMessage(EventType.Error, String.Format("Clock {0} crosses day boundary at {1}", block.Clock.Name, date.ToShortDateString()));
+					component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, String.Format("Clock {0} crosses day boundary at {1}", block.Clock.Name, date.ToShortDateString()));
 				else
 					newList.Add(block);
 			}
@@ -965,7 +965,7 @@ namespace MediaPlanner
 		private int GetGridDay(DateTime date, int gridID)
 		{
             List<IDay> list = GridDays.Where(x => x.GridId == gridID).Select(x => (IDay)x).ToList();
-            IDay day = list.GetPriorityDay(date);
+            IDay day = D23API.Broadcasts.Helpers.DayHelpers.GetPriorityDay(list, date);
 			GridDay gridDay = day as GridDay;
 			if (gridDay == null)
 				return -1;
@@ -1092,7 +1092,7 @@ namespace MediaPlanner
                 int hash = bindItem.GetHash(availableHashParams);
                 if (bindItemsList.ContainsKey(hash))
                 {
-                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "BindItem key already contains", EVT_LOG_TYPE.EVT_LOG_WARNING);
+                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "BindItem key already contains", EVT_LOG_TYPE.DL_WARN);
                     return;
                 }
                 else
@@ -1265,7 +1265,7 @@ namespace MediaPlanner
             }
             catch (Exception ex)
             {
-                component.SendMessage(EventType.Error, ex.Message);
+                component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
                 return;
             }
 
@@ -1338,7 +1338,7 @@ namespace MediaPlanner
                 }
                 catch (Exception ex)
                 {
-                    component.SendMessage(EventType.Error, ex.Message);
+                    component.SendMessage((int)EVT_LOG_TYPE.DL_ERROR, ex.Message);
                 }
             }
 
@@ -1456,7 +1456,7 @@ namespace MediaPlanner
                     {
                         if (phRef.Value.MediaPlan.Schedule != null && phRef.Value.MediaPlan.Schedule.Id != schedule)
                         {
-                            Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.EVT_LOG_WARNING);
+                            Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.DL_WARN);
                             continue;
                         }
                     }
@@ -1471,7 +1471,7 @@ namespace MediaPlanner
                             {
                                 if (!phRef.Value.MediaPlan.ScheduleItems.Exists(testSched => testSched.Id == schedule))
                                 {
-                                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.EVT_LOG_WARNING);
+                                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", String.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data", phRef.Value.MediaPlan.Name, schedule), EVT_LOG_TYPE.DL_WARN);
                                     continue;
                                 }
                             }

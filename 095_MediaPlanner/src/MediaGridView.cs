@@ -1113,7 +1113,7 @@ namespace MediaPlanner
                 //спотов из другого плана не считаем
                 spotReleases.RemoveAll(x => !x.Phonogram.MediaPlan.ScheduleExists(dontExcludeScheduleId.Value));
 
-            if (blockOccupationType == BlockOccupationType.CurrentMediaplan)
+            if (blockOccupationType == BlockOccupationType.OnlyCurrentSpots)
                 spotReleases.RemoveAll(x => x.MediaPlan.Id != mediaPlan.Id);
 
 
@@ -1130,28 +1130,28 @@ namespace MediaPlanner
                 {
                     // Zero or negative free time means full, so a block filled exactly to its
                     // length counts as used.
-                    drawType = block.Duration - duration <= 0 ? MediaBlockFillType.NotEmptyUsed : MediaBlockFillType.NotEmptyFree;
+                    drawType = block.Duration - duration <= 0 ? MediaBlockFillType.Full : MediaBlockFillType.Partial;
                 }
                 else
                 {
-                    drawType = MediaBlockFillType.EmptyFreeAny;
+                    drawType = MediaBlockFillType.Empty;
                 }
 
-                // An empty weekend block is drawn as MidnightSixBlock alone. A non-empty one keeps
+                // An empty weekend block is drawn as Weekend alone. A non-empty one keeps
                 // its fill state and gets the flag added.
-                if (drawType == MediaBlockFillType.EmptyFreeAny && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
-                    drawType = MediaBlockFillType.MidnightSixBlock;
+                if (drawType == MediaBlockFillType.Empty && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
+                    drawType = MediaBlockFillType.Weekend;
 
 
-                if (drawType != MediaBlockFillType.EmptyFreeAny && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
+                if (drawType != MediaBlockFillType.Empty && (block.DateTime.DayOfWeek == DayOfWeek.Saturday || block.DateTime.DayOfWeek == DayOfWeek.Sunday))
                 {
-                    drawType |= MediaBlockFillType.MidnightSixBlock;
+                    drawType |= MediaBlockFillType.Weekend;
                 }
 
                 // A closed day overrides every other fill state.
                 if (IsDayClosed(block))
                 {
-                    drawType = MediaBlockFillType.ClosedDayBlock;
+                    drawType = MediaBlockFillType.Closed;
                 }
 
             }
@@ -1188,7 +1188,7 @@ namespace MediaPlanner
                 {
                     highLightPlacement = highLightPlacementPosition;
                 }
-                else if (GetMaxPlacement(spotReleases) >= TrailerPlacementMethod.Overlap)
+                else if (GetMaxPlacement(spotReleases) >= TrailerPlacementMethod.FirstInBlock)
                 {
                     highLightPlacement = 0;
                 }
@@ -1762,7 +1762,7 @@ namespace MediaPlanner
                 log_builder.AppendFormat("SpotFrom={0}({1}), ", change.Value.Id, change.Value.Text);
                 log_builder.AppendFormat("SpotTo={0}({1})", change.Key.Id, change.Key.Text);
 
-                this.mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.ChangePhonogroup);
+                this.mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.SpotsReplaced);
             }
            
 
@@ -1782,21 +1782,21 @@ namespace MediaPlanner
                 return false;
             }
 
-            if(settings.PhonogramBroadcastNotEqualsToBlockBroadcast == MediaPlanner.ObjectModel.ConflictType.Error)
+            if(settings.PhonogramBroadcastNotEqualsToBlockBroadcast == ConflictWorkType.Disallow)
             if (SpotConflicts.GetBroadcastEqualsConflict(block, settings, new List<Phonogram>() { spot }).Any())
             {
                 mediaGrid.Component.SendAlert(Resources.AlertBroadcastNotEqualError);
                 return false;
             }
 
-            if(settings.PhWithBroadcastInBlockWithoutBroadcast == MediaPlanner.ObjectModel.ConflictType.Error)
+            if(settings.PhWithBroadcastInBlockWithoutBroadcast == ConflictWorkType.Disallow)
             if (SpotConflicts.GetPhWithBroadcastInBlockWithoutBroadcastConflict(block, settings, new List<Phonogram>() { spot }).Any())
             {
                 mediaGrid.Component.SendAlert(Resources.AlertBlocWithoutBroadcastError);
                 return false;
             }
 
-            if (settings.PhWithoutBroadcastInBlockWithBroadcast == MediaPlanner.ObjectModel.ConflictType.Error)
+            if (settings.PhWithoutBroadcastInBlockWithBroadcast == ConflictWorkType.Disallow)
            if (SpotConflicts.GetPhWithoutBroadcastInBlockWithBroadcastConflict(block, settings, new List<Phonogram>() { spot }).Any())
             {
                 mediaGrid.Component.SendAlert(Resources.AlertPhWithoutBroadcastError);
@@ -1804,12 +1804,12 @@ namespace MediaPlanner
             }
 
             // With duplicates set as an error, the same spot may appear only once in the new set.
-            if (settings.SeveralSpotsInBlock == MediaPlanner.ObjectModel.ConflictType.Error && spotsChanging.Contains(spot))
+            if (settings.SeveralSpotsInBlock == ConflictWorkType.Disallow && spotsChanging.Contains(spot))
             {
                 mediaGrid.Component.SendAlert(String.Format(Resources.AlertSpotDuplicateError, existingSpot.DDB_ID, existingSpot.Text));
                 return false;
             }
-            if (settings.SpotsWithSamePositions == ConflictType.Error && spot.PlacementMethod >= TrailerPlacementMethod.Overlap)
+            if (settings.SpotsWithSamePositions == ConflictWorkType.Disallow && spot.PlacementMethod >= TrailerPlacementMethod.FirstInBlock)
             {
                 var scheds = new List<Schedule>();
                 if (this.mediaPlan.PlanType == MediaPlanType.Local)
@@ -1913,7 +1913,7 @@ namespace MediaPlanner
             log_builder.AppendFormat("ReleaseDate={0}, ", positionAttr.ReleaseDate.HasValue ? positionAttr.ReleaseDate.Value.ToString() : "none");
             log_builder.AppendFormat("Bonus={0}, ", positionAttr.Bonus.HasValue ? (positionAttr.Bonus.Value ? "true" : "false") : "none");
             log_builder.AppendFormat("Placement={0}", positionAttr.Placement);
-            mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.ChangeMediaPlan);
+            mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.CustomAction);
         }
 
         public void SetPhonogramReleased(int row, int column, int? planNumber, bool? value, int refItemNum)
@@ -2413,7 +2413,7 @@ namespace MediaPlanner
 
         private bool CheckOnlyCurrentSpotsFunc(BlockOccupationType occupation, Phonogram ph)
         {
-            return this.blockOccupationType == BlockOccupationType.CurrentMediaplan &&
+            return this.blockOccupationType == BlockOccupationType.OnlyCurrentSpots &&
                 (ph.MediaPlan != this.MediaPlan);
         }
 
@@ -2573,7 +2573,7 @@ namespace MediaPlanner
                 log_builder.AppendFormat("Spot={0}({1}), ", newPhonogram.Value.Id, newPhonogram.Value.Text);
                 log_builder.AppendFormat("Position={0}, ", block.DateTime.ToString());
                 log_builder.AppendFormat("PlacementMethod={0}", newPhonogram.Value.PlacementMethod);
-                mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.InsertPhonogroup);
+                mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.AddSpot);
             }
         }
 
@@ -2703,7 +2703,7 @@ namespace MediaPlanner
                     log_builder.AppendFormat("Contractor={0}({1}), ", mediaPlan.Covenantee.Id, mediaPlan.Covenantee.Name);
                     log_builder.AppendFormat("Spot={0}({1}), ", reference.Value.Id, reference.Value.Text);
                     log_builder.AppendFormat("Position={0}({1})", reference.Id, block.DateTime.ToString());
-                    mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.DeletePhonogroup);
+                    mediaGrid.Component.WriteLog(log_builder.ToString(), Utilities.Actions.DeleteSpot);
 
                     // With makeEvent false, the caller must update the first and last cache and
                     // raise the block event itself.
@@ -3264,7 +3264,7 @@ namespace MediaPlanner
             {
                 // With duplicates set as an error, a block holds each spot once, so phonogram and
                 // version are enough. Otherwise the reference number tells copies apart.
-                if (settings.SeveralSpotsInBlock == ConflictType.Error)
+                if (settings.SeveralSpotsInBlock == ConflictWorkType.Disallow)
                     return phRef.Value == release.Phonogram && phRef.Version == release.Version;
                 return phRef.Number == release.ReferenceItemNumber && phRef.Value == release.Phonogram && phRef.Version == release.Version;
             });

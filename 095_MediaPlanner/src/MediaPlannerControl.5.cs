@@ -12,6 +12,7 @@ using System.Collections.Concurrent;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
+using MediaPlanner.Forms;
 
 namespace MediaPlanner
 {    
@@ -112,7 +113,7 @@ namespace MediaPlanner
         {
             if (string.IsNullOrEmpty(dbConnectionString))
             {
-                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, MediaPlanner.Properties.Resources.Str_EmptyDbConnection);
+                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, MediaPlanner.Properties.Resources.Str_EmptyDbConnection);
                 MessageBox.Show(MediaPlanner.Properties.Resources.Str_EmptyDbConnection, MediaPlanner.Properties.Resources.Str_Alert, 
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
@@ -142,7 +143,7 @@ namespace MediaPlanner
                 if (ComponentDbActualVersion > actualDbVersion)
                 {
                     string message = string.Format(MediaPlanner.Properties.Resources.Str_CheckMdbMpUpdate, actualDbVersion, this.ComponentDbActualVersion);
-                    callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, message);
+                    callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, message);
                     MessageBox.Show(message, MediaPlanner.Properties.Resources.Str_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                  }
@@ -155,7 +156,7 @@ namespace MediaPlanner
 
                 // A user id of 0 or less leaves the panel disabled.
                 this.Enabled = userId > 0;                
-                this.SetParent(parentWnd);
+                Solrovan.Unisex.WindowRelator.SetParent(this, parentWnd);
 
                 // On first use the last closed day starts at now and is saved at once.
                 if (settings.LastClosedDay == DateTime.MinValue)
@@ -220,7 +221,7 @@ namespace MediaPlanner
                 this.UserId = userId;
                 this.Enabled = userId > 0;
 
-                this.WriteLog(String.Format("@ Change logged user @ User={0}({1})", userId, userId > 0 ? Solrovan.Sys.Administration.CurrentUser.Login : ""), Actions.ChangeUser);                
+                this.WriteLog(String.Format("@ Change logged user @ User={0}({1})", userId, userId > 0 ? Solrovan.Sys.Administration.CurrentUser.Login : ""), Actions.ChangeLoggedUser);                
                 
                 result = true;
 
@@ -256,11 +257,11 @@ namespace MediaPlanner
         {
             if (Solrovan.Sys.Administration.CurrentUser == null)
             {
-                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, MediaPlanner.Properties.Resources.Str_NotUsers);
+                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, MediaPlanner.Properties.Resources.Str_NotUsers);
                 MessageBox.Show(MediaPlanner.Properties.Resources.Str_NotUsers, MediaPlanner.Properties.Resources.Str_Alert, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
             }
-            return Initialize(parent_window, Solrovan.Sys.MdbEngine.GetDbConnectionString(Solrovan.Sys.DB_STR_TYPE.DS_DB_WITH_PASS), 
+            return Initialize(parent_window, Solrovan.Sys.MdbEngine.GetDbConnectionString(Solrovan.Sys.DB_STR_TYPE.DB_STR_TYPE_ADO_NET), 
                 Solrovan.Sys.Administration.CurrentUser.DbId, Solrovan.Sys.Configuration.GetCurrentCulture());
         }
 
@@ -354,7 +355,7 @@ namespace MediaPlanner
 
             //наступаю на грабли преждевременного уничтожения!
             //Да, к сожалению, в DataAccessor идет закрытие связи с БД, в связи с чем далее остающийся код может работать неадекватно
-            callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_INFORMATION, "Component destroyed");            
+            callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_OK, "Component destroyed");            
         }
 
         public IntPtr GetControlHandle()
@@ -400,7 +401,7 @@ namespace MediaPlanner
             {
                 _alertsQueue.Enqueue(message);
                 this.WriteLog(String.Format("@ Debug message @ {0}", message), Actions.DebugMessage);
-                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_WARNING, message);
+                callbackTable.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_WARN, message);
             }
             catch (Exception)
             {
@@ -452,7 +453,7 @@ namespace MediaPlanner
 
         private void SendException(string message, Exception exception)
         {
-            this.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.EVT_ERROR, String.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace));
+            this.SendMessage((int)Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR, String.Format(message + ": {0}\n{1}", exception.Message, exception.StackTrace));
         }
 
         public MediaGrid GetMediaGrid(Network network)
@@ -546,7 +547,7 @@ namespace MediaPlanner
         #endregion Private
         #region IMpLicense Members
 
-        public bool CheckPermission(Solrovan.Sys.RIGHTS permission, bool silent)
+        public bool CheckPermission(Solrovan.Sys.RIGHTS permission, bool silent = true)
         {
             bool result = this.CallbackTable.GetPermission((int)permission);
             if (!result && !silent)

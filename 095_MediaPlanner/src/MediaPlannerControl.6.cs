@@ -23,6 +23,7 @@ using MediaPlanner.Reports;
 using MediaPlanner.Utilities;
 using NetHelpers.Localized;
 using storm.controls;
+using Solrovan.Sys;
 
 
 #endregion
@@ -146,7 +147,7 @@ namespace MediaPlanner
             {
                 // Values are either one ExternalEngine or a dictionary of engines. Entries of any
                 // other type are skipped.
-                ListDictionary.ValueCollection values = covenanteeFormsDictionary.Values;
+                ICollection values = covenanteeFormsDictionary.Values;
                 foreach (object value in values)
                 {
                     var engines = value as ExternalEngine;
@@ -271,7 +272,7 @@ namespace MediaPlanner
             if (!Directory.Exists(settings.LogbookPath))
             {
                 SendMessage(
-                    MessageType.Error,
+                    (int)EVT_LOG_TYPE.DL_ERROR,
                     string.Format(Resources.Str_PathIsNotExist, settings.LogbookPath));
 
                 settings.LogbookPath = AppDomain.CurrentDomain.BaseDirectory;
@@ -280,7 +281,7 @@ namespace MediaPlanner
             var logbookActions = new List<LogbookAction>(settings.LogbookActions.ToArray());
             // Only actions listed in the logbook settings are written; any other action is
             // dropped.
-            LogbookAction logbookAction = logbookActions.Find(new LogbookAction(action).ActionPredicate);
+            LogbookAction logbookAction = logbookActions.Find(new LogbookAction(action, true).ActionPredicate);
             if (logbookAction == null)
             {
                 return;
@@ -565,7 +566,7 @@ namespace MediaPlanner
             log.AppendFormat("To={0}, ", form.MediaPlan.EndDate.ToString());
             log.AppendFormat("Status={0}", form.MediaPlan.Status);
 
-            WriteLog(log.ToString(), Actions.CloseMediaplan);
+            WriteLog(log.ToString(), Actions.CloseMediaPlan);
 
             //Обнуляем фонограммы т.е. с ними не будет дёргания процессора
             form.MediaPlan.ReloadPhonograms();
@@ -619,7 +620,7 @@ namespace MediaPlanner
             trailersGrid.Columns["CovenanteeColumn"].Visible = true;
 
             //Проставляем значения по умолчанию для фильтра статусов МП
-            ((DataGridViewTextBoxColumnEx)mediaplansGrid.Columns["mediaPlanStatusColumn"]).FilterType = FilterType.List;
+            ((DataGridViewTextBoxColumnEx)mediaplansGrid.Columns["mediaPlanStatusColumn"]).FilterType = FilterType.Multiple;
 
             reports = new Dictionary<ReportTypes, IReportParams>();
 
@@ -820,7 +821,7 @@ namespace MediaPlanner
 
         private void UpdateAttributes()
         {
-            component.DataAccessor.CreateAttribute("Activity", "ACTIVITY", (int)AttributeType.EditForm);
+            component.DataAccessor.CreateAttribute("Activity", "ACTIVITY", (int)Solrovan.MediaType.MT_COMMERCIALS);
         }
 
         private void CreateReportsIfNotExists()

@@ -1,8 +1,8 @@
 // Stand-in for Microsoft.Office.Interop.Excel, the COM interop assembly of Microsoft Excel.
 // Excel is an outside program that is not installed here and no package registry serves its interop
 // assembly, so this holds only the members that 028_Solrovan's plan export (PlanGrid/Excel/Export.cs,
-// PlanData.ExportToExcel) and 021's export to the announce composer call; as in the embedded interop
-// types, the indexers of cells and sheets are dynamic. Creating the Application fails as it does on a machine without
+// PlanData.ExportToExcel), 021's export to the announce composer and 092's media plan workbook call; as in the
+// embedded interop types, the indexers of cells and sheets are dynamic. Creating the Application fails as it does on a machine without
 // Excel, and the export then reports that Excel is not installed.
 using System.Runtime.InteropServices;
 
@@ -21,13 +21,17 @@ namespace Microsoft.Office.Interop.Excel
         public int SheetsInNewWorkbook { get; set; }
         public bool DisplayAlerts { get; set; }
         public Window ActiveWindow { get; private set; }
+        public int Hwnd { get; private set; }
         public void Quit() { }
     }
 
     public interface Workbooks
     {
         Workbook Add(object Template);
-        Workbook Open(string Filename);
+        Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null, object Format = null, object Password = null,
+            object WriteResPassword = null, object IgnoreReadOnlyRecommended = null, object Origin = null, object Delimiter = null,
+            object Editable = null, object Notify = null, object Converter = null, object AddToMru = null, object Local = null,
+            object CorruptLoad = null);
         void Close();
     }
 
@@ -35,6 +39,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         object ActiveSheet { get; }
         Sheets Sheets { get; }
+        Sheets Worksheets { get; }
         void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended,
             object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage,
             object TextVisualLayout, object Local);
@@ -43,7 +48,7 @@ namespace Microsoft.Office.Interop.Excel
         void Close(object SaveChanges = null, object Filename = null, object RouteWorkbook = null);
     }
 
-    public interface Sheets
+    public interface Sheets : System.Collections.IEnumerable
     {
         object Add(object Before, object After, object Count, object Type);
         dynamic this[object Index] { get; }
@@ -55,6 +60,13 @@ namespace Microsoft.Office.Interop.Excel
         Application Application { get; }
         Range Cells { get; }
         Range Range { get; }
+        Shapes Shapes { get; }
+    }
+
+    public interface Shapes
+    {
+        object AddPicture(string Filename, Microsoft.Office.Core.MsoTriState LinkToFile, Microsoft.Office.Core.MsoTriState SaveWithDocument,
+            float Left, float Top, float Width, float Height);
     }
 
     public interface Range
@@ -113,6 +125,7 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlVAlign { xlVAlignCenter }
     public enum Constants { xlBoth }
     public enum XlWBATemplate { xlWBATWorksheet }
-    public enum XlFileFormat { xlXMLSpreadsheet, xlExcel8 }
+    public enum XlFileFormat { xlXMLSpreadsheet = 46, xlOpenXMLWorkbook = 51, xlExcel8 = 56 }
+    public enum XlSaveConflictResolution { xlUserResolution = 1, xlLocalSessionChanges = 2, xlOtherSessionChanges = 3 }
     public enum XlSaveAsAccessMode { xlNoChange }
 }

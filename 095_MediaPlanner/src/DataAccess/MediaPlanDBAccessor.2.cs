@@ -8,6 +8,7 @@ using Wintellect.PowerCollections;
 using NetHelpers;
 using System.ComponentModel;
 using System.Linq;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -467,20 +468,20 @@ namespace MediaPlanner.DataAccess
                         // spot, both in memory and, through modifyIDs, in the database.
                         if ((p.Type.IsShowSpot()) && row.IsNull("ph_id"))
                         {
-                            component.CallbackTable.SendMessage(CallbackMessageType.Error, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик.Преобразован в тип 'Спонсорский прокат'", p.Id));
+                            component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик.Преобразован в тип 'Спонсорский прокат'", p.Id));
                             modifyIDs.Add(p.Id);
                             p.Type = SpotShowTypeExt.GetCustomSpotShowType(component.SpotShowTypes, (int)SpotType.SponsoringSpot);
                         }
                         // Text is kept only for sponsoring spots and is empty for every other
                         // type.
                         p.Text = (p.Type.Template == SpotType.SponsoringSpot && !row.IsNull("text") ? (string)row["text"] : string.Empty);
-                        p.PlacementMethod = (!row.IsNull("placement_method") ? (TrailerPlacementMethod)(int)row["placement_method"] : TrailerPlacementMethod.Default);
+                        p.PlacementMethod = (!row.IsNull("placement_method") ? (TrailerPlacementMethod)(int)row["placement_method"] : TrailerPlacementMethod.Unbound);
                         p.UsePlannedDuration = !row.IsNull("use_planned_duration") ? (bool)row["use_planned_duration"] : false;
                         int planMediaPlanId = p.MediaPlan != null ? p.MediaPlan.Id : 0;
                         // The last argument is 0 for spots without a plan and for plans before
                         // Ended, and 1 for ended plans. A spot without a plan is counted under
                         // media plan id 0.
-                        p.SpotsCount = GetSpotsCount(planMediaPlanId, (int)p.PlanNumber, p.MediaPlan != null ? (p.MediaPlan.Status < MediaPlanStatus.Ended ? 0 : 1) : 0);
+                        p.SpotsCount = GetSpotsCount(planMediaPlanId, (int)p.PlanNumber, p.MediaPlan != null ? (p.MediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1) : 0);
                         p.SubstSpots = this.GetReplacementSpots(p);
                         if (!row.IsNull("broadcast_id")) {
 	                        int broadcast_id = (int)row["broadcast_id"];
@@ -500,10 +501,10 @@ namespace MediaPlanner.DataAccess
                             // of the first spot, even though it is deleted from the database
                             // below.
                             deleteIDs.Add((int)row["id"]);
-                            component.CallbackTable.SendMessage(CallbackMessageType.Error, string.Format("Ошибка в БД: найдены ролики с дублирующимися номерами. Id исходного ролика - {0}", phonogram.Id));
+                            component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: найдены ролики с дублирующимися номерами. Id исходного ролика - {0}", phonogram.Id));
                         }
                     }
-                    var item = new Phonogram.ReferenceItem();
+                    var item = new ReferenceSet<IPhonogramItem>.ReferenceItem();
                     // The "as int?" cast yields null for DBNull, so rows without a physical
                     // phonogram take the text branch.
                     int? ph_id = row["ph_id"] as int?;

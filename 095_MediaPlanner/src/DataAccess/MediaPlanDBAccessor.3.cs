@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
 using System.Drawing;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -495,7 +496,7 @@ namespace MediaPlanner.DataAccess
             {
                 if (dbConnection == null)
                 {
-                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t create connection", Solrovan.Sys.EVT_LOG_TYPE.ERR);
+                    Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t create connection", Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                     return false;
                 }
                 dbConnection.Open();
@@ -503,7 +504,7 @@ namespace MediaPlanner.DataAccess
             catch (Exception ex)
             {
                 string s = String.Format("Error connecting to database: {0}\n{1}", ex.Message, ex.StackTrace);
-                component.CallbackTable.SendMessage((int)MessageLevel.Error, s);
+                component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, s);
                 return false;
             }
             return true;
@@ -517,7 +518,7 @@ namespace MediaPlanner.DataAccess
         {
             if (dbConnection == null)
             {
-                Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t close connection", Solrovan.Sys.EVT_LOG_TYPE.ERR);
+                Solrovan.Sys.DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", "Can`t close connection", Solrovan.Sys.EVT_LOG_TYPE.DL_ERROR);
                 return;
             }
 
@@ -573,7 +574,7 @@ namespace MediaPlanner.DataAccess
                 if (item.Value != null &&
                     item.Value.MediaPlan != null)
                 {
-                    if (item.Value.MediaPlan.PlanType == MediaPlanType.Schedule)
+                    if (item.Value.MediaPlan.PlanType == MediaPlanType.Local)
                     {
                         if (item.Value.MediaPlan.Schedule != null &&
                             item.Value.MediaPlan.Schedule.Id != schedule)
@@ -582,7 +583,7 @@ namespace MediaPlanner.DataAccess
                                 "MEDIA_PLANNER", "MSG",
                                 string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data",
                                               item.Value.MediaPlan.Name, schedule),
-                                Solrovan.Sys.EVT_LOG_TYPE.WARN);
+                                Solrovan.Sys.EVT_LOG_TYPE.DL_WARN);
                             continue;
                         }
                     }
@@ -593,7 +594,7 @@ namespace MediaPlanner.DataAccess
                             "MEDIA_PLANNER", "MSG",
                             string.Format("Mediaplan {0} contains other schedule (scheduleId:{1}) data",
                                           item.Value.MediaPlan.Name, schedule),
-                            Solrovan.Sys.EVT_LOG_TYPE.WARN);
+                            Solrovan.Sys.EVT_LOG_TYPE.DL_WARN);
                         continue;
                     }
                 }
@@ -853,7 +854,7 @@ namespace MediaPlanner.DataAccess
                     }
                     catch (Exception ex)
                     {
-                        component.CallbackTable.SendMessage((int)MessageLevel.Error, "Deserialize Exception: " + ex.Message + "\n" + ex.StackTrace);
+                        component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Deserialize Exception: " + ex.Message + "\n" + ex.StackTrace);
                     }
                 }
             }

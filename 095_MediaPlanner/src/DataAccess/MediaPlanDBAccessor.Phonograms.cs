@@ -4,6 +4,7 @@ using System.Linq;
 using Wintellect.PowerCollections;
 using System.Data;
 using MediaPlanner.ObjectModel;
+using Solrovan.Sys;
 
 namespace MediaPlanner.DataAccess
 {
@@ -73,7 +74,7 @@ namespace MediaPlanner.DataAccess
                     phonogram.Type = SpotShowTypeExt.GetCustomSpotShowType(component.SpotShowTypes, Converter.ToInt32((short)r["type"]));
                     if (phonogram.Type.IsShowSpot() && (r["ph_id"] == DBNull.Value))
                     {
-                        component.CallbackTable.SendMessage(MessageType.Error, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик." +
+                        component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, string.Format("Ошибка в БД: ролику {0}, имеющему тип 'Прокат ролика', не назначен физический ролик." +
                             "Преобразован в тип 'Спонсорский прокат'", phonogram.Id));
                         spotsWidoutPH.Add(phonogram.Id);
                         // Type 1 is the sponsoring show type that the error message above
@@ -85,7 +86,7 @@ namespace MediaPlanner.DataAccess
                     // The status flag is 0 before FORSTAT and 1 from FORSTAT on. A spot with no
                     // media plan passes plan id 0 and flag 0.
                     phonogram.SpotsCount = GetSpotsCount((phonogram.MediaPlan != null ? phonogram.MediaPlan.Id : 0), phonogram.PlanNumber, 
-                        phonogram.MediaPlan != null ? (phonogram.MediaPlan.Status < MediaPlanStatus.FORSTAT ? 0 : 1) : 0);
+                        phonogram.MediaPlan != null ? (phonogram.MediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1) : 0);
 
                     phonogram.SubstSpots = GetReplacementSpots(phonogram);
 
@@ -595,7 +596,7 @@ namespace MediaPlanner.DataAccess
 			return Convert.ToInt32(SelectScalar(query, param)) > 0;
 		}
 
-        public List<PhonogramAttribute> GetAttributes(Solrovan.MediaType attr_type = Solrovan.MediaType.TYPE_RADIO)
+        public List<PhonogramAttribute> GetAttributes(Solrovan.MediaType attr_type = Solrovan.MediaType.MT_COMMERCIALS)
         {
             // The default filter returns only radio attributes.
             var sql = "SELECT id, name, type FROM attribs WHERE type=" + (int)attr_type;

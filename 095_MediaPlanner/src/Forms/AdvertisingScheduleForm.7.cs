@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Drawing;
 using SourceGrid;
+using Position = SourceGrid.Position;
 using MediaPlanner.Utilities;
 using MediaPlanner.ObjectModel;
 using MediaPlanner.ObjectModel.GridCells;
@@ -11,7 +12,7 @@ using SourceGrid.Cells;
 using storm.controls.planningGrid;
 using SourceGrid.Cells.Controllers;
 using Wintellect.PowerCollections;
-using WindowInfo = storm.controls.planningGrid.WindowInfo;
+using Solrovan.Sys;
 
 namespace MediaPlanner.Forms
 {
@@ -239,7 +240,7 @@ namespace MediaPlanner.Forms
             // why the warning names multilocal spots.
             if (spot == null)
             {
-                CurrentComponent.CallbackTable.SendMessage(MessageType.Warning, Properties.Resources.Str_MultilocalSpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_WARN, Properties.Resources.Str_MultilocalSpotDoesNotExist);
                 return;
             }
 
@@ -394,19 +395,19 @@ namespace MediaPlanner.Forms
             // grid view keeps its previous mode.
             if (BlockOccupationBtn.Checked)
             {
-                this.advertisingGridView.BlockOccupationType = BlockOccupationType.BlockOccupationWithoutFillType;
+                this.advertisingGridView.BlockOccupationType = BlockOccupationType.Trailers;
                 return;
             }
 
             if (BlockFreeSecondsOccupationBtn.Checked)
             {
-                this.advertisingGridView.BlockOccupationType = BlockOccupationType.FreeSecondsOccupationType;
+                this.advertisingGridView.BlockOccupationType = BlockOccupationType.FreeSeconds;
                 return;
             }
 
             if (BlockFillSecondsOccupationBtn.Checked)
             {
-                this.advertisingGridView.BlockOccupationType = BlockOccupationType.FillSecondsOccupationType;
+                this.advertisingGridView.BlockOccupationType = BlockOccupationType.OccupiedSeconds;
                 return;
             }
         }
@@ -608,7 +609,7 @@ namespace MediaPlanner.Forms
 
                         // Adding by double click works only for GroupLocal plans; other plan types
                         // are ignored here.
-                        if(mp.PlanType != MediaPlanType.GroupLocal)
+                        if(mp.PlanType != MediaPlanType.Local)
                             break;
 
                         if (grid == VerticalGrid && CanSpotAddToVerticalGrid())
@@ -635,7 +636,7 @@ namespace MediaPlanner.Forms
 
             if (spot == null)
             {
-                CurrentComponent.CallbackTable.SendMessage(MessageType.Warning, Properties.Resources.Str_SpotDoesNotExist);
+                CurrentComponent.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_WARN, Properties.Resources.Str_SpotDoesNotExist);
                 return;
             }
 

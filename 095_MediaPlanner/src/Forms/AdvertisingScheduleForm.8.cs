@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using SourceGrid;
+using Position = SourceGrid.Position;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 using MediaPlanner.ObjectModel;
@@ -15,6 +16,7 @@ using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
 using storm.controls;
 using NetHelpers;
+using DragDropData = MediaPlanner.Forms.VerticalViewGrid.DragDropData;
 
 namespace MediaPlanner.Forms
 {
@@ -141,7 +143,7 @@ namespace MediaPlanner.Forms
             {
                 mi.Checked = false;
                 MpShortcut shortcut = (MpShortcut)mi.Tag;
-                if (shortcut.ShortCutType == ShortCutType.MakeAnywhere && method == TrailerPlacementMethod.Any)
+                if (shortcut.ShortCutType == ShortCutType.MakeAnywhere && method == TrailerPlacementMethod.Unbound)
                     mi.Checked = true;
                 else if (shortcut.ShortCutType == ShortCutType.MakeFirstInBlock && method == TrailerPlacementMethod.FirstInBlock)
                     mi.Checked = true;
@@ -554,11 +556,11 @@ namespace MediaPlanner.Forms
             writeString.AppendFormat(@"Network={0}({1}), ", mediaPlanSelected.Network.Id, mediaPlanSelected.Network.Name);
             writeString.AppendFormat(@"Schedules={0}", sExtractedSchedules);
 
-            CurrentComponent.WriteLog(writeString.ToString(), Actions.ExtractSchedule);
+            CurrentComponent.WriteLog(writeString.ToString(), Actions.ExtractScheduleFromMediaPlan);
             // The cached plan data is dropped so the rebuild reloads the plan after extraction.
             CurrentComponent.DataAccessor.ClearMediaPlanCache(mediaPlanSelected.Id);
             RebuildFormAndUpdateData(currentDate);
-            if (this.kv != null) this.kv.Invoke();
+            if (this.OnExtractScheduleFinish != null) this.OnExtractScheduleFinish.Invoke();
         }
 
         private bool EditStringForm_OnCheckString(object parent, string sString)

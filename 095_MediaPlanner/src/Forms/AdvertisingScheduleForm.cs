@@ -47,12 +47,12 @@ namespace MediaPlanner.Forms
         /// <summary>
         /// Network of current mediaplan.
         /// </summary>
-        private readonly Network AdvertisingNetwork;
+        private Network AdvertisingNetwork;
 
         /// <summary>
         /// Schedule of current mediaplan.
         /// </summary>
-        private readonly Schedule AdvertisingSchedule;
+        private Schedule AdvertisingSchedule;
 
         /// <summary>
         /// The beginning first day of the dates range.
@@ -406,7 +406,7 @@ namespace MediaPlanner.Forms
             this.PaymentColor.DataPropertyName = "PaymentColor";
             MediaplanType.ImageIdDataSource = "mediaplanTypeId";
             MediaplanType.ImagePairs = new List<ImageViewPair>();
-            MediaplanType.ImagePairs.Add(new ImageViewPair((int)MediaplanTypeId.Temporary, Resources.A));
+            MediaplanType.ImagePairs.Add(new ImageViewPair((int)MediaPlanType.MultiLocal, Resources.A));
             // Grid settings need the component and this form, so they are created before the first
             // rebuild below.
             this.gridSettings = new GridSettings(this.CurrentComponent, this);
@@ -463,7 +463,7 @@ namespace MediaPlanner.Forms
             log.AppendFormat("@ Network={0}({1}), ", AdvertisingNetwork.Id, AdvertisingNetwork.Name);
             log.AppendFormat("Schedule={0}({1}), ", AdvertisingSchedule.Id, AdvertisingSchedule.Name);
             log.AppendFormat("Date={0}", currentDate.ToShortDateString());
-            CurrentComponent.WriteLog(log.ToString(), Actions.OpenAdvertisingSchedule);
+            CurrentComponent.WriteLog(log.ToString(), Actions.OpenAdvertising);
         }
 
         private void colorComboBoxConflicts_OnValueChanged(object sender, EventArgs e)
@@ -560,7 +560,7 @@ namespace MediaPlanner.Forms
                     // field or attribute would fail here.
                     var attributeType =
                         ((LocalizedDescriptionAttribute)
-                            Attribute.GetCustomAttribute(
+                            System.Attribute.GetCustomAttribute(
                                 typeof(MediaType).GetField(attributeValue.Attribute.AttributeType.ToString()),
                                 typeof(LocalizedDescriptionAttribute)))
                             .Description;

@@ -183,7 +183,7 @@ namespace MediaPlanner.Forms
 		{
 			// Editing version 1 (any version entry after the first) needs the permission to edit
 			// other spots. Version 0 is always editable here.
-			if (showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.R_VIEW_EDIT_DELETE_MEDIAPLAN_OTHER_SPOTS, false))
+			if (showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.ACC_MP_EDIT_TRAFMAN_LAYOUT, false))
 			{
 				return false;
 			}
@@ -368,7 +368,7 @@ namespace MediaPlanner.Forms
 			// The new number is one above the highest plan number. For example, numbers 1, 2 and 5
 			// give 6.
 			freepos = (short)(Math.Max(maxpos, freepos) + 1);
-			if (type.Item1.Template == Template.Joint)
+			if (type.Item1.Template == SpotType.SponsoringSpot)
 			{
 				var phonograms = component.DataAccessor.GetExternalPhonograms(this);
 				foreach (IPhonogramItem phonogram in phonograms)
@@ -418,7 +418,7 @@ namespace MediaPlanner.Forms
 			Phonogram toChange = (Phonogram)trailersGrid.SelectedRows[0].DataBoundItem;
 			if (toChange == null)
 			{
-				component.CallbackTable.SendMessage(Callback.CallbackSeverity.Error, "Spot not exists");
+				component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Spot not exists");
 				return;
 			}
 			// The form edits the spot's local variant when there is one, but the selected spot is
@@ -426,7 +426,7 @@ namespace MediaPlanner.Forms
 			Phonogram phonogram = toChange.AvailableLocalSpot == null ? toChange : toChange.AvailableLocalSpot;
 			if (phonogram == null)
 			{
-				component.CallbackTable.SendMessage(Callback.CallbackSeverity.Error, "Multilocal spot not exists");
+				component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Multilocal spot not exists");
 				return;
 			}
 
@@ -557,7 +557,7 @@ namespace MediaPlanner.Forms
 				
 				this.Cursor = Cursors.WaitCursor;
 				int version = showVersions.SelectedIndex == 0 ? 0 : 1;
-				component.WriteLog(string.Format("@ Replace spots begin @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ReplaceSpots);
+				component.WriteLog(string.Format("@ Replace spots begin @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.SpotsReplaced);
 				
 				foreach (Point point in selectedCells)
 				{
@@ -587,7 +587,7 @@ namespace MediaPlanner.Forms
 					}
 				}
 
-				component.WriteLog(string.Format("@ Replace spots end @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ReplaceSpots);
+				component.WriteLog(string.Format("@ Replace spots end @ Mediaplan={0}({1})", this.mediaPlan.Id, this.mediaPlan.Name), Actions.SpotsReplaced);
 				this.Cursor = Cursors.Default;
 			}
 			
@@ -602,7 +602,7 @@ namespace MediaPlanner.Forms
 			if (mediaPlan.Status >= MediaPlanStatus.Reserved && currentStatus < MediaPlanStatus.Reserved)
 			{
 				mediaGridView.MakeVersion(1);
-				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=1", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ChangeMediaPlanVersion);
+				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=1", this.mediaPlan.Id, this.mediaPlan.Name), Actions.MakeVersion);
 			}
 			else if(mediaPlan.Status < MediaPlanStatus.Reserved && currentStatus >= MediaPlanStatus.Reserved)
 			{
@@ -614,7 +614,7 @@ namespace MediaPlanner.Forms
 					return false;
 				}
 				mediaGridView.DeleteVersion(1);
-				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=0", this.mediaPlan.Id, this.mediaPlan.Name), Actions.ChangeMediaPlanVersion);
+				component.WriteLog(string.Format("@ Change mediaplan version @ Mediaplan={0}({1}), Version=0", this.mediaPlan.Id, this.mediaPlan.Name), Actions.MakeVersion);
 			}
 
 			// The overflow check runs only for exactly Reserved, not for higher statuses.
@@ -666,7 +666,7 @@ namespace MediaPlanner.Forms
 						if (invSpot.Spot.Version != version || invSpot.Spot.Value.MediaPlan != mediaPlan)
 							continue;
 
-						component.CallbackTable.SendMessage(Callback.CallbackSeverity.Error,
+						component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
 						                                    string.Format("Cannot find grid block for phonogram \"{2}\" beginning at {0} on channel {1} mediaplan {3}",
 						                                                  invSpot.SpotDate, invSpot.Spot.Value.MediaPlan.Network.Name, invSpot.Spot.Value.Text, invSpot.Spot.Value.MediaPlanName));
 					}

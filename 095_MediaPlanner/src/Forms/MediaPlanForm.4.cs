@@ -156,33 +156,27 @@ namespace MediaPlanner.Forms
             clickActions.AddRange(GetBindings(SpecialClickActions.SetReleasedPhonograms, component.Settings.SetPhonogramReleasedClick));
             clickActions.AddRange(GetBindings(SpecialClickActions.SetNotReleasedPhonograms, component.Settings.SetPhonogramNotReleasedClick));
 
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.Default] = component.Settings.DefaultTrailerStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.Released] = component.Settings.ReleasedTrailerStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.NotReleased] = component.Settings.NotReleasedTrailerStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.BonusRelease] = component.Settings.BonusReleaseStyle;
-            planningGrid.TrailerStyles[PlanningGridStyleSettings.MediaPlanSpotsInTimeState] = component.Settings.MediaPlanSpotsInTimeStateStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.UnknownTrailer] = component.Settings.DefaultTrailerStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.ReleasedTrailer] = component.Settings.ReleasedTrailerStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.NotReleasedTrailer] = component.Settings.NotReleasedTrailerStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.BonusTrailer] = component.Settings.BonusReleaseStyle;
+            planningGrid.TrailerStyles[PlanningGridStyleSettings.MediaPlanTrailerInTimeState] = component.Settings.MediaPlanSpotsInTimeStateStyle;
         }
 
         /// <summary>
-        /// The query is lazy, so the names are parsed when AddRange enumerates it. Enum.Parse is
-        /// case-sensitive and throws ArgumentException for an unknown name. Each settings entry
+        /// The query is lazy: the bindings are made when AddRange enumerates it. Each settings entry
         /// yields one binding.
         /// </summary>
         private IEnumerable<MouseActionBinding> GetBindings(MouseAction action, IEnumerable<MouseButtonInfo> buttons)
         {
             return from button in buttons
-                   let mouseButton = (MouseButtons)Enum.Parse(typeof(MouseButtons), button.Button)
-                   let additionalKeys = (AdditionalKeys)Enum.Parse(typeof(AdditionalKeys), button.Keys)
-                   select new MouseActionBinding(mouseButton, additionalKeys, action);
+                   select new MouseActionBinding(action, button);
         }
 
         private IEnumerable<ClickActionBinding> GetBindings(ClickAction action, IEnumerable<MouseClickInfo> buttons)
         {
             return from button in buttons
-                   let mouseButton = (MouseButtons)Enum.Parse(typeof(MouseButtons), button.Button)
-                   let additionalKeys = (AdditionalKeys)Enum.Parse(typeof(AdditionalKeys), button.Keys)
-                   let clicks = (MouseClicks)Enum.Parse(typeof(MouseClicks), button.Clicks)
-                   select new ClickActionBinding(mouseButton, additionalKeys, clicks, action);
+                   select new ClickActionBinding(action, button);
         }
 
         /// <summary>
@@ -363,7 +357,7 @@ namespace MediaPlanner.Forms
             statusButtons[MediaPlanStatus.Blocked].Text = Resources.Str_MediaPlanBlockedStatus;
 
 
-            statusButtons[initialStatus].Status = ProgressStatus.Selected;
+            statusButtons[initialStatus].Status = ProgressStatus.Done;
 
             foreach (var button in statusButtons.Values)
             {
@@ -375,7 +369,7 @@ namespace MediaPlanner.Forms
 
         private void SetAllowedStatuses()
         {
-            if (component.CheckPermission(RIGHTS.MP_CHANGE_STATUS))
+            if (component.CheckPermission(RIGHTS.ACC_MP_EDIT_MP_STATUS))
             {
                 // Enabled buttons are the allowed moves from the current status. Each move past
                 // Agreed also needs its own right, for example ToAir needs MP_SEND_TO_AIR.
@@ -389,16 +383,16 @@ namespace MediaPlanner.Forms
                 if (!component.Settings.SimplifiedMediaPlanStateCheck)
                 {
                     statusButtons[MediaPlanStatus.Approved].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed || mediaPlan.Status == MediaPlanStatus.Approved)
-                                                                      && component.CheckPermission(RIGHTS.MP_PROLONG);
-                    statusButtons[MediaPlanStatus.Reserved].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed || mediaPlan.Status == MediaPlanStatus.Reserved || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.MP_RESERVE);
+                                                                      && component.CheckPermission(RIGHTS.ACC_MP_STATUS_APPROVED);
+                    statusButtons[MediaPlanStatus.Reserved].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed || mediaPlan.Status == MediaPlanStatus.Reserved || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.ACC_MP_STATUS_RESERVED);
                 }
 
                 statusButtons[MediaPlanStatus.ToAir].Enabled = (mediaPlan.Status == MediaPlanStatus.Agreed && component.Settings.SimplifiedMediaPlanStateCheck || 
-                    (mediaPlan.Status == MediaPlanStatus.Approved || mediaPlan.Status == MediaPlanStatus.Closed || mediaPlan.Status == MediaPlanStatus.Blocked)) && component.CheckPermission(RIGHTS.MP_SEND_TO_AIR);
+                    (mediaPlan.Status == MediaPlanStatus.Approved || mediaPlan.Status == MediaPlanStatus.Closed || mediaPlan.Status == MediaPlanStatus.Blocked)) && component.CheckPermission(RIGHTS.ACC_MP_STATUS_ON_AIR);
 
-                statusButtons[MediaPlanStatus.Closed].Enabled = (mediaPlan.Status == MediaPlanStatus.Blocked || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.MP_CLOSE);
+                statusButtons[MediaPlanStatus.Closed].Enabled = (mediaPlan.Status == MediaPlanStatus.Blocked || mediaPlan.Status == MediaPlanStatus.ToAir) && component.CheckPermission(RIGHTS.ACC_MP_STATUS_CLOSED);
 
-                statusButtons[MediaPlanStatus.Blocked].Enabled = mediaPlan.Status == MediaPlanStatus.ToAir && component.CheckPermission(RIGHTS.MP_BLOCK);
+                statusButtons[MediaPlanStatus.Blocked].Enabled = mediaPlan.Status == MediaPlanStatus.ToAir && component.CheckPermission(RIGHTS.ACC_MP_STATUS_BLOCKED);
             }
             else
             {
@@ -522,9 +516,9 @@ namespace MediaPlanner.Forms
             switch (button.Status)
             {
                 case ProgressStatus.None:
-                    button.Status = ProgressStatus.Selected;
+                    button.Status = ProgressStatus.Done;
                     break;
-                case ProgressStatus.Selected:
+                case ProgressStatus.Done:
                     button.Status = ProgressStatus.None;
                     break;
             }
@@ -581,7 +575,7 @@ namespace MediaPlanner.Forms
 
             // A row is coloured with the conflict colour if any external phonogram is flagged as
             // removed. The first match is enough.
-            foreach (var innerPhonogram in phonogram.GetExternalPhomograms())
+            foreach (ExternalPhonogram innerPhonogram in phonogram.GetExternalPhomograms())
             {
                 if (innerPhonogram.RemovedFlag)
                 {
@@ -614,9 +608,9 @@ namespace MediaPlanner.Forms
             // others need MP_EDIT. Closed and Blocked plans are always read-only.
             mediaGridView.ReadOnly =
                 (versionSelectionPanel.Visible && showVersions.SelectedIndex == 0)
-                || (versionSelectionPanel.Visible && showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.MP_EDIT_TRAFFIC_MANAGER_VERSION))
+                || (versionSelectionPanel.Visible && showVersions.SelectedIndex >= 1 && !component.CheckPermission(RIGHTS.ACC_MP_EDIT_TRAFMAN_LAYOUT))
                 || (!versionSelectionPanel.Visible
-                    && !component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.MP_EDIT_OWN_MP : RIGHTS.MP_EDIT))
+                    && !component.CheckPermission(mediaPlan.ContainsOwner(component.GetCurrentUser().Id) ? RIGHTS.ACC_MP_EDIT_OWN_MP : RIGHTS.ACC_MP_EDIT_OTHER_MP))
                 || initialStatus == MediaPlanStatus.Closed
                 || initialStatus == MediaPlanStatus.Blocked;
 

@@ -55,6 +55,15 @@ namespace MediaPlanner.Forms
 		private GridSettings gridSettings;
 
 		private ArrangeLostPhonogramsForm phonogramArrangeForm;
+		/// <summary>The plan's tariffication, one per schedule of the plan.</summary>
+		private TarifficationBySchedules tariffication;
+		/// <summary>Whether the plan's tariff scale holds any values (prices are worked out only then).</summary>
+		private bool TariffScaleValuesContains;
+		/// <summary>The number of bonus spots when the plan was loaded.</summary>
+		private int OldBonusedSpotsCount;
+		/// <summary>Set while the block type check boxes are being filled, so their handlers do nothing.</summary>
+		private bool _ignoreBlockTypeCheckBoxes;
+		private bool objectsDisposed;
 		private System.Windows.Forms.ToolStripMenuItem CopySpots;
 		private System.Windows.Forms.ToolStripMenuItem PasteWithAppend;
 		private System.Windows.Forms.ToolStripMenuItem PasteWithRewrite;
@@ -194,7 +203,7 @@ namespace MediaPlanner.Forms
 			// again.
 			mediaplanNameTextBox.Text = component.Settings.MediaplanNameAutoGenerate && mediaPlan.Id == -1 ? component.DataAccessor.GetNextMediaplanName() : mediaPlan.Name;
 			mediaplanNameTextBox.Enabled = !component.Settings.MediaplanNameAutoGenerate;
-			bonusCheckBox.Enabled = component.CheckPermission(RIGHTS.Spot_Edit_Bonus, true);
+			bonusCheckBox.Enabled = component.CheckPermission(RIGHTS.ACC_MP_BONUS_SPOT_PERMISSION, true);
 			commentEdit.Text = mediaPlan.Description;
 			commentEdit.ReadOnly = true;
 			CommentTooltip.SetToolTip(commentEdit, mediaPlan.Description);

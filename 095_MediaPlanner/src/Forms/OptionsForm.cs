@@ -352,7 +352,7 @@ namespace MediaPlanner.Forms
 			this.CurrentOption = optionType;
 			// Local options and shared options use the same form. Only the title and the scope
 			// stored in CurrentOption tell them apart.
-			this.Text = CurrentOption == OptionType.LocalOption
+			this.Text = CurrentOption == OptionType.Local
 				? Properties.Resources.Str_LocalOptions
 				: Properties.Resources.Str_CommonOptions;
 
@@ -360,11 +360,11 @@ namespace MediaPlanner.Forms
 			// Each media type radio button carries its MediaType in Tag, so one handler can find
 			// the media type of the checked button without matching on control names. A new media
 			// type button needs a Tag set here as well.
-			AdvertismentRbtn.Tag = MediaType.AdvertisementOrBanner;
-			JingleRbtn.Tag = MediaType.Jingle;
-			MusicRbtn.Tag = MediaType.Phonogram;
-			IssueRbtn.Tag = MediaType.SoundRadioprogramIssue;
-			NewsRbtn.Tag = MediaType.SoundRadioprogramNewsReference;
+			AdvertismentRbtn.Tag = MediaType.MT_COMMERCIALS;
+			JingleRbtn.Tag = MediaType.MT_JINGLES;
+			MusicRbtn.Tag = MediaType.MT_MUSIC;
+			IssueRbtn.Tag = MediaType.MT_RECORDED_MATERIAL;
+			NewsRbtn.Tag = MediaType.MT_NEWS;
 		}
 		#endregion
 	}

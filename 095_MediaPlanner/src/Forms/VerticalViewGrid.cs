@@ -7,6 +7,7 @@ using System.Drawing;
 using MediaPlanner.ObjectModel;
 using System.IO;
 using System.Diagnostics;
+using Position = SourceGrid.Position;
 
 namespace MediaPlanner.Forms
 {
@@ -1293,7 +1294,7 @@ namespace MediaPlanner.Forms
             Footer
         }
 
-        private class DragDropData
+        internal class DragDropData
         {
             public object Data;
             public Position Position;

@@ -14,6 +14,9 @@ namespace MediaPlanner.ObjectModel
 
         private IMediaElem mediaElem;
 
+        /// <summary>The edit window that works through this engine, if any.</summary>
+        public System.Windows.Forms.Form MainForm { get; set; }
+
         #endregion
 
         #region Constructor
@@ -41,7 +44,7 @@ namespace MediaPlanner.ObjectModel
         {
             int[] dbItemIds = null;
             // Returns whatever the browser fills in. That may be null when nothing is picked.
-            MdbEngine.BrowseForDbItems(parentWnd, MediaType.Advertisement, out dbItemIds);
+            MdbEngine.BrowseForDbItems(parentWnd, MediaType.MT_COMMERCIALS, ref dbItemIds);
             return dbItemIds;
         }
 
@@ -64,7 +67,7 @@ namespace MediaPlanner.ObjectModel
         {
             // The importance argument is ignored here. Every message is logged as application
             // information.
-            DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", msg, EVT_LOG_TYPE.APPLICATION_INFORMATION);
+            DebugLog.DoDbgLog("MEDIA_PLANNER", "MSG", msg, EVT_LOG_TYPE.DL_OK);
         }
 
         /// <summary>

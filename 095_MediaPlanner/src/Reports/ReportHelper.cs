@@ -14,11 +14,15 @@ using MediaPlanner.ReportProcessors;
 using MediaPlanner.ReportProcessors.Managers;
 using System.Threading.Tasks;
 using System.Threading;
+using Solrovan.Sys;
 
 namespace MediaPlanner.Reports
 {
     public class ReportHelper
     {
+        /// <summary>The namespace of the report data that the XSLT templates read.</summary>
+        public const string Urn = "urn:www.tract.ru:solrovan2:report-template";
+
         /// <summary>
         /// Depth-first search that sets the text of the first element named s. Descendants are
         /// searched before the node itself. Returns false when no element matches.
@@ -218,21 +222,21 @@ namespace MediaPlanner.Reports
                 {
                     // Request-on-account forms are checked with their own right before the report
                     // type is considered.
-                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.MP_COMMON_REQUEST_ON_ACCOUNT))
+                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_BILL_FORM))
                     {
                         return false;
                     }
                 }
-                else if (report_settings.ReportType == ReportTypes.SIMPLE_REPORT)
+                else if (report_settings.ReportType == ReportTypes.MediaPlan)
                 {
-                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.MP_COMMON_GENERATE_REPORT))
+                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_REPORT))
                     {
                         return false;
                     }
                 }
                 else
                 {
-                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.MP_COMMON_GENERATE_CUSTOM_REPORT))
+                    if (!report_settings.CheckPermission(Solrovan.Sys.RIGHTS.ACC_MP_GENERATE_REPORT))
                     {
                         return false;
                     }
@@ -247,7 +251,7 @@ namespace MediaPlanner.Reports
 
                 if (report_template == null)
                 {
-                    report_settings.Component.CallbackTable.SendMessage(MessageLevel.Error, "Report can`t find in DB");
+                    report_settings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "Report can`t find in DB");
                     return false;
                 }
 
@@ -301,7 +305,7 @@ namespace MediaPlanner.Reports
 
             if (string.IsNullOrEmpty(template.ActiveApplication.XmlTemplate) && string.IsNullOrEmpty(template.ActiveApplication.XsltTemplate))
             {
-                reportSettings.Component.CallbackTable.SendMessage(Utils.MessageLevel.Error,
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
                     string.Format("Generate report error. Can`t find Xslt or Xml handler for application: '{0}', report: '{1}'", template.ActiveApplication.ApplicationName,
                     template.Name));
                 return false;
@@ -329,8 +333,8 @@ namespace MediaPlanner.Reports
             }
             catch (Exception e)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Resources.Str_ReportCreateError);
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, e.StackTrace.ToString());
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, e.StackTrace.ToString());
                 return false;
             }
 
@@ -385,7 +389,7 @@ namespace MediaPlanner.Reports
                 // single files, would fall back to TEMP instead.
                 if (String.IsNullOrEmpty(reportSettings.Component.Settings.ReportCatalog))
                 {
-                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, "You can set the report save catalog");
+                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, "You can set the report save catalog");
                     return false;
                 }
 
@@ -457,7 +461,7 @@ namespace MediaPlanner.Reports
                         }
                         else
                         {
-                            reportSettings.Progress.State = TaskProgressState.Starting;
+                            reportSettings.Progress.State = TaskProgressState.Working;
                             // With a progress object the transform runs on a pool thread and this
                             // method returns true before the file exists. Failures inside the
                             // delegate are reported only through the message table and the Error
@@ -471,9 +475,9 @@ namespace MediaPlanner.Reports
                                 }
                                 catch (Exception ex)
                                 {
-                                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Resources.Str_ReportCreateError);
-                                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, ex.StackTrace);
-                                    reportSettings.Progress.State = TaskProgressState.Error;
+                                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
+                                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, ex.StackTrace);
+                                    reportSettings.Progress.State = TaskProgressState.Failed;
                                 }
                             };
                             System.Threading.Tasks.Task t = System.Threading.Tasks.Task.Run(async);
@@ -486,8 +490,8 @@ namespace MediaPlanner.Reports
             }
             catch (Exception e)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Resources.Str_ReportCreateError);
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, e.StackTrace);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, e.StackTrace);
                 return false;
             }
 
@@ -586,17 +590,17 @@ namespace MediaPlanner.Reports
             }
             catch (AggregateException ex)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Properties.Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Properties.Resources.Str_ReportCreateError);
                 foreach (var item in ex.InnerExceptions)
                 {
-                    reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, item.StackTrace);
+                    reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, item.StackTrace);
                 }
                 return false;
             }
             catch (Exception e)
             {
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, Properties.Resources.Str_ReportCreateError);
-                reportSettings.Component.CallbackTable.SendMessage(MessageLevel.Error, e.StackTrace);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, Properties.Resources.Str_ReportCreateError);
+                reportSettings.Component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR, e.StackTrace);
                 return false;
             }
         }
@@ -631,7 +635,7 @@ namespace MediaPlanner.Reports
             }
             catch (Exception)
             {
-                component.CallbackTable.SendMessage(MessageLevel.Error,
+                component.CallbackTable.SendMessage(EVT_LOG_TYPE.DL_ERROR,
                     string.Format("Application start error {0}.", template.ActiveApplication.ExeApplication));
             }
         }
