@@ -30,7 +30,7 @@ namespace TORBEVIA.Media
         IMediaGain _mediaGain;
         List<TransformData> _transList = new List<TransformData>();
         
-        public AudioGainListNode(IDebugLog dbgLog, ICreatingParams prms)
+        public AudioGainListNode(IDebugLog dbgLog, ICreatingParams prms = null)
             : base(dbgLog, prms)
         { }
 
@@ -240,9 +240,9 @@ namespace TORBEVIA.Media
                     int compare = sampleData.CompareTo(transData);
                     // The rules are ordered by time: rules ending before this sample are skipped,
                     // and the first rule starting after it ends the loop.
-                    if (compare == -1)
-                        continue;
                     if (compare == 1)
+                        continue;
+                    if (compare == -1)
                         break;
 
                     TransformData transformRule = transData.GetTrimmedSet(begin, end);

@@ -10,7 +10,7 @@ namespace TORBEVIA.Media
     /// <summary>
     /// Represent pcm.float.le float - you can set float value from -1 to 1 and get from -1 to 1 too.
     /// </summary>
-    public class AudioSigCacheMediaSource : IMediaSource
+    public class AudioSigCacheMediaSource : IMediaSource, IMediaSeek
     {
         /// <summary>
         /// Maximum number of frames per sample; the float count is this times the channel count.

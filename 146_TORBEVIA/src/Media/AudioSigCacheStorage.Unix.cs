@@ -12,7 +12,7 @@ namespace TORBEVIA.Media
     /// <summary>
     /// Класс реализует хранение сигналограмм в кэше.
     /// </summary>
-    internal class AudioSigCacheStorage
+    internal partial class AudioSigCacheStorage
     {
         /// <summary>
         /// Имя директории для сигналограммы.

@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.Text;
 using System.ComponentModel.Composition;
 using TORBEVIA.Core;
-using TORBEVIA.Media.CommonAttributes;
 
 
 namespace TORBEVIA.Media
@@ -208,6 +207,81 @@ namespace TORBEVIA.Media
             }
         }
         #endregion
+        /// <summary> Gives the next pixels of the request (up to 50 a sample): for each pixel and channel the
+        /// peak of the source frames that the pixel covers. </summary>
+        public MediaSample GetMediaSample(IMediaSampleContext context)
+        {
+            if (_mediaSource == null)
+                throw new Exception(_mediaSourceException);
+            using (new DbgLock(_syncObject))
+            {
+                int count = Math.Min(_defPixelSize, _pixelEnd - _pixelIndex);
+                if (count <= 0)
+                    return MediaSample.InvalidValue;
+                int channels = (int)_channelsCount;
+                var peaks = new float[count * channels];
+                int done = 0;
+                bool ended = false, took = false;
+                for (; done < count && !ended; done++)
+                {
+                    took = false;
+                    long end = (_pixelIndex + done + 1L) * _srcDuration / ScaleInfo.PixelSize;
+                    while (_smplIndex < end)
+                    {
+                        long frames = _srcSample.IsValid() ? _srcSample.Buffer.DataSize / (4 * channels) : 0;
+                        if (_srcSampleOffset >= frames)
+                        {
+                            if (_srcSample.IsValid())
+                                _srcSample.Dispose();
+                            _srcSample = _mediaSource.GetMediaSample(context);
+                            _srcSampleOffset = 0;
+                            if (!_srcSample.IsValid())
+                            {
+                                ended = true;
+                                break;
+                            }
+                            continue;
+                        }
+                        long take = Math.Min(end - _smplIndex, frames - _srcSampleOffset);
+                        PeakOf(_srcSample.Buffer.Data, _srcSampleOffset, take, channels, peaks, done * channels);
+                        _srcSampleOffset += take;
+                        _smplIndex += take;
+                        took = true;
+                    }
+                }
+                if (ended && !took)
+                    done--;
+                if (done <= 0)
+                    return MediaSample.InvalidValue;
+
+                var sample = new MediaSample(_curentMediaStream, (uint)(done * channels * sizeof(float)), _debugLogStream.Parent, _mediaBufferCache)
+                {
+                    TimeStamp = new MediaTime(_pixelIndex, _currentRate),
+                    Duration = new MediaTime(done, _currentRate)
+                };
+                System.Runtime.InteropServices.Marshal.Copy(peaks, 0, sample.Buffer.Data, done * channels);
+                _pixelIndex += done;
+                return sample;
+            }
+        }
+
+        private static unsafe void PeakOf(IntPtr data, long from, long frames, int channels, float[] peaks, int at)
+        {
+            var p = (float*)data + from * channels;
+            for (long i = 0; i < frames; i++)
+                for (int c = 0; c < channels; c++, p++)
+                {
+                    var v = Math.Abs(*p);
+                    if (v > peaks[at + c])
+                        peaks[at + c] = v;
+                }
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+
         public IMediaSeek GetSeeker()
         {
             if (_mediaSource == null)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
 using TORBEVIA.Core;
-using TORBEVIA.Media.CommonAttributes;
 
 
 namespace TORBEVIA.Media

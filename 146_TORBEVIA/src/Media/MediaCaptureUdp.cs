@@ -576,7 +576,7 @@ namespace TORBEVIA.Media {
 				if (sc.IsDefined) {
 					// For example, 160 samples at 8000 Hz with a 10 MHz stopwatch give 200000
 					// ticks added to the base.
-					if (sc.MapPositionToOtherRate(nunits, new Fractional (1, (uint)_watchTicksPerSecond), ref _rtpMachineTimeout, Fractional.RoundType.Nearest)) {
+					if (sc.MapPositionToOtherRate(nunits, new Fractional (1, (uint)_watchTicksPerSecond), out _rtpMachineTimeout, Fractional.RoundType.Nearest)) {
 						switch (typ) {
 						case TimeoutBase.SinceLastEvent:
 							_rtpMachineTimeout += _rtpMachineTmoBase2;

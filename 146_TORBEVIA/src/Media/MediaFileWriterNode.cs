@@ -225,7 +225,7 @@ namespace TORBEVIA.Media
       }
       catch (Exception e)
       {
-        _debugLogStream.WriteException(e, methodName: "FileRelease");
+        _debugLogStream.WriteException(e, theme: "FileRelease");
       }
     }
 

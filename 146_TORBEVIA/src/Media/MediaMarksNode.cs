@@ -20,7 +20,7 @@ namespace TORBEVIA.Media
         IMediaSeek _mediaSeekSource;
         List<TransformData> _transformArray = new List<TransformData>();
 
-        public MediaMarksNode(IDebugLog dbgLog, ICreatingParams prms) : base(dbgLog, prms, null)
+        public MediaMarksNode(IDebugLog dbgLog, ICreatingParams prms = null) : base(dbgLog, prms, null)
         {
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using TORBEVIA.Core;
-using D3.CP;
 using CommonAttributes.PropertyEditor;
 using System.Runtime.Serialization;
 

@@ -125,7 +125,7 @@ namespace TORBEVIA.Media
     /// Read cursor over a dictionary owned by MediaSharedSourceBuffered; disposing it leaves the
     /// samples alone.
     /// </summary>
-    internal class BufferedSource : IMediaSource
+    internal class BufferedSource : IMediaSource, IMediaSeek
     {
         private readonly Dictionary<MediaTime, MediaSample> _samples;
         private MediaTime _position;

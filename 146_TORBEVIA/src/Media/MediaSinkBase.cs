@@ -6,8 +6,6 @@ using System.ComponentModel.Composition;
 
 
 using TORBEVIA.Core;
-using TORBEVIA.Devices;
-using TORBEVIA.Codecs;
 
 namespace TORBEVIA.Media
 {

@@ -54,7 +54,7 @@ namespace TORBEVIA.Media
             return node;
         }
 
-        public static IMediaFileWriterNode CreateWriterNode(this IMediaSystem media_system, IMediaSource source, string file_path, string writer_id = null, ICreatingParams cre_params = null)
+        public static IMediaFileWriterNode CreateWriterNode(this IMediaSystem media_system, IMediaSource source = null, string file_path = null, string writer_id = null, ICreatingParams cre_params = null)
         {
             // Получить информацию о доступных врайтерах
             var infos = media_system.GetItemsInfo<IMediaFileWriterInfo>();

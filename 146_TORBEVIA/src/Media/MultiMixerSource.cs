@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TORBEVIA.Core;
-using D3.CP;
 
 namespace TORBEVIA.Media
 {

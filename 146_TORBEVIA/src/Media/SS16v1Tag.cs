@@ -2,10 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using TORBEVIA.Core;
 using TORBEVIA.Diagnostics;
-using TORBEVIA.Serialization;
-using TORBEVIA.UdpHelper;
-using TORBEVIA.UdpHelper.DVK;
-using TORBEVIA.XML;
 
 namespace TORBEVIA.Media
 {

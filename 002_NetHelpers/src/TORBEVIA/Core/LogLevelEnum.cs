@@ -10,6 +10,15 @@ namespace TORBEVIA.Core
         Info,
         Warning,
         Error,
-        Fatal
+        Fatal,
+
+        // Other names that the media engine gives these levels.
+        Verbose = Trace,
+        Core = Debug,
+        Debuginfo = Debug,
+        INFO = Info,
+        Message = Info,
+        Notice = Info,
+        Event = Info
     }
 }

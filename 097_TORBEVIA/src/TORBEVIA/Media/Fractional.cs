@@ -19,7 +19,12 @@ namespace TORBEVIA.Media
         {
             LE = 0,
             GE = 1,
-            Nearest = 2
+            Nearest = 2,
+
+            // Other names that the media engine gives these modes.
+            Near = Nearest,
+            Round = Nearest,
+            ToInternal = LE
         }
         #region data members
 

@@ -17,5 +17,16 @@ namespace TORBEVIA.Media.Decoders
         {
             
         }
+
+        /// <summary> 16-bit samples to 32-bit float ones. </summary>
+        protected override unsafe void ProcessMediaSample(MediaSample srcSample, ref MediaSample dstSample)
+        {
+            var src = (short*)srcSample.Buffer.Data;
+            var dst = (float*)dstSample.Buffer.Data;
+            int count = srcSample.Buffer.DataSize / sizeof(short);
+            for (int i = 0; i < count; i++)
+                dst[i] = src[i] * COEFF;
+            dstSample.Buffer.DataSize = count * sizeof(float);
+        }
     }
 }

@@ -23,7 +23,19 @@ namespace TORBEVIA.Media.Encoders
             
         }
 
-       
+        /// <summary> 32-bit float samples to 16-bit ones, clipped to full scale. </summary>
+        protected override unsafe void ProcessMediaSample(MediaSample srcSample, ref MediaSample dstSample)
+        {
+            var src = (float*)srcSample.Buffer.Data;
+            var dst = (short*)dstSample.Buffer.Data;
+            int count = srcSample.Buffer.DataSize / sizeof(float);
+            for (int i = 0; i < count; i++)
+            {
+                var v = src[i];
+                dst[i] = v >= 1.0f ? short.MaxValue : v <= -1.0f ? (short)-short.MaxValue : (short)(v * 0x7fff);
+            }
+            dstSample.Buffer.DataSize = count * sizeof(short);
+        }
     }
    
 }

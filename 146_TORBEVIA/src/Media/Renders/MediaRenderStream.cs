@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using TORBEVIA.Core;
 using TORBEVIA.Media.Resources;
-using Fractional;
 
 namespace TORBEVIA.Media.Renders
 {

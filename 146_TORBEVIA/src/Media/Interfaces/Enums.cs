@@ -1,0 +1,121 @@
+namespace TORBEVIA.Media
+{
+    /// <summary> Kind of a media format. FormatsSize counts the kinds; a sample of that kind carries no media. </summary>
+    public enum EMediaFormatType
+    {
+        Audio,
+        Video,
+        FormatsSize
+    }
+
+    public enum EAudioFormatType
+    {
+        Undefined,
+        PcmFixedPoint,
+        PcmFloatPoint,
+        Compressed
+    }
+
+    public enum EVideoFormatType
+    {
+        Undefined,
+        YUV,
+        RGB,
+        Compressed
+    }
+
+    public enum EByteOrder
+    {
+        LittleEndian,
+        BigEndian
+    }
+
+    public enum EPixelRepresentation
+    {
+        Unknown,
+        YUYV422,
+        UYVY422,
+        YUVJ444P,
+        YUV422P,
+        YUVJ422P,
+        YUVJ420P,
+        RGB24,
+        BGR24,
+        RGBA,
+        RGBX,
+        RGB565LE,
+        RGB48BE,
+        RGBPAL8
+    }
+
+    /// <summary> Which reader the media system opens a file with; FileReader is the reader of the file factories (NAudio). </summary>
+    public enum MediaReaderType
+    {
+        Auto,
+        FFMpeg,
+        NAudio,
+        FileReader = NAudio
+    }
+
+    public enum MediaDecoderType
+    {
+        Auto,
+        FFMpeg,
+        NAudio
+    }
+
+    /// <summary> What the PFL source mixes: nothing, the played (In), the recorded (Out) or both. </summary>
+    public enum MixType
+    {
+        None,
+        In,
+        Out,
+        Full
+    }
+
+    /// <summary> State of a render, capture, writer or channel; the parts name some states in more than one way. </summary>
+    public enum MediaTransportState
+    {
+        None,
+        Idle = None,
+        Initialized,
+        Started,
+        Start = Started,
+        Playing = Started,
+        Paused,
+        Pause = Paused,
+        Stopped,
+        Stop = Stopped,
+        Ready = Stopped,
+        Completed,
+        End = Completed,
+        Ended = Completed,
+        EndOfStream = Completed,
+        Error,
+        Failed = Error,
+        Invalid
+    }
+
+    public enum StreamProcessorState
+    {
+        Normal,
+        Pass,
+        Flush
+    }
+
+    /// <summary> Whether an RTP stream arrives at a UDP capture. </summary>
+    public enum RtpStreamStateType
+    {
+        Closed,
+        Undefined,
+        Absent,
+        Present
+    }
+
+    /// <summary> Sample format of a signalogram cache file. </summary>
+    public enum SignalogramCacheFormat
+    {
+        Float,
+        Short
+    }
+}
