@@ -1,4 +1,3 @@
-using TORBEVIA.PortableHelpers;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using NAudio.Wave;
 using System.Collections.Generic;
 using System.Threading;
 using TORBEVIA.Core;
-using TORBEVIA.PortableHelpers;
 using System;
 
 namespace TORBEVIA.Media.NAudioImpl

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TORBEVIA.Core;
 using TORBEVIA.Helpers;
-using TORBEVIA.PortableHelpers;
 using NAudio.Wave;
 
 namespace TORBEVIA.Media.NAudioImpl

@@ -43,7 +43,7 @@ namespace TORBEVIA.Media.NAudioImpl
         /// </summary>
         /// <param name="debugLog"> Debug log</param>
         /// <param name="prms">Audio out parameters</param>
-        public NAudioMediaRender(TORBEVIA.Core.IMediaRenderInfo mediaInfo, TORBEVIA.Core.IDebugLog debugLog, ICreatingParams prms = null)
+        public NAudioMediaRender(IMediaRenderInfo mediaInfo, TORBEVIA.Core.IDebugLog debugLog, ICreatingParams prms = null)
         {
             if (debugLog == null)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using TORBEVIA.PortableHelpers;
 using TORBEVIA.Core;
 
 namespace TORBEVIA.Media.NAudioImpl

@@ -108,6 +108,7 @@ namespace Configurator
                 appAssemblyNames[name] = assembly;
             }
 
+            var leftOutParts = LeftOutParts();
             var checkedAssemblyNames = new HashSet<string>();
             var aggregateCatalog = new List<ComposablePartCatalog>();
             // RootPath is scanned before ModulesPath, so a library present in both is taken from
@@ -139,7 +140,8 @@ namespace Configurator
                             assembly = AppDomain.CurrentDomain.Load(assemblyName);
                         }
                         var catalog = new AssemblyCatalog(assembly);
-                        aggregateCatalog.Add(catalog);
+                        aggregateCatalog.Add(leftOutParts.Count == 0 ? (ComposablePartCatalog)catalog
+                            : catalog.Filter(p => !leftOutParts.Contains(System.ComponentModel.Composition.ReflectionModel.ReflectionModelServices.GetPartType(p).Value.FullName)));
                     }
                     catch(FileNotFoundException e)
                     {
@@ -169,6 +171,16 @@ namespace Configurator
         /// Writes the expanded exception to stderr only in interactive sessions; as a service
         /// nothing is written.
         /// </summary>
+        /// <summary>
+        /// The parts (full type names, separated by ';') that the program's setting LeftOutParts keeps out of the
+        /// composition, such as device factories of a machine without the devices.
+        /// </summary>
+        private static HashSet<string> LeftOutParts()
+        {
+            var setting = System.Configuration.ConfigurationManager.AppSettings["LeftOutParts"] ?? string.Empty;
+            return new HashSet<string>(setting.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()));
+        }
+
         private static void LoadExceptionHandler(Exception e)
         {
             var text = CommonUtils.Log.Helpers.ExceptionExpander.Expand(e);

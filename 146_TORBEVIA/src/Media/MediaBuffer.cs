@@ -25,7 +25,7 @@ namespace TORBEVIA.Media
 		/// <summary>
 		/// No bounds checks: positions and size must lie inside both buffers.
 		/// </summary>
-		public static void Copy(IMediaBuffer src, int src_pos, byte[] dst, int dst_pos, int size)
+		public static void Copy(this IMediaBuffer src, int src_pos, byte[] dst, int dst_pos, int size)
 		{
 			var src_ptr = IntPtr.Add(src.Data, src_pos);
 			Marshal.Copy(src_ptr, dst, dst_pos, size);

@@ -52,6 +52,26 @@ namespace TORBEVIA.Media
         {
             return !InvalidValue.Equals(this);
         }
+
+        public static bool operator ==(MediaSample a, MediaSample b)
+        {
+            return a.Equals(b);
+        }
+
+        public static bool operator !=(MediaSample a, MediaSample b)
+        {
+            return !a.Equals(b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is MediaSample && Equals((MediaSample)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return (Buffer != null ? Buffer.GetHashCode() : 0) ^ TimeStamp.GetHashCode();
+        }
         #region IEquatable
 
         public bool Equals(MediaSample other)

@@ -64,6 +64,13 @@ namespace TORBEVIA.Media
         NAudio
     }
 
+    /// <summary> Channels of a stereo signal, numbered from 1; Right is also their count. </summary>
+    public enum AudioChannel
+    {
+        Left = 1,
+        Right = 2
+    }
+
     /// <summary> What the PFL source mixes: nothing, the played (In), the recorded (Out) or both. </summary>
     public enum MixType
     {

@@ -21,7 +21,7 @@ namespace TORBEVIA.Media
         /// <summary> An item of the factory that lists info (the first factory with items for null). </summary>
         U CreateItem<T, U>(T info, ICreatingParams prms = null) where T : IInfo where U : IFactoryType;
 
-        IMediaRender CreateFakeRender(bool isFasterThenRealTime, ICreatingParams prms = null);
+        IMediaRender CreateFakeRender(bool isFasterThenRealTime = false, ICreatingParams prms = null);
         IMediaRenderUdp CreateUdpRender(string ip, int port, IPEndPoint send_local_end_point, ICreatingParams prms = null);
         IMediaRenderUdp CreateUdpRender(ICreatingParams prms = null);
         IMediaRender CreateMediaRender(ICreatingParams prms = null);
@@ -43,7 +43,7 @@ namespace TORBEVIA.Media
         IAudioResamplerNode CreateAudioResampler(ICreatingParams prms = null);
         IMediaInOutRecorderNode CreateInOutRecorderNode(ICreatingParams prms = null);
 
-        IMediaFileWriterNode CreateMediaFileWriterNode(IMediaFileWriterInfo writerInfo, ICreatingParams prms = null);
+        IMediaFileWriterNode CreateMediaFileWriterNode(IMediaFileWriterInfo writerInfo = null, ICreatingParams prms = null);
         IMediaFileWriterNode CreateFFMpegEncoderWithWriterNode(IAudioFormat targetFormat, string targetExt, ICreatingParams prms = null);
         IStreamProcessorNode CreateDecoderNode(IMediaDecoder decoder, IMediaFormat target_format, ICreatingParams prms = null);
         IStreamProcessorNode CreateEncoderNode(IMediaEncoder encoder, IMediaFormat target_format, ICreatingParams prms = null);

@@ -51,7 +51,8 @@ namespace TORBEVIA.Media
         IMediaSeek GetSeeker();
     }
 
-    public interface IMediaSeekSource : IMediaSource, IMediaSeek
+    /// <summary> A seekable source that is its own only stream. </summary>
+    public interface IMediaSeekSource : IMediaSource, IMediaSeek, IMediaStream
     {
     }
 
@@ -156,13 +157,13 @@ namespace TORBEVIA.Media
     }
 
     /// <summary> A source of raw PCM read from a stream. </summary>
-    public interface IMediaCaptureStream : IMediaSeekSource, IMediaStream
+    public interface IMediaCaptureStream : IMediaSeekSource
     {
         bool Open(Stream src_stream, IAudioFormat steam_format, MediaTime duration);
     }
 
     /// <summary> Reads a media file. </summary>
-    public interface IMediaReader : IMediaSeekSource, IFactoryType
+    public interface IMediaReader : IMediaSource, IMediaSeek, IFactoryType
     {
         string Url { get; }
         bool Open(string url, IAudioFormat out_stream_format = null);
