@@ -12,7 +12,7 @@ namespace SoundCard
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class ClockRenderFactory : IMediaRenderFactory
     {
-        private readonly IMediaRenderInfo[] _renders = { new DeviceInfo("ClockRender", "Clock-paced output (no sound card)") };
+        private readonly IMediaRenderInfo[] _renders = { new RenderInfo("ClockRender", "Clock-paced output (no sound card)") };
         private IMediaSystem _mediaSystem;
 
         public void SetMediaSystem(IMediaSystem media_system)
@@ -37,9 +37,11 @@ namespace SoundCard
         }
     }
 
-    internal class DeviceInfo : IMediaRenderInfo, IMediaCaptureInfo
+    /// <summary> What a device is; the media system tells the device kinds apart by the one info interface a class
+    /// implements, so each kind has its own class. </summary>
+    internal abstract class DeviceInfo
     {
-        public DeviceInfo(string id, string name)
+        protected DeviceInfo(string id, string name)
         {
             Id = id;
             Name = name;
@@ -54,5 +56,15 @@ namespace SoundCard
         {
             return Name;
         }
+    }
+
+    internal class RenderInfo : DeviceInfo, IMediaRenderInfo
+    {
+        public RenderInfo(string id, string name) : base(id, name) { }
+    }
+
+    internal class CaptureInfo : DeviceInfo, IMediaCaptureInfo
+    {
+        public CaptureInfo(string id, string name) : base(id, name) { }
     }
 }

@@ -15,7 +15,7 @@ namespace SoundCard
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class SilentCaptureFactory : IMediaCaptureFactory
     {
-        private readonly IMediaCaptureInfo[] _captures = { new DeviceInfo("SilentCapture", "Silent input (no sound card)") };
+        private readonly IMediaCaptureInfo[] _captures = { new CaptureInfo("SilentCapture", "Silent input (no sound card)") };
         private readonly IDebugLog _debugLog;
         private IMediaSystem _mediaSystem;
 

@@ -263,14 +263,17 @@ namespace TORBEVIA.Media
 
         public void SetMediaSource(IMediaSource source)
         {
-            // The source can be set once; assignment happens before the null check, so a null
-            // argument still throws.
+            // The source can be set once; a null source detaches it, as the players do before they
+            // dispose the render, so that the render does not dispose their reader.
+            if (source == null)
+            {
+                _mediaSource = null;
+                return;
+            }
             if (_mediaSource != null)
                 throw new ArgumentException("Media Source is already installed");
 
             _mediaSource = source;
-            if(_mediaSource == null)
-                throw new ArgumentNullException("Source can not be a null");
         }
 
         public IMediaSource GetMediaSource()
