@@ -123,7 +123,7 @@ namespace TORBEVIA.Media
             return true;
         }
 
-        public bool SetMediaSample(MediaSample sample)
+        public bool SetMediaSample(MediaSample sample, IMediaSampleContext context = null)
         {
             if (!_started)
                 return false;

@@ -49,7 +49,6 @@ namespace TORBEVIA.Media
 
     public interface IMediaFileReaderInfo : IInfo
     {
-        IEnumerable<string> SupportedFileExtensions { get; }
     }
 
     public interface IMediaRenderInfo : IInfo
@@ -68,12 +67,10 @@ namespace TORBEVIA.Media
 
     public interface IMediaEncoderInfo : IInfo
     {
-        IMediaFormatInfo FormatInfo { get; }
     }
 
     public interface IMediaDecoderInfo : IInfo
     {
-        IMediaFormatInfo FormatInfo { get; }
     }
 
     public interface IAudioResamplerInfo : IInfo

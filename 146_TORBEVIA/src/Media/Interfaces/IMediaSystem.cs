@@ -9,10 +9,8 @@ namespace TORBEVIA.Media
     public interface IMediaSystem
     {
         IAudioFormat DefaultAudioFormat { get; }
-        IAudioFormat HTTPStreamAudioFormat { get; }
 
         IMediaBuffer ObtainMediaBuffer(int size_in_bytes);
-        IMediaBufferCache GetCommonMediaBufferCache();
         IMediaBufferCache CreateMediaBufferCache(string owner_name);
 
         /// <summary> The infos of all items that the factories of info type T create. </summary>
@@ -29,7 +27,6 @@ namespace TORBEVIA.Media
 
         IMediaMixer CreateMixer(ICreatingParams prms = null);
         IMediaMultiMixer CreateMediaMultiMixer(ICreatingParams prms = null);
-        IMediaSingleMixer CreateMediaSingleMixer(ICreatingParams prms = null);
 
         IAudioGainNode CreateAudioGainNode(ICreatingParams prms = null);
         IAudioGainListNode CreateAudioGainListNode(ICreatingParams prms = null);
@@ -38,10 +35,6 @@ namespace TORBEVIA.Media
         IAudioPackNode CreateAudioPackNode(ICreatingParams prms = null);
         IAudioMeterNode CreateAudioMeterNode(ICreatingParams prms = null);
         IMediaLoopNode CreateMediaLoopNode(ICreatingParams prms = null);
-        IMediaStreamReorderNode CreateReorderNode(ICreatingParams prms = null);
-        IMediaSeekCorrectorNode CreateCorrectorNode(ICreatingParams prms = null);
-        IAudioResamplerNode CreateAudioResampler(ICreatingParams prms = null);
-        IMediaInOutRecorderNode CreateInOutRecorderNode(ICreatingParams prms = null);
 
         IMediaFileWriterNode CreateMediaFileWriterNode(IMediaFileWriterInfo writerInfo = null, ICreatingParams prms = null);
         IMediaFileWriterNode CreateFFMpegEncoderWithWriterNode(IAudioFormat targetFormat, string targetExt, ICreatingParams prms = null);
@@ -51,9 +44,7 @@ namespace TORBEVIA.Media
 
         IMediaReader CreateMediaReader(string url, MediaReaderType mrt = MediaReaderType.NAudio, IAudioFormat outStreamFormat = null, ICreatingParams prms = null);
         IMediaReader CreateMediaReaderWithDecoder(string url, MediaReaderType mrt = MediaReaderType.Auto, IAudioFormat outStreamFormat = null, ICreatingParams prms = null);
-        IMediaCaptureStream CreateMediaCapture(Stream src_stream, IAudioFormat out_stream_format, MediaTime duration, ICreatingParams prms = null);
         IMediaCaptureUdp CreateUdpCapture(ICreatingParams prms = null);
-        IMediaSharedSource CreateBufferedSharedSource(string url, ICreatingParams prms = null);
 
         ISignalogramSource CreateSignalogram(string url, string storePath, uint audioRate, uint channels, ICreatingParams prms = null);
         ISignalogramSource CreateSignalogram(Stream stream, MediaTime duration, string store_path, uint audio_rate, uint channels, ICreatingParams prms = null);

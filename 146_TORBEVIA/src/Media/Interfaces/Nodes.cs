@@ -8,7 +8,6 @@ namespace TORBEVIA.Media
     public interface IAudioGainControl
     {
         double Gain { get; }
-        double MinGain { get; set; }
 
         /// <summary> Moves the gain (dB) to gain, starting after delay and taking duration. </summary>
         void SetGain(double gain, MediaTime delay, MediaTime duration);
@@ -159,14 +158,11 @@ namespace TORBEVIA.Media
     /// <summary> Takes the echo of the played audio out of the recorded audio. </summary>
     public interface IMediaEchoCancelerNode : IMediaInOutMixerNode, IMediaInOutMixer
     {
-        ConfigAEC AECConfig { get; }
-        void SetEchocancellerParams(ConfigAEC config_aec);
     }
 
     /// <summary> Pre-fade listening of an in/out pair. </summary>
     public interface IMediaPflNode : IMediaSource
     {
-        IMediaSource PflSource { get; }
         void Start();
         void SwitchSilent(MixType mix_type);
         void Stop();

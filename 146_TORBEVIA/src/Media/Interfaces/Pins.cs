@@ -149,10 +149,7 @@ namespace TORBEVIA.Media
     {
         bool Init(InitUdpCaptureParams par, UdpCaptureEndpoints adr);
         int MaxQueuePackets { get; }
-        RtpStreamStateType RtpStreamState { get; }
         event EventHandler<RtpStreamStateType> RtpStreamStateChanged;
-        UdpCaptureCounters UdpCounters { get; }
-        void ResetUdpCounters();
         uint SampleFrequencyEstimation { get; }
     }
 
@@ -176,7 +173,7 @@ namespace TORBEVIA.Media
         bool Init(Stream out_stream, IEnumerable<IMediaStream> streams);
         bool Start();
         void Stop();
-        bool SetMediaSample(MediaSample sample);
+        bool SetMediaSample(MediaSample sample, IMediaSampleContext context = null);
     }
 
     public interface IMediaFileWriterControl
