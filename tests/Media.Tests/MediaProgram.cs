@@ -98,6 +98,10 @@ namespace Media.Tests
         public void Dispose()
         {
             Composer.Dispose();
+            // Buffer caches that their owners did not dispose leave the caches' cleaning task when their
+            // finalizers run: here, while that task still runs, not at the exit of the test process.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }

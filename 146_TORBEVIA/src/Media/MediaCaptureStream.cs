@@ -212,6 +212,7 @@ namespace TORBEVIA.Media
                 return;
 
             _isDisposed = true;
+            _mediaBufferCache.Dispose();
         }
     }
 }
