@@ -278,7 +278,7 @@ namespace IntegrationAdapter
             TypeInfos.Add(new PartitionInfo{ID = SONG_PARTITION_ID, Name = "Songs"});
             TypeInfos.Add(new PartitionInfo{ID = LINKS_PARTITION_ID, Name = "Links"});
 
-            DebugLog.WriteToConsole(LogLevelEnum.Message, string.Format("Start GSImportExportService on {0}", data_source.ConnectionString));
+            DebugLog.WriteToConsole(LogLevelEnum.Info, string.Format("Start GSImportExportService on {0}", data_source.ConnectionString));
 
             _mediaSystem = media_system;
 

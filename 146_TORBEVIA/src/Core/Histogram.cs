@@ -294,7 +294,7 @@ namespace TORBEVIA.Core
                 PrintHistogram();                
             }
 
-            _debugLogStream.Write(LogLevelEnum.Message, _sb.ToString(), _stream);
+            _debugLogStream.Write(LogLevelEnum.Info, _sb.ToString(), _stream);
         }
 
         private void PrintHistogram()

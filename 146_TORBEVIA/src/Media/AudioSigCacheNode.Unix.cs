@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
 using TORBEVIA.Core;
-using TORBEVIA.Media.CommonAttributes;
 
 namespace TORBEVIA.Media
 {
@@ -99,7 +98,7 @@ namespace TORBEVIA.Media
             int count = this.Sources.Count();
             if (count > 0)
             {
-                _debugLogStream.Write(LogLevelEnum.Event, string.Format("There is not disposed sources = {0}", count), "Dispose");
+                _debugLogStream.Write(LogLevelEnum.Info, string.Format("There is not disposed sources = {0}", count), "Dispose");
             }
 
             using (new DbgLock(_mySources))

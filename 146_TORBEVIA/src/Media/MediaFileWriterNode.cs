@@ -198,7 +198,7 @@ namespace TORBEVIA.Media
       else
         _mediaFileWriter.Init(it.Url, SelectStream(it.MediaStreams));
       
-      _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1} {2}", Name, "Initialized", url));
+      _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1} {2}", Name, "Initialized", url));
       return true;
     }
 
@@ -217,15 +217,15 @@ namespace TORBEVIA.Media
         
         if (fi.Extension != ".tmp") return;
 
-        _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1} {2}", Name, "Releasing", url));
+        _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1} {2}", Name, "Releasing", url));
         var name = Path.GetFileNameWithoutExtension(fi.Name);
         var newPath = Path.Combine(fi.DirectoryName, name);
         File.Move(url, newPath);
-        _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1} {2}", Name, "Released as", newPath));
+        _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1} {2}", Name, "Released as", newPath));
       }
       catch (Exception e)
       {
-        _debugLogStream.WriteException(e, methodName: "FileRelease");
+        _debugLogStream.WriteException(e, theme: "FileRelease");
       }
     }
 
@@ -274,7 +274,7 @@ namespace TORBEVIA.Media
         if (_mediaTransportState != MediaTransportState.None)
           return false;
 
-        _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1} {2}", Name, "Initializing", "Stream"));
+        _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1} {2}", Name, "Initializing", "Stream"));
         _mediaTransportState = MediaTransportState.Initialized;
         EnqueueTask(new InitTask { MediaStreams = streams, OutStream = outStream});
         return true;
@@ -288,7 +288,7 @@ namespace TORBEVIA.Media
         if (_mediaTransportState != MediaTransportState.None)
           return false;
 
-        _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1} {2}", Name, "Initializing", url));
+        _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1} {2}", Name, "Initializing", url));
         _mediaTransportState = MediaTransportState.Initialized;
         EnqueueTask(new InitTask { MediaStreams = streams, Url = url});
         return true;
@@ -302,7 +302,7 @@ namespace TORBEVIA.Media
         if (_mediaTransportState != MediaTransportState.Initialized)
           return false;
 
-        _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1}", Name, "Starting"));
+        _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1}", Name, "Starting"));
         _mediaTransportState = MediaTransportState.Started;
         EnqueueTask(new StartTask());
         return true;
@@ -316,7 +316,7 @@ namespace TORBEVIA.Media
         if (_mediaTransportState != MediaTransportState.Started)
           return;
 
-        _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1}", Name, "Stopping"));
+        _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1}", Name, "Stopping"));
         _mediaTransportState = MediaTransportState.Stopped;
         EnqueueTask(new StopTask());
       }
@@ -324,7 +324,7 @@ namespace TORBEVIA.Media
 
     private void RaiseStateChanged(MediaTransportState m, string url)
     {
-      _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1} {2}", Name, m, url));
+      _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1} {2}", Name, m, url));
       if (StateChangedInternal != null)
         StateChangedInternal(this, m);
     }
@@ -443,7 +443,7 @@ namespace TORBEVIA.Media
     /// </summary>
     public void Dispose()
     {
-      _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1}", Name, "Disposing"));
+      _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1}", Name, "Disposing"));
       if (_isDisposed) return;
 
       _isDisposed = true;
@@ -457,7 +457,7 @@ namespace TORBEVIA.Media
           _mediaFileWriter.Stop();
       }
       GC.SuppressFinalize(this);
-      _debugLogStream.WriteToConsole(LogLevelEnum.Message, string.Format("{0}: {1}", Name, "Disposed"));
+      _debugLogStream.WriteToConsole(LogLevelEnum.Info, string.Format("{0}: {1}", Name, "Disposed"));
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace TORBEVIA.Media
         IMediaSeek _mediaSeekSource;
         List<TransformData> _transformArray = new List<TransformData>();
 
-        public MediaMarksNode(IDebugLog dbgLog, ICreatingParams prms) : base(dbgLog, prms, null)
+        public MediaMarksNode(IDebugLog dbgLog, ICreatingParams prms = null) : base(dbgLog, prms, null)
         {
         }
 
@@ -38,7 +38,7 @@ namespace TORBEVIA.Media
                         return;
                     _mark = value;
                 }
-                _debugLogStream.Write(LogLevelEnum.Notice, _mark != null ? _mark.GetPropertiesInfo() : "null", _setMarksProp);
+                _debugLogStream.Write(LogLevelEnum.Info, _mark != null ? _mark.GetPropertiesInfo() : "null", _setMarksProp);
                 using (DbgLock lkStep = new DbgLock(_syncObject))
                 {
                     _transformArray.Clear();

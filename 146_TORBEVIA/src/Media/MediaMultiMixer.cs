@@ -112,7 +112,7 @@ namespace TORBEVIA.Media
             sb.AppendLine(string.Format("Initialization {0}", GetType().Name));
             sb.AppendLine(string.Format("format: {0}", format));
             sb.AppendLine(string.Format("sampleDuration: {0} ms", sampleDuration.Milliseconds));
-            _logStream.Write(LogLevelEnum.INFO, System.Text.StringBuilderCache.GetStringAndRelease(sb), "Init");
+            _logStream.Write(LogLevelEnum.Info, System.Text.StringBuilderCache.GetStringAndRelease(sb), "Init");
             return true;
         }
 
@@ -131,7 +131,7 @@ namespace TORBEVIA.Media
                 c = new MultiMixerSink(id, _sampleDuration, _format, _mediaSystem.CreateAudioPackNode(), null);
                 _hsSinks.Add(c);
 
-                _logStream.Write(LogLevelEnum.INFO, string.Format("{0}: addition", c), "AddSink");
+                _logStream.Write(LogLevelEnum.Info, string.Format("{0}: addition", c), "AddSink");
                 rez = c;
             }
             return rez;
@@ -161,7 +161,7 @@ namespace TORBEVIA.Media
                 c = new MultiMixerSource(id, _format, _sampleDuration, _debugLog, _mediaSystem);
                 _hsSources.Add(c);
 
-                _logStream.Write(LogLevelEnum.INFO, string.Format("{0}: addition", c), "AddSource");
+                _logStream.Write(LogLevelEnum.Info, string.Format("{0}: addition", c), "AddSource");
                 rez = c;
             }
             return rez;
@@ -178,7 +178,7 @@ namespace TORBEVIA.Media
             CheckInitialized();
             using (new DbgLock(_sync))
             {
-                _logStream.Write(LogLevelEnum.INFO, string.Format("{0}: deleting", sink), "DelSink");
+                _logStream.Write(LogLevelEnum.Info, string.Format("{0}: deleting", sink), "DelSink");
                 // Throws InvalidCastException if the sink is not a MultiMixerSink.
                 if (_hsSinks.Remove((MultiMixerSink)sink))
                 {
@@ -209,7 +209,7 @@ namespace TORBEVIA.Media
             CheckInitialized();
             using (new DbgLock(_sync))
             {
-                _logStream.Write(LogLevelEnum.INFO, string.Format("{0}: deleting", source), "RemoveSource");
+                _logStream.Write(LogLevelEnum.Info, string.Format("{0}: deleting", source), "RemoveSource");
                 // Throws InvalidCastException if the source is not a MultiMixerSource.
                 if (_hsSources.Remove((MultiMixerSource)source))
                 {
@@ -262,7 +262,7 @@ namespace TORBEVIA.Media
                     {
                         sb.Append("At least one element from the 'to_connect' collection hasn't properly Sink or Source elements");
                         var errMsg = System.Text.StringBuilderCache.GetStringAndRelease(sb);
-                        _logStream.Write(LogLevelEnum.INFO, errMsg, LogPrefix_ChangeConnects);
+                        _logStream.Write(LogLevelEnum.Info, errMsg, LogPrefix_ChangeConnects);
                         throw new InvalidOperationException(errMsg);
                     }
                 }
@@ -281,7 +281,7 @@ namespace TORBEVIA.Media
                     {
                         sb.Append("At least one element from the 'to_disconnect' collection hasn't properly Sink or Source elements");
                         var errMsg = System.Text.StringBuilderCache.GetStringAndRelease(sb);
-                        _logStream.Write(LogLevelEnum.INFO, errMsg, LogPrefix_ChangeConnects);
+                        _logStream.Write(LogLevelEnum.Info, errMsg, LogPrefix_ChangeConnects);
                         throw new InvalidOperationException(errMsg);
                     }
                 }
@@ -297,7 +297,7 @@ namespace TORBEVIA.Media
                     {
                         sb.Append("At least one element from the 'to_disconnect' collection hasn't correct keyValuePair <Sink;Source>");
                         var errMsg = System.Text.StringBuilderCache.GetStringAndRelease(sb);
-                        _logStream.Write(LogLevelEnum.INFO, errMsg, LogPrefix_ChangeConnects);
+                        _logStream.Write(LogLevelEnum.Info, errMsg, LogPrefix_ChangeConnects);
                         throw new InvalidOperationException(errMsg);
                     }
 
@@ -336,7 +336,7 @@ namespace TORBEVIA.Media
                 }
 
                 var errMessage = System.Text.StringBuilderCache.GetStringAndRelease(sb);
-                _logStream.Write(LogLevelEnum.INFO, errMessage, LogPrefix_ChangeConnects);
+                _logStream.Write(LogLevelEnum.Info, errMessage, LogPrefix_ChangeConnects);
 
             }
         }
@@ -369,7 +369,7 @@ namespace TORBEVIA.Media
                 {
                     sb.Append("At least one element from the 'to_connect' collection hasn't properly Sink or Source elements");
                     var errMsg = System.Text.StringBuilderCache.GetStringAndRelease(sb);
-                    _logStream.Write(LogLevelEnum.INFO, errMsg, LogPrefix_ChangeConnects);
+                    _logStream.Write(LogLevelEnum.Info, errMsg, LogPrefix_ChangeConnects);
                     throw new InvalidOperationException(errMsg);
                 }
 
@@ -384,7 +384,7 @@ namespace TORBEVIA.Media
                 }
 
                 var errMessage = System.Text.StringBuilderCache.GetStringAndRelease(sb);
-                _logStream.Write(LogLevelEnum.INFO, errMessage, LogPrefix_SetConnects);
+                _logStream.Write(LogLevelEnum.Info, errMessage, LogPrefix_SetConnects);
             }
         }
 

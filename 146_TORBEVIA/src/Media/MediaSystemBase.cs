@@ -107,7 +107,7 @@ namespace TORBEVIA.Media {
         // here.
         count = item.Count();
         str2 = string.Format("Factories type = {0} count = {1}", item.GetType().Name, count);
-        _debugLogStream.Write(count > 0 ? LogLevelEnum.Core : LogLevelEnum.Warning, str2, "CheckFactories");
+        _debugLogStream.Write(count > 0 ? LogLevelEnum.Debug : LogLevelEnum.Warning, str2, "CheckFactories");
         if (count == 0) {
           // Empty groups accumulate so one exception lists all of them, separated by tabs.
           strFactError += str2 + '\t';
@@ -444,7 +444,7 @@ namespace TORBEVIA.Media {
               if (item is T) {
                 var itemNeeded = (T)item;
                 list.Add(itemNeeded);
-                _debugLogStream.Write(LogLevelEnum.Core, string.Format("{0}: {1}", typeof(T).Name, itemNeeded), "Added Item");
+                _debugLogStream.Write(LogLevelEnum.Debug, string.Format("{0}: {1}", typeof(T).Name, itemNeeded), "Added Item");
               }
             }
           }

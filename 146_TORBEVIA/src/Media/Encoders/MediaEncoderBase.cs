@@ -102,7 +102,7 @@ namespace TORBEVIA.Media.Encoders
 
             if (out_stream_format == null)
             {
-                _debugLogStream.Write(LogLevelEnum.Debuginfo, "Params: [IMediaFormat] out_stream_format is not set. Create default AudioFormat");
+                _debugLogStream.Write(LogLevelEnum.Debug, "Params: [IMediaFormat] out_stream_format is not set. Create default AudioFormat");
                 // With no output format given, the default keeps the input sampling period and
                 // channel count and takes encoding and bit depth from the result format.
                 out_stream_format = new AudioFormat(fmt.SamplingPeriod, fmt.Channels,
