@@ -273,8 +273,8 @@ namespace TORBEVIA.Schedule.TypesFactory
             }
             var info = new MediaInfo
             {
-                Type = MediaType.PictureAndSound,
-                PhonoType = PhonoType.File,
+                Type = MediaType.Audio,
+                PhonoType = PhonoType.PHONOGRAM,
                 Duration = metaDuration,
                 Freq = freq
             };

@@ -48,13 +48,19 @@ namespace TORBEVIA.Media
         RGBPAL8
     }
 
-    /// <summary> Which reader the media system opens a file with; FileReader is the reader of the file factories (NAudio). </summary>
+    /// <summary>
+    /// Which reader the media system opens a file with. FileReader and File are the reader of the file factories (NAudio);
+    /// FileOrUrl (a file or a stream's address) and OnlyAudio (the audio of a file) let the media system choose, as Auto.
+    /// </summary>
     public enum MediaReaderType
     {
         Auto,
         FFMpeg,
         NAudio,
-        FileReader = NAudio
+        FileReader = NAudio,
+        File = NAudio,
+        FileOrUrl = Auto,
+        OnlyAudio = Auto
     }
 
     public enum MediaDecoderType
