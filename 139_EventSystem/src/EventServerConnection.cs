@@ -58,10 +58,15 @@ namespace EventSystem
             if (!_sync.WaitOne())
                 return;
 
-            bool sent = true;
-            foreach (IEvent subscription in Subscriptions())
-                sent = EventManager.FireEvent(subscription) && sent;
-            Connected = sent;
+            // Under the lock that Subscribe takes: a subscription made meanwhile is either among
+            // those sent here or sent by Subscribe once Connected is set.
+            lock (MySubscribeEvents)
+            {
+                bool sent = true;
+                foreach (IEvent subscription in Subscriptions())
+                    sent = EventManager.FireEvent(subscription) && sent;
+                Connected = sent;
+            }
         }
 
         private IEvent[] Subscriptions()
@@ -109,12 +114,14 @@ namespace EventSystem
             // Stored as a clone so later edits to evt do not change what ReSubscribe sends.
             IEvent subscription = (IEvent)evt.Clone();
             lock (MySubscribeEvents)
+            {
                 MySubscribeEvents.Add(subscription);
-            _sync.Set();
+                _sync.Set();
 
-            // Once connected, a new subscription goes out at once.
-            if (Connected)
-                EventManager.FireEvent(subscription);
+                // Once connected, a new subscription goes out at once.
+                if (Connected)
+                    EventManager.FireEvent(subscription);
+            }
         }
 
         public void Subscribe(string type, string receiver, string sender)

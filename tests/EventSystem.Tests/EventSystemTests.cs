@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using D3API.Common.ValueContainer;
@@ -45,6 +46,38 @@ namespace EventSystem.Tests
             IEvent evt;
             Assert.True(Received.TryTake(out evt, 15000), EventEndPointName + " got no event");
             return evt;
+        }
+    }
+
+    /// <summary>
+    /// The manager of the fixture, holding the subscription to one type until the test lets it go.
+    /// </summary>
+    internal class HoldingManager : IEventManager
+    {
+        private readonly IEventManager _manager;
+        private readonly string _held;
+        public readonly ManualResetEvent Holding = new ManualResetEvent(false), Go = new ManualResetEvent(false);
+
+        public HoldingManager(IEventManager manager, string held)
+        {
+            _manager = manager;
+            _held = held;
+        }
+
+        public string HostName { get { return _manager.HostName; } }
+        public IEvent CreateFentetorEvent() { return _manager.CreateFentetorEvent(); }
+        public IEvent SendEvent(IEvent evt) { return _manager.SendEvent(evt); }
+        public IEventServerConnection Connect(IEventEndPoint target, string thread_name) { return _manager.Connect(target, thread_name); }
+        public void DisableLog(string evt_type, string sender, string receiver) { }
+
+        public bool FireEvent(IEvent evt)
+        {
+            if (_held.Equals(evt.GetValue("Cmd")) && !Holding.WaitOne(0))
+            {
+                Holding.Set();
+                Go.WaitOne(15000);
+            }
+            return _manager.FireEvent(evt);
         }
     }
 
@@ -226,6 +259,34 @@ namespace EventSystem.Tests
             _bus.Manager.FireEvent(Create("BYE", "Desk", quitter.EventEndPointName));
             Assert.Equal("BYE", quitter.Next().Type);
             Assert.Empty(quitter.Received);
+        }
+
+        [Fact]
+        public void Subscription_MadeWhileTheConnectionSendsTheFirst_GoesOutToo()
+        {
+            Join(new TestEndPoint(Unique("Waiter")), Unique("NONE"));
+            var reader = new TestEndPoint(Unique("Reader"));
+            string first = Unique("NEWS"), second = Unique("WEATHER");
+            var holding = new HoldingManager(_bus.Manager, first);
+            EventManager.Implementation = holding;
+            try
+            {
+                // Over a live link the connection sends its first subscription as soon as it is made.
+                var connection = _bus.Manager.Connect(reader, "test");
+                connection.Subscribe(first, null, null);
+                Assert.True(holding.Holding.WaitOne(15000), "the first subscription was not sent");
+                var made = Task.Run(() => connection.Subscribe(second, null, null));
+                made.Wait(500);
+                holding.Go.Set();
+                Assert.True(made.Wait(15000), "the second subscription was not made");
+            }
+            finally
+            {
+                EventManager.Implementation = _bus.Manager;
+            }
+
+            _bus.Manager.FireEvent(Create(second, "Desk", null));
+            Assert.Equal(second, reader.Next().Type);
         }
 
         [Fact]
