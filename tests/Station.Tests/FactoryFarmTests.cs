@@ -43,5 +43,19 @@ namespace Station.Tests
             Assert.Same(told, factory.GetObjState(player.UID));
             Assert.True(factory.DeleteObject(player.UID));
         }
+
+        [Fact]
+        public void X_player_window_gets_the_answers_of_the_farms_factory_over_the_event_bus()
+        {
+            BehindTheCheck.Kernel<FactoryFarm>();
+            new BusEndPoint("XPlayerWindowTester", "NO_SUCH_EVENT");
+            var player = new ValueXPlayerConfiguration(new EvtAddress(null, "XPLAYER8"), "Studio", new EvtAddress(null, "ValueServer"), "XPlayer8");
+            // As 070's window calls the factory: requests (ASK) to the farm, answered with the factory's results.
+            var window_factory = new RemoteFactoryAdv<ValueXPlayerConfiguration, ValueXPlayerState, string, string> { FactoryId = Constants.FactoryUID };
+
+            Assert.Equal(player.UID, window_factory.CreateObject(player));
+            Assert.Contains(window_factory.GetObjects(), p => p.UID == player.UID);
+            Assert.True(window_factory.DeleteObject(player.UID));
+        }
     }
 }
