@@ -123,8 +123,8 @@ namespace TORBEVIA.Schedule.TypesFactory
         /// One storage object holds both user attributes and other item values; the two store paths
         /// tell them apart by property implementation type.
         /// </summary>
-        [D2StorePath("ELEM/UserAttribs", typeof(MdbAttributePropertyImpl))]
-        [D2StorePath("ELEM/ValStorage", typeof(MediaItemPropertyImpl))]
+        [D2StorePath("ELEM/UserAttribs", typeof(MdbAttributePropertyImpl), D2StoreStoreType.Container)]
+        [D2StorePath("ELEM/ValStorage", typeof(MediaItemPropertyImpl), D2StoreStoreType.Container)]
         public IPropertyStorage PropertyStorage
         {
             get { return propertyStorageImpl; }
