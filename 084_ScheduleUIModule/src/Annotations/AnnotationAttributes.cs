@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 
 namespace ScheduleUIModule.Annotations
 {
@@ -338,6 +339,15 @@ namespace ScheduleUIModule.Annotations
     /// </summary>
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter, Inherited = true)]
     public sealed class RazorSectionAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// Marks a string that is a path to a file or folder; the base of the ASP.NET MVC view attributes above (the
+    /// served JetBrains.Annotations seals its own).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Method | AttributeTargets.Property)]
+    public class PathReferenceAttribute : Attribute
     {
     }
 }

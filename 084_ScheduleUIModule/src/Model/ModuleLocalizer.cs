@@ -49,7 +49,7 @@ namespace ScheduleUIModule.Model
 			string res;
 			if (!_dicLocalized.TryGetValue(resKey, out res))
 			{
-				res = new LocalizedDisplayNameAttribute(resKey, typeof(Resources)).DisplayName;
+				res = new LocalizedDisplayNameAttribute(resKey, typeof(Properties.Resources)).DisplayName;
 				_dicLocalized[resKey] = res;
 			}
 			return res;

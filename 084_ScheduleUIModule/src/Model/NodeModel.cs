@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Controls.Editors.PropertyEditor.ValueConverters;
 using Contracts;
 using Contracts.Editors;
-using Controls.Editors.PropertyEditor.ValuesService;
 using Controls.ViewModels;
-using TORBEVIA.Core.Progress;
-using TORBEVIA.Schedule.Contracts.Editors.PropertyEditors;
-using TORBEVIA.Schedule.Contracts.Editors;
 using TORBEVIA.Schedule.Types;
 using PlayerContract;
 using ScheduleUIModule.Annotations;

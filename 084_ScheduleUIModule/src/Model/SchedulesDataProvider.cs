@@ -1,6 +1,7 @@
 using Controls.Collections;
 using Controls.Helpers;
 using Controls.ViewModels;
+using NodeListView = Controls.ViewModels.NodeListView;
 using TORBEVIA.Core;
 using TORBEVIA.Schedule.Types;
 using Contracts.Editors;

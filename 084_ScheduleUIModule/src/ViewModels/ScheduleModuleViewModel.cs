@@ -188,7 +188,7 @@ namespace ScheduleUIModule.ViewModels
       // The busy indicator stays on until the schedule manager raises OnInit.
       SetIsBusy(true);
 
-      _dataProvider = new SchedulesDataProvider(editorResolver, settingsManager.GetContainer(ContractName));
+      _dataProvider = new SchedulesDataProvider(editorResolver, settingsManager.GetContainer(ContractName, null));
 
       OperationsVm = new SchedulesOperationsViewModel(_dataProvider.NodesSource.Columns, this);
       var client = new D3Services.Clients.ScheduleClient(dbgLog, settingsManager);
@@ -383,10 +383,10 @@ namespace ScheduleUIModule.ViewModels
             case DifState.Changed:
               _dataProvider.UpdateBlocks(difGoup.Select(c => c.NewItem));
               break;
-            case DifState.Deleted:
+            case DifState.Removed:
               _dataProvider.RemoveBlocks(difGoup.Select(c => c.OldItem));
               break;
-            case DifState.Unknown:             
+            case DifState.Undefined:             
               break;
           }
         }
@@ -463,10 +463,10 @@ namespace ScheduleUIModule.ViewModels
         foreach (var cmdSt in opState.EditCommandStates)
         {
           // Only failed commands are logged as warnings; every other state is written at level
-          // Off.
+          // Trace, the lowest.
           LogLevelEnum lvl = cmdSt.CommandStateType == EditCommandStateType.Error
-            ? LogLevelEnum.Warn
-            : LogLevelEnum.Off;
+            ? LogLevelEnum.Warning
+            : LogLevelEnum.Trace;
           var msg = cmdSt.ToString();
           st.Write(lvl, msg, "EditOperationLogger");
         }

@@ -281,7 +281,7 @@ namespace ScheduleServiceTest.ViewModel
             if (blockEditor == null) 
                 return;
 
-            IEditOperationInfo editInfo = new EditOperationInfo("Block changed", "Block was changed from client", "", "ScheduleTestUser");
+            EditOperationInfo editInfo = new EditOperationInfo("Block changed", "Block was changed from client", "", "ScheduleTestUser");
             IEditOperation editOp = blockEditor.BeginEdit(editInfo);
             // The state handler is attached before the update and EndEdit, so states reported
             // while the operation completes reach it.
@@ -297,7 +297,7 @@ namespace ScheduleServiceTest.ViewModel
             IMediaScheduleIntervalEditor blockEditor = this.currentScheduleInterval as IMediaScheduleIntervalEditor;
             if (blockEditor == null) return;
 
-            IEditOperationInfo editInfo = new EditOperationInfo("Block deleted", "Block was deleted from client", "", "ScheduleTestUser");
+            EditOperationInfo editInfo = new EditOperationInfo("Block deleted", "Block was deleted from client", "", "ScheduleTestUser");
             IEditOperation editOp = blockEditor.BeginEdit(editInfo);
             editOp.OnCheckOperationState += this.CheckOperationState;
             editOp.RemoveBlock(this.selectedBlock);
@@ -318,9 +318,9 @@ namespace ScheduleServiceTest.ViewModel
 
             foreach (EditCommandState cmState in operationSate.EditCommandStates)
             {
-                if (cmState.CommandStateType == EditCommandStateType.OK)
+                if (cmState.CommandStateType == EditCommandStateType.Success)
                 {
-                    IEditOperationCommand command = operation.Find(cmState.EditCmdId);
+                    IEditCommand command = operation.Find(cmState.EditCmdId);
                 }
             }
         }
