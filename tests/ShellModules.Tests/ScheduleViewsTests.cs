@@ -132,5 +132,29 @@ namespace ShellModules.Tests
                 properties.Dispose();
             }
         }
+
+        [Fact]
+        public void Item_properties_keeps_its_controller_while_editing_and_cancels_the_edit_when_closed()
+        {
+            var shell = _program.Shell;
+            var properties = new ItemPropertiesViewModel(new EventAggregator(), shell.Get<IPropertyLayoutHelper>(), shell.Get<IPropertyEditorWpfHelper>());
+            var viewer = new TORBEVIA.Helpers.Settings.SwitchableController(false);
+            Assert.True(properties.SetController(viewer));
+            properties.SetObject(_program.Factory.CreateScheduleItem());
+            // A controller that cannot edit offers no edit.
+            Assert.False(properties.EditCommand.CanExecute());
+            var editor = new TORBEVIA.Helpers.Settings.SwitchableController(true);
+            Assert.True(properties.SetController(editor));
+            Assert.Empty(viewer.Editors);
+            properties.EditCommand.Execute();
+
+            Assert.False(properties.SetController(viewer));
+            Assert.Same(editor, properties.swController);
+
+            properties.Dispose();
+            // The open edit was cancelled, so the controller lets the editor go.
+            editor.ReleaseEditor(properties);
+            Assert.Empty(editor.Editors);
+        }
     }
 }
