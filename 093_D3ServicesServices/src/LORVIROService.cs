@@ -9,13 +9,11 @@ using LORVIRO;
 using Configurator;
 using NetHelpers;
 using TORBEVIA.Core;
-using TORBEVIA.Core.Settings2;
 using TORBEVIA.LORVIRO.Base.Interfaces;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.Media;
 using TORBEVIA.ScheduleManager.Extensions;
 using TORBEVIA.ScheduleManager.Editor;
-using TORBEVIA.Core.Collections;
 using D3Services.Base.Interfaces;
 using TORBEVIA.LORVIRO.Base;
 using Timer = System.Timers.Timer;
@@ -24,6 +22,8 @@ using System;
 using System.Threading.Tasks;
 using PlayerContract;
 using PlayHistory = TORBEVIA.Schedule.Types.PlayHistory;
+using IRASService = TORBEVIA.LORVIRO.Base.Interfaces.IRASService;
+using IRASServiceCallback = TORBEVIA.LORVIRO.Base.Interfaces.IRASServiceCallback;
 
 namespace D3Services.Services
 {
@@ -206,7 +206,7 @@ namespace D3Services.Services
                 // stays registered, so it can be retried later.
                 proxy.ObbeVex.Login(lorviro_setting_item.Login, GetSecurePassword(lorviro_setting_item.Password), true);
                 proxy.SetIsLogin(true);
-                proxy.SetState(ObbeVexState.Connected, null, "InitLorviroItem");
+                proxy.SetState(ObbeVexState.OK, null, "InitLorviroItem");
                 proxy.DebugLogStream.Write(LogLevelEnum.Info, string.Format("Lorviro user {0} login to LORVIRO succesfully", lorviro_setting_item.Login), "InitLorviroItem");
             }
             catch (System.Exception ex)
@@ -289,7 +289,7 @@ namespace D3Services.Services
         }
 
         /// <summary>
-        /// Retry is a remove followed by an add. The add is skipped when the remove failed, and the
+        /// Edit (a retry) is a remove followed by an add. The add is skipped when the remove failed, and the
         /// settings are saved only while result still reports success.
         /// </summary>
         public ServiceResponseBase ExecuteAction(ServiceAction act, string scheduleKey, LORVIROSettingItem item)
@@ -298,17 +298,17 @@ namespace D3Services.Services
 
             switch (act)
             {
-                case ServiceAction.Update:
+                case ServiceAction.Add:
                     AddLORVIROItem(scheduleKey, item, result);
                     break;
 
-                case ServiceAction.Retry:
+                case ServiceAction.Edit:
                     RemoveLORVIROItem(scheduleKey, result);
                     if (result.IsSuccess)
                         AddLORVIROItem(scheduleKey, item, result);
                     break;
 
-                case ServiceAction.Remove:
+                case ServiceAction.Delete:
                     RemoveLORVIROItem(scheduleKey, result);
                     break;
 
@@ -323,8 +323,8 @@ namespace D3Services.Services
         }
 
         /// <summary>
-        /// TryAdd refuses a schedule key that is already present, so Update never overwrites an
-        /// existing setting; use Retry to replace one.
+        /// TryAdd refuses a schedule key that is already present, so Add never overwrites an
+        /// existing setting; use Edit to replace one.
         /// </summary>
         private void AddLORVIROItem(string scheduleKey, LORVIROSettingItem item, ServiceResponseBase result)
         {
@@ -445,12 +445,12 @@ namespace D3Services.Services
                 if (isEnabled)
                 {
                     proxy.ObbeVex.Login(proxy.SettingItem.Login, GetSecurePassword(proxy.SettingItem.Password), true);
-                    proxy.SetState(ObbeVexState.Connected, null, "ChangeServiceState");
+                    proxy.SetState(ObbeVexState.OK, null, "ChangeServiceState");
                 }
                 else
                 {
                     proxy.ObbeVex.Logout();
-                    proxy.SetState(ObbeVexState.Disconnected, null, "ChangeServiceState");
+                    proxy.SetState(ObbeVexState.Unknown, null, "ChangeServiceState");
                 }
 
                 proxy.SetIsLogin(isEnabled);
@@ -528,7 +528,7 @@ namespace D3Services.Services
                     try
                     {
                         proxy.ObbeVex.ConfirmEvent(confirmed_guid.OperationToCofirmed);
-                        proxy.SetState(ObbeVexState.Connected, null, "AddConfirmedToQueue");
+                        proxy.SetState(ObbeVexState.OK, null, "AddConfirmedToQueue");
                         proxy.DebugLogStream.Write(LogLevelEnum.Info, string.Format("Send from {0} confirmed with guid {1}", proxy.SettingItem.Login, confirmed_guid.OperationToCofirmed));
                     }
                     catch (System.Exception ex)
@@ -749,7 +749,7 @@ namespace D3Services.Services
             try
             {
                 obbeVex.SendBroadcastingProtocol(recipient, brProtocol, "");
-                proxy.SetState(ObbeVexState.Connected, null, "CheckBookingsOnAir");
+                proxy.SetState(ObbeVexState.OK, null, "CheckBookingsOnAir");
                 return true;
             }
             catch (System.Exception ex)
@@ -802,7 +802,7 @@ namespace D3Services.Services
                     {
                         memStream.CopyTo(resultStream);
                         resultStream.Flush();
-                        proxy.SetState(ObbeVexState.Connected, null, "DownloadMediaItem");
+                        proxy.SetState(ObbeVexState.OK, null, "DownloadMediaItem");
                     }
                 }
                 catch (System.Exception ex)
@@ -939,23 +939,7 @@ namespace D3Services.Services
             debugLogStream.Write(LogLevelEnum.Info, string.Format("LORVIRO service got BookingStatusReceived event for booking {0} with status {1} from {2}", bookingId, bookingStatus, e.Sender));
             switch (bookingStatus)
             {
-                case BookingStatusType.NotConfirmed:
-                    {
-                        break;
-                    }
-                case BookingStatusType.CancelByTransmitter:
-                    {
-                        break;
-                    }
                 case BookingStatusType.Confirmed:
-                    {
-                        break;
-                    }
-                case BookingStatusType.Modify:
-                    {
-                        break;
-                    }
-                case BookingStatusType.Play:
                     {
                         break;
                     }
@@ -1071,7 +1055,7 @@ namespace D3Services.Services
                 var property = item.MediaItem.PropertyStorage.GetProperty(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER);
                 if (property == null)
                 {
-                    IValueContainer container = new ValueContainer(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER, UniqueNameInContainer.False);
+                    IValueContainer container = new ValueContainer(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER, UniqueNameInContainer.None);
                     property = PropertyStorageExtension.GetMediaItemProperty(container.Name, container);
                     item.MediaItem.PropertyStorage.AddPropertyValue(property);
                 }
@@ -1150,7 +1134,7 @@ namespace D3Services.Services
                     var property = mediaItem.PropertyStorage.GetProperty(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER);
                     if (property == null)
                     {
-                        IValueContainer container = new ValueContainer(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER, UniqueNameInContainer.False);
+                        IValueContainer container = new ValueContainer(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER, UniqueNameInContainer.None);
                         property = PropertyStorageExtension.GetMediaItemProperty(container.Name, container);
                         mediaItem.PropertyStorage.AddPropertyValue(property);
                     }
@@ -1280,8 +1264,8 @@ namespace D3Services.Services
         }
 
         /// <summary>
-        /// booking.Block is 1-based and counts only NormalPlayback blocks, so Block 2 is the second
-        /// normal block whatever other blocks lie between. Returns null when out of range,
+        /// booking.Block is 1-based and counts only commercial blocks, so Block 2 is the second
+        /// commercial block whatever other blocks lie between. Returns null when out of range,
         /// including 0.
         /// </summary>
         IMediaBlock GetMediaBlockByBooking(IMediaScheduleInterval scheduleInterval, Booking booking)
@@ -1289,7 +1273,7 @@ namespace D3Services.Services
             int num = 0;
             foreach (IMediaBlock mediaBlock in scheduleInterval.Blocks)
             {
-                if (mediaBlock.Type == BlockTypes.NormalPlayback)
+                if (mediaBlock.Type == BlockTypes.CommercialBlock)
                 {
                     num++;
                     if (num == booking.Block)
