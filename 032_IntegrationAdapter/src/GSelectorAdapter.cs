@@ -16,6 +16,7 @@ using TORBEVIA.Diagnostics;
 using TORBEVIA.ScheduleManager;
 using TORBEVIA.ScheduleManager.Extensions;
 using IntegrationAdapter.GSelectorRefence;
+using Contracts.Settings;
 using NetHelpers.Unix;
 
 namespace IntegrationAdapter
@@ -661,7 +662,7 @@ namespace IntegrationAdapter
                 return false;
             }
 
-            if (op_res.Result != OperationResults.Result.OK)
+            if (op_res.Result != OperationStatusResult.success)
             {
                 UserLog.Write(LogLevelEnum.Error, string.Format("Station: {0} - request failed:\r\n{1}\r\n{2}", station_id, request, response), "ProcessResult");
                 return false;
@@ -1251,7 +1252,7 @@ namespace IntegrationAdapter
                     DateTime? block_start_time = null;
                     TimeSpan? block_duration = null;
 
-                    if (item_type == GSScheduleDayEventEntryType.TimeMarker)
+                    if (item_type == GSScheduleDayEventEntryType.ExactTimeMarker)
                     {
                         // A TimeMarker carries no content of its own; it only supplies the start
                         // offset for the event that follows it, so it is skipped when nothing
@@ -1394,7 +1395,7 @@ namespace IntegrationAdapter
                 return null;
             }
 
-            if (sch_item.DataBaseItem == null || sch_item.DataBaseItem.Partition == PartitionEnum.Unknown)
+            if (sch_item.DataBaseItem == null || sch_item.DataBaseItem.Partition == PartitionEnum.MT_UNDEFINED)
             {
                 Debug.Fail("Can not determine schedule item type");
                 return null;
@@ -1938,8 +1939,8 @@ namespace IntegrationAdapter
         private class ItemCreateInfo
         {
             public string Postfix;
-            public PartitionEnum SongPart = PartitionEnum.Recordings;
-            public PartitionEnum LinkPart = PartitionEnum.Links;
+            public PartitionEnum SongPart = PartitionEnum.MT_MUSIC;
+            public PartitionEnum LinkPart = PartitionEnum.MT_JINGLES;
         }
 
         private IScheduleItem CreateScheduleItem(ItemCreateInfo create_info, GSScheduleDayEvent day_event)
@@ -1966,9 +1967,9 @@ namespace IntegrationAdapter
                     result = CreateFromSpot(day_event);
                     if (result != null)
                     {
-                        // Spots are stored in the Reports partition whatever the station
+                        // Spots are stored in the commercials partition whatever the station
                         // partitions are.
-                        result.DataBaseItem.PartitionType = (int) PartitionEnum.Reports; 
+                        result.DataBaseItem.PartitionType = (int) PartitionEnum.MT_COMMERCIALS; 
                     }
                     break;
                 case GSScheduleDayEventEntryType.SpecificLink:
@@ -2032,7 +2033,7 @@ namespace IntegrationAdapter
             var event_element = day_event.Item as GSScheduleDayEventProgramElement;
             if (event_element == null)
             {
-                if (day_event.Status == ScheduleItemStatus.Unscheduled)
+                if (day_event.Status == GSScheduleDayEventStatus.Unscheduled)
                 {
                     error_text = String.Format("Unscheduled {0}: {1}", day_event.EntryType, day_event.UnscheduledCategoryGroup);
                 }
@@ -2218,8 +2219,8 @@ namespace IntegrationAdapter
                 return item;
             }
 
-            // The text picks "Song" only for PartitionEnum.Unknown, otherwise "Link".
-            var message = String.Format("No {1} item with MediaId={0}", id_number, partition == PartitionEnum.Unknown ? "Song" : "Link");
+            // The text picks "Song" only for PartitionEnum.MT_UNDEFINED, otherwise "Link".
+            var message = String.Format("No {1} item with MediaId={0}", id_number, partition == PartitionEnum.MT_UNDEFINED ? "Song" : "Link");
             UserLog.Write(LogLevelEnum.Error, message, "FindByMediaId");
             Debug.Fail(message);
             return null;

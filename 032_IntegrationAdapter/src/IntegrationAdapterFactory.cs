@@ -4,8 +4,8 @@ using TORBEVIA.Core;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.Schedule.Types.Interfaces;
-using IntegrationAdapter.Contracts;
-using IntegrationAdapter.Contracts.Settings;
+using Contracts;
+using Contracts.Settings;
 using TORBEVIA.ScheduleManager;
 
 namespace IntegrationAdapter

@@ -45,7 +45,7 @@ namespace IntegrationAdapter
         }
 
 
-        public MediaItemInfo(string uid, string secondary_uid, long timestamp, bool deleted, PartitionEnum partition_type, IDataBaseItem db_item)
+        public MediaItemInfo(string uid, string secondary_uid, long timestamp, bool deleted, PartitionEnum partition_type, IDataBaseItem db_item = null)
         {
             UID = uid;
             SecondaryUID = secondary_uid;

@@ -7,7 +7,7 @@ namespace IntegrationAdapter
     public static class XmlDocumentExt
     {
         /// Tries to deserialize the object and return whether deserialization was successfull
-        public static bool TryDeserialize<T>(string serialized_obj, out T t_object)
+        public static bool TryDeserialize<T>(this string serialized_obj, out T t_object)
         {
             t_object = default(T);
             var serializer = new XmlSerializer(typeof(T));
@@ -24,7 +24,7 @@ namespace IntegrationAdapter
             }
         }
 
-        public static string Serialize<T>(T t_object)
+        public static string Serialize<T>(this T t_object)
         {
             var serializer = new XmlSerializer(typeof(T));
             // StringWriter reports UTF-16, so the output's XML declaration says utf-16.

@@ -8,9 +8,6 @@ namespace IntegrationAdapter.GSelectorRefence {
     
     /// <remarks/>
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(_ConnectionHeader))]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1099.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="GSImportExportServiceSoap", Namespace="http://www.rcsworks.com/webservices/gselector/")]
     public partial class GSImportExportService : System.Web.Services.Protocols.SoapHttpClientProtocol {
 
@@ -25,9 +22,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportPolicyOperationCompleted(object arg) {
-            if ((this.ImportPolicyCompleted != null)) {
+            if ((this.jt != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportPolicyCompleted(this, new ImportPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jt(this, new ImportPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -55,9 +52,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetPolicyOperationCompleted(object arg) {
-            if ((this.GetPolicyCompleted != null)) {
+            if ((this.ju != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetPolicyCompleted(this, new GetPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ju(this, new GetPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -87,9 +84,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedPolicyOperationCompleted(object arg) {
-            if ((this.GetSynchronizedPolicyCompleted != null)) {
+            if ((this.jv != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedPolicyCompleted(this, new GetSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jv(this, new GetSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -119,9 +116,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSpecificPolicyOperationCompleted(object arg) {
-            if ((this.GetSpecificPolicyCompleted != null)) {
+            if ((this.jw != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSpecificPolicyCompleted(this, new GetSpecificPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jw(this, new GetSpecificPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -153,9 +150,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSpecificSynchronizedPolicyOperationCompleted(object arg) {
-            if ((this.GetSpecificSynchronizedPolicyCompleted != null)) {
+            if ((this.jx != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSpecificSynchronizedPolicyCompleted(this, new GetSpecificSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jx(this, new GetSpecificSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -187,9 +184,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnAcknowledgeDeactivationSynchronizationOperationCompleted(object arg) {
-            if ((this.AcknowledgeDeactivationSynchronizationCompleted != null)) {
+            if ((this.jy != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.AcknowledgeDeactivationSynchronizationCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jy(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -215,9 +212,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetGlobalSettingsOperationCompleted(object arg) {
-            if ((this.GetGlobalSettingsCompleted != null)) {
+            if ((this.jz != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetGlobalSettingsCompleted(this, new GetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jz(this, new GetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -245,9 +242,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnSetGlobalSettingsOperationCompleted(object arg) {
-            if ((this.SetGlobalSettingsCompleted != null)) {
+            if ((this.ka != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.SetGlobalSettingsCompleted(this, new SetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ka(this, new SetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -277,9 +274,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSongsForDeactivationOperationCompleted(object arg) {
-            if ((this.GetSongsForDeactivationCompleted != null)) {
+            if ((this.kb != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSongsForDeactivationCompleted(this, new GetSongsForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.kb(this, new GetSongsForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -309,9 +306,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetLinksForDeactivationOperationCompleted(object arg) {
-            if ((this.GetLinksForDeactivationCompleted != null)) {
+            if ((this.kc != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetLinksForDeactivationCompleted(this, new GetLinksForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.kc(this, new GetLinksForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -341,9 +338,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnDeactivateSongsOperationCompleted(object arg) {
-            if ((this.DeactivateSongsCompleted != null)) {
+            if ((this.kd != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.DeactivateSongsCompleted(this, new DeactivateSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.kd(this, new DeactivateSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -373,9 +370,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnDeactivateLinksOperationCompleted(object arg) {
-            if ((this.DeactivateLinksCompleted != null)) {
+            if ((this.ke != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.DeactivateLinksCompleted(this, new DeactivateLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ke(this, new DeactivateLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -405,9 +402,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationBrowseListEntriesOperationCompleted(object arg) {
-            if ((this.GetStationBrowseListEntriesCompleted != null)) {
+            if ((this.kf != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationBrowseListEntriesCompleted(this, new GetStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.kf(this, new GetStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -437,9 +434,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationBrowseListsOperationCompleted(object arg) {
-            if ((this.GetStationBrowseListsCompleted != null)) {
+            if ((this.kg != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationBrowseListsCompleted(this, new GetStationBrowseListsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.kg(this, new GetStationBrowseListsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -481,9 +478,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationBrowseListEntriesOperationCompleted(object arg) {
-            if ((this.ImportStationBrowseListEntriesCompleted != null)) {
+            if ((this.kh != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportStationBrowseListEntriesCompleted(this, new ImportStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.kh(this, new ImportStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -513,9 +510,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnDoLicenseOperationCompleted(object arg) {
-            if ((this.DoLicenseCompleted != null)) {
+            if ((this.ki != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.DoLicenseCompleted(this, new DoLicenseCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ki(this, new DoLicenseCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

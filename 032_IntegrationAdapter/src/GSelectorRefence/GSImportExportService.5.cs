@@ -6,9 +6,6 @@ namespace IntegrationAdapter.GSelectorRefence {
     using System.Xml.Serialization;
 
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.6.1099.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="GSImportExportServiceSoap", Namespace="http://www.rcsworks.com/webservices/gselector/")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(_ConnectionHeader))]
     public partial class GSImportExportService : System.Web.Services.Protocols.SoapHttpClientProtocol {

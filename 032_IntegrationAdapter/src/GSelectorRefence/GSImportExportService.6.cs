@@ -61,14 +61,14 @@ namespace IntegrationAdapter.GSelectorRefence {
         private void OnImportStationBreaksOperationCompleted(object arg) {
             // If nobody has subscribed, the result, including any error, is silently dropped.
             // Subscribe before calling the Async method if the outcome matters.
-            if ((this.ImportStationBreaksCompleted != null)) {
+            if ((this.hd != null)) {
                 // The argument is always the InvokeCompletedEventArgs built by the protocol base
                 // class, so this cast holds for every callback wired up in the Async method above.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // Error, Cancelled and UserState are copied through unchanged. Reading Result on
                 // the typed event args when Error is set throws, so handlers should check Error
                 // first.
-                this.ImportStationBreaksCompleted(this, new ImportStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hd(this, new ImportStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -98,9 +98,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationControlEventsOperationCompleted(object arg) {
-            if ((this.ImportStationControlEventsCompleted != null)) {
+            if ((this.he != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportStationControlEventsCompleted(this, new ImportStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.he(this, new ImportStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -133,9 +133,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationScheduleOperationCompleted(object arg) {
-            if ((this.ImportStationScheduleCompleted != null)) {
+            if ((this.hf != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportStationScheduleCompleted(this, new ImportStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hf(this, new ImportStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -168,9 +168,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationScheduleAndBroadcastOperationCompleted(object arg) {
-            if ((this.ImportStationScheduleAndBroadcastCompleted != null)) {
+            if ((this.hg != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportStationScheduleAndBroadcastCompleted(this, new ImportStationScheduleAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hg(this, new ImportStationScheduleAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -215,9 +215,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// returned in Results.
         /// </summary>
         private void OnImportStationScheduleForReconciliationOperationCompleted(object arg) {
-            if ((this.ImportStationScheduleForReconciliationCompleted != null)) {
+            if ((this.hh != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportStationScheduleForReconciliationCompleted(this, new ImportStationScheduleForReconciliationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hh(this, new ImportStationScheduleForReconciliationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -252,9 +252,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationScheduleRunSchedulerAndBroadcastOperationCompleted(object arg) {
-            if ((this.ImportStationScheduleRunSchedulerAndBroadcastCompleted != null)) {
+            if ((this.hi != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ImportStationScheduleRunSchedulerAndBroadcastCompleted(this, new ImportStationScheduleRunSchedulerAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hi(this, new ImportStationScheduleRunSchedulerAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -286,9 +286,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSongsOperationCompleted(object arg) {
-            if ((this.GetSongsCompleted != null)) {
+            if ((this.hj != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSongsCompleted(this, new GetSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hj(this, new GetSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -311,9 +311,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedSongsOperationCompleted(object arg) {
-            if ((this.GetSynchronizedSongsCompleted != null)) {
+            if ((this.hk != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedSongsCompleted(this, new GetSynchronizedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hk(this, new GetSynchronizedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -345,9 +345,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetModifiedSongsOperationCompleted(object arg) {
-            if ((this.GetModifiedSongsCompleted != null)) {
+            if ((this.hl != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetModifiedSongsCompleted(this, new GetModifiedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hl(this, new GetModifiedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -374,9 +374,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationSongsOperationCompleted(object arg) {
-            if ((this.GetStationSongsCompleted != null)) {
+            if ((this.hm != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationSongsCompleted(this, new GetStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hm(this, new GetStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -401,9 +401,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedStationSongsOperationCompleted(object arg) {
-            if ((this.GetSynchronizedStationSongsCompleted != null)) {
+            if ((this.hn != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedStationSongsCompleted(this, new GetSynchronizedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hn(this, new GetSynchronizedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -434,9 +434,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetModifiedStationSongsOperationCompleted(object arg) {
-            if ((this.GetModifiedStationSongsCompleted != null)) {
+            if ((this.ho != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetModifiedStationSongsCompleted(this, new GetModifiedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ho(this, new GetModifiedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -463,9 +463,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetLinksOperationCompleted(object arg) {
-            if ((this.GetLinksCompleted != null)) {
+            if ((this.hp != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetLinksCompleted(this, new GetLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hp(this, new GetLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -490,9 +490,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationLinksOperationCompleted(object arg) {
-            if ((this.GetStationLinksCompleted != null)) {
+            if ((this.hq != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationLinksCompleted(this, new GetStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hq(this, new GetStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -515,9 +515,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedLinksOperationCompleted(object arg) {
-            if ((this.GetSynchronizedLinksCompleted != null)) {
+            if ((this.hr != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedLinksCompleted(this, new GetSynchronizedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hr(this, new GetSynchronizedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 

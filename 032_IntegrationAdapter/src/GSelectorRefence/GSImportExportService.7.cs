@@ -14,9 +14,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// GetSynchronizedStationLinksCompleted has a subscriber.
         /// </summary>
         private void OnGetSynchronizedStationLinksOperationCompleted(object arg) {
-            if ((this.GetSynchronizedStationLinksCompleted != null)) {
+            if ((this.hs != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedStationLinksCompleted(this, new GetSynchronizedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hs(this, new GetSynchronizedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -72,13 +72,13 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// without a trace. Subscribe before calling the Async method, or the outcome is lost.
         /// </summary>
         private void OnGetModifiedLinksOperationCompleted(object arg) {
-            if ((this.GetModifiedLinksCompleted != null)) {
+            if ((this.ht != null)) {
                 // The argument is always the InvokeCompletedEventArgs that the base class hands to
                 // the callback registered above, so the cast holds. A server fault or network
                 // failure arrives in Error rather than being thrown here. Reading Result on the
                 // wrapping event args rethrows that error.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetModifiedLinksCompleted(this, new GetModifiedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ht(this, new GetModifiedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -112,9 +112,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetModifiedStationLinksOperationCompleted(object arg) {
-            if ((this.GetModifiedStationLinksCompleted != null)) {
+            if ((this.hu != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetModifiedStationLinksCompleted(this, new GetModifiedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hu(this, new GetModifiedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -144,9 +144,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationBreaksOperationCompleted(object arg) {
-            if ((this.GetStationBreaksCompleted != null)) {
+            if ((this.hv != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationBreaksCompleted(this, new GetStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hv(this, new GetStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -176,9 +176,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedStationBreaksOperationCompleted(object arg) {
-            if ((this.GetSynchronizedStationBreaksCompleted != null)) {
+            if ((this.hw != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedStationBreaksCompleted(this, new GetSynchronizedStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hw(this, new GetSynchronizedStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -206,9 +206,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationControlEventsOperationCompleted(object arg) {
-            if ((this.GetStationControlEventsCompleted != null)) {
+            if ((this.hx != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationControlEventsCompleted(this, new GetStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hx(this, new GetStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -240,9 +240,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedStationControlEventsOperationCompleted(object arg) {
-            if ((this.GetSynchronizedStationControlEventsCompleted != null)) {
+            if ((this.hy != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedStationControlEventsCompleted(this, new GetSynchronizedStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hy(this, new GetSynchronizedStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -285,9 +285,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// subscriber, a failed schedule fetch goes unnoticed.
         /// </summary>
         private void OnGetStationScheduleOperationCompleted(object arg) {
-            if ((this.GetStationScheduleCompleted != null)) {
+            if ((this.hz != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationScheduleCompleted(this, new GetStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.hz(this, new GetStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -328,9 +328,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationScheduleForDataExchangeOperationCompleted(object arg) {
-            if ((this.GetStationScheduleForDataExchangeCompleted != null)) {
+            if ((this.ia != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationScheduleForDataExchangeCompleted(this, new GetStationScheduleForDataExchangeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ia(this, new GetStationScheduleForDataExchangeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -361,9 +361,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// when the call completes.
         /// </summary>
         private void OnGetCurrentDateTimeOperationCompleted(object arg) {
-            if ((this.GetCurrentDateTimeCompleted != null)) {
+            if ((this.ib != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetCurrentDateTimeCompleted(this, new GetCurrentDateTimeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ib(this, new GetCurrentDateTimeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -388,9 +388,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationsOperationCompleted(object arg) {
-            if ((this.GetStationsCompleted != null)) {
+            if ((this.ic != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationsCompleted(this, new GetStationsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ic(this, new GetStationsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -417,9 +417,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationsForSongOperationCompleted(object arg) {
-            if ((this.GetStationsForSongCompleted != null)) {
+            if ((this.ie != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationsForSongCompleted(this, new GetStationsForSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ie(this, new GetStationsForSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -455,9 +455,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// handler is attached.
         /// </summary>
         private void OnFindSongOperationCompleted(object arg) {
-            if ((this.FindSongCompleted != null)) {
+            if ((this.ig != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindSongCompleted(this, new FindSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ig(this, new FindSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -483,9 +483,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindSongByIDOperationCompleted(object arg) {
-            if ((this.FindSongByIDCompleted != null)) {
+            if ((this.ih != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindSongByIDCompleted(this, new FindSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ih(this, new FindSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -511,9 +511,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindSongByMediaIDOperationCompleted(object arg) {
-            if ((this.FindSongByMediaIDCompleted != null)) {
+            if ((this.ii != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindSongByMediaIDCompleted(this, new FindSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ii(this, new FindSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -542,9 +542,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindSongByReferenceOperationCompleted(object arg) {
-            if ((this.FindSongByReferenceCompleted != null)) {
+            if ((this.ij != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindSongByReferenceCompleted(this, new FindSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ij(this, new FindSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -578,9 +578,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindStationSongOperationCompleted(object arg) {
-            if ((this.FindStationSongCompleted != null)) {
+            if ((this.ik != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationSongCompleted(this, new FindStationSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ik(this, new FindStationSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

@@ -57,12 +57,12 @@ namespace IntegrationAdapter.GSelectorRefence {
         private void OnFindStationSongByIDOperationCompleted(object arg) {
             // If nobody has subscribed, the result, and any error, is dropped without notice.
             // Subscribe before starting the call, or the completion can be lost.
-            if ((this.FindStationSongByIDCompleted != null)) {
+            if ((this.il != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // UserState is passed through unchanged, so when several calls of the same
                 // operation are in flight, it is the only thing that tells a handler which request
                 // a given completion belongs to.
-                this.FindStationSongByIDCompleted(this, new FindStationSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.il(this, new FindStationSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -98,9 +98,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationSongByMediaIDOperationCompleted(object arg) {
-            if ((this.FindStationSongByMediaIDCompleted != null)) {
+            if ((this.im != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationSongByMediaIDCompleted(this, new FindStationSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.im(this, new FindStationSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -137,9 +137,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationSongByReferenceOperationCompleted(object arg) {
-            if ((this.FindStationSongByReferenceCompleted != null)) {
+            if ((this.io != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationSongByReferenceCompleted(this, new FindStationSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.io(this, new FindStationSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -174,9 +174,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         private void OnFindLinkOperationCompleted(object arg) {
             // Without a subscriber, the completion is discarded.
-            if ((this.FindLinkCompleted != null)) {
+            if ((this.ip != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindLinkCompleted(this, new FindLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ip(this, new FindLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -208,9 +208,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkOperationCompleted(object arg) {
-            if ((this.FindStationLinkCompleted != null)) {
+            if ((this.iq != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationLinkCompleted(this, new FindStationLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.iq(this, new FindStationLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -244,9 +244,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// result.
         /// </summary>
         private void OnFindLinkByIDOperationCompleted(object arg) {
-            if ((this.FindLinkByIDCompleted != null)) {
+            if ((this.ir != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindLinkByIDCompleted(this, new FindLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ir(this, new FindLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -276,9 +276,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkByIDOperationCompleted(object arg) {
-            if ((this.FindStationLinkByIDCompleted != null)) {
+            if ((this.it != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationLinkByIDCompleted(this, new FindStationLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.it(this, new FindStationLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -310,9 +310,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// args.
         /// </summary>
         private void OnFindLinkByMediaIDOperationCompleted(object arg) {
-            if ((this.FindLinkByMediaIDCompleted != null)) {
+            if ((this.iu != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindLinkByMediaIDCompleted(this, new FindLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.iu(this, new FindLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -348,9 +348,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// If the handler is absent, this completion has no effect.
         /// </summary>
         private void OnFindLinksByRelatedSongAttributeOperationCompleted(object arg) {
-            if ((this.FindLinksByRelatedSongAttributeCompleted != null)) {
+            if ((this.iv != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindLinksByRelatedSongAttributeCompleted(this, new FindLinksByRelatedSongAttributeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.iv(this, new FindLinksByRelatedSongAttributeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -380,9 +380,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkByMediaIDOperationCompleted(object arg) {
-            if ((this.FindStationLinkByMediaIDCompleted != null)) {
+            if ((this.iw != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationLinkByMediaIDCompleted(this, new FindStationLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.iw(this, new FindStationLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -417,9 +417,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The same completion pattern is used for the reference lookup.
         /// </summary>
         private void OnFindLinkByReferenceOperationCompleted(object arg) {
-            if ((this.FindLinkByReferenceCompleted != null)) {
+            if ((this.ix != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindLinkByReferenceCompleted(this, new FindLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ix(this, new FindLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -451,9 +451,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkByReferenceOperationCompleted(object arg) {
-            if ((this.FindStationLinkByReferenceCompleted != null)) {
+            if ((this.iy != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationLinkByReferenceCompleted(this, new FindStationLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.iy(this, new FindStationLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -488,9 +488,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The break lookup completes through the same dispatch as the other operations.
         /// </summary>
         private void OnFindStationBreakOperationCompleted(object arg) {
-            if ((this.FindStationBreakCompleted != null)) {
+            if ((this.iz != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationBreakCompleted(this, new FindStationBreakCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.iz(this, new FindStationBreakCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -520,9 +520,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationBreakByIDOperationCompleted(object arg) {
-            if ((this.FindStationBreakByIDCompleted != null)) {
+            if ((this.ja != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationBreakByIDCompleted(this, new FindStationBreakByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ja(this, new FindStationBreakByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -554,9 +554,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationBreakByReferenceOperationCompleted(object arg) {
-            if ((this.FindStationBreakByReferenceCompleted != null)) {
+            if ((this.jb != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationBreakByReferenceCompleted(this, new FindStationBreakByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jb(this, new FindStationBreakByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -590,9 +590,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The control lookup raises its event only if a handler is attached.
         /// </summary>
         private void OnFindStationControlOperationCompleted(object arg) {
-            if ((this.FindStationControlCompleted != null)) {
+            if ((this.jc != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationControlCompleted(this, new FindStationControlCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jc(this, new FindStationControlCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 

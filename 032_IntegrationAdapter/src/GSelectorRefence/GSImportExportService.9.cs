@@ -34,13 +34,13 @@ namespace IntegrationAdapter.GSelectorRefence {
         private void OnFindStationControlByIDOperationCompleted(object arg) {
             // If nothing is subscribed, the result is silently discarded, and so is any exception
             // held in Error, so a failed async call leaves no trace.
-            if ((this.FindStationControlByIDCompleted != null)) {
+            if ((this.jd != null)) {
                 // The argument passed to this callback by InvokeAsync is always an
                 // InvokeCompletedEventArgs, so the cast cannot fail here.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // Results, Error, Cancelled and UserState are copied one for one into the typed
                 // args. When Error is set or Cancelled is true, Results holds no usable value.
-                this.FindStationControlByIDCompleted(this, new FindStationControlByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jd(this, new FindStationControlByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -90,9 +90,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// and any error is dropped with it.
         /// </summary>
         private void OnFindStationControlByReferenceOperationCompleted(object arg) {
-            if ((this.FindStationControlByReferenceCompleted != null)) {
+            if ((this.je != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.FindStationControlByReferenceCompleted(this, new FindStationControlByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.je(this, new FindStationControlByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -141,9 +141,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// none, the result and any error are lost.
         /// </summary>
         private void OnCreateStationScheduleOperationCompleted(object arg) {
-            if ((this.CreateStationScheduleCompleted != null)) {
+            if ((this.jf != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.CreateStationScheduleCompleted(this, new CreateStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jf(this, new CreateStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -191,9 +191,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The completed event is raised only when a handler is attached.
         /// </summary>
         private void OnUnscheduleStationOperationCompleted(object arg) {
-            if ((this.UnscheduleStationCompleted != null)) {
+            if ((this.jg != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.UnscheduleStationCompleted(this, new UnscheduleStationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jg(this, new UnscheduleStationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -238,9 +238,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Without a subscriber to SetScheduleStatusCompleted, the outcome is discarded.
         /// </summary>
         private void OnSetScheduleStatusOperationCompleted(object arg) {
-            if ((this.SetScheduleStatusCompleted != null)) {
+            if ((this.jh != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.SetScheduleStatusCompleted(this, new SetScheduleStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jh(this, new SetScheduleStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -276,9 +276,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The result and any error are dropped when HoldSongsCompleted has no handlers.
         /// </summary>
         private void OnHoldSongsOperationCompleted(object arg) {
-            if ((this.HoldSongsCompleted != null)) {
+            if ((this.ji != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.HoldSongsCompleted(this, new HoldSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ji(this, new HoldSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -313,9 +313,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Completion is raised only when subscribed.
         /// </summary>
         private void OnHoldStationLinksOperationCompleted(object arg) {
-            if ((this.HoldStationLinksCompleted != null)) {
+            if ((this.jj != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.HoldStationLinksCompleted(this, new HoldStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jj(this, new HoldStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -351,9 +351,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// A deletion failure reported through Error is lost if nothing is subscribed.
         /// </summary>
         private void OnDeleteStationControlEventsOperationCompleted(object arg) {
-            if ((this.DeleteStationControlEventsCompleted != null)) {
+            if ((this.jk != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.DeleteStationControlEventsCompleted(this, new DeleteStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jk(this, new DeleteStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -385,9 +385,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// a typed class.
         /// </summary>
         private void OnCloseConnectionOperationCompleted(object arg) {
-            if ((this.CloseConnectionCompleted != null)) {
+            if ((this.jl != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.CloseConnectionCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jl(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -428,9 +428,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Both the array and errMsg are delivered only to subscribers.
         /// </summary>
         private void OnGetSynchronizedStationSongIDsOperationCompleted(object arg) {
-            if ((this.GetSynchronizedStationSongIDsCompleted != null)) {
+            if ((this.jm != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedStationSongIDsCompleted(this, new GetSynchronizedStationSongIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jm(this, new GetSynchronizedStationSongIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -468,9 +468,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// With no handler attached, the IDs and the error text are both discarded.
         /// </summary>
         private void OnGetSynchronizedStationLinkIDsOperationCompleted(object arg) {
-            if ((this.GetSynchronizedStationLinkIDsCompleted != null)) {
+            if ((this.jn != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSynchronizedStationLinkIDsCompleted(this, new GetSynchronizedStationLinkIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jn(this, new GetSynchronizedStationLinkIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -506,9 +506,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Completion is raised only when subscribed.
         /// </summary>
         private void OnGetStationSongsByIDOperationCompleted(object arg) {
-            if ((this.GetStationSongsByIDCompleted != null)) {
+            if ((this.jo != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationSongsByIDCompleted(this, new GetStationSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jo(this, new GetStationSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -543,9 +543,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The result is dropped without a subscriber.
         /// </summary>
         private void OnGetSongsByIDOperationCompleted(object arg) {
-            if ((this.GetSongsByIDCompleted != null)) {
+            if ((this.jp != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSongsByIDCompleted(this, new GetSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jp(this, new GetSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -578,9 +578,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Completion is delivered only when subscribed.
         /// </summary>
         private void OnGetLinksByIDOperationCompleted(object arg) {
-            if ((this.GetLinksByIDCompleted != null)) {
+            if ((this.jq != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetLinksByIDCompleted(this, new GetLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jq(this, new GetLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -614,9 +614,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The event is raised only when a handler is attached.
         /// </summary>
         private void OnGetStationLinksByIDOperationCompleted(object arg) {
-            if ((this.GetStationLinksByIDCompleted != null)) {
+            if ((this.jr != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetStationLinksByIDCompleted(this, new GetStationLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.jr(this, new GetStationLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -648,9 +648,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The result is discarded if no handler is attached.
         /// </summary>
         private void OnGetSystemInfoOperationCompleted(object arg) {
-            if ((this.GetSystemInfoCompleted != null)) {
+            if ((this.js != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.GetSystemInfoCompleted(this, new GetSystemInfoCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.js(this, new GetSystemInfoCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

@@ -13,7 +13,11 @@ namespace D23API.Fields
         /// <summary>
         /// The field's values come as a list (the service's GetAvailableValues).
         /// </summary>
-        WithValuesList = EnumerableValues
+        WithValuesList = EnumerableValues,
+        /// <summary>
+        /// More than one of the field's values may be chosen (the GSelector adapter's category groups of a report).
+        /// </summary>
+        Multiselect = 2
     }
 
     public enum FieldPurposes
@@ -26,6 +30,14 @@ namespace D23API.Fields
         /// <summary>
         /// Fields that an edit of a schedule item may change.
         /// </summary>
-        ForChange
+        ForChange,
+        /// <summary>
+        /// Fields that a report filters on (the GSelector adapter gives its category groups).
+        /// </summary>
+        ReportField,
+        /// <summary>
+        /// No purpose named: the integration service asks for every field of a station this way.
+        /// </summary>
+        None
     }
 }
