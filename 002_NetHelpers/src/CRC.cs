@@ -26,6 +26,14 @@ namespace NetHelpers
             return CalcCrc(srcBuf, 0, srcBuf.Length, oldCrc);
         }
 
+        /// <summary>
+        /// The CRC of a text's UTF-8 bytes (the integration service hashes the synced fields of an item this way).
+        /// </summary>
+        public static uint CalcCrc(string src, uint oldCrc)
+        {
+            return CalcCrc(System.Text.Encoding.UTF8.GetBytes(src), oldCrc);
+        }
+
         public static uint CalcCrc(byte[] srcBuf, int offset, int tosend, uint oldCrc)
         {
             var crc = oldCrc;

@@ -6,7 +6,6 @@ using Configurator;
 using DBApi;
 using TORBEVIA.Core;
 using TORBEVIA.ScheduleManager.Extensions;
-using TORBEVIA.ScheduleManager.Version;
 using TORBEVIA.Schedule.Types;
 using D3Services;
 using D3Services.Base;

@@ -10,15 +10,11 @@ using System.Timers;
 using Contracts;
 using TORBEVIA.Core;
 using TORBEVIA.Core.Settings;
-using TORBEVIA.Core.Unix;
 using TORBEVIA.Integration.Base;
 using TORBEVIA.Integration.Base.Adapter;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
-using TORBEVIA.Schedule.Types.Enums;
 using TORBEVIA.Schedule.Types.Interfaces;
-using TORBEVIA.Schedule.Types.Unix;
-using TORBEVIA.Schedule.Types.Unix.Catalog;
 using D3ServiceBase;
 using D23API.Fields;
 using DBApi;
@@ -27,12 +23,8 @@ using IntegrationContracts;
 using IntegrationService.DbQueries;
 using IntegrationService.DbSync;
 using IntegrationService.DbSync.IntegrationDbSync;
-using IntegrationService.DownlaodMdbTask;
-using IntegrationService.Utils;
 using NetHelpers;
-using ExternalCategories = TORBEVIA.Integration.Base.Adapter.ExternalCategories;
-using JobManager = IntegrationService.DownlaodMdbTask.JobManager;
-using SchType = TORBEVIA.Schedule.Types.ScheduleTypes;
+using CommonUtils.Log.Helpers;
 using TORBEVIA.ScheduleManager;
 using TORBEVIA.ScheduleManager.CatalogManager;
 
@@ -107,6 +99,43 @@ namespace IntegrationService
                     throw new Exception("No dbs for schedule" + station_id);
                 }
                 return !String.IsNullOrEmpty(db_item.PostFix) ? "." + db_item.PostFix.Replace(".","") : db_item.PostFix;
+            }
+        }
+
+
+
+        /// <summary>
+        /// The integration station of a schedule: the station of its reconcile schedule.
+        /// </summary>
+        intgr_Stations GetStationByD2Schedule(int d2_schedule_id)
+        {
+            using (var db = GetDbContext(true))
+            {
+                var reconcile_schedule = db.intgr_ReconcileSchedules.FirstOrDefault(x => x.ScheduleId == d2_schedule_id);
+                if (reconcile_schedule == null)
+                {
+                    throw new KeyNotFoundException(String.Format(RECONCILE_SCHEDULE_NOT_FOUND_MSG, d2_schedule_id));
+                }
+                var station = db.intgr_Stations.Find(reconcile_schedule.StationId);
+                if (station == null)
+                {
+                    throw new KeyNotFoundException(String.Format(STATION_NOT_FOUND_MSG, reconcile_schedule.StationId));
+                }
+                return station;
+            }
+        }
+
+
+
+        /// <summary>
+        /// The operation log entries with the given ids (entries that were never logged, null ids, are left out).
+        /// </summary>
+        List<OperationsLog> GetLastOperationLog(IEnumerable<int?> log_ids)
+        {
+            var ids = log_ids.Where(x => x.HasValue).Select(x => x.Value).ToList();
+            using (var db = GetDbContext(true))
+            {
+                return db.OperationsLog.Where(x => ids.Contains(x.Id)).ToList();
             }
         }
 
@@ -659,6 +688,22 @@ namespace IntegrationService
             using (var context = GetDbContext(true))
             {
                 return context.intgr_SyncToAttrVals.Where(x => x.SyncedDbId == sync_db_id).ToList();
+            }
+        }
+
+
+
+        /// <summary>
+        /// The attribute values that the categories of the given sync databases map to, by id, with their names.
+        /// </summary>
+        public Dictionary<int, string> GetDataBaseAttrVals(List<intgr_SyncDataBases> data_baseses)
+        {
+            ThrowIfConnectionIsNotSet();
+            var db_ids = data_baseses.Select(x => x.Id).ToList();
+            using (var context = GetDbContext(true))
+            {
+                return context.intgr_SyncToAttrVals.Where(x => db_ids.Contains(x.SyncedDbId))
+                    .Select(x => x.ATTRIB_VALS).Distinct().ToDictionary(x => x.id, x => x.Name);
             }
         }
 
@@ -1288,13 +1333,13 @@ namespace IntegrationService
         {
             var setting = new DbSyncSettings();
             var adapter = GetAdapter(sync_data_base.StationId);
-            setting.ExternalItemsControlMode = adapter is GSelectorAdapter ? ExternalItemsControlMode.DoNotDelete : ExternalItemsControlMode.Delete;
+            setting.ExternalItemsControlMode = adapter is GSelectorAdapter ? ExternalItemsControlMode.NonDeleteNonCreate : ExternalItemsControlMode.DeleteCreate;
             setting.MoveSideAboutConflicts = ApplyChangesTypes.ToMdb;
             var mdb_adapter = adapter as MdbAdapter;
             if (mdb_adapter != null)
             {
                 setting.RemoveFromSyncCategoryWhenDeleted = false;
-                setting.ExternalItemsControlMode = mdb_adapter.AllowToCreate ? ExternalItemsControlMode.Create : ExternalItemsControlMode.DoNotDelete;
+                setting.ExternalItemsControlMode = mdb_adapter.AllowToCreate ? ExternalItemsControlMode.NonDeleteCreate : ExternalItemsControlMode.NonDeleteNonCreate;
             }
             else
             {

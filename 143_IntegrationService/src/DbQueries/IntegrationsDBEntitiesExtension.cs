@@ -10,5 +10,14 @@ namespace IntegrationService.DbQueries
         {
             return context.intgr_FieldMapping.Where(x => x.StationId == station_id).ToList();
         }
+
+        /// <summary>
+        /// The media base categories that the sync databases of a station map to.
+        /// </summary>
+        public static List<int> GetStationCategories(this DBEntities context, string station_uid)
+        {
+            return context.intgr_SyncToAttrVals.Where(x => x.intgr_SyncDataBases.intgr_Stations.UID == station_uid)
+                .Select(x => x.attrval_id).Distinct().ToList();
+        }
     }
 }

@@ -224,7 +224,7 @@ namespace IntegrationService.DbSync
             // EDB items are keyed by UID or SecondaryUID per the merge setting, paired with
             // partition. ToDictionary throws on a duplicate key, so each key must be unique among
             // the EDB items.
-            var all_items_dict = edb_items.ToDictionary(x => new n<string, TORBEVIA.Schedule.Types.PartitionEnum>(_mergeBy == MergeItemsByEnum.ById ? x.UID : x.SecondaryUID, x.PartitionType), y => new SyncItem { EdbItemInfo = y });
+            var all_items_dict = edb_items.ToDictionary(x => new Tuple<string, TORBEVIA.Schedule.Types.PartitionEnum>(_mergeBy == MergeItemsByEnum.ById ? x.UID : x.SecondaryUID, x.PartitionType), y => new SyncItem { EdbItemInfo = y });
 
             // Hashes are keyed by the MDB item id, so duplicate SolrovanElemId values throw here.
             var hashes_dict = hashes.ToDictionary(x => x.SolrovanElemId);
@@ -237,7 +237,7 @@ namespace IntegrationService.DbSync
                 // The MDB side is always matched by SecondaryUID whatever the merge setting.
                 // Removing the match leaves only unmatched EDB items in the dictionary for the
                 // final step.
-                if (!all_items_dict.TryGetAndRemove(new n<string, TORBEVIA.Schedule.Types.PartitionEnum>(mdb_item.SecondaryUID, mdb_item.PartitionType), ref sync_item)) //check for not inited sync_item
+                if (!all_items_dict.TryGetAndRemove(new Tuple<string, TORBEVIA.Schedule.Types.PartitionEnum>(mdb_item.SecondaryUID, mdb_item.PartitionType), out sync_item)) //check for not inited sync_item
                 {
                     sync_item = new SyncItem();
                 }

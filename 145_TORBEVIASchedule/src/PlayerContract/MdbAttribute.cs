@@ -425,7 +425,7 @@ namespace PlayerContract
         /// <summary>
         /// True only when the stored attribute holds at least one value.
         /// </summary>
-        public static bool AttributeExists(IPropertyStorage storage, uint attrib_id)
+        public static bool AttributeExists(this IPropertyStorage storage, uint attrib_id)
         {
             var p = storage.GetProperty(attrib_id.ToString());
             if(p==null)

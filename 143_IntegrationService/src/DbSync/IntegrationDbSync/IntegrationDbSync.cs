@@ -15,7 +15,6 @@ using Contracts.Settings;
 using TORBEVIA.Administration.Base;
 using TORBEVIA.Administration.Base.Interfaces;
 using TORBEVIA.Core;
-using TORBEVIA.Core.Unix;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.Schedule.Types.Interfaces;
 using DBApi;
@@ -333,7 +332,7 @@ namespace IntegrationService.DbSync.IntegrationDbSync
                 }
                 else
                 {
-                    miiList = _adapter.GetDBItems(_syncStation.UID, PartitionEnum.Unknown, sync_items.GetUids(is_mdb)).ToList();
+                    miiList = _adapter.GetDBItems(_syncStation.UID, PartitionEnum.MT_UNDEFINED, sync_items.GetUids(is_mdb)).ToList();
                     foreach (var x in miiList)
                     {
                         // External items with no categories attribute (id 1) are given their
@@ -505,7 +504,7 @@ namespace IntegrationService.DbSync.IntegrationDbSync
                     if (item == null)
                         item = new MediaItemInfo(string.Empty);
                     partition = item.PartitionType;
-                    _adapter.RestoreDbItems(_syncStation.UID, GetUids(restore_items), PartitionEnum.Unknown);
+                    _adapter.RestoreDbItems(_syncStation.UID, GetUids(restore_items), PartitionEnum.MT_UNDEFINED);
                 }
                 _currentPageStatistics[RESTORED_ON + GetDbName(is_mdb)].AddRange(restore_items);
             }
@@ -550,7 +549,7 @@ namespace IntegrationService.DbSync.IntegrationDbSync
                 else
                 {
                     if (!_adapter.IsDeleteSupported) throw new NotSupportedException();
-                    _adapter.DeleteDbItems(_syncStation.UID, GetUids(delete_items), PartitionEnum.Unknown);
+                    _adapter.DeleteDbItems(_syncStation.UID, GetUids(delete_items), PartitionEnum.MT_UNDEFINED);
                 }
                 _currentPageStatistics[DELETED_ON + GetDbName(is_mdb)].AddRange(delete_items);
             }
@@ -800,6 +799,30 @@ namespace IntegrationService.DbSync.IntegrationDbSync
         }
 
         /// <summary>
+        /// Makes the trash category "&lt;category&gt;\Deleted" of each category that the sync database maps to (attribute 1,
+        /// in that category's partition), where deleted items are moved; a failure is logged and the sync goes on.
+        /// </summary>
+        private void TryCreateTrashCategories(DBEntities context)
+        {
+            try
+            {
+                foreach (var sync_to_attr_val in _syncDataBase.intgr_SyncToAttrVals)
+                {
+                    var category = context.ATTRIB_VALS.Find(sync_to_attr_val.attrval_id);
+                    if (category == null)
+                    {
+                        continue;
+                    }
+                    context.CreateAttrValsRecursive(MdbValuesFactory.CombineCategoryNames(category.Name, "Deleted"), category.Type, 1);
+                }
+            }
+            catch (Exception ex)
+            {
+                _debugLogStream.Write(LogLevelEnum.Warning, string.Format("Can not create the trash categories: {0}", ex.Message), "TryCreateTrashCategories");
+            }
+        }
+
+        /// <summary>
         /// Reads a light row for every live MDB item in the synced partitions. An item is marked
         /// Deleted when its Deleted flag is set or when it sits in the "&lt;category&gt;\Deleted"
         /// trash category under attribute 1.
@@ -985,7 +1008,7 @@ WHERE PH.ID_Number <> ''
             }
             else
             {
-                RestoreInDb(sync_items.GetMiis(is_mdb).ToList(), PartitionEnum.Unknown, is_mdb);
+                RestoreInDb(sync_items.GetMiis(is_mdb).ToList(), PartitionEnum.MT_UNDEFINED, is_mdb);
             }
             foreach (var item in sync_items.Where(x => x.Hash != null))
             {
@@ -1135,7 +1158,7 @@ WHERE PH.ID_Number <> ''
             if (actions.HasFlag(ActionResolver.Actions.RestoreEdb))
             {
                 WriteInProgress(string.Format("Start restoring items on {0}: {1}", GetDbName(false), count));
-                if (this._dbSyncSettings.MoveSideAboutConflicts == MoveDataAboutConflicts.ToExternal)
+                if (this._dbSyncSettings.MoveSideAboutConflicts == ApplyChangesTypes.ToExternal)
                 {
                     _debugLogStreamUser.Write(LogLevelEnum.Warning, "bad implementation. Теряются поля, которые должны переноситься только в сторону мбд.");
                 }
@@ -1146,7 +1169,7 @@ WHERE PH.ID_Number <> ''
             if (actions.HasFlag(ActionResolver.Actions.RestoreMdb))
             {
                 WriteInProgress(string.Format("Start restoring items on {0}: {1}", GetDbName(true), count));
-                if (this._dbSyncSettings.MoveSideAboutConflicts == MoveDataAboutConflicts.ToExternal)
+                if (this._dbSyncSettings.MoveSideAboutConflicts == ApplyChangesTypes.ToExternal)
                 {
                     _debugLogStreamUser.Write(LogLevelEnum.Warning, "bad implementation. Теряются поля, которые должны переноситься только в сторону мбд.");
                 }
@@ -1155,7 +1178,7 @@ WHERE PH.ID_Number <> ''
             if (actions.HasFlag(ActionResolver.Actions.Update))
             {
                 WriteInProgress(string.Format("Start updating {0} items", count));
-                if (this._dbSyncSettings.MoveSideAboutConflicts == MoveDataAboutConflicts.ToExternal)
+                if (this._dbSyncSettings.MoveSideAboutConflicts == ApplyChangesTypes.ToExternal)
                 {
                     _debugLogStreamUser.Write(LogLevelEnum.Warning, "bad implementation. Теряются поля, которые должны переноситься только в сторону мбд.");
                 }
@@ -1416,7 +1439,7 @@ WHERE PH.ID_Number <> ''
                 throw new TimeoutException("Task.WaitAll");
             }
             
-            var actions_resolver = new ActionResolver(_dbSyncSettings, _adapter.IsHumanReadableUsed ? MergeItemsByEnum.IsHumanReadableUsed : MergeItemsByEnum.Idn);
+            var actions_resolver = new ActionResolver(_dbSyncSettings, _adapter.IsHumanReadableUsed ? MergeItemsByEnum.BySecondaryUID : MergeItemsByEnum.ById);
             actions_resolver.FillActions(edb_items.ToList(), mdb_items.ToList(), hashes);
             
             _debugLogStreamUser.Write(LogLevelEnum.Info, "End changes collecting");
