@@ -1,6 +1,9 @@
 // The GSelector schema types (XML of the GSelector web service: songs, links, notes, policies, schedules, errors) that the
 // schema files beside this one name and no file held. Members are those that this assembly reads or writes; the XML
-// serializer skips the elements and attributes of the service's answers that no member takes.
+// serializer skips the elements and attributes of the service's answers that no member takes. The value sets of the
+// spot blocks' placement, relative placement, condition and threshold types and of the clocks' feeder transition style
+// are not in the tree: each of these enums holds only its default, "none" (the serializer needs a member), so an answer
+// that carries another value of these attributes is not read.
 namespace IntegrationAdapter {
 
     [System.SerializableAttribute()]
@@ -329,25 +332,30 @@ namespace IntegrationAdapter {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="PolicySchemaGS")]
     public enum PolicyClocksClockFeederTransitionStyle {
+        none,
     }
 
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="SpotSchemaGS")]
     public enum SpotBlockCondition {
+        none,
     }
 
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="SpotSchemaGS")]
     public enum SpotBlockPlacement {
+        none,
     }
 
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="SpotSchemaGS")]
     public enum SpotBlockPlacementRelative {
+        none,
     }
 
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="SpotSchemaGS")]
     public enum SpotBlockThreshold {
+        none,
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using Configurator;
+using TORBEVIA.Core;
+using TORBEVIA.Media;
+using TORBEVIA.Schedule.Types;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -37,6 +40,40 @@ namespace Integration.Tests
             if (Directory.Exists(settings))
                 Directory.Delete(settings, true);
             return new RootLevelServiceComposer(_root.Value);
+        }
+    }
+
+    /// <summary>
+    /// The exports of the service process's container that the integration and LORVIRO services take; the D2 root (the
+    /// schedule manager's folders) is a new folder of the test run, set once the settings have run.
+    /// </summary>
+    public sealed class AppComposerExports : IDisposable
+    {
+        private readonly Configurator.RootLevelServiceComposer _composer = ServiceProcess.NewComposer();
+
+        public AppComposerExports()
+        {
+            _composer.Run();
+            var d2_root = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "D2Root", Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(d2_root);
+            Settings.HardcodedSettingsInstance.D2Root = d2_root;
+            Settings.D2RootNode.DeleteValue("D2Settings");
+        }
+
+        public T Get<T>()
+        {
+            return _composer.Composer.Container.GetExportedValue<T>();
+        }
+
+        public IDebugLog DebugLog { get { return Get<IDebugLog>(); } }
+        public SettingsManager Settings { get { return Get<SettingsManager>(); } }
+        public IScheduleTypesFactory TypesFactory { get { return Get<IScheduleTypesFactory>(); } }
+        public IMediaSystem MediaSystem { get { return Get<IMediaSystem>(); } }
+        public LicenceManager Licence { get { return Get<LicenceManager>(); } }
+
+        public void Dispose()
+        {
+            _composer.Dispose();
         }
     }
 }

@@ -8,7 +8,6 @@ namespace IntegrationAdapter.GSelectorRefence {
     
     /// <remarks/>
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(_ConnectionHeader))]
-    [System.Web.Services.WebServiceBindingAttribute(Name="GSImportExportServiceSoap", Namespace="http://www.rcsworks.com/webservices/gselector/")]
     public partial class GSImportExportService : System.Web.Services.Protocols.SoapHttpClientProtocol {
 
         /// <remarks/>

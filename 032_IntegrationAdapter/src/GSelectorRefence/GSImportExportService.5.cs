@@ -6,7 +6,6 @@ namespace IntegrationAdapter.GSelectorRefence {
     using System.Xml.Serialization;
 
     /// <remarks/>
-    [System.Web.Services.WebServiceBindingAttribute(Name="GSImportExportServiceSoap", Namespace="http://www.rcsworks.com/webservices/gselector/")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(_ConnectionHeader))]
     public partial class GSImportExportService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
