@@ -541,7 +541,7 @@ namespace CrossFades.ViewModels
             {
                 throw new NullReferenceException();
             }
-            // Only the Seconds component of Duration is taken, not TotalSeconds.
+            // MediaTime.Seconds is the whole duration in seconds.
             var duration = TimeSpan.FromSeconds( source.Duration.Seconds );
             var channels = (int) source.Channels;
 

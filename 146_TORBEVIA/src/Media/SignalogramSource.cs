@@ -24,6 +24,11 @@ namespace TORBEVIA.Media
             get { return _sourceNode.CacheNode.ChannelCount; }
         }
 
+        public MediaTime Duration
+        {
+            get { return _sourceNode.CacheNode.Duration; }
+        }
+
         public ISignalogramData GetSignalogram(SignalogramRequest request, IMediaSystem media_system)
         {
             return new SignalogramData(this, _sourceNode, request, _debugLog, media_system);

@@ -7,6 +7,7 @@ namespace TORBEVIA.Media
     public interface ISignalogramSource : IDisposable
     {
         uint Channels { get; }
+        MediaTime Duration { get; }
         ISignalogramData GetSignalogram(SignalogramRequest request, IMediaSystem media_system);
     }
 
