@@ -123,7 +123,7 @@ namespace TORBEVIA.Media.Encoders
             }
             // When input and output formats are equal, no new stream is made and both fields point
             // at the input stream, which later turns ProcessMediaSample into a pass-through.
-            if (object.Equals(fmt, ofmt))
+            if (fmt.Equals(ofmt))
             {
                 return _resultStream = _targetStream = in_stream;
             }
