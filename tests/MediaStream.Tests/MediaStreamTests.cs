@@ -221,8 +221,8 @@ namespace MediaStream.Tests
             d2.AudioRate = 0;
             try
             {
-                using (var client = _process.Composer.Composer.Container.GetExportedValue<MediaStreamClient>())
-                    Assert.Throws<ArgumentException>(() => client.CreateSignalogram(Path.Combine(_process.Files, "any.wav")));
+                var client = _process.Composer.Composer.Container.GetExportedValue<MediaStreamClient>();
+                Assert.Throws<ArgumentException>(() => client.CreateSignalogram(Path.Combine(_process.Files, "any.wav")));
             }
             finally
             {
