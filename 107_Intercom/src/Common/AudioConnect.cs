@@ -567,11 +567,11 @@ namespace Intercom.Common
         {
             switch (rtp_stream_state_type)
             {
-                // Connected does not restore _isConnected once it is lost.
-                case RtpStreamStateType.Connected:
+                // Present does not restore _isConnected once it is lost.
+                case RtpStreamStateType.Present:
                     break;
-                case RtpStreamStateType.Lost:
-                case RtpStreamStateType.Disconnected:
+                case RtpStreamStateType.Absent:
+                case RtpStreamStateType.Closed:
                     _isConnected = false;
                     if (ConnectionError != null)
                         _queueExecutor.RegisterCallBack(new EventHandlerCallBack<EventArgs>

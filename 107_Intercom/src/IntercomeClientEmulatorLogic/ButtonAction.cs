@@ -1,9 +1,6 @@
 using NetHelpers;
-using NetHelpers.Helpers;
-using NetHelpers.Validation;
 using NetHelpers.Localized;
 using Intercom.Common.Properties;
-using D3.Log;
 using Intercom.Common.Data;
 
 namespace IntercomeClientEmulatorLogic

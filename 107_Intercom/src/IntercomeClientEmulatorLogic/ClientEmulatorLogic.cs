@@ -298,7 +298,7 @@ namespace IntercomeClientEmulatorLogic
 
                 RestartTimer();
 
-                _debugStream.WriteToConsole(LogLevelEnum.Warn, String.Format("Send Broad Cast HandShake on timer En"));
+                _debugStream.WriteToConsole(LogLevelEnum.Warning, String.Format("Send Broad Cast HandShake on timer En"));
                 ConnectionState = ClientConnectionState.SendingHandShake;
             }
         }
@@ -423,12 +423,12 @@ namespace IntercomeClientEmulatorLogic
                 {
                     return;
                 }
-                _debugStream.WriteToConsole(LogLevelEnum.Warn, string.Format("Create client [{0}:{1}]", receive_ip, receive_port));
+                _debugStream.WriteToConsole(LogLevelEnum.Warning, string.Format("Create client [{0}:{1}]", receive_ip, receive_port));
                 
                 
                 if (_clientConnection != null)
                 {
-                    _debugStream.Write(LogLevelEnum.Warn, "Before create new client, delete old one");
+                    _debugStream.Write(LogLevelEnum.Warning, "Before create new client, delete old one");
                     return;
                 }
                 try
@@ -471,10 +471,10 @@ namespace IntercomeClientEmulatorLogic
                 }
                 if (_clientConnection == null)
                 {
-                    _debugStream.Write(LogLevelEnum.Warn, "The client has already been removed");
+                    _debugStream.Write(LogLevelEnum.Warning, "The client has already been removed");
                     return;
                 }
-                _debugStream.WriteToConsole(LogLevelEnum.Warn, string.Format("Delete client [{0}]", _clientConnection.ReceiverMain.ReceiverIPEndPoint));
+                _debugStream.WriteToConsole(LogLevelEnum.Warning, string.Format("Delete client [{0}]", _clientConnection.ReceiverMain.ReceiverIPEndPoint));
                 using (_clientConnection)
                 {
                     _clientConnection.OnMsgReceived -= Connection_MsgReceived;
@@ -499,7 +499,7 @@ namespace IntercomeClientEmulatorLogic
                 }
                 if (_audioConnection != null)
                 {
-                    _debugStream.Write(LogLevelEnum.Warn, "Before create new audio client, delete old one");
+                    _debugStream.Write(LogLevelEnum.Warning, "Before create new audio client, delete old one");
                     return;
                 }
 
@@ -523,7 +523,7 @@ namespace IntercomeClientEmulatorLogic
                 }
                 if (_audioConnection == null)
                 {
-                    _debugStream.Write(LogLevelEnum.Warn, "The audio client has already been removed");
+                    _debugStream.Write(LogLevelEnum.Warning, "The audio client has already been removed");
                     return;
                 }
                 using (_audioConnection)

@@ -11,7 +11,7 @@ namespace TORBEVIA.Media
     /// <summary>
     /// A render that sends what it plays as RTP packets (Intercom.Packet: 12 header bytes and 640 data bytes) to an
     /// UDP end point, and to a reserve end point when one is set; it takes the samples of its source at the pace
-    /// of their durations.
+    /// of their durations, or, once a sync source calls it, one sample on each sync.
     /// </summary>
     public class MediaRenderUdp : IMediaRenderUdp
     {
@@ -23,6 +23,8 @@ namespace TORBEVIA.Media
         private IMediaSource _mediaSource;
         private Thread _thread;
         private volatile bool _stopRequested;
+        private volatile bool _synced;
+        private readonly object _pull = new object();
         private MediaTransportState _state = MediaTransportState.Stopped;
         private long _playedTicks;
         private readonly Packet _packet = new Packet();
@@ -131,6 +133,7 @@ namespace TORBEVIA.Media
                 if (_state == MediaTransportState.Started || _mediaSource == null)
                     return false;
                 _stopRequested = false;
+                _synced = false;
                 _state = MediaTransportState.Started;
                 _thread = new Thread(Run) { IsBackground = true, Name = ToString(), Priority = ThreadPriority.Highest };
                 _thread.Start();
@@ -175,7 +178,13 @@ namespace TORBEVIA.Media
             long startTicks = Interlocked.Read(ref _playedTicks);
             while (!_stopRequested)
             {
-                var sample = _mediaSource.GetMediaSample(null);
+                MediaSample sample;
+                lock (_pull)
+                {
+                    if (_synced)
+                        return;
+                    sample = _mediaSource.GetMediaSample(null);
+                }
                 if (!sample.IsValid())
                 {
                     lock (_sync)
@@ -197,6 +206,27 @@ namespace TORBEVIA.Media
                 var wait = (Interlocked.Read(ref _playedTicks) - startTicks) / TimeSpan.TicksPerMillisecond - clock.ElapsedMilliseconds;
                 if (wait > 0)
                     Thread.Sleep((int)wait);
+            }
+        }
+
+        /// <summary> Sends one sample of the source; from the first sync on, the render's own pace stops. </summary>
+        public void OnSync(IMediaSyncSource source, MediaTime time)
+        {
+            MediaSample sample;
+            lock (_pull)
+            {
+                if (_state != MediaTransportState.Started || _stopRequested)
+                    return;
+                _synced = true;
+                sample = _mediaSource.GetMediaSample(null);
+            }
+            if (!sample.IsValid())
+                return;
+            using (sample)
+            {
+                Send(sample);
+                if (sample.Duration.IsDefined)
+                    Interlocked.Add(ref _playedTicks, sample.Duration.Ticks);
             }
         }
 

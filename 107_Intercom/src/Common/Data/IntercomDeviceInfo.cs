@@ -1,8 +1,5 @@
 using NetHelpers;
-using NetHelpers.Helpers;
-using NetHelpers.Validation;
 using NetHelpers.Localized;
-using D3.Log;
 using Intercom.Common.Properties;
 
 namespace Intercom.Common.Data

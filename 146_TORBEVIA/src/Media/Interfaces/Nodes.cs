@@ -132,7 +132,7 @@ namespace TORBEVIA.Media
     }
 
     /// <summary> Keeps sync: takes the samples of its source on the sync and gives them out at an even pace. </summary>
-    public interface IMediaQueueSyncNode : IMediaSyncTarget
+    public interface IMediaQueueSyncNode : IMediaSyncTarget, IMediaSource, IMediaSink
     {
         void Init(MediaTime queue_size, MediaTime max_queue_size, MediaTime sample_duration);
     }

@@ -125,7 +125,7 @@ namespace TORBEVIA.Media
     }
 
     /// <summary> A render that sends its samples as RTP datagrams to an UDP end point. </summary>
-    public interface IMediaRenderUdp : IMediaRender
+    public interface IMediaRenderUdp : IMediaRender, IMediaSyncTarget
     {
         bool Init(IPEndPoint remote_end_point, IPEndPoint local_end_point);
         bool Reserve(IPEndPoint remote_end_point, IPEndPoint local_end_point);
