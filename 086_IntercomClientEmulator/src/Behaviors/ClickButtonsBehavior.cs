@@ -23,17 +23,17 @@ namespace Intercom.ClientEmulator.Behaviors
         {
             // The button key is joystick id and button id joined by an underscore, for example
             // "2_top"; a null id gives an empty part, as in "_top".
-            e.ParentDevice.Box.SendClick(string.Format("{0}_{1}", e.IdJostick, e.BtnId), IntercomeClientEmulatorLogic.ButtonAction.Release);
+            e.ParentDevice.Box.SendClick(string.Format("{0}_{1}", e.IdJostick, e.BtnId), IntercomeClientEmulatorLogic.ButtonAction.release);
         }
 
         private void ExtPress(object sender, ClientPanelClickEventArgs e)
         {
-            e.ParentDevice.Box.SendClick(string.Format("{0}_{1}", e.IdJostick, e.BtnId), IntercomeClientEmulatorLogic.ButtonAction.Press);
+            e.ParentDevice.Box.SendClick(string.Format("{0}_{1}", e.IdJostick, e.BtnId), IntercomeClientEmulatorLogic.ButtonAction.press);
         }
 
         private void ExtClick(object sender, ClientPanelClickEventArgs e)
         {
-            e.ParentDevice.Box.SendClick(string.Format("{0}_{1}", e.IdJostick, e.BtnId), IntercomeClientEmulatorLogic.ButtonAction.Click);
+            e.ParentDevice.Box.SendClick(string.Format("{0}_{1}", e.IdJostick, e.BtnId), IntercomeClientEmulatorLogic.ButtonAction.click);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Intercom.ClientEmulator.Model
     {
         #region Fields
 
-        private ClientConnectionState _clientState = ClientConnectionState.Closed;
+        private ClientConnectionState _clientState = ClientConnectionState.Disconnected;
         private readonly ObservableCollection<PropertyValue> _propsFromServer = new ObservableCollection<PropertyValue>();
         /// <summary>
         /// Black frame buffer shared by every panel. It is sized from the first panel's bitmap, so
@@ -194,11 +194,11 @@ namespace Intercom.ClientEmulator.Model
             lock (_sync)
             {
                 Info.NowPlaying = false;
-                ClientState = ClientConnectionState.Closed;
+                ClientState = ClientConnectionState.Disconnected;
                 if (Emul == null) return;
                 Trace.WriteLine("StopDevice()");
 
-                // Handlers are detached before disposal so that a late Closed state cannot
+                // Handlers are detached before disposal so that a late Disconnected state cannot
                 // re-enter StopDevice.
                 Emul.ServerMessage -= EmulOnServerMessage;
                 Emul.StateChanged -= EmulOnStateChanged;
@@ -214,18 +214,18 @@ namespace Intercom.ClientEmulator.Model
         {
             if (e.PropertyName == "ClientState")
             {
-                // Closed and ConnectionRequest both blank the screens. Working records which
+                // Disconnected and SendingHandShake both blank the screens. Connected records which
                 // configured address the emulator reached, by property name.
                 switch (ClientState)
                 {
-                    case ClientConnectionState.Closed:
-                    case ClientConnectionState.ConnectionRequest:
+                    case ClientConnectionState.Disconnected:
+                    case ClientConnectionState.SendingHandShake:
                         {
                             OnDisconnected();
                             break;
                         }
 
-                    case ClientConnectionState.Working:
+                    case ClientConnectionState.Connected:
                         {
                             if (Emul != null)
                             {
@@ -270,12 +270,12 @@ namespace Intercom.ClientEmulator.Model
         }
 
         /// <summary>
-        /// Raised by the emulator. A Closed state tears down the connection through StopDevice.
+        /// Raised by the emulator. A Disconnected state tears down the connection through StopDevice.
         /// </summary>
         private void EmulOnStateChanged(object sender, ClientConnectionState clientState)
         {
             ClientState = clientState;
-            if (clientState == ClientConnectionState.Closed)
+            if (clientState == ClientConnectionState.Disconnected)
             {
                 StopDevice();
             }
@@ -342,7 +342,7 @@ namespace Intercom.ClientEmulator.Model
                     }
                     // Screen updates, restart notices and statistics requests are ignored once the
                     // client is closed.
-                    if (ClientState == ClientConnectionState.Closed)
+                    if (ClientState == ClientConnectionState.Disconnected)
                     {
                         return;
                     }
@@ -355,7 +355,7 @@ namespace Intercom.ClientEmulator.Model
                 var msgRestart = msg as ControlProtocol.MsgRestart;
                 if (msgRestart != null)
                 {
-                    if (ClientState == ClientConnectionState.Closed)
+                    if (ClientState == ClientConnectionState.Disconnected)
                     {
                         return;
                     }
@@ -368,7 +368,7 @@ namespace Intercom.ClientEmulator.Model
                 var msgStat = msg as ControlProtocol.MsgGetStat;
                 if (msgStat != null)
                 {
-                    if (ClientState == ClientConnectionState.Closed)
+                    if (ClientState == ClientConnectionState.Disconnected)
                     {
                         return;
                     }

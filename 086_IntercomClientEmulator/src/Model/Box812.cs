@@ -37,7 +37,7 @@ namespace Intercom.ClientEmulator.Model
         {
             JostickMike = new JostickModel("btn_mike");
             JostickGain = new JostickModel("btn_gain");
-            ClientState = ClientConnectionState.Closed;
+            ClientState = ClientConnectionState.Disconnected;
         }
 
         public Box812(IntercomDeviceInfo info, IDebugLog dbg_log, IMediaSystem mediaSystem)

@@ -61,13 +61,13 @@ namespace Intercom.ClientEmulator.Model
             // unchanged.
             switch (Info.DeviceType)
             {
-                case Common.Data.IntercomDeviceType.Box801:
+                case Common.Data.IntercomDeviceType.TR801:
                     Box = new Box801(Info, DbgLog, MediaSystem);
                     break;
-                case Common.Data.IntercomDeviceType.Box812:
+                case Common.Data.IntercomDeviceType.TR812:
                     Box = new Box812(Info, DbgLog, MediaSystem);
                     break;
-                case Common.Data.IntercomDeviceType.Box808:
+                case Common.Data.IntercomDeviceType.TR808:
                     Box = new Box808(Info, DbgLog, MediaSystem);
                     break;
             }

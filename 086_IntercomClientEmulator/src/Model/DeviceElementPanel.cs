@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using Infrastructure.Prism;
 using Intercom.Common;
 using Intercom.ControlProtocol;
-using TR8XX;
 
 namespace Intercom.ClientEmulator.Model
 {

@@ -22,7 +22,7 @@ namespace Intercom.ClientEmulator.Model
         private string _deviceId;
 
         [DataMember]
-        private IntercomDeviceType _deviceType = IntercomDeviceType.Box812;
+        private IntercomDeviceType _deviceType = IntercomDeviceType.TR812;
 
         /// <summary>
         /// These initializers do not run on deserialization, so restored objects keep only the

@@ -356,7 +356,7 @@ namespace Intercom.Common
         private const int _clientTextVerticalMargin = 1;
         private const int _verticalLineSpace = 2;
 
-        public void WriteTextCentered(string text, Rectangle rect, AlphabetType alphabet_type, bool underline = false)
+        public void WriteTextCentered(string text, Rectangle rect, AlphabetType alphabet_type = AlphabetType.Normal, bool underline = false)
         {
             int font_width = _dicFontsInfo[alphabet_type].FontWidth;
             int font_height = _dicFontsInfo[alphabet_type].FontHeight + _verticalLineSpace;

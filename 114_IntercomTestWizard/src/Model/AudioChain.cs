@@ -124,8 +124,7 @@ namespace Intercom.TestWizard.Model
 
 	    private void UdpCaptureOnRtpStreamStateChanged(object sender, RtpStreamStateType rtpStreamStateType) {
             switch (rtpStreamStateType) {
-                case RtpStreamStateType.Timeout:
-                case RtpStreamStateType.BadFormat:
+                case RtpStreamStateType.Absent:
                     this._dispatcher.BeginInvoke(
                         new Action(() => {
                             if (AudioConnectionError != null) {

@@ -166,17 +166,17 @@ namespace Intercom.TestWizard.Model
 		        // Checks run in order and the first substring match wins. A null UnitType throws.
 		        if (this.Handshake.UnitType.Contains("801"))
 		        {
-		            return IntercomDeviceType.BkDevice;
+		            return IntercomDeviceType.TR801;
 		        }
 			    if (this.Handshake.UnitType.Contains("808"))
 			    {
-                    return IntercomDeviceType.Monitor;
+                    return IntercomDeviceType.TR808;
 			    }
 			    if (this.Handshake.UnitType.Contains("812"))
 			    {
-                    return IntercomDeviceType.VizitDevice;
+                    return IntercomDeviceType.TR812;
                 }
-			    return IntercomDeviceType.None;
+			    return IntercomDeviceType.Undefined;
 			}
 		}
 

@@ -43,11 +43,11 @@ namespace Intercom.TestWizard.Model {
             // from reacting to button messages.
             Device.Server.OnMsgReceived += ServerOnMsgReceived;
 
-            if (unit_type == IntercomDeviceType.Box812 || unit_type == IntercomDeviceType.Box808) {
+            if (unit_type == IntercomDeviceType.TR812 || unit_type == IntercomDeviceType.TR808) {
 
                 // Box808 is stored as a Box812. Both register two joysticks per panel plus the
                 // Mike and Gain joysticks.
-                Box812 box = unit_type == IntercomDeviceType.Box812 ? new Box812(null, log, media_system) : new Box808(null, log, media_system);
+                Box812 box = unit_type == IntercomDeviceType.TR812 ? new Box812(null, log, media_system) : new Box808(null, log, media_system);
                 CurrentBox = box;
                 foreach (var deviceElementPanel in box.ClientPanels.Values) {
 
@@ -58,7 +58,7 @@ namespace Intercom.TestWizard.Model {
                 _dicJosticks[box.JostickMike.Id] = box.JostickMike;
                 _dicJosticks[box.JostickGain.Id] = box.JostickGain;
             }
-            else if (unit_type == IntercomDeviceType.Box801) {
+            else if (unit_type == IntercomDeviceType.TR801) {
 
                 // Box801 registers only Jostick2 of each panel. Any other unit type registers no
                 // joysticks, so the step passes at once.

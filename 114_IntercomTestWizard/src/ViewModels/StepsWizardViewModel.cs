@@ -106,9 +106,9 @@ namespace Intercom.TestWizard.ViewModels {
 
             Box box = null;
 
-            if (unit_type == IntercomDeviceType.Box812)
+            if (unit_type == IntercomDeviceType.TR812)
                 box = new Box812(null, DebugLog, MediaSystem);
-            else if (unit_type == IntercomDeviceType.Box808)
+            else if (unit_type == IntercomDeviceType.TR808)
                 box = new Box808(null, DebugLog, MediaSystem);
             else
                 box = new Box801(null, DebugLog, MediaSystem);

@@ -125,7 +125,7 @@ namespace TORBEVIA.Core
 		/// <summary>
 		/// localized_name is not used; the container is found or created by xpath alone.
 		/// </summary>
-		public ISettingsContainer GetContainer(string xpath, string localized_name)
+		public ISettingsContainer GetContainer(string xpath, string localized_name = null)
 		{
 			return (ISettingsContainer)D3RootNode.GetOrAddContainerByXPath(xpath);
 		}
