@@ -43,7 +43,8 @@ namespace UDPHelper
         public void Send(byte[] bytes)
         {
             // A fresh socket per call; nothing is kept open between sends.
-            UdpClient client = new UdpClient();
+            // A datagram to a broadcast address is refused unless the socket allows broadcasts.
+            UdpClient client = new UdpClient { EnableBroadcast = true };
             client.Client.Bind(_bindEndPoint);
             client.Send(bytes, bytes.Length, _broadcastSendAddress);
             client.Close();
