@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Concurrent;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using Intercom.ClientEmulator.Model;
 using Intercom.Common;
 using Intercom.Common.Data;
@@ -50,6 +53,41 @@ namespace Intercom.Tests
                     Assert.Equal(expected.ReadTR812(new Rectangle(0, 0, 128, 64)), screen.Attachment);
                 }
             }
+        }
+    
+        [Fact]
+        public void PanelsMicrophone_GoesOverRtpThroughTheMediaSystem_IntoTheDownloadOfTheOtherEnd()
+        {
+            const int port = 17320;
+            using (var sending = new AudioConnect(_program.MediaSystem, _program.DebugLog, false))
+            using (var receiving = new AudioConnect(_program.MediaSystem, _program.DebugLog, false))
+            {
+                var source = receiving.CreateDownloadingSource("listener", IntercomProgram.Ip, port);
+                receiving.StartClient();
+                // The panel's microphone is the test tone (amplitude 0.5).
+                sending.StartUploadingStream(NewDevice(17330), new CommonInfo(null, "Sinus", ""),
+                    new IntercomClientData { ClientId = "talker", MixerAddress = IntercomProgram.Ip, MixerPort = port });
+
+                double peak = 0;
+                Assert.True(IntercomProgram.WaitFor(() =>
+                {
+                    using (var sample = source.GetMediaSample())
+                        peak = Math.Max(peak, Peak(sample));
+                    return peak > 0.4;
+                }, 3000), "peak " + peak);
+                Assert.InRange(peak, 0.4, 0.6);
+            }
+        }
+
+        /// <summary> The largest magnitude of a media sample in the chain's inner format (32-bit floats). </summary>
+        private static double Peak(TORBEVIA.Media.MediaSample sample)
+        {
+            if (!sample.IsValid() || sample.Buffer == null || sample.Buffer.DataSize == 0
+                || ((TORBEVIA.Media.IAudioFormat)sample.Stream.Format).Encoding != "pcm.float.le")
+                return 0;
+            var floats = new float[sample.Buffer.DataSize / 4];
+            System.Runtime.InteropServices.Marshal.Copy(sample.Buffer.Data, floats, 0, floats.Length);
+            return floats.Max(f => Math.Abs(f));
         }
     }
 }

@@ -48,6 +48,20 @@ namespace TORBEVIA.Media
     }
 
     /// <summary>
+    /// The same identity for object.Equals, which the stream processors compare a sample's stream with: a source
+    /// that makes its stream again (a capture that restarts) keeps the stream of its processors.
+    /// </summary>
+    public override bool Equals(object obj)
+    {
+      return InternalEquals(this, obj as IMediaStream);
+    }
+
+    public override int GetHashCode()
+    {
+      return _streamID.GetHashCode();
+    }
+
+    /// <summary>
     /// Two nulls are equal. TimelinePos is ignored, so streams at different positions compare
     /// equal.
     /// </summary>

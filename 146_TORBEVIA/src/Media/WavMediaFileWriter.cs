@@ -21,7 +21,7 @@ namespace TORBEVIA.Media
         private readonly IDebugLog _debugLog;
         private readonly IMediaFileWriterInfo[] _writers =
         {
-            new MediaFileWriterInfo(WriterId, "WAV file writer", "RIFF/WAVE writer of PCM audio", new MediaFileInfo(".wav", true),
+            new MediaFileWriterInfo(WriterId, "WAV file writer", "Microsoft RIFF/WAVE media container", new MediaFileInfo(".wav", true),
                 new IMediaFormatInfo[]
                 {
                     new MediaFormatInfo(EMediaFormatType.Audio, "pcm.fixed.le"),
