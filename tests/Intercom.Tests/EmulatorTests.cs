@@ -12,8 +12,14 @@ using Xunit;
 
 namespace Intercom.Tests
 {
+    [CollectionDefinition("Intercom")]
+    public class IntercomCollection : ICollectionFixture<IntercomProgram>
+    {
+    }
+
     /// <summary> The client emulator's panels against the intercom server of this machine. </summary>
-    public class EmulatorTests : IClassFixture<IntercomProgram>
+    [Collection("Intercom")]
+    public class EmulatorTests
     {
         private readonly IntercomProgram _program;
 
@@ -77,6 +83,30 @@ namespace Intercom.Tests
                 }, 3000), "peak " + peak);
                 Assert.InRange(peak, 0.4, 0.6);
             }
+        }
+
+        [Fact]
+        public void AutomaticDevices_TakeTheirPortsOneAfterTheOther_AndAManualOneKeepsItsOwn()
+        {
+            var first = NewDevice(17340);
+            CommonAppSettings.Instance.ClientsStore.Clear();
+            CommonAppSettings.Instance.ClientsStore.Add(first);
+            var second = new IntercomDeviceInfo(1);
+
+            Assert.Equal(17340, first.PortData);
+            Assert.Equal(17342, first.PortControl);
+            Assert.Equal(17344, second.PortData);
+            Assert.Equal(17346, second.PortControl);
+            Assert.EndsWith("_02_TR812", second.DeviceId);
+
+            // A device in manual mode keeps what it was given, and the next automatic one counts from the one before it.
+            first.AutoMode = false;
+            first.PortData = 17400;
+            CommonAppSettings.Instance.ClientsStore.Add(second);
+            var third = new IntercomDeviceInfo(2);
+            Assert.Equal(17400, first.PortData);
+            Assert.Equal(17348, third.PortData);
+            CommonAppSettings.Instance.ClientsStore.Clear();
         }
 
         /// <summary> The largest magnitude of a media sample in the chain's inner format (32-bit floats). </summary>
