@@ -19,7 +19,6 @@ namespace IntercomServer
 
         private readonly IDebugLog _debugLog;
         private readonly string _ip;
-        private readonly int _firstPort;
         private readonly int _msgTimeout;
         private readonly int _msgRetries;
         private readonly UdpBroadcastReceiver _handshakes;
@@ -34,7 +33,7 @@ namespace IntercomServer
         {
             _debugLog = debug_log;
             _ip = ip;
-            _firstPort = _nextPort = first_port;
+            _nextPort = first_port;
             _msgTimeout = msg_timeout;
             _msgRetries = msg_retries;
             // Broadcasts reach only a socket bound to every address.
