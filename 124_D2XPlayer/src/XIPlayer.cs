@@ -7,7 +7,6 @@ using TORBEVIA.Media;
 
 using TORBEVIA.ScheduleManager.CatalogManager;
 
-using TORBEVIA.ScheduleManager.Schedule;
 using TORBEVIA.Schedule.Types;
 
 namespace D2XPlayer
@@ -226,9 +225,9 @@ namespace D2XPlayer
                 pitm.ScheduleItemId = it.IdInBlock;
                 pitm.PlaybackPos = new MediaTime((long)it.Pos, 1, 10);
                 // Same rule as XPlayerElem.IsPlaying: a non-zero position means playing, zero
-                // means waiting.
+                // means ready.
                 pitm.Playing = it.Pos != 0;
-                pitm.ItemStatus = it.Pos != 0 ? EPlayerItemStatus.Playing : EPlayerItemStatus.Waiting;
+                pitm.ItemStatus = it.Pos != 0 ? EPlayerItemStatus.Playing : EPlayerItemStatus.Ready;
                 pif.AddItem(pitm);
             }
 

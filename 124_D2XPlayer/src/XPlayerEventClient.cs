@@ -13,6 +13,8 @@ using TORBEVIA.Media;
 using TORBEVIA.Core;
 using TORBEVIA.Schedule.Types;
 using D3API.Common.ValueContainer;
+using D3API.Common.Generic;
+using IValueContainer = Solrovan.IValueContainer;
 
 namespace D2XPlayer
 {
@@ -380,14 +382,14 @@ namespace D2XPlayer
                 ConnectionState = PlayerConnectionStates.Connected;
 
                 int mode_d3 = pars.Load(sMODE, 0);
-                PlayerMode mode = PlayerMode.Standby;
-                // Codes 0, 1 and 2 map to Standby, Comm and Autonomous; any other code stays
-                // Standby.
+                PlayerMode mode = PlayerMode.Manual;
+                // Codes 0, 1 and 2 map to Manual, Live and Auto; any other code stays
+                // Manual.
                 switch(mode_d3)
                 {
-                    case 0: mode = PlayerMode.Standby; break;
-                    case 1: mode = PlayerMode.Comm; break;
-                    case 2: mode = PlayerMode.Autonomous; break;
+                    case 0: mode = PlayerMode.Manual; break;
+                    case 1: mode = PlayerMode.Live; break;
+                    case 2: mode = PlayerMode.Auto; break;
                 }
                 bool playing = pars.Load(sPLAYING, false);
                 if (_PlayerStatus.Mode != mode || _PlayerStatus.Playing != playing)
@@ -489,9 +491,9 @@ namespace D2XPlayer
             int mode_d3 = 0;
             switch(mode)
             {
-                case PlayerMode.Standby: mode_d3 = 0; break;
-                case PlayerMode.Autonomous: mode_d3 = 2; break;
-                case PlayerMode.Comm: mode_d3 = 1; break;
+                case PlayerMode.Manual: mode_d3 = 0; break;
+                case PlayerMode.Auto: mode_d3 = 2; break;
+                case PlayerMode.Live: mode_d3 = 1; break;
                 default:
                     return;
             }

@@ -37,7 +37,7 @@ namespace PlayerContract
 			meterManager.RegisterMeter(p);
 			render = mediaSystem.CreateMediaRender(null);
 			render.SetMediaSource(m);
-			_SetMode(PlayerMode.Mode1);
+			_SetMode(PlayerMode.Manual);
 
 			UpdateInterval();
 			_task = Task.Factory.StartNew(PlaybackThread, TaskCreationOptions.LongRunning);
@@ -149,11 +149,11 @@ namespace PlayerContract
 							// as played, so it is never picked as next again.
 							if (scheduleItem.GetAirTime() != DateTime.MinValue)
 							{
-								item.Status = EPlayerItemStatus.Played;
+								item.Status = EPlayerItemStatus.Done;
 							}
 							else
 							{
-								item.Status = EPlayerItemStatus.NotPlayed;
+								item.Status = EPlayerItemStatus.Ready;
 							}
 						}
 						item.ScheduleItem = scheduleItem;
@@ -219,7 +219,7 @@ namespace PlayerContract
 				// clears it before the estimates below.
 				if(i.GetLastAirTime() != DateTime.MinValue)
 				{
-					if (i.Status == EPlayerItemStatus.Playing || i.Status == EPlayerItemStatus.Played)
+					if (i.Status == EPlayerItemStatus.Playing || i.Status == EPlayerItemStatus.Done)
 					{
 						i.AirTime = i.GetLastAirTime();
 					}
@@ -252,7 +252,7 @@ namespace PlayerContract
 			for (int i = ni; i < content.PlayerItems.Count; i++)
 			{
 				var p = content.PlayerItems[i];
-				if (p.Status == EPlayerItemStatus.NotPlayed || p.Status == EPlayerItemStatus.Next)
+				if (p.Status == EPlayerItemStatus.Ready || p.Status == EPlayerItemStatus.Next)
 				{
 					// Each following unplayed item starts where the previous one ends minus the
 					// overlap marks; for a 180 s item with StartNext 5 s and a next StartThis of 2
@@ -287,9 +287,9 @@ namespace PlayerContract
 
 		void schedInt_ScheduleStateChanged(object sender, MediaScheduleState e)
 		{
-			// When the schedule reports the Check state the interval is released and the item list
+			// When the schedule reports the NotAvailable state the interval is released and the item list
 			// emptied; the next UpdateInterval call reopens it.
-			if (e.ScheduleState == CheckState.Check)
+			if (e.ScheduleState == CheckState.NotAvailable)
 			{
 				schedInt.ScheduleAirTimeChanged -= schedInt_ScheduleAirTimeChanged;
 				schedInt.ScheduleBlockChanged -= schedInt_ScheduleBlockChanged;
@@ -372,10 +372,10 @@ namespace PlayerContract
 				for (int i = playending_index + 1; i < content.PlayerItems.Count; i++)
 				{
 					PlayerItem p = content.PlayerItems[i];
-					// Only the NotPlayed check matters; the two checks before it can never decide
+					// Only the Ready check matters; the two checks before it can never decide
 					// the result on their own.
-					if ((p.Status != EPlayerItemStatus.Playing) && (p.Status != EPlayerItemStatus.Played) &&
-						(p.Status == EPlayerItemStatus.NotPlayed))
+					if ((p.Status != EPlayerItemStatus.Playing) && (p.Status != EPlayerItemStatus.Done) &&
+						(p.Status == EPlayerItemStatus.Ready))
 					{
 						return i;
 					}
@@ -391,8 +391,8 @@ namespace PlayerContract
 			for (int i = content.PlayerItems.Count - 1; i >= 0; i--)
 			{
 				PlayerItem p = content.PlayerItems[i];
-				if ((p.Status != EPlayerItemStatus.Playing) && (p.Status != EPlayerItemStatus.Played) &&
-					(p.Status == EPlayerItemStatus.NotPlayed))
+				if ((p.Status != EPlayerItemStatus.Playing) && (p.Status != EPlayerItemStatus.Done) &&
+					(p.Status == EPlayerItemStatus.Ready))
 				{
 					DateTime t = p.ScheduleItem.EstimateStartTime;
 					if (item_num < 0)
@@ -450,7 +450,7 @@ namespace PlayerContract
 					}
 				}
 				mixer.DelSink(item.MediaSink);
-				item.Status = EPlayerItemStatus.Played;
+				item.Status = EPlayerItemStatus.Done;
 				item.MediaSink = null;
 				item.PlaybackPos = MediaTime.CreateFromSecondsInTicks(0);
 			}
@@ -634,7 +634,7 @@ namespace PlayerContract
 			OnPositionChanged();
 		}
 		/// <summary>
-		/// Exactly one item stays marked Next: the old mark is reset to NotPlayed. If the id is not
+		/// Exactly one item stays marked Next: the old mark is reset to Ready. If the id is not
 		/// found, the next item is chosen again by time.
 		/// </summary>
 		public void MySetNext(string id)
@@ -651,7 +651,7 @@ namespace PlayerContract
 					}
 					else if (i.Status == EPlayerItemStatus.Next)
 					{
-						i.Status = EPlayerItemStatus.NotPlayed;
+						i.Status = EPlayerItemStatus.Ready;
 					}
 				}
 				if(!iFind)
@@ -663,9 +663,9 @@ namespace PlayerContract
 
 		public void Stop()
 		{
-			// Stop, Pause and the Set* switches do nothing in Mode2, which also disables every
+			// Stop, Pause and the Set* switches do nothing in Auto mode, which also disables every
 			// option in _SetMode.
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			render.Stop();
@@ -691,7 +691,7 @@ namespace PlayerContract
 
 		public void Pause()
 		{
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			if (!status.Playing)
@@ -713,7 +713,7 @@ namespace PlayerContract
 			status.Mode = mode;
 			switch(mode)
 			{
-			case PlayerMode.Mode2:
+			case PlayerMode.Auto:
 				status.AutoTime = true;
 				status.IsAutoTimeEnabled = false;
 				status.AutoNext = true;
@@ -725,7 +725,7 @@ namespace PlayerContract
 				status.CommNonstop = true;
 				status.IsCommNonstopEnabled = false;
 				break;
-			case PlayerMode.Mode1:
+			case PlayerMode.Manual:
 				status.AutoTime = true;
 				status.IsAutoTimeEnabled = true;
 				status.AutoNext = true;
@@ -754,7 +754,7 @@ namespace PlayerContract
 
 		public void SetAutoTime(bool on)
 		{
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			status.AutoTime = on;
@@ -763,7 +763,7 @@ namespace PlayerContract
 
 		public void SetAutoNext(bool on)
 		{
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			status.AutoNext = on;
@@ -772,7 +772,7 @@ namespace PlayerContract
 
 		public void SetAutoLoad(bool on)
 		{
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			status.AutoLoad = on;
@@ -781,7 +781,7 @@ namespace PlayerContract
 
 		public void SetLockRemote(bool on)
 		{
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			status.LockRemote = on;
@@ -790,7 +790,7 @@ namespace PlayerContract
 
 		public void SetCommNonstop(bool on)
 		{
-			if (status.Mode == PlayerMode.Mode2)
+			if (status.Mode == PlayerMode.Auto)
 				return;
 
 			status.CommNonstop = on;
@@ -1009,7 +1009,7 @@ namespace PlayerContract
 					{
 						bool f = false;
 						string reason = "Auto start";
-						if (status.Mode == PlayerMode.Mode2)
+						if (status.Mode == PlayerMode.Auto)
 						{
 							f = true;
 							reason = "Start next item in auto mode";

@@ -1,6 +1,5 @@
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
-using Helpers;
 using PlayerContract;
 using System;
 using System.Runtime.Serialization;

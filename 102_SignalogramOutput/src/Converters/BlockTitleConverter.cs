@@ -38,16 +38,16 @@ namespace SignalogramOutput.Converters
             var str = Undefined;
             switch (item.Type)
             {
-                case BlockTypes.News:
+                case BlockTypes.NewsBlock:
                     str = News;
                     break;
-                case BlockTypes.Music:
+                case BlockTypes.MusicBlock:
                     str = Music;
                     break;
-                case BlockTypes.Commercial:
+                case BlockTypes.CommercialBlock:
                     str = Commercial;
                     break;
-                case BlockTypes.Broadcast:
+                case BlockTypes.BroadcastBlock:
                     str = Broadcast;
                     break;
             }

@@ -323,7 +323,7 @@ namespace SignalogramOutput.ViewModels
 			// список воспроизводимых
 			var playlist = items.Where(i => i.ItemStatus == EPlayerItemStatus.Playing).ToArray();
 			// список не воспроизводимых
-			var notplaylist = items.Where(i => i.ItemStatus == EPlayerItemStatus.NotPlayed).ToArray();
+			var notplaylist = items.Where(i => i.ItemStatus == EPlayerItemStatus.Ready).ToArray();
 			
 			if (playlist.Any())
 			{
@@ -603,10 +603,10 @@ namespace SignalogramOutput.ViewModels
 					continue;
 				var endTime = estimateStartTime.Add(TimeSpan.FromSeconds(airTime.Duration.Seconds));
 				// Items already finished before the window start are skipped. Items other than
-				// NotPlayed that start beyond one extra window width are skipped too.
+				// Ready that start beyond one extra window width are skipped too.
 				if (BeginTime >= endTime)
 					continue;
-				if (item.ItemStatus != EPlayerItemStatus.NotPlayed && estimateStartTime >= tk + WindowTimeWidth)
+				if (item.ItemStatus != EPlayerItemStatus.Ready && estimateStartTime >= tk + WindowTimeWidth)
 					continue;
 				// обращение к кэшу, чтобы резервный источник структур был создан до вывода самих данных
 				Cache.Get(scheduleItem.MediaItem.File.File);

@@ -4,21 +4,16 @@ using System.Threading;
 using System.Collections.Concurrent;
 
 using TORBEVIA.Helpers;
-using TORBEVIA.Schedule.Internal;
 using TORBEVIA.Schedule.Types;
-using TORBEVIA.Schedule.Types.Editor;
 
-using D3.Versions;
 using TORBEVIA.Core;
 
 using TORBEVIA.Media;
-using TORBEVIA.Media.V10;
 
 using TORBEVIA.ScheduleManager;
 
 namespace D3Services.Clients {
 	using D3Services.Base;
-	using Media.Factory;
 	using PlayerContract;
 	using System.ComponentModel.Composition;
 
@@ -495,7 +490,7 @@ namespace D3Services.Clients {
 			schIntervalCts.Cancel();
 			schIntervalResetEvent.Set();
 			try { schIntervalThread.Join(); }
-			catch (ThreadInterruptedException ex) { DebugLogStream.WriteException(ex, module:"Dispose"); }
+			catch (ThreadInterruptedException ex) { DebugLogStream.WriteException(ex, theme:"Dispose"); }
 			schIntervalCts.Dispose();
 			schIntervalResetEvent.Dispose();
 

@@ -269,7 +269,7 @@ namespace D3Services.MeterService
         this.Dispose();
       }
 
-      _debugLogStream.Write(LogLevelEnum.Warn, "AudioMeterService was not disposed", "Finalize");
+      _debugLogStream.Write(LogLevelEnum.Warning, "AudioMeterService was not disposed", "Finalize");
     }
   }
 }

@@ -228,7 +228,7 @@ namespace D3Services.ScheduleService
       {
         elem.Callback.SendScheduleIntervalState(scheduleInterval.Id, e);
       });
-      if (e.ScheduleState == CheckState.Stoped)
+      if (e.ScheduleState == CheckState.ScheduleClosed)
       {
         this.CloseScheduleInterval(scheduleInterval.Id);
       }

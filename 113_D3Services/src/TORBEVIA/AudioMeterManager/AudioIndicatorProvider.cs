@@ -5,7 +5,6 @@ using TORBEVIA.Helpers;
 namespace TORBEVIA.AudioMeterManager
 {
 	using Media;
-	using Impl;
 
     internal class AudioIndicatorProvider : IAudioIndicatorProvider
     {

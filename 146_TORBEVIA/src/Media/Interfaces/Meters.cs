@@ -22,13 +22,13 @@ namespace TORBEVIA.Media
 
     public interface IAudioMeterInfo : IInfo
     {
+        IAudioIndicatorSettings IndicatorDefaultSettings { get; }
     }
 
     /// <summary> A named source of meter values. </summary>
     public interface IAudioMeterProvider : IAudioMeterInfo
     {
         event EventHandler<AudioMeterEventArgs> MeterValueEvent;
-        IAudioIndicatorSettings IndicatorDefaultSettings { get; }
     }
 
     public interface IAudioIndicatorProvider

@@ -15,6 +15,9 @@ namespace D3API.Common.Generic
 
         private object sync = new object();
 
+        /// <summary> The lock of every member, for callers that hold it over several calls. </summary>
+        public object SyncObject { get { return sync; } }
+
         public ThreadSafeList()
         {
         }

@@ -13,6 +13,7 @@ using NJM.Model;
 using TORBEVIA.Diagnostics;
 using CreationPolicy = System.ComponentModel.Composition.CreationPolicy;
 using INamedUnique = NJM.Model.INamedUnique;
+using IPlayer = NJM.Model.IPlayer;
 
 namespace TORBEVIA.NJM.Manager
 {
