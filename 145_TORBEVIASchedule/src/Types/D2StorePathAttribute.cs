@@ -19,9 +19,10 @@ namespace TORBEVIA.Schedule.Types
         }
 
         /// <summary>
-        /// This overload names an implementation type and leaves DefaultValue null.
+        /// This overload names an implementation type and leaves DefaultValue null; the members stored through an
+        /// implementation type are containers unless the store type says otherwise.
         /// </summary>
-        public D2StorePathAttribute(String storePath, System.Type implType, D2StoreStoreType storeType)
+        public D2StorePathAttribute(String storePath, System.Type implType, D2StoreStoreType storeType = D2StoreStoreType.Container)
         {
             this.itemPath = storePath;
             this.implementationType = implType;
