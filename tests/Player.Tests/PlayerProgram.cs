@@ -78,6 +78,20 @@ namespace Player.Tests
             Settings.D2SettingsInstance.D3Schedules["Default"] = ScheduleFolder + Path.DirectorySeparatorChar;
         }
 
+        private PlayerContract.PlayerImpl _player;
+
+        /// <summary>
+        /// 150's player as 113's PlayerServiceHostControl makes it. It lives as long as the program: disposing it
+        /// disposes the schedule manager that it was handed.
+        /// </summary>
+        public PlayerContract.PlayerImpl Player
+        {
+            get
+            {
+                return _player ?? (_player = new PlayerContract.PlayerImpl(MediaSystem, ScheduleManager, DebugLog, MeterManager, Settings));
+            }
+        }
+
         public CompositionContainer Container
         {
             get { return Process.Composer.Container; }
@@ -159,7 +173,11 @@ namespace Player.Tests
             block.StartTime = start;
             block.Title = title;
             foreach (var file in files)
-                block.ScheduleItems.Add(TypesFactory.CreateScheduleItemFromFile(file));
+            {
+                var item = TypesFactory.CreateScheduleItemFromFile(file);
+                item.Block = block;
+                block.ScheduleItems.Add(item);
+            }
             var editor = (IMediaScheduleIntervalEditor)interval;
             var operation = editor.BeginEdit(new EditOperationInfo("Add block", "Test"));
             operation.AddBlock(block);
@@ -177,6 +195,8 @@ namespace Player.Tests
 
         public void Dispose()
         {
+            if (_player != null)
+                _player.Dispose();
             Process.Dispose();
             EventServer.Dispose();
             GC.Collect();

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using D3Services;
+using PlayerContract;
+using TORBEVIA.Schedule.Types;
+using Xunit;
+
+namespace Player.Tests
+{
+    /// <summary>
+    /// 150's player as 113's PlayerServiceHostControl makes it (the media system, the schedule manager, the debug log,
+    /// the meter manager and the settings of the service process), behind 113's PlayerService.
+    /// </summary>
+    [Collection("PlayerProgram")]
+    public class PlayerTests
+    {
+        private readonly PlayerProgram _program;
+
+        public PlayerTests(PlayerProgram program)
+        {
+            _program = program;
+        }
+
+        [Fact]
+        public void Player_TakesTheDefaultSchedulesItemsNearNow_AndReportsTheItemSetNextToTheSchedule()
+        {
+            var start = DateTime.Now.AddMinutes(30);
+            var first = _program.WriteSineWav("first.wav", 1, 0.5);
+            var second = _program.WriteSineWav("second.wav", 1, 0.5);
+            _program.AddBlock(start, "Music", first, second);
+
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            var reports = new List<PlayerInfo>();
+            using (var watch = schedule.OpenScheduleInterval(start.AddHours(-1), start.AddHours(1)))
+            {
+                var player = _program.Player;
+                watch.CalculatedItemsChanged += (s, e) => { lock (reports) reports.Add(((Calculatable)e.CalculatableItem).PlayerInfo); };
+                var service = new PlayerService(player, _program.DebugLog, _program.Settings);
+
+                Assert.Equal("Default", service.GetSchedule().Id);
+                var block = service.GetScheduleInterval().Blocks.Single(b => b.Title == "Music");
+                Assert.Equal(new[] { first, second }, block.ScheduleItems.Select(i => i.MediaItem.File.File));
+                var status = service.GetStatus();
+                Assert.Equal(PlayerMode.Manual, status.Mode);
+                Assert.False(status.Playing);
+
+                var secondItem = block.ScheduleItems[1];
+                service.SetNext(secondItem.GetInScheduleId());
+
+                PlayerItemInfo next = null;
+                var deadline = DateTime.Now.AddSeconds(10);
+                while (next == null && DateTime.Now < deadline)
+                {
+                    lock (reports)
+                        next = reports.SelectMany(r => r.PlayerItems).LastOrDefault(i => i.ItemStatus == EPlayerItemStatus.Next);
+                    Thread.Sleep(20);
+                }
+                Assert.NotNull(next);
+                Assert.Equal(secondItem.InBlockId, next.ScheduleItemId);
+                Assert.False(next.Playing);
+                // The player's output level goes to the meter manager under the player's name.
+                Assert.Contains(_program.MeterManager.Meters, m => m.Id == "PlayerImpl");
+                service.Dispose();
+            }
+        }
+    }
+}
