@@ -37,6 +37,7 @@ using BriraVik.NewDesign.Utils.ImageUtils;
 using BriraVik.NewDesign.Utils.ImageUtils.ImageFileProviders.FileManagers;
 using BriraVik.ViewModels.Support;
 using ThemesViewModel = Controls.ViewModels.ThemesViewModel;
+using IPlayer = NJM.Model.IPlayer;
 
 namespace NjmEditorModule.ViewModels
 {

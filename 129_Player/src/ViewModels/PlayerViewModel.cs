@@ -778,7 +778,7 @@ namespace Player.ViewModels
 
 			foreach (EditCommandState cs in opState.EditCommandStates)
 			{
-				LogLevelEnum loglevel = cs.CommandStateType == EditCommandStateType.OK ? LogLevelEnum.Debug : LogLevelEnum.Error;
+				LogLevelEnum loglevel = cs.CommandStateType == EditCommandStateType.Success ? LogLevelEnum.Debug : LogLevelEnum.Error;
 				string logMessage = cs.ToString();
 				_debugLogStream.Write(loglevel, logMessage, "EditOperationLogger");
 			}

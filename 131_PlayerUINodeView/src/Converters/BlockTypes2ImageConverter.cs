@@ -23,9 +23,9 @@ namespace PlayerUI.NodeView.Converters
                 string url = null;
                 switch ((BlockTypes)itemName)
                 {
-                    case BlockTypes.Commercial: url = "Commercials_24.png"; break;
-                    case BlockTypes.Candy: url = "News_24.png"; break;
-                    case BlockTypes.Music: url = "Music_24.png"; break;
+                    case BlockTypes.CommercialBlock: url = "Commercials_24.png"; break;
+                    case BlockTypes.NewsBlock: url = "News_24.png"; break;
+                    case BlockTypes.MusicBlock: url = "Music_24.png"; break;
                 }
                 // Block types with no case here get no entry, so Convert returns null for them.
                 if (!String.IsNullOrEmpty(url))
@@ -42,7 +42,7 @@ namespace PlayerUI.NodeView.Converters
         {
             // Throws KeyNotFoundException if Music has no entry in the dictionary, because the
             // indexer is used instead of TryGetValue.
-            var defaultImage = _blockDict[BlockTypes.Music];
+            var defaultImage = _blockDict[BlockTypes.MusicBlock];
 
             if (!(value is BlockTypes))
                 return defaultImage;

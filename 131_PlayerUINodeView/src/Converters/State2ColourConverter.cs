@@ -9,7 +9,7 @@ using TORBEVIA.Schedule.Types;
 namespace PlayerUI.NodeView.Converters
 {
     /// <summary>
-    /// Playing items get PlayingBrush and Scheduled items get NextBrush. Any other value, a
+    /// Playing items get PlayingBrush and Next items get NextBrush. Any other value, a
     /// non-status value or an undefined number gets DefaultBrush.
     /// </summary>
     [ValueConversion(typeof(EPlayerItemStatus), typeof(Brush))]
@@ -33,7 +33,7 @@ namespace PlayerUI.NodeView.Converters
             {
                 case EPlayerItemStatus.Playing:
                     return PlayingBrush;
-                case EPlayerItemStatus.Scheduled:
+                case EPlayerItemStatus.Next:
                     return NextBrush;
                 default:
                     return DefaultBrush;

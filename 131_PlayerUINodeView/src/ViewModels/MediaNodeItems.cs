@@ -69,7 +69,7 @@ namespace PlayerUI.NodeView.ViewModels
             if (blkItem == null)
                 throw new ArgumentNullException();
 
-            // Stays -1 when no item has the Scheduled status.
+            // Stays -1 when no item has the aired (Done) status.
             nextPlayingIndex = -1;
 
             schCount = blkItem.ScheduleItems.Count;
@@ -90,7 +90,7 @@ namespace PlayerUI.NodeView.ViewModels
 
                     // seach for next media
                     if (schAirTime != null &&
-                        schAirTime.GetAirTimeStatus() == EPlayerItemStatus.Scheduled)
+                        schAirTime.GetAirTimeStatus() == EPlayerItemStatus.Done)
                         nextPlayingIndex = i;
                 }
 

@@ -74,7 +74,7 @@ namespace PlayerUI.NodeView.ViewModels
                 switch (blkDiff.State)
                 {
                     // insert
-                    case DifState.New:
+                    case DifState.Added:
                         // New blocks are appended at the end, whatever their place in the
                         // schedule.
                         MediaBlockNodeItem insertBlk = MediaBlockNodeItem.CreateBlockNode((IMediaBlock)blkDiff.NewItem);
@@ -226,7 +226,7 @@ namespace PlayerUI.NodeView.ViewModels
                             // Items without player info that are still marked next or playing get
                             // SetValues(null) so their stale state is replaced. Items without info
                             // and any other status are left as they are.
-                            if (playerSchItem != null || schNodeItem.Status == EPlayerItemStatus.NextPlayed || schNodeItem.Status == EPlayerItemStatus.Playing)
+                            if (playerSchItem != null || schNodeItem.Status == EPlayerItemStatus.Next || schNodeItem.Status == EPlayerItemStatus.Playing)
                             {
                                 schNodeItem.SetValues(playerSchItem);
                             }
@@ -249,7 +249,7 @@ namespace PlayerUI.NodeView.ViewModels
                 if (nxtBlock != nextBlock)
                 {
                     nxtBlock = nextBlock;
-                    nxtBlock.Status = EPlayerItemStatus.NextPlayed;
+                    nxtBlock.Status = EPlayerItemStatus.Next;
                 }
             }
 
@@ -259,9 +259,9 @@ namespace PlayerUI.NodeView.ViewModels
                 MediaBlockNodeItem playingBlock = (MediaBlockNodeItem)srcList[posCont.PlayingPosition.BlockIndex];
                 if (plBlock != playingBlock)
                 {
-                    // The block that played before is marked Passed when playback moves on.
+                    // The block that played before is marked Done when playback moves on.
                     if (plBlock != null)
-                        plBlock.Status = EPlayerItemStatus.Passed;
+                        plBlock.Status = EPlayerItemStatus.Done;
 
                     plBlock = playingBlock;
                     plBlock.Status = EPlayerItemStatus.Playing;

@@ -194,7 +194,7 @@ namespace PlayerUI.NodeView.ViewModels
 
                 // Rendering is held while the blocks are patched and re-sorted, so the list never
                 // shows a half-applied diff.
-                cookie = NodeView.LockUpdate();
+                cookie = NodeView.LockUpdate(true);
 
                 NodeItemProvider.SetBlockDiff(nodeItems, scheduleDif.ChangedBlocks);
 
@@ -396,7 +396,7 @@ namespace PlayerUI.NodeView.ViewModels
         {
             // When the schedule is in an error state, the rows are cleared rather than left
             // showing stale entries.
-            if (e.ScheduleState == CheckState.Error)
+            if (e.ScheduleState == CheckState.NotAvailable)
             {
                 var nodeList = (NodeView.Source as NodeList);
                 nodeList.Items.Clear();

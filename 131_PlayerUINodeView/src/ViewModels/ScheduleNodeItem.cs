@@ -29,8 +29,8 @@ namespace PlayerUI.NodeView.ViewModels
 
             ScheduleItem = schItem;
 
-            // Without air time information the row starts in the Created state.
-            Status = airTimeItem != null ? airTimeItem.GetAirTimeStatus() : EPlayerItemStatus.Created;
+            // Without air time information the row starts in the Ready state.
+            Status = airTimeItem != null ? airTimeItem.GetAirTimeStatus() : EPlayerItemStatus.Ready;
         }
 
         public IScheduleItem ScheduleItem
@@ -68,7 +68,7 @@ namespace PlayerUI.NodeView.ViewModels
             }
             else
             {
-                Status = EPlayerItemStatus.Created;
+                Status = EPlayerItemStatus.Ready;
                 Progress = MediaTime.CreateFromSecondsInTicks(0.0);
 
                 if (ScheduleItem == null)
@@ -84,7 +84,7 @@ namespace PlayerUI.NodeView.ViewModels
                 // from the schedule item stay in place.
                 if (schInfo.AirTime != DateTime.MinValue)
                 {
-                    Status = EPlayerItemStatus.Scheduled;
+                    Status = EPlayerItemStatus.Done;
                     SetInnerValue("AirTime", schInfo.AirTime);
                 }
                 if (schInfo.Duration != default(MediaTime))
@@ -147,9 +147,9 @@ namespace PlayerUI.NodeView.ViewModels
         //Event handlers
         void prevChannelStateChanged(object sender, MediaTransportState e)
         {
-            // Only Closed ends the preview. The channel is then disposed and detached, which also
+            // Only Invalid (closed or at its end) ends the preview. The channel is then disposed and detached, which also
             // removes its handlers.
-            if (e != MediaTransportState.Closed)
+            if (e != MediaTransportState.Invalid)
             {
                 return;
             }

@@ -45,7 +45,7 @@ namespace PlayerUI.NodeView.ViewModels
         /// <returns></returns>
         public ScrollPosition GetLowerPosition(double viewPortHeight)
         {
-            // With no paused position found, the next item alone decides the scroll target.
+            // With no cued position found, the next item alone decides the scroll target.
             if (PlayingPosition.IsDefault())
             {
                 return NextPosition;
@@ -79,7 +79,7 @@ namespace PlayerUI.NodeView.ViewModels
     internal class ScrollViewModelHelper
     {
         /// <summary>
-        /// Only Playing and Paused items are used. Each later match of the same status overwrites
+        /// Only Playing and Next (cued) items are used. Each later match of the same status overwrites
         /// the earlier one, so the last matching player item wins.
         /// </summary>
         public static ScrollPositionsContainer GetProgressPosition(IList<INodeItem> srcList, IList<PlayerItemInfo> playerItems)
@@ -89,7 +89,7 @@ namespace PlayerUI.NodeView.ViewModels
             foreach (var itemInfo in playerItems)
             {
                 var itemStatus = itemInfo.ItemStatus;
-                if (itemStatus != EPlayerItemStatus.Playing && itemStatus != EPlayerItemStatus.Paused)
+                if (itemStatus != EPlayerItemStatus.Playing && itemStatus != EPlayerItemStatus.Next)
                 {
                     continue;
                 }
@@ -130,8 +130,8 @@ namespace PlayerUI.NodeView.ViewModels
 
                 switch (itemStatus)
                 {
-                    case EPlayerItemStatus.Paused:
-                        // A paused item still at sample 0 has not started, so it is not taken as
+                    case EPlayerItemStatus.Next:
+                        // A cued (Next) item still at sample 0 has not started, so it is not taken as
                         // the playing position.
                         if (itemInfo.PlaybackPos.SamplePosition <= 0)
                         {
