@@ -144,6 +144,31 @@ namespace ShellModules.Tests
             Assert.Equal("Ready", view.PlayerItemsObservable[1].Status);
         }
 
+        [Fact]
+        public void Selecting_a_row_in_the_player_view_shows_its_item_in_item_properties()
+        {
+            var events = new EventAggregator();
+            var shell = _program.Shell;
+            var properties = new ItemProperties.ViewModel.ItemPropertiesViewModel(events, shell.Get<IPropertyLayoutHelper>(), shell.Get<IPropertyEditorWpfHelper>());
+            var view = new PlayerViewModel(events, new PlayerCalls(), new NoWindows(), _program.Factory,
+                shell.Get<IPropertyLayoutHelper>(), shell.Get<IPropertyEditorWpfHelper>(), shell.Get<IDebugLog>());
+            var block = Block("B7", "Morning", "News", "Jingle");
+            foreach (var item in block.ScheduleItems)
+                view.PlayerItemsObservable.Add(new PlayerViewModel.ScheduleListItem(item, null));
+
+            view.SelectedIndex = 1;
+            view.SelectedPlayerItems = new List<object> { view.PlayerItemsObservable[1] };
+
+            // The editor takes the controller on the "UI thread": here the test's synchronization context.
+            var deadline = DateTime.Now.AddSeconds(10);
+            while (properties.EditableObject == null && DateTime.Now < deadline)
+                System.Threading.Thread.Sleep(20);
+            Assert.Same(view, properties.swController);
+            Assert.Same(block.ScheduleItems[1], properties.EditableObject);
+            Assert.True(view.CanEdit);
+            properties.Dispose();
+        }
+
         private static PlayerItemInfo Playing(IScheduleItem item, double seconds)
         {
             return new PlayerItemInfo { BlockId = item.Block.Id, ScheduleItemId = item.InBlockId, ItemStatus = EPlayerItemStatus.Playing,
@@ -154,6 +179,7 @@ namespace ShellModules.Tests
         public void The_playlist_shows_the_players_blocks_and_the_state_of_the_playing_item_and_scrolls_to_it()
         {
             var morning = Block("B1", "Morning", "News", "Weather");
+            ((Timing)morning.ScheduleItems[0].Timing).AddAirTime(new AirTimeItem { AirTime = DateTime.Today.AddHours(10) });
             var untitled = Block("B2", null, "Song");
             ScrollPosition start;
             var rows = NodeItemProvider.CreateNodeItemsList(new List<IMediaBlock> { morning, untitled }, out start);
@@ -161,8 +187,12 @@ namespace ShellModules.Tests
             var blocks = rows.Cast<MediaBlockNodeItem>().ToList();
             Assert.Equal(new object[] { "Morning", "########################" }, blocks.Select(b => b[PlayerUI.NodeView.ViewModels.Constants.TitleProp]));
             Assert.Equal(new[] { "News", "Weather" }, blocks[0].Items.Cast<ScheduleNodeItem>().Select(i => i[PlayerUI.NodeView.ViewModels.Constants.TitleProp]));
-            // Nothing aired yet: the start position counts every row.
-            Assert.Equal(5, start.SumIndex);
+            // The list starts at the last aired item: the first row of the first block.
+            var news = (ScheduleNodeItem)blocks[0].Items[0];
+            Assert.Equal(EPlayerItemStatus.Done, news.Status);
+            Assert.Equal(0, start.BlockIndex);
+            Assert.Equal(0, start.ScheduleItemIndex);
+            Assert.Equal(1, start.SumIndex);
 
             var song = (ScheduleNodeItem)blocks[1].Items[0];
             NodeItemProvider.SetRuntimeDiff(rows, new List<PlayerItemInfo> { Playing(untitled.ScheduleItems[0], 3) });
@@ -177,6 +207,8 @@ namespace ShellModules.Tests
             NodeItemProvider.SetRuntimeDiff(rows, new List<PlayerItemInfo>());
             Assert.Equal(EPlayerItemStatus.Ready, song.Status);
             Assert.Equal(0.0, song.Progress.Seconds, 3);
+            // An aired row that the player does not report keeps its state.
+            Assert.Equal(EPlayerItemStatus.Done, news.Status);
         }
 
         [Fact]
