@@ -23,18 +23,10 @@ namespace Services.TestModule
     {
     }
 
-    /// <summary> Under the type id of 113's audio meter host, without a licence attribute (such parts are allowed). </summary>
+    /// <summary> A service without a licence attribute (such parts are allowed). </summary>
     [Export(typeof(IRootLevelService))]
-    [CreatureExportMetadata("AudioMeterServiceHostControl", typeof(AudioMeterTestService), typeof(CreatureSettingsBase), "Audio meter test service")]
+    [CreatureExportMetadata(typeof(AudioMeterTestService), typeof(CreatureSettingsBase), "Audio meter test service")]
     public class AudioMeterTestService : TestService
-    {
-    }
-
-    /// <summary> Under the type id and licence of 113's player host. </summary>
-    [Licence("Services.D3.Player")]
-    [Export(typeof(IRootLevelService))]
-    [CreatureExportMetadata("PlayerServiceHostControl", typeof(PlayerTestService), typeof(PlayerServiceSettings), "Player test service")]
-    public class PlayerTestService : TestService
     {
     }
 }

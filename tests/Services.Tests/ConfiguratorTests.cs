@@ -33,7 +33,7 @@ namespace Services.Tests
             {
                 composer.FirstRun += (s, e) => firstRuns++;
                 composer.Run();
-                var created = composer.Create("AudioMeterServiceHostControl", "Meter1", new CreatureSettingsBase(8101, "Meter", "hostA"));
+                var created = composer.Create("AudioMeterTestService", "Meter1", new CreatureSettingsBase(8101, "Meter", "hostA"));
                 Assert.Equal("Meter1", created.UID);
                 composer.Composer.Container.GetExportedValue<SettingsManager>().Save();
             }
@@ -48,7 +48,7 @@ namespace Services.Tests
 
                 Assert.Equal(1, firstRuns);
                 var restored = container.ObjectsInfo.Single();
-                Assert.Equal("AudioMeterServiceHostControl", restored.Type.UID);
+                Assert.Equal("AudioMeterTestService", restored.Type.UID);
                 var settings = (CreatureSettingsBase)container.GetSettings("Meter1");
                 Assert.Equal("net.tcp://hostA:8101/Meter", settings.ServiceSettings.UriString);
             }

@@ -34,7 +34,7 @@ namespace Services.Tests
         }
 
         [Fact]
-        public void StarterService_CreatesTheServicesOfItsParameterString()
+        public void StarterService_ReachesThe113ModelsOfItsParameterString_WhichTheLicenceRefuses()
         {
             var composer = ServiceProcess.NewComposer();
             Program.PluginAppComposer = composer;
@@ -43,17 +43,9 @@ namespace Services.Tests
             {
                 var created = (List<CreatureInstanceInfo>)starter.CreateInfo();
 
+                // 113's meter and player host controls are reached, and the licence stand-in refuses both.
                 Assert.Equal(2, created.Count);
-                Assert.Equal("AudioMeterServiceHostControl", created[0].Type.UID);
-                Assert.Equal("AudioMeterService", created[0].UID);
-                // The player's licence is refused.
-                Assert.Null(created[1]);
-
-                var stored = composer.Composer.Container.GetExportedValue<SettingsManager>().D3RootNode
-                    .GetContainer("Creatures").GetContainer("AudioMeterServiceHostControl")
-                    .GetValue<CreatureSettingsBase>("AudioMeterService");
-                // A meter or schedule entry keeps no name of its own: the service listens under the suite's D3Services path.
-                Assert.Equal("net.tcp://hostA:8101/D3Services", stored.ServiceSettings.UriString);
+                Assert.All(created, Assert.Null);
             }
             Program.PluginAppComposer = null;
         }
@@ -81,7 +73,7 @@ namespace Services.Tests
 
         /// <summary>
         /// The start command with a sample argument, in a terminal (script gives it one, as Ctrl+C needs): the
-        /// service loader runs the program's StarterService, which creates the module's service, until Ctrl+C. The
+        /// service loader runs the program's StarterService, which reaches 113's meter service, until Ctrl+C. The
         /// services of the run_service options are the service modules of 157's Modules folder: the licence refuses them.
         /// </summary>
         [Fact]
@@ -124,8 +116,8 @@ namespace Services.Tests
                 Assert.True(process.WaitForExit(60000));
                 reader.Wait(10000);
                 Assert.Contains("Shuting down", text());
-                Assert.Contains("AudioMeterServiceHostControl", File.ReadAllText(Path.Combine(root, "SYSTEM", "ServicesModelProcess.xml")));
                 var log = string.Concat(Directory.GetFiles(Path.Combine(root, "DBG_LOG"), "*.txt").Select(File.ReadAllText));
+                Assert.Contains("Module: AudioMeterService DENIED by licence manager", log);
                 Assert.Contains("Module: SettingsService DENIED by licence manager", log);
                 Assert.Contains("Module: LicenceService DENIED by licence manager", log);
                 Assert.Contains("Module: DBService DENIED by licence manager", log);
