@@ -37,11 +37,12 @@ namespace Player.Tests
             EventHandler<MeterListDif> onList = (s, e) => listed.Add(e);
             manager.ListChanged += onList;
             var node = SineMeter();
+            var second = SineMeter();
             try
             {
                 manager.RegisterMeter(manager.CreateProvider(node, "Studio1", "Studio 1"));
                 // A second meter under the same id (in other letter case) is refused.
-                manager.RegisterMeter(manager.CreateProvider(SineMeter(), "STUDIO1", "Studio 1 again"));
+                manager.RegisterMeter(manager.CreateProvider(second, "STUDIO1", "Studio 1 again"));
 
                 var values = new List<IAudioMeterValue>();
                 manager.GetMeter("studio1").MeterValueEvent += (s, e) => values.Add(e.MeterValue);
@@ -57,6 +58,7 @@ namespace Player.Tests
                 manager.RemoveMeter("Studio1");
                 manager.ListChanged -= onList;
                 node.Dispose();
+                second.Dispose();
             }
             Assert.Equal(new[] { false, true }, listed.Select(d => d.Removed));
             Assert.DoesNotContain(manager.Meters, m => m.Id == "Studio1");
