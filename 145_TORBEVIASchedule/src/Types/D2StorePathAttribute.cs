@@ -19,10 +19,9 @@ namespace TORBEVIA.Schedule.Types
         }
 
         /// <summary>
-        /// This overload names an implementation type and leaves DefaultValue null; the members stored through an
-        /// implementation type are containers unless the store type says otherwise.
+        /// This overload names an implementation type and leaves DefaultValue null.
         /// </summary>
-        public D2StorePathAttribute(String storePath, System.Type implType, D2StoreStoreType storeType = D2StoreStoreType.Container)
+        public D2StorePathAttribute(String storePath, System.Type implType, D2StoreStoreType storeType)
         {
             this.itemPath = storePath;
             this.implementationType = implType;
