@@ -119,29 +119,6 @@ namespace Foundation.Tests
         }
 
         [Fact]
-        public void SettingsManager_SavesValueTree_AndReadsItBack()
-        {
-            var log = _station.Log;
-            var d2Root = "/srv/" + Guid.NewGuid().ToString("N");
-            {
-                using (var manager = new SettingsManager(log, new[] { new XMLSettingsProvider(log) }))
-                {
-                    manager.Run();
-                    manager.HardcodedSettingsInstance.D2Root = d2Root;
-                    manager.GetContainer("Studio/Mixer", "Mixer").SetValue("Channels", 8);
-                    manager.Save();
-                }
-
-                using (var manager = new SettingsManager(log, new[] { new XMLSettingsProvider(log) }))
-                {
-                    manager.Run();
-                    Assert.Equal(d2Root, manager.HardcodedSettingsInstance.D2Root);
-                    Assert.Equal(8, manager.GetContainer("Studio/Mixer", "Mixer").GetValue<int>("Channels"));
-                }
-            }
-        }
-
-        [Fact]
         public void LicenceManager_RefusesLicensedParts_WhenTheLicenceClientRefuses()
         {
             var catalog = new AggregateCatalog(new TypeCatalog(typeof(LicenceManager)),
@@ -257,6 +234,36 @@ namespace Foundation.Tests
             var rate = new Fractional(2, 50);
             Assert.True(rate.Reduce());
             Assert.Equal(new Fractional(1, 25), rate);
+        }
+    }
+
+    /// <summary>
+    /// Outside the DebugLog collection: the station fixture's settings provider watches the same file and opens it
+    /// when it changes, which collides with a second manager's write.
+    /// </summary>
+    public class SettingsManagerTests
+    {
+        [Fact]
+        public void SettingsManager_SavesValueTree_AndReadsItBack()
+        {
+            var d2Root = "/srv/" + Guid.NewGuid().ToString("N");
+            using (var log = new DebugLog())
+            {
+                using (var manager = new SettingsManager(log, new[] { new XMLSettingsProvider(log) }))
+                {
+                    manager.Run();
+                    manager.HardcodedSettingsInstance.D2Root = d2Root;
+                    manager.GetContainer("Studio/Mixer", "Mixer").SetValue("Channels", 8);
+                    manager.Save();
+                }
+
+                using (var manager = new SettingsManager(log, new[] { new XMLSettingsProvider(log) }))
+                {
+                    manager.Run();
+                    Assert.Equal(d2Root, manager.HardcodedSettingsInstance.D2Root);
+                    Assert.Equal(8, manager.GetContainer("Studio/Mixer", "Mixer").GetValue<int>("Channels"));
+                }
+            }
         }
     }
 }
