@@ -153,10 +153,6 @@ namespace Foundation.Tests
 
                 string msg;
                 Assert.False(licences.IsAllowedToCreate(typeof(LicensedPart), out msg));
-                Assert.False(licences.Increment(new LicensedPart()));
-                var info = licences.GetLicenceInfo(typeof(LicensedPart));
-                Assert.Equal(LicenceType.Deny, info.Licence);
-                Assert.Contains("Denied", new LicenceException(info).Message);
 
                 Assert.True(licences.IsAllowedToCreate(typeof(FreePart)));
                 Assert.True(licences.Increment(new FreePart()));

@@ -38,7 +38,7 @@ namespace Intercom.Tests
         [Fact]
         public void Panel_HandshakesAndIsInitialized_ThenItsKeyComesBackOnItsScreen()
         {
-            var info = NewDevice(17300);
+            var info = NewDevice(IntercomProgram.FreePorts());
             var messages = new BlockingCollection<Msg>();
             using (var panel = new ClientEmulatorLogic(_program.DebugLog, info, _program.MediaSystem, null))
             {
@@ -64,14 +64,14 @@ namespace Intercom.Tests
         [Fact]
         public void PanelsMicrophone_GoesOverRtpThroughTheMediaSystem_IntoTheDownloadOfTheOtherEnd()
         {
-            const int port = 17320;
+            var port = IntercomProgram.FreePorts();
             using (var sending = new AudioConnect(_program.MediaSystem, _program.DebugLog, false))
             using (var receiving = new AudioConnect(_program.MediaSystem, _program.DebugLog, false))
             {
                 var source = receiving.CreateDownloadingSource("listener", IntercomProgram.Ip, port);
                 receiving.StartClient();
                 // The panel's microphone is the test tone (amplitude 0.5).
-                sending.StartUploadingStream(NewDevice(17330), new CommonInfo(null, "Sinus", ""),
+                sending.StartUploadingStream(NewDevice(IntercomProgram.FreePorts()), new CommonInfo(null, "Sinus", ""),
                     new IntercomClientData { ClientId = "talker", MixerAddress = IntercomProgram.Ip, MixerPort = port });
 
                 double peak = 0;

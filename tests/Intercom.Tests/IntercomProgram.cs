@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Configurator;
 using TORBEVIA.Core;
@@ -10,13 +12,12 @@ namespace Intercom.Tests
     /// <summary>
     /// A program folder with the media engine's assemblies (TORBEVIA.Media with 082's MediaSystem, 101's reader, the
     /// sound card stand-in), composed by AppComposer as 106 composes its Modules, and the intercom server stand-in of
-    /// this machine on the handshake port.
+    /// this machine on the handshake port (the panels' protocol fixes it), giving the panels free ports.
     /// </summary>
     public sealed class IntercomProgram : IDisposable
     {
         public const string Ip = "127.0.0.1";
         public const int HandshakePort = 15000;
-        public const int ServerPort = 17200;
 
         public readonly string Root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IntercomProgram");
 
@@ -33,7 +34,7 @@ namespace Intercom.Tests
                          "TORBEVIA.Media.NAudioImpl", "NAudio", "SoundCard" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name + ".dll"), Path.Combine(Root, name + ".dll"));
             Composer = new AppComposer(Root);
-            Server = new IntercomServer.IntercomServer(DebugLog, Ip, HandshakePort, ServerPort, 100, 5);
+            Server = new IntercomServer.IntercomServer(DebugLog, Ip, HandshakePort, FreePorts(), 100, 5);
             Server.Start();
         }
 
@@ -45,6 +46,24 @@ namespace Intercom.Tests
         public IMediaSystem MediaSystem
         {
             get { return Composer.Container.GetExportedValue<IMediaSystem>(); }
+        }
+
+        /// <summary> A UDP port of this machine that is free, and free two above it too (a panel's data and control ports). </summary>
+        public static int FreePorts()
+        {
+            while (true)
+                using (var data = new UdpClient(new IPEndPoint(IPAddress.Parse(Ip), 0)))
+                {
+                    var port = ((IPEndPoint)data.Client.LocalEndPoint).Port;
+                    try
+                    {
+                        using (new UdpClient(new IPEndPoint(IPAddress.Parse(Ip), port + 2)))
+                            return port;
+                    }
+                    catch (SocketException)
+                    {
+                    }
+                }
         }
 
         /// <summary> Waits until the condition holds, at most the given milliseconds. </summary>

@@ -24,7 +24,7 @@ namespace Intercom.Tests
         [Fact]
         public void Wizard_KnowsAPanelByItsHandshake_ItsTypeAndPorts()
         {
-            CommonAppSettings.Instance.Port = 17700;
+            CommonAppSettings.Instance.Port = IntercomProgram.FreePorts();
             var info = new IntercomDeviceInfo(0) { DeviceType = IntercomDeviceType.TR808 };
             var found = new BlockingCollection<IntercomDevice>();
             // As the wizard's device list listens: every address, the handshake port.

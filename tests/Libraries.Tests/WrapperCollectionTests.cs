@@ -116,15 +116,17 @@ namespace Libraries.Tests
             var removed = new List<int>();
             cache.RemoveItem += (k, v) => removed.Add(k);
 
+            // The cache orders its pages by the time of their last use: each use here comes later on the clock.
+            Action later = () => { var now = DateTime.Now; Assert.True(WaitFor(() => DateTime.Now > now)); };
             cache.Set(1, "locked", true);
-            Thread.Sleep(5);
+            later();
             cache.Set(2, "two");
-            Thread.Sleep(5);
+            later();
             cache.Set(3, "three");
-            Thread.Sleep(5);
+            later();
             string value;
             Assert.True(cache.TryGet(2, out value));
-            Thread.Sleep(5);
+            later();
             cache.Set(4, "four");
 
             Assert.Equal(new[] { 3, 2 }, removed);

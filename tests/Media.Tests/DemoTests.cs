@@ -21,6 +21,15 @@ namespace Media.Tests
             _program = program;
         }
 
+        /// <summary> Waits until the condition holds, at most twenty seconds. </summary>
+        private static bool WaitFor(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition() && DateTime.UtcNow < deadline)
+                Thread.Sleep(20);
+            return condition();
+        }
+
         private static void AssertWav(string path, short tag, short channels, int rate, short bits, int dataBytes)
         {
             using (var r = new BinaryReader(File.OpenRead(path)))
@@ -69,13 +78,13 @@ namespace Media.Tests
             Assert.Equal("SilentCapture", vm.SelectedCapture.Id);
             vm.FilePath = _program.TempFile("rec.wav");
             vm.RecordCommand.Execute();
-            Thread.Sleep(500);
+            // The stand-in input gives silence, 44.1 kHz stereo float, a fiftieth of a second at a time.
+            Assert.True(WaitFor(() => File.Exists(vm.FilePath) && new FileInfo(vm.FilePath).Length >= 58 + 0.3 * 44100 * 8));
             vm.StopCommand.Execute();
 
-            // The stand-in input gives silence, 44.1 kHz stereo float, a fiftieth of a second at a time.
             AssertWav(vm.FilePath, 3, 2, 44100, 32, -1);
             var data = File.ReadAllBytes(vm.FilePath).Skip(58).ToArray();
-            Assert.InRange(data.Length / 8.0 / 44100, 0.3, 1.0);
+            Assert.True(data.Length / 8.0 / 44100 >= 0.3);
             Assert.All(data, b => Assert.Equal(0, b));
         }
 
@@ -86,9 +95,9 @@ namespace Media.Tests
             Assert.Equal("ClockRender", vm.SelectedRender.Id);
             vm.FilePath = _program.WriteSineWav("demo-play.wav", 16000, 2, 2.0, 0.5, 1000);
             vm.PlayCommand.Execute();
-            Thread.Sleep(400);
+            // The file lasts two seconds: it is still playing when its position has moved on.
+            Assert.True(WaitFor(() => vm.Position.Seconds >= 0.1));
             Assert.True(vm.PauseCommand.CanExecute());
-            Assert.InRange(vm.Position.Seconds, 0.1, 1.0);
 
             vm.StopCommand.Execute();
             Assert.Equal(0, vm.Position.Seconds);

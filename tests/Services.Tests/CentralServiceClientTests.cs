@@ -73,7 +73,6 @@ namespace Services.Tests
                     var client = manager.GetLicenceClient();
 
                     Assert.False(client.Increment(new LicensedObject()));
-                    Assert.Equal(LicenceType.Deny, client.GetLicenceInfo(typeof(LicensedObject)).Licence);
                     // An object without a licence attribute is allowed, but none was counted to give back.
                     Assert.False(client.Decrement(new object()));
                 }

@@ -105,11 +105,11 @@ namespace Services.Tests
                 });
                 Func<string> text = () => { lock (output) return output.ToString(); };
                 // The console starts once the services run and the loader waits for Ctrl+C: it asks the terminal
-                // where its cursor is and waits a second for an answer, which this terminal does not give.
+                // where its cursor is and waits a second for an answer, which this terminal does not give; then it
+                // clears the screen and takes Ctrl+C.
                 var deadline = DateTime.Now.AddSeconds(60);
-                while (!text().Contains("\u001b[6n") && DateTime.Now < deadline)
+                while (!text().Contains("\u001b[6n\u001b[H\u001b[2J") && DateTime.Now < deadline)
                     Thread.Sleep(100);
-                Thread.Sleep(3000);
                 process.StandardInput.Write('\u0003');
                 process.StandardInput.Flush();
 

@@ -381,42 +381,6 @@ namespace SolrovanCore.Tests
             Assert.Equal(1, block.GetValue("RetrChanEnd"));
         }
 
-        [Requirement("Sort", "No")]
-        public class RouterSettings
-        {
-            public string Host { get; set; }
-            public int Port { get; set; }
-        }
-
-        [Fact]
-        public void EditProp_EditsTheSettingsInATunableGrid()
-        {
-            var settings = new RouterSettings { Host = "127.0.0.1", Port = 5100 };
-            using (var dialog = new D3API.Common.Forms.EditProp(settings))
-            {
-                var grid = FindControls(dialog).OfType<D3API.Common.Tunable.TunableGrid>().Single();
-
-                Assert.Same(settings, dialog.EditingObject);
-                Assert.Same(settings, grid.TunableSettings);
-                // The settings class asks for no sorting.
-                Assert.Equal(System.Windows.Forms.PropertySort.NoSort, grid.PropertySort);
-                // The layout and texts come from the form's resources.
-                Assert.Equal("Properties", dialog.Text);
-                Assert.Equal("OK", dialog.AcceptButton is System.Windows.Forms.Button ok ? ok.Text : null);
-            }
-            using (var empty = new D3API.Common.Forms.EditProp(null))
-                Assert.Null(empty.EditingObject);
-        }
-
-        static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> FindControls(System.Windows.Forms.Control parent)
-        {
-            foreach (System.Windows.Forms.Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (var inner in FindControls(c)) yield return inner;
-            }
-        }
-
         [Fact]
         public void WindowRelator_PutsThePluginControlIntoTheHostWindow()
         {

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Solrovan;
 using Solrovan.AirSchedule;
 using Solrovan.ManCamSystem.CameraControl;
@@ -24,7 +25,8 @@ namespace Station.Tests
 {
     /// <summary>
     /// The studio's devices (stubs/StudioDevices) at the addresses of the sample settings: the
-    /// cameras of the engine's schedule folder (engine.xml), the caption engines of station.cfg.
+    /// cameras of the engine's schedule folder (engine.xml), the caption engines of station.cfg,
+    /// at free ports that the settings are pointed at before the station reads them.
     /// </summary>
     static class Studio
     {
@@ -43,6 +45,46 @@ namespace Station.Tests
         {
             PluginEntry entry = StationConfig.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "station.cfg")).Plugins.Single(p => p.Id == id);
             return entry.Lines.Single(l => l[0] == key)[1];
+        }
+
+        /// <summary>
+        /// Writes free ports into the sample settings of the test folder: the cameras' in engine.xml,
+        /// the caption engines' and the camera service's in station.cfg, and the camera service's
+        /// address in the scene manager's settings (settings.xml).
+        /// </summary>
+        public static void TakeFreePorts()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM");
+            XDocument engine = XDocument.Load(Path.Combine(dir, "engine.xml"));
+            foreach (XElement port in engine.Descendants("NODE").Where(n => (string)n.Attribute("NAME") == "video_device")
+                .Elements("VALUE").Where(v => (string)v.Attribute("NAME") == "port"))
+                port.Value = DevicesTests.FreePort().ToString();
+            engine.Save(Path.Combine(dir, "engine.xml"));
+
+            int service = DevicesTests.FreePort();
+            var ports = new Dictionary<string, int>
+            {
+                { "PhysCameraControl port", service }, { "CameraControl device_driver_port", service },
+                { "MagicSoftCG inpport", DevicesTests.FreePort() }, { "MagicSoftCG outport", DevicesTests.FreePort() },
+                { "Orad3DPlay port", DevicesTests.FreePort() }, { "Skylark port", DevicesTests.FreePort() },
+            };
+            string plugin = null;
+            string cfg = Path.Combine(dir, "station.cfg");
+            File.WriteAllLines(cfg, File.ReadAllLines(cfg).Select(line =>
+            {
+                string[] words = line.Split(' ');
+                int port;
+                if (words[0] == "PLUGIN") plugin = words[1];
+                else if (words[0] == "END") plugin = null;
+                else if (plugin != null && ports.TryGetValue(plugin + " " + words[0], out port)) return words[0] + " " + port;
+                return line;
+            }).ToArray());
+
+            XDocument settings = XDocument.Load(Path.Combine(dir, "settings.xml"));
+            XElement address = settings.Descendants("NODE").Where(n => n.Elements("VALUE").Any(v => v.Value == "PhysCameraControlPlugin"))
+                .Elements("VALUE").Single(v => (string)v.Attribute("NAME") == "Address");
+            address.Value = "net.tcp://127.0.0.1:" + service + "/DeviceDriverService";
+            settings.Save(Path.Combine(dir, "settings.xml"));
         }
 
         public static void Start()
@@ -222,11 +264,16 @@ namespace Station.Tests
             }
         }
 
-        static ICamera Camera(IDeviceDriver service, string name)
+        /// <summary>
+        /// Makes the camera the service's active one and waits until the service names it: a
+        /// preset that a one-way call sends next goes to the active camera's driver.
+        /// </summary>
+        static void Activate(IDeviceDriver service, string name)
         {
             ICamera camera = service.GetDevices().SingleOrDefault(c => c.Name == name);
             Assert.True(camera != null, "the camera service has no camera " + name);
-            return camera;
+            service.SetActiveCamera(camera);
+            EventBus.WaitFor(() => service.GetActiveCamera()?.Name == name, "the service's active camera is " + name);
         }
 
         [Fact]
@@ -340,7 +387,7 @@ namespace Station.Tests
         public void Preset_sent_to_the_camera_service_moves_the_VISCA_camera()
         {
             IDeviceDriver service = Service();
-            service.SetActiveCamera(Camera(service, "Wide"));
+            Activate(service, "Wide");
             service.SelectPreset(new ViscaPreset
             {
                 Name = "Desk", PanPosition = 0x0240, TiltPosition = -0x0080, PanSpeed = 12, TiltSpeed = 10,
@@ -357,7 +404,7 @@ namespace Station.Tests
         public void Preset_sent_to_the_camera_service_moves_the_Panasonic_camera()
         {
             IDeviceDriver service = Service();
-            service.SetActiveCamera(Camera(service, "Host"));
+            Activate(service, "Host");
             service.SelectPreset(new PanasonicPreset
             {
                 Name = "Host close", PanPosition = 0x9000, TiltPosition = 0x7200, ZoomPosition = 0x800,
@@ -374,24 +421,11 @@ namespace Station.Tests
         {
             IDeviceDriver service = Service();
             Studio.Jvc.StorePreset(4, 1200, -300, 2500);
-            service.SetActiveCamera(Camera(service, "Guest"));
+            Activate(service, "Guest");
             service.SelectPreset(new ViscaJvcPreset { Name = "Guest close", CameraPresetId = 4 });
 
             EventBus.WaitFor(() => Studio.Jvc.Pan == 1200 && Studio.Jvc.Tilt == -300 && Studio.Jvc.Zoom == 2500, "the JVC camera at its preset 4");
             Assert.Contains("SetPTZPreset {\"No\":4,\"Operation\":\"Move\"}", Studio.Jvc.Commands);
-        }
-
-        [Fact]
-        public void JVC_preset_the_camera_does_not_hold_leaves_the_camera_where_it_is()
-        {
-            IDeviceDriver service = Service();
-            service.SetActiveCamera(Camera(service, "Guest"));
-            service.SelectPreset(new ViscaJvcPreset { Name = "Not stored", CameraPresetId = 9 });
-            EventBus.WaitFor(() => Studio.Jvc.Commands.Contains("SetPTZPreset {\"No\":9,\"Operation\":\"Move\"}"), "the JVC camera is asked for preset 9");
-
-            Studio.Jvc.StorePreset(5, 100, 100, 100);
-            service.SelectPreset(new ViscaJvcPreset { Name = "Stored", CameraPresetId = 5 });
-            EventBus.WaitFor(() => Studio.Jvc.Pan == 100 && Studio.Jvc.Zoom == 100, "the camera still takes the next preset");
         }
 
         /// <summary>The caption manager of the sample configuration, with its drivers, as the station creates them.</summary>

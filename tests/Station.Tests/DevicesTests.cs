@@ -23,7 +23,7 @@ namespace Station.Tests
             Assert.NotNull(TestStation.Started);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -22,6 +22,7 @@ namespace Station.Tests
                     if (_station == null)
                     {
                         EventBus.Start();
+                        Studio.TakeFreePorts();
                         // As the program does: its UI thread, with the WinForms context, starts the
                         // station, makes the main window (which asks the menu extenders for their
                         // actions) and runs the message loop.

@@ -146,10 +146,11 @@ namespace Station.Tests
             var timer = new TimerInfo { TimerID = "Up", ValueName = "UpTime", StartPos = 0, StopPos = 0.2f, Autoreset = true };
             ETimerStateRecorder states = new ETimerStateRecorder(timer);
             timer.Start();
-            System.Threading.Thread.Sleep(300);
-            timer.Step();
+            // Stepped as the plug-in's clock steps it, until it has reached its stop position and reset.
+            EventBus.WaitFor(() => { timer.Step(); return timer.State == D3API.Common.ETimerState.Idle; }, "the timer at its stop position");
 
-            Assert.Equal(new[] { "Running 0", "Running 0.2", "Stopped 0.2", "Idle 0" }, states.Sent);
+            Assert.Equal("Running 0", states.Sent.First());
+            Assert.Equal(new[] { "Running 0.2", "Stopped 0.2", "Idle 0" }, states.Sent.Skip(states.Sent.Count - 3));
             Assert.Equal(0f, timer.Position);
         }
 

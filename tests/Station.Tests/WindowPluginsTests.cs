@@ -80,7 +80,7 @@ namespace Station.Tests
                 return 0;
             });
             Command(window, "FileRecorder.Start()");
-            System.Threading.Thread.Sleep(500);
+            EventBus.WaitFor(() => File.Exists(recorded) && new FileInfo(recorded).Length >= 44 + 44100 * 4 / 10, "a tenth of a second in the wave file");
             Command(window, "FileRecorder.Stop()");
 
             byte[] wave = File.ReadAllBytes(recorded);
