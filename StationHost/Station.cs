@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -101,14 +102,14 @@ namespace StationHost
 
         /// <summary>
         /// All named assemblies are searched for extenders before the kernel plug-ins are created;
-        /// an assembly whose types do not load, and a plug-in that fails to start or that the
-        /// licence check refuses, is logged and left out.
+        /// an assembly that is missing or whose types do not load, and a plug-in that fails to
+        /// start or that the licence check refuses, is logged and left out.
         /// </summary>
         public void Start()
         {
             MainThreadContext = SynchronizationContext.Current;
             SetEnvironment();
-            foreach (string name in _config.Assemblies)
+            foreach (string name in _config.Assemblies.Concat(_config.Plugins.Select(p => p.Assembly)))
                 try
                 {
                     PluginManager.SearchForExtentions(Assembly.Load(name));
@@ -118,8 +119,10 @@ namespace StationHost
                     // Under Mono the types of an assembly that use WPF do not load.
                     DebugLog.DoDbgLog("MAIN", "Station", "Assembly " + name + " not searched for extenders: " + ex.LoaderExceptions[0].Message, EVT_LOG_TYPE.DL_WARN);
                 }
-            foreach (PluginEntry entry in _config.Plugins)
-                PluginManager.SearchForExtentions(Assembly.Load(entry.Assembly));
+                catch (FileNotFoundException ex)
+                {
+                    DebugLog.DoDbgLog("MAIN", "Station", "Assembly " + name + " not loaded: " + ex.Message, EVT_LOG_TYPE.DL_ERROR);
+                }
             KernelPlugins = Points["KernelPlugins"].CreateInstance("Kernel");
             foreach (PluginEntry entry in _config.Plugins)
             {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace StationHost
 {
@@ -17,7 +19,8 @@ namespace StationHost
     }
 
     /// <summary>
-    /// The station configuration file. Lines, split into words ('#' starts a comment):
+    /// The station configuration file. Lines, split into words at the spaces outside double quotes
+    /// (a quoted text keeps its quotes and spaces; '#' starts a comment):
     ///   PLUGINS_DIR dir              folder of the plug-in assemblies
     ///   ENGINE file                  the engine file (media base and schedules)
     ///   ASSEMBLY name                an assembly searched for extenders only
@@ -39,7 +42,7 @@ namespace StationHost
             foreach (string line in File.ReadAllLines(file))
             {
                 n++;
-                string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] words = Regex.Matches(line, "(?:\"[^\"]*\"?|[^\\s\"])+").Cast<Match>().Select(m => m.Value).ToArray();
                 if (words.Length == 0 || words[0].StartsWith("#"))
                     continue;
                 if (plugin != null)

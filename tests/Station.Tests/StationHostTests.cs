@@ -22,7 +22,7 @@ namespace Station.Tests
             return station;
         }
 
-        const string WindowPlugin = "PLUGIN test.window Station.Tests Station.Tests.TestWindowPlugin\ncaption Hello\nsize 3\nEND\n";
+        const string WindowPlugin = "PLUGIN test.window Station.Tests Station.Tests.TestWindowPlugin\ncaption \"Hello  world\"\nsize 3\nEND\n";
 
         /// <summary>A started station whose window plug-in and menu extender are created behind the licence check.</summary>
         static TestWindowPlugin StartWithWindowPlugin(out StationHost.Station station)
@@ -39,7 +39,7 @@ namespace Station.Tests
         {
             StationHost.Station station;
             TestWindowPlugin plugin = StartWithWindowPlugin(out station);
-            Assert.Equal(new[] { "caption=Hello", "size=3" }, plugin.Lines);
+            Assert.Equal(new[] { "caption=\"Hello  world\"", "size=3" }, plugin.Lines);
             Assert.Equal(1, plugin.ConfigFinishedCalls);
             Assert.Same(station, plugin.Site2["IApplicationLifetimeEvents"]);
 
@@ -75,7 +75,7 @@ namespace Station.Tests
         }
 
         [Fact]
-        public void The_start_refuses_each_licensed_plugin_and_extender_with_a_log_line_and_goes_on_with_the_rest()
+        public void The_start_refuses_each_licensed_plugin_and_extender_and_leaves_out_a_missing_one_with_a_log_line_and_goes_on_with_the_rest()
         {
             var log = new StringWriter();
             TextWriter stderr = Console.Error;
@@ -83,7 +83,7 @@ namespace Station.Tests
             StationHost.Station station;
             try
             {
-                station = StartWith("ASSEMBLY Station.Tests\nPLUGIN bad Station.Tests Station.Tests.NoSuchPlugin\nEND\n" + WindowPlugin);
+                station = StartWith("ASSEMBLY Station.Tests\nASSEMBLY NoSuchAssembly\nPLUGIN bad Station.Tests Station.Tests.NoSuchPlugin\nEND\nPLUGIN gone NoSuchAssembly Station.Tests.NoSuchPlugin\nEND\n" + WindowPlugin);
             }
             finally
             {
@@ -94,6 +94,8 @@ namespace Station.Tests
             Assert.Equal(0, station.MainMenu.ExtenderCount);
             string text = log.ToString();
             Assert.Contains("Plug-in bad not started", text);
+            Assert.Contains("Assembly NoSuchAssembly not loaded", text);
+            Assert.Contains("Plug-in gone not started", text);
             Assert.Contains("Plug-in test.window (Station.Tests.TestWindowPlugin) refused: No licence for Station.Tests.TestWindowPlugin (site test.window)", text);
             Assert.Contains("EP KernelPlugins: extender refused: No licence for D3API.Common.Debug.GCLog (site KernelPlugins.Kernel-D3API.Common.Debug.GCLog)", text);
             Assert.Contains("EP MainMenu: extender refused: No licence for Station.Tests.TestMenuExtender", text);
