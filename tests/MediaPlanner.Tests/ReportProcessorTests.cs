@@ -26,12 +26,34 @@ namespace MediaPlanner.Tests
             return Path.Combine(dir, "092_EltaLix", "bin", "Release", ReportProcessorManager.ProcessorsFolderName);
         }
 
-        [Fact]
-        public void The_manager_finds_the_EltaLix_processor_and_refuses_an_unknown_one()
+        /// <summary>
+        /// The planner's processor manager as the station runs it, in a domain of the station's folder: the station's
+        /// planner is loaded there first and reached by reflection, as Mono binds the test's own references from the
+        /// test's folder, which holds 088.
+        /// </summary>
+        public class InStation : MarshalByRefObject
         {
-            ReportProcessorManager.Instance.ProcessorsDirectory = ProcessorsFolder();
+            public List<string> GetAvailableProcessors()
+            {
+                Type manager = System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MediaPlanner.dll")).GetType("MediaPlanner.ReportProcessors.Managers.ReportProcessorManager");
+                return (List<string>)manager.GetMethod("GetAvailableProcessors").Invoke(manager.GetProperty("Instance").GetValue(null), null);
+            }
+        }
 
-            Assert.Contains("EltaLix", ReportProcessorManager.Instance.GetAvailableProcessors());
+        [Fact]
+        public void The_manager_finds_the_EltaLix_processor_in_the_station_and_refuses_an_unknown_one()
+        {
+            AppDomain station = AppDomain.CreateDomain("station", null, new AppDomainSetup { ApplicationBase = Path.GetFullPath(Path.Combine(ProcessorsFolder(), "../../../../StationHost/bin/Release/net48")) });
+            try
+            {
+                station.Load("MediaPlanner");
+                var manager = (InStation)station.CreateInstanceFromAndUnwrap(typeof(InStation).Assembly.Location, typeof(InStation).FullName);
+                Assert.Contains("EltaLix", manager.GetAvailableProcessors());
+            }
+            finally
+            {
+                AppDomain.Unload(station);
+            }
             Assert.Throws<InvalidOperationException>(() =>
                 ReportProcessorManager.Instance.CreateReportThrow("NoSuchProcessor", null, 1, new ReportProcessors.ReportProcessorConfig(), CancellationToken.None));
         }
