@@ -113,6 +113,8 @@ namespace Station.Tests
             // In a window of its own, as the station's main window holds it.
             OnStation(() => { if (panel.Parent == null) { var window = new Form(); panel.CreateChildWnd(window); window.Show(); } return 0; });
             EventBus.WaitFor(() => OnStation(() => Row(outputs, "On air") != null && Row(inputs, "Studio 2") != null), "the panel shows the matrix pins");
+            // The grids below their headers, each in sight.
+            Assert.Empty(OnStation(() => Layout.Overlaps(panel)));
 
             // The operator selects an input and an output, connects them and applies.
             OnStation(() =>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using D3API.Common.Action;
 using Solrovan.Actions;
@@ -51,6 +52,16 @@ namespace Station.Tests
                     return _station;
                 }
             }
+        }
+    }
+
+    static class Layout
+    {
+        /// <summary>The shown controls of a window that lie over a shown sibling ("a over b"), which a user can not see or click whole.</summary>
+        public static List<string> Overlaps(Control parent)
+        {
+            List<Control> shown = parent.Controls.Cast<Control>().Where(c => c.Visible).ToList();
+            return shown.SelectMany(c => shown.Where(o => o != c && o.Bounds.IntersectsWith(c.Bounds)).Select(o => c.Name + " over " + o.Name).Concat(Overlaps(c))).ToList();
         }
     }
 
