@@ -101,9 +101,8 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 
         void OnFileSystemChanged(object sender, FileSystemEventArgs e)
         {
-            // Paths are upper-cased so that events for the same file match no matter how the OS
-            // cased the path.
-            string fileName = e.FullPath.ToUpper();
+            // The path as the OS reports it: upper-cased, it names no file where names are case-sensitive.
+            string fileName = e.FullPath;
 
             FileSift fileSift = new FileSift(fileName, e.ChangeType);
 

@@ -227,7 +227,7 @@ namespace TORBEVIA.Media
                 _CodecContext->channels = (Int32)_InFormat.Channels;
                 // The layout is derived only from the channel count; for example, 2 channels gives
                 // the default stereo layout.
-                _CodecContext->channel_layout = (Int64)coderTools.av_get_default_channel_layout((UInt32)_CodecContext->channels);
+                _CodecContext->channel_layout = (UInt64)coderTools.av_get_default_channel_layout((UInt32)_CodecContext->channels);
                 _CodecContext->request_channel_layout = (Int64)0;
 
                 _CodecContext->sample_rate = (Int32)AudioFormatHelper.SampleFrequency(_InFormat);

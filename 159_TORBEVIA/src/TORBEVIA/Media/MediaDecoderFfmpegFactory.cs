@@ -138,12 +138,12 @@ namespace TORBEVIA.Media {
         /// <summary>
         /// Both enumerations return the same live list, which is null after disposal.
         /// </summary>
-        public virtual IEnumerable<IMediaDecoderInfo> GetItemsInfo1()
+        public virtual IEnumerable<IMediaDecoderInfo> GetItemsInfo()
         {
             return _MediaDecoders;
         }
 
-        public virtual IEnumerable GetItemsInfo()
+        IEnumerable IFactoryBase.GetItemsInfo()
         {
             return _MediaDecoders;
          }

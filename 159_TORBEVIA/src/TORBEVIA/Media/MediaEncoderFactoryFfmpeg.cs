@@ -158,15 +158,15 @@ namespace TORBEVIA.Media
 			return null;
 		}
 
-		public virtual IEnumerable<IMediaEncoderInfo> GetItemsInfo1()
+		public virtual IEnumerable<IMediaEncoderInfo> GetItemsInfo()
 		{
 			return _MediaEncoders;
 		}
 
 		/// <summary>
-		/// Returns the same list as GetItemsInfo1, untyped.
+		/// Returns the same list as GetItemsInfo, untyped.
 		/// </summary>
-		public virtual System.Collections.IEnumerable GetItemsInfo()
+		System.Collections.IEnumerable IFactoryBase.GetItemsInfo()
 		{
 				return _MediaEncoders;
 		}

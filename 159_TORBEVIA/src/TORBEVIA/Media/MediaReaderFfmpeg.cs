@@ -9,7 +9,7 @@ using TORBEVIA.Diagnostics;
 namespace TORBEVIA.Media
 {
 //=====————————————————————————————————————————————————————————————————————————
-public class FfmpegMediaCodecSpecificData
+public partial class FfmpegMediaCodecSpecificData
 {
 	public unsafe byte* extradata;
 	public uint extradata_size;
@@ -365,8 +365,8 @@ public class AudioResamplerFactory : IAudioResamplerFactory, IDisposable
 	}
 
 ///<summary>Get the available resamplers</summary>
-	public virtual IEnumerable<IAudioResamplerInfo> GetItemsInfo1() {return _resamplers;}
-	public virtual IEnumerable GetItemsInfo() {return _resamplers;}
+	public virtual IEnumerable<IAudioResamplerInfo> GetItemsInfo() {return _resamplers;}
+	IEnumerable IFactoryBase.GetItemsInfo() {return _resamplers;}
 
 ///<summary>Pass a media system to the audio resampler factory - may be invoked multiple times</summary>
 	public virtual void SetMediaSystem(IMediaSystem mediaSys)
@@ -784,6 +784,10 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 			// A zero time with a zero period is returned when no stream is open.
 			return new MediaTime(0, 0u, 0u);
 		}
+		set
+		{
+			doSeek(value);
+		}
 	}
 
 ///<summary>Get the media duration</summary>
@@ -898,10 +902,8 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 		{	// try use the muxer duration
 			if (_AvFormatContext!=null)
 			{
-				// Reads the container duration straight from the native context at
-				// AvFormatContextDurationOffset; the value is in AV_TIME_BASE units, so 5000000
-				// means 5 seconds.
-				long duration		= *(long*)((byte*)_AvFormatContext + AvFormatContextDurationOffset);
+				// The container duration, in AV_TIME_BASE units, so 5000000 means 5 seconds.
+				long duration		= _AvFormatContext->duration;
 				// AV_NOPTS_VALUE (long.MinValue) marks an unknown duration, and zero or negative
 				// values are also ignored, so _MaxTotalDuration stays unchanged in those cases.
 				if (duration!=AV_NOPTS_VALUE && duration>0)
@@ -1103,12 +1105,6 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 // FFMPEG constants
 	private const long			AV_NOPTS_VALUE = long.MinValue;
 	private const uint			AV_TIME_BASE = 1000000u;
-	/// <summary>
-	/// Byte offset of the duration field inside the native AVFormatContext; it is read by raw
-	/// pointer, so it must match the layout of the FFmpeg build that is loaded, or
-	/// doSetMediaDuration reads an unrelated field.
-	/// </summary>
-	private const int			AvFormatContextDurationOffset = 1064;
 
 // little endian chunk tags
 	private const uint			TagRiff = 0x46464952u;	// "RIFF"
@@ -1171,7 +1167,7 @@ public class MediaFileReaderInfoFfmpeg : BaseInfo, IMediaFileReaderInfo
 }
 //=====————————————————————————————————————————————————————————————————————————
 [Export(typeof(IMediaFileFactory)), PartCreationPolicy(CreationPolicy.Shared)]
-public class MediaReaderFfmpegFactory : IMediaFileFactory, IDisposable
+public partial class MediaReaderFfmpegFactory : IMediaFileFactory, IDisposable
 {
 	///<summary>Finalizer - calls Dispose(false)</summary>
 	~MediaReaderFfmpegFactory()
@@ -1188,8 +1184,8 @@ public class MediaReaderFfmpegFactory : IMediaFileFactory, IDisposable
 	}
 
 ///<summary>Get the supported file types (an enumeration of structures of filetype/createinfo)</summary>
-	public virtual IEnumerable<IMediaFileReaderInfo> GetItemsInfo1() {return _filereaders;}
-	public virtual IEnumerable GetItemsInfo() {return _filereaders;}
+	public virtual IEnumerable<IMediaFileReaderInfo> GetItemsInfo() {return _filereaders;}
+	IEnumerable IFactoryBase.GetItemsInfo() {return _filereaders;}
 
 ///<summary>Pass a media system to the media reader factory - may be invoked multiple times</summary>
 	public virtual void SetMediaSystem(IMediaSystem mediaSys)

@@ -147,15 +147,15 @@ namespace TORBEVIA.Media
 			}
 			return null;
 		}
-		public virtual IEnumerable<IMediaFileWriterInfo> GetItemsInfo1()
+		public virtual IEnumerable<IMediaFileWriterInfo> GetItemsInfo()
 		{
 			// Returns the live list, not a copy, so a caller that casts and modifies it changes
 			// what the factory offers.
 			return _Containers;
 		}
-		public virtual IEnumerable GetItemsInfo()
+		IEnumerable IFactoryBase.GetItemsInfo()
 		{
-			return GetItemsInfo1();
+			return GetItemsInfo();
 		}
 		public virtual void SetMediaSystem(IMediaSystem sys)
 		{
