@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using D3Services;
 using PlayerContract;
+using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
 using Xunit;
 
@@ -63,6 +64,39 @@ namespace Player.Tests
                 // The player's output level goes to the meter manager under the player's name.
                 Assert.Contains(_program.MeterManager.Meters, m => m.Id == "PlayerImpl");
                 service.Dispose();
+            }
+        }
+
+        [Fact]
+        public void Player_PlaysAnItemThroughTheFfmpegReader_AndItsMeterShowsTheFilesLevel()
+        {
+            // The items' lengths and the player's sources are taken at the D2 audio rate.
+            _program.Settings.D2SettingsInstance.AudioRate = PlayerProgram.Rate;
+            var file = _program.WriteSineWav("played.wav", 1, 0.5);
+            var item = _program.AddBlock(DateTime.Now.AddMinutes(40), "Played", file).ScheduleItems.Single();
+            var player = _program.Player;
+            var levels = new List<float>();
+            EventHandler<AudioMeterEventArgs> onLevel = (s, e) => { lock (levels) levels.Add(e.MeterValue.Channels.Max()); };
+            var meter = _program.MeterManager.GetMeter("PlayerImpl");
+            meter.MeterValueEvent += onLevel;
+            try
+            {
+                player.PlayItem(item.GetInScheduleId());
+                Assert.True(player.GetStatus().Playing);
+                float level = 0;
+                var deadline = DateTime.Now.AddSeconds(10);
+                while (level < 0.45f && DateTime.Now < deadline)
+                {
+                    lock (levels)
+                        level = levels.DefaultIfEmpty(0).Max();
+                    Thread.Sleep(20);
+                }
+                Assert.Equal(0.5, level, 2);
+            }
+            finally
+            {
+                meter.MeterValueEvent -= onLevel;
+                player.Stop();
             }
         }
     }
