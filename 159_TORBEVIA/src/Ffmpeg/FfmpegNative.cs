@@ -314,9 +314,9 @@ public static unsafe class FfmpegUtils
     }
     public static long av_get_default_channel_layout(uint channels) { return Module1.av_get_default_channel_layout((int)channels); }
 
-    /// <summary> Gone since FFmpeg 5.0, where codecs and formats no longer need registering: the use count only. </summary>
-    public static void av_register_all() { Module1.su(); }
-    public static void av_unregister_all() { Module1.sv(); }
+    /// <summary> Gone since FFmpeg 5.0, where codecs and formats no longer need registering: nothing to do. </summary>
+    public static void av_register_all() { }
+    public static void av_unregister_all() { }
 }
 
 /// <summary> The decoder factory's start and end of use of the library. </summary>
