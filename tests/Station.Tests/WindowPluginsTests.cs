@@ -107,15 +107,18 @@ namespace Station.Tests
             {
                 var sender = new BusEndPoint("MonitorTester", "NO_SUCH_EVENT");
 
-                sender.Fire("OTHER_EVENT", null, "N", 1);
-                sender.Fire("MON_TEST_1", null, "N", 2);
-
                 var grid = Find<DataGridView>(monitor, "LogDgv");
-                EventBus.WaitFor(() => OnStation(() => grid.RowCount) == 1, "the monitor shows the event");
-                System.Threading.Thread.Sleep(500);
-                Assert.Equal(new object[] { "MonitorTester", "MON_TEST_1" },
-                    OnStation(() => new[] { "Sender", "Type" }.Select(c => grid.Rows[0].Cells[c].Value).ToArray()));
-                Assert.Equal(1, OnStation(() => grid.RowCount));
+                // The monitor's own subscription may reach the server after the sender's connection: the two events
+                // go again until the monitor shows one. On one connection they arrive in order, so an event that
+                // passed the filter wrongly would stand before the first shown.
+                EventBus.WaitFor(() =>
+                {
+                    sender.Fire("OTHER_EVENT", null, "N", 1);
+                    sender.Fire("MON_TEST_1", null, "N", 2);
+                    return OnStation(() => grid.RowCount) > 0;
+                }, "the monitor shows the event");
+                Assert.All(OnStation(() => grid.Rows.Cast<DataGridViewRow>().Select(r => new[] { "Sender", "Type" }.Select(c => r.Cells[c].Value).ToArray()).ToList()),
+                    row => Assert.Equal(new object[] { "MonitorTester", "MON_TEST_1" }, row));
             }
             finally
             {
