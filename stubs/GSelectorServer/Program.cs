@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 
 namespace GSelectorServer
@@ -35,7 +36,9 @@ namespace GSelectorServer
             using (new GSelectorServer(address, databases))
             {
                 Console.WriteLine("GSelector web service on " + address + "; Enter stops it.");
-                Console.ReadLine();
+                // Without a console (started in the background) it runs until it is killed.
+                if (Console.ReadLine() == null)
+                    Thread.Sleep(Timeout.Infinite);
             }
         }
     }

@@ -17,6 +17,7 @@ namespace MatrixServer
         {
             string path = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "matrix.xml");
             D23Environment.EventManagerImpl = new D3EventManager();
+            D23Environment.Init();
             using (RouterMatrix matrix = RouterMatrix.Load(path))
             {
                 matrix.Start();

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 
 namespace MusicMasterServer
@@ -26,7 +27,9 @@ namespace MusicMasterServer
             using (new MusicMasterServer(address, schedules))
             {
                 Console.WriteLine("MusicMaster Nexus server on " + address + "; Enter stops it.");
-                Console.ReadLine();
+                // Without a console (started in the background) it runs until it is killed.
+                if (Console.ReadLine() == null)
+                    Thread.Sleep(Timeout.Infinite);
             }
         }
     }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
 
 namespace TicketServer
@@ -17,7 +18,9 @@ namespace TicketServer
             using (new TicketServer(address, root.Elements("USER").ToDictionary(u => (string)u.Attribute("LOGIN"), u => (string)u.Attribute("PASSWORD"))))
             {
                 Console.WriteLine("Ticket service on " + address + "; Enter stops it.");
-                Console.ReadLine();
+                // Without a console (started in the background) it runs until it is killed.
+                if (Console.ReadLine() == null)
+                    Thread.Sleep(Timeout.Infinite);
             }
         }
     }
