@@ -269,10 +269,10 @@ namespace GalroTor.XMLRemoting
                 server = null;
             }
 
+            shutdownDataExchangeEvent = new ManualResetEvent(false);
             threadDataExchange = new Thread(
                     () =>
                     {
-                        shutdownDataExchangeEvent = new ManualResetEvent(false);
                         
                         XmlRemotingTCPConnection[] Clients = null;
 

@@ -101,8 +101,6 @@ namespace GalroTor.XMLRemoting
                     return false;
                 }
 
-                Client = s.Client;
-
                 // Попытка обмена сообщением HOST для получения имени предприятия
                 byte[] buf;
                 XElement package;
@@ -112,16 +110,18 @@ namespace GalroTor.XMLRemoting
                 {
                     buf = XmlRemotingHost.GetHOSTPackage(Host.HostName);
 
-                    if (Client.Send(buf) == 0)
+                    if (s.Client.Send(buf) == 0)
                     {
-                        Disconnect();
+                        s.Close();
                         return false;
                     }
 
-                    package = XmlRemotingHost.ReadPackage(Client, ref Buffer);
+                    // The server's HOST reply is awaited (up to 5 s); the socket becomes Client only after it.
+                    s.Client.Poll(5000000, SelectMode.SelectRead);
+                    package = XmlRemotingHost.ReadPackage(s.Client, ref Buffer);
                     if (package == null)
                     {
-                        Disconnect();
+                        s.Close();
                         return false;
                     }
 
@@ -130,15 +130,16 @@ namespace GalroTor.XMLRemoting
 
                     if (typePackagesDOC == null || typePackagesDOC.Value != "HOST" || HOSTPackage == null)
                     {
-                        Disconnect();
+                        s.Close();
                         return false;
                     }
 
                     hostNameRemote = HOSTPackage.Value;
+                    Client = s.Client;
                 }
                 catch
                 {
-                    Disconnect();
+                    s.Close();
                     return false;
                 }
             }

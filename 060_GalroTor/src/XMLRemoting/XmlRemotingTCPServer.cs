@@ -169,6 +169,7 @@ namespace GalroTor.XMLRemoting
 
                     byte[] buffer = null;
 
+                    new_client.Poll(5000000, SelectMode.SelectRead); // the client's HOST, awaited up to 5 s
                     XElement package = XmlRemotingHost.ReadPackage(new_client, ref buffer);
                     if (package == null)
                     {
