@@ -41,5 +41,19 @@ namespace Player.Tests
                 service.Dispose();
             }
         }
+
+        /// <summary> A schedule edit in the service process is written to EDIT_LOG.txt of the block's day folder by 153's edit logger in its Modules. </summary>
+        [Fact]
+        public void ScheduleEdit_IsWrittenToTheEditLogOfTheBlocksDay()
+        {
+            var start = DateTime.Today.AddDays(3).AddHours(9);
+            _program.AddBlock(start, "Morning show");
+            var log = Path.Combine(_program.ScheduleFolder, start.ToString("yyyy-MM-dd"), "EDIT_LOG.txt");
+            var deadline = DateTime.Now.AddSeconds(30);
+            while (!(File.Exists(log) && File.ReadAllText(log).Contains("Title: Add block")) && DateTime.Now < deadline)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(log), "no " + log);
+            Assert.Contains("Title: Add block", File.ReadAllText(log));
+        }
     }
 }
