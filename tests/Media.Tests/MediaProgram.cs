@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using Configurator;
 using TORBEVIA.Core;
+using TORBEVIA.Core.Helpers;
 using TORBEVIA.Media;
 
 namespace Media.Tests
@@ -10,11 +11,12 @@ namespace Media.Tests
     /// <summary>
     /// A program folder with the media engine's assemblies (TORBEVIA.Media with 082's MediaSystem, 101's NAudio
     /// reader, the sound card stand-in, the preview player), composed by AppComposer as the programs compose it,
-    /// with the default audio format in the D2 settings (FORMAT) as the D2 settings provider gives it.
+    /// with the default audio format in the D2 settings (FORMAT) of the programs' ShPar.ini, as the D2 settings provider gives it.
     /// </summary>
     public sealed class MediaProgram : IDisposable
     {
-        public const uint Rate = 16000;
+        /// <summary> The rate of the default audio format in the programs' ShPar.ini. </summary>
+        public const uint Rate = 44100;
 
         public readonly string Root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MediaProgram");
 
@@ -30,13 +32,8 @@ namespace Media.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name + ".dll"), Path.Combine(Root, name + ".dll"));
             Composer = new AppComposer(Root);
 
-            var format = Settings.D2RootNode.GetOrAddContainerByXPath("D2Settings/FORMAT");
-            // 16-bit PCM stereo; the D2 settings hold their numbers as int.
-            format.AddValue("DefFormat wFormatTag", 1);
-            format.AddValue("DefFormat nChannels", 2);
-            format.AddValue("DefFormat nSamplesPerSec", (int)Rate);
-            format.AddValue("DefFormat wBitsPerSample", 16);
-            format.AddValue("DefFormat dwHeadBitrate", 0);
+            // The programs' ShPar.ini, parsed into the D2 settings as 155's shared-parameter provider parses it.
+            IniParser.ReadIni(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "D2", "ShPar.ini"), Settings.D2RootNode, "D2Settings");
         }
 
         public SettingsManager Settings

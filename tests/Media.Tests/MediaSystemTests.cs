@@ -144,10 +144,11 @@ namespace Media.Tests
             mixer.AddSink(ms.CreateMediaReader(_program.WriteSineWav("mix2.wav", MediaProgram.Rate, 2, 0.2, 0.5, 1000), MediaReaderType.FileReader));
             using (var sample = mixer.GetMediaSample())
             {
-                Assert.Equal(800, sample.Duration.SamplePosition);
+                // A block of 50 ms.
+                Assert.Equal(MediaProgram.Rate / 20L, sample.Duration.SamplePosition);
                 Assert.Equal(0.75, MediaProgram.Floats(sample).Max(), 3);
             }
-            Assert.Equal(800, mixer.TimelinePos.SamplePosition);
+            Assert.Equal(MediaProgram.Rate / 20L, mixer.TimelinePos.SamplePosition);
             mixer.Dispose();
         }
     }

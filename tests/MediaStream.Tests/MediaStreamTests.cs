@@ -25,7 +25,8 @@ namespace MediaStream.Tests
     /// </summary>
     public sealed class StreamServiceProcess : IDisposable
     {
-        public const uint Rate = 16000;
+        /// <summary> The rate of the default audio format in the program's ShPar.ini. </summary>
+        public const uint Rate = 44100;
 
         public readonly RootLevelServiceComposer Composer;
         public readonly string Files;
@@ -43,19 +44,19 @@ namespace MediaStream.Tests
                 File.Copy(file, Path.Combine(root, Path.GetFileName(file)));
             foreach (var file in Directory.GetFiles(Path.Combine(program, "Modules")))
                 File.Copy(file, Path.Combine(root, "Modules", Path.GetFileName(file)));
+            Directory.CreateDirectory(Path.Combine(root, "D2_ROOT"));
+            foreach (var file in Directory.GetFiles(Path.Combine(program, "D2")))
+                File.Copy(file, Path.Combine(root, "D2_ROOT", Path.GetFileName(file)));
             Files = Path.Combine(root, "Files");
             Directory.CreateDirectory(Files);
 
             Composer = new RootLevelServiceComposer(root);
             Composer.Run();
-            // The default format of the D2 settings (16-bit PCM stereo), which the media system and the D2 settings' audio rate read.
-            var format = Settings.D2RootNode.GetOrAddContainerByXPath("D2Settings/FORMAT");
-            format.AddValue("DefFormat wFormatTag", 1);
-            format.AddValue("DefFormat nChannels", 2);
-            format.AddValue("DefFormat nSamplesPerSec", (int)Rate);
-            format.AddValue("DefFormat wBitsPerSample", 16);
-            format.AddValue("DefFormat dwHeadBitrate", 0);
+            // The D2 root with the program's shared parameters, where the setting D2Root points 155's provider: its ShPar.ini
+            // holds the default format (16-bit PCM stereo), which the media system and the D2 settings' audio rate read.
             Settings.HardcodedSettingsInstance.D2Root = Path.Combine(root, "D2_ROOT");
+            using (var shPar = new SettingsProvider.ShParSettingsProvider(DebugLog))
+                shPar.Run(Settings);
             Settings.D2SettingsInstance.AudioRate = Rate;
 
             var host = TestHost;
@@ -171,7 +172,7 @@ namespace MediaStream.Tests
         [Fact]
         public void StreamService_StreamsTheSamplesOfAFile_DecodedToFloatAtTheD2Rate()
         {
-            var path = _process.WriteWav("stream.wav", 0.5, 0.25, 0.75);
+            var path = _process.WriteWav("stream.wav", 1, 0.25, 0.75);
             var samples = new MemoryStream();
             var buffer = new byte[4096];
             int read;
@@ -182,9 +183,9 @@ namespace MediaStream.Tests
 
             var values = new float[samples.Length / sizeof(float)];
             Buffer.BlockCopy(samples.ToArray(), 0, values, 0, (int)samples.Length);
-            Assert.Equal(8000 * 2, values.Length);
+            Assert.Equal(StreamServiceProcess.Rate * 2, (uint)values.Length);
             Assert.Equal(new[] { 0.25f, 0.25f, -0.25f, -0.25f }, values.Take(4));
-            Assert.Equal(new[] { 0.75f, 0.75f, -0.75f, -0.75f }, values.Skip(8000).Take(4).Select(v => (float)Math.Round(v, 4)));
+            Assert.Equal(new[] { 0.75f, 0.75f, -0.75f, -0.75f }, values.Skip((int)StreamServiceProcess.Rate).Take(4).Select(v => (float)Math.Round(v, 4)));
         }
 
         /// <summary> In the process too: Mono's WCF does not serialize the service's item replies (see the README). </summary>

@@ -10,7 +10,7 @@ namespace Njm.Tests
     /// <summary>
     /// A program folder with the media engine (TORBEVIA.Media with 082's MediaSystem, 101's NAudio reader, the sound card stand-in that
     /// App.config's LeftOutParts chooses as the programs here do) and 145's types factory, composed by
-    /// AppComposer as 158 composes its folder, with the D2 settings' default audio format (FORMAT); the NJM classes
+    /// AppComposer as 158 composes its folder, with the D2 settings' default audio format (FORMAT) of the programs' ShPar.ini; the NJM classes
     /// reach the factory through AppComposer.Current.
     /// </summary>
     public sealed class NjmProgram : IDisposable
@@ -32,13 +32,13 @@ namespace Njm.Tests
             // (where the media storages are) is a folder of the test.
             Settings.Run();
             Settings.HardcodedSettingsInstance.D2Root = Path.Combine(Root, "D2");
-
-            var format = Settings.D2RootNode.GetOrAddContainerByXPath("D2Settings/FORMAT");
-            format.AddValue("DefFormat wFormatTag", 1);
-            format.AddValue("DefFormat nChannels", 2);
-            format.AddValue("DefFormat nSamplesPerSec", 44100);
-            format.AddValue("DefFormat wBitsPerSample", 16);
-            format.AddValue("DefFormat dwHeadBitrate", 0);
+            // The programs' shared parameters in that root (their ShPar.ini holds the default audio format, FORMAT), read by
+            // 155's provider as at the programs' start.
+            Directory.CreateDirectory(Settings.HardcodedSettingsInstance.D2Root);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "D2")))
+                File.Copy(file, Path.Combine(Settings.HardcodedSettingsInstance.D2Root, Path.GetFileName(file)));
+            using (var shPar = new SettingsProvider.ShParSettingsProvider(Composer.Container.GetExportedValue<IDebugLog>()))
+                shPar.Run(Settings);
         }
 
         public SettingsManager Settings

@@ -28,7 +28,8 @@ namespace Player.Tests
     /// </summary>
     public sealed class PlayerProgram : IDisposable
     {
-        public const uint Rate = 16000;
+        /// <summary> The rate of the default audio format in the program's ShPar.ini. </summary>
+        public const uint Rate = 44100;
 
         public readonly string Root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlayerProgram");
 
@@ -48,6 +49,9 @@ namespace Player.Tests
                 File.Copy(file, Path.Combine(Root, Path.GetFileName(file)));
             foreach (var file in Directory.GetFiles(Path.Combine(program, "Modules")))
                 File.Copy(file, Path.Combine(Root, "Modules", Path.GetFileName(file)));
+            Directory.CreateDirectory(Path.Combine(Root, "D2"));
+            foreach (var file in Directory.GetFiles(Path.Combine(program, "D2")))
+                File.Copy(file, Path.Combine(Root, "D2", Path.GetFileName(file)));
             Directory.CreateDirectory(ScheduleFolder);
 
             // The program's settings start empty for each run; SYSTEM/event_srv.xml stays.
@@ -69,12 +73,11 @@ namespace Player.Tests
             Process = new RootLevelServiceComposer(Root);
             Process.Run();
 
-            var format = Settings.D2RootNode.GetOrAddContainerByXPath("D2Settings/FORMAT");
-            format.AddValue("DefFormat wFormatTag", 1);
-            format.AddValue("DefFormat nChannels", 2);
-            format.AddValue("DefFormat nSamplesPerSec", (int)Rate);
-            format.AddValue("DefFormat wBitsPerSample", 16);
-            format.AddValue("DefFormat dwHeadBitrate", 0);
+            // The program's D2 root, where the setting D2Root points 155's shared-parameter provider: its ShPar.ini holds
+            // the default audio format (FORMAT).
+            Settings.HardcodedSettingsInstance.D2Root = Path.Combine(Root, "D2");
+            using (var shPar = new SettingsProvider.ShParSettingsProvider(DebugLog))
+                shPar.Run(Settings);
             Settings.D2SettingsInstance.D3Schedules["Default"] = ScheduleFolder + Path.DirectorySeparatorChar;
         }
 
