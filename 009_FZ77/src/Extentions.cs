@@ -117,7 +117,7 @@ namespace FZ77
             }
             else
             {
-                return new WaveFormat(audioFormat.BitsPerSample, audioFormat.SamplesPerSec, audioFormat.Channels);
+                return new WaveFormat(audioFormat.SamplesPerSec, audioFormat.BitsPerSample, audioFormat.Channels);
             }
         }
 

@@ -6,7 +6,6 @@ using System.Threading;
 using ClosedXML.Excel;
 using FZ77;
 using FZ77.Extenders;
-using NAudio.Wave;
 using Solrovan;
 using Solrovan.Actions;
 using Solrovan.AirSchedule;
@@ -62,6 +61,23 @@ namespace Station.Tests
             return path;
         }
 
+        /// <summary>The seconds of an MP3 file: MPEG layer III frames one after the other from its first byte (no RIFF header).</summary>
+        static double Mp3Seconds(string file)
+        {
+            byte[] b = File.ReadAllBytes(file);
+            int[] mpeg1 = { 0, 32, 40, 48, 56, 64, 80, 96, 112, 128, 160, 192, 224, 256, 320 }, mpeg2 = { 0, 8, 16, 24, 32, 40, 48, 56, 64, 80, 96, 112, 128, 144, 160 };
+            double seconds = 0;
+            for (int at = 0; at < b.Length; )
+            {
+                Assert.True(at + 4 <= b.Length && b[at] == 0xFF && (b[at + 1] & 0xE6) == 0xE2, "an MP3 frame at " + at + " of " + file);
+                // Version 3 is MPEG 1, 2 MPEG 2, 0 MPEG 2.5 (half and quarter the rates).
+                int version = (b[at + 1] >> 3) & 3, rate = new[] { 44100, 48000, 32000 }[(b[at + 2] >> 2) & 3] >> (version == 3 ? 0 : version == 2 ? 1 : 2);
+                at += (version == 3 ? 144 : 72) * (version == 3 ? mpeg1 : mpeg2)[b[at + 2] >> 4] * 1000 / rate + ((b[at + 2] >> 1) & 1);
+                seconds += (version == 3 ? 1152.0 : 576.0) / rate;
+            }
+            return seconds;
+        }
+
         [Fact]
         public void Archive_of_a_day_cuts_the_aired_item_and_the_live_segment_without_its_timed_block_writes_the_register_and_marks_the_item_submitted()
         {
@@ -97,11 +113,10 @@ namespace Station.Tests
             Assert.Empty(creator.ErrorList);
             string[] files = Directory.GetFiles(Path.Combine(creator.OutputFolderPath, "Disk_1")).OrderBy(f => f).ToArray();
             Assert.Equal(new[] { "01 - song.mp3", "02 - Morning show.mp3" }, files.Select(Path.GetFileName));
-            using (var cut = new WaveFileReader(files[0]))
-                Assert.Equal(TimeSpan.FromSeconds(2), cut.TotalTime);
+            // The encoder adds a few frames (its delay, the last frame's padding, a first frame for its tag).
+            Assert.InRange(Mp3Seconds(files[0]), 2, 2.3);
             // From 10:00:00 to 10:00:40 less the timed block's 10:00:20 to 10:00:22.
-            using (var live = new WaveFileReader(files[1]))
-                Assert.Equal(TimeSpan.FromSeconds(38), live.TotalTime);
+            Assert.InRange(Mp3Seconds(files[1]), 38, 38.3);
             using (var register = new XLWorkbook(Path.Combine(creator.OutputFolderPath, "Report.xlsx")))
             {
                 IXLWorksheet sheet = register.Worksheet(1);
