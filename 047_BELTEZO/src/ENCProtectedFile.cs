@@ -9,14 +9,7 @@ namespace BELTEZO
     {
         CreateNew = 0,
         Open = 1,
-        OpenOrCreate = 2,
-        // The names the schedule manager opens block files with: a new block file, a block file written whether or
-        // not it is there yet, an existing block file changed in place.
-        Create = CreateNew,
-        Write = OpenOrCreate,
-        FOR_CHANGE = Open,
-        // The settings provider's mode for the station's remote list: written whether or not it is there yet.
-        DontSaveToPFN = OpenOrCreate
+        OpenOrCreate = 2
     }
 
     /// <summary>

@@ -117,7 +117,7 @@ namespace PreviewPlayer
                 // The requested position is rounded to the stream's own sampling period so the
                 // seeker receives a time it can represent.
                 if (posTime.SamplingPeriod != durationFractional)
-                    posTime.ChangeSampleDuration(durationFractional, Fractional.RoundType.Round);
+                    posTime.ChangeSampleDuration(durationFractional, Fractional.RoundType.Nearest);
                 // A jump exactly to the end is ignored.
                 if (duration == posTime)
                     return;

@@ -107,7 +107,7 @@ namespace IntegrationContracts
 			{
 				foreach (var field in availableFields)
 				{
-					if (field.Options.HasFlag(FieldOptions.WithValuesList))
+					if (field.Options.HasFlag(FieldOptions.EnumerableValues))
 					{
 						field.ValuesEnumerator = (o) => GetAvailableValues(d2_schedule_id, field);
 						field.ValueCacheReseter = () => ValuesCache.ResetValue(d2_schedule_id, field.UID);

@@ -544,9 +544,9 @@ namespace TORBEVIA.ScheduleManager
                 // Обновляем Краткий Идентификатор блока
                 newBlock.ShortId = System.IO.Path.GetFileNameWithoutExtension(newBlockFile.Name).ToUpper();
 
-                // Creating the file with OpenModes.Create comes before any in-memory change. If
+                // Creating the file with OpenModes.CreateNew comes before any in-memory change. If
                 // the write fails, blockManager is left untouched and null is returned.
-                if ( ! BlockReaderHepler.WriteMediaBlockToFile( newBlock, newBlockFile, schTypeFactory, OpenModes.Create) ) return null;
+                if ( ! BlockReaderHepler.WriteMediaBlockToFile( newBlock, newBlockFile, schTypeFactory, OpenModes.CreateNew) ) return null;
 
                 blockManager.AddBlock( newBlock );
                 blockManager.Sort( newBlock.StartTime.Date );
@@ -627,7 +627,7 @@ namespace TORBEVIA.ScheduleManager
 
                 // The file is rewritten before the in-memory update. If the write fails, null is
                 // returned and the loaded block is left as it was.
-                if ( ! BlockReaderHepler.WriteMediaBlockToFile( cmd.MediaBlock, blockFile, schTypeFactory, OpenModes.Write) ) return null;
+                if ( ! BlockReaderHepler.WriteMediaBlockToFile( cmd.MediaBlock, blockFile, schTypeFactory, OpenModes.OpenOrCreate) ) return null;
 
                 IMediaBlock newBlock = cmd.MediaBlock;
                 CheckDuplicatedInBlockId( newBlock );
@@ -828,7 +828,7 @@ namespace TORBEVIA.ScheduleManager
                     // The session supplies OldBlock, the loaded block, and NewBlock, the copy that
                     // is edited and committed. The finally below closes it on every path,
                     // including early returns.
-                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.Write);
+                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.OpenOrCreate);
                     if (!blockSessionEdit.OpenSession(cmd.MediaBlockId))
                     {
                         var editOperationInfo = new EditOperationInfo("Insert Schedule Item Fault", string.Format("Can`t open block editing session for MediaBlockId:{0}", cmd.MediaBlockId), "", "FentetorUserName");
@@ -919,7 +919,7 @@ namespace TORBEVIA.ScheduleManager
                 BlockEditingSession blockSessionEdit = null;
                 try
                 {
-                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.Write);
+                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.OpenOrCreate);
                     if (!blockSessionEdit.OpenSession(cmd.MediaBlockId))
                     {
                         var editOperationInfo = new EditOperationInfo("Update Schedule Item Fault", string.Format("Can`t open block editing session for MediaBlockId:{0}", cmd.MediaBlockId), "", "FentetorUserName");
@@ -972,7 +972,7 @@ namespace TORBEVIA.ScheduleManager
                 BlockEditingSession blockSessionEdit = null;
                 try
                 {
-                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.Write);
+                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.OpenOrCreate);
                     if (!blockSessionEdit.OpenSession(cmd.MediaBlockId))
                     {
                         var editOperationInfo = new EditOperationInfo("Remove Schedule Item Fault", string.Format("Can`t open block editing session for MediaBlockId:{0}", cmd.MediaBlockId), "", "FentetorUserName");
@@ -1018,7 +1018,7 @@ namespace TORBEVIA.ScheduleManager
                 BlockEditingSession blockSessionEdit = null;
                 try
                 {
-                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.Write);
+                    blockSessionEdit = new BlockEditingSession(blockManager, dayManager, schTypeFactory, OpenModes.OpenOrCreate);
                     if (!blockSessionEdit.OpenSession(cmd.MediaBlockId))
                     {
                         var editOperationInfo = new EditOperationInfo("Move Schedule Item Fault", string.Format("Can`t open block editing session for MediaBlockId:{0}", cmd.MediaBlockId), "", "FentetorUserName");
@@ -1094,8 +1094,8 @@ namespace TORBEVIA.ScheduleManager
                     if ( tmpSrc == null ) return null;
                     IMediaBlock tmpDes = blockManager.FindBlock( cmd.MediaBlockToMoveId );
                     if ( tmpDes == null ) return null;
-                    srcBlockSession = new BlockEditingSession( blockManager, dayManager, schTypeFactory, OpenModes.Write );
-                    desBlockSession = new BlockEditingSession( blockManager, dayManager, schTypeFactory, OpenModes.Write );
+                    srcBlockSession = new BlockEditingSession( blockManager, dayManager, schTypeFactory, OpenModes.OpenOrCreate );
+                    desBlockSession = new BlockEditingSession( blockManager, dayManager, schTypeFactory, OpenModes.OpenOrCreate );
 
                     // The two sessions are opened in an order set by CompareMediaBlock, not by
                     // which block is the source. Any given pair of blocks is therefore always

@@ -203,7 +203,7 @@ namespace SettingsProvider
             }
             // Open file and save buffer
             using (var pf_remote_dat = new ProtectedFile(remote_dat_file))
-            using (var ps_file = pf_remote_dat.BeginEdit(0, OpenModes.DontSaveToPFN))
+            using (var ps_file = pf_remote_dat.BeginEdit(0, OpenModes.OpenOrCreate))
             {
                 try
                 {

@@ -33,7 +33,7 @@ namespace Schedule.Tests
             var path = Path.Combine(_dir, "block.blk");
             var content = new byte[] { 1, 2, 3, 4, 5 };
             using (var file = new ProtectedFile(path))
-            using (var session = file.BeginEdit(ProtectedFile.FCC_blok, OpenModes.Create))
+            using (var session = file.BeginEdit(ProtectedFile.FCC_blok, OpenModes.CreateNew))
                 session.Save(content, 0, content.Length);
 
             var info = ProtectedFile.ProtectedFileInfo.Empty;

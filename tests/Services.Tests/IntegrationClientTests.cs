@@ -26,7 +26,7 @@ namespace Services.Tests
         {
             return new List<FieldDescription>
             {
-                new FieldDescription { UID = "Artist", Title = "Artist", Options = FieldOptions.WithValuesList },
+                new FieldDescription { UID = "Artist", Title = "Artist", Options = FieldOptions.EnumerableValues },
                 new FieldDescription { UID = "Title", Title = "Title" }
             };
         }

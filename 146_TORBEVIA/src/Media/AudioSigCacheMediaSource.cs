@@ -62,7 +62,7 @@ namespace TORBEVIA.Media
             _rate.ScaleNumerator(32);
             _rate.Reduce();
             _duration = Node.Duration;
-            _duration.ChangeSampleDuration(_rate, Fractional.RoundType.Near);
+            _duration.ChangeSampleDuration(_rate, Fractional.RoundType.Nearest);
 
             //Создаем свой MS родной и свое описание родного формата, в котором звук уже будет в не сжатом формате.
             var v = Node.Streams.First(o => o.Format.FormatType==EMediaFormatType.Audio);
@@ -222,7 +222,7 @@ namespace TORBEVIA.Media
                 var mt = value;
                 if (_rate != mt.SamplingPeriod)
                 {
-                    mt.ChangeSampleDuration(_rate, Fractional.RoundType.Near);
+                    mt.ChangeSampleDuration(_rate, Fractional.RoundType.Nearest);
                 }
                 using (new DbgLock(_syncObject))
                 {

@@ -170,7 +170,7 @@ namespace TORBEVIA.Media
                 // the ratio below is in pixel units.
                 if (val.SamplingPeriod != _currentRate)
                 {
-                    val.ChangeSampleDuration(_currentRate, Fractional.RoundType.ToInternal);
+                    val.ChangeSampleDuration(_currentRate, Fractional.RoundType.LE);
                 }
 
                 // Positions past the end are clamped to the duration.

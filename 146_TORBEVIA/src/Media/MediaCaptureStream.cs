@@ -60,7 +60,7 @@ namespace TORBEVIA.Media
                     // nearest unit, so it can be compared and subtracted in the same units.
                     if (value.SamplingPeriod != _position.SamplingPeriod)
                     {
-                        gainedValue.ChangeSampleDuration(_position.SamplingPeriod, Fractional.RoundType.Near);
+                        gainedValue.ChangeSampleDuration(_position.SamplingPeriod, Fractional.RoundType.Nearest);
                     }
 
                     _position = gainedValue;

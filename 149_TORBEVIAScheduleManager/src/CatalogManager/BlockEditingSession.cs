@@ -24,7 +24,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
         BELTEZO.ProtectedFile.Session _session;
         BELTEZO.OpenModes _fileOpenMode;
 
-        public BlockEditingSession(IMediaBlockManager blockManager, IMediaDayManager dayManager, IScheduleTypesFactory schTypeFactory, BELTEZO.OpenModes fileOpenMode = BELTEZO.OpenModes.Write)
+        public BlockEditingSession(IMediaBlockManager blockManager, IMediaDayManager dayManager, IScheduleTypesFactory schTypeFactory, BELTEZO.OpenModes fileOpenMode = BELTEZO.OpenModes.OpenOrCreate)
         {
             _blockManager = blockManager;
             _dayManager = dayManager;

@@ -353,13 +353,13 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 // same pair take the locks in the same order.
                 if (srcMediaBlock.CompareMediaBlock(dstMediaBlock) > 0)
                 {
-                    dstSession = dstProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.FOR_CHANGE);
-                    srcSession = srcProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.FOR_CHANGE);
+                    dstSession = dstProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.Open);
+                    srcSession = srcProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.Open);
                 }
                 else
                 {
-                    srcSession = srcProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.FOR_CHANGE);
-                    dstSession = dstProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.FOR_CHANGE);
+                    srcSession = srcProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.Open);
+                    dstSession = dstProtFile.BeginEdit(ProtectedFile.FCC_blok, OpenModes.Open);
                 }
 
                 if (srcMediaBlock.Revision < srcSession.Info.Revision)

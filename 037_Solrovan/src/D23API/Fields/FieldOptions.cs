@@ -11,10 +11,6 @@ namespace D23API.Fields
         None = 0,
         EnumerableValues = 1,
         /// <summary>
-        /// The field's values come as a list (the service's GetAvailableValues).
-        /// </summary>
-        WithValuesList = EnumerableValues,
-        /// <summary>
         /// More than one of the field's values may be chosen (the GSelector adapter's category groups of a report).
         /// </summary>
         Multiselect = 2

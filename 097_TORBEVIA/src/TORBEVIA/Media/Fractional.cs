@@ -19,12 +19,7 @@ namespace TORBEVIA.Media
         {
             LE = 0,
             GE = 1,
-            Nearest = 2,
-
-            // Other names that the media engine gives these modes.
-            Near = Nearest,
-            Round = Nearest,
-            ToInternal = LE
+            Nearest = 2
         }
         #region data members
 
