@@ -741,7 +741,7 @@ namespace MediaPlanner
 
 			string query = "DECLARE @Spots TABLE(plan_num int, spots_cnt int, spot_name varchar(256)); ";
 			query += "insert @Spots(plan_num, spots_cnt) ";
-			// Version 1 is counted once the plan reaches Deal status or higher, version 0 before
+			// Version 1 is counted once the plan reaches Reserved status or higher, version 0 before
 			// that; the counts are grouped per plan number.
 			query += string.Format("SELECT plan_number as plan_num, count(plan_number) as spots_cnt from mp_positions where mediaplans_id={0} and version={1} group by plan_number ", mp.Id, mp.Status >= MediaPlanStatus.Reserved ? 1 : 0);
 			query += string.Format("update @Spots set spot_name = (select Name from ph where id in (select ph_id from mp_phonograms where mediaplan_id={0} and plan_num = plan_number)) ", mp.Id);
