@@ -61,6 +61,9 @@ namespace Configurator
                                                                 "echocanceller"
                                                             };
 
+        /// <summary>The assemblies in the container's catalog, whatever catalog (filtered or not) holds each.</summary>
+        private readonly HashSet<Assembly> _composedAssemblies = new HashSet<Assembly>();
+
         private bool _isDisposed;
 
         private bool _isRun;
@@ -140,6 +143,7 @@ namespace Configurator
                             assembly = AppDomain.CurrentDomain.Load(assemblyName);
                         }
                         var catalog = new AssemblyCatalog(assembly);
+                        this._composedAssemblies.Add(assembly);
                         aggregateCatalog.Add(leftOutParts.Count == 0 ? (ComposablePartCatalog)catalog
                             : catalog.Filter(p => !leftOutParts.Contains(System.ComponentModel.Composition.ReflectionModel.ReflectionModelServices.GetPartType(p).Value.FullName)));
                     }
@@ -214,9 +218,8 @@ namespace Configurator
             AttributedModelServices.ComposeExportedValue(this.Container, this.Container);
         }
         /// <summary>
-        /// Adds a catalog at runtime unless its assembly is ignored or an AssemblyCatalog for the
-        /// same assembly is already present. Assumes the container was built over an
-        /// AggregateCatalog.
+        /// Adds a catalog at runtime unless its assembly is ignored or already in the container's catalog.
+        /// Assumes the container was built over an AggregateCatalog.
         /// </summary>
         public virtual void AddAssemblyCatalog(AssemblyCatalog p)
         {
@@ -226,7 +229,7 @@ namespace Configurator
                 return;
             }
             var aggCatalog = (AggregateCatalog)this.Container.Catalog;
-            if(!aggCatalog.Catalogs.OfType<AssemblyCatalog>().Any(o => o.Assembly == p.Assembly))
+            if(this._composedAssemblies.Add(p.Assembly))
             {
                 aggCatalog.Catalogs.Add(p);
             }

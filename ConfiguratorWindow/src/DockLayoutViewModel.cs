@@ -1,5 +1,6 @@
 namespace ConfiguratorWindow
 {
+    using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel.Composition;
@@ -46,6 +47,10 @@ namespace ConfiguratorWindow
         [ImportMany(AllowRecomposition = true)]
         public IEnumerable<ExportFactory<IView, IViewMetadata>> ViewFactories { get; set; }
 
+        /// <summary>The views of which the container holds one instance (ExportFactory takes no Shared part).</summary>
+        [ImportMany(AllowRecomposition = true, RequiredCreationPolicy = CreationPolicy.Shared)]
+        public IEnumerable<Lazy<IView, IViewMetadata>> SharedViews { get; set; }
+
         /// <summary>The open views, in the order of their tabs.</summary>
         public ObservableCollection<DockViewItem> Views { get; private set; }
 
@@ -67,7 +72,7 @@ namespace ConfiguratorWindow
         {
             get
             {
-                return this.ViewFactories.Select(f => f.Metadata.Name).Distinct().OrderBy(n => n).ToList();
+                return this.ViewFactories.Select(f => f.Metadata.Name).Concat(this.SharedViews.Select(v => v.Metadata.Name)).Distinct().OrderBy(n => n).ToList();
             }
         }
 
@@ -85,21 +90,25 @@ namespace ConfiguratorWindow
 
         /// <summary>
         /// Creates the view exported under <paramref name="name"/>, or null when none is. The view's LifeTimeContext
-        /// releases it.
+        /// releases it; a shared view is the container's one instance.
         /// </summary>
         public IView CreateView(string name)
         {
             var factory = this.ViewFactories.FirstOrDefault(f => f.Metadata.Name == name);
             if(factory == null)
             {
-                return null;
+                var shared = this.SharedViews.FirstOrDefault(v => v.Metadata.Name == name);
+                return shared != null ? shared.Value : null;
             }
             var context = factory.CreateExport();
             context.Value.LifeTimeContext = context;
             return context.Value;
         }
 
-        /// <summary>Creates the view and opens it in the shell as the active one; null when no view has that name.</summary>
+        /// <summary>
+        /// Creates the view and opens it in the shell as the active one (a shared view that is open is made the active one);
+        /// null when no view has that name.
+        /// </summary>
         public IView LoadView(string Name)
         {
             var view = this.CreateView(Name);
@@ -107,8 +116,12 @@ namespace ConfiguratorWindow
             {
                 return null;
             }
-            var item = new DockViewItem(Name, view);
-            this.Views.Add(item);
+            var item = this.Views.FirstOrDefault(i => i.View == view);
+            if(item == null)
+            {
+                item = new DockViewItem(Name, view);
+                this.Views.Add(item);
+            }
             this.ActiveView = item;
             return view;
         }

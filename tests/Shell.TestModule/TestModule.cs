@@ -52,6 +52,24 @@ namespace Shell.TestModule
         }
     }
 
+    /// <summary>A view of which the container holds one instance, as 096's NjmEditorMain.</summary>
+    [Export(typeof(IView))]
+    [PartCreationPolicy(CreationPolicy.Shared)]
+    [ExportMetadata("Name", SharedName)]
+    public class SharedTestView : IView
+    {
+        public const string SharedName = "ShellSharedTestView";
+
+        public object ViewModel { get { return null; } }
+
+        public IDisposable LifeTimeContext { get; set; }
+
+        public bool CanDestroyWindow()
+        {
+            return true;
+        }
+    }
+
     [PluginExport(ContractName), Export]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class TestViewModel : PluginBase

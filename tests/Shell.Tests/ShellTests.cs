@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using ConfiguratorWindow;
@@ -11,7 +12,7 @@ namespace Shell.Tests
 {
     /// <summary>
     /// A shell program folder with the test view module in its Modules folder, run as 142 runs it (no main window,
-    /// layout loaded). Of the program's files it holds those that AppComposer composes at the start (event manager,
+    /// layout loaded), its module's catalog added again as 106 adds its emulator's. Of the program's files it holds those that AppComposer composes at the start (event manager,
     /// settings); the WPF libraries stay out, as Mono has no WPF to load their types.
     /// </summary>
     public sealed class ShellProgram : IDisposable
@@ -31,6 +32,8 @@ namespace Shell.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), Path.Combine(Root, name));
 
             Bootstrapper = new Bootstrapper("Shell.Tests", Root);
+            // As 106 adds its emulator's module once more (App.config sets LeftOutParts, as the programs do).
+            Bootstrapper.AddAssemblyCatalog(new AssemblyCatalog(Path.Combine(Root, "Modules", "Shell.TestModule.dll")));
             Bootstrapper.RunBootstrapper(false, true);
         }
 
@@ -73,6 +76,19 @@ namespace Shell.Tests
 
             _program.Layout.ReleaseView(view);
             Assert.True(((TestView)view).IsDisposed);
+        }
+
+        [Fact]
+        public void SharedView_IsListed_AndOpensAsItsOneInstance()
+        {
+            var layout = (DockLayoutViewModel)_program.Layout;
+            Assert.Contains(SharedTestView.SharedName, layout.ViewNames);
+
+            var view = layout.LoadView(SharedTestView.SharedName);
+            Assert.IsType<SharedTestView>(view);
+            Assert.Same(view, layout.LoadView(SharedTestView.SharedName));
+            Assert.Single(layout.Views, i => i.View == view);
+            layout.ReleaseView(view);
         }
 
         [Fact]
