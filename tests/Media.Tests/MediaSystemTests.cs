@@ -79,11 +79,11 @@ namespace Media.Tests
             var position = MediaTime.CreateFromSecondsInTicks(1);
             bars.SetValue(new TORBEVIA.Schedule.Types.AudioMeterValue { Position = position, Channels = values[0].Channels });
             Assert.Equal(2, bars.Items.Length);
-            Assert.All(bars.Items, c => Assert.Equal(20 * Math.Log(0.5), c.BardBfs, 1));
+            Assert.All(bars.Items, c => Assert.Equal(20 * Math.Log10(0.5), c.BardBfs, 1));
             // A quieter value 0.1 s later: the bar falls at its rate, the peak holds.
             bars.SetValue(new TORBEVIA.Schedule.Types.AudioMeterValue { Position = position + TimeSpan.FromSeconds(0.1), Channels = new[] { 0.1f, 0.1f } });
-            Assert.Equal(20 * Math.Log(0.5) - 2.5, bars.Items[0].BardBfs, 1);
-            Assert.Equal(20 * Math.Log(0.5), bars.Items[0].PeakdBfs, 1);
+            Assert.Equal(20 * Math.Log10(0.5) - 2.5, bars.Items[0].BardBfs, 1);
+            Assert.Equal(20 * Math.Log10(0.5), bars.Items[0].PeakdBfs, 1);
         }
 
         [Fact]

@@ -17,13 +17,11 @@ namespace Peakmeter.Model
         public MeterDataContainer()
         {
             //Рассчитываем Дб из значения  
-            var dataLowest = Math.Exp(MeterData._lowestdBFS / 20); //-60 Дб эквивалентно минимальному значению
+            var dataLowest = Math.Pow(10, MeterData._lowestdBFS / 20); //-60 Дб эквивалентно минимальному значению
             // Table of 200 levels from the floor amplitude up to just past 1, so the top entry is
             // above full scale.
             var dataStep = (1.001 - dataLowest) / 199; //Шаг 200 уровней + 0.001 чтобы избежать деления на 0 числителя логарифма, который считается "вручную"):)
-            // The mapping function is 20·ln(x), not 20·log10(x), so the decibel values follow that
-            // scale.
-            _todBfs = new LinearInterpolation(dataLowest, 1, dataStep, x => (float)(20 * Math.Log(x)));
+            _todBfs = new LinearInterpolation(dataLowest, 1, dataStep, x => (float)(20 * Math.Log10(x)));
         }
 
         /// <summary>
