@@ -110,7 +110,7 @@ namespace Intercom.Tests
         }
 
         /// <summary> The largest magnitude of a media sample in the chain's inner format (32-bit floats). </summary>
-        private static double Peak(TORBEVIA.Media.MediaSample sample)
+        internal static double Peak(TORBEVIA.Media.MediaSample sample)
         {
             if (!sample.IsValid() || sample.Buffer == null || sample.Buffer.DataSize == 0
                 || ((TORBEVIA.Media.IAudioFormat)sample.Stream.Format).Encoding != "pcm.float.le")

@@ -21,6 +21,7 @@ namespace Intercom.TestWizard.Model
 
 	    private IStreamProcessorNode encoderNode;
 	    private IStreamProcessorNode decoderNode;
+	    private IMediaQueueSyncNode queueNode;
 
         public IMediaSource MixerOut;
         public IMediaSink SinkSinus;
@@ -86,16 +87,20 @@ namespace Intercom.TestWizard.Model
 
                 // Mixer output is encoded back to 16-bit fixed PCM before it is sent.
                 var format = new AudioFormat(16000, 1, "pcm.fixed.le", 16);
-                encoderNode = GetEncoder(this._mediaSystem, this.MixerOut, format);
+                // As 107's RenderChain: the mixer's ticks fill a queue, which the render takes at its own pace.
+                this.queueNode = new MediaQueueSyncNode(this._mediaSystem, this._dbgLog, null);
+                this.queueNode.SetMediaSource(this.MixerOut);
+                this.queueNode.Init(new MediaTime(), new MediaTime(320 * 5, 1, 16000), new MediaTime(320, 1, 16000));
+                encoderNode = GetEncoder(this._mediaSystem, this.queueNode, format);
 
                 this.UdpRender = (MediaRenderUdp)this._mediaSystem.CreateUdpRender(ip_upload, port_upload, IPEndPointExt.Any, new CreatingParams("[Intercom.TestWizard] UdpRender"));
                 this.UdpRender.Corruptor = this.UdpCorruptor;
                 this.UdpRender.SetMediaSource(this.encoderNode);
 
-                // Capture timing drives the mixer, and the mixer drives the render. DisposeChain
+                // Capture timing drives the mixer, and the mixer fills the render's queue. DisposeChain
                 // removes both links.
                 this.UdpCapture.AddSyncTarget(this.Multimixer);
-                this.Multimixer.AddSyncTarget(this.UdpRender);
+                this.Multimixer.AddSyncTarget(this.queueNode);
 
                 this.UdpCapture.Start();
 
@@ -153,7 +158,7 @@ namespace Intercom.TestWizard.Model
                 this.UdpRender.Stop();
                 
                 this.UdpCapture.DelSyncTarget(this.Multimixer);
-                this.Multimixer.DelSyncTarget(this.UdpRender);
+                this.Multimixer.DelSyncTarget(this.queueNode);
 
 				// All mixer connections are cleared before the source and sinks are removed.
 				this.Multimixer.SetConnects(Enumerable.Empty<MediaMixerConnect>());
@@ -178,6 +183,7 @@ namespace Intercom.TestWizard.Model
 
                 decoderNode.Dispose();
                 encoderNode.Dispose();
+                queueNode.Dispose();
 			}
 		}
 
