@@ -50,7 +50,10 @@ namespace Intercom.Tests
 
                 panel.ButtonPress("btn_1_l", ButtonAction.press);
 
-                Assert.True(messages.TryTake(out var answer, 3000));
+                // The panel repeats its handshake until it is initialized, so a second init may come first.
+                Msg answer;
+                do Assert.True(messages.TryTake(out answer, 3000));
+                while (answer is MsgInit);
                 var screen = Assert.IsType<MsgScreen>(answer);
                 Assert.Equal(MsgScreen.ScrListMenu, screen.ScreenId);
                 using (var expected = new Screen(128, 64))
