@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Xml.Linq;
 using Configurator;
 using D3Services.Base;
 using D3Services.Services;
@@ -49,15 +50,15 @@ namespace MediaStream.Tests
                 File.Copy(file, Path.Combine(root, "D2_ROOT", Path.GetFileName(file)));
             Files = Path.Combine(root, "Files");
             Directory.CreateDirectory(Files);
+            // The program's settings file as the build ships it, its D2 root (the program's shared parameters, the default
+            // format FORMAT among them, which the media system and the D2 settings' audio rate read) this copy's D2_ROOT.
+            var shipped = XDocument.Load(Path.Combine(program, "SYSTEM", "ServicesModelProcess.xml"));
+            shipped.Descendants().Single(e => e.Name.LocalName == "D2Root").Value = Path.Combine(root, "D2_ROOT");
+            Directory.CreateDirectory(Path.Combine(bin.FullName, "SYSTEM"));
+            shipped.Save(Path.Combine(bin.FullName, "SYSTEM", NetHelpers.Unix.WindowChecker.GetProcessInternalName() + ".xml"));
 
             Composer = new RootLevelServiceComposer(root);
             Composer.Run();
-            // The D2 root with the program's shared parameters, where the setting D2Root points 155's provider: its ShPar.ini
-            // holds the default format (16-bit PCM stereo), which the media system and the D2 settings' audio rate read.
-            Settings.HardcodedSettingsInstance.D2Root = Path.Combine(root, "D2_ROOT");
-            using (var shPar = new SettingsProvider.ShParSettingsProvider(DebugLog))
-                shPar.Run(Settings);
-            Settings.D2SettingsInstance.AudioRate = Rate;
 
             var host = TestHost;
             var port = FreePort(host);

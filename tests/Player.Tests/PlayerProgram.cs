@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -58,6 +59,11 @@ namespace Player.Tests
             foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM"), "*.xml"))
                 if (Path.GetFileName(file) != "event_srv.xml")
                     File.Delete(file);
+            // The program's settings file as the build ships it, its D2 root (the program's shared parameters, the default
+            // audio format FORMAT among them) this copy's D2/.
+            var shipped = XDocument.Load(Path.Combine(program, "SYSTEM", "ServicesModelProcess.xml"));
+            shipped.Descendants().Single(e => e.Name.LocalName == "D2Root").Value = Path.Combine(Root, "D2");
+            shipped.Save(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", NetHelpers.Unix.WindowChecker.GetProcessInternalName() + ".xml"));
             var settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYSTEM", "event_srv.xml");
             var doc = XDocument.Load(settings);
             var tcp = doc.Root.Element("TCP");
@@ -73,11 +79,6 @@ namespace Player.Tests
             Process = new RootLevelServiceComposer(Root);
             Process.Run();
 
-            // The program's D2 root, where the setting D2Root points 155's shared-parameter provider: its ShPar.ini holds
-            // the default audio format (FORMAT).
-            Settings.HardcodedSettingsInstance.D2Root = Path.Combine(Root, "D2");
-            using (var shPar = new SettingsProvider.ShParSettingsProvider(DebugLog))
-                shPar.Run(Settings);
             Settings.D2SettingsInstance.D3Schedules["Default"] = ScheduleFolder + Path.DirectorySeparatorChar;
         }
 

@@ -70,8 +70,6 @@ namespace Player.Tests
         [Fact]
         public void Player_PlaysAnItemThroughTheFfmpegReader_AndItsMeterShowsTheFilesLevel()
         {
-            // The items' lengths and the player's sources are taken at the D2 audio rate.
-            _program.Settings.D2SettingsInstance.AudioRate = PlayerProgram.Rate;
             var file = _program.WriteSineWav("played.wav", 1, 0.5);
             var item = _program.AddBlock(DateTime.Now.AddMinutes(40), "Played", file).ScheduleItems.Single();
             var player = _program.Player;
