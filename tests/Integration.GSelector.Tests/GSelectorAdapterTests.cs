@@ -13,6 +13,8 @@ using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager;
 using Xunit;
 
+[assembly: TestFramework("Integration.Tests.FreePortSettings", "Integration.GSelector.Tests")]
+
 namespace Integration.Tests
 {
     /// <summary>

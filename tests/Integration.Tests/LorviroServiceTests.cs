@@ -11,6 +11,8 @@ using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager;
 using Xunit;
 
+[assembly: TestFramework("Integration.Tests.FreePortSettings", "Integration.Tests")]
+
 namespace Integration.Tests
 {
     /// <summary>
