@@ -27,6 +27,11 @@ namespace LORVIRO
         private const string SigningCAName = "selsator GmbH Signing CA";
 
         private readonly IRASService _client;
+        /// <summary>
+        /// The calls on the channel take turns: Mono's WCF hands a call the reply of another that runs at the same time
+        /// on the channel (a download answered with a command's reply while the message handler accepts an event).
+        /// </summary>
+        private readonly object _calls = new object();
         private readonly DuplexChannelFactory<IRASService> _channelFactory;
 
         public ClientProxy(string uri)
@@ -139,7 +144,8 @@ namespace LORVIRO
             LORVIROResult result = LORVIROResult.UnspecifiedError;
             try
             {
-                result = _client.SendCommand(command);
+                lock (_calls)
+                    result = _client.SendCommand(command);
             }
             catch(ProtocolException exception)
             {
@@ -178,7 +184,8 @@ namespace LORVIRO
             LORVIROResult result = LORVIROResult.UnspecifiedError;
             try
             {
-                result = _client.SendMessage(message);
+                lock (_calls)
+                    result = _client.SendMessage(message);
             }
             catch (ProtocolException exception)
             {
@@ -218,7 +225,8 @@ namespace LORVIRO
         {
             try
             {
-                _client.UploadData(stream);
+                lock (_calls)
+                    _client.UploadData(stream);
             }
             catch (ProtocolException exception)
             {
@@ -247,7 +255,8 @@ namespace LORVIRO
             Stream result = null;
             try
             {
-                result = _client.DownloadData(guid);
+                lock (_calls)
+                    result = _client.DownloadData(guid);
             }
             catch (ProtocolException exception)
             {
