@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Threading;
 using Intercom.ClientEmulator.Model;
 using Intercom.Common;
@@ -61,7 +60,7 @@ namespace Intercom.Tests
         [Fact]
         public void AudioLoop_SendsWhatThePanelSays_BackToThePanel()
         {
-            int loopPort = FreeUdpPort(), panelPort = FreeUdpPort();
+            int loopPort = IntercomProgram.FreePorts(), panelPort = IntercomProgram.FreePorts();
             using (var talking = new AudioConnect(_program.MediaSystem, _program.DebugLog, false))
             using (var listening = new AudioConnect(_program.MediaSystem, _program.DebugLog, false))
             {
@@ -98,12 +97,6 @@ namespace Intercom.Tests
                         tone.Dispose();
                 }
             }
-        }
-
-        private static int FreeUdpPort()
-        {
-            using (var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
-                return ((IPEndPoint)probe.Client.LocalEndPoint).Port;
         }
     }
 }
