@@ -94,9 +94,14 @@ namespace Station.Tests
             var writer = (IConfigMember)Started("ValueXMLWriter");
             Assert.True(writer.ProcessConfig(new[] { "SettingItem", "Studio9;\"" + file + "\";;\"\";\"\";\"\";0;ValueServer" }));
 
-            new BusEndPoint("XmlWriterTester", "NO_SUCH_EVENT").Fire("SET_VALUE:Studio9", "ValueServer", "ON_AIR", "Jazz hour");
-
-            EventBus.WaitFor(() => File.Exists(file) && File.ReadAllText(file).Contains("Jazz hour"), "the value in the XML file");
+            // The writer's subscription may reach the bus after the value is told: it is told again until the file has it.
+            var teller = new BusEndPoint("XmlWriterTester", "NO_SUCH_EVENT");
+            EventBus.WaitFor(() =>
+            {
+                teller.Fire("SET_VALUE:Studio9", "ValueServer", "ON_AIR", "Jazz hour");
+                System.Threading.Thread.Sleep(200);
+                return File.Exists(file) && File.ReadAllText(file).Contains("Jazz hour");
+            }, "the value in the XML file");
         }
 
         [Fact]
