@@ -42,6 +42,34 @@ namespace Player.Tests
             }
         }
 
+        /// <summary>
+        /// A block that the editor adds is written to the schedule folder, whose watcher then reports the file: the store
+        /// knows it as its own and holds the block once. A block file that another program copies in afterwards shows when
+        /// the watcher has reported the editor's file too.
+        /// </summary>
+        [Fact]
+        public void AddedBlock_IsHeldOnce_AfterTheFoldersWatcherReportedItsFile()
+        {
+            var start = DateTime.Today.AddDays(4).AddHours(11);
+            var added = _program.AddBlock(start, "Noon news", _program.WriteSineWav("noon.wav", 1, 0.5));
+            var day = Path.Combine(_program.ScheduleFolder, start.ToString("yyyy-MM-dd"));
+            File.Copy(Path.Combine(day, added.ShortId + ".blk"), Path.Combine(day, "COPY.blk"));
+
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            var deadline = DateTime.Now.AddSeconds(30);
+            IMediaBlock[] blocks;
+            while (true)
+            {
+                using (var interval = schedule.OpenScheduleInterval(start.AddHours(-1), start.AddHours(1)))
+                    blocks = interval.Blocks.ToArray();
+                if (blocks.Any(b => b.ShortId == "COPY") || DateTime.Now > deadline)
+                    break;
+                Thread.Sleep(100);
+            }
+            Assert.Contains(blocks, b => b.ShortId == "COPY");
+            Assert.Single(blocks, b => b.Id == added.Id);
+        }
+
         /// <summary> A schedule edit in the service process is written to EDIT_LOG.txt of the block's day folder by 153's edit logger in its Modules. </summary>
         [Fact]
         public void ScheduleEdit_IsWrittenToTheEditLogOfTheBlocksDay()

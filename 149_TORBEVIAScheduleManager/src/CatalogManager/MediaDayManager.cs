@@ -87,7 +87,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 
 		/// <summary>
 		/// A new day created here is not read from disk, unlike GetBlockFiles. The file is listed
-		/// only if SafeFileAccess has actually created it.
+		/// before the editor writes it, so the watcher's report of it is known as this program's own.
 		/// </summary>
 		public FileInfo AddBlockFile(IMediaBlock mediaBlock)
 		{
@@ -101,7 +101,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 			}
 			string shortId = BlockFileIdGenerator.Generate();
 			var newFile = SafeFileAccess.CreateFileInfo(string.Format("{0}\\{1}.blk", md.CurrentDirectory.FullName, shortId));
-			if(newFile != null && newFile.Exists)
+			if(newFile != null)
 				md.MediaBlockFiles.Add(newFile);
 			return newFile;
 		}
