@@ -68,5 +68,17 @@ namespace MediaStream.Tests
             Assert.InRange(mp3Length.Seconds, 1.0, 1.1);
             Assert.Equal(mp3Length.Seconds, wavLength.Seconds, 3);
         }
+
+        /// <summary> FFmpeg's FLAC encoder knows the length (and MD5) of its STREAMINFO header only at the end of the stream. </summary>
+        [Fact]
+        public void EncodeToFormat_WritesAFlacThatReadsBackWithItsLength()
+        {
+            var ms = _process.MediaSystem;
+            var flac = Path.Combine(_process.Files, "encoded.flac");
+            ms.EncodeToFormat(_process.WriteWav("flac-source.wav", 0.5, 0.5, 0.5), flac, new AudioFormat(StreamServiceProcess.Rate, 2, "flac", 16), CancellationToken.None);
+
+            using (var reader = ms.CreateMediaReader(flac, MediaReaderType.FFMpeg))
+                Assert.Equal(0.5, reader.Duration.Seconds, 3);
+        }
     }
 }

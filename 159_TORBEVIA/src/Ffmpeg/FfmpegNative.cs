@@ -27,6 +27,8 @@ public enum AVCodecID
     AV_CODEC_ID_EAC3 = 0x15028, AV_CODEC_ID_MP1 = 0x1502a,
 }
 
+public enum AVPacketSideDataType { AV_PKT_DATA_NEW_EXTRADATA = 1 }
+
 public struct AVRational { public int num; public int den; }
 
 [StructLayout(LayoutKind.Explicit)]
@@ -199,6 +201,7 @@ public static unsafe class Module1
     [DllImport(AvCodec)] public static extern void av_packet_free(AVPacket** pkt);
     [DllImport(AvCodec)] public static extern void av_packet_unref(AVPacket* pkt);
     [DllImport(AvCodec)] public static extern int av_new_packet(AVPacket* pkt, int size);
+    [DllImport(AvCodec)] public static extern byte* av_packet_new_side_data(AVPacket* pkt, AVPacketSideDataType type, ulong size);
 
     [DllImport(AvFormat)] public static extern AVFormatContext* avformat_alloc_context();
     [DllImport(AvFormat)] public static extern void avformat_free_context(AVFormatContext* s);

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using TORBEVIA.Core;
 using static Module1;
 
@@ -131,6 +132,16 @@ namespace TORBEVIA.Media
 				else
 					return null;
 			}
+		}
+
+		/// <summary> Keeps the codec's extra data as it stands at the end of the stream with the output format's codec data. </summary>
+		private unsafe void implKeepFinalExtraData()
+		{
+			var xtra = _OutStream.Format.CodecSpecificData as FfmpegMediaCodecSpecificData;
+			if (xtra == null || _CodecContext->extradata == null)
+				return;
+			xtra.final_extradata = new byte[_CodecContext->extradata_size];
+			Marshal.Copy((IntPtr)_CodecContext->extradata, xtra.final_extradata, 0, xtra.final_extradata.Length);
 		}
 
 		/// <summary>

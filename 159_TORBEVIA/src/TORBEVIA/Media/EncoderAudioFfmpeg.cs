@@ -211,6 +211,7 @@ namespace TORBEVIA.Media
 					// clears all state, so Init must be called again before more use.
 					if ( _FlushMode && !outSample.IsValid())
 					{
+						implKeepFinalExtraData();
 						implCleanupStateData();
 						implCleanupStreamsAndFormats();
 					}

@@ -5,6 +5,12 @@ namespace TORBEVIA.Media {
     public partial class FfmpegMediaCodecSpecificData
     {
         /// <summary>
+        /// The encoder's extra data as it stood at the end of its stream (FLAC's STREAMINFO then holds the length and MD5),
+        /// kept here because extradata goes with the encoder's context; null until then.
+        /// </summary>
+        public byte[] final_extradata;
+
+        /// <summary>
         /// Copies the extra data into the context as FFmpeg wants it: its own memory, zero-padded.
         /// </summary>
         public unsafe void CopyExtraDataToCodecContext(AVCodecContext* cc) {

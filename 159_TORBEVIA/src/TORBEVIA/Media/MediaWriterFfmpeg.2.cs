@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using static Module1;
 
 namespace TORBEVIA.Media
@@ -117,13 +118,25 @@ namespace TORBEVIA.Media
 			_ContainerMuxer = _CreationInfo == null ? null : av_guess_format(_CreationInfo.Id, null, null);
 		}
 
-		/// <summary> Writes the trailer if the header was written, and frees the container, the I/O and the buffer. </summary>
+		/// <summary>
+		/// Writes the trailer if the header was written, and frees the container, the I/O and the buffer. An encoder's
+		/// final extra data goes to the muxer first, as FFmpeg's encoders hand it on: as side data of an empty packet
+		/// (FLAC's muxer rewrites its STREAMINFO header from it).
+		/// </summary>
 		unsafe private void doCloseFfmpeg()
 		{
 			if (_AvFormatContext != null)
 			{
 				if (_IsHeaderWritten)
+				{
+					foreach (var trg in _Streams)
+					{
+						var xtra = trg.Format.CodecSpecificData as FfmpegMediaCodecSpecificData;
+						if (xtra != null && xtra.final_extradata != null)
+							doWriteRegularPacket(trg, null, 0, 0, xtra.final_extradata);
+					}
 					av_write_trailer(_AvFormatContext);
+				}
 				avformat_free_context(_AvFormatContext);
 				_AvFormatContext = null;
 			}
@@ -142,8 +155,8 @@ namespace TORBEVIA.Media
 			doReallocBuffer(0);
 		}
 
-		/// <summary> Writes one packet of the stream at its position; its duration in samples. </summary>
-		unsafe private bool doWriteRegularPacket(WrtStreamInfo trg, byte* data, UInt32 size, UInt32 duration)
+		/// <summary> Writes one packet of the stream at its position; its duration in samples; new extra data as its side data. </summary>
+		unsafe private bool doWriteRegularPacket(WrtStreamInfo trg, byte* data, UInt32 size, UInt32 duration, byte[] newExtraData = null)
 		{
 			var pkt = av_packet_alloc();
 			if (pkt == null || av_new_packet(pkt, (int)size) < 0)
@@ -152,6 +165,12 @@ namespace TORBEVIA.Media
 				return false;
 			}
 			Buffer.MemoryCopy(data, pkt->data, size, size);
+			if (newExtraData != null)
+			{
+				var side = av_packet_new_side_data(pkt, AVPacketSideDataType.AV_PKT_DATA_NEW_EXTRADATA, (ulong)newExtraData.Length);
+				if (side != null)
+					Marshal.Copy(newExtraData, 0, (IntPtr)side, newExtraData.Length);
+			}
 			var st = trg.AvStream;
 			uint rate = trg.Format.SamplingPeriod.Den;
 			pkt->stream_index = (int)trg.StreamIndex;
