@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using TORBEVIA.Media;
 using Xunit;
 
@@ -79,6 +81,36 @@ namespace MediaStream.Tests
 
             using (var reader = ms.CreateMediaReader(flac, MediaReaderType.FFMpeg))
                 Assert.Equal(0.5, reader.Duration.Seconds, 3);
+        }
+
+        /// <summary>
+        /// The cache of a file's signalogram (as 102's view asks for one): a source of it that starts while it loads reads
+        /// it to the end however the loading's end falls, so the signalogram's calculation ends every time.
+        /// </summary>
+        [Fact]
+        public void SignalogramCache_ASourceStartedWhileItLoads_ReadsItToTheEnd()
+        {
+            var ms = _process.MediaSystem;
+            var path = _process.WriteWav("signalogram.wav", 0.05, 0.25, 0.75);
+            for (int i = 0; i < 50; i++)
+                using (var node = new AudioSigCacheNode(ms, _process.DebugLog, _process.Files))
+                {
+                    node.SetMediaSource(ms.CreateMediaReaderWithDecoder(path, MediaReaderType.FFMpeg, Float));
+                    var sources = new List<IMediaSource>();
+                    do
+                        sources.Add(node.CreateSource());
+                    while (!node.CacheFilled);
+                    foreach (var source in sources)
+                    {
+                        var read = Task.Run(() =>
+                        {
+                            MediaSample sample;
+                            while ((sample = source.GetMediaSample(null)).IsValid())
+                                sample.Dispose();
+                        });
+                        Assert.True(read.Wait(5000), "a source of try " + i + " waits for ever");
+                    }
+                }
         }
     }
 }

@@ -69,11 +69,19 @@ namespace TORBEVIA.Media
             var a = (IAudioFormat)v.Format;
             var form = new AudioFormat(_rate,_parentNode.ChannelCount, a.Encoding,a.BitsPerSample,a.BitRate);
             _currentStream = new MediaStream("AudioSigCacheMediaSourceID", form);
-            // The event starts set if the cache is already filled; otherwise reads wait for loaded
-            // counts from SampleReaded.
-            _waitHandleEvent = new ManualResetEventSlim(Node.CacheFilled);
-            _loadedIndex = Node.SampleReadedCount;
+            // The handler is hooked before the node's counts are read, and they are read under its
+            // lock, so a cache that fills in between still sets the event. The event starts set
+            // once anything is loaded; otherwise reads wait for loaded counts from SampleReaded.
+            _waitHandleEvent = new ManualResetEventSlim(false);
             _parentNode.SampleReaded += SampleReadedHandler;
+            using (new DbgLock(_syncObject))
+            {
+                _loadedIndex = Node.SampleReadedCount;
+                if (Node.CacheFilled || _loadedIndex > 0)
+                {
+                    _waitHandleEvent.Set();
+                }
+            }
         }
 
         /// <summary>
