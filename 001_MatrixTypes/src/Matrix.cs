@@ -139,6 +139,8 @@ namespace MatrixTypes
         [DataMember]
         private double currentGainLevel;
 
+        private string unlinkedPinId;
+
         #endregion
 
         #region Properties
@@ -146,17 +148,22 @@ namespace MatrixTypes
         public MatrixPin InputPin
         {
             get { return inputPin; }
-            set { inputPin = value; }
+            set
+            {
+                if (value == null && inputPin != null)
+                    unlinkedPinId = inputPin.Id;
+                inputPin = value;
+            }
         }
 
         /// <summary>
         /// Reads and writes the Id of whatever InputPin currently refers to. Writing it therefore
-        /// renames a shared pin, and it throws when InputPin is null, which linking leaves when no
-        /// pin has a matching Id.
+        /// renames a shared pin, and writing throws when InputPin is null, which linking leaves when no
+        /// pin has a matching Id. Reading then returns the Id held before the pin was unlinked.
         /// </summary>
         public string InputPinId
         {
-            get { return inputPin.Id; }
+            get { return inputPin != null ? inputPin.Id : unlinkedPinId; }
             set { inputPin.Id = value; }
         }
 
@@ -210,13 +217,15 @@ namespace MatrixTypes
         #region ICloneable Implementation
 
         /// <summary>
-        /// Shallow copy: the new mix shares the same InputPin instance as this one.
+        /// Shallow copy: the new mix shares the same InputPin instance as this one, or keeps its Id
+        /// when it is unlinked.
         /// </summary>
         public object Clone()
         {
             return new MatrixMix()
             {
                 InputPin = inputPin,
+                unlinkedPinId = unlinkedPinId,
                 CurrentGainLevel = currentGainLevel
             };
         }
@@ -676,6 +685,7 @@ namespace MatrixTypes
 
     }
 
+    [DataContract(IsReference=true)]
     public class VisibleMatrixPin : MatrixPin
     {
         #region Member Data
