@@ -2,6 +2,7 @@ namespace NetHelpers.Compile
 {
     using NetHelpers.Compile;
     using System;
+    using System.CodeDom;
     using System.CodeDom.Compiler;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
@@ -113,13 +114,19 @@ namespace NetHelpers.Compile
                     "",
                     _hash,
                     type.FullName,
-                    methods[0].ReturnType == typeof(void) ? "void" : methods[0].ReturnType.FullName,
+                    methods[0].ReturnType == typeof(void) ? "void" : CSharpTypeName(methods[0].ReturnType),
                     methods[0].Name,
-                    string.Join(", ", methods[0].GetParameters().Select(x => x.ParameterType.FullName + " " + x.Name)),
+                    string.Join(", ", methods[0].GetParameters().Select(x => CSharpTypeName(x.ParameterType) + " " + x.Name)),
                     user_source_code);
             // The hash becomes part of the class name, so each cached implementation gets a
             // distinct type name.
             return whole_;
+        }
+
+        private static string CSharpTypeName(Type t)
+        {
+            using (var provider = new Microsoft.CSharp.CSharpCodeProvider())
+                return provider.GetTypeOutput(new CodeTypeReference(t));
         }
 
         /// <summary>
