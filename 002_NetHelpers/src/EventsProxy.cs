@@ -48,21 +48,18 @@ namespace NetHelpers
         /// <returns></returns>
         public static IEventsProxy GetInstance()
         {
-            if (_instance == null)
+            using (new TORBEVIA.Core.DbgLock(_lockObj))
             {
-                using (new TORBEVIA.Core.DbgLock(_lockObj))
+                if (_instance == null)
                 {
-                    if (_instance == null)
-                    {
-                        _instance = new EventsProxy();
-                    }
+                    _instance = new EventsProxy();
                 }
-            }
-            // Every GetInstance call must be balanced by ReleaseInstance; the last release
-            // disposes the shared instance.
-            Interlocked.Increment(ref _instanceCount);
+                // Every GetInstance call must be balanced by ReleaseInstance; the last release
+                // disposes the shared instance.
+                Interlocked.Increment(ref _instanceCount);
 
-            return _instance;
+                return _instance;
+            }
 
         }
 
@@ -74,15 +71,14 @@ namespace NetHelpers
         /// </summary>
         public static void ReleaseInstance()
         {
-            var count = Interlocked.Decrement(ref _instanceCount);
-            if (count > 0) return;
-            // Clamps the count back to 0 if there are more releases than gets.
-            Interlocked.Exchange(ref _instanceCount, 0);
-
-            if (_instance == null) return;
             IEventsProxy proxy;
             using (new TORBEVIA.Core.DbgLock(_lockObj))
             {
+                var count = Interlocked.Decrement(ref _instanceCount);
+                if (count > 0) return;
+                // Clamps the count back to 0 if there are more releases than gets.
+                Interlocked.Exchange(ref _instanceCount, 0);
+
                 if (_instance == null) return;
                 proxy = _instance;
                 _instance = null;
@@ -233,6 +229,14 @@ namespace NetHelpers
         {
             if (_isDisposed) return;
             _isDisposed = true;
+            using (new TORBEVIA.Core.DbgLock(_lockObj))
+            {
+                if (ReferenceEquals(_instance, this))
+                {
+                    _instance = null;
+                    Interlocked.Exchange(ref _instanceCount, 0);
+                }
+            }
             
             // Cancel before Set, so the woken worker sees cancellation and leaves the loop.
             _cts.Cancel();
