@@ -34,6 +34,8 @@ namespace NetHelpers
 
             foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public))
             {
+                if (p.GetIndexParameters().Length > 0)
+                    continue;
                 string name = p.Name;
                 Object value = p.GetValue(obj);
                 Type p_type1 = p.PropertyType;
