@@ -15,7 +15,14 @@ namespace NetHelpers.Serialization
         {
             var sz = Marshal.SizeOf(typeof(T));
             var buffer = new byte[sz];
-            stream.Read(buffer, 0, sz);
+            var read = 0;
+            while (read < sz)
+            {
+                var n = stream.Read(buffer, read, sz - read);
+                if (n == 0)
+                    throw new EndOfStreamException();
+                read += n;
+            }
             var pinnedPacket = GCHandle.Alloc(buffer, GCHandleType.Pinned);
             var req = (T)Marshal.PtrToStructure(pinnedPacket.AddrOfPinnedObject(), typeof(T));
             pinnedPacket.Free();
