@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.NetworkInformation;
 
 namespace NetHelpers
@@ -18,13 +19,18 @@ namespace NetHelpers
         public static bool TryCheckTcpPort(int portNumber)
         {
             // Compares portNumber against the local ports of the machine's active TCP connections
-            // only, as reported by the OS.
+            // and listeners, as reported by the OS.
             IPGlobalProperties properties = IPGlobalProperties.GetIPGlobalProperties();
             TcpConnectionInformation[] connections = properties.GetActiveTcpConnections();
 
             foreach (TcpConnectionInformation c in connections)
             {
                 if (c.LocalEndPoint.Port == portNumber)
+                    return false;
+            }
+            foreach (IPEndPoint l in properties.GetActiveTcpListeners())
+            {
+                if (l.Port == portNumber)
                     return false;
             }
             return true;
