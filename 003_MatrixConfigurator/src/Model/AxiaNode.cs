@@ -239,18 +239,18 @@ namespace MatrixConfigurator.Model
     /// <param name="pin">Удаляемый физический вход</param>
     public void RemovePin(DevicePin pin)
     {
-      if (pin != null)
-        Pins.Remove(pin);
+      if (pin != null && Pins.Remove(pin) && pin.Type == InputType.Output)
+        _lastDevicePinNumber--;
     }
 
     public object Clone()
     {
-      // The memberwise copy shares the pin collection with the original. The loop then swaps each
-      // slot for a cloned pin in that shared collection, which changes the original's pins as
-      // well.
+      // The copy gets its own pin collection, filled with clones of the original's pins in the
+      // same order.
       AxiaNode newNode = (AxiaNode)base.MemberwiseClone();
+      newNode._pins = new ObservableCollection<DevicePin>();
       for (int i = 0; i < this.Pins.Count; i++)
-        newNode.Pins[i] = (DevicePin)this.Pins[i].Clone();
+        newNode._pins.Add((DevicePin)this.Pins[i].Clone());
       return newNode;
     }
     #endregion
