@@ -177,6 +177,7 @@ namespace MatrixConfigurator.Model
             foreach (var input in Inputs)
             {
                 var mp = (MatrixPin)input.Clone();
+                mp.IVirtualLine = vl;
                 vl.Inputs.Add(mp);
             }
             return vl;
