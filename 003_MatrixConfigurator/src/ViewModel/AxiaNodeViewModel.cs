@@ -16,6 +16,7 @@ namespace MatrixConfigurator.ViewModel
 
         private readonly AxiaNode _axiaNode;
         private readonly IList<AxiaNode> _nodesList;
+        private readonly string _startIp;
 
         public AxiaNodeViewModel(IDialogWindow view, IList<AxiaNode> nodesList, IValueContainer confNode)
             : this(view, new AxiaNode(), nodesList, confNode)
@@ -27,6 +28,7 @@ namespace MatrixConfigurator.ViewModel
             if (axiaNode == null)
                 throw new ArgumentNullException("axiaNode must not be a null");
             _axiaNode = axiaNode;
+            _startIp = axiaNode.Ip;
             if (nodesList == null)
                 throw new ArgumentNullException("nodesList must not be a null");
             _nodesList = nodesList;
@@ -81,7 +83,9 @@ namespace MatrixConfigurator.ViewModel
                 DataErrors[ConstantLibrary.IpProperty] = Properties.Resources.RequiredError;
             else if (!Regex.IsMatch(value, _ipRegExpPattern))
                 DataErrors[ConstantLibrary.IpProperty] = Properties.Resources.InvalidIP;
-            else if (_nodesList.Any(o => o.Ip == value))
+            // On edit the dialog works on a clone, and the node it was made from keeps the
+            // address the dialog opened with, which is therefore no clash.
+            else if (!(IsEdit && value == _startIp) && _nodesList.Any(o => o.Ip == value))
                 DataErrors[ConstantLibrary.IpProperty] = string.Format(Properties.Resources.AllreadyExistsErrorFormat, Properties.Resources.Node);
             else
             {

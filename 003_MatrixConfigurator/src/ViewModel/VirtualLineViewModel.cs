@@ -26,6 +26,7 @@ namespace MatrixConfigurator.ViewModel
 
 		private readonly VirtualLine _virtualLine;
 		private readonly IList<VirtualLine> _virtlinesCollection;
+		private readonly string _startName;
 
 		#endregion
 
@@ -42,6 +43,7 @@ namespace MatrixConfigurator.ViewModel
 
 			if (virtualLine == null) throw new ArgumentNullException("vLine is not be a null");
 			_virtualLine = virtualLine;
+			_startName = virtualLine.Name;
 
 			if (lines == null) throw new ArgumentNullException("IList<IVirtualLine> is not be a null");
 			_virtlinesCollection = lines;
@@ -114,7 +116,9 @@ namespace MatrixConfigurator.ViewModel
 
 			if (string.IsNullOrEmpty(value))
 				DataErrors[ConstantLibrary.NameProperty] = Properties.Resources.RequiredError;
-			else if (_virtlinesCollection.Any(o => o.Name == value))
+			// On edit the dialog works on a clone, and the line it was made from keeps the name
+			// the dialog opened with, which is therefore no clash.
+			else if (!(IsEdit && value == _startName) && _virtlinesCollection.Any(o => o.Name == value))
 				DataErrors[ConstantLibrary.NameProperty] =
 					string.Format(Properties.Resources.AllreadyExistsErrorFormat, Properties.Resources.VirtualLine);
 			else
