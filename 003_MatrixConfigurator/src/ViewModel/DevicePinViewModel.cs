@@ -17,6 +17,10 @@ namespace MatrixConfigurator.ViewModel
     public class DevicePinViewModel : MatrixDialogViewModel, IDevicePin
     {
         private readonly DevicePin _devicePin;
+        // Type and number of the pin when the dialog opened: on edit the dialog works on a clone,
+        // and the pin it was cloned from still holds them under Parent.
+        private readonly InputType _startType;
+        private readonly int _startNumber;
 
         public DevicePinViewModel(IDialogWindow view, DevicePin devicePin, IValueContainer confNode)
             : base(view, confNode)
@@ -25,6 +29,8 @@ namespace MatrixConfigurator.ViewModel
             // it.
             if (devicePin == null) throw new ArgumentNullException("matrixPin is not be a null");
             _devicePin = devicePin;
+            _startType = devicePin.Type;
+            _startNumber = devicePin.Number;
             // Groups the silence-detection validators under a single field so both can be run as
             // one set.
             _validatationMethodsGroup = new Action[]
@@ -48,11 +54,12 @@ namespace MatrixConfigurator.ViewModel
         private bool ValidateNumber(int value)
         {
             bool validate = false;
-            // Allowed numbers are 1 to 24 inclusive. A number is also rejected when any pin of the
+            // Allowed numbers are 1 to 24 inclusive. A number is also rejected when any other pin of the
             // same Type under Parent already uses it, so 3 may be shared by pins of different
-            // types but not by two of one type.
+            // types but not by two of one type. On edit, the pin the dialog's clone was made from
+            // is not another pin.
             if (value < 1 || value > 24) DataErrors[ConstantLibrary.NumberProperty] = string.Format(Properties.Resources.RangeErrorFormat, 1, 24);
-            else if (Parent.Pins.Any(o => o.Type == Type && o.Number == value)) DataErrors[ConstantLibrary.NumberProperty] = string.Format(Properties.Resources.AllreadyExistsErrorFormat, Type.GetDescription<LocalizedDescriptionAttribute>());
+            else if (Parent.Pins.Any(o => o.Type == Type && o.Number == value && !(IsEdit && o.Type == _startType && o.Number == _startNumber))) DataErrors[ConstantLibrary.NumberProperty] = string.Format(Properties.Resources.AllreadyExistsErrorFormat, Type.GetDescription<LocalizedDescriptionAttribute>());
             else
             {
                 validate = true;
@@ -104,12 +111,13 @@ namespace MatrixConfigurator.ViewModel
             get { return _devicePin.Type; }
             set
             {
-                // DeviceId reads from the model pin, so changing Type must notify bindings on
-                // DeviceId as well.
+                // DeviceId and Title read from the model pin, so changing Type must notify bindings
+                // on them as well.
                 if (_devicePin.Type != value)
                 {
                     _devicePin.Type = value;
                     RaisePropertyChanged(ConstantLibrary.DeviceIdProperty);
+                    RaisePropertyChanged(() => Title);
                 }                
             }
         }
