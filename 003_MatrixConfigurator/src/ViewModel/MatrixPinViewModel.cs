@@ -82,7 +82,8 @@ namespace MatrixConfigurator.ViewModel
 		{
 			if (string.IsNullOrEmpty(Name))
 				DataErrors[ConstantLibrary.NameProperty] = Properties.Resources.RequiredError;
-			else if (_sourceCollection.Any(o => o.Name == Name))
+			// The dialog edits a clone; the pin it was cloned from (its Parent) is no clash.
+			else if (_sourceCollection.Any(o => o.Name == Name && o != _matrixPin.Parent))
 				DataErrors[ConstantLibrary.NameProperty] =
 					string.Format(Properties.Resources.AllreadyExistsErrorFormat, Properties.Resources.In + "/" + Properties.Resources.Out);
 			else
@@ -144,7 +145,14 @@ namespace MatrixConfigurator.ViewModel
 		public InputType Type
 		{
 			get { return _matrixPin.Type; }
-			set { _matrixPin.Type = value; }
+			set
+			{
+				if (_matrixPin.Type == value) return;
+				_matrixPin.Type = value;
+				RaisePropertyChanged(ConstantLibrary.TypeProperty);
+				RaisePropertyChanged("Title");
+				RaisePropertyChanged("CueIsVisible");
+			}
 		}
 
 		#endregion
@@ -159,8 +167,8 @@ namespace MatrixConfigurator.ViewModel
 		{
 			get
 			{
-				// Type is read again on every call, but its setter raises no change notification,
-				// so bindings do not re-read this after a type change.
+				// Type is read again on every call; its setter raises a change notification
+				// for this property, so bindings re-read it after a type change.
 				if (Type == InputType.Input) return false;
 
 				if (MatrixPin.IVirtualLine != null)
