@@ -145,6 +145,10 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 					if (!TryReadDbAllChangedBroadcasts(_lastMaxTimestamp, out ICollection<Broadcast> broadcasts_changed))
 						return false;
 
+					// A larger stamp means at least one row is newer, so an empty read here is a failed query.
+					if (broadcasts_changed.Count == 0 && new_time_stamp > _lastMaxTimestamp)
+						return false;
+
 					// save new value
 					_lastMaxTimestamp = new_time_stamp;
 
