@@ -95,6 +95,8 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 
 		class TaskBatchImpl : ThreadSafeObservableCollection<ITaskProgress>, ITaskBatch { }
 
+		bool _executing;
+
 		/// <summary>
 		/// Executes batch of processes
 		/// </summary>
@@ -104,6 +106,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 		{
 			// Disabled for the whole run so a second execution cannot start while this one is in
 			// progress.
+			_executing = true;
 			ExecuteBtn.Enabled = false;
 			var tasks = new TaskBatchImpl();
 			TaskProgressHelper.ShowProgressWindow(tasks, _config.CreateNode("ProgressWindow"));
@@ -159,6 +162,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 			if (fails == 0)
 				TaskProgressHelper.CloseProgressWindow();
 
+			_executing = false;
 			ExecuteBtn.Enabled = true;
 		}
 
@@ -240,7 +244,7 @@ namespace Solrovan.Plugins.AdjustScheduleBlockSizes
 			AddBatchBtn.Enabled = true;
 			EditBatchBtn.Enabled = BatchesView.SelectedItems.Count == 1;
 			DeleteBatchBtn.Enabled = BatchesView.SelectedItems.Count > 0;
-			ExecuteBtn.Enabled = BatchesView.SelectedItems.Count > 0;
+			ExecuteBtn.Enabled = !_executing && BatchesView.SelectedItems.Count > 0;
 		}
 
 		private void AddBatchBtn_Click(object sender, EventArgs e)
