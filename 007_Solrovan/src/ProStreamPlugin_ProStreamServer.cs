@@ -55,6 +55,7 @@ namespace Solrovan
                // The length is set before writing so the response is sent with a fixed size.
                response.ContentLength64 = buffer.LongLength;
                await response.OutputStream.WriteAsync(buffer, 0, buffer.Length);
+               response.Close();
            });
         }
 
