@@ -189,12 +189,12 @@ namespace ImagePane.Plugin
 				// The list position becomes the link order; for three pictures the orders are 0,
 				// 1, 2.
 				links[index] = new DbLink(linkedItems[index].DbItem.DbIdentity, ImagePaneModel.PictureProperty, index);
-				linkedItems[index].State = MediaItemState.NotChanged;
 			}
 
 			try
 			{
 				ImagePaneModel.DbEngine.UpdateLinkedMediaItems(propertyInfo.CurrentDbItem, links);
+				linkedItems.ForEach(o => o.State = MediaItemState.NotChanged);
 			}
 			catch (Exception ex)
 			{
