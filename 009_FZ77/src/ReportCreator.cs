@@ -309,8 +309,8 @@ namespace FZ77
                             sampleSrc = SolrovanEnvironment.DmManagerImpl.OpenMediaFile(audioLogRecords[0].Path);
                             if (sampleSrc == null)
                                 audioLogRecords.RemoveAt(0);
-
-                            audioFormat = sampleSrc.GetAudioFormat(out audioStreamIndex);
+                            else
+                                audioFormat = sampleSrc.GetAudioFormat(out audioStreamIndex);
                         }
 
                         if (sampleSrc == null)
