@@ -66,6 +66,8 @@ namespace FZ77
             
             try
             {
+                // The serializer skips the constructor, so the schedule name is set back here.
+                typeof(ReportSettings).GetField("ScheduleName").SetValue(result, scheduleName);
                 result.Validate();
             }
             catch
