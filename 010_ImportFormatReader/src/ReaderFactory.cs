@@ -22,7 +22,8 @@ namespace ImportFormatReader
 
             // Enum.TryParse also accepts numeric text, so an extension like "2" parses as a
             // defined value.
-            return Enum.TryParse(extension, true, out import_format);
+            return Enum.TryParse(extension, true, out import_format)
+                && Enum.IsDefined(typeof(ImportFormats), import_format);
         }
         
         public static IReader CreateImportFormatReader(ImportFormats format_type)
