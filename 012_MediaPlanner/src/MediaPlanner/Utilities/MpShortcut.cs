@@ -61,7 +61,7 @@ namespace MediaPlanner.Utilities
     public MpShortcut()
     {
       this.shortCutObjectId = Guid.Empty;
-      this.OnCallEvent += new EventHandler(CallEvent);
+      this.OnCallEvent += delegate { };
     }
 
     public MpShortcut(int shortCutCode)
