@@ -307,9 +307,9 @@ namespace WrapperCollection
             Page<TKey, T> page;
             if (!CacheData.TryGet(pageIndex, out page))
             {
-                // Evicting pages while neighbours load can drop this page before this point, which
-                // makes this throw.
-                throw new Exception("Page not found");
+                // Evicting pages while neighbours load can drop this page before this point, in
+                // which case the request is ignored.
+                return;
             }
 
             page.Wrapper[pageOffset] = obj;
@@ -522,7 +522,8 @@ namespace WrapperCollection
             {
                 return false;
             }
-            return Index2Key.Contains(value.Key);
+            List<TKey> idx = Index2Key;
+            return idx != null && idx.Contains(value.Key);
         }
 
 

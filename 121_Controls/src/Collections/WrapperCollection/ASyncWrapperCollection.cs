@@ -237,7 +237,8 @@ namespace Controls.Collections.WrapperCollection
             Page<T> page;
             if (!CacheData.TryGet(pageIndex, out page))
             {
-                throw new Exception("Page not found");
+                // The page can be evicted while neighbours load; the request is then ignored.
+                return;
             }
             page.Wrapper[pageOffset] = obj;
         }
@@ -437,8 +438,9 @@ namespace Controls.Collections.WrapperCollection
         public bool Contains(DataWrapper<TKey, T> value)
         {
             if (value == null) { return false; }            
-            // Index2Key is null before the first load, so this throws at that point.
-            return Index2Key.Contains(value.Key);
+            // Index2Key is null before the first load and after Sort; nothing is contained then.
+            var idx = Index2Key;
+            return idx != null && idx.Contains(value.Key);
         }
 
         public void Clear()
