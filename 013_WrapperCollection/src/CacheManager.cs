@@ -160,7 +160,7 @@ namespace WrapperCollection
         protected virtual void Compress()
         {
             int count = Cache.Count - Capacity;
-            if (count >= Capacity)
+            if (count > 0)
             {
                 List<CacheItem<TKey>> list = new List<CacheItem<TKey>>(Cache.Values);
 

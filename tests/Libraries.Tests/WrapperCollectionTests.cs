@@ -112,7 +112,7 @@ namespace Libraries.Tests
         [Fact]
         public void Cache_EvictsTheLeastRecentlyUsedUnlockedPages()
         {
-            var cache = new CacheManager<int, string>(2);
+            var cache = new CacheManager<int, string>(3);
             var removed = new List<int>();
             cache.RemoveItem += (k, v) => removed.Add(k);
 
@@ -129,8 +129,8 @@ namespace Libraries.Tests
             later();
             cache.Set(4, "four");
 
-            Assert.Equal(new[] { 3, 2 }, removed);
-            Assert.Equal(new[] { 1, 4 }, cache.OrderBy(k => k).ToArray());
+            Assert.Equal(new[] { 3 }, removed);
+            Assert.Equal(new[] { 1, 2, 4 }, cache.OrderBy(k => k).ToArray());
         }
     }
 }

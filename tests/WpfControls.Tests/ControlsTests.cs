@@ -169,7 +169,7 @@ namespace WpfControls.Tests
         }
 
         [Fact]
-        public void WrapperCacheManager_EvictsOldestUnlockedPages_AtTwiceTheCapacity()
+        public void WrapperCacheManager_EvictsOldestUnlockedPages_AboveTheCapacity()
         {
             var cache = new CacheManager<int, string>(2);
             var removed = new List<int>();
@@ -181,7 +181,7 @@ namespace WpfControls.Tests
                 cache.Set(i, "x");
                 Thread.Sleep(5);
             }
-            Assert.Empty(removed);
+            Assert.Equal(new[] { 2 }, removed);
 
             cache.Set(4, "y");
             Assert.Equal(new[] { 2, 3 }, removed.OrderBy(k => k));

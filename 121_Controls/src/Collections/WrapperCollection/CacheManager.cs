@@ -131,13 +131,12 @@ namespace Controls.Collections.WrapperCollection
         }
 
         /// <summary>
-        /// Nothing is evicted until the count exceeds Capacity by at least Capacity; with Capacity
-        /// 5 that means 10 entries, and then the 5 oldest go.
+        /// Once the count exceeds Capacity, the oldest entries go until Capacity remain.
         /// </summary>
         private void Compress()
         {
             int delCount = Cache.Count - Capacity;
-            if (delCount < Capacity) { return; }
+            if (delCount <= 0) { return; }
             var list = new List<CacheItem<TKey>>(Cache.Values);
             // The sort puts unlocked entries first, oldest first, so locked entries are evicted
             // last.
