@@ -51,8 +51,16 @@ namespace RDSDirectControl
 			_inlineText = sb.ToString();
 
 			_curLine = 0;
-			_nextLine = 0;
+			_nextLine = FirstUsedLine();
 			_repeated = 0;
+		}
+
+		private int FirstUsedLine()
+		{
+			for (int line = 0; line < MaxLines; line++)
+				if (!string.IsNullOrEmpty(_lines[line]))
+					return line;
+			return 0;
 		}
 
 		public void Start()
@@ -93,11 +101,11 @@ namespace RDSDirectControl
 			}
 
 			// No later non-empty line means one full pass ended: count it and wrap to the first
-			// line.
+			// non-empty line.
 			if (_nextLine < 0)
 			{
 				_repeated++;
-				_nextLine = 0;
+				_nextLine = FirstUsedLine();
 			}
 		}
 
