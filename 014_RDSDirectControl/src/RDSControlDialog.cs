@@ -195,6 +195,16 @@ namespace RDSDirectControl
             // Closing the dialog always resets direct ownership for this sender, whatever the
             // current state.
             RDSEvents.SetDirectOwner.SendReset(_evtSender);
+            if (_controlTimer != null)
+            {
+                _controlTimer.Dispose();
+            }
+            if (_connectTimer != null)
+            {
+                _connectTimer.Dispose();
+            }
+            _PSTimer.Dispose();
+            _RTTimer.Dispose();
         }
 
         private void RunControlTimer()
