@@ -38,9 +38,9 @@ namespace RDSDirectControl
 
 		public IEnumerable<IAction> GetActionsFor(object any_object)
 		{
-			// Only the "Extenders" request gets the menu action; the cast throws on non-string
-			// objects.
-			if ((string)any_object != "Extenders") return null;
+			// Only the "Extenders" request gets the menu action; non-string
+			// objects get none.
+			if ((any_object as string) != "Extenders") return null;
 			if (_actionsFor == null)
 			{
 				IAction action = new D3API.Common.Action.DelegateAction(MenuActionHandler, RDSDirectControlUID, Properties.Resources.ComponentTitle, String.Empty);

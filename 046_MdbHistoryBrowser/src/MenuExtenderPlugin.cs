@@ -52,9 +52,8 @@ namespace MdbHistoryBrowser
 
         public IEnumerable<IAction> GetActionsFor(object any_object)
         {
-            // The direct cast throws InvalidCastException for a non-string argument; null casts
-            // fine and returns null.
-            if ((string)any_object != "Extenders")
+            // A non-string argument or null returns null.
+            if ((any_object as string) != "Extenders")
                 return null;
 
             // The action list is built once and the same instance is returned on every later call.

@@ -43,12 +43,11 @@ namespace ValueRemoteSource.Client
         }
 
         /// <summary>
-        /// Only the "Extenders" key yields actions. A non-string argument throws
-        /// InvalidCastException, and null returns null.
+        /// Only the "Extenders" key yields actions. A non-string argument or null returns null.
         /// </summary>
         public IEnumerable<IAction> GetActionsFor(object any_object)
         {
-            if ((string)any_object != "Extenders")
+            if ((any_object as string) != "Extenders")
             {
                 return null;
             }

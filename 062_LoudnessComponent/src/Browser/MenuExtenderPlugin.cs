@@ -46,9 +46,8 @@ namespace LoudnessComponent.Browser
 
         public IEnumerable<IAction> GetActionsFor(Object any_object)
         {
-	        // Only the "Extenders" target gets the menu action; the cast throws if any_object is a
-	        // non-string.
-	        if ((string)any_object != "Extenders")
+	        // Only the "Extenders" target gets the menu action; non-string objects get none.
+	        if ((any_object as string) != "Extenders")
 		        return null;
 
             // The action array is created once and reused on every later call.
