@@ -346,9 +346,13 @@ namespace Solrovan.Plugins
                     {
                         try
                         {
-                            // Reads the live collections without the lock; a value removed after
+                            // Reads the live collections under the lock; a value removed after
                             // the copy is reported as not stored.
-                            bool storeValue = NotStoreValues.Contains(key) ? false : ValuesData.ContainsKey(key);
+                            bool storeValue;
+                            lock (ValuesData)
+                            {
+                                storeValue = NotStoreValues.Contains(key) ? false : ValuesData.ContainsKey(key);
+                            }
 
                             if (string.IsNullOrEmpty(condition) == false)                        
                             {
