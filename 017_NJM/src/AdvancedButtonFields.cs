@@ -242,6 +242,7 @@ namespace NJM
 		public AdvancedButtonFields() : base()
 		{
 			FigureType = Model.Figures.Rectangle;
+			InitZones();
 		}
 		
 		/// <summary>
