@@ -622,8 +622,8 @@ namespace NJM
 		}
 
 		/// <summary>
-		/// The initializer does not run during deserialization, so saved data without this member
-		/// leaves it null.
+		/// The initializer does not run during deserialization, so Constructor() recreates it when
+		/// saved data lacks this member.
 		/// </summary>
 		[DataMember]
 		private List<Model.ButtonLink> _nextButtons = new List<Model.ButtonLink>();
@@ -680,6 +680,11 @@ namespace NJM
 			if (PlayingItems == null)
 			{
 				PlayingItems = new ObservableCollection<Model.PlayingItem>();
+			}
+
+			if (_nextButtons == null)
+			{
+				_nextButtons = new List<Model.ButtonLink>();
 			}
 
 			InitZones();
