@@ -47,7 +47,7 @@ namespace NDB
                     connection.Open();
                     SqlCommand command = connection.CreateCommand();
                     // The join with ph_link_types keeps only links whose link type row still
-                    // exists, but link_type is read back as the numeric id, not as str_id.
+                    // exists, and the link type is read back as its str_id.
                     command.CommandText =
                         "SELECT ph_link, link_type, [order], str_id, name " +
                         "FROM ph_to_ph, ph_link_types " +
@@ -65,7 +65,7 @@ namespace NDB
                             // be assigned directly here.
                             linkInfo.LinkedItem.DbIdentity = Convert.ToUInt32(reader["ph_link"]);
                             linkInfo.Order = Convert.ToInt32(reader["order"]);
-                            linkInfo.LinkType = Convert.ToString(reader["link_type"]);
+                            linkInfo.LinkType = Convert.ToString(reader["str_id"]);
                             linkInfos.Add(linkInfo);
                         }
                     }
