@@ -147,7 +147,8 @@ namespace AD
                     searcher.SizeLimit = 0;
                     foreach (string x in fields)
                         searcher.PropertiesToLoad.Add(x);
-                    var res0 = searcher.FindAll();
+                    using (var res0 = searcher.FindAll())
+                    {
                     if (res0 == null)
                         return new List<Dictionary<string, string>>();
                     foreach (SearchResult sr in res0)
@@ -184,6 +185,7 @@ namespace AD
                     // On a search failure the error is logged and the rows read so far are
                     // returned instead of an exception.
                     return res;
+                    }
                 }
             }
             catch (Exception exc)
