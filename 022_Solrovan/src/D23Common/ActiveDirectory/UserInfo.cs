@@ -188,7 +188,7 @@ namespace D23Common.ActiveDirectory
         }
 
         /// <summary>
-        /// On a null or empty domain no context is created and ctx stays null. On failure it falls
+        /// A null or empty domain is handled like a failure. On failure it falls
         /// back to the current domain's name, then to the default domain context.
         /// </summary>
         public static ContextExplorer CreateDomainExplorer(string domain)
@@ -198,6 +198,10 @@ namespace D23Common.ActiveDirectory
                 if (!String.IsNullOrEmpty(domain))
                 {
                     ctx = new PrincipalContext(ContextType.Domain, domain);
+                }
+                else
+                {
+                    throw new ArgumentException("domain");
                 }
             }
             catch (Exception )
