@@ -179,6 +179,7 @@ namespace Solrovan.Plugins
             {
                 InstanceId = instance,
                 PropertyName = property_name,
+                NewValue = action.ToString(),
             };
             Serializer.Serialize(st, root.CreateNode(NameProperty));
 
@@ -287,7 +288,7 @@ namespace Solrovan.Plugins
                     MethodArgsProtocol method_args = (MethodArgsProtocol)Serializer.Deserialize(args, typeof(MethodArgsProtocol));
                     object[] margs = method_args.Args.ToArray();
                     var res = property.GetValue(obj);
-                    var mInfo = res.GetType().GetMethod("Add");
+                    var mInfo = res.GetType().GetMethod(NotifyCollectionChangedAction.Remove.ToString().Equals(callee_info.NewValue) ? "Remove" : "Add");
                     foreach (var item in margs) mInfo.Invoke(res, new object[] { item });
                 }
                 else
@@ -345,13 +346,18 @@ namespace Solrovan.Plugins
             if (null == ea) return;
 
             IEvent evt = createEvent(eventReceiver.EventEndPointName, NameNotify);
-            if (null != e.NewItems)
-            {
-                CreateChangeCollection(evt, ea.InstanceID, ea.PropertyName, ea.Action, e.NewItems);
-            }
             if (null != e.OldItems)
             {
-                CreateChangeCollection(evt, ea.InstanceID, ea.PropertyName, ea.Action, e.OldItems);
+                CreateChangeCollection(evt, ea.InstanceID, ea.PropertyName, NotifyCollectionChangedAction.Remove, e.OldItems);
+            }
+            if (null != e.NewItems)
+            {
+                if (null != e.OldItems)
+                {
+                    D23Environment.EventManagerImpl.FireEvent(evt);
+                    evt = createEvent(eventReceiver.EventEndPointName, NameNotify);
+                }
+                CreateChangeCollection(evt, ea.InstanceID, ea.PropertyName, ea.Action, e.NewItems);
             }
             D23Environment.EventManagerImpl.FireEvent(evt);
         }
