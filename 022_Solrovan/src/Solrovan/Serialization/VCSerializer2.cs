@@ -220,10 +220,10 @@ namespace Solrovan.Serialization
 								p.SetValue( obj, null, null );
 								break;
 							}
-							// Arrays have no parameterless constructor, so only List<T> properties
-							// can be rebuilt here.
-							var coll = Activator.CreateInstance( p.PropertyType ) as IList;
+							// Arrays have no parameterless constructor, so their items are gathered
+							// in a List<T> first.
 							var item_type = GetCollectionItemType( p.PropertyType );
+							var coll = Activator.CreateInstance( p.PropertyType.IsArray ? typeof( List<> ).MakeGenericType( item_type ) : p.PropertyType ) as IList;
 							// The item node name is computed but every child node of the
 							// collection is read as an item whatever its name.
 							string item_nodename = GetItemNodeName( p, item_type );
@@ -233,7 +233,13 @@ namespace Solrovan.Serialization
 								Deserialize( item_val, item );
 								coll.Add( item_val );
 							}
-							p.SetValue( obj, coll, null );
+							if( p.PropertyType.IsArray ){
+								var arr = Array.CreateInstance( item_type, coll.Count );
+								coll.CopyTo( arr, 0 );
+								p.SetValue( obj, arr, null );
+							}
+							else
+								p.SetValue( obj, coll, null );
 							break;
 					
 					}
@@ -275,9 +281,9 @@ namespace Solrovan.Serialization
 
 		private static PropTypes GetPropertyType( Type type )
 		{
-			// String counts as primitive; other value types such as decimal or enums are treated
-			// as objects.
-			if( type.IsPrimitive || type == typeof( string ) ) return PropTypes.Primitive;
+			// String, decimal and DateTime count as primitive; other value types such as enums are
+			// treated as objects.
+			if( type.IsPrimitive || type == typeof( string ) || type == typeof( decimal ) || type == typeof( DateTime ) ) return PropTypes.Primitive;
 			if( GetCollectionItemType( type ) != null ) return PropTypes.Collection;
 			return PropTypes.Object;
 		}
