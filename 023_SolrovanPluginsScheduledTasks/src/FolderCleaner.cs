@@ -222,12 +222,14 @@ namespace Solrovan.Plugins.ScheduledTasks
                 // dropped. For example, "*.log, *.tmp;" becomes the two masks "*.log" and "*.tmp".
                 filemasks = filemasks.Replace(',', ';');
                 string[] aFileMasks = filemasks.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                HashSet<string> addedInFolder = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 foreach (string mask in aFileMasks)
                 {
                     progress.Text = diFolder.FullName + "  " + mask;
-                    // A file that matches more than one mask is added once for each mask that
-                    // matches it.
-                    files.AddRange(diFolder.GetFiles(mask.Trim()));
+                    // A file that matches more than one mask is added only once.
+                    foreach (FileInfo fi in diFolder.GetFiles(mask.Trim()))
+                        if (addedInFolder.Add(fi.FullName))
+                            files.Add(fi);
                 }
                 // The root folder is never added, so the empty-folder pass can never delete a
                 // configured root folder.
@@ -286,7 +288,7 @@ namespace Solrovan.Plugins.ScheduledTasks
             long maxFolderSize = args.LimitByMemory * 1024 * 1024; // bytes
 
             // while current total folder size greater than limitation
-            for (int i = filesBySize.Count - 1; (i >= 0); --i)
+            for (int i = 0; (i < filesBySize.Count); ++i)
             {
                 // The size limit is checked before each deletion. Deleting stops as soon as the
                 // running total is at or below the limit, so files that are never reached are
@@ -297,13 +299,12 @@ namespace Solrovan.Plugins.ScheduledTasks
                 Queue<FileInfo> fil = filesBySize[curTime];
 
                 FileInfo fi = fil.Dequeue();
-                // When the queue still holds files for this timestamp, ++i cancels the loop's --i,
-                // so the same key is visited again. Once the key is removed, the next-lower index
-                // becomes the next entry.
+                // When the queue still holds files for this timestamp, --i cancels the loop's ++i,
+                // so the same key is visited again. Once the key is removed, the next-newer key
+                // moves to this index and becomes the next entry.
                 if (fil.Count == 0)
                     filesBySize.Remove(curTime);
-                else
-                    ++i;
+                --i;
 
                 try
                 {
@@ -313,8 +314,8 @@ namespace Solrovan.Plugins.ScheduledTasks
                         string.Format("File {0} size {1:N0} KBytes is deleted for exceeding the maximum amount of memory {2} > {3}.",
                         fi.FullName, size / 1024, folder_summ_size, maxFolderSize), EVT_LOG_TYPE.DL_TEXT);
                     // The total is reduced only after a successful delete. A file that fails to
-                    // delete still counts toward the folder size, and the loop moves on to an
-                    // older timestamp.
+                    // delete still counts toward the folder size, and the loop moves on to a
+                    // newer timestamp.
                     folder_summ_size -= size;
 
                     deletedVolume += size;
