@@ -46,9 +46,16 @@ namespace Solrovan.Plugins.ScheduledTasks
 
             lstPathsToFolders.Items.Clear();
             // List rows hold clones, so edits in the list do not touch the passed-in folders until
-            // GetTunable writes the rows back.
+            // GetTunable writes the rows back. Folders is given the same clones, so edit and delete
+            // find the row tags in it.
+            List<FolderCleaner.FolderParams> clones = new List<FolderCleaner.FolderParams>();
             foreach(FolderCleaner.FolderParams f in tunable.Folders)
-                AppendFolderItem((FolderCleaner.FolderParams)f.Clone());
+            {
+                FolderCleaner.FolderParams clone = (FolderCleaner.FolderParams)f.Clone();
+                clones.Add(clone);
+                AppendFolderItem(clone);
+            }
+            tunable.Folders = clones;
 
             txtFilesMask.Text = tunable.FilesMask;
             // A limit above zero turns the checkbox on; zero means no size limit.
