@@ -604,9 +604,10 @@ namespace RouterManualControl
             try
             {
                 // The value is stored under a key equal to its own Id, not under a fixed node
-                // name. Load reads it back only as an integer: a value that does not convert
-                // leaves SettingsValue as it was.
-                settingsValue = Convert.ToInt32(container.GetValue(settingsId));
+                // name. Load tries to read it back as an integer: a value that does not convert
+                // is kept as it was read.
+                settingsValue = container.GetValue(settingsId);
+                settingsValue = Convert.ToInt32(settingsValue);
             }
             catch
             {
