@@ -116,7 +116,7 @@ namespace RouterManualControl
         /// <summary>
         /// 按钮文字颜色
         /// </summary>
-        [DefaultValue(TextColorStringDefault)]
+        [DefaultValue(typeof(Color), TextColorStringDefault)]
         [LocalizedDisplayName("ButtonGroup_TextColor_DisplayName", "RouterManualControl")]
         [LocalizedDescription("ButtonGroup_TextColor_Description", "RouterManualControl")]
         [LocalizedCategory("ButtonGroup_Category", "RouterManualControl")]
@@ -124,7 +124,7 @@ namespace RouterManualControl
         /// <summary>
         /// 按钮颜色
         /// </summary>
-        [DefaultValue(ButtonColorStringDefault)]
+        [DefaultValue(typeof(Color), ButtonColorStringDefault)]
         [LocalizedDisplayName("ButtonGroup_ButtonColor_DisplayName", "RouterManualControl")]
         [LocalizedDescription("ButtonGroup_ButtonColor_Description", "RouterManualControl")]
         [LocalizedCategory("ButtonGroup_Category", "RouterManualControl")]
@@ -132,7 +132,7 @@ namespace RouterManualControl
         /// <summary>
         /// 按钮文字字体
         /// </summary>
-        [DefaultValue(TextFontStringDefault)]
+        [DefaultFontValue(FontStyle.Regular)]
         [LocalizedDisplayName("ButtonGroup_TextFont_DisplayName", "RouterManualControl")]
         [LocalizedDescription("ButtonGroup_TextFont_Description", "RouterManualControl")]
         [LocalizedCategory("ButtonGroup_Category", "RouterManualControl")]

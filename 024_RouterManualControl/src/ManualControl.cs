@@ -620,6 +620,19 @@ namespace RouterManualControl
         #endregion
     }
 
+    /// <summary>
+    /// DefaultValue of a Font property: the system default font in the given style, so the
+    /// property grid compares it with a Font and can reset to it.
+    /// </summary>
+    internal sealed class DefaultFontValueAttribute : DefaultValueAttribute
+    {
+        public DefaultFontValueAttribute(FontStyle style)
+            : base((object)null)
+        {
+            SetValue(new Font(SystemFonts.DefaultFont, style));
+        }
+    }
+
     // Параметры индикаторов, задаваемых на группе
     [Serializable]
     [KnownType(typeof(Color))]
@@ -682,7 +695,7 @@ namespace RouterManualControl
         [LocalizedDisplayName("IndicatorGroup_TextColor_DisplayName", "RouterManualControl")]
         [LocalizedDescription("IndicatorGroup_TextColor_Description", "RouterManualControl")]
         [LocalizedCategory("IndicatorGroup_Category", "RouterManualControl")]
-        [DefaultValue(TextColorStringDefault)]
+        [DefaultValue(typeof(Color), TextColorStringDefault)]
         public Color TextColor
         {
             get;
@@ -693,7 +706,7 @@ namespace RouterManualControl
         [LocalizedDisplayName("IndicatorGroup_TextFont_DisplayName", "RouterManualControl")]
         [LocalizedDescription("IndicatorGroup_TextFont_Description", "RouterManualControl")]
         [LocalizedCategory("IndicatorGroup_Category", "RouterManualControl")]
-        [DefaultValue(TextFontStringDefault)]
+        [DefaultFontValue(FontStyle.Bold)]
         public Font TextFont
         {
             get;
@@ -758,7 +771,7 @@ namespace RouterManualControl
 
         // Свойство Цвет надписи на индикаторе
         [LocalizedDescription("IndicatorSetting_TextColor_Description", "RouterManualControl")]
-        [DefaultValue(TextColorStringDefault)]
+        [DefaultValue(typeof(Color), TextColorStringDefault)]
         [LocalizedDisplayName("IndicatorSetting_TextColor_DisplayName", "RouterManualControl")]
         [LocalizedCategory("IndicatorSetting_Category", "RouterManualControl")]
         public Color TextColor
@@ -768,7 +781,7 @@ namespace RouterManualControl
         }
 
         // Свойство Шрифт надписи на индикаторе
-        [DefaultValue(TextFontStringDefault)]
+        [DefaultFontValue(FontStyle.Bold)]
         [LocalizedDisplayName("IndicatorSetting_TextFont_DisplayName", "RouterManualControl")]
         [LocalizedDescription("IndicatorSetting_TextFont_Description", "RouterManualControl")]
         [LocalizedCategory("IndicatorSetting_Category", "RouterManualControl")]
@@ -865,7 +878,7 @@ namespace RouterManualControl
 
         // Свойство Цвет текста кнопки
         [LocalizedCategory("ButtonSetting_Category", "RouterManualControl")]
-        [DefaultValue(TextColorStringDefault)]
+        [DefaultValue(typeof(Color), TextColorStringDefault)]
         [LocalizedDescription("ButtonSetting_TextColor_Description", "RouterManualControl")]
         [LocalizedDisplayName("ButtonSetting_TextColor_DisplayName", "RouterManualControl")]
         public Color TextColor
@@ -876,7 +889,7 @@ namespace RouterManualControl
 
         // Свойство Цвет кнопки
         [LocalizedCategory("ButtonSetting_Category", "RouterManualControl")]
-        [DefaultValue(ButtonColorStringDefault)]
+        [DefaultValue(typeof(Color), ButtonColorStringDefault)]
         [LocalizedDescription("ButtonSetting_ButtonColor_Description", "RouterManualControl")]
         [LocalizedDisplayName("ButtonSetting_ButtonColor_DisplayName", "RouterManualControl")]
         public Color ButtonColor
@@ -886,7 +899,7 @@ namespace RouterManualControl
         }
 
         // Свойство Цвет подсветки
-        [DefaultValue(HighlightColorStringDefault)]
+        [DefaultValue(typeof(Color), HighlightColorStringDefault)]
         [LocalizedDisplayName("ButtonSetting_HighlightColor_DisplayName", "RouterManualControl")]
         [LocalizedDescription("ButtonSetting_HighlightColor_Description", "RouterManualControl")]
         [LocalizedCategory("ButtonSetting_Category", "RouterManualControl")]
@@ -899,7 +912,7 @@ namespace RouterManualControl
         // Свойство Шрифт надписи на кнопке
         [LocalizedDescription("ButtonSetting_TextFont_Description", "RouterManualControl")]
         [LocalizedDisplayName("ButtonSetting_TextFont_DisplayName", "RouterManualControl")]
-        [DefaultValue(TextFontStringDefault)]
+        [DefaultFontValue(FontStyle.Regular)]
         [LocalizedCategory("ButtonSetting_Category", "RouterManualControl")]
         public Font TextFont
         {
