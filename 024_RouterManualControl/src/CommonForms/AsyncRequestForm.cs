@@ -165,6 +165,8 @@ namespace RouterManualControl.CommonForms
                 currentManager.OnReplyItemsLoaded -= OnReplyItemsLoaded;
                 currentManager.OnReplyError -= OnReplyError;
                 currentManager.OnReplyTimeout -= OnReplyTimeout;
+                currentManager.OnReplyValue -= OnReplyValue;
+                currentManager.OnReplyValues -= OnReplyValues;
             }
 
             StateQueue.OnMatrixStateItemsLoadedEvent -= OnMatrixStateItemsLoadedEvent;
