@@ -21,7 +21,7 @@ namespace RouterManualControl.CommonForms
             }
             set
             {
-                MonthCalendar1.SelectionRange.Start = value;
+                MonthCalendar1.SetDate(value);
             }            
         }
     }
