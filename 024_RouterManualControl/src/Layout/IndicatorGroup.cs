@@ -256,6 +256,7 @@ namespace RouterManualControl.Layout
             width = width < MIN_BUTTON_WIDTH ? MIN_BUTTON_WIDTH : width;
 
             int row = 0;
+            int maxX = 0;
             Point loc = new Point(centerOffset, 10);
             
             foreach (Control control in IndicatorSplitContainer.Panel2.Controls)
@@ -277,10 +278,11 @@ namespace RouterManualControl.Layout
                 button.Size = new Size(width, minHeight);
 
                 loc.X = loc.X + hzOffset + width;
+                maxX = Math.Max(maxX, loc.X);
                 ++row;
             }
 
-            return new Size(loc.X, panelHeight);
+            return new Size(maxX, panelHeight);
         }
 
         /// <summary>
