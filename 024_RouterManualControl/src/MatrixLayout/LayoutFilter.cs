@@ -235,6 +235,9 @@ namespace RouterManualControl.MatrixLayout
 			// the old target.
 			int pos = info.Item.Index;
 
+			// Rows only reorder within their own list; a row from the other list is not taken.
+			if (dragItem.ListView != objectListView) return;
+
 			objectListView.Items.Remove(dragItem);
 			objectListView.Items.Insert(pos, (ListViewItem) dragItem.Clone());
 		}
