@@ -179,11 +179,25 @@ namespace RouterManualControl
                     return;
                 }
 
-                // Nothing is written until both fields are non-empty. After a warning, Settings is
-                // unchanged and the dialog stays open.
+                int iFixedPos;
+                if (!int.TryParse(sFixedPosTextEdit, out iFixedPos))
+                {
+                    MessageBox.Show(Resources.RequestToSpecifyPosition, Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
+                }
+
+                int iAutoActivation;
+                if (!int.TryParse(sAutoActivationTextEdit, out iAutoActivation))
+                {
+                    MessageBox.Show(Resources.RequestToAutomaticTrackingTime, Resources.Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
+                }
+
+                // Nothing is written until both fields hold a number that fits an int. After a
+                // warning, Settings is unchanged and the dialog stays open.
                 Settings.EnableAutoWatchMode = EnableAutoWatchCheckBox.Checked;
-                Settings.NextActionPositionOffset = Convert.ToInt32(sFixedPosTextEdit);
-                Settings.AutoWatchAfterIdle = Convert.ToInt32(sAutoActivationTextEdit);
+                Settings.NextActionPositionOffset = iFixedPos;
+                Settings.AutoWatchAfterIdle = iAutoActivation;
                 // Setting DialogResult closes a modally shown form with OK.
                 DialogResult = DialogResult.OK;
 
