@@ -104,6 +104,10 @@ namespace RouterManualControl
     /// </summary>
     protected override void OnShutdown()
     {
+      if (Site.UniqueId != "KernelPlugins.Kernel-RouterManualControl.RouterMatrixManager"
+          || settingsManager == null || matrixManager == null)
+        return;
+
       // Unsubscribing first keeps the save from triggering a restart during shutdown.
       settingsManager.OnSettingsUpdateEvent -= OnSettingsUpdateEvent;
       settingsManager.Save();
