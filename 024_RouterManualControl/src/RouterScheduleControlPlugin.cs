@@ -1067,8 +1067,9 @@ namespace RouterManualControl
             }
             else
             {
-                // An empty box gives 1.
-                return text.Length == 0 ? 1 : Convert.ToInt32(text);
+                // An empty box gives 1; a number too large for an int keeps the current value.
+                int value;
+                return text.Length == 0 ? 1 : (int.TryParse(text, out value) ? value : currentValue);
             }
         }
 
