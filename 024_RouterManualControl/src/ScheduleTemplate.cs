@@ -263,8 +263,8 @@ namespace RouterManualControl
         #region ICloneable Members
 
         /// <summary>
-        /// Actions are deep-cloned; EndDate, TemplateType and Deleted are not copied, so the clone
-        /// keeps their defaults.
+        /// Actions are deep-cloned; Deleted is not copied, so the clone
+        /// keeps its default.
         /// </summary>
         public object Clone()
         {
@@ -274,6 +274,8 @@ namespace RouterManualControl
             retTemplate.UserName = userName;
             retTemplate.Description = description;
             retTemplate.StartDate = startDate;
+            retTemplate.EndDate = endDate;
+            retTemplate.TemplateType = templateType;
             retTemplate.IsActive = isActive;
             retTemplate.State = itemState;
             retTemplate.ActiveWeekDays = activeWeekDays;
