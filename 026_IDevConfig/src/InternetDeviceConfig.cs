@@ -232,11 +232,11 @@ namespace IDevConfig
             {
                 return this.StreamsListView.SelectedIndices[0];
             }
-            // This is the fallback when nothing is selected. The first row whose BackColor is not
-            // White is treated as the selected one, and -1 is returned if there is none.
+            // This is the fallback when nothing is selected. The first row whose BackColor is
+            // LightGray is treated as the selected one, and -1 is returned if there is none.
             for(i = 0; i < this.StreamsListView.Items.Count; ++i)
             {
-                if(this.StreamsListView.Items[i].BackColor != Color.White)
+                if(this.StreamsListView.Items[i].BackColor == Color.LightGray)
                 {
                     return i;
                 }
