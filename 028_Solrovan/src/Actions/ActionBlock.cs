@@ -126,7 +126,7 @@ namespace Solrovan.Actions
             if (!System.IO.File.Exists(filename))
                 return null;
 
-            using (System.IO.FileStream file = new System.IO.FileStream(filename, System.IO.FileMode.Open))
+            using (System.IO.FileStream file = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 try
                 {

@@ -511,7 +511,7 @@ namespace Solrovan.Report
         XmlReaderSettings settings = new XmlReaderSettings();
         settings.DtdProcessing = DtdProcessing.Prohibit;
         settings.XmlResolver = null;
-        using (FileStream sr = new FileStream(fullname, FileMode.Open))
+        using (FileStream sr = new FileStream(fullname, FileMode.Open, FileAccess.Read))
         using (XmlReader xr = XmlReader.Create(sr, settings))
         {
           reportdata = (ReportData)serializer.Deserialize(xr);
