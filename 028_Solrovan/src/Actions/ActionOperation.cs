@@ -136,8 +136,18 @@ namespace Solrovan.Actions
         /// </summary>
         /// <param name="list">list of parameters being any objects</param>
         public ActionOperation(DMethod method, List<MethodParam> list)
-            : this("Oper_" + System.IO.Path.GetRandomFileName(), method, list )
+            : this("Oper_" + System.IO.Path.GetRandomFileName(), method, ToParamDictionary(list) )
         {
+        }
+
+        private static Dictionary<string, MethodParam> ToParamDictionary(List<MethodParam> list)
+        {
+            if (list == null)
+                return null;
+            Dictionary<string, MethodParam> d = new Dictionary<string, MethodParam>();
+            foreach (MethodParam p in list)
+                d.Add("Param_" + System.IO.Path.GetRandomFileName(), p);
+            return d;
         }
         #endregion
 
