@@ -163,12 +163,13 @@ namespace Solrovan.Actions
 
             // The element name is taken from the runtime type, so a subclass must be written under
             // its own type name.
+            bool is_empty = reader.IsEmptyElement;
             reader.ReadStartElement(GetType().Name);
             
            
             if (!using_env_var)
             {
-                if (reader.Name == "Value")
+                if (!is_empty && reader.Name == "Value")
                 {
                     string stype = reader.GetAttribute("Type");
                     reader.ReadStartElement("Value");
@@ -196,7 +197,7 @@ namespace Solrovan.Actions
             }
             else
             {
-                if (reader.Name == "EnvVarID")
+                if (!is_empty && reader.Name == "EnvVarID")
                 {
                     EnvVariableID = reader.ReadElementString("EnvVarID");
                 }
@@ -209,7 +210,7 @@ namespace Solrovan.Actions
 
 
             //DefaultValue
-            if (reader.Name == "DefaultValue")
+            if (!is_empty && reader.Name == "DefaultValue")
             {
                 string stype = reader.GetAttribute("Type");
                 reader.ReadStartElement("DefaultValue");
@@ -232,7 +233,8 @@ namespace Solrovan.Actions
 
             // Consumes the closing tag of this parameter so the caller's reader is left on the
             // next sibling.
-            reader.ReadEndElement();
+            if (!is_empty)
+                reader.ReadEndElement();
         }
 
         public override XmlSchema GetSchema()
