@@ -231,6 +231,10 @@ namespace Solrovan.PlanGrid.Excel
                 // slot 0 (00:00) lands in column 2, which is _START_CELL_TIME.
                 prev_cell = hour * _SEGMENT_ON_HOUR + min + 1;
 
+                // An interval starting in a quarter already taken by a later interval gets no cells.
+                if (prev_cell > prev_cell_end)
+                    continue;
+
                 // The merged block runs from the interval's own quarter to the quarter before the
                 // next interval starts. For the last interval it runs to column 97, the final
                 // 23:45 quarter.
