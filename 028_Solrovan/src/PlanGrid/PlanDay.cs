@@ -1318,7 +1318,7 @@ namespace Solrovan.PlanGrid
 
             PlanGridLine line = (PlanGridLine)node_line.Tag;
             Point p = this.treePlanData.PointToScreen(new Point(e.X,e.Y));
-            line.cmnuPeriod.Show((Control)node.Tag, p);
+            line.cmnuPeriod.Show(p);
             
         }
 
