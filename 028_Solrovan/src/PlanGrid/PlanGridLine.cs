@@ -1062,7 +1062,7 @@ namespace Solrovan.PlanGrid
                                     Getting.EO("Question", "Внимание"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.No)
                 return;
 
-            this.tlpIntervalsByGroup.Visible = false;
+            ClearRow();
             Invalidate(false);
         }
         private void cmnuResizeToEnd_Click(object sender, EventArgs e)
