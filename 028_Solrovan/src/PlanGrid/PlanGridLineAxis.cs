@@ -112,9 +112,14 @@ namespace Solrovan.PlanGrid
         internal bool ResetInterval(LineIntervalData new_interval, LineIntervalData old_interval)
         {
             // Removal comes first and the add runs only if it succeeded. If the add then fails
-            // (null, or another interval already starts at the new Begin), the old interval stays
-            // removed.
-            return RemoveInterval(old_interval) && AddIntervalData(new_interval);
+            // (null, or another interval already starts at the new Begin), the old interval is
+            // put back.
+            if (!RemoveInterval(old_interval))
+                return false;
+            if (AddIntervalData(new_interval))
+                return true;
+            AddIntervalData(old_interval);
+            return false;
         }
 
         private int GetWidthByTime(TimeSpan period)
