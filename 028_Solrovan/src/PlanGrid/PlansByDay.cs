@@ -713,7 +713,11 @@ namespace Solrovan.PlanGrid
 			try
 			{
 				page = null;
-				AppendDayPlan(plan, out page);
+				if (!AppendDayPlan(plan, out page) && page != null)
+				{
+					plan.Dispose();
+					plan = (PlanDay)page.Tag;
+				}
 				if (page != null)
 				{
 					tabDays.SelectedTab = page;
@@ -891,7 +895,7 @@ namespace Solrovan.PlanGrid
 					{
                         if(ltd.AxisData != null)
                         {
-                            ad = new List<AxisData>(LineAxis.Length);
+                            ad = new List<AxisData>();
                             foreach (AxisData data in ltd.AxisData)
                             {
                                 ad.Add(data);
