@@ -273,8 +273,12 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
                 // The plan is saved to the temporary file first, so the original is deleted only
                 // after a full save succeeds. If SavePlan throws, the original stays as it was.
                 RetranslationPlan.SavePlan(plan, temppath);
-                // copy temporary file to the original location
-                while (File.Exists(original_fullname))
+                // If another plan file already has the target name, it is replaced by this one.
+                // This is a copy rather than a move, so the finally block always has a temporary
+                // file to remove.
+                File.Copy(temppath, fullname, true);
+                // remove the original file when the plan got a new file name
+                while (File.Exists(original_fullname) && !string.Equals(Path.GetFullPath(original_fullname), Path.GetFullPath(fullname), StringComparison.OrdinalIgnoreCase))
                     try
                     {
                         // On Retry this loop tries again. On Cancel it returns false, and the
@@ -287,13 +291,6 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
                         if (MessageBox.Show(Solrovan.Localization.Getting.EO("Can not delete/overwrite file: ", "Не удается удалить/перезаписать файл: ") + fullname, Solrovan.Localization.Getting.EO("Warning", "Внимание"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation) != DialogResult.Retry)
                             return false;
                     }
-                // If another plan file already has the target name, it is deleted and replaced by
-                // this one.
-                if (File.Exists(fullname))
-                    File.Delete(fullname);
-                // This is a copy rather than a move, so the finally block always has a temporary
-                // file to remove.
-                File.Copy(temppath, fullname);
             }
             catch
             {
@@ -527,6 +524,8 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
             {
                 // FileShare.ReadWrite lets the file be read while another handle keeps it open for
                 // writing.
+                try
+                {
                 using (FileStream fs = new FileStream(selected_plan_fullname, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (XmlReader reader = XmlReader.Create(fs))
                 {
@@ -540,6 +539,13 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
                         Date = DateTime.Parse(_date, CultureInfo.InvariantCulture);
                     else
                         Date = DateTime.MinValue;
+                }
+                }
+                catch (Exception)
+                {
+                    // unreadable plan file: it cannot be picked
+                    selected_plan_fullname = null;
+                    selected_plan_name = null;
                 }
             }
             // elements
