@@ -733,12 +733,9 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
                     // Сначала сохраняем в tmp файл.
                     SavePlan(this.plandata, tmpfile);
 
-                    // Если сохранилось, то удаляем старый и копируем новый.
-                    if (File.Exists(fullname))
-                    {
-                        File.Delete(fullname);
-                    }
-                    File.Copy(tmpfile, fullname);
+                    // Если сохранилось, то копируем новый поверх старого: если копирование не
+                    // удалось, старый файл остаётся на месте.
+                    File.Copy(tmpfile, fullname, true);
 
                     // Если не было exception - все схранилось
                     this.BeginXml = this.plandata.PlanToXMLString();
@@ -764,7 +761,7 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
                     }
                 }
             }
-            return true;
+            return fullname != null;
         }
 
         public string PlansPath
