@@ -238,6 +238,10 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid {
             if (plans_files.Count == 0) { return; }
             preview_plan.DrawIntervalObject = PlanInformation.DrawInterval;
             CurrentDayType = PlansUnion(datetime, plans_files, preview_plan, out CurrentDay, out CurrentMonth, out plan_name);
+            foreach (DateTime date in plans_files.Keys) {
+                if (date >= datetime) { break; }
+                plan_fullpath = plans_files[date];
+            }
 
         }
 
@@ -307,6 +311,7 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid {
                 if (daytype == DayType.Working && ((int)datetime.DayOfWeek >= 1 && (int)datetime.DayOfWeek <= 5)) { break; }
                 // A key of 0 matches any date.
                 if ((short)daytype == 0) { break; }
+                rv = null;
             }
 
             return rv;
