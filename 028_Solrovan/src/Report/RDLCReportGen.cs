@@ -80,6 +80,24 @@ namespace Solrovan.Report
 			return PixToCM(pixval).ToString((string)"N" + dec ,CultureInfo.InvariantCulture) + "cm";
 		}
 
+		private static string RdlDataType(Type t)
+		{
+			switch (Type.GetTypeCode(t))
+			{
+				case TypeCode.Byte: case TypeCode.SByte: case TypeCode.Int16: case TypeCode.UInt16:
+				case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64: case TypeCode.UInt64:
+					return "Integer";
+				case TypeCode.Single: case TypeCode.Double: case TypeCode.Decimal:
+					return "Float";
+				case TypeCode.Boolean:
+					return "Boolean";
+				case TypeCode.DateTime:
+					return "DateTime";
+				default:
+					return "String";
+			}
+		}
+
 		public System.IO.MemoryStream GetRdlcStream()
 		{
 			Byte [] b = System.Text.Encoding.UTF8.GetBytes(GetRdlcString());
@@ -143,7 +161,7 @@ namespace Solrovan.Report
 			_rdl.WriteStartElement("TopMargin"); _rdl.WriteString(PixToCMStr(_report_data.PageMargins.Top,1)); _rdl.WriteEndElement();
 
 			// Parameters are declared only when the parameter table has both columns and at least
-			// one row. Each column becomes one parameter, typed by the CLR type name of its data.
+			// one row. Each column becomes one parameter, typed by the report type matching its data.
 			if (_parms.Columns.Count > 0 && _parms.Rows.Count > 0)
 			{
 				_rdl.WriteStartElement("ReportParameters");
@@ -151,7 +169,7 @@ namespace Solrovan.Report
 				{
 					_rdl.WriteStartElement("ReportParameter");
 					_rdl.WriteAttributeString("Name", _col.ColumnName);
-					_rdl.WriteElementString("DataType", _col.DataType.Name);
+					_rdl.WriteElementString("DataType", RdlDataType(_col.DataType));
 					_rdl.WriteElementString("AllowBlank", "true");
 					_rdl.WriteElementString("Prompt", _col.ColumnName);
 					_rdl.WriteEndElement();
@@ -259,9 +277,9 @@ namespace Solrovan.Report
 					zInd++;
 				}
 				_rdl.WriteEndElement();//ReportItems
-				// Header height is the lowest label bottom minus the top margin. With no labels, h
-				// stays 0 and the result is negative.
-				_rdl.WriteStartElement("Height"); _rdl.WriteString(PixToCMStr(h - _report_data.PageMargins.Top,2)	);
+				// Header height is the lowest label bottom minus the top margin, and never less
+				// than 0, which is the height with no labels.
+				_rdl.WriteStartElement("Height"); _rdl.WriteString(PixToCMStr(Math.Max(0, h - _report_data.PageMargins.Top),2)	);
 				_rdl.WriteEndElement();//Height
 				_rdl.WriteEndElement();//PageHeader
 			}
