@@ -64,7 +64,7 @@ namespace Solrovan.Serialization
 	/// <summary>
 	/// A Dictionary that XmlSerializer can read and write. Each entry is written as
 	/// &lt;item&gt;&lt;key&gt;…&lt;/key&gt;&lt;value&gt;…&lt;/value&gt;&lt;/item&gt;. Values of
-	/// type Type are stored as their full name.
+	/// type Type are stored as their assembly-qualified name.
 	/// </summary>
 	[XmlRoot("Dictionary")]
 	public class SerDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IXmlSerializable
@@ -78,7 +78,7 @@ namespace Solrovan.Serialization
     {
         XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
         XmlSerializer valueSerializer = null;
-        // Type cannot be XML-serialized, so values of type Type are written as their full name and
+        // Type cannot be XML-serialized, so values of type Type are written as their assembly-qualified name and
         // resolved again by name on reading.
         if(typeof(TValue) == typeof(Type))
         {
@@ -170,7 +170,7 @@ namespace Solrovan.Serialization
 				TValue value = this[key];
 				if (typeof(TValue) == typeof(Type))
 				{
-					valueSerializer.Serialize(writer, ((Type)((object)value)).FullName);
+					valueSerializer.Serialize(writer, ((Type)((object)value)).AssemblyQualifiedName);
 				}
 				else
 				{
