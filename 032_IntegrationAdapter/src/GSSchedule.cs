@@ -43,7 +43,7 @@ namespace IntegrationAdapter {
 
         public IEnumerable<GSScheduleDay> ScheduleDays {
             get {
-                return this.IsValid ? Items.Cast<GSScheduleDay>() : new GSScheduleDay[0];
+                return this.IsValid && Items != null ? Items.OfType<GSScheduleDay>() : new GSScheduleDay[0];
             }
         }
 
