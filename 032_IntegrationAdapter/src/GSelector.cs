@@ -101,7 +101,7 @@ namespace IntegrationAdapter {
                 return;
             }
 
-            foreach (Policy policy in Items.Cast<Policy>().Where(policy => policy.Items != null)) {
+            foreach (Policy policy in Items.OfType<Policy>().Where(policy => policy.Items != null)) {
                 foreach (var category_type in policy.Items.OfType<T>().Where(type => type.CategoryGroup != null)) {
                     if (only_group) {
                         categories.AddRange(category_type.CategoryGroup.Select(group => new D23API.Fields.FieldValueWithTitle { Title = category_type.TypeName + " " + group.Name, Value = category_type.Type + "|" + group.Name }));
