@@ -170,7 +170,7 @@ namespace IntegrationAdapter
                 UpdateGSItems(s_int_id, helpers, update_items);
             }
 
-            if (add_items.Count > 0)
+            if (add_items.Count > 0 || update_items.Count > 0)
             {
                 // Items just added get their media id and edit timestamp from the service's
                 // "modified since" list, matched by title. time_before_request was taken before
@@ -181,10 +181,10 @@ namespace IntegrationAdapter
                 }
             }
 
-            if (update_items.Count > 0)
+            if (add_items.Count > 0 || update_items.Count > 0)
             {
-                // Links are re-read only when there are updates, and songs only when there are
-                // adds. Each pass still updates matches in both lists.
+                // Links and songs are both re-read whenever there are adds or updates. Each pass
+                // updates matches in both lists.
                 if (!UpdateLinks(s_int_id, time_before_request, add_items, update_items))
                 {
                     return false;
@@ -607,9 +607,9 @@ namespace IntegrationAdapter
 
         private static void UpdateItems<T>(T gs_item, string title, List<MediaItemInfo> add_items, List<MediaItemInfo> update_items) where T : IGSItem
         {
-            // Updated items are matched by the numeric internal id. Added items have none yet, so
+            // Updated items are matched by the external id. Added items have none yet, so
             // they are matched by title, and the first item with the same title wins.
-            var item = update_items.Find(info => info.UID == gs_item.InternalID.ToString());
+            var item = update_items.Find(info => info.UID == gs_item.ExternaID);
             if (item != null)
             {
                 item.Timestamp = gs_item.LastEdited.Ticks;
@@ -1059,9 +1059,9 @@ namespace IntegrationAdapter
                 object value;
                 if (found.SolrovanFieldId == "Intro3")
                 {
-                    // Intro3 is sent as Intro2 plus Intro3, built the same way as the Intro2 value
-                    // above.
-                    value = marks.Intro2 + marks.Intro3;
+                    // Intro3 is sent as Intro plus Intro2 plus Intro3, built the same way as the
+                    // Intro2 value above.
+                    value = marks.Intro + marks.Intro2 + marks.Intro3;
                 }
                 else
                 {
@@ -1216,8 +1216,15 @@ namespace IntegrationAdapter
             var part_ids = GetStationPartitions(sch_request.StationId.ToString());
             var create_info = new ItemCreateInfo { Postfix = postfix};
             // Partitions the station does not map keep the Recordings and Links defaults.
-            part_ids.TryGetValue(SONG_PARTITION_ID, out create_info.SongPart);
-            part_ids.TryGetValue(LINKS_PARTITION_ID, out create_info.LinkPart);
+            PartitionEnum part;
+            if (part_ids.TryGetValue(SONG_PARTITION_ID, out part))
+            {
+                create_info.SongPart = part;
+            }
+            if (part_ids.TryGetValue(LINKS_PARTITION_ID, out part))
+            {
+                create_info.LinkPart = part;
+            }
             
             var result = new List<IMediaBlock>();
             foreach (var sch_day in sch_request.Schedule.ScheduleDays)
@@ -1603,6 +1610,10 @@ namespace IntegrationAdapter
             }
 
             var item = FindByMediaId(station_id, id_number, partition);
+            if (item == null)
+            {
+                throw new Exception("Can not find item by media id");
+            }
 
             var pe = new GSScheduleDayEventProgramElement { Item = item };
             var new_element = new GSScheduleDayEvent { EntryID = item.InternalID.ToString(), Item = pe, EntryType = item.EntryType };
@@ -1650,6 +1661,10 @@ namespace IntegrationAdapter
             }
 
             var item = FindByMediaId(station_id, id_number, partition);
+            if (item == null)
+            {
+                throw new Exception("Can not find item by media id");
+            }
 
             event_to_change.EntryID = item.InternalID.ToString();
             pe.Item = item;
