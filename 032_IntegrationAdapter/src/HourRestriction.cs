@@ -11,25 +11,25 @@ namespace IntegrationAdapter
   [XmlRoot(Namespace = "PEContentSchemaGS", IsNullable = false)]
   public class HourRestriction
   {
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Monday { get; set; }
 
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Tuesday { get; set; }
 
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Wednesday { get; set; }
 
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Thursday { get; set; }
 
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Friday { get; set; }
 
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Saturday { get; set; }
 
-    [XmlArrayItem("Hour", IsNullable = false)]
+    [XmlArrayItem("Hour", typeof(Hour), IsNullable = false)]
     public object[] Sunday { get; set; }
 
     [XmlAttribute(AttributeName = "action")]
