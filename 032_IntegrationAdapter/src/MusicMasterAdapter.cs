@@ -732,10 +732,9 @@ namespace IntegrationAdapter
 
 		public override void RestoreDbItems(string station_id, IEnumerable<string> ids, PartitionEnum partition)
 		{
-			// RestoreMark is always given default(PartitionEnum) rather than the partition
-			// argument, so in category mode every item goes back to that partition's import
-			// category.
-			if (!DeleteRestore(station_id, ids, GetExtFieldTrashID(station_id), RestoreMark(station_id, default(PartitionEnum))))
+			// RestoreMark is given the partition argument, so in category mode every item goes
+			// back to the import category of its own partition.
+			if (!DeleteRestore(station_id, ids, GetExtFieldTrashID(station_id), RestoreMark(station_id, partition)))
 			{
 				DebugLog.Write(LogLevelEnum.Warning,
 					"RestoreDbItems. Reply xml with error status");
