@@ -157,7 +157,7 @@ namespace IntegrationAdapter {
             this.EndTime = "00:00:00";
         }
 
-        public Song(int id) {
+        public Song(int id) : this() {
             this.InternalID = id;
         }
 
@@ -452,6 +452,11 @@ namespace IntegrationAdapter {
 
                 if (SongCodes.Participants == null) {
                     SongCodes.Participants = new SongParticipants();
+                }
+
+                if (value == null) {
+                    SongCodes.Participants.Composers = null;
+                    return;
                 }
 
                 var splited = value.Split(';');
