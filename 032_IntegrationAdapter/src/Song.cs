@@ -319,7 +319,7 @@ namespace IntegrationAdapter
             }
         }
 
-        public Link(int id)
+        public Link(int id) : this()
         {
             InternalID = id;
         }
@@ -499,6 +499,12 @@ namespace IntegrationAdapter
                 if (LinkCodes.Participants == null)
                 {
                     LinkCodes.Participants = new LinkParticipants();
+                }
+
+                if (value == null)
+                {
+                    LinkCodes.Participants.Composers = null;
+                    return;
                 }
 
                 var splittedComposers = value.Split(';');
