@@ -114,9 +114,9 @@ namespace Solrovan.Practices.Prism.Extender.View {
             CorrectPosition( ref Top,
                 workingRect.Top, workingRect.Bottom,
                     _offset, _offset + Height );
-            // The upper limit is the virtual screen width, not its right edge.
+            // The upper limit is the right edge of the virtual screen.
             CorrectPosition( ref Left,
-                SystemParameters.VirtualScreenLeft, SystemParameters.VirtualScreenWidth,
+                SystemParameters.VirtualScreenLeft, SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth,
                     _offset, _offset + Width );
         }
     }

@@ -95,7 +95,7 @@ namespace Controls.Services
             CorrectPosition(ref Top, rc.Top, rc.Bottom, _offset, _offset + Height);
             // NaN sizes from fixed-size windows fail both comparisons, so they stay NaN, and a
             // too-large Left becomes NaN too.
-            CorrectPosition(ref Left, SystemParameters.VirtualScreenLeft, SystemParameters.VirtualScreenWidth, _offset, _offset + Width);
+            CorrectPosition(ref Left, SystemParameters.VirtualScreenLeft, SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth, _offset, _offset + Width);
         }
     }
 
