@@ -75,9 +75,9 @@ namespace Solrovan.Practices.Prism.Extender.ViewModel {
                     foreach( var property in memberNames ) {
                         // add to dictionary _errors, if current property haven't any error
                         if( !_errors.ContainsKey( property ) ) {
-                            // A property's first error raises no PropertyChanged here; only later
-                            // ones for the same property do.
+                            // A property's first error also raises PropertyChanged so the UI reads it.
                             _errors.Add( property, new List<ValidationResult> { result } );
+                            RaisePropertyChanged( property );
                         } else {
                             // add new error
                             _errors[property].Add( result );
