@@ -244,8 +244,8 @@ namespace Bribenor
 
         void LoadProfile()
         {
-            // SMTP parameters start from the library defaults, since the profile nodes read below
-            // hold no SMTP values.
+            // SMTP parameters start from the library defaults and are replaced by the stored
+            // values when the Smtp node is present.
             SmtpParams = Solrovan.Email.SmtpHelper.DefaultParams;
             CsvLogWriter.ParamsStruct default_params = CsvLogWriter.DefParams;
 
@@ -269,6 +269,15 @@ namespace Bribenor
                 events_list.InsertRange(0, ev.Split(','));
                 EmailEvents = events_list;
                 EmailAddress = Convert.ToString(node.GetValue("EmailAddress") ?? "");
+            }
+
+            // setup smtp parameters
+            node = moduleNode.FindNode("Smtp");
+            if (node != null)
+            {
+                SmtpParams.Host = Convert.ToString(node.GetValue("Host") ?? SmtpParams.Host);
+                SmtpParams.Port = Convert.ToUInt16(node.GetValue("Port") ?? SmtpParams.Port);
+                SmtpParams.EnableSSL = Convert.ToInt32(node.GetValue("EnableSSL") ?? (SmtpParams.EnableSSL ? 1 : 0)) != 0;
             }
 
             // setup log subsystem
@@ -313,6 +322,11 @@ namespace Bribenor
                 string ev = string.Join(",", EmailEvents.ToArray());
                 node.SetValue("EnabledEvents", ev);
                 node.SetValue("EmailAddress", EmailAddress);
+
+                node = moduleNode.CreateNode("Smtp", "");
+                node.SetValue("Host", SmtpParams.Host);
+                node.SetValue("Port", (int)SmtpParams.Port);
+                node.SetValue("EnableSSL", SmtpParams.EnableSSL ? 1 : 0);
 
                 node = moduleNode.CreateNode("Logger", "");
                 node.SetValue("Folder", Params.FolderPath);
