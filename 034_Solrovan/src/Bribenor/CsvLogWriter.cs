@@ -93,6 +93,7 @@ namespace Bribenor {
             // the next record tries to open a file again.
             if (OutStream == null) return;
 
+            int field_no = 0;
             foreach (var fi in FieldOrder) {
                 string val;
                 if (!data.TryGetValue(fi.Key, out val))
@@ -101,7 +102,7 @@ namespace Bribenor {
                 // MinLength 8 becomes six spaces then "12"; longer values are never cut.
                 if (val.Length < fi.MinLength)
                     val = val.PadLeft(fi.MinLength);
-                if (!string.IsNullOrEmpty(str1))
+                if (field_no++ > 0)
                     str1 += Params.Delimiter;
 
                 if(Params.Quote) {
