@@ -160,9 +160,9 @@ namespace Infopanel
 
             DebugLog.DoDbgLog("MAIN", "Plugins", "Connected:" + Host, EVT_LOG_TYPE.DL_OK);
 
-            // Only a connect from the host named Dst starts the send thread; each such event
-            // starts another thread.
-            if (Dst == Host)
+            // Only a connect from the host named Dst starts the send thread; a send thread that
+            // is still running is not started again.
+            if (Dst == Host && (SendLoop == null || !SendLoop.IsAlive))
             {
                 SendLoop = new Thread(OtherThread);
                 SendLoop.Start();
