@@ -439,7 +439,9 @@ namespace Solrovan.ManagedPlugins.BRIBENOR
 							//find the correct meter object(create if not exist)
 							MeterInfo mtrinfo = null;
 							// MtrId may be empty or null when the output has no mtr_id; a null key
-							// throws in TryGetValue.
+							// cannot be looked up, so such a channel gets no meter.
+							if (chinfo.MtrId == null)
+								continue;
 							Meters.TryGetValue(chinfo.MtrId, out mtrinfo);
 							if (mtrinfo == null)
 							{
