@@ -268,6 +268,7 @@ namespace Solrovan.ManagedPlugins.Components.FixedList
             // The dictionary entry and the grid row are removed together; the grid row is found by
             // matching the Id cell.
             Values.Remove(SelectedElementId);
+            Values = Values.ToDictionary(x => x.Key, x => x.Value);
             for (int i = 0; i < ValuesDgv.Rows.Count; i++)
             {
                 if (ValuesDgv.Rows[i].Cells["Id"].Value.ToString() == SelectedElementId)
@@ -575,9 +576,15 @@ namespace Solrovan.ManagedPlugins.Components.FixedList
                 if (e.KeyCode == Keys.Delete)
                     Delete();
                 else if (CanMove && e.KeyCode == Keys.Up)
+                {
                     MoveElement(-1);
+                    e.Handled = true;
+                }
                 else if (CanMove && e.KeyCode == Keys.Down)
+                {
                     MoveElement(1);
+                    e.Handled = true;
+                }
             }
         }
         #endregion
