@@ -98,6 +98,7 @@ namespace Solrovan.ManagedPlugins.Components.ParametersParser
 		{
 			ParametersFl.Clear();
 			SourceNameCb.Items.Clear();
+			SelectedSourceId = string.Empty;
 			bool en = string.IsNullOrEmpty(SelectedSourceType) ? false : true;
 			SourceNameCb.Enabled = en;
 			if (en)
