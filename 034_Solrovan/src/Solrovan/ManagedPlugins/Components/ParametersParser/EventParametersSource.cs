@@ -101,9 +101,10 @@ namespace Solrovan.ManagedPlugins.Components.ParametersParser
         }
 
         /// <summary>
-        /// These members use 'new' rather than override, so they run only when called through an
-        /// EventParametersSource reference. Through a ParametersSource reference the base GetXml
-        /// runs without EventType and EventSender, and the base SetSettings runs without this
+        /// GetXml overrides the base, so saving through a ParametersSource reference also writes
+        /// EventType and EventSender. GetValue and SetSettings use 'new' rather than override, so
+        /// they run only when called through an EventParametersSource reference, as the factory
+        /// does; through a ParametersSource reference the base SetSettings runs without this
         /// class's error handling.
         /// </summary>
         public new object GetValue(string name)
@@ -111,7 +112,7 @@ namespace Solrovan.ManagedPlugins.Components.ParametersParser
             return base.GetValue(name);
         }
 
-        public new XElement GetXml()
+        public override XElement GetXml()
         {
             XElement xEl = base.GetXml();
 

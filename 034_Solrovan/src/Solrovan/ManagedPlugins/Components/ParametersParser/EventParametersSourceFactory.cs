@@ -25,7 +25,7 @@ namespace Solrovan.ManagedPlugins.Components.ParametersParser
 		/// </summary>
 		public ParametersSource CreateSource(XElement el, string pluginsUID)
 		{
-			ParametersSource source = new EventParametersSource();
+			EventParametersSource source = new EventParametersSource();
  
 			if (source.SetSettings(el, pluginsUID))
 			{
