@@ -67,7 +67,7 @@ namespace SolrovanControls.Tests
             Assert.Equal("Band", element.GetValue("Element.Artist"));
             // A missing string reads as empty; a value typed "i4" reads as a number.
             Assert.Equal("", element.GetValue("Element.Author"));
-            Assert.Equal(1u, element.GetValue("Element.Type"));
+            Assert.Equal(1, element.GetValue("Element.Type"));
         }
 
         [Fact]

@@ -136,11 +136,11 @@ namespace Solrovan.ManagedPlugins.Components.ParametersParser
 
                     if (parValType == "i4")
                     {
-                        parValue = UInt32.Parse(parVal);
+                        parValue = Int32.Parse(parVal);
                     }
                     else if (parValType == "i8")
                     {
-                        parValue = UInt32.Parse(parVal);
+                        parValue = Int64.Parse(parVal);
                     }
                     else if (parValType == "d")
                     {
