@@ -82,9 +82,9 @@ namespace Solrovan.ManagedPlugins.Plan {
                 intervalstring += " [" + line_interval.Comment + ']';
             }
 
-            // This cast assumes that every interval's MetaData is an ISourceInfo; the text colour
-            // check above allows for other types.
-            Color back_color = ((ISourceInfo)interval.MetaData).BackgroundColor;
+            // The swatch colour comes from the interval's MetaData when it is an ISourceInfo; other
+            // types leave the swatch transparent, as the text colour check above allows for them.
+            Color back_color = interval.MetaData is ISourceInfo ? ((ISourceInfo)interval.MetaData).BackgroundColor : Color.Transparent;
             // The 70-pixel swatch sits 3 pixels left of the text start and is inset from the top
             // and bottom of the row.
             g.FillRectangle(new SolidBrush(back_color), offset_left - 3, 2, 70, rect.Height - 6);
