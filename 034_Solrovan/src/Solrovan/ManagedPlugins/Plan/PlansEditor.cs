@@ -50,11 +50,11 @@ namespace Solrovan.ManagedPlugins.Plan {
         }
 
         /// <summary>
-        /// Only events whose type starts with "Chronos:" are accepted, yet OnEvent reacts only to
-        /// types starting with "AXIA_COMM_CONFIG_CHANGED".
+        /// Only events whose type starts with "AXIA_COMM_CONFIG_CHANGED" are accepted, the only
+        /// types OnEvent reacts to.
         /// </summary>
         public bool OnAcceptEvent(IEvent evt) {
-            return evt.Type.StartsWith("Chronos:");
+            return evt.Type.StartsWith("AXIA_COMM_CONFIG_CHANGED");
         }
 
         /// <summary>
