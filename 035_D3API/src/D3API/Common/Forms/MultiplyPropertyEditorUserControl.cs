@@ -17,6 +17,7 @@ namespace D3API.Common.Forms
         {
             InitializeComponent();
             btnNew.Text = Properties.Resources.Add;  btnDelete.Text = Properties.Resources.Delete;
+            Disposed += delegate { foreach (var v in _TunableControls) v.Value.Dispose(); _TunableControls.Clear(); };
         }
         #endregion
         #region public properties
@@ -286,6 +287,7 @@ namespace D3API.Common.Forms
             foreach (var v in _TunableControls) 
                 v.Value.Dispose();
             _TunableControls.Clear();
+            base.Dispose();
         }
 
         /// <summary>
