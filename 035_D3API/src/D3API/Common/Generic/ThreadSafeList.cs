@@ -230,7 +230,11 @@ namespace D3API.Common.Generic
         /// </summary>
         public void CopyTo(T[] array, int arrayIndex)
         {
-            T[] otherArray = list.ToArray();
+            T[] otherArray;
+            lock (sync)
+            {
+                otherArray = list.ToArray();
+            }
             otherArray.CopyTo(array, arrayIndex);
 		}
 		
