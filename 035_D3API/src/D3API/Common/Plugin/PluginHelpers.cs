@@ -65,9 +65,9 @@ namespace D3API.Common.Plugin
 
             List<DelegateAction> cmds;
             // The lookup key is the object's ToString text, matched against a method's MenuName
-            // requirement; methods without one are registered under "". A null object looks up a
-            // null key, which Dictionary rejects with an exception.
-            if (!MenuDelegates.TryGetValue(any_object==null?null: any_object.ToString(), out cmds))
+            // requirement; methods without one are registered under "". A null object yields no
+            // actions.
+            if (any_object == null || !MenuDelegates.TryGetValue(any_object.ToString(), out cmds))
                 return Enumerable.Empty<IAction>();
 
             return cmds;
