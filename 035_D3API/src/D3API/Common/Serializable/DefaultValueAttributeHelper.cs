@@ -34,9 +34,9 @@ namespace D3API.Common.Serializable
             DefaultValueAttribute attr =
                 (DefaultValueAttribute)Attribute.GetCustomAttribute(pi, typeof(DefaultValueAttribute));
 
-            if (attr != null)
+            if (attr != null && attr.Value != null)
             {
-                // A null attribute value throws here, because GetType is called on it.
+                // GetType is called on the attribute value, which is non-null here.
                 Type valueType = attr.Value.GetType();
                 if (valueType.Equals(propertyType))
                 {
