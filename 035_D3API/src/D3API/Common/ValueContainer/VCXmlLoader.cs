@@ -4,6 +4,7 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Collections;
+using System.Globalization;
 using Solrovan;
 using Solrovan.Sys;
 
@@ -59,10 +60,10 @@ namespace D3API.Common.ValueContainer {
                 switch ( stp ) {
                     case "i8": ret = long.Parse(x.Value); break;
                     case "i4": ret = int.Parse(x.Value); break;
-                    // float and double parse with the current culture, so "1.5" can fail where the
-                    // decimal separator is a comma.
-                    case "f": ret = float.Parse(x.Value); break;
-                    case "d": ret = double.Parse(x.Value); break;
+                    // float and double parse with the invariant culture, so "1.5" reads the same
+                    // whatever the system's decimal separator is.
+                    case "f": ret = float.Parse(x.Value, CultureInfo.InvariantCulture); break;
+                    case "d": ret = double.Parse(x.Value, CultureInfo.InvariantCulture); break;
                     case "s":
                     case "us": ret = x.Value; break;
                 }
