@@ -40,7 +40,7 @@ namespace Solrovan.Forms
             var columns = new List<DataGridViewColumn>();
             for (int i = 0; i < props.Length; i++)
             {
-                var g = new DataGridViewColumn();
+                var g = new DataGridViewTextBoxColumn();
                 g.DataPropertyName = props[i];
                 g.Name = titles[i];
                 columns.Add(g);
