@@ -203,9 +203,9 @@ internal class ValueSafeSaver {
 	}
 
 	public void Start() {
-		// Start is idempotent while the thread exists; after Stop the field stays set, so the
-		// saver is not restarted.
-		if ( WriterThread != null ) { return; }
+		// Start is idempotent while the thread runs; after Stop a new writer thread is started.
+		if ( WriterThread != null && WriterThread.IsAlive ) { return; }
+		StopSignal.Reset();
 		WriterThread = new Thread(new ThreadStart(Writer));
 		WriterThread.Start();
 	}
@@ -229,7 +229,12 @@ internal class ValueSafeSaver {
 			}
 		}
 		foreach (SafeValueContainerRoot safe in lo_safes) {
-			safe.Save();
+			try {
+				safe.Save();
+			} catch (Exception e) {
+				safe.Changed();
+				DebugLog.DoDbgLog("ERR", GetType().ToString(), "Can't write persist file:" + safe.FileName + "\n" + e.ToString(), EVT_LOG_TYPE.DL_ERROR);
+			}
 		}
 	}
 
@@ -278,14 +283,16 @@ public class SafeValueContainerRoot : SafeValueContainer {
 		// writers.
 		lock (DataSaver) {
 			DataSaver.Start();
+			DataSaver.AddSafe(this);
 		}
-		DataSaver.AddSafe(this);
 	}
 
 	public void RemoveFromSaver() {
 		// The writer thread is stopped only when no roots remain.
-		if ( DataSaver.DelSafe(this) ) {
-			DataSaver.Stop();
+		lock (DataSaver) {
+			if ( DataSaver.DelSafe(this) ) {
+				DataSaver.Stop();
+			}
 		}
 	}
 
