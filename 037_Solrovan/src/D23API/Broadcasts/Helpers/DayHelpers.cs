@@ -78,8 +78,13 @@ namespace D23API.Broadcasts.Helpers
                 return true;
             }
 
-            // This method has no skip for calendar-date rules on other dates, so such a rule with
-            // a null weekday and no week returns true for any date.
+            // A calendar-date rule for another date must not fall through to the weekly
+            // checks, where its null weekday would match any day.
+            if (day.WeekDay == null && day.MonthNum != null && day.MonthDay != null)
+            {
+                return false;
+            }
+
             if ((PeriodicWeeks)(day.Week ?? 0) != 0 &&
                 day.Week != week.WeekOfMonth && day.Week != week.WeekOfYear)
             {
