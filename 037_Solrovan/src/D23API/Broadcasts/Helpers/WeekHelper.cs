@@ -30,9 +30,10 @@ namespace D23API.Broadcasts.Helpers
         public static int GetWeekOfMonth(DateTime date)
         {
             // Counted relative to the week of the 1st, e.g. 1st in week 5 and date in week 7 gives
-            // 3. In January the 1st can fall in week 52 or 53, which makes this difference
-            // negative.
-            return GetWeekOfYear(date) - GetWeekOfYear(new DateTime(date.Year, date.Month, 1)) + 1;
+            // 3. Weeks start on Monday and are counted within the month, so the year boundary
+            // does not affect the result.
+            var first = new DateTime(date.Year, date.Month, 1);
+            return (date.Day - 1 + ((int)first.DayOfWeek + 6) % 7) / 7 + 1;
         }
 
         public static WeekData GetCurrentWeek(DateTime date)
