@@ -366,6 +366,12 @@ namespace GalroTor.Connection
                     container.Clear();
                     container.AddRange(arr);
                 }
+
+                if (arr.Last().StartsWith("END"))
+                {
+                    begining = false;
+                    getContainer(arr);
+                }
             }
             else
             {

@@ -113,6 +113,13 @@ namespace GalroTor.Connection.AxiaNode
                     container.AddRange(arr);
                 }
 
+                if (arr.Last().StartsWith("END"))
+                {
+                    begining = false;
+                    _WaitEvent.Set();
+                    OnReceiveContainer(arr);
+                }
+
                 return;
             }
 
