@@ -325,7 +325,7 @@ namespace GalroTor.Connection.Plugins
                     strError = string.Format("Error: {0} SEND_DATA: to {3}:{4} {1}={2}", ex.Message, this.WriteLogBinary ? "BIN" : "ASCII", dataToLog, this.Host, this.Port);
                     // A failed send forces a reconnect. Later sends are dropped until the loop
                     // connects again.
-                    this.Reconnect();
+                    this.Start();
                     return ErrorMessage(strError, incoming.Sender);
                 }
 
@@ -366,14 +366,13 @@ namespace GalroTor.Connection.Plugins
                     while (buffer.Count > 0)
                     {
                         var index = ByteSearch(buffer, Terminator);
-                        // A terminator at index 0 also stops processing, so those bytes stay in
-                        // buffer and block every later split.
-                        if (index <= 0)
+                        // A terminator at index 0 gives an empty block.
+                        if (index < 0)
                             return;
-                        // The block is index + 1 bytes, so it includes the first terminator byte.
+                        // The block is index bytes, so it excludes the terminator.
                         // For example, with "AB\r\n" and a 2-byte terminator at index 2, the block
-                        // is "AB\r" and 4 bytes are removed.
-                        var block = new byte[index + 1];
+                        // is "AB" and 4 bytes are removed.
+                        var block = new byte[index];
                         buffer.CopyTo(0, block, 0, block.Length);
                         buffer.RemoveRange(0, index + Terminator.Length);
                         SendOnDataReceive(block);
