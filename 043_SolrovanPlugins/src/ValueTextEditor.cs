@@ -97,6 +97,11 @@ namespace Solrovan.Plugins
 
         private void ResetValueFromEvent(string valueID, SettingItem.EValueTextFormat format, string text_value)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => ResetValueFromEvent(valueID, format, text_value)));
+                return;
+            }
             // The loop walks a snapshot of the items. Only the first item with a matching
             // ValueName is updated, because of the break below.
             SettingItem[] items = this._do.Items.Fixed;
