@@ -102,13 +102,13 @@ namespace Solrovan.Plugins {
           return;
 
         // Only an empty timer jumps to the start position; a stopped one resumes from where it
-        // stopped, but elapsed time restarts from now while Step still counts from StartPos.
+        // stopped, so the clock is set back by the time already counted from StartPos.
         if (State == ETimerState.Idle)
           Position = _StartPos;
 
         State = ETimerState.Running;
 
-        StartTime = GetCurrentTime();
+        StartTime = GetCurrentTime() - TimeSpan.FromSeconds(Math.Abs(Position - _StartPos));
 
         DoNotify(true);
 
@@ -133,7 +133,7 @@ namespace Solrovan.Plugins {
         if (State != ETimerState.Running)
           return;
 
-        // Elapsed seconds since the last Start; e.g. 2500 ms gives 2.5, so an up-timer from 10
+        // Seconds counted from StartPos, earlier runs included; e.g. 2500 ms gives 2.5, so an up-timer from 10
         // shows 12.5 and a down-timer from 10 shows 7.5.
         float curSec = Convert.ToSingle((GetCurrentTime() - StartTime).TotalMilliseconds) / 1000f;
 
