@@ -31,24 +31,28 @@ namespace MdbHistoryBrowser.Models
 
         #region Primitive Properties
     
+        [DataMember]
         public virtual int ID
         {
             get;
             set;
         }
 
+        [DataMember]
         public virtual string UserName
         {
             get;
             set;
         }
 
+        [DataMember]
         public virtual string HostName
         {
             get;
             set;
         }
 
+        [DataMember]
         public virtual System.DateTime ModifyDate
         {
             get;
@@ -58,24 +62,28 @@ namespace MdbHistoryBrowser.Models
         /// <summary>
         /// A byte code that PhHistoryField converts to PH_HISTORY_ACTION.
         /// </summary>
+        [DataMember]
         public virtual byte OP_Code
         {
             get;
             set;
         }
 
+        [DataMember]
         public virtual int PH_ID
         {
             get;
             set;
         }
 
+        [DataMember]
         public virtual string Name
         {
             get;
             set;
         }
     
+        [DataMember]
         public virtual string Value
         {
             get;
@@ -85,12 +93,14 @@ namespace MdbHistoryBrowser.Models
         /// <summary>
         /// Null when the change concerns no attribute value.
         /// </summary>
+        [DataMember]
         public virtual Nullable<int> AttrVal_ID
         {
             get;
             set;
         }
     
+        [DataMember]
         public virtual Nullable<int> GroupID
         {
             get;
