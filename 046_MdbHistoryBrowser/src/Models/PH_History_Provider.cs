@@ -36,6 +36,7 @@ namespace MdbHistoryBrowser.Models
         private static string[] _attributes;
         private static string[] _names;
         private bool _isDisposed = false;
+        private EntityConnection _ownConnection;
 
         /// <summary>
         /// Groups rows: each ungrouped row takes as GroupID the smallest ID of a row for the same
@@ -69,6 +70,7 @@ namespace MdbHistoryBrowser.Models
                 throw new ArgumentNullException("MdbHistoryBrowser: Connection string can not be a null or empty");
             }
             _entityConnection = new EntityConnection(connectionString);
+            _ownConnection = _entityConnection;
         }
      
         /// <summary>
@@ -714,12 +716,12 @@ namespace MdbHistoryBrowser.Models
         }
 
         /// <summary>
-        /// The finalizer disposes the shared static connection if Dispose was never called, and
-        /// logs a warning on every run.
+        /// The finalizer disposes the shared static connection if Dispose was never called and the
+        /// connection is still the one this instance created, and logs a warning on every run.
         /// </summary>
         ~PH_History_Provider()
         {
-            if (!_isDisposed)
+            if (!_isDisposed && ReferenceEquals(_entityConnection, _ownConnection))
             {
                 Dispose();
             }
