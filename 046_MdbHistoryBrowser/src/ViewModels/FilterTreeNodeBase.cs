@@ -40,6 +40,7 @@ namespace MdbHistoryBrowser.ViewModels
             {
                 throw new ArgumentNullException("Filter Action can not be a null");
             }
+            _filterAction.PropertyChanged += FilterActionPCH;
             if (string.IsNullOrEmpty(_fieldView = fieldView))
             {
                 throw new ArgumentException("Field View can not be a null or empty");
