@@ -59,13 +59,16 @@ namespace TORBEVIA.ExpressionFilter
 
                 // The enum member name is used as the name of a String method that takes one
                 // string. Equals, StartsWith, EndsWith and Contains resolve; IgnoreCase and Not
-                // find no method and make the next line throw. The IgnoreCase field is not read
-                // here.
+                // find no method and make the next line throw. With IgnoreCase, both the member
+                // and the value are lowered before comparing.
                 var method = typeof(String).GetMethod(SelectedItem.Value.ToString(), new Type[] { typeof(string) });
 
                 // The call is made on the member itself, so a record whose property is null throws
                 // when the predicate runs in memory.
-                var call = Expression.Call(MemberExp, method, Expression.Constant(StringValue));
+                var target = IgnoreCase
+                    ? (Expression)Expression.Call(MemberExp, typeof(String).GetMethod("ToLower", Type.EmptyTypes))
+                    : MemberExp;
+                var call = Expression.Call(target, method, Expression.Constant(IgnoreCase ? StringValue.ToLower() : StringValue));
 
                 var predicateExp = (Not ? Expression.Not(call) : (Expression)call);
 

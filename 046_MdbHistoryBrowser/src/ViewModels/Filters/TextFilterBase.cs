@@ -80,9 +80,12 @@ namespace MdbHistoryBrowser.ViewModels.Filters
 				// argument, so each text filter value must match such a method, like Contains or
 				// StartsWith.
 				var method = typeof(string).GetMethod(this.SelectedItem.Value.ToString(), new[] { typeof(string) });
-				var result = Expression.Call(MemberExp, method, Expression.Constant(StringValue));
+				var target = IgnoreCase
+					? (Expression)Expression.Call(MemberExp, typeof(string).GetMethod("ToLower", Type.EmptyTypes))
+					: MemberExp;
+				var result = Expression.Call(target, method, Expression.Constant(IgnoreCase ? StringValue.ToLower() : StringValue));
 
-				// IgnoreCase is stored and shown but plays no part in this expression.
+				// When IgnoreCase is set, both the member and the value are lowered before comparing.
 				var expression = Expression.Lambda<Func<T, bool>>
 					(Not ? Expression.Not(result) : (Expression)result, ParameterExp);	
 
