@@ -17,8 +17,8 @@ namespace MdbHistoryBrowser.ViewModels.Filters
 		const string _toTimeProp = "ToTime";
 		
 		/// <summary>
-		/// Not a data member, so after deserialization it stays null and the menu command would
-		/// fail when it reassigns the parent's action.
+		/// Not a data member, so after deserialization it stays null and the menu command then
+		/// skips reassigning the parent's action.
 		/// </summary>
 		FilterTreeNodeBase<T> _parent;
 		
@@ -82,7 +82,7 @@ namespace MdbHistoryBrowser.ViewModels.Filters
 						new DelegateCommand<MenuItemSelf<DataFilterEnum?>>(o =>
 					{
 						this.DelegateCommandHandler(o);
-						if(o.IsOptional) return;
+						if(o.IsOptional || this._parent == null) return;
 
 						// Clearing before setting forces the parent to notice the change even if
 						// this filter is already its action.
