@@ -90,18 +90,27 @@ namespace MdbHistoryBrowser.ViewModels.WrapperCollection
                     if (currentPage == null || currentPage.Cts.IsCancellationRequested) continue;
 
                     var pageIndex = currentPage.PageIndex;
-                    // Keys for the page come from its position in the key list, e.g. page 3 with
-                    // page size 50 takes keys 150 to 199.
-                    var keys = Index2Key.Skip(pageIndex * PageSize).Take(PageSize).ToArray();
+                    try
+                    {
+                        // Keys for the page come from its position in the key list, e.g. page 3 with
+                        // page size 50 takes keys 150 to 199.
+                        var keys = Index2Key.Skip(pageIndex * PageSize).Take(PageSize).ToArray();
 
-                    currentPage.IsLoading = true;
-                    var data = ItemsProvider.GetData(keys);
-                    // A null result leaves the page marked as loading and moves on.
-                    if (data == null) continue;
+                        currentPage.IsLoading = true;
+                        var data = ItemsProvider.GetData(keys);
+                        // A null result leaves the page marked as loading and moves on.
+                        if (data == null) continue;
 
-                    var action = new Task(() => currentPage.UpdateData(data));
-                    // The page is updated on the GUI scheduler because bound views read it there.
-                    action.Start(GuiScheduler);
+                        var action = new Task(() => currentPage.UpdateData(data));
+                        // The page is updated on the GUI scheduler because bound views read it there.
+                        action.Start(GuiScheduler);
+                    }
+                    catch (Exception ex)
+                    {
+                        string eMsg = ExceptionToStringExpander.GetExpandedException(ex);
+                        string msg = string.Format("{0} LoadPageAction Exception: {1}", "MdbHistoryBrowser", eMsg);
+                        DebugLog.DoDbgLog("MdbHistoryBrowser", "LoadPageAction", msg, EVT_LOG_TYPE.DL_ERROR);
+                    }
                 }
             }
         }
