@@ -401,7 +401,7 @@ namespace BELTEZO
             WriteString(name, bw);
 
             byte[] info = (byte[])src.GetValue("Cmd");
-            WriteBytes(info, bw);
+            WriteBytes(info ?? new byte[0], bw);
 
             int at_start = (int)src.GetValue("AtStart");
             bw.Write(at_start);
@@ -409,11 +409,16 @@ namespace BELTEZO
             int preroll = (int)src.GetValue("Preroll");
             bw.Write(preroll);
 
-            // A flag of 1 always marks an "ExtStr" to follow, so every saved entry has to contain
-            // that value.
+            // A flag of 1 marks an "ExtStr" to follow; an entry without that value gets a flag of 0.
+            object ext_value = src.GetValue("ExtStr");
+            if (ext_value == null)
+            {
+                bw.Write((byte)0);
+                return;
+            }
             bw.Write((byte)1);
 
-            string ext_str = src.GetValue("ExtStr").ToString();
+            string ext_str = ext_value.ToString();
             WriteString(ext_str, bw);
 
             // This trailing zero is the byte that LoadFromFb checks after "ExtStr".
@@ -606,10 +611,10 @@ namespace BELTEZO
             for (int i = 0; i < name_tbl_size; i++)
             {
                 byte size_of_string = Reader.ReadByte();
-                // ReadChars takes a count of characters, so for a multibyte default encoding it
-                // can read more bytes than size_of_string.
-                char[] chars = Reader.ReadChars(size_of_string);
-                NameTable.Add(new string(chars));
+                // The size is a count of default-code-page bytes, so exactly that many bytes are
+                // read and decoded.
+                byte[] name_bytes = Reader.ReadBytes(size_of_string);
+                NameTable.Add(Encoding.Default.GetString(name_bytes));
             }
         }
 
@@ -1018,9 +1023,10 @@ namespace BELTEZO
         {
             for (XmlNode child = node.FirstChild; child != null; child = child.NextSibling)
             {
-                // An element whose first child has its own children counts as a container; a
-                // container holding only an empty value element is read as a value.
-                bool isContainer = child.HasChildNodes && child.FirstChild.HasChildNodes;
+                // An element whose first child is an element, or an empty element with no "dt"
+                // attribute, counts as a container.
+                bool isContainer = child.FirstChild is XmlElement
+                    || (!child.HasChildNodes && child.Attributes.GetNamedItem(_dt) == null);
                 if (isContainer)
                 {
                     IValueContainer container = dst.CreateContainer(ContainerNameFromXmlName(child.Name));
