@@ -20,8 +20,8 @@ namespace BELTEZO
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         protected struct OVERLAPPED
         {
-            public UInt32 internalLow;
-            public UInt32 internalHigh;
+            public UIntPtr internalLow;
+            public UIntPtr internalHigh;
             public UInt32 offsetLow;
             public UInt32 offsetHigh;
             public IntPtr hEvent;
@@ -70,8 +70,8 @@ namespace BELTEZO
             OVERLAPPED overlapped = new OVERLAPPED
         {
             hEvent = IntPtr.Zero,
-            internalHigh = 0,
-            internalLow = 0,
+            internalHigh = UIntPtr.Zero,
+            internalLow = UIntPtr.Zero,
             offsetHigh = 0,
             offsetLow = 0
         };
