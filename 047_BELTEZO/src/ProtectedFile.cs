@@ -354,7 +354,7 @@ namespace BELTEZO
         {
             byte[] data;
             OpenStream(Operations.Read, OpenModes.Open);
-            using (fileStream)
+            try
             {
                 LockForRead();
                 ReadHeader();
@@ -365,7 +365,10 @@ namespace BELTEZO
                 file_info.LastEditCompName = LastEditCompName;
                 data = GetContent();
             }
-            fileStream = null;
+            finally
+            {
+                CancelEdit();
+            }
             return (data);
         }
 
@@ -410,10 +413,18 @@ namespace BELTEZO
             {
                 throw new Exception("Unknown tail format tag:" + ((UInt32)tail_tag).ToString());
             }
-            UseCRC = true;
+            else
+            {
+                UseCRC = true;
+            }
 
  
             PayloadOffset = Convert.ToInt32(fileStream.Position);
+            if (!UseCRC)
+            {
+                PayloadSize = Convert.ToInt32(fileStream.Length - PayloadOffset);
+                return;
+            }
 
 
             // The last 8 bytes are the "CRC=" tag and CRC. Example: a 100-byte file with a 34-byte
