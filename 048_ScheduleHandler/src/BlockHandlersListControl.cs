@@ -27,7 +27,7 @@ namespace ScheduleHandler
         /// </summary>
         private const string RootDataTableNode = "SchedHandlerPresets";
         /// <summary>
-        /// Tree node that Save as preset writes under, as "SchedHandlerPresets2\&lt;name&gt;".
+        /// Secondary tree node name; Save as preset writes under RootDataTableNode instead.
         /// </summary>
         private const string NewRootDataTableNode = "SchedHandlerPresets2";
 
@@ -353,9 +353,9 @@ namespace ScheduleHandler
             IValueContainerXmlSerialize serializer = values as IValueContainerXmlSerialize;
             IDataTreeTable table = MdbEngine.GetDataTreeTable();
             {
-                // Example: the name "Morning" is stored at "SchedHandlerPresets2\Morning" as the
+                // Example: the name "Morning" is stored at "SchedHandlerPresets\Morning" as the
                 // container's XML string.
-                table.SetNode(string.Format("{0}\\{1}", NewRootDataTableNode, PresetName), serializer.SaveToXmlStr());
+                table.SetNode(string.Format("{0}\\{1}", RootDataTableNode, PresetName), serializer.SaveToXmlStr());
             }
 
         }
