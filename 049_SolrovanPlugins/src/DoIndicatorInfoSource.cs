@@ -138,6 +138,7 @@ namespace Solrovan.Plugins
 
             Items.Dispose();
             Items = new D3API.Generic.SettingItemCollection<SettingItem>();
+            Items.Update += Item_UpdateSourceType;
 
             thrConnect = null;
         }
