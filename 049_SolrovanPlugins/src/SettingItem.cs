@@ -286,6 +286,8 @@ namespace Solrovan.Plugins
                     this.SourceAddressMID = new SolrovanModuleId();
                 else
                     this.SourceAddressMID = new SolrovanModuleId(this.sourceAddress);
+
+                this.updateInd();
             }
         }
 
