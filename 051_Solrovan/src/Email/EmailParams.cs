@@ -32,10 +32,10 @@ namespace Solrovan.Email
         public static EmailParams LoadFrom(IValueContainer src, EmailParams default_params)
         {
             var res = default_params;
-            res.From = (src.GetValue("from") ?? res.From).ToString();
-            res.To = (src.GetValue("to") ?? res.To).ToString();
-            res.Subject = (src.GetValue("subject") ?? res.Subject).ToString();
-            res.Body = (src.GetValue("body") ?? res.Body).ToString();
+            res.From = src.GetValue("from")?.ToString() ?? res.From;
+            res.To = src.GetValue("to")?.ToString() ?? res.To;
+            res.Subject = src.GetValue("subject")?.ToString() ?? res.Subject;
+            res.Body = src.GetValue("body")?.ToString() ?? res.Body;
             return res;
         }
     }
