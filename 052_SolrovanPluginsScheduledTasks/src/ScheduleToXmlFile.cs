@@ -128,7 +128,8 @@ namespace Solrovan.Plugins.ScheduledTasks
                         }
                         catch (Exception ex)
                         {
-                            FentetorException.AssertAndLog("Can not open schedule", ex.InnerException);
+                            FentetorException.AssertAndLog("Can not open schedule", ex);
+                            return;
                         }
                         finally
                         {
