@@ -113,8 +113,15 @@ namespace TractSpellChecker.SearchEngine
                     else if (c[0] == '\0' && tp.IsAtInsertionPosition)
                     {
                         // Jumps over tag symbols to the next place a caret can stand; the -1
-                        // offsets the increment below so the loop lands exactly on it.
-                        tp = tp.GetNextInsertionPosition(LogicalDirection.Forward);
+                        // offsets the increment below so the loop lands exactly on it. A jump into
+                        // another paragraph ends the word being collected.
+                        var nextTp = tp.GetNextInsertionPosition(LogicalDirection.Forward);
+                        if (sb.Length > 0 && nextTp != null && nextTp.Paragraph != tp.Paragraph)
+                        {
+                            offsetWordEnd = offset;
+                            break;
+                        }
+                        tp = nextTp;
                         if (tp != null)
                         {
                             offset = Document.ContentStart.GetOffsetToPosition(tp) - 1;
