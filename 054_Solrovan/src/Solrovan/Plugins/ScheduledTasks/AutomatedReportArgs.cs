@@ -611,8 +611,8 @@ namespace Solrovan.Plugins.ScheduledTasks
                 }
 
                 // Creates and at once deletes a probe file to show that the path is writable; an
-                // existing file at that path is overwritten.
-                using (FileStream fileStream = File.Create(value, 512, FileOptions.DeleteOnClose))
+                // existing file at that path is only opened for writing and left as it is.
+                using (FileStream fileStream = File.Exists(value) ? new FileStream(value, FileMode.Open, FileAccess.Write) : File.Create(value, 512, FileOptions.DeleteOnClose))
                 {
 
                 }
