@@ -180,7 +180,8 @@ namespace StateTree.SaymonSpace.BL.States
 				.Where(x => !buffer.ContainsKey(x.Key))
 				.Select(x => x.Value))
 			{
-				item.Data = new JArray();
+				if (item.Children.TryGetValue(config.ChildClassName, out SaymonObject cats_item))
+					cats_item.Data = new JArray();
 			}
 		}
 
