@@ -26,6 +26,7 @@ namespace StateTree.SaymonSpace
 		private readonly SaymonApiProxy _saymonApiProxy;
 
 		private readonly System.Timers.Timer _syncTimer;
+		private readonly object _parseLock = new object();
 
 		public SaymonStateTreeSubscriber(ISaymonSettings settings_action)
 		{
@@ -39,7 +40,7 @@ namespace StateTree.SaymonSpace
 			// One-shot 100 ms timer: each change restarts it, so a burst of notifications results
 			// in parses 100 ms after the last start rather than one parse per event.
 			_syncTimer = new System.Timers.Timer(100);
-			_syncTimer.Elapsed += (sender, args) => ParseTreeRoot();
+			_syncTimer.Elapsed += (sender, args) => { lock (_parseLock) ParseTreeRoot(); };
 			_syncTimer.AutoReset = false;
 
 			Init();
