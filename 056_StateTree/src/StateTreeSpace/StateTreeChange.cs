@@ -50,8 +50,8 @@ namespace StateTree.StateTreeSpace
         /// </summary>
         public virtual void PauseNotification()
         {
-            // Pausing is ignored without subscribers, so with none attached a later Resume is
-            // likewise ignored.
+            // Pausing is ignored without subscribers, so a later Resume only counts down pauses
+            // that were actually recorded.
             if (!CanPaused())
                 return;
             Interlocked.Increment(ref PauseNotificationCounter);
@@ -62,7 +62,7 @@ namespace StateTree.StateTreeSpace
         /// </summary>
         public virtual void ResumeNotification()
         {
-            if (!CanPaused())
+            if (!CanPaused() && !IsPaused())
                 return;
 
             // Read and decrement are separate steps, so concurrent resumes can race past the zero
@@ -193,15 +193,16 @@ namespace StateTree.StateTreeSpace
             if (IsPaused())
                 return;
 
-            foreach (NotificationItem pausedNotificationItem in PausedNotificationItems)
+            ThreadSafeList<NotificationItem> replayItems = Interlocked.Exchange(ref PausedNotificationItems, new ThreadSafeList<NotificationItem>());
+            foreach (NotificationItem pausedNotificationItem in replayItems)
             {
                 // Replay passes the item's own node as the forwarding start, not the node that
                 // received it.
                 Notify(pausedNotificationItem, pausedNotificationItem.TreeNode);
             }
-            // Cleared after the loop; items added during replay are cleared too without being
-            // delivered.
-            PausedNotificationItems.Clear();
+            // The replayed batch is cleared after the loop; items added during replay stay queued
+            // for the next resume.
+            replayItems.Clear();
         }
 
         #endregion
