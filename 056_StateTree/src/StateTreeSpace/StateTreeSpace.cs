@@ -44,8 +44,9 @@ namespace StateTree.StateTreeSpace
             {
                 // A rename to a name already used by a sibling space, or to an empty name, is
                 // ignored and no rename event is raised.
-                if (FindSpace(value) != null) return;
                 if (string.IsNullOrEmpty(value)) return;
+                IStateTreeFinder parentFinder = Parent as IStateTreeFinder;
+                if (parentFinder != null && parentFinder.Find(value, StateTreeNodeType.NodeNamespace) != null) return;
 
                 string oldName = this.id;
                 this.id = value;
