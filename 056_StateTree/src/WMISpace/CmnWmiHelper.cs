@@ -20,11 +20,11 @@ namespace StateTree.WMISpace
         /// <returns>Истина - значение флага найдено, ложь - нет.</returns>
         protected bool KeyExists(string keyValue, ManagementObjectCollection collect)
         {
-            // An empty collection returns false. Non-string or null property values become null
-            // and match only a null key; strings compare case-sensitively.
+            // An empty collection returns false. Non-string values compare by their text form; null
+            // property values match only a null key; strings compare case-sensitively.
             foreach (ManagementObject obj in collect)
             {
-                string val = obj.Properties[QualifierName].Value as string;
+                string val = obj.Properties[QualifierName].Value?.ToString();
                 if (val == keyValue)
                 {
                     return true;
