@@ -202,17 +202,17 @@ namespace StateTree.WMISpace.Forms
             }
 
             //Если старое имя неймспейса было не пустым и не совпадают старое и новое имена, то удалим старый неймспейс
-            if (!String.IsNullOrEmpty(oldDynamicNamespace) && oldDynamicNamespace != DynamicRootName)
+            if (!String.IsNullOrEmpty(oldDynamicNamespace) && !String.Equals(oldDynamicNamespace, DynamicRootName, StringComparison.OrdinalIgnoreCase))
             {
                 // Old namespaces are removed only after the new ones and the path value succeed.
-                // The comparison is case-sensitive on trimmed names, and the delete result is
+                // The comparison ignores case on trimmed names, and the delete result is
                 // ignored.
                 wmi.DeleteNamespace(WmiManager.StartNamespace, oldDynamicNamespace);
             }
 
             // Runs whether or not the static namespace is in use; unchecking alone keeps the old
-            // one while its name is unchanged.
-            if (!String.IsNullOrEmpty(oldStaticNamespace) && oldStaticNamespace != StaticRootName)
+            // one while its name is unchanged, ignoring case.
+            if (!String.IsNullOrEmpty(oldStaticNamespace) && !String.Equals(oldStaticNamespace, StaticRootName, StringComparison.OrdinalIgnoreCase))
             {
                 wmi.DeleteNamespace(WmiManager.StartNamespace, oldStaticNamespace);
             }
