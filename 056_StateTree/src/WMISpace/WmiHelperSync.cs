@@ -268,10 +268,10 @@ namespace StateTree.WMISpace
 
                 foreach (ManagementObject values in managementObjectCollection)
                 {
-                    var key = values.Properties[QualifierName].Value as string;
+                    var key = values.Properties[QualifierName].Value?.ToString();
 
-                    // The key is compared as a string, so only string keys can match. A row whose
-                    // key is not a string is skipped.
+                    // The key is compared by its text form, so a numeric key matches its digits as
+                    // KeyExists does.
                     if (key != wmiVariable.KeyValue)
                         continue;
 
@@ -402,6 +402,7 @@ namespace StateTree.WMISpace
 
                 //if are any values delete them
                 List<List<PropertyData>> rows = new List<List<PropertyData>>();
+                List<string> keys = new List<string>();
                 foreach (ManagementObject values in managementObjectCollection)
                 {
                     var newRow = new List<PropertyData>();
@@ -414,6 +415,7 @@ namespace StateTree.WMISpace
                     values.Properties.Remove(variable);
                     values.Delete();
                     rows.Add(newRow);
+                    keys.Add(values.Properties[QualifierName].Value?.ToString());
                 }
 
                 mangClass.Properties.Remove(variable);
@@ -424,9 +426,9 @@ namespace StateTree.WMISpace
                     var values = mangClass.CreateInstance();
                     foreach (PropertyData prop in newRow)
                     {
-                        // The key is read from a freshly created instance, not from the deleted
-                        // row, and each write rebinds the class through UpdateVariableValue.
-                        var newVariable = new WmiVariable(prop.Name, values.Properties[QualifierName].Value.ToString(), prop.Value);
+                        // The key is taken from the deleted row, and each write rebinds the class
+                        // through UpdateVariableValue.
+                        var newVariable = new WmiVariable(prop.Name, keys[rows.IndexOf(newRow)], prop.Value);
                         UpdateVariableValue(scope, className, newVariable);
                     }
                 }
