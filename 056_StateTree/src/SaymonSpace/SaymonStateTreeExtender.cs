@@ -21,9 +21,10 @@ namespace StateTree.SaymonSpace
 			var list = new List<IAction>();
 
 			// The host asks for actions per object; only the "Extenders" menu gets the settings
-			// action. Each such call builds a new action, replacing the static one.
+			// action. Each such call closes the static one and builds a new action to replace it.
 			if( any_object != null && any_object.ToString() == "Extenders")
 			{
+				_settingsAction?.Close();
 				_settingsAction = new SaymonSettingsAction(_pluginSite as IPluginSitePersist);
 				list.Add(_settingsAction);
 			}

@@ -38,9 +38,13 @@ namespace StateTree.WMISpace
             List<IAction> actions = new List<IAction>();
 
             // The action is offered only when the host asks for its "Extenders" list. Each request
-            // creates a new settings action and replaces the static one.
+            // closes the static settings action and replaces it with a new one.
             if (any_object != null && any_object.ToString() == "Extenders")
             {
+                if (settingsAction != null)
+                {
+                    settingsAction.Close();
+                }
                 settingsAction = new WmiSettingsAction((PluginSite as IPluginSitePersist));
                 actions.Add(settingsAction);
             }
