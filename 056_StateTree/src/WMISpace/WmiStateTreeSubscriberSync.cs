@@ -134,7 +134,7 @@ namespace StateTree.WMISpace
 
                     //инициализация все значений
                     foreach (IStateTreeValue value in (IStateTreeObject)startNode)
-                        OnObjectChanged(value);
+                        OnValueChanged(null, value);
                     break;
             }
         }
