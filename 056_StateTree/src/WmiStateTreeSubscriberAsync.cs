@@ -187,9 +187,9 @@ namespace StateTree
                 switch (treeNodeType)
                 {
                     case StateTreeNodeType.NodeNamespace:
-                        // The prefix is built from the node ID alone, not its full path. Only
+                        // The prefix is built from the node's parent path and its ID. Only
                         // classes registered in wmiClassesList are found.
-                        string classPrefix = treeNode.ID + "_";
+                        string classPrefix = prefixClass + treeNode.ID + "_";
                         Predicate<string> findPredicate = item =>
                         {
                             // Only names strictly longer than the prefix match. With an ID of
