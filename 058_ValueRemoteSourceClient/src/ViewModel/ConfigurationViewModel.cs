@@ -405,6 +405,7 @@ namespace ValueRemoteSource.Client.ViewModel
 				{
 					FentetorException.AssertAndLog("ValueRemoteSource.Client CommunicationException, can not Send Changes to service", e);
 					webGateServiceProxy = null;
+					closeWindow = false;
 				}
 				finally
 				{
