@@ -101,6 +101,9 @@ namespace ValueRemoteSource.Client.ViewModel
                 {
                     TypedTreeNode.SelectedDocumentSource = _selectedDocumentSource;
                     OpenDialogCommand.RaiseCanExecuteChanged();
+                    ValidateProperty(Value, () => Value);
+                    RaisePropertyChanged(() => Value);
+                    OkCommand.RaiseCanExecuteChanged();
                 }
             }
         }
