@@ -43,6 +43,10 @@ namespace GalroTor.XMLRemoting
         /// Сигнал завершения потока обработки данных-сервера
         /// </summary>
         private ManualResetEvent shutdownDataExchangeEvent;
+        /// <summary>
+        /// Слушатель входящих подключений
+        /// </summary>
+        private TcpListener tcpListener;
 
         /// <summary>
         /// Инициализация TCP-сервера
@@ -110,9 +114,9 @@ namespace GalroTor.XMLRemoting
         /// </summary>
         internal void Start()
         {
+            shutdownDataExchangeEvent = new ManualResetEvent(false);
             threadDataExchange = new Thread(delegate()
             {
-                shutdownDataExchangeEvent = new ManualResetEvent(false);
 
                 Socket s = null;
 
@@ -131,7 +135,10 @@ namespace GalroTor.XMLRemoting
                     }
                 }
 
+                try
+                {
                 TcpListener listener = new TcpListener(address, serverPort);
+                tcpListener = listener;
                 listener.Start();
 
                 s = listener.Server;
@@ -215,6 +222,10 @@ namespace GalroTor.XMLRemoting
                         }
                     }
                 }
+                }
+                catch (Exception)
+                {
+                }
             });
             threadDataExchange.IsBackground = true;
             threadDataExchange.Start();
@@ -227,6 +238,9 @@ namespace GalroTor.XMLRemoting
         internal void Stop()
         {
             isStarted = false;
+            if (shutdownDataExchangeEvent != null) shutdownDataExchangeEvent.Set();
+            TcpListener listener = tcpListener;
+            if (listener != null) listener.Stop();
         }
 
         /// <summary>
