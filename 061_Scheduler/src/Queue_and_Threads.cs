@@ -218,8 +218,9 @@ namespace Scheduler
                 // cancelled.
                 if (WorkerThread.IsStopSignaled) break;
                 _currentTask = task;
-                TaskExecutor(task, this.Name);
-                _currentTask = null;
+                try { TaskExecutor(task, this.Name); }
+                catch (Exception ex) { Sys.DebugLog.DoDbgLog("Task thread", "Queued task exception", string.Format("Queue={0}, Exception:{1}", this.Name, ex.ToString()), Sys.EVT_LOG_TYPE.DL_ERROR); }
+                finally { _currentTask = null; }
             }
         }
     }
