@@ -38,7 +38,7 @@ namespace Scheduler
             // Assumes titles has at least as many entries as props, else indexing throws.
             for (int i = 0; i < props.Length; i++)
             {
-                DataGridViewColumn cl = new DataGridViewColumn();
+                DataGridViewColumn cl = new DataGridViewTextBoxColumn();
                 cl.DataPropertyName = props[i];
                 cl.Name = titles[i];
                 cols.Add(cl);
