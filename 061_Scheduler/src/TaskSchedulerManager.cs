@@ -61,6 +61,7 @@ namespace Scheduler
         internal SortBindingList<ScheduledTask> _ScheduledTasks = new SortBindingList<ScheduledTask>();
         
         private List<ActionWithResult> MainThreadQueue = new List<ActionWithResult>();
+        private HashSet<ActionWithResult> MainThreadStarted = new HashSet<ActionWithResult>();
 
         private IPluginSitePersist PersistSite;
         private System.Windows.Forms.Timer ServiceTimer;
@@ -1272,18 +1273,24 @@ namespace Scheduler
             {
                 if (!MainThreadQueue.Remove(ar))
                     FentetorException.AssertAndLog("Can't find own task in main thread queue", null);
+                MainThreadStarted.Remove(ar);
             }
             res = ar.Result;
         }
 
         private void DoTasksInMainThread()
         {
-            // The queue is copied under the lock and run outside it, so the work does not hold the
-            // lock and callers can keep adding entries.
+            // The entries not yet started are copied under the lock and run outside it, so the work
+            // does not hold the lock, callers can keep adding entries, and a later event does not
+            // run an entry again.
             List<ActionWithResult> queued = new List<ActionWithResult>();
             lock (MainThreadQueue)
             {
-                queued.InsertRange(0, MainThreadQueue);
+                foreach (ActionWithResult entry in MainThreadQueue)
+                {
+                    if (MainThreadStarted.Add(entry))
+                        queued.Add(entry);
+                }
             }
             foreach (ActionWithResult task in queued)
             {
