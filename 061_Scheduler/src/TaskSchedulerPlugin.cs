@@ -201,11 +201,20 @@ namespace Scheduler
                     return;
                 }
 
-                // With AllowParallel off and the Queue policy, this check does not stop the run.
-                // The task is added to CurrentlyActive and started next to the one already
-                // running.
-                if (!_Settings.AllowParallel && ActiveCount > 0 && _Settings.OvertaskAction == QueuePolicy.Reject)
+                // With AllowParallel off, a run already in progress makes the new run wait in the
+                // queue or be rejected, depending on the policy.
+                if (!_Settings.AllowParallel && ActiveCount > 0)
                 {
+                    if (_Settings.OvertaskAction == QueuePolicy.Queue)
+                    {
+                        task.Log("Task queued", (EVT_LOG_TYPE)(-1));
+
+                        PendingList.Add(task);
+
+                        NotifyCahnged("Status");
+                        return;
+                    }
+
                     task.Log("Task rejected", "Sequental task already in progress", (EVT_LOG_TYPE)(-1));
                     return;
                 }
@@ -612,11 +621,16 @@ namespace Scheduler
                 }
                 else
                 {
-                    // Here every pending run is started and none is removed from PendingList or
-                    // added to CurrentlyActive, so they stay pending and do not count toward
-                    // ActiveCount.
-                    foreach (TaskInProgress pendignTask in PendingList)
+                    // Only one run may be active, so the head of the queue starts once nothing
+                    // else is active.
+                    if (ActiveCount == 0 && PendingList.Count > 0)
                     {
+                        TaskInProgress pendignTask = PendingList.First();
+
+                        PendingList.RemoveAt(0);
+
+                        CurrentlyActive.Add(pendignTask);
+
                         TaskSchedulerManager.Manager.RunTask(pendignTask);
                     }
                 }
