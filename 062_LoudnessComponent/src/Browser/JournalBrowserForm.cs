@@ -873,11 +873,11 @@ namespace LoudnessComponent.Browser
 			}
 
 			// The header grid must be wide enough for the widest header row. Row 1 always uses two
-			// value cells (From, To), so one stream is widened to 2. The list of checked result
+			// value cells (From, To), so fewer than two streams are widened to 2. The list of checked result
 			// types may be wider still. Example: 1 stream and 3 checked types gives 3 + SKIP = 4
 			// columns.
 			int streamsCount = streams.Count;
-			if (streamsCount == 1)
+			if (streamsCount < 2)
 				streamsCount = 2;
 
 			int checkedCount = typeCheckedListBox.CheckedItems.Count;
@@ -1168,7 +1168,7 @@ namespace LoudnessComponent.Browser
 			// 
 			// exportFileDialog
 			// 
-			exportFileDialog.CheckFileExists = true;
+			exportFileDialog.CheckFileExists = false;
 			resources.ApplyResources(exportFileDialog, "exportFileDialog");
 			exportFileDialog.ValidateNames = false;
 			// 
