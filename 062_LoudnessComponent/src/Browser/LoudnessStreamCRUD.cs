@@ -213,7 +213,7 @@ namespace LoudnessComponent.Browser
 			streamsGridView.AllowUserToResizeRows = false;
 			streamsGridView.RowHeadersVisible = false;
 			streamsGridView.BackgroundColor = Color.White;
-			streamsGridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.Fill);
+			streamsGridView.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
 		}
 
 		private void FillDataGridView()
