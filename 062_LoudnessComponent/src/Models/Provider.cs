@@ -403,15 +403,14 @@ namespace LoudnessComponent.Models
                     FentetorException.AssertAndLog("Failed to add stream records");
                 }
 
-                // First throws if SchId matches no schedule, even though the stream has already
-                // been saved by then.
-                var sch = context.SCHEDULES.First(sch1 => sch1.id == logger.SchId);
+                // If SchId matches no schedule, the stream is returned without a schedule.
+                var sch = context.SCHEDULES.FirstOrDefault(sch1 => sch1.id == logger.SchId);
 
                 var loudnessStream = new LogerStream
                 {
                     LoggerStreams = logger,
-                    Schedule = sch.name,
-                    SchId = sch.id,
+                    Schedule = sch == null ? null : sch.name,
+                    SchId = sch == null ? -1 : sch.id,
                 };
 
                 return loudnessStream;
@@ -433,10 +432,8 @@ namespace LoudnessComponent.Models
             {
                 logger_LoudnessJournal journal_loudness = null;
                 // Scans in pages of 10, ordered by Id descending. Entries with a null
-                // ControlResult are matched by the query but never claimed by the loop. So a page
-                // made up only of null entries, or one where every save returns 0 without
-                // throwing, is fetched again unchanged, because last_id only moves on a
-                // concurrency conflict.
+                // ControlResult are matched by the query but never claimed by the loop. When no
+                // entry on a page is claimed, last_id moves past that page.
                 do
                 {
                     var journals = context.logger_LoudnessJournal.Where(
@@ -461,6 +458,7 @@ namespace LoudnessComponent.Models
                             {
                                 //set IN_PROGRESS
                                 journal.ControlResult = IN_PROGRESS;
+                                journal.ModifyTime = DateTime.Now;
                                 var result = context.SaveChanges();
 
                                 if (result == 0)
@@ -485,19 +483,22 @@ namespace LoudnessComponent.Models
                         }
                     }
 
+                    if (journal_loudness == null)
+                    {
+                        last_id = journals[journals.Length - 1].Id;
+                    }
+
                 } while (journal_loudness == null);
 
                 // The related stream and its schedule are read while the context is still open.
-                // This assumes the claimed entry's stream has a schedule: a stream with a null
-                // SchId makes SCHEDULES null and throws here, after the entry has already been
-                // marked IN_PROGRESS.
+                // A stream without a schedule gives a null Schedule and ScheduleId -1.
                 var journal_stream = journal_loudness.logger_Streams;
                 var loudnessJournal = new Journal
                                     {
                                         LoudnessJournal = journal_loudness,
                                         Streams = journal_stream,
-                                        Schedule = journal_stream.SCHEDULES.name,
-                                        ScheduleId = journal_stream.SCHEDULES.id
+                                        Schedule = journal_stream.SCHEDULES == null ? null : journal_stream.SCHEDULES.name,
+                                        ScheduleId = journal_stream.SCHEDULES == null ? -1 : journal_stream.SCHEDULES.id
                                     };
 
                 return loudnessJournal;
@@ -569,9 +570,8 @@ namespace LoudnessComponent.Models
         /// <summary>
         /// Returns to NOT_PROCESSED any IN_PROGRESS entry whose ModifyTime plus
         /// threshold_in_progress is not later than date_time_now. For example, ModifyTime 10:00
-        /// with a 30 minute threshold is released from 10:30 on. ModifyTime is not changed on
-        /// claim, so the age is counted from the time the entry was created or last modified
-        /// elsewhere.
+        /// with a 30 minute threshold is released from 10:30 on. ModifyTime is set on claim, so
+        /// the age is counted from the time the entry was claimed.
         /// </summary>
         public void CheckRecordsInProcess(DateTime date_time_now, TimeSpan threshold_in_progress)
         {
