@@ -180,15 +180,15 @@ namespace LoudnessComponent.TaskScheduler
             bool is_max_loudness_enabled = VCLoader.Load(loudness_control_settings, "MaxLoudnessValueEnable", false);
             if (is_max_loudness_enabled)
             {
-                // Uses an integer default, so the limit is loaded through the int overload of
+                // Uses a floating-point default, so the limit is loaded through the double overload of
                 // VCLoader.Load.
-                MaxLoudnessValue = VCLoader.Load(loudness_control_settings, "MaxLoudnessValue", 0);
+                MaxLoudnessValue = VCLoader.Load(loudness_control_settings, "MaxLoudnessValue", 0.0);
             }
 
             bool is_min_loudness_enabled = VCLoader.Load(loudness_control_settings, "MinLoudnessValueEnable", false);
             if (is_min_loudness_enabled)
             {
-                MinLoudnessValue = VCLoader.Load(loudness_control_settings, "MinLoudnessValue", 0);
+                MinLoudnessValue = VCLoader.Load(loudness_control_settings, "MinLoudnessValue", 0.0);
             }
             SuccessMeasuring = VCLoader.Load(loudness_control_settings, "SuccessMeasuring", false);
             // The setting key is "Violations", not "ViolationsMeasuring".
