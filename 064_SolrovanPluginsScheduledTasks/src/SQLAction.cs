@@ -15,6 +15,7 @@ using System.Data.Odbc;
 using Solrovan.Sys;
 
 using System.Reflection; // Missing.Value
+using System.Text.RegularExpressions;
 using NetHelpers.Localized;
 using D3API.Common.ValueContainer;
 using Solrovan.Helpers;
@@ -130,11 +131,10 @@ namespace Solrovan.Plugins.ScheduledTasks {
                     string[] scripts = null;
                     // Separate SQL to between commands
                     if (!string.IsNullOrEmpty(s.SeparatorToScript)) {
-                        // The separator only splits when followed by CRLF, so with the default
-                        // "GO" a script splits on lines ending in "GO". A separator on the last
-                        // line without a trailing CRLF stays in the final command, and LF-only
-                        // files are not split at all. Blank chunks between separators are dropped.
-                        scripts = sql.Split(new string[] { s.SeparatorToScript.Trim() + "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                        // The separator only splits when followed by a line break (CRLF or LF)
+                        // or the end of the text, so with the default "GO" a script splits on
+                        // lines ending in "GO". Blank chunks between separators are dropped.
+                        scripts = Regex.Split(sql, Regex.Escape(s.SeparatorToScript.Trim()) + @"(?:\r?\n|$)").Where(x => x.Length > 0).ToArray();
                     }
                     else {
                         // With no separator, the whole text is sent as a single command.
@@ -156,10 +156,9 @@ namespace Solrovan.Plugins.ScheduledTasks {
                         }
 
                         foreach (string script in scripts) {
-                            // Line breaks are flattened to spaces before execution. A "--" line
-                            // comment therefore comments out everything after it in the same
-                            // command.
-                            cmd.CommandText = script.Replace("\r\n", " ");
+                            // Line breaks are normalised to LF before execution, so a "--" line
+                            // comment ends at its own line.
+                            cmd.CommandText = script.Replace("\r\n", "\n");
                             // Commands run one by one without a transaction. If one fails, the
                             // ones before it stay applied and the rest are skipped.
                             cmd.ExecuteNonQuery();
