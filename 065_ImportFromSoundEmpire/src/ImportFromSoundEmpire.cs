@@ -472,9 +472,10 @@ namespace ImportFromSoundEmpire
             bool[][] day_rules = new bool[7][];
             for (var a = 0; a < 7; ++a)
             {
-                // Convert.ToInt32 throws on DBNull, which the left join yields when a song's
-                // FDayPart matches no DayPart row; the exception ends the whole import.
-                var byte_val = Convert.ToInt32(record[BaseSongQueryFields.GetDayRulesField(a)]);
+                // The left join yields DBNull when a song's FDayPart matches no DayPart row; that
+                // is read as 0, leaving every hour of the day allowed.
+                var day_val = record[BaseSongQueryFields.GetDayRulesField(a)];
+                var byte_val = Convert.IsDBNull(day_val) ? 0 : Convert.ToInt32(day_val);
                 day_rules[a] = new bool[24];
                 for (int i = 0; i < 24; ++i)
                 {
