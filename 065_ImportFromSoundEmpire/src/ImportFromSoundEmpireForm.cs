@@ -157,9 +157,9 @@ namespace ImportFromSoundEmpire
 
                     foreach (string word in words)
                     {
-                        // Dictionary.Add throws on a duplicate key, so the same word in two boxes,
-                        // or twice in one box, raises an exception.
-                        moodMap.Add(word, (Mood)moodTextBox.Tag);
+                        // A word that appears in more than one box maps to the mood of the last of
+                        // those boxes.
+                        moodMap[word] = (Mood)moodTextBox.Tag;
                     }
                 }
             }
@@ -172,8 +172,8 @@ namespace ImportFromSoundEmpire
 
                     foreach (string word in words)
                     {
-                        // Same rule as for moods: one word in two tempo boxes throws.
-                        tempoMap.Add(word, (Tempo)tempoTextBox.Tag);
+                        // Same rule as for moods: one word in two tempo boxes maps to the later box.
+                        tempoMap[word] = (Tempo)tempoTextBox.Tag;
                     }
                 }
             }
