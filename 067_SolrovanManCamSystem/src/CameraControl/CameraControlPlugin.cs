@@ -378,22 +378,22 @@ namespace Solrovan.ManCamSystem.CameraControl
             Task.WaitAll(tasks.ToArray(), 1000);
 
             // IsCompleted is also true for a faulted task, and reading Result on one throws.
-            if (panTask.IsCompleted)
+            if (panTask.Status == TaskStatus.RanToCompletion)
             {
                 UpdateComboBoxSpeedRange(PanSpeedComboBox, panTask.Result);
             }
 
-            if (tiltTask.IsCompleted)
+            if (tiltTask.Status == TaskStatus.RanToCompletion)
             {
                 UpdateComboBoxSpeedRange(TiltSpeedComboBox, tiltTask.Result);
             }
 
-            if (zoomTask.IsCompleted)
+            if (zoomTask.Status == TaskStatus.RanToCompletion)
             {
                 UpdateComboBoxSpeedRange(ZoomSpeedComboBox, zoomTask.Result);
             }
 
-            if (focusTask.IsCompleted)
+            if (focusTask.Status == TaskStatus.RanToCompletion)
             {
                 UpdateComboBoxSpeedRange(FocusSpeedComboBox, focusTask.Result);
             }
@@ -452,6 +452,11 @@ namespace Solrovan.ManCamSystem.CameraControl
             }
 
             // SelectedItem is null when the box is cleared, and unboxing null to int throws.
+            if (box.SelectedItem == null)
+            {
+                return;
+            }
+
             var val = (int)box.SelectedItem;
             DeviceDriver.SetSpeed(enginetype, val);
         }
@@ -1178,13 +1183,19 @@ namespace Solrovan.ManCamSystem.CameraControl
         }
 
         /// <summary>
-        /// Unlike the other handlers this does not check DeviceDriver for null before use.
+        /// Like the other handlers this checks DeviceDriver for null before use.
         /// </summary>
         private void PresetToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (DeviceDriver == null)
+            {
+                return;
+            }
+
             deviceValues.MaxPresetsCount = DeviceDriver.GetMaxAvailablePresets();
             PresetsEditor editPresetsWnd = new PresetsEditor(DeviceDriver, this, deviceValues);
             editPresetsWnd.ShowDialog(this);
+            editPresetsWnd.Dispose();
         }
 
         private void RefreshCamerasBtn_Click(object sender, EventArgs e)
