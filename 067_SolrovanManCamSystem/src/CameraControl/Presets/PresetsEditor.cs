@@ -17,6 +17,7 @@ namespace Solrovan.ManCamSystem.CameraControl.Presets
         private ICamera cameraFilter;
         private readonly DeviceValues deviceValues;
         private IDeviceDriver deviceDriver;
+        private IPresetsRefresh presetsRefresh;
 
         private IContainer components;
         private ToolStrip toolStrip1;
@@ -62,6 +63,7 @@ namespace Solrovan.ManCamSystem.CameraControl.Presets
             // The list is filled by the driver's refresh event, not directly, so the grid stays
             // empty until that event fires.
             presetRefresh.OnPresetsRefresh += OnPresetsRefresh;
+            presetsRefresh = presetRefresh;
 
             // Invoke the refresh of presets to fill the list on editor startup
             try
@@ -335,6 +337,11 @@ namespace Solrovan.ManCamSystem.CameraControl.Presets
 
         private void EditGroupPreset(GroupPreset preset)
         {
+            if (deviceDriver == null)
+            {
+                MessageBox.Show(Resources.Str_ConnectionBroken, Resources.Str_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             // The group editor offers only presets of the filtered camera, or every preset when no
             // filter is set.
             IEnumerable<IDevicePreset> allFilter = deviceValues.Presets;
@@ -488,6 +495,7 @@ namespace Solrovan.ManCamSystem.CameraControl.Presets
                 selectionEnabled = !(devPreset is GroupPreset);
             }
             SelectPresetToolStripButton.Enabled = selectionEnabled;
+            PlayPresetToolStripMenuItem.Enabled = selectionEnabled;
         }
 
         private void SelectPresetToolStripButton_Click(object sender, EventArgs e)
@@ -536,6 +544,11 @@ namespace Solrovan.ManCamSystem.CameraControl.Presets
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (presetsRefresh != null))
+            {
+                presetsRefresh.OnPresetsRefresh -= OnPresetsRefresh;
+                presetsRefresh = null;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
