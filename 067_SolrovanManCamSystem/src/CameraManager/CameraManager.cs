@@ -1144,7 +1144,7 @@ namespace Solrovan.ManCamSystem.CameraManager
                 if (curPair.Key == "Camera")
                 {
                     DeviceMap activeDevice = SwitchLogic.ActiveScene.GetVirtualDevice(curPair.Value);
-                    if (activeDevice == null)
+                    if (activeDevice == null || activeDevice.PhysDevice == null)
                     {
                         return;
                     }
