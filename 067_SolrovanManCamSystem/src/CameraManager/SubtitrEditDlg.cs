@@ -21,7 +21,7 @@ namespace Solrovan.ManCamSystem.CameraManager
             {
                 VideoDevice vItem = mItem.VirtualDevice as VideoDevice;
                 // Player-type devices are left out of the caption device list.
-                if (vItem == null || vItem.DeviceType!= VideoDeviceType.Player)
+                if (vItem != null && vItem.DeviceType!= VideoDeviceType.Player)
                     names.Add(vItem);
             }
 
