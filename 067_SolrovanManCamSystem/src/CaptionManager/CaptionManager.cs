@@ -37,7 +37,9 @@ namespace Solrovan.ManCamSystem.CaptionManager
 
         List<Thread> TitrationEventThreads = new List<Thread>();
 
-        private bool StopThreads = false;
+        private volatile bool StopThreads = false;
+
+        private readonly object TitrationThreadsLock = new object();
 
         public event ExecutedResultList OnExecutedCommandResultList;
 
@@ -366,31 +368,35 @@ namespace Solrovan.ManCamSystem.CaptionManager
         }
 
         /// <summary>
-        /// Raises the shared StopThreads flag and polls every 50 ms until no tracked thread is in
-        /// the Running state. The flag is then cleared so newly started threads run normally.
+        /// Raises the shared StopThreads flag and polls every 50 ms until every tracked thread has
+        /// ended. The flag is then cleared so newly started threads run normally.
         /// </summary>
         private void CheckTitrationEventThreads()
         {
-            if (TitrationEventThreads.Count != 0)
+            lock (TitrationThreadsLock)
             {
-                StopThreads = true;
-
-                bool stopThreads = false;
-
-                while (!stopThreads)
+                if (TitrationEventThreads.Count != 0)
                 {
-                    Thread.Sleep(50);
-                    stopThreads = !TitrationEventThreads.Exists((th) => th.ThreadState == System.Threading.ThreadState.Running);
-                }
-                
-                TitrationEventThreads.Clear();
-            }
+                    StopThreads = true;
 
-            StopThreads = false;
+                    bool stopThreads = false;
+
+                    while (!stopThreads)
+                    {
+                        Thread.Sleep(50);
+                        stopThreads = !TitrationEventThreads.Exists((th) => th.IsAlive);
+                    }
+                    
+                    TitrationEventThreads.Clear();
+                }
+
+                StopThreads = false;
+            }
         }
 
         private void TitrationActionSequenceChecker(object arg)
         {
+            lock (TitrationThreadsLock)
             try
             {
                 if (arg == null)
@@ -629,9 +635,7 @@ namespace Solrovan.ManCamSystem.CaptionManager
             {
                 group.Value.Sort((TitrationActionSequence item1, TitrationActionSequence item2) =>
                 {
-                    if (item1.Priority >= item2.Priority)
-                        return 0;
-                    return 1;
+                    return item1.Priority.CompareTo(item2.Priority);
                 });
 
                 // The priority of the last item after the sort is taken. Every sequence in the
