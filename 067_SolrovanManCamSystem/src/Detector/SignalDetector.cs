@@ -57,8 +57,8 @@ namespace Solrovan.ManCamSystem.Detector
         {
             settingsContainer = environment.GetSettingsNode(SettingsScope.PluginShared);
             EventSubscription = EventManager.Connect(this, "SignalDeviceDetectorThread");
-            ReSubscribeEvents();
             LoadSettings();
+            ReSubscribeEvents();
             StartSignalChecker();
         }
 
@@ -194,7 +194,12 @@ namespace Solrovan.ManCamSystem.Detector
 
         public void RemoveSignalDevice(DeviceDetector device)
         {
-            this.DeviceDetectors.Remove(device);
+            if (this.DeviceDetectors.Remove(device) && SignalCheckerThread != null && !device.TestMode)
+            {
+                device.StopCheck();
+                device.OnChangeDeviceDetectorStatus -= new ChangeDeviceDetectorStatus(this.OnChangeDeviceDetectorStatus);
+                device.OnUpdateIndicatorLevel -= new UpdateIndicatorLevel(OnDevDetectUpdateIndicatorLevel);
+            }
         }
 
         public List<DeviceDetector> SignalDevicesList
@@ -290,9 +295,9 @@ namespace Solrovan.ManCamSystem.Detector
                 {
                     // Reads the detector's bit from the new value. For example, NEW_VAL 6 with
                     // GpiBit 1 gives (6>>1)&1 = 1, so the state is on. A detector with a matching
-                    // name and no bit set makes Value throw.
+                    // name and no bit set is skipped.
                     this.DeviceDetectors.ForEach(dev => {
-                        if (dev.GpiName == duName)
+                        if (dev.GpiName == duName && dev.GpiBit.HasValue)
                             dev.GpiState = ((newVal >> dev.GpiBit.Value) & 0x1) == 0x1;
                     });
                 }
