@@ -73,14 +73,16 @@ namespace Solrovan.ManCamSystem.Driver
 
 			// Connecting runs on its own thread so Activate returns at once while the device may
 			// still be unreachable.
+			stopConnecting = false;
 			connectingThread = new Thread(ConnectWithDevice);
 			connectingThread.Start();
 		}
 		public void Deactivate()
 		{
-			// Waits at most five seconds; a connect loop still retrying past that keeps running
-			// after unsubscribe.
-			if (connectingThread != null && connectingThread.ThreadState == ThreadState.Running)
+			// Waits at most five seconds; a connect loop still retrying past that ends after its
+			// current attempt.
+			stopConnecting = true;
+			if (connectingThread != null && connectingThread.IsAlive)
 				connectingThread.Join(5000);
 			connectingThread = null;
 
@@ -90,15 +92,19 @@ namespace Solrovan.ManCamSystem.Driver
 		}
 
 		private Thread connectingThread;
+		private volatile bool stopConnecting;
 
 		[MTAThread]
 		private void ConnectWithDevice()
 		{
-			// Retries every five seconds with no limit until the device accepts the connection.
-			while (DeviceDriver.Connect(Address) == false)
+			// Retries every five seconds until the device accepts the connection or the manager is
+			// deactivated.
+			while (!stopConnecting && DeviceDriver.Connect(Address) == false)
 			{
 				Thread.Sleep(5000);
 			}
+			if (stopConnecting)
+				return;
 
 			// Devices stays null until the first connection succeeds; the list reply then carries
 			// no device nodes.
