@@ -86,7 +86,12 @@ namespace Solrovan.ManCamSystem.Driver.Objects
         {
             if (ConnSocket != null)
             {
-                ConnSocket.Shutdown(SocketShutdown.Both);
+                try
+                {
+                    ConnSocket.Shutdown(SocketShutdown.Both);
+                }
+                catch (ObjectDisposedException)
+                { }
                 ConnSocket.Close();
                 ConnSocket = null;
             }
