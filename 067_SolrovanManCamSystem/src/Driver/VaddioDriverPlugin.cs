@@ -164,26 +164,33 @@ namespace Solrovan.ManCamSystem.Driver
             if (service == null)
                 return;
 
-            ServiceHost driverHost = new ServiceHost(service, new Uri(string.Format(@"net.tcp://{0}:{1}/DeviceDriverService", inetIp, port)));
-
-            NetTcpBinding tcpBinding = new NetTcpBinding(SecurityMode.None);
-            driverHost.AddServiceEndpoint(typeof(IDeviceDriver), tcpBinding, "");
-
-            //Metadata
-            driverHost.Description.Behaviors.Add(new ServiceMetadataBehavior());
-            // Mono's net.tcp opens a listener per endpoint and cannot share the service's port with
-            // the metadata endpoint (which only client generators use); under Mono it is left out.
-            if (Type.GetType("Mono.Runtime") == null)
-                driverHost.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
-
-            driverHost.Open();
-
-            while (ServiceHostRunning)
+            try
             {
-                Thread.Sleep(1000);
-            }
+                ServiceHost driverHost = new ServiceHost(service, new Uri(string.Format(@"net.tcp://{0}:{1}/DeviceDriverService", inetIp, port)));
 
-            driverHost.Close();
+                NetTcpBinding tcpBinding = new NetTcpBinding(SecurityMode.None);
+                driverHost.AddServiceEndpoint(typeof(IDeviceDriver), tcpBinding, "");
+
+                //Metadata
+                driverHost.Description.Behaviors.Add(new ServiceMetadataBehavior());
+                // Mono's net.tcp opens a listener per endpoint and cannot share the service's port with
+                // the metadata endpoint (which only client generators use); under Mono it is left out.
+                if (Type.GetType("Mono.Runtime") == null)
+                    driverHost.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), "mex");
+
+                driverHost.Open();
+
+                while (ServiceHostRunning)
+                {
+                    Thread.Sleep(1000);
+                }
+
+                driverHost.Close();
+            }
+            catch (Exception ex)
+            {
+                DebugLog.DoDbgLog(GetType().Name, "ServiceHost", "Can`t run Device Driver service. " + ex.Message, EVT_LOG_TYPE.DL_ERROR);
+            }
         }
     }
 }
