@@ -176,10 +176,10 @@ namespace Solrovan.ManCamSystem.Objects
                             atten = Math.Sqrt(shgain);
                             beta = s / (2.0 * q);
                             alpha = 1.0 + (beta / atten);
-                            // In this branch the feedback terms a1 and a2 are also scaled by amp,
-                            // so amp affects the response shape and not only the gain.
-                            this.a1 = amp * (-2.0 * c) / alpha;
-                            this.a2 = amp * (1.0 - beta / atten) / alpha;
+                            // In this branch only the feedforward terms are scaled by amp,
+                            // so amp affects the gain and not the response shape.
+                            this.a1 = (-2.0 * c) / alpha;
+                            this.a2 = (1.0 - beta / atten) / alpha;
                             this.b0 = amp * (1.0 + beta * atten) / alpha;
                             this.b1 = amp * (-2.0 * c) / alpha;
                             this.b2 = amp * (1.0 - beta * atten) / alpha;
