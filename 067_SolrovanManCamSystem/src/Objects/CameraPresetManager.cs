@@ -33,8 +33,8 @@ namespace Solrovan.ManCamSystem.Objects
             // InternalId holds the database row id as text and is later put straight into id=
             // filters.
             newItem.InternalId = row["id"].ToString();
-            // CameraId is assigned to itself, so the value comes only from what FromXml restored.
-            newItem.CameraId = newItem.CameraId;
+            // CameraId is taken from this manager, whatever FromXml restored.
+            newItem.CameraId = this._cameraId;
             newItem.ScheduleId = (int)row["schedule_id"];
             return newItem;
         }
