@@ -137,8 +137,8 @@ namespace Solrovan.ManCamSystem.Objects
                     tr = dbConnection.BeginTransaction();
 
                     this.ExecuteQuery(queryText, tr, dbConnection, parameters);
-                    // IDENT_CURRENT reports the last identity of the table from any session, so a
-                    // concurrent insert elsewhere could be the value returned.
+                    // @@IDENTITY reports the last identity generated in this session, so an insert
+                    // made by a trigger could be the value returned.
                     result = this.GetLastIdentity(tableName, tr, dbConnection);
 
                     tr.Commit();
@@ -336,7 +336,7 @@ namespace Solrovan.ManCamSystem.Objects
 
         private int GetLastIdentity(string tableName, SqlTransaction transaction, SqlConnection dbConnection)
         {
-            string query = string.Format("select IDENT_CURRENT('{0}')", tableName);
+            string query = "select @@IDENTITY";
             using (var command = new SqlCommand(query, dbConnection))
             {
                 command.Transaction = transaction;

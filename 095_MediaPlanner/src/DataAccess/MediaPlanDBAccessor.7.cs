@@ -572,7 +572,7 @@ namespace MediaPlanner.DataAccess
 
         private int GetLastIdentity(string tableName, SqlTransaction transaction, SqlConnection dbConnection)
         {
-            var identityQuery = string.Format("select IDENT_CURRENT('{0}')", tableName);
+            var identityQuery = "select @@IDENTITY";
 
             using (var identityCommad = new SqlCommand(identityQuery, dbConnection))
             {
