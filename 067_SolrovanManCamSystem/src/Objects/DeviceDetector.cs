@@ -250,9 +250,8 @@ namespace Solrovan.ManCamSystem.Objects
                 if (buf.StreamInfo.Format.Type == EDmType.Audio)
                 {
                     IntPtr rawAudioData = buf.GetRawData();
-                    // Only the result from the last audio buffer in the sample is kept, so an
-                    // earlier buffer's change is overwritten.
-                    changedState = IsStateChanged(rawAudioData, buf.DataSize, (IDmAudioFormat)buf.StreamInfo.Format);
+                    // A change from any audio buffer in the sample is kept.
+                    changedState |= IsStateChanged(rawAudioData, buf.DataSize, (IDmAudioFormat)buf.StreamInfo.Format);
                 }
             }
             
