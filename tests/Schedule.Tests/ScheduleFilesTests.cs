@@ -46,6 +46,26 @@ namespace Schedule.Tests
         }
 
         [Fact]
+        public void ProtectedFile_WrittenWithoutCrc_IsReadBackWithItsContentAndFlag()
+        {
+            var path = Path.Combine(_dir, "plain.blk");
+            var content = new byte[] { 1, 2, 3, 4, 5 };
+            var written = ProtectedFile.ProtectedFileInfo.Empty;
+            written.Type = ProtectedFile.FCC_blok;
+            written.UseCRC = false;
+            using (var file = new ProtectedFile(path))
+                file.WriteContentDebug(content, 0, content.Length, written);
+
+            var info = ProtectedFile.ProtectedFileInfo.Empty;
+            byte[] read;
+            using (var file = new ProtectedFile(path))
+                read = file.ReadContent(ref info);
+
+            Assert.Equal(content, read);
+            Assert.False(info.UseCRC);
+        }
+
+        [Fact]
         public void FileAvailableCheck_IsOkWhereTheScheduleFolderCanHoldItsCheckFile_AndAnErrorWhereTheFolderIsGone()
         {
             Assert.Equal(CheckState.Available, FileAvailableCheck.Check(_dir + Path.DirectorySeparatorChar));

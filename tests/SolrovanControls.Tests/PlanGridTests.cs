@@ -255,5 +255,28 @@ namespace SolrovanControls.Tests
                 Assert.Equal(TimeSpan.FromHours(2), shownAt(new DateTime(2024, 3, 13, 12, 0, 0)));  // a Wednesday
             }
         }
+
+        [Fact]
+        public void Preview_ShowsNoDay_WhenThePlanHasNoneForTheDate()
+        {
+            RecordingLog.Install();
+            using (var dir = new TempFolder())
+            {
+                IPlanInformation info = Station.PlanInfo(dir.Path);
+                dir.File("p.plan", Plan("P", true, "2024.01.01", Day(Monday, Studio, Line("S", "OUT2", Input(From("04:00:00", "SRC1"))))));
+                AxisData[] axes;
+                var lines = GridLines(info, out axes);
+
+                using (var preview = new Preview())
+                {
+                    string name, fullpath;
+                    // Tuesday 5 March 2024: the plan holds only a Monday.
+                    preview.LoadPlanInView(new DateTime(2024, 3, 5, 12, 0, 0), dir.Path, info, lines, axes, out name, out fullpath);
+
+                    Assert.Empty(preview.Shown.Days);
+                    Assert.Empty(preview.Intervals("OUT2", "input"));
+                }
+            }
+        }
     }
 }

@@ -42,5 +42,29 @@ namespace SolrovanControls.Tests
             Assert.Contains("Air log", rdl.Descendants(ns + "PageHeader").Descendants(ns + "Value").Select(v => v.Value));
             Assert.Contains("=Parameters!Station.Value", rdl.Descendants(ns + "PageFooter").Descendants(ns + "Value").Select(v => v.Value));
         }
+
+        [Fact]
+        public void RDLCReportGen_TypesItsParameters_WithTheReportDataTypes()
+        {
+            var data = new ReportData
+            {
+                PageBounds = new Rectangle(0, 0, 800, 1100),
+                PageMargins = new Margins(40, 40, 40, 40),
+                Header = new DesignData(),
+                Footer = new DesignData(),
+            };
+            data.TableColumns.Add(new ReportDataColumn("Title", "String") { Width = 6 });
+            data.TableParams.Add(new ReportDataParam("Station", "String"));
+            data.TableParams.Add(new ReportDataParam("Spots", "Int32"));
+            data.TableParams.Add(new ReportDataParam("Share", "Double"));
+            DataTable parms = data.GetParamsEmptyTable();
+            parms.Rows.Add("Radio 1", 12, 0.5);
+
+            XDocument rdl = XDocument.Parse(new RDLCReportGen("AirLog", parms, data).GetRdlcString());
+
+            XNamespace ns = rdl.Root.Name.Namespace;
+            Assert.Equal(new[] { "String", "Integer", "Float" },
+                rdl.Descendants(ns + "ReportParameter").Select(p => (string)p.Element(ns + "DataType")));
+        }
     }
 }

@@ -160,6 +160,13 @@ namespace SolrovanCore.Tests
         }
 
         [Fact]
+        public void CheckDayForDate_MatchesACalendarDateRuleOnlyOnItsOwnDate()
+        {
+            Assert.True(new Day { MonthNum = 3, MonthDay = 8 }.CheckDayForDate(Friday));
+            Assert.False(new Day { MonthNum = 3, MonthDay = 9 }.CheckDayForDate(Friday));
+        }
+
+        [Fact]
         public void WeekAndDayHelpers_NumberWeeksAndDaysIsoStyle()
         {
             WeekData week = WeekHelper.GetCurrentWeek(Friday);

@@ -240,6 +240,21 @@ namespace SolrovanCore.Tests
             new EvtMethodCaller().ProcessEvent(manager.Fired[0], Locate);
             Assert.Equal(new[] { "mic", "line" }, _mixer.Sources);
         }
+
+        [Fact]
+        public void OnCollectionChanged_RemovesOldItemsFromTargetCollection()
+        {
+            RecordingLog.Install();
+            var manager = LoopbackEventManager.Install();
+            var client = new EvtMethodCaller();
+            _mixer.Sources.AddRange(new[] { "mic", "line" });
+            var removed = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, new List<string> { "mic" }, 0);
+
+            client.OnCollectionChanged(this, client.TranslateToCollectionChangedExtended(removed, "mixer", "Sources"));
+
+            new EvtMethodCaller().ProcessEvent(manager.Fired[0], Locate);
+            Assert.Equal(new[] { "line" }, _mixer.Sources);
+        }
     }
 
     public class EmailLogTests

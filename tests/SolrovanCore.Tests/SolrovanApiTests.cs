@@ -154,6 +154,30 @@ namespace SolrovanCore.Tests
             }
         }
 
+        [Fact]
+        public void SafeValueContainer_WritesARootMadeAfterTheLastOneWasRemoved()
+        {
+            string file = Path.GetTempFileName();
+            // Removing the last root stops the shared writer.
+            new SafeValueContainerRoot(null).RemoveFromSaver();
+            var root = new SafeValueContainerRoot(file);
+            var reloaded = (SafeValueContainerRoot)null;
+            try
+            {
+                root.SetValue("Volume", 7);
+                // The writer saves dirty roots every 5 s.
+                SpinWait.SpinUntil(() => !root.Dirty, TimeSpan.FromSeconds(20));
+                root.RemoveFromSaver();
+                reloaded = new SafeValueContainerRoot(file);
+                Assert.Equal(7, reloaded.GetValue("Volume"));
+            }
+            finally
+            {
+                if (reloaded != null) reloaded.RemoveFromSaver();
+                File.Delete(file);
+            }
+        }
+
         // ---- composition ----
 
         public interface IReportStore { }

@@ -497,6 +497,46 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Vision_mixer_driver_deactivated_while_it_waits_to_reconnect_stops_trying()
+        {
+            // No ATEM switcher at the mixer's address: the driver tries again every five seconds.
+            TestStation.Started.ToString();
+            var driver = new Solrovan.ManCamSystem.Driver.BMDriverManager
+            {
+                Address = Studio.Config("VisionMixer", "ip"),
+                CameraControlModuleAddr = new Solrovan.Events.EvtAddress(Studio.Config("VisionMixer", "cameracontrolmoduleaddr")),
+            };
+            driver.Activate();
+            var connecting = Field<Thread>(driver, "connectingThread");
+            EventBus.WaitFor(() => connecting.ThreadState == ThreadState.WaitSleepJoin, "the driver waits to try again");
+
+            driver.Deactivate();
+            EventBus.WaitFor(() => !connecting.IsAlive, "the driver's connect loop ends");
+        }
+
+        [Fact]
+        public void Trigger_unit_event_sets_its_detectors_also_when_one_of_them_has_no_bit()
+        {
+            TestStation.Started.ToString();
+            var detector = new SignalDetector { DeviceDetectorCountLimit = 8 };
+            // Both detectors follow the trigger unit DU1; the host's has no bit assigned (stored as empty).
+            detector.AddSignalDevice(new DeviceDetector { Name = "Host microphone", GpiName = "DU1" });
+            var guest = new DeviceDetector { Name = "Guest microphone", GpiName = "DU1", GpiBit = 1 };
+            detector.AddSignalDevice(guest);
+
+            // The unit's inputs go from 0 to 6: bits 1 and 2 on.
+            Solrovan.Events.IEvent evt = Solrovan.Events.EventManager.CreateFentetorEvent();
+            evt.Sender = "DU1";
+            evt.Type = "DU_GPI";
+            evt.SetValue("DU_COM_NAME", "DU1");
+            evt.SetValue("NEW_VAL", 6);
+            evt.SetValue("OLD_VAL", 0);
+            detector.OnEvent(evt);
+
+            Assert.True(guest.GpiState);
+        }
+
+        [Fact]
         public void Module_address_dialog_changes_the_address_only_on_OK()
         {
             var addresses = new ModuleAddressManager();

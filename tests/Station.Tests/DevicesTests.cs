@@ -187,5 +187,38 @@ namespace Station.Tests
                 Assert.Contains("MTR", node.Commands);
             }
         }
+
+        [Fact]
+        public void TCP_connect_module_hands_on_a_reply_line_of_the_node_without_its_terminator()
+        {
+            using (var node = new AxiaNode.AxiaNode(IPAddress.Loopback, FreePort()))
+            {
+                node.Meters[3] = new[] { -120, -131, -200, -210 };
+                node.Start();
+                var client = new BusEndPoint("LineTestClient", "ON_DATA_RECEIVE");
+                var link = new GalroTor.Connection.Plugins.DoTcpConnect("LineTestLink", "MAIN") { Host = "127.0.0.1", Port = node.Port, Terminator = new byte[] { 0x0D, 0x0A } };
+                link.Start();
+                try
+                {
+                    // The first attempt to connect comes ten seconds after the start; sends are taken once it is connected.
+                    IEvent line = null;
+                    EventBus.WaitFor(() =>
+                    {
+                        IEvent evt;
+                        while (line == null && client.Received.TryTake(out evt))
+                            if (evt.Sender == "LineTestLink" && evt.Type == "ON_DATA_RECEIVE") line = evt;
+                        if (line == null && link.IsConnected)
+                            client.Fire("SEND_DATA", "LineTestLink", "Data", System.Text.Encoding.ASCII.GetBytes("MTR"));
+                        return line != null;
+                    }, "a reply line of the node");
+
+                    Assert.Equal("MTR ICH 3 PEEK:-120:-131 RMS:-200:-210", System.Text.Encoding.ASCII.GetString((byte[])line.GetValue("Data")));
+                }
+                finally
+                {
+                    link.Stop();
+                }
+            }
+        }
     }
 }

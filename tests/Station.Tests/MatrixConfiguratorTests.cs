@@ -105,5 +105,38 @@ namespace Station.Tests
             Assert.Equal(4, pin.Number);
             Assert.Null(editor[ConstantLibrary.NumberProperty]);
         }
+
+        [Fact]
+        public void Output_pin_added_after_an_output_was_removed_goes_before_the_inputs()
+        {
+            var node = new MatrixConfigurator.Model.AxiaNode { Id = "node1", Ip = "127.0.0.1" };
+            var removed = new DevicePin(node) { Type = InputType.Output, Number = 1 };
+            node.AddPin(removed);
+            node.AddPin(new DevicePin(node) { Type = InputType.Input, Number = 1 });
+            node.RemovePin(removed);
+
+            var added = new DevicePin(node) { Type = InputType.Output, Number = 2 };
+            node.AddPin(added);
+
+            Assert.Same(added, node.Pins[0]);
+        }
+
+        [Fact]
+        public void Device_pin_being_edited_keeps_its_own_number()
+        {
+            TestStation.Started.ToString();
+            var node = new MatrixConfigurator.Model.AxiaNode { Id = "node1", Ip = "127.0.0.1" };
+            node.AddPin(new DevicePin(node) { Type = InputType.Input, Number = 3 });
+            node.AddPin(new DevicePin(node) { Type = InputType.Input, Number = 4 });
+            // As the editor edits a pin: on a clone, copied back on OK.
+            var pin = (DevicePin)node.Pins[0].Clone();
+            var editor = new DevicePinViewModel(new DialogWindow(), pin, EventManager.CreateFentetorEvent()) { IsEdit = true };
+
+            editor.Number = 4;
+            Assert.NotNull(editor[ConstantLibrary.NumberProperty]);
+
+            editor.Number = 3;
+            Assert.Null(editor[ConstantLibrary.NumberProperty]);
+        }
     }
 }

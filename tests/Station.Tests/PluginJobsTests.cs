@@ -165,6 +165,24 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Folder_cleaner_task_over_its_size_limit_deletes_the_oldest_files_first()
+        {
+            string dir = TempFolder();
+            string old_file = File(dir, "old.wav", 10, 700 * 1024);
+            string new_file = File(dir, "new.wav", 1, 700 * 1024);
+            ActionInfo cleaner = ScheduledTask("FolderCleaner.DoCleaner");
+            var args = (FolderCleaner.FolderCleanerArgs)((IActionWithArgs)cleaner.Action).CreateArgObject();
+            args.Folders.Add(new FolderCleaner.FolderParams { Path = dir });
+            args.LimitByMemory = 1;
+
+            TaskInProgress run = Run(new ActionStep(new ActionWithArgs(cleaner, args), NextStepCondition.Any, "Clean"));
+
+            Assert.Equal(ActionResult.Success, run.WholeTaskResult);
+            Assert.False(System.IO.File.Exists(old_file));
+            Assert.True(System.IO.File.Exists(new_file));
+        }
+
+        [Fact]
         public void Task_end_mail_reaches_the_SMTP_server_of_the_station_settings()
         {
             var smtp = new Foundation.Tests.SmtpListener();

@@ -279,5 +279,25 @@ namespace Station.Tests
             }
             Assert.Contains("no-such-preset", error.Text);
         }
+
+        [Fact]
+        public void Pin_whose_mix_names_no_pin_shows_that_id_and_equals_its_copy()
+        {
+            TestStation.Started.ToString();
+            Solrovan.IValueContainer config = EventManager.CreateFentetorEvent();
+            Solrovan.IValueContainer node = config.CreateNode("pin", "");
+            node.SetValue("Id", "out_air");
+            node.SetValue("UserName", "On air");
+            node.SetValue("Type", (int)InputType.Output);
+            node.CreateNode("mix", "").SetValue("AudioCrossId", "in_removed");
+            var matrix = new MatrixTypes.Matrix();
+
+            matrix.Load(config);
+
+            MatrixPin air = matrix.Items.Single();
+            Assert.False(air.IsMatrixMixNormal);
+            Assert.Equal("in_removed", air.MatrixMix);
+            Assert.True(air == (MatrixPin)air.Clone());
+        }
     }
 }

@@ -38,6 +38,34 @@ namespace Station.Tests
             Assert.Null(StateTreeManager.Root.Find("TreeStudio/Mixer", StateTreeNodeType.NodeObject));
         }
 
+        class CreatedNames : IStateTreeSubscriber
+        {
+            public readonly List<string> Names = new List<string>();
+            public void OnCreate(IStateTreeNode treeNode) { Names.Add(treeNode.ID); }
+            public void OnRename(string oldName, IStateTreeNode treeNode) { }
+            public void OnDelete(IStateTreeNode treeNode) { }
+            public void OnValueChanged(object oldValue, IStateTreeNode treeNode) { }
+            public void OnObjectChanged(IStateTreeNode treeNode) { }
+            public void Close() { }
+        }
+
+        [Fact]
+        public void State_tree_space_paused_while_its_subscriber_detaches_notifies_again_after_the_resume()
+        {
+            IStateTreeSpace studio = StateTreeManager.Root.CreateSpace("PausedStudio");
+            var subscriber = new CreatedNames();
+            studio.Attach(subscriber);
+            studio.PauseNotification();
+            studio.Detach(subscriber);
+            studio.ResumeNotification();
+            studio.Attach(subscriber);
+
+            studio.CreateObject("Mixer");
+
+            Assert.False(studio.IsPaused());
+            Assert.Equal(new[] { "Mixer" }, subscriber.Names);
+        }
+
         [Fact]
         public void SAYMON_publisher_posts_the_matrices_of_the_state_tree_to_the_server_of_its_settings()
         {

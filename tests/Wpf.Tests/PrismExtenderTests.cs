@@ -97,6 +97,19 @@ namespace Wpf.Tests
         }
 
         [Fact]
+        public void ValidateNotifiesAPropertyWithASingleError()
+        {
+            var vm = new EditViewModel(new DialogWindow());
+            var changed = new List<string>();
+            ((INotifyPropertyChanged)vm).PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            Assert.False(vm.ValidateAll());
+
+            Assert.Equal("Name is required", vm["Name"]);
+            Assert.Equal(new[] { "Name" }, changed);
+        }
+
+        [Fact]
         public void UpdateParentStateMarksTheChainUpToAChangedAncestor()
         {
             var root = new SharpTreeNodeWithState();
