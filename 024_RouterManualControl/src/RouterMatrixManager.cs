@@ -60,6 +60,11 @@ namespace RouterManualControl
     }
     #endregion
 
+    /// <summary>
+    /// Id of the site whose instance builds and shuts down the shared managers.
+    /// </summary>
+    private const string ManagingSiteId = "KernelPlugins.Kernel-RouterManualControl.RouterMatrixManager";
+
     #region overrides
 
     /// <summary>
@@ -69,7 +74,7 @@ namespace RouterManualControl
     {
       // Only the site with this exact id builds the managers; other instances of the plugin do
       // nothing here.
-      if (Site.UniqueId != "KernelPlugins.Kernel-RouterManualControl.RouterMatrixManager")
+      if (Site.UniqueId != ManagingSiteId)
         return;
 
       if (settingsManager == null)
@@ -104,7 +109,7 @@ namespace RouterManualControl
     /// </summary>
     protected override void OnShutdown()
     {
-      if (Site.UniqueId != "KernelPlugins.Kernel-RouterManualControl.RouterMatrixManager"
+      if (Site.UniqueId != ManagingSiteId
           || settingsManager == null || matrixManager == null)
         return;
 

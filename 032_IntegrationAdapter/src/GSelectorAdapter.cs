@@ -175,16 +175,12 @@ namespace IntegrationAdapter
                 // Items just added get their media id and edit timestamp from the service's
                 // "modified since" list, matched by title. time_before_request was taken before
                 // the imports so that those edits fall inside the window.
+                // Links and songs are both re-read whenever there are adds or updates. Each pass
+                // updates matches in both lists.
                 if (!UpdateSongs(s_int_id, time_before_request, add_items, update_items))
                 {
                     return false;
                 }
-            }
-
-            if (add_items.Count > 0 || update_items.Count > 0)
-            {
-                // Links and songs are both re-read whenever there are adds or updates. Each pass
-                // updates matches in both lists.
                 if (!UpdateLinks(s_int_id, time_before_request, add_items, update_items))
                 {
                     return false;
