@@ -6,8 +6,9 @@ cd "$(dirname "$0")"
 rm -rf TestResults
 dotnet build Suite.sln -c Release
 # One test project and one test collection at a time: Mono on arm64 has crashed loading types
-# while several test threads started at once.
+# while several test threads started at once. A test that hangs for 20 minutes ends its run, named.
 MONO_IOMAP=all xvfb-run -a dotnet test Suite.sln -c Release --no-build -m:1 \
+  --blame-hang-timeout 20m --blame-hang-dump-type none \
   --results-directory TestResults --logger trx -- xUnit.ParallelizeTestCollections=false
 shopt -s nullglob
 trx=(TestResults/*.trx)

@@ -50,6 +50,8 @@ namespace Omnia
             }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            // Stopped between two connections.
+            catch (InvalidOperationException) { }
         }
 
         public void Dispose()

@@ -43,7 +43,12 @@ namespace Station.Tests
                             }
                             catch (Exception e) { failure = e; }
                             finally { started.Set(); }
-                            Application.Run();
+                            // Mono's X11 driver shares its mouse-hover timer between UI threads, and a test's
+                            // dialog on its own thread can stop it while this loop walks its timers; the walk
+                            // then throws, and the loop goes on rather than leave the station without a UI thread.
+                            while (true)
+                                try { Application.Run(); break; }
+                                catch (InvalidOperationException) { }
                         }) { IsBackground = true };
                         ui.SetApartmentState(System.Threading.ApartmentState.STA);
                         ui.Start();
