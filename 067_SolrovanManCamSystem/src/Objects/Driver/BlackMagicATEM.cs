@@ -211,7 +211,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             IBMDSwitcherInputIterator mInputIter;
             IBMDSwitcherInput mInput;
 
-            if (!SwitcherAPIHelper.CreateIterator(Switcher, out mInputIter))
+            if (Switcher == null || !SwitcherAPIHelper.CreateIterator(Switcher, out mInputIter))
             {
                 return devList;
             }
