@@ -431,6 +431,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         {
             var clientChannel = OperationContext.Current.GetCallbackChannel<IDeviceDriverCallback>();
 
+            lock (callbackSubscribers)
             if (!callbackSubscribers.Contains(clientChannel))
             {
                 callbackSubscribers.Add(clientChannel);
@@ -442,6 +443,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         {
             var clientChannel = OperationContext.Current.GetCallbackChannel<IDeviceDriverCallback>();
 
+            lock (callbackSubscribers)
             if (callbackSubscribers.Contains(clientChannel))
             {
                 callbackSubscribers.Remove(clientChannel);
@@ -470,16 +472,29 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         /// </summary>
         public void CallbackReceivedData(CmdResult cmdResult)
         {
-            callbackSubscribers.ForEach(callback =>
+            List<IDeviceDriverCallback> subscribers;
+            lock (callbackSubscribers)
+                subscribers = new List<IDeviceDriverCallback>(callbackSubscribers);
+
+            subscribers.ForEach(callback =>
             {                
                 // A channel that is not Opened is skipped, because calling Receive on it would
                 // fail.
                 if (((ICommunicationObject)callback).State != CommunicationState.Opened)
                     return;
 
-                callback.Receive(cmdResult.DeviceCommand, cmdResult.DeviceCommandResult);
+                try
+                {
+                    callback.Receive(cmdResult.DeviceCommand, cmdResult.DeviceCommandResult);
+                }
+                catch (Exception ex)
+                {
+                    DebugLog.DoDbgLog("CameraControlDriver", "CallbackReceivedData", ex.Message, EVT_LOG_TYPE.DL_WARN);
+                    ((ICommunicationObject)callback).Abort();
+                }
             });
 
+            lock (callbackSubscribers)
             callbackSubscribers.RemoveAll(callback =>
             {
                 return (((ICommunicationObject)callback).State != CommunicationState.Opened);
