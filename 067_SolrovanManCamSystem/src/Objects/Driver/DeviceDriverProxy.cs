@@ -305,7 +305,18 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                     ico.State != CommunicationState.Faulted &&
                     ts.TotalSeconds >= CHECK_CONNECTION_SEC)
                 {
-                    this.deviceDriver.CheckState();
+                    try
+                    {
+                        this.deviceDriver.CheckState();
+                    }
+                    catch (CommunicationException ex)
+                    {
+                        DebugLog.DoDbgLog("DeviceDriverProxy", "OnCheckConnectionThread", ex.Message, EVT_LOG_TYPE.DL_ERROR);
+                    }
+                    catch (TimeoutException ex)
+                    {
+                        DebugLog.DoDbgLog("DeviceDriverProxy", "OnCheckConnectionThread", ex.Message, EVT_LOG_TYPE.DL_ERROR);
+                    }
                     prevCheckState = DateTime.Now;
                 }
 
