@@ -39,8 +39,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 		}
 
 		/// <summary>
-		/// The arguments are inserted without XML escaping, so values containing markup characters
-		/// change the document structure.
+		/// Argument values are XML-escaped; the device id and command name are inserted as given,
+		/// so markup characters in them change the document structure.
 		/// </summary>
 		private string CreateXmlCommand(SimpleTitrationAction simpleAction)
 		{
@@ -53,7 +53,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
 			foreach (var param in simpleAction.Params)
 			{
-				builder.AppendFormat("<Arg><Value>{0}</Value></Arg>", param.Value);
+				builder.AppendFormat("<Arg><Value>{0}</Value></Arg>", System.Security.SecurityElement.Escape(Convert.ToString(param.Value)));
 			}
 
 			builder.Append("</Arguments>");
