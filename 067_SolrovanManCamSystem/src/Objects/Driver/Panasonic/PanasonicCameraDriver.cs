@@ -43,10 +43,10 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 				string cmdUri = "{0}{1}?cmd={2}&res=1";
 				var uri = string.Format(cmdUri, "/cgi-bin/", camCmd, isHttpv2 ?  HttpUtility.UrlEncode(cmd) : cmd);
 
-				HttpResponseMessage response = await _client.GetAsync(uri);
+				HttpResponseMessage response = await _client.GetAsync(uri).ConfigureAwait(false);
 				if (response.IsSuccessStatusCode)
 				{
-					res = await response.Content.ReadAsStringAsync();
+					res = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 				}
 
 				return res;
@@ -64,7 +64,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 				// The continuation writes res only after completion. If the wait times out first,
 				// the later write goes to a value that has already been returned.
 				var task = GetAsyncCommand(cmd)
-					.ContinueWith((x) => { res = x.Result; });
+					.ContinueWith((x) => { if (x.Status == TaskStatus.RanToCompletion) res = x.Result; });
 
 				var res_task = task.Wait(500);
 				if (!res_task)
