@@ -12,9 +12,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 
         public StateMode GetMode(IHttpExplorer client)
         {
-            // The reading is shifted up by one, so auto is 4 after the shift, which is a raw
-            // reading of 3.
-            int position = GetPosition(client) + 1;
+            // Auto is a raw reading of 4, the same position that ChangeState writes.
+            int position = GetPosition(client);
             if (position == 4)
                 return StateMode.Auto;
 
