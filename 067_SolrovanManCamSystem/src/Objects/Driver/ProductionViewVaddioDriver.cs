@@ -215,8 +215,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             }
 
             /// <summary>
-            /// Engine types other than Pan, Tilt and ZoomSpeed, FocusSpeed among them, fall through
-            /// to a PanSpeed command.
+            /// Engine types other than Pan, Tilt and ZoomSpeed, FocusSpeed among them, give an empty
+            /// command, which the worker does not send.
             /// </summary>
             public static string SetPresetSpeed_Cmd(CameraEngineType engineType, int speed)
             {
@@ -232,7 +232,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                         return string.Format("ZoomSpeed {0}\r", speed);
                 }
 
-                return string.Format("PanSpeed {0}\r", speed);
+                return string.Empty;
             }
 
             /// <summary>
@@ -793,8 +793,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
         /// <summary>
         /// Presets are saved first. Then the worker is released: it is cancelled and woken so
-        /// WaitOne returns. The port is closed after the join. The join is capped at 1 s, so a
-        /// command still running may use the port while it closes.
+        /// WaitOne returns. The port is closed after the join. The join waits for a command still
+        /// running to finish, so the port is not closed under it.
         /// </summary>
         public void Dispose()
         {
@@ -805,7 +805,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             this.eventManagerThreadCts.Cancel();
             this.eventManagerThreadResetEvent.Set();
             if (this.eventManagerThread != null)
-                this.eventManagerThread.Join(1000);
+                this.eventManagerThread.Join();
 
             //Dispose serial port explorer
             this.serialPortExplorer.OnDataPrepared -= OnDataPrepared;
@@ -1066,7 +1066,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             {
                 this.eventManagerThreadResetEvent.WaitOne();
 
-                while (this.eventManager.Count > 0)
+                while (this.eventManager.Count > 0 && !ct.IsCancellationRequested)
                 {
                     var data = this.eventManager.PopEvent();
                     // Empty strings are skipped, since the queue is built with string.Empty and so
