@@ -231,14 +231,13 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         }
 
         /// <summary>
-        /// Sends the max-speed inquiry code, but Command holds the position inquiry code. Code that
-        /// matches replies by Command sees it as a position inquiry.
+        /// Sends the max-speed inquiry code, and Command holds the same max-speed inquiry code.
         /// </summary>
         public static VISCAPacket PrepareGetPanTiltMaxSpeedPacket()
         {
 
             VISCAPacket packet = new VISCAPacket();
-            packet.Command = VISCA_COMMANDS.VISCA_PT_POSITION_INQ;
+            packet.Command = VISCA_COMMANDS.VISCA_PT_MAXSPEED_INQ;
 
             InitPacket(packet);
             AppendByte(packet, 0x09);
@@ -639,8 +638,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         }
 
         /// <summary>
-        /// Sends the iris value code followed by the reset definition, in place of the four value
-        /// digits.
+        /// Sends the iris code followed by the reset definition, with no value digits.
         /// </summary>
         public static VISCAPacket PrepareIrisResetPacket()
         {
@@ -651,7 +649,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             InitPacket(packet);
             AppendByte(packet, 0x01);
             AppendByte(packet, 0x04);
-            AppendByte(packet, VISCA_COMMANDS.VISCA_IRIS_VALUE);
+            AppendByte(packet, VISCA_COMMANDS.VISCA_IRIS);
             AppendByte(packet, VISCA_DEFINITIONS.VISCA_RESET);
             
             return packet;
