@@ -33,7 +33,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver
 
                         // Bytes outside a packet are dropped until a start byte arrives, so noise
                         // or a reply cut off by Clear is skipped.
-                        if (b == _startReceivePacketByte || b == 0x90)
+                        if (b == _startReceivePacketByte)
                         {
                             _aggregateState = ProcessAggregateState.Read;
 
