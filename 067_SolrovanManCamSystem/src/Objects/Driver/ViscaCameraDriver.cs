@@ -463,6 +463,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver
             //So need update Ui controls
             if(moveType == CameraMoveType.Home)
             {
+                _focusAuto = true;
+                _autoMode = true;
                 SendCallbackResult(new CmdResult(DeviceCommand.Focus, DeviceCommandResult.CommandComplete));
                 SendCallbackResult(new CmdResult(DeviceCommand.StateMode, DeviceCommandResult.CommandComplete));
             }
@@ -489,9 +491,9 @@ namespace Solrovan.ManCamSystem.Objects.Driver
         {
             VISCAPacket packet = VISCAPacketHelper.PrepareGetPanTiltMaxSpeedPacket();
             ViscaResult result = _viscaExplorer.SendSyncCommand(packet);
-            // Unlike GetPanTiltPosition, there is no length check here. A reply with no data holds
-            // only one byte, so indexing byte 2 throws.
-            if (result == null)
+            // Like GetPanTiltPosition, a reply too short to hold both speeds gives zeros. A reply
+            // with no data holds only one byte.
+            if (result == null || result.Results.Length < 4)
                 return new Tuple<int, int>(0, 0);
 
             int maxPanSpeed = result.Results[2] & 0xff;
@@ -907,10 +909,10 @@ namespace Solrovan.ManCamSystem.Objects.Driver
                         return _viscaResult;
 
                     packet.Prepare(_camera);
+                    _autoEvent.Reset();
                     if (!_socketClient.SendData(packet.Bytes, packet.Length))
                         return _viscaResult;
                   
-                    _autoEvent.Reset();
                     // There is no timeout here. If neither a reply nor a socket error arrives, the
                     // caller blocks forever while holding _syncObj.
                     _autoEvent.WaitOne();
