@@ -131,12 +131,13 @@ namespace Solrovan.ManCamSystem.Objects.Driver.ViscaJvc
                 preset.ZoomSpeed = _cameraConfig.ZoomSpeed;
                 preset.FocusSpeed = _cameraConfig.FocusSpeed;
 
-                _manager.SetPtzPreset(ViscaJvcCameraManager.SetPtzPresetOperation.Set, preset.CameraPresetId);
+                if (!_manager.SetPtzPreset(ViscaJvcCameraManager.SetPtzPresetOperation.Set, preset.CameraPresetId))
+                    return;
             }
             catch (System.Exception e)
-            { var strEx = e.Message; }
+            { var strEx = e.Message; return; }
 
-            // The preset is stored locally even when the camera-side save failed.
+            // The preset is stored locally only when the camera-side save succeeded.
             _presetManager.UpdatePreset(preset);
             RefreshPresetList();
         }
