@@ -169,7 +169,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.ViscaJvc
 			}
 
 			// A value that itself contains '=' yields more than two tokens and is rejected.
-			var tokens = sessionIdCookie.Split('=');
+			var tokens = sessionIdCookie.Split(';')[0].Split('=');
 			if (tokens.Length != 2 || String.IsNullOrEmpty(tokens[1]))
 			{
 				return null;
