@@ -19,15 +19,15 @@ namespace Solrovan.ManCamSystem.Objects
         }
 
         /// <summary>
-        /// Ignores duplicate names. The new id is Count + 1, so after a removal it can equal an id
-        /// already in the list. Example: ids 1, 2, 3; removing 2 and adding one gives a second 3.
+        /// Ignores duplicate names. The new id is one more than the largest id in the list, so it
+        /// does not equal an id already in the list. Example: ids 1, 3; adding one gives 4.
         /// </summary>
         public void AddModule(string module, ModuleAddressType addType = ModuleAddressType.SolrovanEvt)
         {
             if (ModuleAddressList.Exists(addr => addr.ModuleName == module))
                 return;
 
-            ModuleAddressList.Add(new ModuleAddress(ModuleAddressList.Count + 1, module, module, addType));
+            ModuleAddressList.Add(new ModuleAddress(ModuleAddressList.Select(addr => addr.Id).DefaultIfEmpty(0).Max() + 1, module, module, addType));
         }
 
         /// <summary>
