@@ -163,7 +163,7 @@ namespace Solrovan.ManCamSystem.Objects
             // from the previous scene are dropped. The update workers rebuild microphone views on
             // demand.
             MonitorStop();
-            ccm.Clear();
+            lock (locker) { ccm.Clear(); }
 
             ViewLogicParam logicParam = activeScene.ViewLogicParam;
 
@@ -251,13 +251,14 @@ namespace Solrovan.ManCamSystem.Objects
             // The parameters are captured once per run, so changes need a MonitorStart to take
             // effect.
             ViewLogicParam logicParam = activeScene.ViewLogicParam;
-            while (!stopSwitchMonitorThread && currentCamera.AutomaticMode)
+            while (!stopSwitchMonitorThread && switchMonitorThread == Thread.CurrentThread && currentCamera.AutomaticMode)
             {
                 Thread.Sleep(50);
                 try
                 {
                     lock (locker)
                     {
+                        if (switchMonitorThread != Thread.CurrentThread) { break; }
                         ccm.CheckState(logicParam);
                         double showTime = (DateTime.Now - updateViewTime).TotalMilliseconds;
                         // While the hold time set in ChangeView has not passed since the last
