@@ -319,7 +319,15 @@ namespace Solrovan.ManCamSystem.Objects
 
         public void RemoveAction(TitrationActionSequence sequence)
         {
-            sequenceList.Remove(sequence);
+            int index = sequenceList.FindIndex(s => Object.ReferenceEquals(s, sequence));
+            if (index >= 0)
+            {
+                sequenceList.RemoveAt(index);
+            }
+            else
+            {
+                sequenceList.Remove(sequence);
+            }
         }
         /// <summary>
         /// Load appends to the current list without clearing it, so loading twice duplicates every
