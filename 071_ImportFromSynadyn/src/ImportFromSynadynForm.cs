@@ -118,7 +118,7 @@ namespace ImportFromSynadyn
             imp.PathFrom = txtDirectory.Text;
             imp.MdbType = (MediaType)cmbMdbType.SelectedValue;
             imp.CategoryName = txtCategory.Text;
-            imp.GenreAttributeID = (int)cmbGenreAttribute.SelectedValue;            
+            imp.GenreAttributeID = cmbGenreAttribute.SelectedValue is int ? (int)cmbGenreAttribute.SelectedValue : -1;
 
             import = imp;
             imp.Start(Progressing);
