@@ -33,7 +33,7 @@ namespace MdbImportFromFileExtender.Model
 
         /// <summary>
         /// Returns the id of the first non-deleted item with this catalogue number and type, and
-        /// the version when given; returns 0 when none is found or the query fails.
+        /// the version when given; returns 0 when none is found; a failed query is logged and rethrown.
         /// </summary>
         public uint FindElementByIdNumber(string idNumber, uint? idVersion, MediaType type)
         {
@@ -51,7 +51,7 @@ namespace MdbImportFromFileExtender.Model
 					str.AppendFormat(" AND p.Version = {0}", idVersion.Value);
 
 				var query = str.ToString();
-				var dt = ExecuteQuery(query, new SqlParameter("@idNumber", idNumber ?? String.Empty));
+				var dt = QueryOrThrow(new DataTable(), query, new SqlParameter("@idNumber", idNumber ?? String.Empty));
 				if (dt != null && dt.Rows.Count > 0 && dt.Columns.Contains("id"))
 				{
 					ret = dt.Rows[0].Field<int>("id");
@@ -60,6 +60,7 @@ namespace MdbImportFromFileExtender.Model
 			catch (Exception ex)
 	        {
 		        FentetorException.AssertAndLog("MdbImportFromFileExtender: database error", ex);
+		        throw;
 			}
 
             return Convert.ToUInt32(ret);
@@ -126,21 +127,30 @@ namespace MdbImportFromFileExtender.Model
 
             try
             {
-                using (SqlConnection connection = new SqlConnection(ConnectionString))
-                {
-                    connection.Open();
-                    using (SqlDataAdapter adapter = new SqlDataAdapter(queryString, connection))
-                    {
-                        if (parameters != null)
-                            adapter.SelectCommand.Parameters.AddRange(parameters);
-                        adapter.Fill(retTable);
-                    }
-                }
+                QueryOrThrow(retTable, queryString, parameters);
             }
             catch
             {
             }
 
+            return retTable;
+        }
+
+        /// <summary>
+        /// Fills the table like ExecuteQuery, but lets any database error propagate to the caller.
+        /// </summary>
+        private DataTable QueryOrThrow(DataTable retTable, string queryString, params SqlParameter[] parameters)
+        {
+            using (SqlConnection connection = new SqlConnection(ConnectionString))
+            {
+                connection.Open();
+                using (SqlDataAdapter adapter = new SqlDataAdapter(queryString, connection))
+                {
+                    if (parameters != null)
+                        adapter.SelectCommand.Parameters.AddRange(parameters);
+                    adapter.Fill(retTable);
+                }
+            }
             return retTable;
         }
 
