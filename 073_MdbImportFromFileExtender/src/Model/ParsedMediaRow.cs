@@ -125,7 +125,7 @@ namespace MdbImportFromFileExtender.Model
 						if (attrMap.TryGetValue(prop.Name, out nIndex) && nIndex != -1)
 						{
 							// An index beyond this row's values throws here and is caught below,
-							// which silently stops the rest of this row.
+							// where it is traced and passed on to the caller.
 							var value = ValuesOfRow[nIndex];
 							if (typeof(List<AttributeValue>).IsAssignableFrom(prop.PropertyType))
 							{
@@ -161,6 +161,7 @@ namespace MdbImportFromFileExtender.Model
 				catch (Exception ex)
 				{
 					Trace.WriteLine(ex.Message);
+					throw;
 				}
 			}
 			else
