@@ -364,7 +364,13 @@ namespace storm.controls
             {//若是已經存在 直接把值改掉
                 // Assigning to the indexer replaces all earlier values for the column with this
                 // one value.
-                filters[property] = new object[] { value };
+                if (value == null)
+                {
+                    filters.Remove(property);
+                    blanks.Add(property);
+                }
+                else
+                    filters[property] = new object[] { value };
                 UpdateFilters();
             }
         }
@@ -436,6 +442,8 @@ namespace storm.controls
 
 		public void SetFilterFromBinary(byte[] data)
 		{
+			if (data == null)
+				return;
 			using (MemoryStream stream = new MemoryStream(data))
 			{
 				BinaryFormatter formatter = new BinaryFormatter();
