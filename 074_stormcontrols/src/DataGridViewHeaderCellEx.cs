@@ -139,7 +139,8 @@ namespace storm.controls
             }
             // Programmatic sort mode stops the grid's own header-click sort. Sorting runs only
             // through SortByColumn.
-            OwningColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
+            if (OwningColumn != null)
+                OwningColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
             AdjustPadding();
             if (DataGridView != null && OwningColumn != null && OwningColumn is IFilterColumn)
             {
@@ -177,7 +178,7 @@ namespace storm.controls
 
             // Reads FilterType, which needs an IFilterColumn owning column. FilterType.None leaves
             // the popup without content.
-            switch (FilterType)
+            switch (OwningColumn is IFilterColumn ? FilterType : FilterType.None)
             {
                 case FilterType.Single:
                     popupControl = new ComboPopupControl();
