@@ -46,11 +46,11 @@ namespace storm.controls
                 int imageId = -1;
                 try
                 {
-                    if (RowIndex >= 0 && Value != null)
+                    if (rowIndex >= 0 && value != null)
                     {
                         // A value that is not numeric throws here and is painted by the base as
                         // ordinary text.
-                        imageId = System.Convert.ToInt32(Value);
+                        imageId = System.Convert.ToInt32(value);
                     }
                 }
                 catch (Exception excImgComBox)
