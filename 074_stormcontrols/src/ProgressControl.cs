@@ -72,6 +72,7 @@ namespace storm.controls
         for (int i = index; i < list.Count; i++) { list[i].index++; }
 
         list.Insert(index, b);
+        owner.hoverButton = -1;
         owner.Invalidate();
       }
 
@@ -82,6 +83,7 @@ namespace storm.controls
         for (int i = index + 1; i < list.Count; i++) { list[i].index--; }
         list[index].index = -1;
         list.RemoveAt(index);
+        owner.hoverButton = -1;
         owner.Invalidate();
       }
 
@@ -103,6 +105,7 @@ namespace storm.controls
       {
         foreach (ProgressButton b in list) { b.index = -1; }
         list.Clear();
+        owner.hoverButton = -1;
         owner.Invalidate();
       }
 
@@ -384,16 +387,14 @@ namespace storm.controls
       {
         // Click fires only if the release is inside the same button's active area and the button
         // is enabled. Releasing elsewhere cancels the click.
-        if (GetActiveButtonBounds(buttons[pushedButton]).Contains(e.X, e.Y))
-        {
-          ProgressButton b = (ProgressButton)buttons[pushedButton];
-          if (b.Enabled) { b.RaiseClick(); }
-        }
+        ProgressButton b = (ProgressButton)buttons[pushedButton];
+        bool click = GetActiveButtonBounds(b).Contains(e.X, e.Y) && b.Enabled;
 
-        InvalidateButton(buttons[pushedButton]);
+        InvalidateButton(b);
         capturedButton = -1;
         pushedButton = -1;
         Capture = false;
+        if (click) { b.RaiseClick(); }
       }
       base.OnMouseUp(e);
     }
