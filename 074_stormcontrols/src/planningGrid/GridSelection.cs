@@ -31,8 +31,8 @@ namespace storm.controls.planningGrid {
                     foreach (int colIndex in rng) { 
                         ar[colIndex] = !ar[colIndex];
                     }
-                    // A row is dropped once its array is one plain run whose value is true.
-                    if (ar.IsPlain() && ar[0]) {
+                    // A row is dropped once its array is one plain run whose value is false.
+                    if (ar.IsPlain() && !ar[0]) {
                         hasSelection.Remove(row);
                     }
                 } else {
@@ -54,8 +54,8 @@ namespace storm.controls.planningGrid {
 
         public bool HasSelection {
             get {
-                // Rows are removed only by the check in SelectRect or by Clear, so a stored row
-                // may contain no selected cells.
+                // Rows are removed by the check in SelectRect once empty, or by Clear, so a stored
+                // row contains selected cells.
                 return this.HasRectSelection || this.hasSelection.Count > 0;
             }
         }
@@ -131,14 +131,16 @@ namespace storm.controls.planningGrid {
         }
 
         /// <summary>
-        /// Commits the pending rectangle by toggling it into the stored rows, then clears it. The
+        /// Clears the pending rectangle, then commits it by toggling it into the stored rows. The
         /// Changed event is raised by SelectRect.
         /// </summary>
         public void ApplyRectSelection() {
             if (this.HasRectSelection) {
-                this.SelectRect(this.first, this.second);
+                CellLocation rectFirst = this.first;
+                CellLocation rectSecond = this.second;
                 this.first = CellLocation.Empty;
                 this.second = CellLocation.Empty;
+                this.SelectRect(rectFirst, rectSecond);
             }
         }
 
