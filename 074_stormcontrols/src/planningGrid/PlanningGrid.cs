@@ -292,12 +292,15 @@ namespace storm.controls.planningGrid
                     // the off branch copies menu back, so contextMenu and menu must not be
                     // replaced while read-only or the saved items are lost.
                     menu = contextMenu;
+                    spotsMenu = spotsListMenu;
                     contextMenu = new ContextMenuStrip();
                     spotsListMenu = new ContextMenuStrip();
                 }
                 else
                 {
                     contextMenu = menu;
+                    if (spotsMenu != null)
+                        spotsListMenu = spotsMenu;
                 }
                 cellSource.SetViewOnly(value);
                 readonlyFlag = value;
@@ -318,6 +321,7 @@ namespace storm.controls.planningGrid
         }
 
         private ContextMenuStrip spotsListMenu;
+        private ContextMenuStrip spotsMenu;
         public ContextMenuStrip SpotsContextMenu
         {
             get
@@ -341,6 +345,9 @@ namespace storm.controls.planningGrid
         protected override void Dispose(bool disposing)
         {
             cellSource.Dispose();
+            if (disposing)
+                UnwireMediaPlan();
+            base.Dispose(disposing);
         }
 
         public new CellLocation ActiveCell
@@ -468,9 +475,9 @@ namespace storm.controls.planningGrid
             {
                 int row = UnmapRow(location.Row);
                 int column = UnmapColumn(location.Column);
-                // UnmapRow and UnmapColumn give a negative value when the plan index is not in the
-                // visible mapping.
-                if (row < 0 || column < 0)
+                // UnmapRow and UnmapColumn give an insertion point when the plan index is not in
+                // the visible mapping, so membership is checked as well.
+                if (row < 0 || column < 0 || !RowMapping.Contains(location.Row) || !ColumnMapping.Contains(location.Column))
                 {
                     location = CellLocation.Empty;
                 }
@@ -1259,9 +1266,9 @@ namespace storm.controls.planningGrid
 
             private bool IsDataArea(int row, int column)
             {
-                // Includes the two right summary columns; the mapping lookups below go past the
-                // column mapping for them.
-                return row >= 3 && row < RowCount - 1 && column >= 2;
+                // Excludes the two right summary columns, which have no entry in the column
+                // mapping.
+                return row >= 3 && row < RowCount - 1 && column >= 2 && column < ColumnCount - 2;
             }
 
             public bool IsDragSource(int row, int column)
