@@ -184,8 +184,8 @@ namespace storm.controls.planningGrid
     {
       for(int i = 0; i < entries.Count - 1; i++)
       {
-        // Item.Equals is called directly, so a null run value throws here.
-        if(entries[i].Item.Equals(item))
+        // BlockContains handles null run values and null items.
+        if(BlockContains(i, item))
         {
           return entries[i].FromIndex;
         }
@@ -385,8 +385,8 @@ namespace storm.controls.planningGrid
     /// <returns></returns>
     public IEnumerable<ListRange> RangesOf(T item, int index, int count)
     {
-      // The index and count parameters are not used in this loop; every matching run in the whole
-      // list is returned.
+      // Every matching run is clipped to the requested range; runs outside it are skipped.
+      int end = index + count;
       for(int i = 0; i < entries.Count - 1; i++)
       {
         Entry entry = entries[i];
@@ -394,10 +394,15 @@ namespace storm.controls.planningGrid
         if(!entry.Item.Equals(item))
           continue;
 
+        int from = Math.Max(entry.FromIndex, index);
+        int to = Math.Min(entries[i + 1].FromIndex, end);
+        if(from >= to)
+          continue;
+
         // yield the range the item covers
         yield return new ListRange(
-          entry.FromIndex,
-          entries[i + 1].FromIndex - entry.FromIndex);
+          from,
+          to - from);
 
       }
     }
@@ -411,13 +416,17 @@ namespace storm.controls.planningGrid
     public RleList<bool> SetOf(T item)
     {
       // The new list starts with only its sentinel at 0, and a true and a false entry are appended
-      // for each match. Positions before the first match, and the sentinel, stay where the
-      // constructor put them.
+      // for each match. Positions before the first match stay where the constructor put them, and
+      // a sentinel at Count closes the list when the last match ends early.
       RleList<bool> result = new RleList<bool>();
       foreach(ListRange range in this.RangesOf(item))
       {
         result.entries.Add(new RleList<bool>.Entry(true, range.Index));
         result.entries.Add(new RleList<bool>.Entry(false, range.Last));
+      }
+      if(result.Count < Count)
+      {
+        result.entries.Add(new RleList<bool>.Entry(Count));
       }
       return result;
     }
@@ -471,7 +480,7 @@ namespace storm.controls.planningGrid
       for(int i = 0; i < entries.Count; i++)
       {
         if(comparand.entries[i].FromIndex != this.entries[i].FromIndex
-          || !comparand.entries[i].Item.Equals(this.entries[i].Item))
+          || !object.Equals(comparand.entries[i].Item, this.entries[i].Item))
         {
           return false;
         }
@@ -722,7 +731,7 @@ namespace storm.controls.planningGrid
       for(int i = first + 1; i < entries.Count; i++)
       {
         Entry entry = entries[i];
-        entries[i] = new Entry(entry.Item, entry.FromIndex - count);
+        entries[i] = new Entry(entry.Item, Math.Max(entry.FromIndex - count, index));
       }
     }
   }
