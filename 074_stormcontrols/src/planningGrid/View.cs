@@ -287,6 +287,10 @@ namespace storm.controls.planningGrid
 						drawedCells.Add(location);
 						info = CellSource.GetCell(actualRow, actualColumn);
 					}
+					else
+					{
+						drawedCells.Add(new CellLocation(actualRow, actualColumn));
+					}
 					int cellLeftOffset = GetOffset(graphics, actualColumn) - rect.Left;
 					int cellTopOffset = actualRow * RowSize - rect.Top;
 					// Using the offset difference lets a spanning cell cover the summed widths of
@@ -504,7 +508,7 @@ namespace storm.controls.planningGrid
 			{
 				foreach (MouseActionBinding binding in grid.MouseActionBindingsInternal)
 				{
-					if (binding.Action == BaseGridMouseActions.BeginDragDrop && binding.MouseButtonInfo == pushedButton)
+					if (binding.Action == BaseGridMouseActions.BeginDragDrop && binding.MouseButtonInfo == pushedButton && selectionStart != CellLocation.Empty)
 					{
 						CellLocation endLocation = PointToCell(e.X, e.Y);
 						if (endLocation != selectionStart)
@@ -690,8 +694,8 @@ namespace storm.controls.planningGrid
 					selection.ApplyRectSelection();
 				}
 				selectionStart = CellLocation.Empty;
-				timer.Stop();
 			}
+			timer.Stop();
 			moved = false;
 		}
 		void Show(Point pt)
