@@ -83,7 +83,7 @@ namespace Solrovan.ServicePlugins.NotifyMonitor.Controls
                         string id = MonitorCommon.ShortId();
                         NotifyList.Add(id, nEl);
                         // Column order must match the table: the five default columns first, then
-                        // one value per entry in ValueColumns in list order.
+                        // one value per value column in the table's order.
                         List<object> addElem = new List<object> { id, nEl.nTime, nEl.nEvent.Sender, nEl.nEvent.Receiver, nEl.nEvent.Type };
                         addElem.AddRange(GetRowValuesStrArr(nEl.nEvent));
                         MainTable.Rows.Add(addElem.ToArray());
@@ -145,7 +145,8 @@ namespace Solrovan.ServicePlugins.NotifyMonitor.Controls
         private List<object> GetRowValuesStrArr(IEvent evt)
         {            
             List<object> retval = new List<object>();
-            ValueColumns.ForEach(x => retval.Add(GetValueStr(evt, x.ValuePath)));
+            for (int i = DefaultColumns().Count; i < MainTable.Columns.Count; i++)
+                retval.Add(GetValueStr(evt, ValueColumns.Find(x => x.Name == MainTable.Columns[i].ColumnName)?.ValuePath));
             return retval;
         }
 
