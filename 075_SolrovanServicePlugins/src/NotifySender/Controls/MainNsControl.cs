@@ -75,6 +75,11 @@ namespace Solrovan.ServicePlugins.NotifySender.Controls
         public void SaveSettings()
         {
             // Writes every event, including ones that failed validation.
+            if (this.RtbTextChanged && !string.IsNullOrEmpty(this.SelectedId))
+            {
+                this.Items[this.SelectedId].Parameters = this.ParametersRtb.Text;
+                this.Items[this.SelectedId].CheckParameters();
+            }
             NsSettingsHelper.SaveSettings(Items.Values.ToList(), PluginUID);
         }
 
@@ -531,7 +536,7 @@ namespace Solrovan.ServicePlugins.NotifySender.Controls
                 {
                     // Send fires only on a left click in the button column, after the clicked row
                     // has been selected above.
-                    if (!string.IsNullOrEmpty(this.SelectedId) && hitTestInfo.ColumnIndex == this.MainDgv.Columns["SendBtnColumn"].Index)
+                    if (isCell && !string.IsNullOrEmpty(this.SelectedId) && hitTestInfo.ColumnIndex == this.MainDgv.Columns["SendBtnColumn"].Index)
                     {
                         isSendClicked = true;
                         this.Items[this.SelectedId].SendEvent();
