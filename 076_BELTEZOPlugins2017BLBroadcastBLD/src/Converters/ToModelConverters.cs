@@ -30,7 +30,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.Converters
 
         public static BroadcastTemplatePosition ToModel(this BROADCAST_TEMPLATES data_model, IGenericModelCache cache)
         {
-            var model = cache.AddOrUpdate(data_model.GetModel(), (old_value, new_value) => { return old_value.UpdateModel(new_value); });
+            var model = cache.AddOrUpdate(data_model.GetModel(), (old_value, new_value) => { var broadcast = old_value.Broadcast; var updated = old_value.UpdateModel(new_value); if (updated.Broadcast == null) updated.Broadcast = broadcast; return updated; });
             // The programme is converted through the same cache, so every template or airing of
             // one programme points to a single Broadcast instance. Lazy loading is off, so the
             // navigation is null unless the query included it, and then the model keeps its
@@ -47,7 +47,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.Converters
 
         public static BroadcastReleasePosition ToModel(this BROADCAST_RELEASES data_model, IGenericModelCache cache)
         {
-            var model = cache.AddOrUpdate(data_model.GetModel(), (old_value, new_value) => { return old_value.UpdateModel(new_value); });
+            var model = cache.AddOrUpdate(data_model.GetModel(), (old_value, new_value) => { var broadcast = old_value.Broadcast; var updated = old_value.UpdateModel(new_value); if (updated.Broadcast == null) updated.Broadcast = broadcast; return updated; });
             if (data_model.BROADCASTS != null)
                 model.Broadcast = data_model.BROADCASTS.ToModel(cache);
             return model;
