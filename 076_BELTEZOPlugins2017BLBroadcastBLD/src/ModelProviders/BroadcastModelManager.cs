@@ -283,14 +283,14 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.ModelProviders
 
         private GRID_DAYS GetGridDay(BroadcastDbEntities context, DateTime date, int network_id)
         {
-            // The grid is picked by DateTime.Now, not by the requested date: the last grid whose
-            // bdate has already passed is used for every day, including past and future ones.
+            // The grid is picked by the requested date: the last grid whose bdate falls on or
+            // before that date is used for the day.
             // Grids without a bdate are never chosen.
             GRIDS grid = context.GRIDS.Local
                 .Where(x => x.NETWORKS.id == network_id)
                 .OrderBy(x => x.bdate)
                 .ToList()
-                .FindLast(x => x.bdate.HasValue && x.bdate.Value <= DateTime.Now);
+                .FindLast(x => x.bdate.HasValue && x.bdate.Value.Date <= date.Date);
             if (grid == null)
             {
                 return null;
@@ -558,9 +558,8 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.ModelProviders
         public void FireDataChanged()
         {
             // Handlers run asynchronously on the thread pool and the caller does not wait.
-            // Delegate BeginInvoke works only when one handler is attached; with several it
-            // throws.
-            DataChanged?.BeginInvoke(this, EventArgs.Empty, ar => { }, null);
+            // Each attached handler is started separately.
+            DataChanged?.GetInvocationList().Cast<EventHandler>().ToList().ForEach(h => h.BeginInvoke(this, EventArgs.Empty, ar => { }, null));
         }
     }
 }
