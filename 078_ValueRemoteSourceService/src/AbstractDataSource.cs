@@ -291,7 +291,7 @@ namespace ValueRemoteSource.Service
 
         public void Dispose()
         {
-            if (_disposed) return;
+            if (_disposed || Timer == null) return;
 
             lock (Timer)
             {
