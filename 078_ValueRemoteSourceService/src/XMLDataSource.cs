@@ -38,17 +38,26 @@ namespace ValueRemoteSource.Service
 			}
 
 			// The filtered text is re-encoded by the writer's default encoding, not the source
-			// encoding, so the XML reader sees different bytes than the remote stream.
+			// encoding, so the XML reader reads it back with that same encoding.
 			var mStream = new MemoryStream();
 			var writer = new StreamWriter(mStream);
 			using (var reader = new StreamReader(context, encoding, true))
 			{
 				var characterFromStream = 0;
+				char? highSurrogate = null;
 				while ((characterFromStream = reader.Read()) != -1)
 				{
 					var chr = (char)characterFromStream;
-					// Characters outside the XML range are dropped one UTF-16 unit at a time, so
-					// each half of a surrogate pair is tested alone.
+					// Characters outside the XML range are dropped; a surrogate pair is tested as
+					// one character.
+					if (highSurrogate.HasValue && char.IsLowSurrogate(chr) && XmlConvert.IsXmlSurrogatePair(chr, highSurrogate.Value))
+					{
+						writer.Write(highSurrogate.Value);
+						writer.Write(chr);
+						highSurrogate = null;
+						continue;
+					}
+					highSurrogate = char.IsHighSurrogate(chr) ? chr : (char?)null;
 					if (XmlConvert.IsXmlChar(chr))
 					{
 						writer.Write(chr);
@@ -62,7 +71,7 @@ namespace ValueRemoteSource.Service
 			// would otherwise fail the load.
 			var settings = new XmlReaderSettings { CheckCharacters = false };
 
-			var xmlReader = XmlReader.Create(mStream, settings);
+			var xmlReader = XmlReader.Create(new StreamReader(mStream, writer.Encoding), settings);
 			_xmlDocument = new XmlDocument();
 
 			try
