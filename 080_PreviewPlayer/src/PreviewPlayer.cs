@@ -29,6 +29,7 @@ namespace PreviewPlayer
         private List<IEventsQueue> _handlersList = new List<IEventsQueue>(2);
 
         private List<PreviewChannel> _prevChannels = new List<PreviewChannel>();
+        private List<PreviewChannel> _allChannels = new List<PreviewChannel>();
 
         [ImportingConstructor]
         public PreviewPlayer(IMediaSystem mediaSystem, IDebugLog debugLog, SettingsManager settingsManager)
@@ -72,6 +73,8 @@ namespace PreviewPlayer
             // becomes Start.
             previewChannel.StateChanged += PreviewChannelStateChanged;
             previewChannel.ChannelClosed += PreviewChannelClosed;
+            using (new DbgLock(_prevChannels))
+                _allChannels.Add(previewChannel);
             return previewChannel;
         }
         
@@ -137,6 +140,8 @@ namespace PreviewPlayer
             // Closed channels are removed as Invalid; the removal returns early if the channel
             // already left on its state change.
             RemoveChannelToMixer(pc, MediaTransportState.Invalid);
+            using (new DbgLock(_prevChannels))
+                _allChannels.Remove(pc);
             pc.StateChanged -= PreviewChannelStateChanged;
             pc.ChannelClosed -= PreviewChannelClosed;
         }
@@ -152,7 +157,8 @@ namespace PreviewPlayer
 
                 // Channels are removed and disposed outside the lock from a copy, because disposal
                 // raises events that take the same lock.
-                tmpPreviewChannels = _prevChannels.ToArray();
+                tmpPreviewChannels = _allChannels.ToArray();
+                _allChannels.Clear();
             }
 
             foreach (var channel in tmpPreviewChannels)
