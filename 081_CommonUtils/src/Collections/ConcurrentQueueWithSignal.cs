@@ -4,8 +4,8 @@ using System.Collections.Concurrent;
 namespace CommonUtils.Collections
 {
 	/// <summary>
-	/// Signals only when an item lands in an empty queue, so a woken consumer should drain the
-	/// whole queue.
+	/// Signals only when an item lands in an empty queue, checked before and after the enqueue, so
+	/// a woken consumer should drain the whole queue.
 	/// </summary>
 	public class ConcurrentQueueWithSignal<T> : ConcurrentQueue<T>
 	{
@@ -26,7 +26,7 @@ namespace CommonUtils.Collections
 		{
 			var was_empry = IsEmpty;
 			base.Enqueue(item);
-			if (was_empry)
+			if (was_empry || Count == 1)
 			{
 				_signal();
 			}

@@ -36,11 +36,11 @@ namespace BriraVik.NewDesign.Utils.Collections
         /// </summary>
         public new void Enqueue(T item)
         {
-            // The emptiness check and the enqueue are not atomic, so concurrent producers may both
-            // signal or neither may.
+            // Emptiness is checked before and after the enqueue, so an item lands signalled even
+            // when a consumer drained the queue in between.
             bool flag = this.IsEmpty;
             base.Enqueue(item);
-            if (flag)
+            if (flag || this.Count == 1)
             {
                 this._signal();
             }
