@@ -33,6 +33,18 @@ namespace CommonUtils.Collections
 			}
 		}
 
+		/// <summary>
+		/// Unsubscribes all items before clearing, since the resulting Reset carries no old items.
+		/// </summary>
+		protected override void ClearItems()
+		{
+			foreach (T obj in Items)
+			{
+				obj.PropertyChanged -= Item_PropertyChanged;
+			}
+			base.ClearItems();
+		}
+
 
 		/// <summary>
 		/// A Reset carries no items, so the base call adds or removes no handlers. Bound views
