@@ -133,7 +133,7 @@ namespace Wpf.Tests
         {
             Assert.Equal(1000L, new XElement("n", "1,000").ToLong(-1));
             Assert.Equal(-1L, new XElement("n", "x").ToLong(-1));
-            Assert.Equal(1, new XElement("n", "1,000").ToInt(-1));
+            Assert.Equal(1000, new XElement("n", "1,000").ToInt(-1));
             Assert.Equal(-1, new XElement("n", "1,5").ToInt(-1));
             Assert.Equal(-1, ((XElement)null).ToInt(-1));
         }

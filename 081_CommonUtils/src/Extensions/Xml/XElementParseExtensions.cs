@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 namespace CommonUtils.Extensions.Xml
@@ -32,8 +33,10 @@ namespace CommonUtils.Extensions.Xml
 				return def;
 			}
 
-			// The comma becomes a decimal point. "1,000" gives 1, and "1,5" gives def.
-			if (!int.TryParse(e.Value.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out var res))
+			// Commas count as thousand separators, so "1,000" gives 1000; a comma not followed by
+			// three digits, as in "1,5", gives def.
+			if (Regex.IsMatch(e.Value, @",(?!\d{3}(?!\d))")
+				|| !int.TryParse(e.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out var res))
 			{
 				return def;
 			}
