@@ -45,8 +45,10 @@ namespace CommonUtils.IO.FileManagers
 			{
 				var buf = new byte[count];
 
+				fsSource.Position = offset;
+
 				// The result is cut to the number of bytes that Read reports.
-				result = new byte[fsSource.Read(buf, offset, count)];
+				result = new byte[fsSource.Read(buf, 0, count)];
 
 				Array.Copy(buf, result, result.Length);
 			}
@@ -66,7 +68,7 @@ namespace CommonUtils.IO.FileManagers
 				throw new ArgumentNullException(nameof(data));
 			}
 
-			using (var fs = new LimitedSpeedFileStream(path, FileMode.OpenOrCreate))
+			using (var fs = new LimitedSpeedFileStream(path, FileMode.Create))
 			{
 				var byte_readed = offset;
 

@@ -43,9 +43,9 @@ namespace CommonUtils.IO.Streams
 		public override int Read(byte[] array, int offset, int count)
 		{
 			long offset_temp = offset;
-			// The remaining length is captured on the first Read and reduced after each call.
-			// Writes do not change it.
-			_byteToEnd = _byteToEnd ?? Length;
+			// The length remaining after the current position is captured on the first Read and
+			// reduced after each call. Writes do not change it.
+			_byteToEnd = _byteToEnd ?? Length - Position;
 			if (_byteToEnd > int.MaxValue)
 			{
 				throw new IOException("IO.IO_FileTooLong2GB");
