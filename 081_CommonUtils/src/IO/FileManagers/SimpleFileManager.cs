@@ -22,11 +22,26 @@ namespace CommonUtils.IO.FileManagers
 
 
 		/// <summary>
-		/// Returns the whole file.
+		/// Returns up to count bytes starting at offset.
 		/// </summary>
 		public byte[] ReadBytes(string path, int offset, int count)
 		{
-			return File.ReadAllBytes(path);
+			using (var fs = File.OpenRead(path))
+			{
+				fs.Seek(offset, SeekOrigin.Begin);
+				var buffer = new byte[count];
+				int read = 0;
+				while (read < count)
+				{
+					int n = fs.Read(buffer, read, count - read);
+					if (n == 0)
+						break;
+					read += n;
+				}
+				if (read < count)
+					System.Array.Resize(ref buffer, read);
+				return buffer;
+			}
 		}
 
 

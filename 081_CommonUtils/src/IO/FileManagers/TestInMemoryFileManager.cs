@@ -33,7 +33,8 @@ namespace CommonUtils.IO.FileManagers
 
 		public byte[] ReadBytes(string path, int offset, int count)
 		{
-			return InMemoryFileSystem[path];
+			var data = InMemoryFileSystem[path];
+			return data.SubArray(offset, System.Math.Max(0, System.Math.Min(count, data.Length - offset)));
 		}
 
 
