@@ -48,7 +48,7 @@ namespace CommonUtils.IO
             // *** Detect byte order mark if any - otherwise assume default
             var buffer = new byte[10];
             // A missing file throws here; nothing in this method is caught.
-            var file = new FileStream(src_file, FileMode.Open);
+            var file = new FileStream(src_file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             // Read may return fewer than 10 bytes. Unread slots stay zero, so an empty file falls
             // through to Encoding.Default.
             file.Read(buffer, 0, 10);
