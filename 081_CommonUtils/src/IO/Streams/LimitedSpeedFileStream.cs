@@ -60,8 +60,8 @@ namespace CommonUtils.IO.Streams
 			int n = 0;
 			// Clamps the request to the remaining bytes and to the array size. For example, 2500
 			// bytes left and count 4096 give num 2500, read in pieces of 1024, 1024 and 452.
-			int num = Math.Min(Math.Max(Math.Min((int)_byteToEnd.Value, offset + count) - offset, 0),
-				array.Length);
+			int num = Math.Min(Math.Max(Math.Min((int)_byteToEnd.Value, count), 0),
+				array.Length - offset);
 			while (num > 0)
 			{
 				int num2 = Math.Min(1 * 1024, num);
@@ -101,7 +101,7 @@ namespace CommonUtils.IO.Streams
 				}
 
 				var new_bytes = _currentBytes + bytes_count;
-				if (new_bytes >= _bytesPerWindow)
+				if (new_bytes > _bytesPerWindow)
 				{
 					Thread.Sleep(100);
 				}
