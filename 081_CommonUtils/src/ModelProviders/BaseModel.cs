@@ -7,7 +7,7 @@ using D23API.Base;
 namespace CommonUtils.ModelProviders
 {
     /// <summary>
-    /// Any setter that calls OnPropertyChanged also asks for the Changed state; SetModelState
+    /// Any setter other than ModelState that calls OnPropertyChanged also asks for the Changed state; SetModelState
     /// decides whether that request is kept.
     /// </summary>
     public abstract class BaseModel : IBaseModel, INotifyPropertyChanged
@@ -44,8 +44,8 @@ namespace CommonUtils.ModelProviders
             get { return _modelState; }
             set
             {
-                // Only New and ReadyToDelete survive this setter. Any other value raises
-                // OnPropertyChanged, which requests Changed and overwrites it.
+                // Raises OnPropertyChanged, which does not request Changed for this property,
+                // so the assigned value is kept.
                 if (value == _modelState) return;
                 _modelState = value;
                 OnPropertyChanged();
@@ -90,7 +90,7 @@ namespace CommonUtils.ModelProviders
         protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string property_name = null)
         {
             // Runs before PropertyChanged, so listeners already see the updated state.
-            SetModelState(ModelStateEnum.Changed);
+            if (property_name != "ModelState") SetModelState(ModelStateEnum.Changed);
             if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(property_name));
         }
 
