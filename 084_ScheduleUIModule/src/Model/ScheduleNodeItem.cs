@@ -47,6 +47,9 @@ namespace ScheduleUIModule.Model
 
 				if ((_previewChannel = value) != null)
 					_previewChannel.MeterValueEvent += prevChannelMeterValueEventHandler;
+
+				if (_progressCommand != null)
+					_progressCommand.RaiseCanExecuteChanged();
 			}
 		}
 
