@@ -192,7 +192,7 @@ namespace ScheduleUIModule.Model
                     if (block != null)
                         _selectedElement = new KeyValuePair<string, string>(block.UID, null);
                     else
-                    throw new ArgumentNullException("Выбранный элемент должен быть IMediaBlock или IScheduleItem");
+                        _selectedElement = default(KeyValuePair<string, string>);
                 }
             }
         }
