@@ -37,6 +37,7 @@ namespace ScheduleUIModule.ViewModels
 
     #region private field
     private readonly object _syncUpdates = new object();
+    private readonly object _syncInterval = new object();
 
     private MediaScheduleClientManager _scheduleManager;
     /// <summary>
@@ -250,6 +251,7 @@ namespace ScheduleUIModule.ViewModels
 
       Action act = () =>
       {
+        lock (_syncInterval)
         if (_selectedSchedule != null)
         {
           // Handlers come off the old interval before it is replaced, so events from a previous
@@ -285,12 +287,25 @@ namespace ScheduleUIModule.ViewModels
     /// </summary>
     private void UpdateIntervalActionCompleted(IAsyncResult ar)
     {
+      Exception loadError = null;
+      try
+      {
+        ((Action)((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate).EndInvoke(ar);
+      }
+      catch (Exception ex)
+      {
+        loadError = ex;
+        IDebugLogStream st = _debugLog.GetStream(ContractName);
+        if (st != null)
+          st.Write(LogLevelEnum.Warning, ex.ToString(), "UpdateIntervalActionCompleted");
+      }
       var disp = ar.AsyncState as System.Windows.Threading.Dispatcher;
       if (disp != null)
       {
         disp.Invoke(new Action(() =>
         {
-          _dataProvider.UpdateNodes(_selectedScheduleInterval);
+          if (loadError == null)
+            _dataProvider.UpdateNodes(_selectedScheduleInterval);
 
           // Hooked again even if no schedule was selected; the unhook in the worker keeps this
           // single.
