@@ -14,7 +14,8 @@ namespace D2XPlayer
 
         public void Assert(bool condition, string message1, string message2)
         {
-            Debug.FailNoLog(message1+Environment.NewLine+message2);
+            if (!condition)
+                Debug.FailNoLog(message1+Environment.NewLine+message2);
         }
 
         /// <summary>
