@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 namespace TORBEVIA.Core.Helpers
 {
     public class IniParser
@@ -39,9 +40,9 @@ namespace TORBEVIA.Core.Helpers
                         break;
                     case "%D":
 
-                        // A failed parse stores 0.0; parsing uses the current culture's decimal
+                        // A failed parse stores 0.0; parsing uses the invariant culture's decimal
                         // separator.
-                        double.TryParse(value, out valDouble);
+                        double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out valDouble);
                         val = valDouble;
                         break;
                     case "%S":
