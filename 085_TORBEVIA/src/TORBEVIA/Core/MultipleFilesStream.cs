@@ -109,6 +109,17 @@ namespace TORBEVIA.Core
                 currentStream.Flush();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && fileStreams != null)
+            {
+                foreach (var stream in fileStreams)
+                    if (stream != null)
+                        stream.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         public override long Seek(long offset, SeekOrigin origin)
         {
             throw new InvalidOperationException("Stream is not seekable.");
