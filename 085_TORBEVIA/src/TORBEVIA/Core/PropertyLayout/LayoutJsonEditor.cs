@@ -240,9 +240,10 @@ namespace TORBEVIA.Core.PropertyLayout
 
                                 if (type.IsArray)
                                 {
-                                    // An array-typed property receives object[], not an array of
-                                    // the element type.
-                                    pe.RealProperty = list.Cast<object>().ToArray();
+                                    // An array-typed property receives an array of the element type.
+                                    var arr = Array.CreateInstance(elementType, list.Count);
+                                    list.CopyTo(arr, 0);
+                                    pe.RealProperty = arr;
                                 }
                                 else
                                 {
