@@ -124,7 +124,14 @@ namespace TORBEVIA.Diagnostics
                     BCFirstChanceExceptions.Enqueue(item);
                 }
 
-                token.WaitHandle.WaitOne(5000);
+                try
+                {
+                    token.WaitHandle.WaitOne(5000);
+                }
+                catch (ObjectDisposedException)
+                {
+                    break;
+                }
             }
         }
 
