@@ -87,7 +87,7 @@ namespace Intercom.ClientEmulator
             _audioRenders.AddRange(MediaSystem.GetItemsInfo<IMediaRenderInfo>());
 
             // Captures start with three fixed entries, "None", "File" and "Sinus", so real devices
-            // start at index 2.
+            // start at index 3.
             _audioCaptureSources.Add(new CommonInfo(null, "None", ""));
             _audioCaptureSources.Add(new CommonInfo(null, "File", ""));
             _audioCaptureSources.Add(new CommonInfo(null, "Sinus", ""));
@@ -101,7 +101,7 @@ namespace Intercom.ClientEmulator
 
         /// <summary>
         /// Returns the first real device name, skipping the fixed entries, or an empty string when
-        /// the media system listed none. For captures with four entries, index 2 is returned.
+        /// the media system listed none. For captures with four entries, index 3 is returned.
         /// </summary>
         internal string GetDefaultDevice(bool isPlayback)
         {
@@ -115,11 +115,11 @@ namespace Intercom.ClientEmulator
             }
             else
             {
-                if (AudioCaptureSources.Count <= 2)
+                if (AudioCaptureSources.Count <= 3)
                 {
                     return string.Empty;
                 }
-                return AudioCaptureSources[2].Name;
+                return AudioCaptureSources[3].Name;
             }
         }
     }
