@@ -149,8 +149,8 @@ namespace Intercom.ClientEmulator.Controls
         }
         
         /// <summary>
-        /// A right press also arms the timer, but only a left release stops it, so after a right
-        /// hold the timer can send Press with no matching Release.
+        /// A right press also arms the timer; a right release stops it and, after a right hold,
+        /// sends the matching Release.
         /// </summary>
         protected override void OnPreviewMouseRightButtonDown(MouseButtonEventArgs e)
         {
@@ -158,6 +158,18 @@ namespace Intercom.ClientEmulator.Controls
             _timer.Start();
             _sw.Restart();
             base.OnPreviewMouseRightButtonDown(e);
+        }
+
+        protected override void OnPreviewMouseRightButtonUp(MouseButtonEventArgs e)
+        {
+            _timer.Stop();
+            _sw.Stop();
+            if (GetExtIsPressed(this))
+            {
+                RaiseEvent(ConstructArgs(ExtReleaseClickEvent));
+            }
+            SetValue(ExtIsPressedProperty, false);
+            base.OnPreviewMouseRightButtonUp(e);
         }
 
         private void Callback(object sender, EventArgs eventArgs)
