@@ -210,9 +210,9 @@ namespace Intercom.ClientEmulator
         {
             if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
             {
-                // Saves only while the stored list is shorter than the target count, i.e. while
+                // Saves only while the stored list is shorter than the device list, i.e. while
                 // new devices are being appended beyond what was stored.
-                if (CommonAppSettings.Instance.ClientsCount > CommonAppSettings.Instance.ClientsStore.Count)
+                if (_devices.Count > CommonAppSettings.Instance.ClientsStore.Count)
                 {
                     SaveAll();
                 }
