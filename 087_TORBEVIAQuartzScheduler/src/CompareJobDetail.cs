@@ -33,9 +33,9 @@ namespace TORBEVIA.Quartz.Scheduler
 		public static bool Compare( this JobDataMap first,  JobDataMap second )
 		{
 
-			// Two different map instances fail this reference test, so the loop below runs only
-			// for the same instance.
-			if (!object.Equals(first, second)) return false;
+			// The same instance matches at once; otherwise the loop below compares the entries.
+			if (object.ReferenceEquals(first, second)) return true;
+			if (first == null || second == null) return false;
 		
 			if (first.Count != second.Count) return false;
 			
