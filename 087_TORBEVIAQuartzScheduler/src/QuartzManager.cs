@@ -126,12 +126,12 @@ namespace TORBEVIA.Quartz.Scheduler
 				if (details.Count > 1) {
 
 					JobChainingJobListener job_ch_list =
-						new JobChainingJobListener ("Pipeline Chain");
+						new JobChainingJobListener ("Pipeline Chain " + first_job.Key);
 
-					// Every follow-up is linked from the first job, so all of them are queued once
-					// it completes.
+					// Each follow-up is linked from the job before it, so they run one after
+					// another once the first job completes.
 					for (int i = 1; i < details.Count; i++) {
-						job_ch_list.AddJobChainLink (first_job.Key, details [i].Key);
+						job_ch_list.AddJobChainLink (details [i - 1].Key, details [i].Key);
 					}
 
 					Scheduler.ListenerManager.AddJobListener (job_ch_list);
