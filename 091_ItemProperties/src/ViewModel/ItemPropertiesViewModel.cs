@@ -243,9 +243,11 @@ namespace ItemProperties.ViewModel
                         () =>
                         {
                             // State returns to View before EndEdit; the edited object stays shown
-                            // and its editor is not rebuilt here, so its read-only flag is
-                            // unchanged.
+                            // and its editor is not rebuilt here, so it is made read-only
+                            // directly.
                             State = EditorState.View;
+                            if (_editorViewModel != null)
+                                _editorViewModel.IsReadonly = true;
                             _swController.EndEdit(this, _editableObject);
                         },
                         CanCancelCommand);
