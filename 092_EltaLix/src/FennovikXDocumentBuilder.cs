@@ -470,10 +470,10 @@ namespace EltaLix
                 subscribeRow6.NextCell("Бухгалтер", 0, styleId: ExcelStyles.TextItalic);
             }
 
-            // Inserts "_tmp" before the extension: "plan.xlsx" becomes "plan_tmp.xlsx". The XML is
+            // Replaces the extension with "_tmp.xml": "plan.xlsx" becomes "plan_tmp.xml". The XML is
             // saved there first so Excel can convert it to the final path.
             var temp_reportSavePath =
-                reportSavePath.Insert(reportSavePath.Length - Path.GetExtension(reportSavePath).Length, "_tmp");
+                reportSavePath.Remove(reportSavePath.Length - Path.GetExtension(reportSavePath).Length) + "_tmp.xml";
             document.Save(temp_reportSavePath);
 
             Microsoft.Office.Interop.Excel.Application application = null;
@@ -517,13 +517,13 @@ namespace EltaLix
                 }
 
                 // SaveAs converts to the Open XML workbook format at the final path.
+                application.DisplayAlerts = false;
                 wbook.SaveAs(reportSavePath, XlFileFormat.xlOpenXMLWorkbook, Missing.Value, Missing.Value, false, false,
                     XlSaveAsAccessMode.xlNoChange, XlSaveConflictResolution.xlUserResolution, true, Missing.Value,
                     Missing.Value, Missing.Value);
 
-                // Alerts are turned off before the temporary file is deleted. Excel is then shown
-                // with the saved workbook left open for the user.
-                application.DisplayAlerts = false;
+                // Alerts are turned off before saving and before the temporary file is deleted.
+                // Excel is then shown with the saved workbook left open for the user.
                 File.Delete(temp_reportSavePath);
                 application.Visible = true;
             }

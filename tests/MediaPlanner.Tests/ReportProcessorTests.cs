@@ -63,7 +63,7 @@ namespace MediaPlanner.Tests
         {
             string templates = Path.Combine(ProcessorsFolder(), "EltaLix", "ReportTemplates");
             string report = Path.Combine(Path.GetTempPath(), "fennovik-" + Guid.NewGuid() + ".xlsx");
-            string written = report.Replace(".xlsx", "_tmp.xlsx");
+            string written = report.Replace(".xlsx", "_tmp.xml");
             var page = new FennovikReportModel
             {
                 Name = "Plan",
