@@ -109,8 +109,7 @@ namespace EltaLix
             string blue_text_sm = xelement.FindCellStyleByIndex(13, 2);
             _stylesDictionary.Add("blue_text_sm", blue_text_sm);
 
-            // The remaining styles come from named ranges; a missing name throws in
-            // FindCellByNamedRange because the lookup is not null-guarded.
+            // The remaining styles come from named ranges; a missing name gives a null style.
             string text_bold_lg = xelement.FindCellStyleByNamedRange("Text_bold_lg");
             _stylesDictionary.Add("text_bold_lg", text_bold_lg);
 

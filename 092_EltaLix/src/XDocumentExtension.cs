@@ -169,13 +169,16 @@ namespace EltaLix
         public static XElement FindCellByNamedRange(this XElement xelement, string namedRange)
         {
             string refersTo = xelement.Elements()
-                .First(el => el.Name.LocalName == "Names")
-                .Elements()
+                .FirstOrDefault(el => el.Name.LocalName == "Names")
+                ?.Elements()
                 .Where(el => el.Name.LocalName == "NamedRange")
                 .FirstOrDefault(el => el.Attributes().Any(attr => attr.Name.LocalName == "Name" && attr.Value == namedRange))
-                .Attributes()
+                ?.Attributes()
                 .FirstOrDefault(attr => attr.Name.LocalName == "RefersTo")
-                .Value;
+                ?.Value;
+
+            if (refersTo == null)
+                return null;
 
             // RefersTo has the R1C1 form "=Sheet!R5C3". The first pattern strips the sheet prefix,
             // the column part and the "R" to leave 5; the second leaves 3. A range such as
