@@ -512,6 +512,7 @@ namespace D3Services.Services
             Task.Factory.StartNew(() =>
             {
                 ConfirmedGuid confirmed_guid;
+                lock (EventConfirmed)
                 while (EventConfirmed.TryPeek(out confirmed_guid))
                 {
                     // Waits up to about 5 seconds (10 × 500 ms) for the login to appear. If it
@@ -587,7 +588,7 @@ namespace D3Services.Services
 
         /// <summary>
         /// Runs until cancelled. Each signal drains the queue from its head, and an item is
-        /// dequeued only once a file path exists for it.
+        /// dequeued once a file path exists for it or once no file can be obtained for it.
         /// </summary>
         private void DownloadMediaItemAction()
         {
@@ -601,7 +602,7 @@ namespace D3Services.Services
                 while (MediaInfos.TryPeek(out media_info_item))
                 {
                     // Counts attempts per item, starting from 10. When it reaches 0 without a
-                    // file, the drain stops and the item stays at the head.
+                    // file, the item is dropped from the queue and the drain moves on.
                     media_info_item.RetryCount--;
                     string result_path = string.Empty;
                     var logStream = GetLogStreamByLoginKey((media_info_item.Info != null) ? media_info_item.ConfirmedGuid.LoginKey : "");
@@ -643,7 +644,8 @@ namespace D3Services.Services
                             {
                                 var info = ObjectToStringExpander.Expand(media_info_item);
                                 logStream.Write(LogLevelEnum.Info, string.Format("MediaInfo {0} exceeded retry count. Break cicle", info));
-                                break;
+                                MediaInfos.TryDequeue(out media_info_item);
+                                continue;
 
                             }
 
@@ -656,6 +658,7 @@ namespace D3Services.Services
                     if (string.IsNullOrEmpty(result_path))
                     {
                         logStream.Write(LogLevelEnum.Info, string.Format("Couldn't downloaded file from {0} File path after retry is null or empty", media_info_item));
+                        MediaInfos.TryDequeue(out media_info_item);
                     }
                     else
                     {
@@ -790,7 +793,9 @@ namespace D3Services.Services
             }
             // The extension is appended to a fresh temp name, so this path does not exist yet and
             // CreateNew below can succeed.
-            var tmpPath = Path.GetTempFileName() + fileExt;
+            var tmpName = Path.GetTempFileName();
+            File.Delete(tmpName);
+            var tmpPath = tmpName + fileExt;
 
             using (var logRecord = IDebugLogStreamExtension.CreateTimer(proxy.DebugLogStream, "DownloadMediaTimer", new TimeSpan()))
             {
@@ -842,7 +847,7 @@ namespace D3Services.Services
         /// </summary>
         private void CheckUpdateAction(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (!_LorviroRequestTimer.Enabled)
+            if (_isDisposed)
                 return;
 
             var proxy = _logins.Values.FirstOrDefault();
@@ -1119,7 +1124,7 @@ namespace D3Services.Services
                 return;
             }
 
-            var dbItem = MyDBApi.GetLorviroItem(booking.MediaInfo.GUId.Value.ToString());
+            var dbItem = booking.MediaInfo.GUId.HasValue ? MyDBApi.GetLorviroItem(booking.MediaInfo.GUId.Value.ToString()) : null;
 
             if (scheduleItem == null)
             {
@@ -1176,6 +1181,8 @@ namespace D3Services.Services
         {
             var currentSchedule = GetCurrentMediaSchedule(login);
             var logStream = GetLogStreamByLoginKey(login);
+            if (currentSchedule == null)
+                return;
             DateTime dateTime = MyDBApi.GetBlockDateTimeByBookingId(currentSchedule.Name, bookingId);
             if (dateTime == DateTime.MinValue)
             {
@@ -1186,14 +1193,14 @@ namespace D3Services.Services
             // Covers one clock hour, e.g. a block at 14:00:00 gives 14:00:00–14:59:59.
             DateTime endDate = beginDate.AddMinutes(59).AddSeconds(59);
             IMediaScheduleInterval scheduleInterval = currentSchedule.OpenScheduleInterval(beginDate, endDate);
-            IScheduleItem scheduleItem = FindScheduleItem(scheduleInterval, bookingId);
-            if (scheduleItem == null)
+            if (scheduleInterval == null)
             {
                 logStream.Write(LogLevelEnum.Fatal, string.Format("Can`t find schedule item for booking with id {0}", bookingId));
                 return;
             }
 
-            if (scheduleInterval == null)
+            IScheduleItem scheduleItem = FindScheduleItem(scheduleInterval, bookingId);
+            if (scheduleItem == null)
             {
                 logStream.Write(LogLevelEnum.Fatal, string.Format("Can`t find schedule item for booking with id {0}", bookingId));
                 return;
@@ -1359,6 +1366,11 @@ namespace D3Services.Services
             var logStream = GetLogStreamByLoginKey(key);
             logStream.Write(LogLevelEnum.Info, string.Format("LORVIRO service got MediaExchange event with operation GUID {0}: Booking.PublicId={1} Booking.MediaInfo.Guid={2} from {3}", e.EventId, booking.PublicId, (booking.MediaInfo != null) ? booking.MediaInfo.GUId.GetValueOrDefault().ToString() : "null", e.Sender));
             MediaInfo info = booking.MediaInfo;
+            if (info == null)
+            {
+                AddConfirmedToQueue(new ConfirmedGuid { LoginKey = key, OperationToCofirmed = e.EventId });
+                return;
+            }
             if (info.GUId.HasValue)
             {
                 var item = new MediaInfoQueueItem
@@ -1483,7 +1495,7 @@ namespace D3Services.Services
             public MediaInfo Info;
             public ActionAfterDownload Actions;
             /// <summary>
-            /// Number of download attempts before the drain stops on this item.
+            /// Number of download attempts before this item is dropped from the queue.
             /// </summary>
             public int RetryCount = 10;
             public ConfirmedGuid ConfirmedGuid;
