@@ -94,12 +94,14 @@ namespace RichTextModules.Behaviors
         }
 
         /// <summary>
-        /// Text and selection handlers remain attached after detaching.
+        /// Text and selection handlers are removed when detaching.
         /// </summary>
         protected override void OnDetaching()
         {
             base.OnDetaching();
 
+            AssociatedObject.TextChanged -= AssociatedObjectOnTextChanged;
+            AssociatedObject.SelectionChanged -= AssociatedObjectOnSelectionChanged;
             DataObject.RemoveCopyingHandler(AssociatedObject, CopyHandler);
             DataObject.RemovePastingHandler(AssociatedObject, PasteHandler);
         }
@@ -220,7 +222,7 @@ namespace RichTextModules.Behaviors
                                                     // With no block before it, an empty paragraph is
                                                     // added so the container is not the first block.
                                                     var newP = new Paragraph(); //to protect BlockUIContainer be first element
-                                                    sec.Blocks.Add(newP);
+                                                    sec.Blocks.InsertBefore(firstParagraph, newP);
                                                     sec.Blocks.InsertAfter(newP, (Block)newBlockUiContainer);
                                                 }
                                                 else
