@@ -141,13 +141,19 @@ namespace RichTextModules.Behaviors
 
         private void AssociatedObjectOnLoaded(object sender, RoutedEventArgs routedEventArgs)
         {
+            AssociatedObject.TextChanged -= AssociatedObjectOnTextChanged;
             AssociatedObject.TextChanged += AssociatedObjectOnTextChanged;
 
             if (Scroll != null)
             {
+                Scroll.SizeChanged -= ScrollOnSizeChanged;
                 Scroll.SizeChanged += ScrollOnSizeChanged;
 
                 var aal = AdornerLayer.GetAdornerLayer(Scroll);
+                if (AdornerObject != null)
+                {
+                    aal.Remove(AdornerObject);
+                }
                 AdornerObject = Activator.CreateInstance(TAdorner, Scroll) as AdornerHighlightBase;
                 aal.Add(AdornerObject);
 
@@ -297,7 +303,8 @@ namespace RichTextModules.Behaviors
                     double horizontalPosition = pointPosition.X + horizontalDistance;
                     double verticalPosition = pointPosition.Y;
 
-                    double width = glVisual.GlyphRun.AdvanceWidths[pos - cnt];
+                    int glyphIndex = glVisual.GlyphRun.ClusterMap != null ? glVisual.GlyphRun.ClusterMap[pos - cnt] : pos - cnt;
+                    double width = glVisual.GlyphRun.AdvanceWidths[glyphIndex];
                     double height = glVisual.Bounds.Height;
 
                     if (double.IsNegativeInfinity(height) || double.IsNegativeInfinity(width) ||
