@@ -157,7 +157,7 @@ namespace RichTextModules.EditPanel
             // A mixed selection makes the value unset rather than a collection, which the cast
             // turns into null; any state other than pure strikethrough then turns strikethrough
             // on.
-            var decorationsParam = (TextDecorationCollection)RichTextboxInstance.Selection.GetPropertyValue(Inline.TextDecorationsProperty);
+            var decorationsParam = RichTextboxInstance.Selection.GetPropertyValue(Inline.TextDecorationsProperty) as TextDecorationCollection;
             if ((decorationsParam == null) || (!decorationsParam.Equals(TextDecorations.Strikethrough)))
             {
                 decorationsParam = TextDecorations.Strikethrough;
