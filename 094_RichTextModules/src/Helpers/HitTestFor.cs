@@ -6,7 +6,7 @@ using System.Windows.Media;
 namespace RichTextModules.Helpers
 {
     /// <summary>
-    /// Results build up across calls on the same instance, since the list is never cleared.
+    /// Each call starts with an empty list, so results reflect only the current point.
     /// </summary>
     public class HitTestFor
     {
@@ -14,6 +14,7 @@ namespace RichTextModules.Helpers
 
         public List<HitTestResult> HitTestForControl(Point p, Visual visual)
         {
+            hitResultsList = new List<HitTestResult>();
             VisualTreeHelper.HitTest(visual, null,
                  new HitTestResultCallback(MyHitTestResult),
                  new PointHitTestParameters(p));
@@ -42,11 +43,12 @@ namespace RichTextModules.Helpers
 
         /// <summary>
         /// Returns the first hit, topmost first, whose visual is of TControl. A miss returns
-        /// whatever an earlier call found, because _searchObject is never reset.
+        /// null, because _searchObject is reset on each call.
         /// </summary>
         public HitTestResult HitTestForControl(Point p, Visual visual, Type TControl)
         {
             _searchType = TControl;
+            _searchObject = null;
             VisualTreeHelper.HitTest(visual, null,
                  new HitTestResultCallback(FilterHitTest),
                  new PointHitTestParameters(p));
