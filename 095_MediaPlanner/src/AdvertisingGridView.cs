@@ -640,6 +640,7 @@ namespace MediaPlanner
                 return false;
             }
           
+            bool removedAny = false;
             foreach (var spotRef in spotsRefs)
             {
                 MediaPlan spotMp = spotRef.Value.MediaPlan;
@@ -647,8 +648,15 @@ namespace MediaPlanner
                 {
                     if (!block.Phonograms.Remove(spotRef))
                     {
+                        if (removedAny)
+                        {
+                            block.Phonograms.UpdateSortPositions(MediaGrid.Schedule.Id);
+                            SortSpots(block);
+                            SetChangedBlock(block);
+                        }
                         return false;
                     }
+                    removedAny = true;
 
                     StringBuilder builder = new StringBuilder();
                     builder.AppendFormat("@ Delete spot from grid @ Mediaplan={0}({1}), ", spotMp.Id, spotMp.Name);
