@@ -24,7 +24,7 @@ namespace MediaPlanner
             // A list built over an existing reference set does not let the grid create new rows.
             AllowNew = false;
             foreach (T item in referenceSet.Items)                
-                Add(item);           
+                base.InsertItem(Count, item);
         }
 
         protected override void InsertItem(int index, T item)
