@@ -164,9 +164,9 @@ namespace MediaPlanner.Collections
         /// <param name="other">Пересекаемое множество.</param>
         public void Intersect(HashSet<T> other)
         {            
-            // The filtered sequence reads this set lazily while RemoveMany removes from it, so the
-            // dictionary is changed during its own enumeration.
-            RemoveMany(ListUtils.Filter(this, item => !other.Contains(item)));
+            // The filtered sequence is copied to a list before RemoveMany removes from this set, so
+            // the dictionary is not changed during its own enumeration.
+            RemoveMany(new List<T>(ListUtils.Filter(this, item => !other.Contains(item))));
         }
 
         /// <summary>
