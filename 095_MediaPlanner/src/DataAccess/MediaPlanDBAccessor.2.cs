@@ -46,11 +46,13 @@ namespace MediaPlanner.DataAccess
 
         public List<DiscountType> GetDiscountTypes(List<string> discounts_id)
         {
-            // Ids that do not parse as integers are silently dropped. If none remain, the filter
-            // becomes "id in ()", which is invalid SQL.
+            // Ids that do not parse as integers are silently dropped. If none remain, an empty
+            // list is returned.
             string ids = String.Join(", ", discounts_id
                 .Select(s => { int n; return int.TryParse(s, out n) ? n.ToString() : null; })
                 .Where(s => s != null).ToArray());
+            if (ids.Length == 0)
+                return new List<DiscountType>();
             return GetAllRows<DiscountType>(DISCOUNT_TYPES_TABLE, row => RowToDiscountType(row), String.Format("id in ({0})", ids));
         }
 
