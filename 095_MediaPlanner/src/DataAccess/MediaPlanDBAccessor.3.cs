@@ -246,7 +246,7 @@ namespace MediaPlanner.DataAccess
                     where id=@oldScaleId
 
                     declare @scaleId int
-                    set @scaleId = IDENT_CURRENT('mp_tariff_scales')
+                    set @scaleId = SCOPE_IDENTITY()
 
                     --2. копирование DiscountValue
                     insert into mp_discount_values(tariff_scales_id, default_value, min_value, max_value, apply_method, name, type_id, apply_type, combination_type, 
