@@ -545,11 +545,11 @@ namespace MediaPlanner.DataAccess
         {
             int id = (int)row["id"];
             MediaPlan mediaPlan = new MediaPlan(this, id, prepare_owners);
-            // The plan goes into the cache before its fields are filled in. Every read through
-            // this path, including the simple and range queries, replaces any earlier cached
-            // instance for the same id. A simple load can therefore overwrite a fully loaded
-            // cached plan with one holding only id stubs.
-            mediaPlansCache[id] = mediaPlan;
+            // When owners are prepared, the plan goes into the cache before its fields are filled
+            // in and replaces any earlier cached instance for the same id. Simple loads, which
+            // hold only id stubs, are not cached.
+            if (prepare_owners)
+                mediaPlansCache[id] = mediaPlan;
             mediaPlan.Name = (string)row["name"];
             mediaPlan.BeginDate = (DateTime)row["begin_date"];
             mediaPlan.EndDate = (DateTime)row["end_date"];
