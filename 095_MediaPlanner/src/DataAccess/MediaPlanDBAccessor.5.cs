@@ -153,8 +153,9 @@ namespace MediaPlanner.DataAccess
         /// <returns></returns>
         public Network GetNetworkBySchedule(Schedule schedule)
         {
-            // The grid table is queried with the schedule's own id.
-            DataTable table = Select("SELECT * FROM " + GridsListTable + " WHERE id = " + schedule.Id);
+            // The grid is looked up by the network_id stored on the schedule's row.
+            DataTable table = Select("SELECT * FROM " + GridsListTable + " WHERE id = (SELECT network_id FROM schedules WHERE id = @scheduleId)",
+                new Dictionary<string, object> { { "scheduleId", schedule.Id } });
             return RowToNetwork(table.Rows[0]);
         }
 
