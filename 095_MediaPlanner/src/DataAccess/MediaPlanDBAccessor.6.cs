@@ -517,13 +517,21 @@ namespace MediaPlanner.DataAccess
             }
             else
             {
-                // Copies values by column position for the columns both tables share, so the
-                // target table must keep the same column order as the single-row query. Extra
-                // computed columns such as spots_count keep their old values.
+                // Copies values by column name for the columns both tables share. A column missing
+                // from the target by name is copied by position instead. Extra computed columns
+                // such as spots_count keep their old values.
                 var endIndex = Math.Min(rowForEdit.Table.Columns.Count, newRow.Table.Columns.Count);
-                for (var i = 0; i < endIndex; i++)
+                for (var i = 0; i < newRow.Table.Columns.Count; i++)
                 {
-                    rowForEdit[i] = newRow[i];
+                    var columnName = newRow.Table.Columns[i].ColumnName;
+                    if (rowForEdit.Table.Columns.Contains(columnName))
+                    {
+                        rowForEdit[columnName] = newRow[i];
+                    }
+                    else if (i < endIndex)
+                    {
+                        rowForEdit[i] = newRow[i];
+                    }
                 }
             }
         }
