@@ -102,7 +102,7 @@ namespace MediaPlanner.DataAccess
             }
 
             sb.Append("(" + String.Join(",", keys.ToArray()) + ")");
-            sb.Append(String.Join(" UNION ", selects.ToArray()));
+            sb.Append(String.Join(" UNION ALL ", selects.ToArray()));
 
             return sb.ToString();
         }
