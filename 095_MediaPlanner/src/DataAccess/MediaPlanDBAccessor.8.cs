@@ -77,7 +77,7 @@ namespace MediaPlanner.DataAccess {
                 DECLARE @Mediadlans TABLE(id int)
 		
                 INSERT @Mediadlans (id)
-                select id from mp_mediaplans where network_id=@netId and (begin_date >= @beginDate and begin_date <= @endDate) or (end_date >= @beginDate and end_date <= @endDate) or (begin_date <= @beginDate and end_date >= @endDate)
+                select id from mp_mediaplans where network_id=@netId and ((begin_date >= @beginDate and begin_date <= @endDate) or (end_date >= @beginDate and end_date <= @endDate) or (begin_date <= @beginDate and end_date >= @endDate))
 
                 DECLARE @Positions TABLE(id int)
 
@@ -234,7 +234,7 @@ namespace MediaPlanner.DataAccess {
 		                    network_id, preset_data, description, settings, organization_id from mp_mediaplans where id = @oldMpId
 
                     declare @mpId int
-                    set @mpId = IDENT_CURRENT('mp_mediaplans')
+                    set @mpId = SCOPE_IDENTITY()
 
                     -- 2. копирование расписаний из старого мультилокального медиаплана
                     if @mpType = 1
@@ -262,7 +262,7 @@ namespace MediaPlanner.DataAccess {
 	                    select ph_id, @mpId, covenantee_id, plan_number, type, text, duration, plan_number_pos, parent_id, placement_method, use_planned_duration, broadcast_id, template_type 
 	                    from mp_phonograms where id = @id
 
-	                    set @newPositionId = IDENT_CURRENT('mp_phonograms')
+	                    set @newPositionId = SCOPE_IDENTITY()
 
                         --для спонсорских прокатов как обычно есть нюанс
 
@@ -310,7 +310,7 @@ namespace MediaPlanner.DataAccess {
 				                    version, type, position, placementMethod, released_old, released, is_bonus from mp_positions  where mediaplans_id = @oldMpId and version=@Version
 				                    
 				                    
-					DECLARE @PositionReplacement TABLE(id int, position_id int, schedules_id int, release_date datetime, placementMethod int, released bit, is_bonus bit, sort_position int, discounts_enum nvarchar);
+					DECLARE @PositionReplacement TABLE(id int, position_id int, schedules_id int, release_date datetime, placementMethod int, released bit, is_bonus bit, sort_position int, discounts_enum nvarchar(max));
 					
 					insert @PositionReplacement(id, position_id, schedules_id, release_date, placementMethod, released, is_bonus, sort_position, discounts_enum)
                     select pr.id as id, pr.position_id as position_id, pr.schedules_id as schedules_id, pr.release_date as release_date, pr.placementMethod as placementMethod, pr.released as released, pr.is_bonus as is_bonus,
@@ -330,7 +330,7 @@ namespace MediaPlanner.DataAccess {
 			                    0, type, position, placementMethod, released_old, released, is_bonus
 	                    from @Positions where id = @id and version=@Version
                     	
-	                    set @newPositionId = IDENT_CURRENT('mp_positions')
+	                    set @newPositionId = SCOPE_IDENTITY()
                     	
 	                    --копируем замену в новый медиаплан
 	                    insert into mp_position_replacement (position_id, schedules_id, release_date, placementMethod, released, is_bonus, sort_position, discounts_enum) 
