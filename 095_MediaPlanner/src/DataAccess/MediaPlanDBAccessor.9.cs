@@ -22,8 +22,8 @@ namespace MediaPlanner.DataAccess
             // must reduce it to integers first. The plan id is formatted as an int, while the
             // name, target schedule and type travel as parameters. The new plan copies every
             // column of the old one except schedules_id, name and type, and its cost is copied
-            // only after being zeroed. Its id is read with IDENT_CURRENT, which reports the last
-            // identity for the table from any session. Sponsor spots rely on cursor order: a base
+            // only after being zeroed. Its id is read with SCOPE_IDENTITY, which reports the last
+            // identity created by this batch. Sponsor spots rely on cursor order: a base
             // spot (no ph_id, template_type 1, no parent) must be copied before its children so
             // @baseSponsorSpotId already points at the new base.
             string transaction = string.Format(@"
@@ -41,7 +41,7 @@ namespace MediaPlanner.DataAccess
 		                    network_id, preset_data, description, settings, organization_id from mp_mediaplans where id = @oldMpId
 
                     declare @mpId int
-                    set @mpId = IDENT_CURRENT('mp_mediaplans')
+                    set @mpId = SCOPE_IDENTITY()
 
                     -- 2. изменить идентификаторы медиаплана в извлекаемых расписаниях на идентификатор нового медиаплана mp_mediaplan_scheds
                     if @mpType = 1
@@ -71,7 +71,7 @@ namespace MediaPlanner.DataAccess
 	                    select ph_id, @mpId, covenantee_id, plan_number, type, text, duration, plan_number_pos, parent_id, placement_method, use_planned_duration, broadcast_id, template_type 
 	                    from mp_phonograms where id = @id
 
-	                    set @newPositionId = IDENT_CURRENT('mp_phonograms')
+	                    set @newPositionId = SCOPE_IDENTITY()
 
                         --для спонсорских прокатов как обычно есть нюанс
 
@@ -153,7 +153,7 @@ namespace MediaPlanner.DataAccess
 							                    version, type, position, placementMethod, released_old, released, is_bonus from mp_positions  where mediaplans_id = @oldMpId
 							                    
 							                    
-					DECLARE @PositionReplacement TABLE(id int, position_id int, schedules_id int, release_date datetime, placementMethod int, released bit, is_bonus bit, sort_position int, discounts_enum nvarchar);
+					DECLARE @PositionReplacement TABLE(id int, position_id int, schedules_id int, release_date datetime, placementMethod int, released bit, is_bonus bit, sort_position int, discounts_enum nvarchar(max));
 					
                     insert @PositionReplacement(id, position_id, schedules_id, release_date, placementMethod, released, is_bonus, sort_position, discounts_enum)
                     select pr.id as id, pr.position_id as position_id, pr.schedules_id as schedules_id, pr.release_date as release_date, pr.placementMethod as placementMethod, pr.released as released, pr.is_bonus as is_bonus, 
@@ -177,7 +177,7 @@ namespace MediaPlanner.DataAccess
 							                    version, type, position, placementMethod, released_old, released, is_bonus
 	                    from @Positions where id = @id
                     	
-	                    set @newPositionId = IDENT_CURRENT('mp_positions')
+	                    set @newPositionId = SCOPE_IDENTITY()
                     	
 	                    --копируем замену в новый медиаплан
                         if @mpType = 0
@@ -232,8 +232,8 @@ namespace MediaPlanner.DataAccess
             // exactly one id. A list such as "3,5" would make the SQL invalid, and an empty value
             // leaves the statement incomplete. Replacement spots with plan_number 0 take their
             // plan_number from the spot they replace, and then every spot listed in mp_replacement
-            // is deleted. That final delete looks at mp_replacement rows of every schedule, not
-            // only this plan's.
+            // is deleted. That final delete looks only at mp_replacement rows of the kept
+            // schedule.
             string transaction = String.Format(@"
                 declare @mpId int
                 set @mpId = {0}
@@ -270,9 +270,9 @@ namespace MediaPlanner.DataAccess
                 end
 
                 -- нюанс для спонсорских прокатов
-	            delete from mp_phonograms where mediaplan_id = @mpId and parent_id in (select spot_id from mp_replacement) 
+	            delete from mp_phonograms where mediaplan_id = @mpId and parent_id in (select spot_id from mp_replacement where schedule_id = @schedId) 
 
-                delete from mp_phonograms where mediaplan_id = @mpId and id in (select spot_id from mp_replacement) 
+                delete from mp_phonograms where mediaplan_id = @mpId and id in (select spot_id from mp_replacement where schedule_id = @schedId) 
                 delete from mp_position_replacement where position_id in (select id from mp_positions where mediaplans_id = @mpId) and schedules_id <> @schedId
                 delete from mp_used_discounts where mediaplans_id = @mpId and schedule_id <> @schedId
 
@@ -529,10 +529,10 @@ namespace MediaPlanner.DataAccess
 
         public string GetNextMediaplanName()
         {
-            // Only numeric names count. With names "7", "12" and "A1" the result is "13"; with no
-            // numeric names it is "1". Two callers running at the same time can get the same
+            // Only whole-number names count. With names "7", "12" and "A1" the result is "13"; with no
+            // whole-number names it is "1". Two callers running at the same time can get the same
             // value.
-            DataTable dataTable = Select("SELECT ISNULL(MAX(CAST(name AS INT)), 0) + 1 as gen_name FROM mp_mediaplans WHERE ISNUMERIC(name)=1");
+            DataTable dataTable = Select("SELECT ISNULL(MAX(CAST(name AS INT)), 0) + 1 as gen_name FROM mp_mediaplans WHERE ISNUMERIC(name)=1 AND LTRIM(RTRIM(name)) NOT LIKE '%[^0-9]%'");
             if (dataTable.Rows.Count == 0)
             {
                 return "1";
@@ -543,9 +543,9 @@ namespace MediaPlanner.DataAccess
 
         public string GetNextBillName()
         {
-            // The same rule applies to bill numbers in mp_accounts: the highest numeric number
+            // The same rule applies to bill numbers in mp_accounts: the highest whole-number number
             // plus one.
-            DataTable dataTable = Select("SELECT ISNULL(MAX(CAST(number AS INT)), 0) + 1 as gen_name FROM mp_accounts WHERE ISNUMERIC(number)=1");
+            DataTable dataTable = Select("SELECT ISNULL(MAX(CAST(number AS INT)), 0) + 1 as gen_name FROM mp_accounts WHERE ISNUMERIC(number)=1 AND LTRIM(RTRIM(number)) NOT LIKE '%[^0-9]%'");
             if (dataTable.Rows.Count == 0)
             {
                 return "1";
