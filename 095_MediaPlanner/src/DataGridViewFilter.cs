@@ -240,9 +240,9 @@ namespace MediaPlanner
 				{
 					foreach(DataGridViewRow row in this.grid.Rows)
 					{
-						// FormattedValue is used, so the lists show displayed text; matching
-						// against the raw stored value depends on the two being equal.
-						string value = Convert.ToString(row.Cells[column.Name].FormattedValue);
+						// The stored cell value is used, so the listed text matches the raw
+						// value that the filter expression compares against.
+						string value = Convert.ToString(row.Cells[column.Name].Value);
 						// add to dictionary data of the grid
 						items[value] = true;
 					}
