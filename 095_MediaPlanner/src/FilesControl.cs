@@ -119,9 +119,35 @@ namespace MediaPlanner
                         this.UpdateStep(progress_dialog, ++step, row);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    AddRowError(row, ex.Message);
                 }
+            }
+        }
+
+        private void AddRowError(DataRow row, string reason)
+        {
+            int spot_id = row["spot_id"] is int ? (int)row["spot_id"] : 0;
+            int campaign_id = row["mp_id"] is int ? (int)row["mp_id"] : 0;
+            Dictionary<int, FileControlErrData> sss;
+            if (!byspotid_result.TryGetValue(spot_id, out sss))
+            {
+                sss = new Dictionary<int, FileControlErrData>();
+                byspotid_result.Add(spot_id, sss);
+            }
+            if (!sss.ContainsKey(campaign_id))
+            {
+                FileControlErrData err = new FileControlErrData();
+                err.PH_DB_ID = row["ph_id"] is int ? (int)row["ph_id"] : 0;
+                err.PH_ID_Number = row["ID_Number"] as string;
+                err.PH_Name = row["ph_name"] as string;
+                err.MP_Name = row["mp_name"] as string;
+                err.CovenanteesName = row["covenantees_name"] as string;
+                err.MP_Description = row["mp_description"] as string;
+                err.PH_ShedulesList = row["sch_name"] as string;
+                err.ReasonText = reason;
+                sss.Add(campaign_id, err);
             }
         }
 
