@@ -82,7 +82,7 @@ namespace MediaPlanner.Forms
             switch (shortchut.ShortCutType)
             {
                 case ShortCutType.OpenMediaplan:
-                    PlayPhonogram(PhReItem.Value);
+                    OpenMediaplan(PhReItem.Value.MediaPlan);
                     return;
                 case ShortCutType.RemoveSpot: // удалить
                     if (!advertisingGridView.RemoveSpot(block, PhReItem))
