@@ -298,7 +298,8 @@ namespace MediaPlanner.Forms
                     }
                     // Spots of a MultiLocal plan are limited to viewing and multi-proportion
                     // editing, even when the plan is not locked.
-                    if (selObj.MediaPlan.PlanType == MediaPlanType.MultiLocal)//открыть и выделить
+                    if (selObj.MediaPlan.PlanType == MediaPlanType.MultiLocal &&
+                        !IsObjectLocked(selObj.MediaPlan.Id))//открыть и выделить
                     {
                         return (BlockEditFunctions.ViewEnabled | 					//читать
                                 BlockEditFunctions.MultEditEnabled); 				//и жать мульти пропорции
@@ -565,9 +566,9 @@ namespace MediaPlanner.Forms
 
         private bool EditStringForm_OnCheckString(object parent, string sString)
         {
-            // The duplicate-name check runs only when DisableEqualsMediaPlanNameCheck is true;
-            // when it is false, every name is accepted.
-            if (!CurrentComponent.Settings.DisableEqualsMediaPlanNameCheck)
+            // The duplicate-name check runs only when DisableEqualsMediaPlanNameCheck is false;
+            // when it is true, every name is accepted.
+            if (CurrentComponent.Settings.DisableEqualsMediaPlanNameCheck)
                 return true;
             MediaPlan mediaPlanSelected = GetSelectedMediaPlan();
             if (mediaPlanSelected == null) return false;
