@@ -177,8 +177,8 @@ namespace MediaPlanner.Forms
             int gridWidth = 0;
             for (int i = 0; i < StaticHorizGridCols + daysCount; i++)
             {
-                if (HorizontalGrid[1, i].Column.Visible)
-                    gridWidth += HorizontalGrid[1, i].Column.Width;
+                if (HorizontalGrid.Columns[i].Visible)
+                    gridWidth += HorizontalGrid.Columns[i].Width;
             }
 
 
@@ -575,8 +575,8 @@ namespace MediaPlanner.Forms
                     // spots move only between blocks of that day.
                     var dayIndex = GetGridBlockIndexByDate(CurrentDate);
 
-                    var sourceBlock = advertisingGridView.GetBlock(dayIndex, obj.Position.Row - StaticHorizGridRows);
-                    var targetBlock = advertisingGridView.GetBlock(dayIndex, targetPos.Row - StaticHorizGridRows);
+                    var sourceBlock = advertisingGridView.GetBlock(dayIndex, obj.Position.Row - StaticVerticalGridRows);
+                    var targetBlock = advertisingGridView.GetBlock(dayIndex, targetPos.Row - StaticVerticalGridRows);
 
                     int column = targetPos.Column;
 
