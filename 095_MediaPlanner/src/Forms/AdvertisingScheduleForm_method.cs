@@ -329,7 +329,7 @@ namespace MediaPlanner.Forms
                 managerName = spotProps.Value.MediaPlan.Covenantee.ResponsibleManager.FullName;
             }
             string msgToolTip = string.Format("{0}: {1}\n{2}: {3}{4}\n{5}: {6}\n{7}: {8}\n{9}: {10}",
-                Resources.Str_Name, string.IsNullOrEmpty(spotProps.Value.Text) ? "<unknown>" : spotProps.Value.Text,
+                Resources.Str_Name, spotProps.Value == null || string.IsNullOrEmpty(spotProps.Value.Text) ? "<unknown>" : spotProps.Value.Text,
                 Resources.Str_Duration, spotProps.Value != null ? spotProps.Value.Duration : 0,
                 Resources.Str_SecondsIdentifier,
                 Resources.Str_MediaPlan, spotProps.Value != null ? spotProps.Value.MediaPlan.Name : "<unknown>",
