@@ -99,7 +99,8 @@ namespace MediaPlanner.Forms
             var baseDiscountType = (BaseDiscountType) discountTypeComboBox.SelectedIndex;
             // The chosen base type is stored as a fixed base discount id: 1001 for spot discounts,
             // 1000 otherwise.
-            discountValue.Type.BaseDiscountID = baseDiscountType == BaseDiscountType.SpotDiscount ? 1001 : (int?) 1000;
+            if (discountTypeComboBox.Enabled)
+                discountValue.Type.BaseDiscountID = baseDiscountType == BaseDiscountType.SpotDiscount ? 1001 : (int?) 1000;
             discountValue.ApplyMethod = DiscountApplyMethod.FromValue(applyMethodComboBox.SelectedIndex);
             discountValue.DiscountCombinationType = (DiscountCombinationType) combinationTypeComboBox.SelectedIndex;
             discountValue.UseInMaxDiscountCalculation = useInMaxDiscountCalculationCheckBox.Checked;
