@@ -626,6 +626,8 @@ namespace MediaPlanner.Forms
 					if (settings.DisallowChangeStateToReservedWithOverflowBlock)
 					{
 						mediaGridView.MediaGrid.Component.SendAlert(string.Format(Resources.AlertAnyBlockOverflow, mediaPlan.Name));
+						if (currentStatus < MediaPlanStatus.Reserved)
+							mediaGridView.DeleteVersion(1);
 						return false;
 					}
 				}
