@@ -373,7 +373,8 @@ namespace MediaPlanner.Forms
 				return false;
 			}
 
-			if (TrySaveData())
+			bool saved = TrySaveData();
+			if (saved)
 			{
 				mediaGridView.MediaGrid.ResetCache();
 				SetApplyButtonState(mediaGridView.ContainsModifiedBlocks());
@@ -397,7 +398,7 @@ namespace MediaPlanner.Forms
 			{
 				RecalculateViewInterval();
 			}
-			return true;
+			return saved;
 		}
 
 		void MediaPlanForm_Load(object sender, EventArgs e)
