@@ -341,8 +341,8 @@ namespace MediaPlanner.Forms
             {
                 statusButtons.Add(MediaPlanStatus.Approved, progressControl.CreateButton());
                 statusButtons.Add(MediaPlanStatus.Reserved, progressControl.CreateButton());
-                statusButtons[MediaPlanStatus.Reserved].Text = Resources.Str_MediaPlanApprovedStatus;
-                statusButtons[MediaPlanStatus.Approved].Text = Resources.Str_MediaPlanReservedStatus;
+                statusButtons[MediaPlanStatus.Reserved].Text = Resources.Str_MediaPlanReservedStatus;
+                statusButtons[MediaPlanStatus.Approved].Text = Resources.Str_MediaPlanApprovedStatus;
             }
 
             statusButtons.Add(MediaPlanStatus.ToAir, progressControl.CreateButton());
