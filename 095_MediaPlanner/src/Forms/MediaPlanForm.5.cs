@@ -30,9 +30,8 @@ namespace MediaPlanner.Forms
             {
                 return false;
             }
-            // The duplicate-name check runs only when this setting is on, despite what the name of
-            // the setting says.
-            if (component.Settings.DisableEqualsMediaPlanNameCheck &&
+            // The duplicate-name check runs only when this setting is off.
+            if (!component.Settings.DisableEqualsMediaPlanNameCheck &&
                 component.DataAccessor.MediaplanNameExists(mediaPlan.Id, name))
             {
                 MessageBox.Show(Resources.Str_EqualsMediaPlanName, Resources.Str_Error,
@@ -725,8 +724,7 @@ namespace MediaPlanner.Forms
         }
 
         /// <summary>
-        /// Yields at most one cell: the break after the first selected cell stops the loop, so a
-        /// multi-cell selection gives only its first cell. The active cell is used only when
+        /// Yields every selected cell. The active cell is used only when
         /// nothing is selected.
         /// </summary>
         private IEnumerable<CellLocation> GetSelectionOrActiveCells()
@@ -736,7 +734,6 @@ namespace MediaPlanner.Forms
             {
                 cellSelected = true;
                 yield return cell;
-                break;
             }
             if (!cellSelected && planningGrid.ActiveCell != CellLocation.Empty)
                 yield return planningGrid.ActiveCell;
@@ -754,13 +751,10 @@ namespace MediaPlanner.Forms
                 var row = cell.Row;
                 if (column < 0 || row < 0 || column >= columnCount || row >= rowCount)
                     continue;
+                // The key mixes the shown column with the shown row scaled by the column count.
+                int index = column + row * columnCount;
                 column = planningGrid.ColumnMapping[column];
                 row = planningGrid.RowMapping[row];
-                // The key mixes the mapped column with the mapped row scaled by the row count, not
-                // the column count. So two different cells can share a key when there are more
-                // columns than rows. For example, with 3 rows, column 3 row 0 and column 0 row 1
-                // both give 3.
-                int index = column + row * rowCount;
                 if (selected.Contains(index))
                     continue;
                 selected.Add(index);
@@ -769,16 +763,16 @@ namespace MediaPlanner.Forms
                     yield return b;
             }
 
-            // The active cell is always checked, even when a selection exists and even when it is
-            // CellLocation.Empty. Its indices go straight into the mappings without the bounds
-            // check the selection loop applies.
+            // The active cell is checked even when a selection exists, unless it is
+            // CellLocation.Empty.
             var activeCell = planningGrid.ActiveCell;
+            if (activeCell != CellLocation.Empty)
             {
                 var column = activeCell.Column;
                 var row = activeCell.Row;
+                int index = column + row * columnCount;
                 column = planningGrid.ColumnMapping[column];
                 row = planningGrid.RowMapping[row];
-                int index = column + row * rowCount;
                 // An active cell already covered by the selection ends the sequence, so no block
                 // is returned twice.
                 if (selected.Contains(index))
