@@ -123,8 +123,8 @@ namespace MediaPlanner.Forms
         }
 
         /// <summary>
-        /// Changes the scale only if the dialog returns OK. The change is logged only when the Id
-        /// differs, and the comparison assumes the plan already has a scale. After the change,
+        /// Changes the scale only if the dialog returns OK. The change is logged when the plan has
+        /// no scale yet or the Id differs. After the change,
         /// cached pricing is dropped, cost is recalculated, and the grid is re-laid over the
         /// current period.
         /// </summary>
@@ -134,7 +134,7 @@ namespace MediaPlanner.Forms
             if (DialogResult.OK != form.ShowDialog())
                 return;
             TariffScale scale = form.GetSelectedScale();
-            if (mediaPlan.TariffScale.Id != scale.Id)
+            if (mediaPlan.TariffScale == null || mediaPlan.TariffScale.Id != scale.Id)
                 component.WriteLog(string.Format("@ Change tariff scale @ Mediaplan={0}({1}), TariffScale={2}({3})",
                                                  mediaPlan.Id, mediaPlan.Name, scale.Id, scale.Name), Action.ChangeTariffScale);
             TariffScale tariffScale = form.GetSelectedScale();
