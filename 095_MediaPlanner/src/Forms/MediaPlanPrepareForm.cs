@@ -114,9 +114,9 @@ namespace MediaPlanner.Forms
 
             TrySetDefaultSchedule();
 
-            // The user text box is only enabled when the template contains "<USER_TEXT>". With no
-            // template, the user text becomes the whole name.
-            CustonTextTextBox.Enabled = _component.Settings.MpNameTemplate != null && _component.Settings.MpNameTemplate.Contains("<USER_TEXT>");
+            // The user text box is enabled when the template contains "<USER_TEXT>" or when there is
+            // no template. With no template, the user text becomes the whole name.
+            CustonTextTextBox.Enabled = string.IsNullOrEmpty(_component.Settings.MpNameTemplate) || _component.Settings.MpNameTemplate.Contains("<USER_TEXT>");
         }
 
         /// <summary>
@@ -259,9 +259,9 @@ namespace MediaPlanner.Forms
                 return;
             }
 
-            // The uniqueness lookup only runs when this setting is on. _mediaplanId is -1 for a
+            // The uniqueness lookup is skipped when this setting is on. _mediaplanId is -1 for a
             // new plan, which the lookup receives as the id to skip.
-            if (_component.Settings.DisableEqualsMediaPlanNameCheck && _component.DataAccessor.MediaplanNameExists(_mediaplanId, MediaPlanName))
+            if (!_component.Settings.DisableEqualsMediaPlanNameCheck && _component.DataAccessor.MediaplanNameExists(_mediaplanId, MediaPlanName))
             {
                 MessageBox.Show(Resources.Str_EqualsMediaPlanName, Resources.Str_Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
