@@ -191,9 +191,9 @@ namespace MediaPlanner.Forms
                 return;
             }
 
-            // The duplicate-name lookup runs only when this setting is true. -1 is passed as the
+            // The duplicate-name lookup runs only when this setting is false. -1 is passed as the
             // plan id because the plan does not exist yet.
-            if (_component.Settings.DisableEqualsMediaPlanNameCheck)
+            if (!_component.Settings.DisableEqualsMediaPlanNameCheck)
             {
                 if (_component.DataAccessor.MediaplanNameExists(-1, MediaPlanName))
                 {
@@ -430,6 +430,7 @@ namespace MediaPlanner.Forms
 
             List<TariffScale> scales = _component.DataAccessor.GetTariffScales(MediaNetwork, false);
             scales.RemoveAll(x => !x.IsActive);
+            scales = scales.OrderBy(x => x.Name).ToList();
 
             TariffScalesComboBox.DataSource = scales;
             TariffScalesComboBox.ValueMember = "Id";
@@ -724,7 +725,7 @@ namespace MediaPlanner.Forms
             this.TariffScalesComboBox.FormattingEnabled = true;
             resources.ApplyResources(this.TariffScalesComboBox, "TariffScalesComboBox");
             this.TariffScalesComboBox.Name = "TariffScalesComboBox";
-            this.TariffScalesComboBox.Sorted = true;
+            this.TariffScalesComboBox.Sorted = false;
             // 
             // label8
             // 
