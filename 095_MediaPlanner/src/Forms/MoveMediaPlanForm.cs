@@ -89,7 +89,7 @@ namespace MediaPlanner.Forms
             okButton.Enabled = okButton.Enabled && allNetworks != null && allNetworks.Count > 0 && allCovenantees != null && allCovenantees.Count > 0;
 
             // Stops before preselection, because SelectedIndex = 0 throws on an empty list.
-            if(!okButton.Enabled)
+            if (allNetworks.Count == 0 || allCovenantees.Count == 0)
             {
                 return;
             }
@@ -127,7 +127,7 @@ namespace MediaPlanner.Forms
                 {
                     this.schedulesComboBox.SelectedItem = mediaPlan.Schedule;
                 }
-                else
+                else if (this.schedulesComboBox.Items.Count > 0)
                 {
                     this.schedulesComboBox.SelectedIndex = 0;
                 }
@@ -225,7 +225,7 @@ namespace MediaPlanner.Forms
             
             schedulesComboBox.DataSource = validSchedules;
 
-            okButton.Enabled = okButton.Enabled && validSchedules != null && validSchedules.Count > 0;
+            okButton.Enabled = validSchedules != null && validSchedules.Count > 0;
         }
     }
 }
