@@ -48,7 +48,15 @@ namespace MediaPlanner.Forms
                     // External entities and DTD references are not resolved while the chosen file
                     // is loaded, so the template text comes only from the file itself.
                     xmlDocument.XmlResolver = null;
-                    xmlDocument.Load(fileDialog.OpenFile());
+                    try
+                    {
+                        xmlDocument.Load(fileDialog.OpenFile());
+                    }
+                    catch (XmlException ex)
+                    {
+                        MessageBox.Show(ex.Message, Resources.Str_Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        return;
+                    }
                     // InnerXml replaces the whole editor text, unlike the clipboard paste, which
                     // appends.
                     templateTextBox.Text = xmlDocument.InnerXml;
@@ -179,6 +187,17 @@ namespace MediaPlanner.Forms
                         if (!ValidateForm())
                             return;
 
+                        float vatValue;
+                        try
+                        {
+                            vatValue = Convert.ToSingle(vatValueTextBox.Text.Trim());
+                        }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(ex.Message, Resources.Str_Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            return;
+                        }
+
                         // Шаблоны
                         foreach (ReportTemplate template in reportTemplates)
                         {
@@ -284,18 +303,9 @@ namespace MediaPlanner.Forms
 
                         settings.VatEnabled = vatEnableCheckBox.Checked;
                         // Convert.ToSingle reads the text with the current culture's decimal
-                        // separator. If parsing fails, a warning is shown and the method returns
-                        // before settings.Save. Template changes sent to the data accessor above
-                        // are not undone.
-                        try
-                        {
-                            settings.VatValue = Convert.ToSingle(vatValueTextBox.Text.Trim());
-                        }
-                        catch (Exception ex)
-                        {
-                            MessageBox.Show(ex.Message, Resources.Str_Warning, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                            return;
-                        }
+                        // separator. The value was parsed before the templates were sent to the
+                        // data accessor.
+                        settings.VatValue = vatValue;
 
                         // Region presets are written only when the dialog edits common options.
                         if (CurrentOption == OptionType.Common)
