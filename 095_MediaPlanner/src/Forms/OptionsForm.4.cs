@@ -317,7 +317,7 @@ namespace MediaPlanner.Forms
                 rt.ReportApplications.Add(app);
             }
             reportTemplates.Add(rt);
-            reportTemplatesGrid.DataSource = reportTemplates;
+            reportTemplatesGrid.DataSource = new BindingList<ReportTemplate>(reportTemplates.Where(t => t.TemplateStatus != ReportTemplate.ReportTemplateStatus.DELETED_TEMPLATE).ToList());
             xsltTemplateTextBox.Clear();
             FillTemplates();
         }
@@ -355,7 +355,8 @@ namespace MediaPlanner.Forms
 
                 template.Name = editor.ReportName;
                 reportTemplatesGrid.CurrentRow.Cells[2].Value = editor.ReportName;
-                template.TemplateStatus = ReportTemplate.ReportTemplateStatus.EDIT_TEMPLATE_NAME;
+                if (template.TemplateStatus != ReportTemplate.ReportTemplateStatus.NEW_TEMPLATE)
+                    template.TemplateStatus = ReportTemplate.ReportTemplateStatus.EDIT_TEMPLATE_NAME;
                 reportTemplatesGrid.InvalidateCell(reportTemplatesGrid.CurrentRow.Cells[2]);
                 break;
             }
@@ -386,7 +387,7 @@ namespace MediaPlanner.Forms
 
                     template.TemplateStatus = ReportTemplate.ReportTemplateStatus.DELETED_TEMPLATE;
                 }
-                else
+                else if (template.TemplateStatus != ReportTemplate.ReportTemplateStatus.DELETED_TEMPLATE)
                     listOfUsedReports.Add(template);
             }
             reportTemplatesGrid.DataSource = listOfUsedReports;
