@@ -62,8 +62,8 @@ namespace MediaPlanner.Forms
         }
 
         /// <summary>
-        /// Hides Form.Dispose rather than overriding it. Only calls made through a Progress
-        /// reference stop and release the timer.
+        /// Hides Form.Dispose rather than overriding it. The timer is also stopped and released
+        /// by Dispose(bool), so calls through any reference release it.
         /// </summary>
         public void Dispose()
         {
@@ -81,6 +81,12 @@ namespace MediaPlanner.Forms
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing && (this._updateUITimer != null))
+            {
+                this._updateUITimer.Stop();
+                this._updateUITimer.Dispose();
+                this._updateUITimer = null;
             }
             base.Dispose(disposing);
         }
