@@ -564,7 +564,7 @@ namespace MediaPlanner.Forms
                         if (!phRef.Value.DDB_ID.HasValue)
                             continue;
 
-                        if (curSchedule != null && curSchedule.Id == -1)
+                        if (curSchedule != null && curSchedule.Id != -1)
                         {
                             bool isContain = phRef.Value.MediaPlan.ScheduleItems.Exists(delegate(Schedule sched) { return sched.Id == curSchedule.Id; });
                             if (!isContain)
