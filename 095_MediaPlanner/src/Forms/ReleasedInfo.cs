@@ -152,9 +152,11 @@ namespace MediaPlanner.Forms
         private void OnMouseMove(object sender, MouseEventArgs e)
         {
             if (DragInfo == null || e.Button != MouseButtons.Left) return;
-            // DoDragDrop runs until the drop ends. MouseUp then clears the captured row so that a
+            // DoDragDrop runs until the drop ends. The captured row is then cleared so that a
             // new move does not start another drag.
             infoGridView.DoDragDrop(DragInfo, DragDropEffects.Move);
+            DragInfo = null;
+            ColumnFromDrag = ColumnType.None;
         }
 
         private void OnMouseUp(object sender, MouseEventArgs e)
