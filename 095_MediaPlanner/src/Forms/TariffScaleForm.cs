@@ -254,15 +254,9 @@ namespace MediaPlanner.Forms
             
 			string maxBonus = maxBonusSpotsTextBox.Text.Trim();
 
-            // Удаляем ставки помеченные пользователем на удаление.
-			foreach (var discountValue in _deletedDiscountValues)
-			{
-				_component.DataAccessor.DeleteDiscountValue(discountValue);
-			}
-
 			// A scale already in use is never changed in place: the edits are saved as a new scale
 			// under a new name, and the discounts and spot-type pricing are copied onto it. The
-			// original scale keeps its values, apart from the discount deletions made above.
+			// original scale keeps its values, apart from the discount deletions made below.
 			if (_component.DataAccessor.IsTariffScaleUsed(_tariffScale))
 			{
 				var new_scale = new TariffScale(_component.DataAccessor);
@@ -445,6 +439,13 @@ namespace MediaPlanner.Forms
 					}
 				}
 			}
+
+            // Удаляем ставки помеченные пользователем на удаление.
+			foreach (var discountValue in _deletedDiscountValues)
+			{
+				_component.DataAccessor.DeleteDiscountValue(discountValue);
+			}
+			_deletedDiscountValues.Clear();
 
 			DialogResult = DialogResult.OK;
 		}
