@@ -187,8 +187,8 @@ namespace MediaPlanner.Forms
             DateTime oldBegin = tariffScale.BeginDate;
             using (var form = new TariffScaleForm(tariffScale, this.component))
             {
-                // The grid is reloaded only on OK. On cancel the list keeps the objects that were
-                // shown before.
+                // The grid is reloaded after the dialog closes, so the list always holds the
+                // stored objects.
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     this.UpdateTariffScalesGrid();
@@ -196,9 +196,10 @@ namespace MediaPlanner.Forms
                 }
                 else
                 {
-                    // Cancel only restores BeginDate, the one value captured before the dialog
-                    // opened. Other changes the dialog made to this instance stay in memory.
+                    // Cancel restores BeginDate and reloads the list, so other changes the dialog
+                    // made to this instance are not kept.
                     tariffScale.BeginDate = oldBegin;
+                    this.UpdateTariffScalesGrid();
                 }
             }
         }
@@ -315,6 +316,9 @@ namespace MediaPlanner.Forms
 
         private void defaultScaleToolStripButton_Click(object sender, EventArgs e)
         {
+            // Check permission
+            if (!this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_TARIF_GRID, false)) return;
+
             var tariffScale = this.GetSelectedTariffScale();
             if (tariffScale == null) return;
             // Clicking on the scale that is already the default does nothing.
@@ -450,6 +454,9 @@ namespace MediaPlanner.Forms
 
         private void toolStripButton1_Click(object sender, EventArgs e)
         {
+            // Check permission
+            if (!this.component.CheckPermission(RIGHTS.ACC_MP_EDIT_TARIF_GRID, false)) return;
+
             var srcTariffScale = GetSelectedTariffScale();
             if (srcTariffScale == null) return;
 
