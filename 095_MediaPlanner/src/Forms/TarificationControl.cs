@@ -103,8 +103,8 @@ namespace MediaPlanner.Forms
 
         /// <summary>
         /// Non-numeric or empty text falls back to the template's default duration in seconds
-        /// instead of throwing. A typed zero is returned as zero, and dividing a decimal cost by it
-        /// in Update or Save throws DivideByZeroException.
+        /// instead of throwing. A typed zero falls back to the same default, so Update and Save
+        /// never divide a cost by zero.
         /// </summary>
         private int UserDefinedSpotDuration
         {
@@ -112,7 +112,8 @@ namespace MediaPlanner.Forms
             {
                 try
                 {
-                    return Convert.ToInt32(defaultSpotDurationEdit.Text.Trim());
+                    int duration = Convert.ToInt32(defaultSpotDurationEdit.Text.Trim());
+                    return duration != 0 ? duration : MediaPlannerControlHelper.GetDefaultSpotDuration(mediaPlannerControl, spotShowType.Template) / 1000;
 
                 }
                 catch
@@ -127,6 +128,7 @@ namespace MediaPlanner.Forms
             }
         }
         List<StepTariffingItem> StepTariffingList = new List<StepTariffingItem>();
+        private bool stepTariffingEdited;
         private readonly List<BaseCost> _baseCosts = new List<BaseCost>();
         private readonly List<BaseCost> deletedBaseCosts = new List<BaseCost>();
 
@@ -670,11 +672,11 @@ namespace MediaPlanner.Forms
                     var baseCast = baseCostsTable[row, day];
                     if (baseCast == null)
                     {
-                        // Unlike Update, this does not set the broadcast on empty entries, and
-                        // every entry is added as new.
+                        // Unlike Update, every entry is added as new.
                         baseCast = new BaseCost(-1) { ShowType = spotShowType };
                     }
                     baseCast.Day = day;
+                    baseCast.Broadcast = spotBroadcast;
                     baseCast.Hour = (short)row;
                     baseCast.TariffScale = tariffScale;
                     baseCast.TariffType = GetSelectedTariffScaleType();
@@ -702,19 +704,19 @@ namespace MediaPlanner.Forms
 
         private void setTariffPropertyButton_Click(object sender, EventArgs e)
         {
-            // An empty list means the steps have not been edited yet, so the stored steps are
-            // loaded. If the user saves an empty list from the dialog, the stored steps are loaded
-            // again.
-            var stepTariffingItems = StepTariffingList.Count==0? tariffScaleIntreface.Component.DataAccessor.GetStepTariffingList(tariffScaleIntreface.TariffScale.Id) : StepTariffingList;
+            // Until the steps have been edited, the stored steps are loaded. Once the dialog has
+            // been saved, its list is used even when it is empty.
+            var stepTariffingItems = !stepTariffingEdited? tariffScaleIntreface.Component.DataAccessor.GetStepTariffingList(tariffScaleIntreface.TariffScale.Id) : StepTariffingList;
             StepTariffScaleForm frmDetails = new StepTariffScaleForm(tariffScaleIntreface.TariffScale.Id, stepTariffingItems);
             if (DialogResult.OK != frmDetails.ShowDialog()) return;
             StepTariffingList = frmDetails.GetStepTariffingItems();
+            stepTariffingEdited = true;
         }
         private void UpdateStepTariffingItems(int tariffScaleId, bool isNewScale)
         {
             // When nothing was edited, the stored items are read back before being deleted and
             // then added again unchanged.
-            var stepTariffingItems = StepTariffingList.Count == 0 ? tariffScaleIntreface.Component.DataAccessor.GetStepTariffingList(tariffScaleId) : StepTariffingList;
+            var stepTariffingItems = !stepTariffingEdited ? tariffScaleIntreface.Component.DataAccessor.GetStepTariffingList(tariffScaleId) : StepTariffingList;
             if(!isNewScale)
                 tariffScaleIntreface.Component.DataAccessor.DeleteStepTariffingScale(tariffScaleId);
             foreach (var stepTariffingItem in stepTariffingItems)
