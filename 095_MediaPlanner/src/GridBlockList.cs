@@ -133,7 +133,7 @@ namespace MediaPlanner
             {
                 GridBlock block = new GridBlock(-1);
                 block.Hour = ts.Hours;
-                block.Offset = (int)(ts - TimeSpan.FromHours(block.Hour)).Milliseconds;
+                block.Offset = (int)(ts - TimeSpan.FromHours(block.Hour)).TotalMilliseconds;
                 int index;
                 if (!this.offsetCache.TryGetValue(ts, out index))
                 {
