@@ -306,9 +306,9 @@ namespace MediaPlanner
             if (taskPositionAttr != null)
             {
                 taskPositionAttr.Wait();
-                // If the attribute query failed, the task returns null, which would replace the
-                // map and break the ContainsKey calls later.
-                this.AttrsMap = taskPositionAttr.Result;
+                // If the attribute query failed, the task returns null, and an empty map is used
+                // in its place so the ContainsKey calls later still work.
+                this.AttrsMap = taskPositionAttr.Result ?? new Dictionary<int, List<PositionAttribute>>();
             }
             return taskSpotPos.Result;
         }
@@ -1003,8 +1003,12 @@ namespace MediaPlanner
 					// database id, which the attribute update then uses.
 					if (phRef.Id < 0)
 					{
+						int oldItemId = phRef.Id;
 						phRef.Id = component.DataAccessor.ExecuteInsertQuery("mp_positions", param);
 						component.DataAccessor.UpdatePositionAttribute(phRef.Id, phRef);
+
+						if (block.Phonograms.Contains(oldItemId) && !block.Phonograms.Update(oldItemId, phRef))
+							component.SendAlert(String.Format(Properties.Resources.AlertCantUpdateSpot, phRef.Id));
 					}
 					else
 					{
@@ -1046,7 +1050,7 @@ namespace MediaPlanner
             /// <summary>
             /// With no parameter names, every value in the dictionary is concatenated in
             /// enumeration order, with null written as "null". With names given, only those keys
-            /// are used, and a null value among them throws on ToString.
+            /// are used, and a null value among them is written as an empty string.
             /// </summary>
             public int GetHash(string[] param)
             {
@@ -1055,7 +1059,7 @@ namespace MediaPlanner
                 {
                     foreach (var hashParam in param)
                     {
-                        s += parameters[hashParam].ToString();
+                        s += parameters[hashParam] == null ? "" : parameters[hashParam].ToString();
                     }
                     return s.GetHashCode();
                 }
@@ -1227,7 +1231,9 @@ namespace MediaPlanner
                     int version = Convert.ToInt32(row["version"]);
                     int type = Convert.ToInt32(row["type"]);
                     int position = Convert.ToInt32(row["position"]);
-                    int grid_block_id = Convert.ToInt32(row["grid_block_id"]);
+                    // An empty grid_block_id comes back as NULL or as 0 (the XML value() of an empty
+                    // element); both stand for the empty value that GetHash wrote.
+                    string grid_block_id = row.IsNull("grid_block_id") || Convert.ToInt32(row["grid_block_id"]) == 0 ? "" : Convert.ToInt32(row["grid_block_id"]).ToString();
                     TimeSpan block_time = (TimeSpan)row["block_time"];
                     int clock_id = Convert.ToInt32(row["clock_id"]);
 
