@@ -2396,7 +2396,7 @@ namespace MediaPlanner
                 }
             }
 
-            return null;
+            return minBlock;
         }
 
         #region Служебные методы, которые призваны сделать метод AddTrailer каким-то нормальным
