@@ -1686,11 +1686,11 @@ namespace MediaPlanner
 
                 propValue = settingsNode.GetValue(string.Format("{0}\\{1}", SettingsPath, HorizontalGridScaleIdentifierStr));
 				if (propValue != null)
-					result.HorizontalGridScaleValue = (float)((double)propValue);
+					result.HorizontalGridScaleValue = Convert.ToSingle(propValue);
 
 				propValue = settingsNode.GetValue(string.Format("{0}\\{1}", SettingsPath, FillingProgressScaleStr));
 				if (propValue != null)
-					result.FillingProgressScale = (float)((double)propValue);
+					result.FillingProgressScale = Convert.ToSingle(propValue);
 
 				propValue = settingsNode.GetValue(string.Format("{0}\\{1}", SettingsPath, FillingProgressEnabledStr));
 				if (propValue != null)
