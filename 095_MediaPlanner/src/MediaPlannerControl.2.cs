@@ -572,6 +572,15 @@ namespace MediaPlanner
 				dt = LoadCovenantee();
 			}
 
+			List<Organization> orgList = component.DataAccessor.GetSimpleOrganizations();
+			foreach (DataRow row in dt.Rows)
+			{
+				List<Organization> organizations = orgList.FindAll(x => x.Covenantee.Id == (int)row["id"]);
+				row["Organization1"] = organizations.Count > 0 ? organizations[0].Name : "";
+				row["Organization2"] = organizations.Count > 1 ? organizations[1].Name : "";
+				row["Organization3"] = organizations.Count > 2 ? organizations[2].Name : "";
+			}
+
 			UpdateIconActivityFilterButton(stateActivityFilterCovenantee);
 
 			this.bindingSourceCovenantees.SuspendBinding();
@@ -594,9 +603,9 @@ namespace MediaPlanner
 
 		private DataTable LoadCovenanteeByInterval(Tuple<DateTime, DateTime> interval)
 		{
-			// The interval load passes null as the user, so unlike LoadCovenantee it is not
-			// limited by the select-all right.
-			DataTable dt = component.DataAccessor.CreateCovenanteeTableViewByActivity(interval.Item1, interval.Item2, null);
+			// The interval load is limited by the select-all right in the same way as
+			// LoadCovenantee.
+			DataTable dt = component.DataAccessor.CreateCovenanteeTableViewByActivity(interval.Item1, interval.Item2, component.CheckPermission(RIGHTS.ACC_MP_LOOK_OTHER_COVENANTEE, true) ? null : component.GetCurrentUser());
 			return dt;
 		}
 
