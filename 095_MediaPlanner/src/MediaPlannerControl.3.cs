@@ -652,6 +652,10 @@ namespace MediaPlanner
 				// The result is not used.
 				GetSelectedMediaPlan();
 				Payment selectedPayment = GetSelectedPayment();
+				if (selectedPayment == null)
+				{
+					return;
+				}
 				// The payment is deleted first; the log entry below is then built from the object
 				// already in memory.
 				component.DataAccessor.DeletePayment(selectedPayment);
