@@ -107,6 +107,8 @@ namespace MediaPlanner
             {
                 //блокировка медиаплана
                 MediaPlan mediaPlan = GetSelectedMediaPlan();
+                if (mediaPlan == null)
+                    return false;
                 // A plan already open in an edit form in this panel is refused, so the form and
                 // this import do not write the same plan.
                 if (mediaPlan != null && openedMediaPlanForms.Contains(mediaPlan))
@@ -364,7 +366,6 @@ namespace MediaPlanner
                     }
 
                     //удаляем ролик
-                    component.DataAccessor.DeletePhonogram(phonogram);
                     
                     // The plan is read here so it can be reloaded after the delete.
                     MediaPlan mlan = phonogram.MediaPlan;
