@@ -66,8 +66,8 @@ namespace MediaPlanner.ObjectModel
         #region Private methods
 
         /// <summary>
-        /// Interval 2 is half-open. Two cases count: interval 1 starts inside interval 2, or it
-        /// ends strictly inside interval 2.
+        /// Interval 2 is half-open. Three cases count: interval 1 starts inside interval 2, it
+        /// ends strictly inside interval 2, or it covers interval 2 whole.
         /// </summary>
         private static bool IsIntersectionByTime(TimeSpan beg_time1, TimeSpan end_time1, TimeSpan beg_time2, TimeSpan end_time2)
         {
@@ -76,6 +76,8 @@ namespace MediaPlanner.ObjectModel
             if (beg_time2 <= beg_time1 && beg_time1 < end_time2)
                 return true;
             if (beg_time2 < end_time1 && end_time1 < end_time2)
+                return true;
+            if (beg_time1 < beg_time2 && end_time2 <= end_time1)
                 return true;
             return false;
         }
