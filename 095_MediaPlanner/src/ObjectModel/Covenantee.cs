@@ -33,7 +33,7 @@ namespace MediaPlanner.ObjectModel
         }
 
         /// <summary>
-        /// ID_number is not copied, so a clone has it null; ResponsibleManager is shared by
+        /// ID_number is copied; ResponsibleManager is shared by
         /// reference.
         /// </summary>
         public object Clone()
@@ -48,7 +48,8 @@ namespace MediaPlanner.ObjectModel
                                  ResponsibleManager = ResponsibleManager,
                                  DiscountType = DiscountType,
                                  DiscountValue = DiscountValue,
-                                 UseDiscount = UseDiscount
+                                 UseDiscount = UseDiscount,
+                                 ID_number = ID_number
                              };
             return newObj;
         }
