@@ -248,8 +248,7 @@ namespace MediaPlanner.ObjectModel.GridCells
         /// <returns>Содержит ли methods ровно методы из tryCmp</returns>
         private bool ContaintMethods(List<TrailerPlacementMethod> methods, TrailerPlacementMethod[] tryCmp)
         {
-            // The lengths must be equal, so a superset does not match; a duplicate in methods can
-            // make a same-length list miss a method.
+            // The lengths must be equal, so a superset does not match.
             if (methods.Count != tryCmp.Length)
                 return false;
             for (int i = 0; i < tryCmp.Length; i++)
@@ -284,7 +283,7 @@ namespace MediaPlanner.ObjectModel.GridCells
 
                 // Methods below Unbound in the enum, such as ClockBound if it sorts lower, are not
                 // shown.
-                if (spot[scheduleId].Placement >= TrailerPlacementMethod.Unbound)
+                if (spot[scheduleId].Placement >= TrailerPlacementMethod.Unbound && !methods.Contains(spot[scheduleId].Placement))
                     methods.Add(spot[scheduleId].Placement);
             }
 
