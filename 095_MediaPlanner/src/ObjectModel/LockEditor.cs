@@ -270,8 +270,9 @@ namespace MediaPlanner.ObjectModel
         /// <returns></returns>
         public static bool operator ==(LockEditor a, LockEditor b)
         {
-            // Null on either side gives false, even when both are null, so a == null is never true
-            // for this type.
+            // Two nulls are equal; null on only one side gives false.
+            if (object.ReferenceEquals(a, b))
+                return true;
             if (object.ReferenceEquals(a, null) || object.ReferenceEquals(b, null))
                 return false;
 
@@ -390,7 +391,7 @@ namespace MediaPlanner.ObjectModel
             sql += string.Format("insert into locked_objects(obj_name, last_update, owner_name) values('{0}', GETDATE(), '{1};' + CAST(GETDATE() AS varchar(32))) ", obj_name, sql_owner);
             // A new lock returns its id and no owner_name column, so owner falls back to this
             // machine's owner text.
-            sql += "select IDENT_CURRENT('locked_objects') as id ";
+            sql += "select SCOPE_IDENTITY() as id ";
             sql += "end ";
             sql += "else ";
             // A live lock held by someone else returns a NULL id plus the stored owner, which
@@ -400,7 +401,7 @@ namespace MediaPlanner.ObjectModel
             sql += "else ";
             sql += "begin ";
             sql += string.Format("insert into locked_objects(obj_name, last_update, owner_name) values('{0}', GETDATE(), '{1};' + CAST(GETDATE() AS varchar(32))) ", obj_name, sql_owner);
-            sql += "select IDENT_CURRENT('locked_objects') as id ";
+            sql += "select SCOPE_IDENTITY() as id ";
             sql += "end ";
             sql += "if(@@ERROR<>0) BEGIN ROLLBACK END ";
             sql += "COMMIT";
