@@ -51,14 +51,15 @@ namespace MediaPlanner.ObjectModel
             var lockEditor = new LockEditor(Component, objectName);
             // Refresh every 20 seconds instead of the default 5.
             lockEditor.TimeUpdatePeriod = 20;
-            // When Lock fails the editor is neither kept nor disposed, yet the method still
-            // returns true.
+            // When Lock fails the editor is disposed and the method returns false.
             if (lockEditor.Lock())
             {
                 lockEditor.OnError += LockEditorOnError;
                 lockObjects.Add(lockEditor);
+                return true;
             }
-            return true;
+            lockEditor.Dispose();
+            return false;
         }
 
         /// <summary>
