@@ -49,10 +49,8 @@ namespace MediaPlanner.ObjectModel
 			switch(CurrentSortType)
 			{
 				case SortType.byPlanNumber:
-					// Equal plan numbers return 1, never 0, so Compare(a, a) is not zero. Sorts
-					// that rely on a consistent comparer may reorder equal numbers or fail on
-					// them.
-					return object1.PlanNumber >= object2.PlanNumber ? 1 : -1;
+					// Equal plan numbers compare as equal.
+					return object1.PlanNumber.CompareTo(object2.PlanNumber);
 				default:
 					return 0;
 			}
