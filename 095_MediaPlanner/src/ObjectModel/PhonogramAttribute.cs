@@ -43,7 +43,9 @@ namespace MediaPlanner.ObjectModel
         /// <returns>True, если первый аргумент равен второму, в противном случае — false.</returns>
         public static bool operator ==(PhonogramAttribute a, PhonogramAttribute b)
         {
-            // Throws when a is null; a null b gives false through Equals.
+            // Two nulls are equal; a null b gives false through Equals.
+            if (ReferenceEquals(a, null))
+                return ReferenceEquals(b, null);
             return a.Equals(b);
         }
 
@@ -83,9 +85,8 @@ namespace MediaPlanner.ObjectModel
         /// <returns>Хеш-код для текущего объекта Object.</returns>
         public override int GetHashCode()
         {
-            // Values.GetHashCode is the list's reference hash, so two attributes that are Equal
-            // can still hash differently; Name must not be null.
-            return Name.GetHashCode() ^ Id ^ Values.GetHashCode() ^ AttributeType.GetHashCode();
+            // Uses the same members as Equals, so attributes that are Equal hash alike; Name may be null.
+            return (Name == null ? 0 : Name.GetHashCode()) ^ Id ^ Values.Count ^ AttributeType.GetHashCode();
         }
 
         #endregion
