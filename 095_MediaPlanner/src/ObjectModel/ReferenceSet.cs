@@ -469,7 +469,7 @@ namespace MediaPlanner.ObjectModel
         public void Change(int index, int? block_id, TimeSpan? block_time, T item)
         {
             ReferenceItem refItem = new ReferenceItem(item, --newObjID, block_id, block_time, GetNewNumber());
-            items[index] = refItem;
+            this[index] = refItem;
         }
 
         /// <summary>
