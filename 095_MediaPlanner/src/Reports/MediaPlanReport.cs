@@ -581,7 +581,7 @@ namespace MediaPlanner.Reports
                         XmlNode node_row = doc.CreateNode(XmlNodeType.Element, "row", "urn:www.tract.ru:solrovan2:report-template");
                         // The "cost_info" element must be created after the per-day cells so it is
                         // the last child of the row.
-                        for (int g = 0; g < _mediaGridView.RowsCount; g++)
+                        for (int g = 0; g < _mediaGridView.ColumnsCount; g++)
                         {
                             if (_mediaGridView.HasBlock(g, j))
                             {
@@ -1275,7 +1275,7 @@ namespace MediaPlanner.Reports
         /// </summary>
         private bool StringsIsEmpty(MediaGridView mediaGridView, DateTime date_from, DateTime date_to, int row)
         {
-            for (int index = 0; index != mediaGridView.RowsCount; index++)
+            for (int index = 0; index != mediaGridView.ColumnsCount; index++)
             {
                 if (mediaGridView.HasBlock(index, row))
                 {
