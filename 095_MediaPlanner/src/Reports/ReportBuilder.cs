@@ -45,13 +45,13 @@ namespace MediaPlanner.Reports
         {
             XmlDocument res = new XmlDocument();
             XmlElement root = res.CreateElement(tracctPrefix, "tract-data", tracctNamespace);
-            XmlElement dataRoot = res.CreateElement("report-data");
+            XmlElement dataRoot = res.CreateElement(tracctPrefix, "report-data", tracctNamespace);
             dataRoot.Prefix = tracctPrefix;
 
-            XmlElement headerRoot = res.CreateElement("header");
+            XmlElement headerRoot = res.CreateElement(tracctPrefix, "header", tracctNamespace);
             headerRoot.Prefix = tracctPrefix;
 
-            XmlElement templatesRoot = res.CreateElement("templates");
+            XmlElement templatesRoot = res.CreateElement(tracctPrefix, "templates", tracctNamespace);
             templatesRoot.Prefix = tracctPrefix;
 
             XmlElement item;
