@@ -111,16 +111,19 @@ namespace MediaPlanner.Reports
                 temp.Insert(0,node.Clone());
             }
 
+            var anchor = findNode.FirstChild;
             foreach (var dict in tableValues)
             {
-                foreach (var keyValuePair in dict)
-                {
-                    InsertElement(findNode.ChildNodes,keyValuePair.Key,keyValuePair.Value);
-                }
+                var row = findNode.OwnerDocument.CreateDocumentFragment();
                 foreach (XmlNode x in temp)
                 {
-                    findNode.InsertAfter(x,findNode.FirstChild);
+                    row.PrependChild(x.CloneNode(true));
                 }
+                foreach (var keyValuePair in dict)
+                {
+                    InsertElement(row.ChildNodes,keyValuePair.Key,keyValuePair.Value);
+                }
+                findNode.InsertBefore(row, anchor);
                 
             }
           
