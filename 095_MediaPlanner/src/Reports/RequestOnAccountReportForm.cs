@@ -382,9 +382,12 @@ namespace MediaPlanner.Reports
         private void RequestOnAccountReportForm_Load(object sender, EventArgs e)
         {
             List<Covenantee> covenantees = component.DataAccessor.GetCovenantees();
+            Account presetAccount = account;
             // Binding the list selects the first covenantee, which cascades into loading
             // organizations and accounts.
             covenanteeComboBox.DataSource = covenantees;
+            if (presetAccount != null)
+                account = presetAccount;
             // -1 means nothing is preselected. The order of covenantee, then organization, then
             // account matters: each assignment reloads the list of the next combo box, so setting
             // them in another order would wipe the later choices.
