@@ -133,8 +133,8 @@ namespace MediaPlanner.Reports
             dataRootNode.AppendChild( reportDataNode );
 
             // The day count includes both ends, for example the 1st to the 3rd at midnight gives 2
-            // + 1 = 3. The value is built from the picker values including their time of day.
-            int countOfDays = ( endDatePicker.Value - beginDatePicker.Value ).Days + 1;
+            // + 1 = 3. The value is built from the picker dates without their time of day.
+            int countOfDays = ( endDatePicker.Value.Date - beginDatePicker.Value.Date ).Days + 1;
 
             // Capped at the grid's column count so GetBlock is never asked for a day the grid
             // lacks.
