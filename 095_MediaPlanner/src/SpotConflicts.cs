@@ -70,10 +70,10 @@ namespace MediaPlanner
 								//есть такой же атрибут с теми же значениями у тестового ролика
 								if (tested_ph_item.Attributes.ContainsKey(phonogram_attribute))
 								{
-									// A value counts as shared when it is among the attribute's
-									// values and also held by the other spot; keyed by value id so
-									// each value gives one conflict.
-									var conflict_values = phonogram_attribute.Values.Where(x => tested_ph_item.Attributes.ContainsValue(x));
+									// A value counts as shared when both spots hold it for this
+									// attribute; keyed by value id so each value gives one
+									// conflict.
+									var conflict_values = tocompare_ph_item.Attributes.Values.Where(x => x.Attribute.Id == phonogram_attribute.Id && x.Id == tested_ph_item.Attributes[phonogram_attribute].Id);
 
 									foreach (var conflict_value in conflict_values)
 									{
@@ -357,10 +357,9 @@ namespace MediaPlanner
 				if (phonogram.RemovedFlag)
 				{
 					list.Add(new ConflictBlock(phonogram.GetHashCode(), Conflicts.ReleasedPhonogram));
-					// The first released spot ends the whole scan, so spots after it get no
-					// conflicts of any kind from this method, and only one released spot is ever
-					// reported.
-					break;
+					// A released spot gets no further checks here; the scan goes on with the
+					// next spot.
+					continue;
 				}
 
 				foreach (var item in phonogram.InnerPhonograms.Items)
