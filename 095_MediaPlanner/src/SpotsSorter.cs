@@ -59,8 +59,8 @@ namespace MediaPlanner
             if (leftPos > rightPos)
                 return 1;
             
-            // Equal ranks but a null attribute on one side would reach this dereference.
-            var sortPos = attrLeft.SortPosition.CompareTo(attrRight.SortPosition);
+            // Equal ranks: SortPosition is compared only when both attributes are present.
+            var sortPos = (attrLeft != null && attrRight != null) ? attrLeft.SortPosition.CompareTo(attrRight.SortPosition) : 0;
             if (sortPos != 0)
                 return sortPos;
 
@@ -164,7 +164,7 @@ namespace MediaPlanner
             if (schedule == null)
                 return;
 
-            if (!phonograms.Exists(x => x.ContainsParam(schedule.Id) && x[schedule.Id].SortPosition > 0))
+            if (!phonograms.Exists(x => x.ContainsParam(schedule.Id) && x[schedule.Id] != null && x[schedule.Id].SortPosition > 0))
                 return;
 
             phonograms.Sort((itemLeft, itemRight) =>
