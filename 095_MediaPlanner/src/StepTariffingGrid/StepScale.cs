@@ -651,9 +651,9 @@ namespace MediaPlanner.StepTariffingGrid
             if (newItem == null)
                 return;
 
-            // A range spanning two or more borders would swallow a whole existing range; it is
-            // dropped without a message.
-            if (IsSeveralAreaCross(newItem))
+            // A range spanning two or more borders would swallow a whole existing range; unless it
+            // covers all durations, it is dropped without a message.
+            if (IsSeveralAreaCross(newItem) && !(newItem.MinDuration == 0 && newItem.MaxDuration == short.MaxValue))
                 return;
 
             // An empty scale is filled so it covers 0..short.MaxValue: Ratio 1 ranges are added
