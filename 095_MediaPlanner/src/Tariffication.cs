@@ -171,10 +171,10 @@ namespace MediaPlanner
 
 			public new TarifficationCost Clone()
 			{
-				// BonusCost is not copied, so clones have BonusCost 0.
 				return new TarifficationCost {
 					Pure = Pure,
 					AfterSpecialDiscounts = AfterSpecialDiscounts,
+					BonusCost = BonusCost,
 					AfterVolumeDiscounts = AfterVolumeDiscounts,
 					AfterMaxDiscount = AfterMaxDiscount
 				};
@@ -490,9 +490,8 @@ namespace MediaPlanner
 			ItemCost day_full_cost = new ItemCost();
 			TariffScale tariff_scale = MediaPlan.GetTariffScaleBySchedule(Schedule.Id);
 
-			// _discounts is null until Discounts has been read; until then a day is priced as
-			// empty.
-			if ( tariff_scale == null || _discounts == null )
+			// Reading Discounts loads _discounts before the day's blocks are priced.
+			if ( tariff_scale == null || Discounts == null )
 			{
 				return new DayInfo(day_cost, day_full_cost, 0, 0);
 			}
@@ -576,13 +575,13 @@ namespace MediaPlanner
 
 		/// <summary>
 		/// Формула по которой будет вычислятся стоимость с учётом множества положительных скидок:
-		/// Стоимость = стоимость * ( 1 + ( (Скидка1 + ... + СкидкаN ) / 100 )
+		/// Стоимость = стоимость * ( 1 - ( (Скидка1 + ... + СкидкаN ) / 100 )
 		/// 
 		/// Формула, по которой будет вычислятся стоимость с множества отрицательных скидок (надбавок):
-		/// Стоимость = стоимость * ( 1 + ( (-Скидка1 - ... - СкидкаN ) / 100 )
+		/// Стоимость = стоимость * ( 1 - ( (-Скидка1 - ... - СкидкаN ) / 100 )
 		/// 
 		/// Формула по которой будет вычислятся стоимость с учётом множества положительных и отрицательных скидок (надбавок):
-		/// Стоимость = стоимость * ( 1 + ( (Скидка1 - Скидка2 + Скидка3 - ... + СкидкаN ) / 100 )
+		/// Стоимость = стоимость * ( 1 - ( (Скидка1 - Скидка2 + Скидка3 - ... + СкидкаN ) / 100 )
 		/// 
 		/// Формула по которой будет вычислятся стоимость с учётом сложных скидок и надбавок:
 		/// Стоимость = стоимость * (1 + Скидка1 / 100) * (1 + Скидка2 / 100)* (1 + СкидкаN / 100)
@@ -608,9 +607,9 @@ namespace MediaPlanner
 				// Скидка со знаком минус, - тогда она повышает итоговую цену!
 				var value = (decimal)discount.Value;
 				var apply = discount.ApplyType;
-				// A Margin counts with a negative sign, so it works against the other additive
-				// values.
-				var added_discount = apply == DiscountApplyType.Margin ? -value : value;
+				// A Discount counts with a negative sign, so it works against margins and
+				// position markups.
+				var added_discount = apply == DiscountApplyType.Margin ? value : -value;
 				total_discounts += added_discount;
 
 				// if needed: write the infomation about the discount usage to diffent collection
@@ -1256,10 +1255,10 @@ namespace MediaPlanner
 		public SpotCostInfo GetSeparateSpotCost(GridBlock block, int spot_id)
 		{
 			DayInfo block_info = GetBlockInfo(block);
-			SpotCostInfo info = new SpotCostInfo();
-			// TryGetValue sets info to null when the spot is missing, so callers get null, not the
-			// empty instance.
-			block_info.SeparateSpotsInfo.TryGetValue(spot_id, out info);
+			SpotCostInfo info;
+			// When the spot is missing, callers get a zero-filled instance.
+			if ( !block_info.SeparateSpotsInfo.TryGetValue(spot_id, out info) )
+				info = new SpotCostInfo();
 
 			return info;
 		}

@@ -31,9 +31,9 @@ namespace MediaPlanner.Tests
 
             decimal ratio = Tariffication.GetCmnDiscountRatio(discounts);
 
-            // (10 - 5) % added, then the 20 % discount multiplies: 1.05 * 0.8.
-            Assert.Equal(0.84m, ratio);
-            Assert.Equal(840m, 1000m * ratio);
+            // The 10 % discount and the 5 % margin add up to -5 %, then the 20 % discount multiplies: 0.95 * 0.8.
+            Assert.Equal(0.76m, ratio);
+            Assert.Equal(760m, 1000m * ratio);
         }
 
         [Fact]
