@@ -83,6 +83,9 @@ namespace NjmEditorModule.Behaviors
 
             PrepareMenuItems();
             PrepareCommandBindings();
+
+            if (MainVm != null && MainVm.Layout != null)
+               UpdateMenuItemsVisibility();
         }
 
         private void PrepareCommandBindings()
@@ -175,11 +178,13 @@ namespace NjmEditorModule.Behaviors
         private void OnCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             // Commands whose test is false leave CanExecute at its default false, so a dummy
-            // layout disables save, create and insert.
+            // layout disables save, create and insert; before MainVm and its Layout are bound
+            // every command stays disabled.
+            if (MainVm == null || MainVm.Layout == null)
+                return;
+
             if (e.Command == NjmEditorCommands.SaveLayout)
             {
-                // OnCanExecute dereferences MainVm and Layout directly, so it assumes the view
-                // model is bound before WPF first queries these commands.
                 if (MainVm.Layout.SelectedLayoutInfo != MainVm.Layout.DummyLayout)
                     e.CanExecute = true;
             }
@@ -244,6 +249,8 @@ namespace NjmEditorModule.Behaviors
             // All deletions below form one undo group, so a single undo restores every removed
             // page together.
             MainVm.Layout.UndoRedoManager.StartGroupChanging(null);
+            try
+            {
 
             // Selects the singular undo caption for one page and the group caption otherwise; the
             // count includes pages later skipped as still linked.
@@ -277,7 +284,15 @@ namespace NjmEditorModule.Behaviors
                                                                  (op, pvm) => MainVm.Layout.DeletePage(pvm as PageViewModel));
 
             }
-            MainVm.Layout.UndoRedoManager.StopGroupChanging();
+            }
+            catch (Exception ex)
+            {
+                MainVm.LogStream.WriteException(ex, "Error while deleting pages", "DeleteSelectedPages");
+            }
+            finally
+            {
+                MainVm.Layout.UndoRedoManager.StopGroupChanging();
+            }
         }
 
         private void CreateCopySelectePages(object sender, ExecutedRoutedEventArgs e)
@@ -587,6 +602,9 @@ namespace NjmEditorModule.Behaviors
          // Assumes Layout is already set on the view model when it is assigned; a null Layout
          // throws here.
          MainVm.Layout.PropertyChanged += LayoutOnPropertyChanged;
+
+         if ( MenuRoot != null && MenuInlineRoot != null )
+            UpdateMenuItemsVisibility();
         }
 
       private void LayoutOnPropertyChanged( object sender, PropertyChangedEventArgs e )
