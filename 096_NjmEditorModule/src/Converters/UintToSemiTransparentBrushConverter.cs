@@ -17,11 +17,11 @@ namespace NjmEditorModule.Converters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Accepts int as well as uint; a negative int makes Convert.ToUInt32 throw
-            // OverflowException.
+            // Accepts int as well as uint; a negative int keeps its bit pattern, alpha
+            // included.
             if (value is uint || value is int)
             {
-                var uint_val = System.Convert.ToUInt32(value);
+                var uint_val = value is int ? unchecked((uint)(int)value) : (uint)value;
                 var zone_type = parameter as string;
 
                 var clr = UintToColorConverter.ToColor(uint_val);

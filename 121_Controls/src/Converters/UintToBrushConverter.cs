@@ -9,8 +9,8 @@ namespace Controls.Converters
     {
         public static readonly UintToBrushConverter Instance = new UintToBrushConverter();
         /// <summary>
-        /// Only uint or int values are accepted; anything else returns null. A negative int makes
-        /// ToUInt32 throw OverflowException.
+        /// Only uint or int values are accepted; anything else returns null. A negative int keeps
+        /// its bit pattern, alpha included.
         /// </summary>
         public object Convert(object value, Type target_type, object parameter, CultureInfo culture)
         {
@@ -18,7 +18,7 @@ namespace Controls.Converters
             {
                 return null;
             }
-            uint uintCol = System.Convert.ToUInt32(value);
+            uint uintCol = value is int ? unchecked((uint)(int)value) : (uint)value;
             string defaultReplacement = parameter as string;
 
             var color = UintToColorConverter.ToColor(uintCol);

@@ -33,7 +33,7 @@ namespace BriraVik.NewDesign.Utils.Converters
             {
                 return null;
             }
-            var color_num = System.Convert.ToUInt32(value);
+            var color_num = value is int ? unchecked((uint)(int)value) : (uint)value;
 
             // Unknown or missing parameters map to None, giving opaque black for a zero colour.
             var element_type = (parameter as string).ToEnum(ElementType.None);
