@@ -125,8 +125,8 @@ namespace NjmEditorModule.ImportExport.Logic
         }
 
         /// <summary>
-        /// Deep copy is done by serializing and deserializing with the page type, its first
-        /// button's type and FontInfo as known types; buttons of another type would fail.
+        /// Deep copy is done by serializing and deserializing with the page type, the types of
+        /// its buttons and FontInfo as known types.
         /// </summary>
         private void CopyPage(IPage page, ILayout layout, String postfix, bool convert, Dictionary<string, string> buttons)
         {
@@ -139,7 +139,7 @@ namespace NjmEditorModule.ImportExport.Logic
             };
             if (first_button != null)
             {
-                known_types.Add(first_button.GetType());
+                known_types.AddRange(((IEnumerable<IButton>) page.Buttons).Where(b => b != null).Select(b => b.GetType()).Distinct());
             }
             known_types.Add(typeof (FontInfo));
             IPage new_page = (SerializationHelper.DeserializeDataContractFromString(page_type,
@@ -228,8 +228,8 @@ namespace NjmEditorModule.ImportExport.Logic
             }
             foreach (IPage page in layout.Pages.Where(p => p.Buttons != null))
             {
-                // A button with a null id throws here when compared.
-                if (page.Buttons.Any(b => b.Id.Equals(id)))
+                // A button with a null id never matches.
+                if (page.Buttons.Any(b => String.Equals(b.Id, id)))
                 {
                     return true;
                 }
