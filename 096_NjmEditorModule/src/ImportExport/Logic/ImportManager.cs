@@ -461,6 +461,10 @@ namespace NjmEditorModule.ImportExport.Logic
 							break;
 					}
 				}
+				else
+				{
+					data_base_item.Identity = check_result;
+				}
 
 				var key = old_id.ToString();
 				if (!result.ContainsKey(key))
@@ -616,7 +620,7 @@ namespace NjmEditorModule.ImportExport.Logic
 							continue;
 						}
 						playing_item.Title = data_base_item.MediaItem.Description.Title;
-						AdustLabelsInfo(playing_item, data_base_item.MediaItem.File.File);
+						AdustLabelsInfo(playing_item, data_base_item.MediaItem.File != null ? data_base_item.MediaItem.File.File : null);
 					}
 					// Every NextButtons link in the layout that points to the old button id is
 					// redirected, on all pages, so chains survive the renumbering.
