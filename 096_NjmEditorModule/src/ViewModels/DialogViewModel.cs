@@ -61,9 +61,11 @@ namespace NjmEditorModule.ViewModels
                 DestroyView(this);
                 return;
             }
-            // Off the UI thread this toggles; it closes only because a view for this instance is
-            // already registered.
-            _aggregator.GetEvent<CompositePresentationEvent<DialogViewModel>>().Publish(this);
+            // Off the UI thread the close is sent to the view's dispatcher only while a view for this
+            // instance is registered, and DestroyView checks again there.
+            FrameworkElement view;
+            if (_views.TryGetValue(this, out view))
+                view.Dispatcher.BeginInvoke(new Action(() => DestroyView(this)));
         }
 
         private void OnRequerySuggested(object sender, EventArgs e)
