@@ -642,9 +642,13 @@ namespace NjmEditorModule.ViewModels
             {
                 IButton elem = null;
 
-                // An exception thrown inside the task is not rethrown by StartWithWaiting, so the
-                // catch below does not see failures of AddPhonogram; in that case elem stays null.
-                StartWithWaiting(new Task(() => { elem = NjmManager.AddPhonogram(btn); }));
+                Exception add_error = null;
+
+                // An exception thrown inside the task is not rethrown by StartWithWaiting, so it is
+                // captured inside the task and rethrown here for the catch below.
+                StartWithWaiting(new Task(() => { try { elem = NjmManager.AddPhonogram(btn); } catch (Exception e) { add_error = e; } }));
+                if (add_error != null)
+                    throw new AggregateException(add_error);
                 return elem;
             }
             catch (Exception ex)
@@ -683,7 +687,7 @@ namespace NjmEditorModule.ViewModels
             {
                 IButton elem = null;
 
-                // Same as in PhonogrammAddMdbItem: a failure inside EditPhonogram leaves elem null
+                // A failure inside EditPhonogram leaves elem null
                 // and does not reach the catch.
                 StartWithWaiting(new Task(() => { elem = NjmManager.EditPhonogram(btn, editable_ph_id); }));
                 return elem;
