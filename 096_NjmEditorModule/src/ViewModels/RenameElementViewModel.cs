@@ -19,7 +19,13 @@ namespace NjmEditorModule.ViewModels
 		public string Text
 		{
 			get { return _text; }
-			set { SetProperty(ref _text, value); }
+			set
+			{
+				SetProperty(ref _text, value);
+				var ok = Ok as DelegateCommand;
+				if (ok != null)
+					ok.RaiseCanExecuteChanged();
+			}
 		}
 		
 		public ICommand Generate { get; private set; }
