@@ -197,7 +197,7 @@ namespace NjmEditorModule.Views
                                 }
 
                                 // Пробуем удалить выделенный макет
-                                itemsCollection.Remove(item);
+                                ((System.ComponentModel.IEditableCollectionView)itemsCollection).Remove(item);
                                 var toRemove = vm.Layout.LayoutInfos.FirstOrDefault(x => x.LayoutInfo.Id == item.Id);
                                 if (toRemove != null)
                                     vm.Layout.LayoutInfos.Remove(toRemove);
