@@ -79,7 +79,11 @@ namespace TORBEVIA.Core
             // Waits for a pass in progress to finish before disposing the timer and closing the
             // handle it would Set.
             _waitTimerHandle.WaitOne();
-            _periodicalTimer.Dispose();
+            using (var timer_disposed = new ManualResetEvent(false))
+            {
+                _periodicalTimer.Dispose(timer_disposed);
+                timer_disposed.WaitOne();
+            }
             _periodicalTimer = null;
             _waitTimerHandle.Close();
             _waitTimerHandle = null;
@@ -88,12 +92,22 @@ namespace TORBEVIA.Core
         private void TimerCallBack(object state)
         {
             // Reset marks a pass as running; Set at the end lets Stop proceed. A throw inside
-            // Clean skips Set and leaves Stop waiting.
+            // Clean is logged and Set still runs.
             _waitTimerHandle.Reset();
-            _debugLogStream.WriteInfo("AudioLogCleaner", "Started");
-            Clean();
-            _debugLogStream.WriteInfo("AudioLogCleaner", "Stoped");
-            _waitTimerHandle.Set();
+            try
+            {
+                _debugLogStream.WriteInfo("AudioLogCleaner", "Started");
+                Clean();
+                _debugLogStream.WriteInfo("AudioLogCleaner", "Stoped");
+            }
+            catch (Exception exception)
+            {
+                _debugLogStream.ExpandException(exception);
+            }
+            finally
+            {
+                _waitTimerHandle.Set();
+            }
         }
 
         /// <summary>
