@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace TORBEVIA.Core
@@ -50,7 +51,10 @@ namespace TORBEVIA.Core
             // pass instead of the request being lost.
             _reqFlag    = true;
             // Only one worker task exists at a time; later calls just raise the flag.
-            _theTask    = _theTask ?? Task.Factory.StartNew(_LogFolderObsoleteCleaningTask);
+            var newTask = new Task(_LogFolderObsoleteCleaningTask);
+            if (Interlocked.CompareExchange(ref _theTask, newTask, null) == null) {
+                newTask.Start();
+            }
         }
 
         public void Dispose() {
@@ -85,7 +89,12 @@ namespace TORBEVIA.Core
                         , _daysThreshold
                         , _sizeThreshold
                         );
-                _DoOneObsoleteCleanupPass();
+                try {
+                    _DoOneObsoleteCleanupPass();
+                }
+                catch (Exception e) {
+                    _debugLogStream.WriteException(e, null, "_LogFolderObsoleteCleaningTask");
+                }
             }
             // A request landing between the loop test and this line can start no new task until
             // the next call.
