@@ -130,14 +130,16 @@ namespace TORBEVIA.Core.Settings
 							if (typeof(IEnumerable).IsAssignableFrom(prop_type))
 							{
 							    // For collections the factory is chosen by element type: an int[]
-							    // uses int, a List<Foo> uses Foo. A non-generic, non-array
-							    // IEnumerable would fail on GenericTypeArguments[0].
-							    factory_type = prop_type.IsArray ? prop_type.GetElementType() : prop_type.GenericTypeArguments[0];
+							    // uses int, a List<Foo> uses Foo. Other types use their IEnumerable<T>
+							    // element type, or the property type itself when there is none.
+							    factory_type = prop_type.IsArray ? prop_type.GetElementType()
+							        : prop_type.GenericTypeArguments.Length > 0 ? prop_type.GenericTypeArguments[0]
+							        : (prop_type.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))?.GetGenericArguments()[0] ?? prop_type);
 							}
 
 							// Only the usage-context constructor sets _factories; with the
-							// parameterless constructor this call has no delegate to invoke.
-							prop_edit.PropertyFactory = _factories(factory_type);
+							// parameterless constructor no factory is assigned.
+							if (_factories != null) { prop_edit.PropertyFactory = _factories(factory_type); }
 						}
 
 						lst.Add(prop_edit);
