@@ -99,9 +99,9 @@ namespace TORBEVIA.Core
 		{
 			if (_value != null)
 			{
-				// A UInt32 is always returned as int, whatever type was asked for; for example, 5u
+				// A UInt32 asked for as int is cast directly; for example, 5u
 				// becomes (int)5.
-				if (_value.GetType() == typeof(UInt32)) return (int)((UInt32)_value);
+				if (_value.GetType() == typeof(UInt32) && type == typeof(int)) return (int)((UInt32)_value);
 				return Convert.ChangeType(_value, type);
 			}
 			if (_serializedValue == null) return Default(type);
