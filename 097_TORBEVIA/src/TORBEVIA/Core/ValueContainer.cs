@@ -217,6 +217,8 @@ namespace TORBEVIA.Core
                 throw new ArgumentNullException("valueFactory could not be a null");
             }
             ValueBase result;
+            object obj = null;
+            bool created = false;
             using (new DbgLock(ValuesCollection))
             {
                 result = ValuesCollection.Find(o => NameEquals(o, name));
@@ -224,14 +226,23 @@ namespace TORBEVIA.Core
                 {
                     // The factory runs inside the lock; a factory that touches this container's
                     // values from another thread can deadlock.
-                    var obj = valueFactory();
+                    obj = valueFactory();
+                    created = true;
                     result = new ValueBase(name, obj);
                     ValuesCollection.Add(result);
                 }
             }
-            // The factory is called a second time here just to learn the type, outside the lock,
-            // whenever the stored value is null.
-            return result.Value == null ? result.GetObject(valueFactory().GetType()) : result.Value;
+            // When the stored value is null, the type comes from the factory's result; the factory
+            // is called here, outside the lock, only if it did not run above.
+            if (result.Value != null)
+            {
+                return result.Value;
+            }
+            if (!created)
+            {
+                obj = valueFactory();
+            }
+            return obj == null ? null : result.GetObject(obj.GetType());
         }
         
         /// <summary>
