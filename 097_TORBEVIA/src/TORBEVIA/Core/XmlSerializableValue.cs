@@ -72,15 +72,24 @@ namespace TORBEVIA.Core
 
         public void ReadXml(XmlReader reader)
         {
-            // Expects an Object element in the solrovan namespace around the payload.
+            // Expects an Object element in the solrovan namespace around the payload; an empty one
+            // (a value of an ignored type) holds nothing to read.
+            var empty = reader.IsEmptyElement;
             reader.ReadStartElement("Object", "http://solrovan.ru");
-            while(reader.NodeType != XmlNodeType.Element)
+            if (empty)
+            {
+                return;
+            }
+            while(reader.NodeType != XmlNodeType.Element && reader.NodeType != XmlNodeType.EndElement && !reader.EOF)
             {
                 reader.Skip();
             }
             // The payload is read back as an XML string, not as the original object; turning it
             // back into a type is left to the caller.
-            StoredValue = reader.ReadOuterXml();
+            if (reader.NodeType == XmlNodeType.Element)
+            {
+                StoredValue = reader.ReadOuterXml();
+            }
             reader.ReadEndElement(); //Object
         }
 
