@@ -703,6 +703,8 @@ namespace TORBEVIA.Media
         /// </summary>
         public override int GetHashCode()
         {
+            if (!IsDefined)
+                return 0;
             uint a = num, b = den;
             DoEuclideanReduction(ref a, ref b);
             return (int)(a ^ b);
