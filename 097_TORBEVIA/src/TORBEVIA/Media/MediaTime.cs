@@ -352,10 +352,10 @@ namespace TORBEVIA.Media
             ulong       nnn     = 0;
             if(!sample_dura.IsDefined)
                 throw new ArithmeticException("MediaTime format conversion error: wrong sample duration");
-            // This rejects minutes or seconds of 60 or more, and frame numbers whose frms*den is
-            // at least num. The check uses the unreduced period, so it runs before any
+            // This rejects minutes or seconds of 60 or more, and frame numbers whose frms*num is
+            // at least den. The check uses the unreduced period, so it runs before any
             // rounded-rate substitution.
-            if(tc.mins >= 60 || tc.secs >= 60 || (ulong)tc.frms * sample_dura.Den >= sample_dura.Num)
+            if(tc.mins >= 60 || tc.secs >= 60 || (ulong)tc.frms * sample_dura.Num >= sample_dura.Den)
                 throw new ArithmeticException("MediaTime format conversion error: invalid argument");
             Fractional      smpl_dur    = sample_dura;
             smpl_dur.Reduce();
@@ -371,7 +371,7 @@ namespace TORBEVIA.Media
             if(rate_type == RateType.AudioInteger || rate_type == RateType.VideoInteger || rate_type == RateType.VideoRational)
             {
                 if(smpl_dur.Num == 1)       // trivial case: frame rate duration is less than clock rate
-                    nnn = ((tc.hors * 60 + tc.mins) * 60 + tc.secs) * sample_dura.Den + tc.frms;
+                    nnn = ((tc.hors * 60 + tc.mins) * 60 + tc.secs) * smpl_dur.Den + tc.frms;
                 else                        // correccted temporal rate, e.g. NTSC or PAL drop-frame
                 {
                     ulong arr   = (tc.hors * 60 + tc.mins) * 60 + tc.secs;
@@ -410,7 +410,7 @@ namespace TORBEVIA.Media
 
         private static StringBuilder FormatSomeDigits(ulong nnnval, uint min_ndigs, StringBuilder s)
         {
-            if(min_ndigs > 0)       // early exit
+            if(min_ndigs > 0 || nnnval > 0)       // early exit
             {
                 // The digit count is capped at 32 to bound recursion depth.
                 if(min_ndigs > 32)
@@ -422,7 +422,7 @@ namespace TORBEVIA.Media
                 // minimum width has been reached, padding with leading zeros. For example, 7 with
                 // width 2 gives "07".
                 if(nnnval > 9 || min_ndigs > 1)
-                    s           = FormatSomeDigits(nnnval / 10, min_ndigs - 1, s);
+                    s           = FormatSomeDigits(nnnval / 10, min_ndigs > 0 ? min_ndigs - 1 : 0, s);
                 s.Append((char)('0' + (int)(nnnval % 10)));
             } // if
             return s;
@@ -540,8 +540,6 @@ namespace TORBEVIA.Media
                     s.Append(tc.drop ? ';' : ':');
                 } // else
                 s       = FormatSomeDigits(tc.frms, 2, s);
-                // The frame field is followed by a trailing ':'.
-                s.Append(':');
             } // if
             else
             {
@@ -557,6 +555,7 @@ namespace TORBEVIA.Media
                 if(!no_hours)
                 {
                     s       = FormatSomeDigits(nnn / (60 * 60), 2, s);
+                    s.Append(':');
                     nnn     %= (60 * 60);
                 } // if
                 if(!no_minutes)
@@ -830,8 +829,7 @@ namespace TORBEVIA.Media
         public int CompareTo(MediaTime other)
         {
             // With equal periods, positions are compared exactly. With different periods, the
-            // comparison falls back to floating-point seconds, and equal seconds there count as
-            // greater (1), never 0.
+            // comparison falls back to floating-point seconds.
             if(_SamplingPeriod.IsEqualTo(other._SamplingPeriod))
             {
                 if(_SamplePosition == other._SamplePosition)
@@ -841,6 +839,8 @@ namespace TORBEVIA.Media
             } // if
             else if(Seconds < other.Seconds)
                 return -1;
+            else if(Seconds == other.Seconds)
+                return 0;
             // This also covers equal periods with a larger position.
             return 1;
         } // CompareTo
@@ -853,7 +853,7 @@ namespace TORBEVIA.Media
             if (!(obj is MediaTime))
                 return false;
             MediaTime    pt = (MediaTime)obj;
-            return pt == this;
+            return Equals(pt);
         } // equals
 
         public override int GetHashCode()
