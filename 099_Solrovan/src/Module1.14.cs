@@ -43,10 +43,7 @@ internal partial class Module1
 
     internal static unsafe bool IsEqual(Std.ListIteratorBase* iterator, Std.ListIteratorBase* other)
     {
-        // The first iterator is overwritten with the second before the two are compared, so the
-        // comparison as written always compares equal values, and the first argument is changed by
-        // the call.
-        CopyIterator(iterator, other);
+        // The node pointers of the two iterators are compared; neither argument is changed.
         return *(int*)iterator == *(int*)other;
     }
 
