@@ -416,7 +416,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseAttribPropBlock(Std.UserAttribAllocator* _Al, UserAttribProp* _Ptr)
     {
-        FreeRawBlock(_Ptr, 0u);
+        delete((void*)_Ptr);
     }
 
     internal static unsafe void ConstructAttribPropElement(Std.UserAttribAllocatorProxy* _Left, UserAttribProp* _Ptr, UserAttribProp* _Src)
@@ -426,7 +426,7 @@ internal partial class Module1
 
     /// <summary>
     /// Always runs the element destructor. The memory itself is freed only when bit 0 of _Flags is
-    /// set, and ReleaseAttribPropBlock passes 0.
+    /// set.
     /// </summary>
     internal static unsafe void* FreeRawBlock(UserAttribProp* _Ptr, uint _Flags)
     {
