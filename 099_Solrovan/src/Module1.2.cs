@@ -228,7 +228,14 @@ internal partial class Module1
         // The progress window is closed before the vector and the base part are released, so
         // nothing in either is torn down while the window is still open.
         TaskProgressIndication.Helpers.TaskProgressHelper.CloseProgressWindow();
-        ReleaseVectorStorage((Std.aac*)((nint)self + 44));
+        Std.aac* callbacks = (Std.aac*)((nint)self + 44);
+        ReleaseVectorStorage(callbacks);
+        if (*(int*)callbacks != 0)
+        {
+            FreeBlock(null, (Std.aad*)*(int*)callbacks, CountElements(callbacks));
+            ZeroNodeList((Std.aan*)callbacks);
+        }
+
         xju((Value*)self);
     }
 
