@@ -187,12 +187,12 @@ internal partial class Module1
 
     /// <summary>
     /// The flag byte at offset 4 is copied first; the int value at offset 0 is then copied only
-    /// while that flag is zero, so a set flag leaves the target's own value in place.
+    /// while that flag is set, so an empty optional leaves the target's own value in place.
     /// </summary>
     internal static unsafe OptionalInt* CopyOptionalInt(OptionalInt* target, OptionalInt* src)
     {
         *(byte*)((long)(void*)(target) + 4L) = *(byte*)((long)(void*)(src) + 4L);
-        if (*(byte*)((long)(void*)(target) + 4L) == 0)
+        if (*(byte*)((long)(void*)(target) + 4L) != 0)
         {
             *(int*)target = *(int*)src;
         }
@@ -252,7 +252,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// CopySlotA to CopySlotE follow the same layout and rule as CopyOptionalInt: flag byte at
+    /// CopySlotA to CopySlotE follow the same layout as CopyOptionalInt: flag byte at
     /// offset 4, int value copied only while the flag is zero.
     /// </summary>
     internal static unsafe SlotA* CopySlotA(SlotA* target, SlotA* src)
