@@ -632,9 +632,9 @@ internal partial class Module1 {
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsEventAddressSlashTerminated(EVENT_ADDRESS* self) {
-        // Checks the first character, not the last. An empty address counts as false, and the
+        // Checks the last character. An empty address counts as false, and the
         // emptiness test runs before the index so empty strings are never read.
-        bool result = !IsNativeStringEmpty((NativeStrings.NativeStringFieldPtr*)&self->addr) && (GetNativeChar((NativeStrings.NativeStringFieldPtr*)&self->addr, 0) == '/');
+        bool result = !IsNativeStringEmpty((NativeStrings.NativeStringFieldPtr*)&self->addr) && (GetNativeString((NativeStrings.NativeStringFieldPtr*)&self->addr)[GetCStringLength(GetNativeString((NativeStrings.NativeStringFieldPtr*)&self->addr)) - 1U] == '/');
         return result;
     }
     internal static unsafe void* DestroyEventAddress(EVENT_ADDRESS* self, uint flags) {
