@@ -18,7 +18,7 @@ namespace TORBEVIA.Administration.Base.Client
 		readonly IDebugLogStream _debugStream;
 		readonly string _serviceUrl;
 
-		D3AdministrationClient _administrationClient;
+		volatile D3AdministrationClient _administrationClient;
 		bool _isDisposed;
 		readonly object _mutex = new object();
 
@@ -41,8 +41,9 @@ namespace TORBEVIA.Administration.Base.Client
 					{
 					if (_administrationClient == null)
 						{
-						_administrationClient = new D3AdministrationClient(_debugStream.Parent);
-						_administrationClient.Init(_administrationClient, _serviceUrl);
+						D3AdministrationClient client = new D3AdministrationClient(_debugStream.Parent);
+						client.Init(client, _serviceUrl);
+						_administrationClient = client;
 						}
 					}
 				}
