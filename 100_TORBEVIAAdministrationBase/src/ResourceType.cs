@@ -63,8 +63,8 @@ namespace TORBEVIA.Administration.Base
         public bool IsEmpty()
         {
             // Reading AvailableInstances creates the dictionary, so the null branch never holds;
-            // the result is true only with no name and at least one instance.
-            return string.IsNullOrEmpty(UID) && (AvailableInstances==null || AvailableInstances.Any());
+            // the result is true only with no name and no instances.
+            return string.IsNullOrEmpty(UID) && (AvailableInstances==null || !AvailableInstances.Any());
         }
 
         public static bool operator <(ResourceType r1, ResourceType r2)
@@ -81,6 +81,8 @@ namespace TORBEVIA.Administration.Base
         {
             // Only the name counts here, ignoring case, while Equals also needs the same
             // dictionary reference.
+            if (ReferenceEquals(r1, r2)) return true;
+            if (ReferenceEquals(r1, null) || ReferenceEquals(r2, null)) return false;
             if (String.Compare(r1.UID, r2.UID, StringComparison.OrdinalIgnoreCase) != 0) return false;
             return true;
         }
@@ -110,9 +112,9 @@ namespace TORBEVIA.Administration.Base
         {
             unchecked
             {
-                // The hash uses the dictionary's identity, so it changes once the dictionary is
+                // The hash uses only the name, so it stays the same when the dictionary is
                 // made on first access.
-                return ((_instances != null ? _instances.GetHashCode() : 0) * 397) ^ (DisplayName != null ? DisplayName.GetHashCode() : 0);
+                return (DisplayName != null ? DisplayName.GetHashCode() : 0);
             }
         }
 
