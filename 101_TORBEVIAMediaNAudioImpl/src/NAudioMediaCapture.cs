@@ -214,6 +214,7 @@ namespace TORBEVIA.Media.NAudioImpl
             {
                 _alreadyInit = false;
                 InitWaveInEvent(audio_caps);
+                _streamsArray = null;
             }
 
             return true;
@@ -241,6 +242,8 @@ namespace TORBEVIA.Media.NAudioImpl
                 _waitHandleEvent.WaitOne();
                 if (_isDisposed)
                     return mediaSample;
+                if (State != MediaTransportState.Start)
+                    return MediaSample.InvalidValue;
             }
         }
 
@@ -277,7 +280,8 @@ namespace TORBEVIA.Media.NAudioImpl
                 lock(_sync)
                 {
                     InitWaveInEvent(null);
-                    _waveInDevice.StartRecording();
+                    if (State != MediaTransportState.Pause)
+                        _waveInDevice.StartRecording();
                 }
                 State = MediaTransportState.Start;
             }
@@ -352,6 +356,7 @@ namespace TORBEVIA.Media.NAudioImpl
                 _debugStream.WriteException(ex);
                 State = MediaTransportState.Error;
             }
+            _waitHandleEvent.Set();
             return ret;
         }
 
@@ -366,6 +371,7 @@ namespace TORBEVIA.Media.NAudioImpl
             // The device keeps recording while paused. Incoming buffers are discarded by
             // WaveIn_DataAvailable, and Start resumes without reinitialising.
             State = MediaTransportState.Pause;
+            _waitHandleEvent.Set();
             ClearQueue();
             return true;
         }
