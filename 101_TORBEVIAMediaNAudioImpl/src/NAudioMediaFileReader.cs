@@ -135,10 +135,6 @@ namespace TORBEVIA.Media.NAudioImpl
                     {
                         audioFileReader.Flush();
                         readed = audioFileReader.Read(tmp, 0, mediaSample.Buffer.DataSize);
-                        if (readed != mediaSample.Buffer.DataSize)
-                        {
-                           readed = mediaSample.Buffer.DataSize;
-                        }
                         flushDone = true;
                     }
 
