@@ -21,7 +21,10 @@ namespace TORBEVIA.Media.NAudioImpl
         public NAudioMediaFileReader(IMediaSystem meSys, IDebugLog debugLog, ICreatingParams prms = null)
         {
             if (debugLog == null || meSys == null)
+            {
+                GC.SuppressFinalize(this);
                 throw new System.ArgumentNullException();
+            }
 
             _mediaSystem = meSys;
             // Each reader owns its own buffer cache, released in Dispose.

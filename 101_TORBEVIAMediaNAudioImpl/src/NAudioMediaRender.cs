@@ -47,6 +47,7 @@ namespace TORBEVIA.Media.NAudioImpl
         {
             if (debugLog == null)
             {
+                GC.SuppressFinalize(this);
                 throw new ArgumentNullException();
             }
             Name = prms != null ? prms.RuntimeId : string.Empty;
@@ -238,12 +239,11 @@ namespace TORBEVIA.Media.NAudioImpl
                         while (!mediaSample.IsValid())
                         {
                             // If the state leaves Playing while waiting, SetInvalid keeps the
-                            // sample invalid, so this loop keeps going until a valid audio sample
-                            // arrives.
+                            // sample invalid and the bytes copied so far are returned.
                             if (State != MediaTransportState.Playing)
                             {
                                 SetInvalid();
-                                continue;
+                                return totalBytesCount;
                             }
                             else
                             {

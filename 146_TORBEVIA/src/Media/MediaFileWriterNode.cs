@@ -78,7 +78,10 @@ namespace TORBEVIA.Media
     public MediaFileWriterNode(IDebugLog debug_log, IMediaFileWriter media_file_writer, ICreatingParams prms = null)
     {
       if (debug_log == null || (_mediaFileWriter = media_file_writer) == null)
+      {
+        GC.SuppressFinalize(this);
         throw new ArgumentNullException();
+      }
 
       Name = prms != null ? prms.RuntimeId : string.Empty;
       _debugLogStream = debug_log.GetStream(string.Format("{0}.{1}", Id, Name));
