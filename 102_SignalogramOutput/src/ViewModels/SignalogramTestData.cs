@@ -46,7 +46,7 @@ namespace SignalogramOutput.ViewModels
                 }
             // Marks the whole buffer as filled, so readers can draw all pixels at once.
             FilledPixels = numPixel;
-            return null;
+            return Task.FromResult(0);
         }
 
 
