@@ -138,7 +138,8 @@ namespace Substitution.Service
         "_scheduleClient_OnDisconnected");
       if (!_MyDbApi.IsConnected)
       {
-        throw new D3Services.Base.ConnectionException();
+        SetAllError(new D3Services.Base.ConnectionException().Message);
+        return;
       }
       SetAllError("Schedule client Disconnected. Some problem with transport. Check network state");
     }
@@ -760,7 +761,8 @@ namespace Substitution.Service
         cat_id_is_default = substitution_type.DefaultWithoutEnvironment == 1;
         // The default mark lets Equal recognise the same fallback on the next run, so it is not
         // replaced again.
-        new_item.SetDefaultSubstitution(default_prefix);
+        if (new_item != null)
+          new_item.SetDefaultSubstitution(default_prefix);
       }
       if (new_item == null)
         return null;
