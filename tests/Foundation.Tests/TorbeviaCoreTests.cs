@@ -208,6 +208,59 @@ namespace Foundation.Tests
         }
 
         [Fact]
+        public void IniParser_ReadsDecimalsWithADot_OnACommaCulture()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ini");
+            File.WriteAllText(path, "{MIX}\n%D,Gain=1.5\n");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            try
+            {
+                var root = new ValueContainer("root");
+                TORBEVIA.Core.Helpers.IniParser.ReadIni(path, root, "D2");
+
+                Assert.Equal(1.5, root.GetContainer("D2").GetContainerByXPath("MIX").GetValue("Gain"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                File.Delete(path);
+            }
+        }
+
+        [IgnoreDataContract]
+        public class NotSaved
+        {
+        }
+
+        [Fact]
+        public void ValueContainer_ReadsBackAValueOfAnIgnoredType_AndKeepsTheOthers()
+        {
+            var root = new ValueContainer("root");
+            root.AddValue("Skipped", new NotSaved());
+            root.AddValue("Rate", 48000);
+            var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(ValueContainer));
+            var xml = new System.Text.StringBuilder();
+            using (var writer = System.Xml.XmlWriter.Create(xml))
+                serializer.WriteObject(writer, root);
+
+            using (var reader = System.Xml.XmlReader.Create(new StringReader(xml.ToString())))
+            {
+                var back = (ValueContainer)serializer.ReadObject(reader);
+                Assert.Equal(48000, back.GetValue<int>("Rate"));
+            }
+        }
+
+        [Fact]
+        public void ValueContainer_GivesAStoredUintBackAsUint()
+        {
+            var root = new ValueContainer("root");
+            root.AddValue("Channels", 6u);
+
+            Assert.Equal(6u, root.GetValue<uint>("Channels"));
+        }
+
+        [Fact]
         public void HexConverter_RoundTripsBytes_OddLengthGetsLeadingZero()
         {
             var bytes = new byte[] { 0x00, 0x0a, 0xbc, 0xff };
@@ -230,6 +283,16 @@ namespace Foundation.Tests
             var rate = new Fractional(2, 50);
             Assert.True(rate.Reduce());
             Assert.Equal(new Fractional(1, 25), rate);
+        }
+
+        [Fact]
+        public void MediaTime_SetFromATimecode_FormatsTheSameTimecodeBack()
+        {
+            var time = new MediaTime(0, 1, 25);
+            time.Set(new TimeCodeParts { hors = 0, mins = 0, secs = 1, frms = 10 });
+
+            Assert.Equal(35, time.SamplePosition);
+            Assert.Equal("00:00:01:10", time.FormatTimecodeString());
         }
     }
 

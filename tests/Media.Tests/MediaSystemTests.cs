@@ -136,6 +136,23 @@ namespace Media.Tests
         }
 
         [Fact]
+        public void NAudioReader_OfACutWav_EndsWithItsLastFrames()
+        {
+            var ms = _program.MediaSystem;
+            // The header tells of one second; the file holds half of it.
+            var path = _program.WriteSineWav("cut.wav", 16000, 1, 1.0, 0.5, 1000);
+            using (var file = File.Open(path, FileMode.Open))
+                file.SetLength(44 + 8000 * 2);
+            var reader = ms.CreateMediaReader(path, MediaReaderType.NAudio);
+            long frames = 0;
+            for (var sample = reader.GetMediaSample(); sample.IsValid(); sample = reader.GetMediaSample())
+                using (sample)
+                    frames += sample.Duration.SamplePosition;
+            Assert.Equal(8000, frames);
+            reader.Dispose();
+        }
+
+        [Fact]
         public void Mixer_AddsTheSamplesOfItsSinks()
         {
             var ms = _program.MediaSystem;

@@ -50,5 +50,18 @@ namespace Station.Tests
             Assert.True(cache.TryGetModel(typeof(Broadcast), 7, out cached));
             Assert.Same(first, cache.AddOrGet(new Broadcast { Id = 7 }));
         }
+
+        [Fact]
+        public void Template_read_again_without_its_programme_keeps_the_programme_it_had()
+        {
+            var cache = new GenericModelCache();
+            var row = new BROADCASTS { id = 8, name = "News", color_rgb = 0x0088FF, duration = TimeSpan.FromMinutes(30) };
+            BroadcastTemplatePosition template = new BROADCAST_TEMPLATES { id = 4, broadcasts_id = 8, BROADCASTS = row, start_time = TimeSpan.FromHours(9) }.ToModel(cache);
+
+            new BROADCAST_TEMPLATES { id = 4, broadcasts_id = 8, start_time = TimeSpan.FromHours(10) }.ToModel(cache);
+
+            Assert.Equal(TimeSpan.FromHours(10), template.TimeStart);
+            Assert.Equal("News", template.Broadcast?.Name);
+        }
     }
 }

@@ -561,5 +561,19 @@ namespace Station.Tests
             Assert.Equal("net.tcp://127.0.0.1:15110/DeviceDriverService", addresses.GetModuleByName("PhysCameraControlPlugin").Address);
             Assert.Equal("CaptionManagerPlugin", addresses.GetModuleByName("CaptionManagerPlugin").Address);
         }
+
+        [Fact]
+        public void Module_added_after_a_middle_one_is_removed_gets_an_id_of_its_own()
+        {
+            var addresses = new ModuleAddressManager();
+            addresses.AddModule("CaptionManagerPlugin");
+            addresses.AddModule("PhysCameraControlPlugin");
+            addresses.AddModule("RemoteManagerPlugin");
+            addresses.RemoveModule(addresses.GetModuleByName("PhysCameraControlPlugin").Id);
+            addresses.AddModule("SignalDetectorManagerPlugin");
+
+            addresses.RemoveModule(addresses.GetModuleByName("SignalDetectorManagerPlugin").Id);
+            Assert.Equal(new[] { "CaptionManagerPlugin", "RemoteManagerPlugin" }, addresses.ModuleList.Select(m => m.ModuleName).ToArray());
+        }
     }
 }

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Solrovan;
 using Solrovan.Events;
+using Solrovan.ServicePlugins.NotifyMonitor;
 using Solrovan.ServicePlugins.NotifySender;
 using Xunit;
 
@@ -125,6 +127,27 @@ namespace Station.Tests
                 // The monitor takes every event of the bus while it is on: the other tests' requests too.
                 monitoring(false);
             }
+        }
+
+        [Fact]
+        public void Bus_monitor_puts_each_value_under_its_own_column_after_a_column_is_put_before_the_others()
+        {
+            TestStation.Started.ToString();
+            var log = new Solrovan.ServicePlugins.NotifyMonitor.Controls.NotifyMonitorBl { MaxCount = 10 };
+            log.ValueColumns = new List<ValueColumnSettings> { new ValueColumnSettings { Name = "Title", ValuePath = "TITLE" } };
+            log.RefreshValueColumns();
+            log.ValueColumns = new List<ValueColumnSettings> { new ValueColumnSettings { Name = "Artist", ValuePath = "ARTIST" }, new ValueColumnSettings { Name = "Title", ValuePath = "TITLE" } };
+            log.RefreshValueColumns();
+
+            IEvent evt = EventManager.CreateFentetorEvent();
+            evt.Sender = "Player";
+            evt.Type = "ON_AIR";
+            evt.SetValue("TITLE", "Morning song");
+            evt.SetValue("ARTIST", "House band");
+            log.AddNotify(new List<NotifyElement> { new NotifyElement("10:00:00.000", evt) });
+
+            Assert.Equal("Morning song", log.MainTable.Rows[0]["Title"]);
+            Assert.Equal("House band", log.MainTable.Rows[0]["Artist"]);
         }
 
         [Fact]

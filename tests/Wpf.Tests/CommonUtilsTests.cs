@@ -4,10 +4,12 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using CommonUtils.Collections;
 using CommonUtils.Extensions.Xml;
 using CommonUtils.IO.FileManagers;
+using CommonUtils.IO.Streams;
 using CommonUtils.IO.Zip;
 using CommonUtils.Log.Helpers;
 using CommonUtils.ModelProviders;
@@ -93,6 +95,15 @@ namespace Wpf.Tests
             Assert.Throws<NotImplementedException>(() => storage.GetProviderOf<OtherModel>());
         }
 
+        [Fact]
+        public void AStateSetAfterSavingIsKept()
+        {
+            var spot = new Spot(7);
+            spot.Title = "a";
+            spot.SetModelState(ModelStateEnum.Actual);
+            Assert.Equal(ModelStateEnum.Actual, spot.ModelState);
+        }
+
         private class OtherModel : BaseModel { }
 
         [Fact]
@@ -125,6 +136,46 @@ namespace Wpf.Tests
             {
                 manager.DeleteFile(path);
                 manager.DeleteFile(zipPath);
+            }
+        }
+
+        [Fact]
+        public void LimitedSpeedFileManagerReplacesALongerFileAndReadsARange()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var manager = new LimitedSpeedFileManager();
+            try
+            {
+                manager.Write(path, new byte[] { 1, 2, 3, 4, 5 });
+                manager.Write(path, new byte[] { 7, 8, 9 });
+                Assert.Equal(new byte[] { 7, 8, 9 }, manager.ReadBytes(path));
+                Assert.Equal(new byte[] { 8, 9 }, manager.ReadBytes(path, 1, 5));
+            }
+            finally
+            {
+                manager.DeleteFile(path);
+            }
+        }
+
+        [Fact]
+        public void LimitedSpeedStreamWritesAWholeWindowBudgetAtOnce()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            try
+            {
+                var write = Task.Run(() =>
+                {
+                    using (var fs = new LimitedSpeedFileStream(path, FileMode.Create))
+                    {
+                        fs.Write(new byte[200000], 0, 200000);
+                    }
+                });
+                Assert.True(write.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Equal(200000, new FileInfo(path).Length);
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 
