@@ -641,6 +641,7 @@ namespace MediaPlanner
             }
           
             bool removedAny = false;
+            bool missing = false;
             foreach (var spotRef in spotsRefs)
             {
                 MediaPlan spotMp = spotRef.Value.MediaPlan;
@@ -648,13 +649,8 @@ namespace MediaPlanner
                 {
                     if (!block.Phonograms.Remove(spotRef))
                     {
-                        if (removedAny)
-                        {
-                            block.Phonograms.UpdateSortPositions(MediaGrid.Schedule.Id);
-                            SortSpots(block);
-                            SetChangedBlock(block);
-                        }
-                        return false;
+                        missing = true;
+                        break;
                     }
                     removedAny = true;
 
@@ -668,12 +664,16 @@ namespace MediaPlanner
                 }
             }
 
+            // The spots removed before a missing one are renumbered all the same.
+            if (missing && !removedAny)
+                return false;
+
             block.Phonograms.UpdateSortPositions(MediaGrid.Schedule.Id);
         
             SortSpots(block);
             SetChangedBlock(block);
 
-            return true;
+            return !missing;
         }
 
         public void SetPhonogramReleased(GridBlock block, ReferenceSet<Phonogram>.ReferenceItem spotRef, bool? value)
