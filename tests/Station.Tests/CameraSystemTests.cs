@@ -374,7 +374,9 @@ namespace Station.Tests
             OnStation(() => { if (panel.Parent == null) { var window = new Form(); panel.CreateChildWnd(window); window.Show(); } return 0; });
             var hostButton = Field<Button>(panel, "Cam2Button");
             EventBus.WaitFor(() => OnStation(() => (hostButton.Tag as ICamera)?.Name == "Host"), "the window's second camera button is the Host camera");
-            Assert.Empty(OnStation(() => Layout.Overlaps(panel)));
+            // Under load the window can be laid out once more after its buttons are filled, so the
+            // check waits for the layout to settle.
+            EventBus.WaitFor(() => OnStation(() => Layout.Overlaps(panel)).Count == 0, "no control of the window over another");
 
             OnStation(() => { hostButton.PerformClick(); return 0; });
             EventBus.WaitFor(() => _service.DeviceDriver.GetActiveCamera()?.Name == "Host", "the service's active camera is Host");
