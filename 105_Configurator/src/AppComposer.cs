@@ -119,6 +119,10 @@ namespace Configurator
             string[] validPaths = {this.RootPath, this.ModulesPath};
             foreach(var path in validPaths)
             {
+                if(path == this.ModulesPath && !Directory.Exists(path))
+                {
+                    continue;
+                }
                 SearchOption searchOpt = path == this.ModulesPath ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
                 var fileNames = Directory.EnumerateFiles(path, "*.dll", searchOpt);
                 foreach(var file_name in fileNames)
