@@ -309,20 +309,20 @@ namespace Configurator
     }
 
     /// <summary>
-    /// Metadata names Parameters1, while the Settings setter below casts to Parameters2.
+    /// Metadata names Parameters1, which the Settings setter below casts to.
     /// </summary>
     [CreatureExportMetadata(typeof(Creature2),typeof(Parameters1))]
     [Export(typeof(IExampleCr))]
     public class Creature2 : IExampleCr, ICreature
     {
-        private Parameters2 Par;
+        private Parameters1 Par;
 
         public Creature2() : base(){}
 
         public ICreatureSettings Settings
         {
             get { return Par; }
-            set { Par = (Parameters2)value; }
+            set { Par = (Parameters1)value; }
         }
     }
 
