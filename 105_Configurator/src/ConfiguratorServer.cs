@@ -38,9 +38,9 @@ namespace Configurator
             }
             catch (Exception ex)
             {
-                // Open and Close failures are only asserted, not rethrown; callers get no
-                // exception.
+                // Open failures are asserted and rethrown; Close failures are only asserted.
                 TORBEVIA.Diagnostics.Debug.Assert(false, ex.Message);
+                throw;
             }
 		}
         public void Close()
