@@ -75,11 +75,15 @@ namespace Configurator
                 }
                 // Instances are disposed outside the lock so their Dispose cannot deadlock with
                 // other list calls.
-                copy = this.objects;
-                // Without dispose the same list is kept and still holds the disposed objects.
+                copy = new List<CreatureObject>(this.objects);
+                // Without dispose the same list is kept but emptied.
                 if(dispose)
                 {
                     this.objects = null;
+                }
+                else
+                {
+                    this.objects.Clear();
                 }
             }
             foreach(var i in copy)
