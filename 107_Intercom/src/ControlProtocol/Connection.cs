@@ -218,10 +218,10 @@ namespace Intercom.ControlProtocol
                         {
                             // set controller`s ip if it`s not set yet
                             
-                            var controller_end_point = ReceiverMain.SenderIPEndPoint.Address;
+                            var controller_end_point = receiver.SenderIPEndPoint.Address;
                             UdpParser.TryParseHostString(msg_init.IpS1A, out var addr_s1a);
                             UdpParser.TryParseHostString(msg_init.IpS2A, out var addr_s2a);
-                            if (controller_end_point.Equals(addr_s1a.Address)  || controller_end_point.Equals(addr_s2a.Address))
+                            if (controller_end_point.Equals(addr_s1a?.Address)  || controller_end_point.Equals(addr_s2a?.Address))
                             {
                                 InitSenderWithReserve(msg_init.IpS1A, IPEndPointExt.Any,
                                                       msg_init.IpS2A, IPEndPointExt.Any);
@@ -770,6 +770,7 @@ namespace Intercom.ControlProtocol
                     //A new message arrived instead of the expected attachment
                     _dbgLogStream.Write(LogLevelEnum.Warning, $"Misplaced \"{msg.MsgType}\" message id = {msg.MsgId}");
                     _incompleteInMessage = null;
+                    HandleIncomingMessage(msg);
                 }
             }
         }
