@@ -33,9 +33,9 @@ namespace TORBEVIA.Integration.Base.Adapter
 
         public override int GetHashCode()
         {
-            // Throws NullReferenceException when UID or Title is null, even though Equals accepts
+            // A null UID or Title hashes as zero, consistent with Equals, which accepts
             // nulls.
-            return UID.GetHashCode() + Title.GetHashCode() * 17;
+            return (UID == null ? 0 : UID.GetHashCode()) + (Title == null ? 0 : Title.GetHashCode()) * 17;
         }
     }
 
