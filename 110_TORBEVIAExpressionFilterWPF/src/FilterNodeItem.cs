@@ -184,15 +184,13 @@ namespace TORBEVIA.ExpressionFilter.WPF
             var tCode = Type.GetTypeCode(t);
 
             PropertyMenuItemSelf<Type> menuItemProperty;
-            // Only property items get typed filters. Any other item stops here, including the
-            // Group entry, so the CombinerFilter branch below is only reached by a
-            // PropertyMenuItemSelf whose parameter is that type.
-            if ((menuItemProperty = a as PropertyMenuItemSelf<Type>) == null)
+            // Only property items and the Group entry get filters. Any other item stops here.
+            if ((menuItemProperty = a as PropertyMenuItemSelf<Type>) == null && t != _combinerFilterType)
             {
                 return;
             }
 
-            string propName = menuItemProperty.PropertyName;
+            string propName = menuItemProperty != null ? menuItemProperty.PropertyName : null;
 
              switch (tCode)
             {

@@ -173,10 +173,10 @@ namespace MdbHistoryBrowser.ViewModels
                             }
 
                             var propItem = a as PropertyMenuItemSelf<Type>;
-                            // Only property items reach FieldCommandHandler; a Byte or
-                            // UserName/HostName property is handled here and returns early, other
-                            // property types fall through to the generic handler.
-                            if (propItem == null) return;
+                            // Only property items and the Group entry reach FieldCommandHandler; a
+                            // Byte or UserName/HostName property is handled here and returns early,
+                            // other property types fall through to the generic handler.
+                            if (propItem == null && propType != typeof(CombinerFilter<PH_HISTORY>)) return;
                             if (propCode == TypeCode.Byte)
                             {
                                 switch (propItem.PropertyName)

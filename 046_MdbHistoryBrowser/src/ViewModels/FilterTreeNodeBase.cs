@@ -258,12 +258,13 @@ namespace MdbHistoryBrowser.ViewModels
             // group cases are matched by exact Type in the default branch.
             TypeCode code = Type.GetTypeCode(parameter);
             var propItem = a as PropertyMenuItemSelf<Type>;
-            // Only property items carry a property name. Any other item only changes the header.
-            if (propItem == null)
+            // Only property items carry a property name. Any other item but the Group entry only
+            // changes the header.
+            if (propItem == null && parameter != _combinerFilterType)
             {
                 return;
             }
-            var propertyName = propItem.PropertyName;
+            var propertyName = propItem != null ? propItem.PropertyName : null;
             switch (code)
             {
                 case TypeCode.String:
