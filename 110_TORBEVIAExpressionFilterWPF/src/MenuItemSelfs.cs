@@ -312,9 +312,11 @@ namespace TORBEVIA.ExpressionFilter.WPF
                     foreach (MenuItemSelf<T> child in Childrens)
                     {
                         // Children are told not to update the parent, which stops every child from
-                        // triggering a separate parent re-evaluation. Separator nulls would throw
-                        // in this loop.
-                        child.SetIsChecked(_isChecked, true, false);
+                        // triggering a separate parent re-evaluation. Separator nulls are skipped.
+                        if (child != null)
+                        {
+                            child.SetIsChecked(_isChecked, true, false);
+                        }
                     }
                 }
             }
@@ -346,14 +348,21 @@ namespace TORBEVIA.ExpressionFilter.WPF
         private void VerifyCheckState()
         {
             bool? state = null;
+            bool first = true;
             
             for(int i = 0; i < Childrens.Count; i++)
             {
+                if (Childrens[i] == null)
+                {
+                    continue;
+                }
+
                 var current = Childrens[i].IsChecked;
 
-                if(i == 0)
+                if(first)
                 {
                     state = current;
+                    first = false;
                 }
                 else if (state != current)
                 {
