@@ -107,11 +107,6 @@ namespace ScheduleServiceTest.ViewModel
             set
             {
                 this.selectedSchedule = value;
-                if (this.selectedSchedule == null)
-                {
-                    this.BlockItems.Clear();
-                    return;
-                }
 
                 // The old interval must be unsubscribed and disposed before a new one opens, or
                 // its change events would keep editing BlockItems for a schedule no longer shown.
@@ -121,6 +116,12 @@ namespace ScheduleServiceTest.ViewModel
                     this.currentScheduleInterval.ScheduleBlockChanged -= this.OnScheduleChanged;
                     this.currentScheduleInterval.Dispose();
                     this.currentScheduleInterval = null;
+                }
+
+                if (this.selectedSchedule == null)
+                {
+                    this.BlockItems.Clear();
+                    return;
                 }
 
                 // The interval covers today from midnight to 23:59:59, e.g. Date 00:00:00 plus one
@@ -342,11 +343,13 @@ namespace ScheduleServiceTest.ViewModel
                     }
                     else if (blockDif.State == DifState.Changed)
                     {
-                        // A change to the selected block is routed through SelectedBlock so its
-                        // media list is rebuilt; that block's entry in BlockItems is left as it
-                        // was.
+                        // A change to the selected block replaces its entry in BlockItems and is
+                        // routed through SelectedBlock so its media list is rebuilt.
                         if (this.SelectedBlock != null && this.SelectedBlock.Id == blockDif.NewItem.Id)
                         {
+                            int selIndex = this.BlockItems.IndexOf(this.BlockItems.FirstOrDefault(x => x.Id == blockDif.NewItem.Id));
+                            if (selIndex >= 0)
+                                this.BlockItems[selIndex] = blockDif.NewItem as IMediaBlock;
                             this.SelectedBlock = blockDif.NewItem as MediaBlock;
                         }
                         else
