@@ -37,6 +37,8 @@ namespace D3Services.Clients {
 		private SettingsManager _settingsManager;
 
 		private MediaScheduleClientManager scheduleManager = null;
+		private ScheduleClient _scheduleClient = null;
+		private readonly object _wrapLock = new object();
 
 		#endregion
 
@@ -136,16 +138,32 @@ namespace D3Services.Clients {
 		{
 			status = null;
 
-			if (scheduleIntervalWrap != null)
+			lock (_wrapLock)
 			{
-				scheduleIntervalWrap.Dispose();
-				scheduleIntervalWrap = null;
+				if (scheduleIntervalWrap != null)
+				{
+					scheduleIntervalWrap.Dispose();
+					scheduleIntervalWrap = null;
+				}
 			}
 
 			// Refills the status cache before the events below, so subscribers see the new status.
 			GetStatus();
 
+			if (scheduleManager != null)
+			{
+				scheduleManager.OnInit -= OnScheduleManagerInit;
+				scheduleManager.OnMediaScheduleState -= OnMediaScheduleState;
+				scheduleManager.Dispose();
+			}
+			if (_scheduleClient != null)
+			{
+				((IScheduleEvent) _scheduleClient).CalculatableItemsChanged -= OnCalculatableItemsChangedEvent;
+				_scheduleClient.Dispose();
+			}
+
 			var scheduleClient = new ScheduleClient(debugLog, _settingsManager);
+			_scheduleClient = scheduleClient;
 			scheduleManager = new MediaScheduleClientManager(scheduleClient, debugLog);
 			scheduleManager.OnInit += OnScheduleManagerInit;
 			scheduleManager.OnMediaScheduleState += OnMediaScheduleState;
@@ -299,7 +317,13 @@ namespace D3Services.Clients {
 				{
 					var content_dif = schInt.ContentDiff;
 
-					scheduleIntervalWrap.ApplyContentDifs(content_dif);
+					lock (_wrapLock)
+					{
+						if (scheduleIntervalWrap != null)
+						{
+							scheduleIntervalWrap.ApplyContentDifs(content_dif);
+						}
+					}
 
 					DebugLogStream.Write(LogLevelEnum.Info,
 						string.Format("IPlayerContentDif = {0}", content_dif),
@@ -405,7 +429,7 @@ namespace D3Services.Clients {
 
 		public void Pause()
 		{
-			DoAsync(delegate(IPlayerService o) { o.Stop(); });
+			DoAsync(delegate(IPlayerService o) { o.Pause(); });
 		}
 
 		public void SetMode(PlayerMode mode)
@@ -486,6 +510,7 @@ namespace D3Services.Clients {
 		protected override void Dispose(bool disposing)
 		{
 			if (scheduleManager != null) scheduleManager.Dispose();
+			if (_scheduleClient != null) _scheduleClient.Dispose();
 
 			schIntervalCts.Cancel();
 			schIntervalResetEvent.Set();
