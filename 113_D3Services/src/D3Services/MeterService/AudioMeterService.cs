@@ -76,20 +76,23 @@ namespace D3Services.MeterService
           }
 
           int i = 0;
-          try
+          using (DbgLock _curlist_lock = new DbgLock(curlist))
           {
-            for (; i < curlist.Count; i++)
+            try
             {
-              curlist[i].Callback.MeterValue(msg.MetterID, msg.AudioMeterValue);
+              for (; i < curlist.Count; i++)
+              {
+                curlist[i].Callback.MeterValue(msg.MetterID, msg.AudioMeterValue);
+              }
             }
-          }
-          catch (Exception ex)
-          {
-            if (i > 0)
+            catch (Exception ex)
             {
-              curlist.RemoveAt(i);
+              if (i < curlist.Count)
+              {
+                curlist.RemoveAt(i);
+              }
+              _debugLogStream.WriteException(ex, _audioMeterServiceProp, "SendingThreadHandler");
             }
-            _debugLogStream.WriteException(ex, _audioMeterServiceProp, "SendingThreadHandler");
           }
         }
       }
@@ -190,12 +193,14 @@ namespace D3Services.MeterService
         return;
       }
 
+      using (DbgLock _meterSubscribers_lock = new DbgLock(_meterSubscribers))
       using (DbgLock _curlist_lock = new DbgLock(curlist))
       {
         curlist.Remove(currentToRemove);
         if (!curlist.Any())
         {
           audiometerprovider.MeterValueEvent -= MeterValueHandler;
+          _meterSubscribers.Remove(meterIDL);
         }
       }
     }
@@ -221,18 +226,26 @@ namespace D3Services.MeterService
         foreach (var m in _meterSubscribers)
         {
           var curlist = m.Value;
-          if (curlist.Contains(channel))
+          using (DbgLock _curlist_lock = new DbgLock(curlist))
           {
-            curlist.Remove(channel);
-            if (!curlist.Any())
+            if (curlist.Contains(channel))
             {
-              emptylist.Add(m.Key);
+              curlist.Remove(channel);
+              if (!curlist.Any())
+              {
+                emptylist.Add(m.Key);
+              }
             }
           }
         }
         foreach (var k in emptylist)
         {
           _meterSubscribers.Remove(k);
+          IAudioMeterProvider provider = _manager.GetMeter(k);
+          if (provider != null)
+          {
+            provider.MeterValueEvent -= MeterValueHandler;
+          }
         }
       }
     }
