@@ -234,8 +234,6 @@ namespace D3Services
               };
             }
 
-            endpoint.Behaviors.Add(new WebHttpBehavior());
-
             new_binding = tmp_binding;
           }
           if (new_binding == null)
@@ -244,6 +242,10 @@ namespace D3Services
           }
 
           factory = new ChannelFactory<TI>(new_binding, endpoint.Address);
+          if (new_binding is WebHttpBinding)
+          {
+            factory.Endpoint.Behaviors.Add(new WebHttpBehavior());
+          }
           factory.Open(timeout);
 
           proxy = factory.CreateChannel();
