@@ -68,6 +68,7 @@ namespace Settings.Service
 
         private void Run()
         {
+            Stop();
             Host = new SettingsServiceHost(_settings.ServiceSettings.UriString);
             Console.WriteLine("{1} start on: {0}", _settings.ServiceSettings.UriString, SettingsServiceHostControl.SERVICE);
 

@@ -48,6 +48,7 @@ namespace MediaStream.Service
 
     private void Run()
     {
+      Stop();
       Host = new MediaStreamServiceHost(_settings.ServiceSettings.UriString);
       Console.WriteLine("{1} start on: {0}", _settings.ServiceSettings.UriString, SERVICE);
       Start();

@@ -72,6 +72,7 @@ namespace D3Services.Services
 
 		void Run()
 		{
+			Stop();
 			var channels = MdbProvider.GetDbService<IDBApi>();
 			Host = new LORVIROServiceHost(
 				new LORVIROService(_debugLogStream.Parent, channels, settings.Items, _SettingsManager,

@@ -56,6 +56,7 @@ namespace Administration.Service
 
         private void Run()
         {
+            Stop();
             Host = new AdministrationServiceHost(_settings.ServiceSettings.UriString);
             Console.WriteLine("{1} start on: {0}", _settings.ServiceSettings.UriString, SERVICE);
             Start();

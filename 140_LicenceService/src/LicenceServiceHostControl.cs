@@ -40,6 +40,7 @@ namespace Licence.Service {
         }
 
         private void Run() {
+            Stop();
             Host = new LicenceServiceHost(_settings.ServiceSettings.UriString);
 
             Console.WriteLine("{1} start on: {0}", _settings.ServiceSettings.UriString, SERVICE);

@@ -67,6 +67,7 @@ namespace IntegrationService {
 
         private void Run()
         {
+            Stop();
             IntegrationService service = new IntegrationService(
                 _debugLogStream,
                 _settingsManager,

@@ -30,6 +30,7 @@ namespace D3Services
 		
 		protected void RunPlayerService(ServiceConnectionsSettings settings)
 		{
+			Stop();
 			IPlayer player = Player;
 			
 			Host = new PlayerServiceHost(

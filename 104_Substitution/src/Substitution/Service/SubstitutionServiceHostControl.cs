@@ -74,6 +74,7 @@ namespace Substitution.Service
 
         private void Run()
         {
+            Stop();
             var mdbProvider = _mdbProvider.GetDbService<IDBApi>();
             _sisLogic = new SubstitutionServiceLogic(_userLogStream, _debugLogStream, mdbProvider, _scheduleTypesFactory, _settingsMnager,
                 _settings.CleanerInteval, _settings.SubstituteInteval, _settings.IsStartServicesImmediately, _settings.HoursForward, _settings.MinutesBack);

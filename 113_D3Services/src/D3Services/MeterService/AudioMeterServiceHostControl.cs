@@ -30,6 +30,7 @@ namespace D3Services.MeterService
 
     void Run()
     {
+      Stop();
       Host = new AudioMeterServiceHost(_service, new Uri(_settings.ServiceSettings.UriString));
       NetTcpBinding netTCPBinding = new NetTcpBinding(SecurityMode.None, false)
       {

@@ -34,6 +34,7 @@ namespace D3Services.ScheduleService
     }
     private void Run()
     {
+      this.Stop();
       // Create a ServiceHost for the ScheduleService type and provide the base address.
       this.Host = new ScheduleServiceHost(new ScheduleService(mediaScheduleManager, this._debugLogStream.Parent), new Uri(settings.ServiceSettings.UriString));
 

@@ -27,6 +27,7 @@ namespace D3Services.Services.DbgLogService
 
     private void Run()
     {
+      Stop();
       DbgLogService dbgLogService = new DbgLogService(this._debugLogStream.Parent);
       Host = new DbgLogServiceHost(dbgLogService, new Uri(settings.ServiceSettings.UriString));
       System.ServiceModel.NetTcpBinding netTCPBinding = new System.ServiceModel.NetTcpBinding(SecurityMode.None, false);
