@@ -108,7 +108,12 @@ namespace TORBEVIA.AudioMeterManager
             string lowID = meter_id.ToLower();
 
             RemoteMeterProvider provider;
-            if (!_remoteDictionary.TryGetValue(lowID, out provider))
+            bool found;
+
+            using (new DbgLock(_remoteDictionary))
+                found = _remoteDictionary.TryGetValue(lowID, out provider);
+
+            if (!found)
                 return;
 
             provider.RaiseMeterValueEvent(value);
