@@ -77,6 +77,7 @@ namespace Intercom.TestWizard.Model
 				ParentWizard.DevicesVm.AudioChain.Multimixer.SetConnects(new[] { new MediaMixerConnect(chain.SinkSilence, chain.MixerOut) });
 			
 			MsgScreen msg;
+			if (CurrentBox != null)
 			foreach (var panel in CurrentBox.ClientPanels.Values)
 			{
 				// The frame size 128 by 64 has to match the size drawn by GenerateMessage.
