@@ -116,8 +116,11 @@ namespace Intercom.TestWizard.ViewModels
 			AudioChain.AudioConnectionError -= AudioChainOnAudioConnectionError;
 			if (_selectedDevice != null)
 			{
-				_selectedDevice.Server.OnError -= ServerOnOnError;
-				_selectedDevice.Server.Dispose();
+				if (_selectedDevice.Server != null)
+				{
+					_selectedDevice.Server.OnError -= ServerOnOnError;
+					_selectedDevice.Server.Dispose();
+				}
 			}
 			AudioChain.DisposeChain();
 		}
@@ -201,6 +204,8 @@ namespace Intercom.TestWizard.ViewModels
 
 		public override void Dispose()
 		{
+			_handShakeCatcher.DataReceived -= handShakeCatcher_DataReceived;
+			_handShakeCatcher.Stop();
 			Clean();
 			base.Dispose();
 		}
