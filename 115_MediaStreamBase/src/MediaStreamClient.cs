@@ -154,14 +154,25 @@ namespace MediaStreamBase
                 if (source_stream == null)
                     return;
 
-                IMediaItem media = service.CreateMediaItem(file_path);
-                if (media == null)
-                    return;
+                try
+                {
+                    IMediaItem media = service.CreateMediaItem(file_path);
+                    if (media == null)
+                    {
+                        source_stream.Dispose();
+                        return;
+                    }
 
-                // The duration comes from the server's catalogue item, not from the stream.
-                signalogram_source = _mediaSystem.CreateSignalogram(source_stream, media.Marks.Duration,
-                    AppDomain.CurrentDomain.BaseDirectory,
-                    _settingsManager.D2SettingsInstance.AudioRate, _settingsManager.HardcodedSettingsInstance.AudioChannels);
+                    // The duration comes from the server's catalogue item, not from the stream.
+                    signalogram_source = _mediaSystem.CreateSignalogram(source_stream, media.Marks.Duration,
+                        AppDomain.CurrentDomain.BaseDirectory,
+                        _settingsManager.D2SettingsInstance.AudioRate, _settingsManager.HardcodedSettingsInstance.AudioChannels);
+                }
+                catch
+                {
+                    source_stream.Dispose();
+                    throw;
+                }
 
             }, exception =>
             {
