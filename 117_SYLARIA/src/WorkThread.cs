@@ -148,7 +148,8 @@ namespace SYLARIA
 				{
 					// The handler runs on a thread-pool thread; ProcessedCallback sets the
 					// processed event after it completes.
-					Process.BeginInvoke(this, EventArgs.Empty, _processedCallback, Process);
+					EventHandler invoker = new EventHandler(Process.Invoke);
+					invoker.BeginInvoke(this, EventArgs.Empty, _processedCallback, invoker);
 				}
 				else
 				{
@@ -176,14 +177,14 @@ namespace SYLARIA
 		{
 			while (!_stopped)
 			{
-				_workEvent.Reset();
 				_processedEvent.Reset();
 
-				// The events are reset first, so a Work call made during this Process starts the
-				// next cycle rather than being lost.
+				// The work event is reset only once its wait has passed, so a Work call made during
+				// this Process starts the next cycle rather than being lost.
 				RaiseProcess();
 
 				WaitHandle.WaitAny(_workStopped);
+				_workEvent.Reset();
 
 				if (!_stopped)
 				{
