@@ -132,6 +132,10 @@ namespace Solrovan.Parser
                         }
                     }
                 }
+                if (ok == false)
+                {
+                    ret = null;
+                }
                 if (ret != null)
                 {
                     break;
