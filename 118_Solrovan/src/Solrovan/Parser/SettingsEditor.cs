@@ -59,6 +59,7 @@ namespace Solrovan.Parser
                         // This must run after data is filled, because the selection handler reads
                         // data to fill the expression box.
                         cmbExpressionType.SelectedIndex = 0;
+                        cmbExpressionType_SelectedIndexChanged(this, EventArgs.Empty);
                         // Setting Text raises TextChanged, which writes the same path back into
                         // data.
                         txtLogPath.Text = this.data.LogFilesDirectory;
