@@ -88,7 +88,7 @@ namespace Solrovan.Parser
         public MessagesType Result(String record)
         {
             /// Если все фильтры пустые значит возвращает логический флаг информации как стандартный.
-            if ((pErrorExp.Expression == null) && (pWarningExp.Expression == null) && (pInformationExp.Expression == null))
+            if (((pErrorExp == null) || (pErrorExp.Expression == null)) && ((pWarningExp == null) || (pWarningExp.Expression == null)) && ((pInformationExp == null) || (pInformationExp.Expression == null)))
                 return MessagesType.Information;
 
             /// Если попадается строка под условия фильтра то разделяем их под определенные типы..
