@@ -48,8 +48,8 @@ namespace c
     [SecuritySafeCritical]
     private ModuleUninitializer() {
 
-      // The same callback serves both events, so with both raised registered handlers can run
-      // twice.
+      // The same callback serves both events; handlers are popped as they run, so each runs
+      // once.
       EventHandler callback = new EventHandler(SingletonDomainUnload);
       System.AppDomain.CurrentDomain.DomainUnload += callback;
       System.AppDomain.CurrentDomain.ProcessExit += callback;
@@ -65,8 +65,9 @@ namespace c
       try {
         RuntimeHelpers.PrepareConstrainedRegions();
         Monitor.Enter(@lock, ref __lockTaken);
-        // Enumerates without popping, so handlers stay on the stack after they run.
-        foreach (EventHandler handler in this) {
+        // Pops each handler before running it, so handlers leave the stack once they run.
+        while (Count > 0) {
+          EventHandler handler = (EventHandler)Pop();
           handler(source, arguments);
         }
 

@@ -48,8 +48,7 @@ namespace CrtImplementationDetails
 		[SecuritySafeCritical]
 		private ModuleUninitializer()
 		{
-			// One handler serves both events, so it may run twice: once for domain unload and once
-			// for process exit.
+			// One handler serves both events; handlers are popped as they run, so each runs once.
 			EventHandler handler = SingletonDomainUnload;
 			AppDomain.CurrentDomain.DomainUnload += handler;
 			AppDomain.CurrentDomain.ProcessExit += handler;
@@ -64,10 +63,11 @@ namespace CrtImplementationDetails
 			{
 				RuntimeHelpers.PrepareConstrainedRegions();
 				Monitor.Enter(@lock, ref enter);
-				// Runs under the same lock as AddHandler, so no handler can be added while the
-				// stack is walked; the stack is not emptied afterwards.
-				foreach (EventHandler handler in this)
+				// Runs under the same lock as AddHandler; pops each handler before running it, so
+				// handlers leave the stack once they run.
+				while (Count > 0)
 				{
+					EventHandler handler = (EventHandler)Pop();
 					handler(source, arguments);
 				}
 			}
