@@ -203,7 +203,7 @@ internal partial class Module1
     internal static unsafe uint RecordCount(std.RecordVector* self)
     {
         // Byte distance between two pointer fields divided by the 24-byte record size.
-        uint result = (uint)((*((int*)((nint)self + 8)) - *((int*)((nint)self + 4))) / 24);
+        uint result = (uint)((*((int*)((nint)self + 4)) - *((int*)self)) / 24);
         return result;
     }
 
