@@ -107,8 +107,8 @@ namespace Controls.Behaviors
         }
         
         /// <summary>
-        /// Requires a ListViewColumnsSourceBehavior in the ListView's Interaction behaviors;
-        /// without one an exception is thrown. A null new value reaches SetColumnsSource and throws
+        /// Without a ListViewColumnsSourceBehavior in the ListView's Interaction behaviors the value
+        /// is left for OnAttached to apply. A null new value reaches SetColumnsSource and throws
         /// ArgumentNullException there.
         /// </summary>
         private static void OnColumnsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -123,7 +123,7 @@ namespace Controls.Behaviors
             var behavior = behaviors.FirstOrDefault(b => b.GetType() == typeof(ListViewColumnsSourceBehavior)) as ListViewColumnsSourceBehavior;
 
             if(behavior == null)
-                throw new Exception ("ListViewColumnsSourceBehavior not found in ListView");
+                return;
 
             behavior.SetColumnsSource(ctrl, newSource);
         }
@@ -213,8 +213,8 @@ namespace Controls.Behaviors
         
         /// <summary>
         /// Every item gets a PropertyChanged handler, hidden ones too, so a later IsVisible change
-        /// can insert its column. Only visible items become columns, appended at the end in list
-        /// order.
+        /// can insert its column. Only visible items become columns, inserted at their display
+        /// position in list order.
         /// </summary>
         private void AddColumns(IEnumerable list)
         {
@@ -238,7 +238,7 @@ namespace Controls.Behaviors
                             var column = CreateGridViewColumn(m);
 
                             if (column != null)
-                                Columns.Add(column);
+                                Columns.Insert(GetDisplayIndex(ModelList.IndexOf(m)), column);
                         }
                     }
                 }
@@ -300,9 +300,9 @@ namespace Controls.Behaviors
         }
 
         /// <summary>
-        /// Removes one grid column at index for each removed item, so for multi-item removals the
-        /// following columns shift down into the same index. The index is the model index from the
-        /// event.
+        /// Removes one grid column at the display position of index for each removed visible item,
+        /// so for multi-item removals the following columns shift down into the same position. The
+        /// index is the model index from the event.
         /// </summary>
         private void RemoveColumns(IEnumerable list, int index)
         {
@@ -319,11 +319,18 @@ namespace Controls.Behaviors
             {
                 using (_lockData.GetLock())
                 {
+                    var columnIndex = 0;
+                    for (var i = 0; i < index && i < ModelList.Count; i++)
+                    {
+                        if (ModelList[i].IsVisible)
+                            columnIndex++;
+                    }
+
                     foreach (IListViewColumnModel m in list)
                     {
-                        if (index >= 0)
+                        if (index >= 0 && m.IsVisible)
                         {
-                            Columns.RemoveAt(index);
+                            Columns.RemoveAt(columnIndex);
                         }
                     }
                 }
