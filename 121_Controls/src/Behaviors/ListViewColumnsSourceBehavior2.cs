@@ -190,7 +190,7 @@ namespace Controls.Behaviors
                                     var column = CreateGridViewColumn(m);
 
                                     if (column != null)
-                                        Columns.Add(column);
+                                        Columns.Insert(GetDisplayIndex(ModelList.IndexOf(m)), column);
                                 };
                             }
 
@@ -262,11 +262,12 @@ namespace Controls.Behaviors
             {
                 using (_lockData.GetLock())
                 {
+                    var columnIndex = GetDisplayIndex(index);
                     foreach (IListViewColumnModel m in list)
                     {
-                        if (index >= 0)
+                        if (index >= 0 && columnIndex >= 0 && m.IsVisible)
                         {
-                            Columns.RemoveAt(index);
+                            Columns.RemoveAt(columnIndex);
                         }
                     }
                 }
@@ -313,8 +314,7 @@ namespace Controls.Behaviors
         }
 
         /// <summary>
-        /// Indexes Columns by model index, which matches the grid position only while no model
-        /// before this one is hidden.
+        /// Maps the model index to the grid position, skipping hidden models.
         /// </summary>
         private void Model_WidthChanged(IListViewColumnModel col)
         {
@@ -326,13 +326,13 @@ namespace Controls.Behaviors
 
             var modelIndex = ModelList.IndexOf(col);
 
-            if (modelIndex == -1) return;
+            if (modelIndex == -1 || !col.IsVisible) return;
 
-            Columns[modelIndex].Width = col.Width;
+            Columns[GetDisplayIndex(modelIndex)].Width = col.Width;
         }
 
         /// <summary>
-        /// Same indexing as Model_WidthChanged: the model index is used directly as the column
+        /// Same indexing as Model_WidthChanged: the model index is mapped to the column
         /// position.
         /// </summary>
         private void Model_DisplayNameChanged(IListViewColumnModel col)
@@ -345,9 +345,9 @@ namespace Controls.Behaviors
 
             var modelIndex = ModelList.IndexOf(col);
 
-            if (modelIndex == -1) return;
+            if (modelIndex == -1 || !col.IsVisible) return;
 
-            Columns[modelIndex].Header = col.DisplayName;
+            Columns[GetDisplayIndex(modelIndex)].Header = col.DisplayName;
         }
 
         private void Model_VisibleChanged(IListViewColumnModel col)
@@ -417,7 +417,7 @@ namespace Controls.Behaviors
 
         private int GetDisplayIndex(int ModelIndex)
         {
-            if (ModelIndex >= ModelList.Count)
+            if (ModelIndex > ModelList.Count)
                 return -1;
 
             var columnIndex = 0;
