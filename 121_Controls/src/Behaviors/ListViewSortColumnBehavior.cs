@@ -57,6 +57,11 @@ namespace Controls.Behaviors
 		protected override void OnDetaching()
 		{
 			base.OnDetaching();
+			if (listView != null)
+			{
+				GridViewColumnHeaderClick -= ListViewSortColumnBehavior_GridViewColumnHeaderClick;
+				listView.TargetUpdated -= listView_TargetUpdated;
+			}
 			listView = null;
 		}
 
