@@ -30,9 +30,9 @@ namespace Controls.Behaviors
 
 				foreach (var column in gridView.Columns)
 				{
-					// Header is cast directly, so every column header must be a
-					// GridViewColumnHeader or this throws.
-					if (((GridViewColumnHeader)column.Header).Role == GridViewColumnHeaderRole.Normal)
+					// A header that is not a GridViewColumnHeader (plain text or a view model)
+					// counts as a normal column.
+					if (!(column.Header is GridViewColumnHeader) || ((GridViewColumnHeader)column.Header).Role == GridViewColumnHeaderRole.Normal)
 					{
 						((System.ComponentModel.INotifyPropertyChanged)column).PropertyChanged += ListViewWidthColumnBehavior_PropertyChanged;
 						totalWidth += column.ActualWidth;
@@ -73,7 +73,7 @@ namespace Controls.Behaviors
 				// 50 changing to 120 give 170.
 				foreach (var column in gridView.Columns)
 				{
-					if (((GridViewColumnHeader)column.Header).Role == GridViewColumnHeaderRole.Normal)
+					if (!(column.Header is GridViewColumnHeader) || ((GridViewColumnHeader)column.Header).Role == GridViewColumnHeaderRole.Normal)
 					{
 						width += column.ActualWidth;
 					}
