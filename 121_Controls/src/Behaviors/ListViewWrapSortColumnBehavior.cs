@@ -83,6 +83,11 @@ namespace Controls.Behaviors
 		{
 			base.OnDetaching();
 			Clear();
+			if (listView != null)
+			{
+				GridViewColumnHeaderClick -= ListViewSortColumnBehavior_GridViewColumnHeaderClick;
+				listView.TargetUpdated -= listView_TargetUpdated;
+			}
 			listView = null;
 		}
 
