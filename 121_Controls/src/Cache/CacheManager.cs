@@ -190,9 +190,14 @@ namespace Controls.Cache
 		#region IEnumerable<TKey> Members
 		public IEnumerator<TKey> GetEnumerator()
 		{
-			// Enumerates the live key collection without the lock, so a sweep during enumeration
-			// can make it throw.
-			return Cache.Keys.GetEnumerator();
+			// Enumerates a snapshot of the keys taken under the lock; the sweep may remove items
+			// while the caller enumerates it.
+			TKey[] keys;
+			using (var lk = new DbgLock(Cache))
+			{
+				keys = Cache.Keys.ToArray();
+			}
+			return ((IEnumerable<TKey>)keys).GetEnumerator();
 		}
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
