@@ -30,6 +30,18 @@ namespace Controls
             WedgeAngle = 360.0d * (Value - Minimum) / (Maximum - Minimum);
         }
 
+        protected override void OnMinimumChanged(double oldMinimum, double newMinimum)
+        {
+            base.OnMinimumChanged(oldMinimum, newMinimum);
+            CircularProgressBar_ValueChanged(this, null);
+        }
+
+        protected override void OnMaximumChanged(double oldMaximum, double newMaximum)
+        {
+            base.OnMaximumChanged(oldMaximum, newMaximum);
+            CircularProgressBar_ValueChanged(this, null);
+        }
+
         public double WedgeAngle
         {
             get { return (double)GetValue(WedgeAngleProperty); }
