@@ -334,12 +334,10 @@ namespace WrapperCollection
         protected virtual void LoadPage(int pageIndex)
         {
             Page<TKey, T> page;
-            if (CacheData.TryGet(pageIndex, out page))
+            if (!CacheData.TryGet(pageIndex, out page))
             {
-                return;
+                page = CreatePage(pageIndex);
             }
-
-            page = CreatePage(pageIndex);
 
             if (page.IsLoading)
             {
@@ -359,6 +357,11 @@ namespace WrapperCollection
                         if (!ct.IsCancellationRequested && data != null)
                         {
                             page.UpdateData(data);
+                        }
+                        else
+                        {
+                            // A load that brought no data, e.g. while Sort waits for keys, may run again.
+                            page.IsLoading = false;
                         }
                     }
                     catch (AggregateException)

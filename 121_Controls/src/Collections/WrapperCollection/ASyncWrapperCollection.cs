@@ -251,8 +251,8 @@ namespace Controls.Collections.WrapperCollection
         }
 
         /// <summary>
-        /// IsLoading keeps a page from being requested twice; it is never reset, so a page loads at
-        /// most once while it stays cached.
+        /// IsLoading keeps a page from being requested twice; it is reset only when a load returns
+        /// no data, so a page loads at most once successfully while it stays cached.
         /// </summary>
         protected virtual async void LoadPage(int pageIndex)
         {            
@@ -271,7 +271,7 @@ namespace Controls.Collections.WrapperCollection
             {
                 var data = await LoadDataAsync(pageIndex, ct);
                 // A page evicted or cancelled during the load is not updated.
-                if ((ct.IsCancellationRequested) || (data == null)) { return; }
+                if ((ct.IsCancellationRequested) || (data == null)) { page.IsLoading = false; return; }
                 page.UpdateData(data);
             }
             catch (TaskCanceledException)
