@@ -109,7 +109,7 @@ namespace Controls.Collections.WrapperCollection
         protected virtual object GetValue(string name)
         {
             // While the payload is not loaded, every dynamic member reads as null.
-            if (Data == null)
+            if (Data == null || !Data.Params.ContainsKey(name))
                 return null;
             return Data.Params[name];
         }
