@@ -22,7 +22,10 @@ namespace Controls
                 AdornerDecorator adornerDecorator = VisualTreeHelper.GetParent(popup.Child) as AdornerDecorator;
                 if (adornerDecorator != null)
                 {
+                    UIElement child = popup.Child;
                     adornerDecorator.Child = null;
+                    popup.Child = null;
+                    popup.Child = child;
                 }
             }
         }
