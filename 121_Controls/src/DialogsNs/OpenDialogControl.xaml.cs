@@ -29,7 +29,7 @@ namespace Controls.DialogsNs
 
         public static readonly DependencyProperty IsFolderModeProperty =
             DependencyProperty.Register("IsFolderMode", typeof (bool), typeof (OpenDialogControl),
-                new PropertyMetadata(null));
+                new PropertyMetadata(false));
 
         public bool IsFolderMode
         {
