@@ -299,7 +299,7 @@ namespace Controls.Helpers
                             GridViewColumn col = CreateGridViewColumn(m);
                             if (col != null)
                             {
-                                Columns.Add(col);
+                                Columns.Insert(GetDisplayIndex(ModelList.IndexOf(m)), col);
                             }
                         }
                     }
@@ -347,20 +347,29 @@ namespace Controls.Helpers
 
             foreach (var item in list)
             {
-                WeakEventManagerHelper.SubscribeProperty(item, Model_PropertyChanged);
+                WeakEventManagerHelper.UnsubscribeProperty(item, Model_PropertyChanged);
             }
 
             if (Columns != null)
             {
                 using (_lockData.GetLock())
                 {
+                    // Removed models are already gone from ModelList; the view position is the
+                    // count of visible models before index.
+                    int j = 0;
+                    for (int k = 0; k < index && k < ModelList.Count; k++)
+                    {
+                        if (ModelList[k].IsVisible)
+                        {
+                            j++;
+                        }
+                    }
                     foreach (IListViewColumnModel m in list)
                     {
-                        // Removes at the same index once per removed item. This assumes model and
-                        // column indices match, and that all removed items were visible.
-                        if (index >= 0)
+                        // Removes at the same view position once per visible removed item.
+                        if (index >= 0 && m.IsVisible)
                         {
-                            Columns.RemoveAt(index);
+                            Columns.RemoveAt(j);
                         }
                     }
                 }
