@@ -36,7 +36,8 @@ namespace Controls.Helpers
                     var resourceFile = assembly.GetManifestResourceInfo(resourcesName);
                     // Linked resources in other assemblies cannot be opened as streams here, so
                     // they are skipped.
-                    if (resourceFile.ResourceLocation != ResourceLocation.ContainedInAnotherAssembly)
+                    if (resourceFile.ResourceLocation != ResourceLocation.ContainedInAnotherAssembly &&
+                        resourcesName.EndsWith(".resources", StringComparison.OrdinalIgnoreCase))
                     {
                         Stream stream = assembly.GetManifestResourceStream(resourcesName);
                         using (ResourceReader reader = new ResourceReader(stream))
