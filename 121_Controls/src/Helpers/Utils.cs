@@ -162,6 +162,8 @@ namespace Controls.Helpers
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
             {
                 Visual visual = VisualTreeHelper.GetChild(element, i) as Visual;
+                if (visual == null)
+                    continue;
                 foundElement = GetDescendantByType(visual, type);
                 if (foundElement != null)
                     break;
