@@ -65,7 +65,7 @@ namespace Controls.Panels
 			// infinity.
 			if (double.IsPositiveInfinity(availH))
 				availH = h;
-			fillHeight = availableSize.Height - h;
+			fillHeight = double.IsPositiveInfinity(availableSize.Height) ? 0 : availableSize.Height - h;
 			return new Size(w, availH);
 		}
 
