@@ -198,7 +198,7 @@ namespace Controls
 		{
 			get
 			{
-                var ticks = Duration.Ticks - Progress.Ticks;
+                var ticks = Math.Max(0L, Duration.Ticks - Progress.Ticks);
                 var timeSpan = new TimeSpan(ticks);
                 return new Duration(timeSpan);
 			}
