@@ -39,9 +39,8 @@ namespace Controls.Services
            where T : IDialogViewModel
            where U : Window
         {
-            // Registering the same view model type twice throws, because Dictionary.Add rejects
-            // duplicate keys.
-            mappings.Add(typeof(T), typeof(U));
+            // Registering the same view model type twice replaces the existing mapping.
+            mappings[typeof(T)] = typeof(U);
         }
     }
 }
