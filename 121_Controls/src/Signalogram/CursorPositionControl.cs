@@ -97,7 +97,7 @@ namespace Controls.Signalogram
             // Any previous cursor animation is stopped before drawing, so only one clock runs at a
             // time.
             Clear();
-            if (cursorPos == null || cursorPos.Count == 0) return;
+            if (cursorPos == null || cursorPos.Count < 2) return;
             var _Cursors = new Rect[CursorPos.Count];
             int iLastPixel = 0;
             for (int i = 0; i < CursorPos.Count; i++)
@@ -113,8 +113,8 @@ namespace Controls.Signalogram
                 _Cursors[i] = new Rect(iLastPixel, 0, iLen, _ActualHeight);
                 iLastPixel = Pos;
             }
-            // Indexes 0 and 1 are read below, so CursorPos needs at least two entries; a single
-            // entry throws.
+            // Indexes 0 and 1 are read below, so CursorPos needs at least two entries; with fewer,
+            // nothing is drawn.
             _Cursors[1].Union(_Cursors[0]);
             var d1 = cursorPos[1] - cursorPos[0];
             var r1Size = new Size(1, _ActualHeight);
