@@ -1,5 +1,6 @@
 namespace Controls.Signalogram
 {
+    using System;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
@@ -20,10 +21,11 @@ namespace Controls.Signalogram
         }
 
         /// <summary>
-        /// Every child is measured against the full available size, and that whole size is claimed.
+        /// Every child is measured against the full available size, and that whole size is claimed where it is finite.
         /// </summary>
         protected override Size MeasureOverride(Size availableSize)
         {
+            var desired = new Size();
             int count = VisualChildrenCount;
             for (int i = 0; i < count; i++)
             {
@@ -31,10 +33,14 @@ namespace Controls.Signalogram
                 if (fe != null)
                 {
                     fe.Measure(availableSize);
+                    desired.Width = Math.Max(desired.Width, fe.DesiredSize.Width);
+                    desired.Height = Math.Max(desired.Height, fe.DesiredSize.Height);
                 }
             }
-            // An infinite available size returns infinity, which layout does not accept.
-            return availableSize;
+            // An infinite available size claims the largest child size in that direction instead.
+            return new Size(
+                double.IsInfinity(availableSize.Width) ? desired.Width : availableSize.Width,
+                double.IsInfinity(availableSize.Height) ? desired.Height : availableSize.Height);
         }
     }
 }
