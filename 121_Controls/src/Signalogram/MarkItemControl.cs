@@ -69,6 +69,10 @@ namespace Controls.Signalogram
                     Text.Visibility = Visibility.Hidden;
                     Text.Measure(ts0);
                 }
+                else if (ts0.Width >= 30)
+                {
+                    Text.Visibility = Visibility.Visible;
+                }
             }
             return size;
         }
