@@ -120,8 +120,8 @@ namespace Controls.Signalogram
 
 		/// <summary>
 		/// ZonePos is read as three boundaries: end of played, end of current, end of next. Each
-		/// rectangle spans from the previous clamped boundary to its own, so a list shorter than
-		/// three throws here.
+		/// rectangle spans from the previous clamped boundary to its own; a list shorter than
+		/// three draws only the zones it has.
 		/// </summary>
 		protected override void OnRender(DrawingContext drawingContext)
 		{
@@ -137,7 +137,7 @@ namespace Controls.Signalogram
 			}
 
 			ZoneDefine = new []{AfterPlayBrush, CurrentPlayBrush, NextPlayBrush};
-			int count = ZoneDefine.Count;
+			int count = Math.Min(ZoneDefine.Count, zones.Count);
 
 			Rect[] rcs = new Rect[count];
 			var defines = ZoneDefine;
