@@ -218,7 +218,7 @@ namespace Controls.Signalogram
 
 			var zones = TimePos;
 			ClearZonez();
-			if (zones == null || zones.Count == 0)
+			if (zones == null || zones.Count < 3)
 			{
 				return;
 			}
