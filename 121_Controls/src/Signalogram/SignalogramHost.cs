@@ -175,6 +175,7 @@ namespace Controls.Signalogram
             // The rightmost usable pixel column; end positions are clamped to it so items never
             // extend past the control.
             int maxX = (int)availableSize.Width-1;
+            var desired = new Size();
             // Walks children in reverse visual order; each child is measured on its own, so the
             // order does not change any size.
             foreach (FrameworkElement child in visualChildren.OfType<FrameworkElement>().Reverse())
@@ -219,8 +220,11 @@ namespace Controls.Signalogram
                 }
 
                 var esz=child.DesiredSize;
+                desired.Width = Math.Max(desired.Width, esz.Width);
+                desired.Height = Math.Max(desired.Height, esz.Height);
             }
-            return availableSize;
+            return new Size(double.IsInfinity(availableSize.Width) ? desired.Width : availableSize.Width,
+                double.IsInfinity(availableSize.Height) ? desired.Height : availableSize.Height);
         }
         protected override Size ArrangeOverride(Size finalSize)
         {
