@@ -171,7 +171,9 @@ namespace Controls.Signalogram
         {
             // Goes from the last item to the first, so each item may be no wider than the gap up
             // to the start of the item after it.
-            int prevXpos = (int)availableSize.Width - 1;
+            double availWidth = double.IsInfinity(availableSize.Width) ? ActualWidth : availableSize.Width;
+            double maxHeight = 0;
+            int prevXpos = (int)availWidth - 1;
             foreach (FrameworkElement visual in visualChildren.OfType<FrameworkElement>().Reverse())
             {
                 if (visual.DataContext is IBaseItemModel model)
@@ -194,14 +196,19 @@ namespace Controls.Signalogram
                     if (dx < 0) dx = 0;
                     var childConstraint = new Size(dx, availableSize.Height);
                     visual.Measure(childConstraint);
+                    maxHeight = Math.Max(maxHeight, visual.DesiredSize.Height);
                     prevXpos = x0;
                 }
                 else
+                {
                     visual.Measure(availableSize);
+                    maxHeight = Math.Max(maxHeight, visual.DesiredSize.Height);
+                }
             }
-            // Takes all space offered; with an infinite width the first prevXpos cast above is not
-            // a meaningful pixel.
-            return availableSize;
+            // Takes all space offered; an unbounded width falls back to the current width and an
+            // unbounded height to the tallest child.
+            return new Size(availWidth,
+                double.IsInfinity(availableSize.Height) ? maxHeight : availableSize.Height);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
@@ -214,6 +221,7 @@ namespace Controls.Signalogram
                 {
                     if (model.T0 > Tk || (model.Tk < T0 && model.Tk != TimeSpan.Zero))
                     {
+                        visual.Arrange(new Rect());
                         continue;
                     }
 
