@@ -58,7 +58,7 @@ namespace Controls.Signalogram
         {
             // Fixed height of 32 whatever the constraint; the tick heights and label offsets below
             // are sized for this strip.
-            return new Size(constraint.Width, 32);
+            return new Size(double.IsInfinity(constraint.Width) ? 0 : constraint.Width, 32);
         }
 
         protected override void OnRender(DrawingContext drawingContext)
@@ -150,6 +150,7 @@ namespace Controls.Signalogram
         {
             double tsec = (tk - t0);
             CorrectTimeFormat(tsec);
+            if (tsec <= 0) return 0;
             // Measures a negative zero in the current format as the widest label that can appear.
             string et2 = "-" + TimeSpan.Zero.ToString(TimeFormat);
             double wid = GetTextSize(et2, br).Width + 10;
