@@ -441,7 +441,7 @@ namespace Controls
                     // Keys that are not strings or that match no colour property are skipped. A
                     // value of the wrong type makes SetValue throw partway, leaving earlier
                     // colours already changed.
-                    if (_dicDependencyProps.TryGetValue(pair.Key as string, out proper))
+                    if (pair.Key is string && _dicDependencyProps.TryGetValue((string) pair.Key, out proper))
                     {
                         SetValue(proper, pair.Value);
                     }
