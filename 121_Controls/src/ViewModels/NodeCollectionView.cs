@@ -343,7 +343,7 @@ namespace Controls.ViewModels
             {
                 var row = CreateRow(item);
 
-                var posAdded = FindPosition(item, index);
+                var posAdded = FindPosition(item, index >= 0 ? index++ : index);
                 if (posAdded == -1)
                 {
                     Items.Add(row);
@@ -388,6 +388,13 @@ namespace Controls.ViewModels
             {
                 item.Clear();
             }
+
+            foreach (var node in Source.Items)
+            {
+                var row = CreateRow(node);
+                Items.Add(row);
+                Expand(row, row.IsExpanded);
+            }
         }
 
         /// <summary>
@@ -418,7 +425,7 @@ namespace Controls.ViewModels
                 if (ReferenceEquals(source, ii)) // found
                 {
                     posFound = i + 1;
-                    if (source.IsExpanded == false) break;
+                    if (source.IsExpanded == false || ReferenceEquals(ii, addedItem.Parent)) break;
                     posFound += GetCountChildItems(o);
                     break;
                 }
@@ -567,6 +574,7 @@ namespace Controls.ViewModels
                     CorrectFirstVisibleItem(item, CorrectFirstVisibleAction.Add);
 
                     Expand(item, item.IsExpanded);
+                    currentPos += GetCountChildItems(item);
                 }
             }
         }

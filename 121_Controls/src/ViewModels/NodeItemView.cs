@@ -153,6 +153,8 @@ namespace Controls.ViewModels {
         /// Наблюдение за элементами
         /// </summary>
         private void OnSourceCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e) {
+            // A reset is rebuilt from the children the source holds at the time of the event.
+            var children = e.Action == NotifyCollectionChangedAction.Reset && Source.HasChild ? Source.Items.ToArray() : null;
             Dispatcher.BeginInvoke(new Action(() => {
 
                 switch (e.Action) {
@@ -163,7 +165,7 @@ namespace Controls.ViewModels {
                         RemoveSubItems(e.OldItems, e.OldStartingIndex);
                         break;
                     case NotifyCollectionChangedAction.Reset:
-                        ResetSubItems();
+                        ResetSubItems(children);
                         break;
                     // Move and Replace are ignored, so the child list is not updated for them.
                     case NotifyCollectionChangedAction.Move:
@@ -188,13 +190,15 @@ namespace Controls.ViewModels {
             }
         }
 
-        private void ResetSubItems() {
+        private void ResetSubItems(IList children) {
         
             // Iterates over a copy because the collection is modified inside the loop.
             foreach (var item in Items.ToArray()) {
                 item.Clear();
                 Items.Remove(item);
             }
+
+            AddSubItems(children, 0);
         }
 
         private void AddSubItems(IEnumerable list, int index) {
