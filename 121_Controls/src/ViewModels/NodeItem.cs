@@ -140,9 +140,13 @@ namespace Controls.ViewModels
 
         void icc_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
             {
                 SetParent(this, e.NewItems);
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Reset && _Items != null)
+            {
+                SetParent(this, _Items);
             }
 
            OnCollectionChanged(e);
@@ -187,15 +191,15 @@ namespace Controls.ViewModels
                     return false;
                 }
 
-                var type = curValue.GetType();
-                if (type != value.GetType())
+                var type = curValue != null ? curValue.GetType() : null;
+                if (type != null && value != null && type != value.GetType())
                 {
                     var converter = System.ComponentModel.TypeDescriptor.GetConverter(type);
 
                     if (converter == null) {
                         throw new NullReferenceException("Type converter not found");
                     }
-                    value = converter.ConvertFrom(value);
+                    value = converter.CanConvertFrom(value.GetType()) ? converter.ConvertFrom(value) : Convert.ChangeType(value, type);
                 }
             }
             Props[name] = value;
