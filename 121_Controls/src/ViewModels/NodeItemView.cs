@@ -206,11 +206,11 @@ namespace Controls.ViewModels {
             if(list == null) { return; }
 
             // ToArray forces the Select, so every row is inserted even if the result were unused.
-            // Each insert at the same index places later items before earlier ones.
+            // Each item is inserted after the previous one, keeping the source order.
             var rows = list.Cast<INodeItem>()
-                             .Select(m => {
+                             .Select((m, i) => {
                                  var item = Owner.CreateRow(m);
-                                 Items.Insert(index, item);
+                                 Items.Insert(index + i, item);
                                  return item;
                              })
                              .ToArray();
