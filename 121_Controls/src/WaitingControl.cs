@@ -153,7 +153,6 @@ namespace Controls
 
             Visibility = Visibility.Visible;
             var animation = new DoubleAnimation();
-            clock = animation.CreateClock();
             animation.From = 0;
             animation.To = 360;
             // Speed is the time of one full turn in seconds, so the default 0.7 gives about 1.4
@@ -162,7 +161,8 @@ namespace Controls
             animation.RepeatBehavior = RepeatBehavior.Forever;
             var rotateTransform = new RotateTransform();
             path.RenderTransform = rotateTransform;
-            rotateTransform.BeginAnimation(RotateTransform.AngleProperty, animation);
+            clock = animation.CreateClock();
+            rotateTransform.ApplyAnimationClock(RotateTransform.AngleProperty, clock);
         }
         /// <summary>
         /// Запустить анимацию
