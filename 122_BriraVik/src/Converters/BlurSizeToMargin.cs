@@ -14,9 +14,9 @@ namespace BriraVik.Converters {
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // Width and height are cast without a type check, so a non-double in slot 2 or 3
-            // throws.
-            if(values.Length<4 || ! (values[0] is Figures) || ! (values[1] is double))
+            // Width and height must also be doubles; otherwise an empty margin is returned.
+            if(values.Length<4 || ! (values[0] is Figures) || ! (values[1] is double)
+                || ! (values[2] is double) || ! (values[3] is double))
                 return new Thickness();
 
             double width = (double)values[2];
@@ -72,11 +72,11 @@ namespace BriraVik.Converters {
                     return  new Thickness(left, top, right, bottom);
                 default:
 		            // Other shapes get the same margin on all sides, negated when t is at most 80.
-		            // Above 80 it becomes a positive 80.
+		            // Above 80 it is held at -80.
 		            if (t <= 80)
 			            t *= -1;
 		            else
-			            t = 80;
+			            t = -80;
 
 		            bottom = (right = (top = (left = t)));
 
