@@ -41,7 +41,7 @@ namespace BriraVik.CustomControls
 
         public static readonly DependencyProperty RightDiapasonProperty =
                 DependencyProperty.Register(nameof(RightDiapason), typeof(Point), typeof(FaderSlider),
-                    new PropertyMetadata(new Point(0, 0.15)));
+                    new PropertyMetadata(new Point(0.85, 1)));
 
         public static readonly DependencyProperty CenterDiapasonProperty =
                 DependencyProperty.Register(nameof(CenterDiapason), typeof(Point), typeof(FaderSlider),
@@ -142,7 +142,7 @@ namespace BriraVik.CustomControls
             if (p >= CenterDiapason.X && p <= CenterDiapason.Y)
             {
                 // Centre target. For example, Minimum 0 and Maximum 10 give 5.
-                Value = (System.Math.Abs(Maximum) - System.Math.Abs(Minimum)) / 2;
+                Value = (Maximum + Minimum) / 2;
                 return;
             }
 
