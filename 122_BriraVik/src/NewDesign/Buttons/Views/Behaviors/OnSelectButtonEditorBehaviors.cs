@@ -50,12 +50,14 @@ namespace BriraVik.NewDesign.Buttons.Views.Behaviors
             // mouse-up.
             this.AssociatedObject.PreviewMouseUp += this.OnPreviewMouseUp;
             this.AssociatedObject.MouseMove += this.OnMouseMove;
+            this.AssociatedObject.CaptureMouse();
         }
 
         private void OnPreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
             this.AssociatedObject.MouseMove -= this.OnMouseMove;
             this.AssociatedObject.PreviewMouseUp -= this.OnPreviewMouseUp;
+            this.AssociatedObject.ReleaseMouseCapture();
             _isDragging = false;
         }
 
@@ -67,12 +69,14 @@ namespace BriraVik.NewDesign.Buttons.Views.Behaviors
             // to Y.
             var offset = newPoint - _point;
 
-            // The cast truncates toward zero, so a move of 0.6 pixel is dropped, not rounded up.
+            // The cast truncates toward zero; the dropped fraction stays in the reference point and
+            // is applied on a later move.
             _buttonViewModel.X += (int)offset.X;
             _buttonViewModel.Y += (int)offset.Y;
 
-            // Resetting the reference point stops the same offset being applied twice.
-            _point = newPoint;
+            // Advancing the reference point by the applied amount stops the same offset being
+            // applied twice.
+            _point = new Point(_point.X + (int)offset.X, _point.Y + (int)offset.Y);
         }
 
         #region INotifyPropertyChanged
