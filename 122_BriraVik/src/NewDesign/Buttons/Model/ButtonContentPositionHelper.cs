@@ -124,9 +124,11 @@ namespace BriraVik.NewDesign.Buttons.Model
 			model.OriginalButton.TitleCustomTopOffset = (title_offset_top + title_element.ActualHeight.ToZeroIfNan() / 2) / parent.ActualHeight.ToZeroIfNan();
 			// The icon is stored as a fraction of the free space, so 0 is flush left and 1 flush
 			// right: icon left 50, pad 200, icon 100 gives 50 / 100 = 0.5. When the icon fills the
-			// pad, the divisor is zero.
-			model.OriginalButton.IconCustomLeftOffset = icon_offset_left / (parent.ActualWidth.ToZeroIfNan() - icon_element.ActualWidth.ToZeroIfNan());
-			model.OriginalButton.IconCustomTopOffset = icon_offset_top / (parent.ActualHeight.ToZeroIfNan() - icon_element.ActualHeight.ToZeroIfNan());
+			// pad, there is no free space and 0 is stored.
+			double free_width = parent.ActualWidth.ToZeroIfNan() - icon_element.ActualWidth.ToZeroIfNan();
+			double free_height = parent.ActualHeight.ToZeroIfNan() - icon_element.ActualHeight.ToZeroIfNan();
+			model.OriginalButton.IconCustomLeftOffset = free_width > 0d ? icon_offset_left / free_width : 0d;
+			model.OriginalButton.IconCustomTopOffset = free_height > 0d ? icon_offset_top / free_height : 0d;
 
 			// Size is kept as a fraction of the pad so the icon scales with it in manual mode.
 			model.OriginalButton.IconCustomHeight = icon_element.ActualHeight.ToZeroIfNan() / parent.ActualHeight.ToZeroIfNan();

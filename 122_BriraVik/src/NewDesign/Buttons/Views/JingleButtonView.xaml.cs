@@ -399,9 +399,12 @@ namespace BriraVik.NewDesign.Buttons.Views
 
 			// Icon offsets are fractions of the free travel, not of the grid. Example: grid 200
 			// wide, icon 50 wide at X 75 gives 75 / (200 - 50) = 0.5, so 0 is flush left and 1 is
-			// flush right whatever the icon size. An icon as wide as the grid divides by zero.
-			model.OriginalButton.IconCustomLeftOffset = args.NewPosition.X / (DoubleHelper.ToZeroIfNan(_imageGrid.ActualWidth, 0d) - args.NewPosition.Width);
-			model.OriginalButton.IconCustomTopOffset = args.NewPosition.Y / (DoubleHelper.ToZeroIfNan(_imageGrid.ActualHeight, 0d) - args.NewPosition.Height);
+			// flush right whatever the icon size. An icon as wide as the grid has no free travel
+			// and stores 0.
+			double free_width = DoubleHelper.ToZeroIfNan(_imageGrid.ActualWidth, 0d) - args.NewPosition.Width;
+			double free_height = DoubleHelper.ToZeroIfNan(_imageGrid.ActualHeight, 0d) - args.NewPosition.Height;
+			model.OriginalButton.IconCustomLeftOffset = free_width > 0d ? args.NewPosition.X / free_width : 0d;
+			model.OriginalButton.IconCustomTopOffset = free_height > 0d ? args.NewPosition.Y / free_height : 0d;
 			// Size is stored as a fraction of the grid, so 50 in a 200-wide grid saves 0.25 and
 			// the icon scales with the button.
 			model.OriginalButton.IconCustomWidth = args.NewPosition.Width / DoubleHelper.ToZeroIfNan(_imageGrid.ActualWidth, 0d);
