@@ -217,6 +217,7 @@ namespace BriraVik.NewDesign.Buttons.Views
 					Grid.SetRowSpan(_shapeBlurPath, 4);
 					Panel.SetZIndex(_shapeBlurPath, -4);
 					Children.Add(_shapeBlurPath);
+					_lastPlayingButtonState = ButtonStates.None;
 				}
 
 				// The animation is restarted only when the playing state changes, because calling

@@ -187,6 +187,8 @@ namespace BriraVik.NewDesign.Buttons.Views
                     Panel.SetZIndex(_shapeBlurPath, -4);
 
                     Children.Add(_shapeBlurPath);
+
+                    _lastPlayingButtonState = ButtonStates.None;
                 }
 
                 if (_lastPlayingButtonState != model.OriginalPlayingButton.State)
