@@ -40,8 +40,8 @@ namespace BriraVik.NewDesign.Buttons.Views.Support
         public event EventHandler DragEnd;
 
         /// <summary>
-        /// Both position and boundary are required despite the default values: a null for either
-        /// throws ArgumentNullException before any layout state is touched.
+        /// Position is required: a null position throws ArgumentNullException before any layout
+        /// state is touched. A null boundary leaves the frame unlimited.
         /// </summary>
         public ResizableFrame(Area position, Area boundary = null, FrameType startup_type = FrameType.Collapsed, double ratio = 1)
         {
@@ -52,7 +52,7 @@ namespace BriraVik.NewDesign.Buttons.Views.Support
 
             if (boundary == null)
             {
-                throw new ArgumentNullException("boundary");
+                boundary = new Area(double.MinValue, double.MinValue, double.MaxValue, double.MaxValue);
             }
 
             this.SetPosition(position, boundary);
