@@ -1232,12 +1232,13 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 
 			foreach (var b in CreatingButtons)
 			{
-				// The button is removed from RenderingButtons first because AddButtonToCurrentPage
-				// adds it again.
+				// The button is removed from RenderingButtons and LayoutButtons first because
+				// AddButtonToCurrentPage adds it again.
 				if (RenderingButtons.Contains(b))
 				{
 					RenderingButtons.Remove(b);
 				}
+				LayoutButtons.Remove(b);
 
 				b.HasInternalChanges = true;
 				AddButtonToCurrentPage(b, count > 1);
@@ -1384,9 +1385,8 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 		private void DeleteButtonFromUndoRedo(BaseButtonViewModel button)
 		{
 			if (button == null || button.OriginalButton == null) return;
-			// This removes from SelectedPage's model, so it depends on the button's page being the
-			// selected one.
-			var main_collection = SelectedPage.OriginalPage.Buttons as ICollection<IButton>;
+			// This removes from the model of the button's own page.
+			var main_collection = button.OriginalPage.Buttons as ICollection<IButton>;
 			if (main_collection != null && main_collection.Contains(button.OriginalButton))
 			{
 				main_collection.Remove(button.OriginalButton);
@@ -1823,6 +1823,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 			if (group.Count == 0)
 			{
 				SetSelectedButton(start_button);
+				return;
 			}
 
 			if (group.Contains(start_button))
@@ -1953,8 +1954,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 		}
 
 		/// <summary>
-		/// When one button is left after a removal, the editor targets the button just removed, not
-		/// the one that remains.
+		/// When one button is left after a removal, the editor targets the button that remains.
 		/// </summary>
 		public void RemoveFromSelectedButtons(BaseButtonViewModel button)
 		{
@@ -1966,7 +1966,7 @@ namespace BriraVik.NewDesign.Layout.ViewModels
 				if (SelectedButtons.Count == 1)
 				{
 					ResetMultiEditing();
-					SelectedOriginalButton = button.OriginalButton;
+					SelectedOriginalButton = SelectedButtons[0].OriginalButton;
 				}
 				else if (SelectedButtons.Count > 1)
 				{
