@@ -38,7 +38,10 @@ namespace BriraVik.NewDesign.Layout.ViewModels.Support
             else
                 layout.Pages.Insert(page_index, page);
             
-            layout.CurrentLayout.Pages.Add(page.OriginalPage);
+            if (page_index == -1)
+                layout.CurrentLayout.Pages.Add(page.OriginalPage);
+            else
+                layout.CurrentLayout.Pages.Insert(page_index, page.OriginalPage);
             // Buttons are loaded only after the page is in both lists.
             layout.LoadButtons(page);
 
