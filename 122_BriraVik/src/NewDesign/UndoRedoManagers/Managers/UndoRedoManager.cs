@@ -188,14 +188,14 @@ namespace BriraVik.NewDesign.UndoRedoManagers.Managers
                 return;
 
             // While a group is open, changes are only collected. Internal changes are keyed by
-            // item, so only the latest call per item is kept, and Ordering is stored as Internal.
+            // item, so only the latest call per item is kept.
             if (_groupChangingMode)
             {
                 switch (change_type)
                 {
                     case ChangeType.Internal:
                     case ChangeType.Ordering:
-                        _groupInternalChangingItems.AddOrUpdate(item, new GroupChangingItem(item, ChangeType.Internal, changeable_item, description, action_param, undo_action, redo_action));
+                        _groupInternalChangingItems.AddOrUpdate(item, new GroupChangingItem(item, change_type, changeable_item, description, action_param, undo_action, redo_action));
                         break;
                     case ChangeType.Add:
                     case ChangeType.Remove:
@@ -242,8 +242,8 @@ namespace BriraVik.NewDesign.UndoRedoManagers.Managers
 
             foreach (var changingItem in _groupInternalChangingItems.Values)
             {
-                if (changingItem.Type == ChangeType.Internal)
-                    PushInternalChange(changingItem.Item, changingItem.ChangeableItem, changingItem.Param, changingItem.UndoAction, changingItem.RedoAction, _groupActionDescription ?? changingItem.Description, false);
+                if (changingItem.Type == ChangeType.Internal || changingItem.Type == ChangeType.Ordering)
+                    PushInternalChange(changingItem.Item, changingItem.ChangeableItem, changingItem.Param, changingItem.UndoAction, changingItem.RedoAction, _groupActionDescription ?? changingItem.Description, false, changingItem.Type == ChangeType.Ordering);
             }
             foreach (var changingItem in _groupExternalChangingItems)
             {
@@ -379,10 +379,10 @@ namespace BriraVik.NewDesign.UndoRedoManagers.Managers
         {
             // Returns null when the cursor sits on the saved position. The range runs in either
             // direction, so undoing back past the saved point still counts as unsaved.
-            if (_defaultStateIndex == _changeSetsIndex || _changeSetsIndex < 0 || _defaultStateIndex < 0)
+            if (_defaultStateIndex == _changeSetsIndex || _changeSetsIndex < 0)
                 return null;
             var list = _defaultStateIndex < _changeSetsIndex
-                ? _itemChanges.GetRangeFromIndexToIndex(_defaultStateIndex, _changeSetsIndex)
+                ? _itemChanges.GetRangeFromIndexToIndex(System.Math.Max(_defaultStateIndex, 0), _changeSetsIndex)
                 : _itemChanges.GetRangeFromIndexToIndex(_changeSetsIndex, _defaultStateIndex);
             return list;
         }
@@ -408,10 +408,9 @@ namespace BriraVik.NewDesign.UndoRedoManagers.Managers
             _itemChanges.Add(item_change);
             _changeSetsIndex = _itemChanges.Count - 1;
 
-            // Once the limit is passed, everything is cut except the last 20 entries, so the
-            // trimming loop below does not run after this cut.
-            if (_itemChanges.Count > MAX_UNDO_ACTION)
-                _itemChanges.RemoveRange(0, _itemChanges.Count - 20);
+            // Once the limit is passed, the oldest whole groups are dropped and the cursor and
+            // saved position are shifted by the number of removed entries.
+            var count_before_trim = _itemChanges.Count;
 
             while (_itemChanges.Count > MAX_UNDO_ACTION)
             {
@@ -421,6 +420,10 @@ namespace BriraVik.NewDesign.UndoRedoManagers.Managers
 
                 _itemChanges.RemoveAt(0);
             }
+
+            var removed_count = count_before_trim - _itemChanges.Count;
+            _changeSetsIndex -= removed_count;
+            _defaultStateIndex -= removed_count;
         }
 
         private object UpdateItemCurrentState(object item)
