@@ -131,8 +131,8 @@ namespace BriraVik.NewDesign.UndoRedoManagers.ObjectComparers
         }
 
         /// <summary>
-        /// Needs a public parameterless constructor on the runtime type. Fields are copied
-        /// shallowly, and only properties marked force-clone are deep-copied through ICloneable.
+        /// Needs a public parameterless constructor on the runtime type. Members are copied
+        /// shallowly, and only members marked force-clone are deep-copied through ICloneable.
         /// </summary>
         public static T UndoRedoClone<T>(this T item)
         {
@@ -155,6 +155,12 @@ namespace BriraVik.NewDesign.UndoRedoManagers.ObjectComparers
             foreach (var field in fieldInfos)
             {
                 var value = field.GetValue(item);
+                if (field.CustomAttributes.Any(x => x.AttributeType == typeof(UndoRedoForceCloneMemberAttribute)))
+                {
+                    var cl = value as ICloneable;//-V3111
+                    if (cl != null)
+                        value = cl.Clone();
+                }
                 field.SetValue(result, value);
             }
             return result;
