@@ -29,12 +29,12 @@ namespace BriraVik.NewDesign.Utils.Converters
             // unchanged.
             if ((id == "width") && ((dock == NjmDockEnum.Top) || (dock == NjmDockEnum.Bottom)))
             {
-                return 0;
+                return 0.0;
             }
 
             if ((id == "height") && ((dock == NjmDockEnum.Left) || (dock == NjmDockEnum.Right)))
             {
-                return 0;
+                return 0.0;
             }
 
             return size;
