@@ -15,9 +15,12 @@ namespace BriraVik.NewDesign.Utils.Extentions
             {
                 // Copies the image into a new Bitmap because an Image made by Image.FromStream
                 // needs its stream kept open.
-                var bitmap = new Bitmap(Image.FromStream(stream));
-                stream.Close();
-                return bitmap;
+                using (var image = Image.FromStream(stream))
+                {
+                    var bitmap = new Bitmap(image);
+                    stream.Close();
+                    return bitmap;
+                }
             }
         }
 
