@@ -1,5 +1,6 @@
 namespace BriraVik.NewDesign.Utils.Extentions
 {
+    using System.IO;
     using System.Text;
     using System.Xml;
     using System.Xml.Linq;
@@ -17,12 +18,14 @@ namespace BriraVik.NewDesign.Utils.Extentions
 
             try
             {
-                // Decodes with the system ANSI code page rather than the encoding declared in the
-                // XML.
-                var bodyXml = Encoding.Default.GetString(buffer);
-                var xdoc = XDocument.Parse(bodyXml);
+                // Lets the reader detect the encoding from the byte-order mark or the XML
+                // declaration.
+                using (var stream = new MemoryStream(buffer))
+                {
+                    var xdoc = XDocument.Load(stream);
 
-                return xdoc.ToXmlDocument();
+                    return xdoc.ToXmlDocument();
+                }
             }
             catch (XmlException)
             {
