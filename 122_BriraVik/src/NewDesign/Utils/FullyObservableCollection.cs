@@ -48,7 +48,26 @@ namespace BriraVik.NewDesign.Utils
                         ((INotifyPropertyChanged)obj).PropertyChanged += this.OnPropertyChanged;
                     }
                     break;
+                case NotifyCollectionChangedAction.Replace:
+                    foreach (object obj in e.OldItems)
+                    {
+                        ((INotifyPropertyChanged)obj).PropertyChanged -= this.OnPropertyChanged;
+                    }
+                    foreach (object obj in e.NewItems)
+                    {
+                        ((INotifyPropertyChanged)obj).PropertyChanged += this.OnPropertyChanged;
+                    }
+                    break;
             }
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                item.PropertyChanged -= this.OnPropertyChanged;
+            }
+            base.ClearItems();
         }
 
         private void OnPropertyChanged(object sender, PropertyChangedEventArgs property_changed_event_args)
@@ -56,7 +75,8 @@ namespace BriraVik.NewDesign.Utils
             if (this.CollectionChanged != null)
             {
                 // The item, not the collection, is passed as the sender.
-                this.CollectionChanged(sender, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move));
+                int index = this.IndexOf((T)sender);
+                this.CollectionChanged(sender, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Move, sender, index, index));
             }
         }
 
