@@ -720,7 +720,8 @@ namespace BriraVik.NewDesign.Utils.ImageUtils
 
             // This goes through Instance rather than this object; the two are the same object
             // because the constructor is private.
-            if (!Instance.ImageManager.LoadExternalImage(uid, out data, out format))
+            if (Instance.ImageManager == null
+                || !Instance.ImageManager.LoadExternalImage(uid, out data, out format))
             {
                 return null;
             }
