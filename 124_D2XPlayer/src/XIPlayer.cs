@@ -211,7 +211,7 @@ namespace D2XPlayer
 
         /// <summary>
         /// Rebuilds the whole player info from the chain on each change. It runs on the timer or
-        /// bus thread and throws if no schedule was found by Run.
+        /// bus thread and does nothing if no schedule was found by Run.
         /// </summary>
         void UpdatePlayerInfoInSchedule()
         {
@@ -232,7 +232,9 @@ namespace D2XPlayer
             }
 
             RuntimeCalculatable rc = new RuntimeCalculatable() { CalculatableItem = new Calculatable(pif) };
-            PlayingSchedule.SetCalculatedItems(rc);
+            IMediaSchedule schedule = PlayingSchedule;
+            if (schedule == null) return;
+            schedule.SetCalculatedItems(rc);
         }
         #endregion
     }
