@@ -436,7 +436,7 @@ namespace D2XPlayer
         {
             LastProgressSend = StopWatch.ElapsedMilliseconds;
             if (OnProgressChanged != null) OnProgressChanged(this, EventArgs.Empty);
-            Log(LogLevelEnum.Debug, "Progress", PlayerChainStr());
+            Log(LogLevelEnum.Debug, "Progress", "{0}", PlayerChainStr());
         }
         /// <summary>
         /// chain of playable (playing or waiting) elements
@@ -444,7 +444,7 @@ namespace D2XPlayer
         void NotifyChainChanged()
         {
             if (OnChainChanged != null) OnChainChanged(this, EventArgs.Empty);
-            Log(LogLevelEnum.Debug, "Chain changed", PlayerChainStr());
+            Log(LogLevelEnum.Debug, "Chain changed", "{0}", PlayerChainStr());
         }
         /// <summary>
         /// notify connection changed
