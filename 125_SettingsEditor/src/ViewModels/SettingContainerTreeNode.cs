@@ -252,9 +252,8 @@ namespace SettingsEditor.ViewModels
 
                 case SettingsContainerState.Deleted:
                     {
-                        // The first child container node is removed, whatever the name in the
-                        // event.
-                        var deletingValue = Items.Cast<SettingContainerTreeNode>().Where(o => o._setType == SettingsType.SettingsContainer).FirstOrDefault();
+                        // The child container node with the name from the event is removed.
+                        var deletingValue = Items.Cast<SettingContainerTreeNode>().Where(o => o._setType == SettingsType.SettingsContainer && o._setCont.Name == e.PropertyName).FirstOrDefault();
                         if (deletingValue == null)
                             return;
 
@@ -294,9 +293,8 @@ namespace SettingsEditor.ViewModels
 
                 case SettingsValueState.Deleted:
                     {
-                        // As for containers, the first value node found is removed, not one
-                        // matched by name.
-                        var valueNode = Items.Cast<SettingContainerTreeNode>().Where(o => o._setType == SettingsType.SettingsValue || o._setType == SettingsType.BaseValue).FirstOrDefault();
+                        // As for containers, the value node is matched by the name from the event.
+                        var valueNode = Items.Cast<SettingContainerTreeNode>().Where(o => (o._setType == SettingsType.SettingsValue || o._setType == SettingsType.BaseValue) && o._valueBase.Name == e.PropertyName).FirstOrDefault();
                         if (valueNode == null)
                             return;
 
