@@ -494,7 +494,10 @@ namespace Player.ViewModels
 							if (!_windowService.ShowDialog(dialog))
 							{ return; }
 
-							IMediaBlock block = GetScheduledItem().Block;
+							IScheduleItem selItem = GetScheduledItem();
+							if (selItem == null)
+							{ return; }
+							IMediaBlock block = selItem.Block;
 
 							IMediaScheduleIntervalEditor ei = GetSchIntervalEditor();
 							EditOperationInfo opInfo = new EditOperationInfo("Remove IMediaBlock", String.Format("{0} called RemoveBlockCommand", ContractName));
@@ -621,12 +624,15 @@ namespace Player.ViewModels
 								if (!_windowService.ShowDialog(dialog))
 								{return;}
 
-								IMediaScheduleIntervalEditor ei = GetSchIntervalEditor();
-								EditOperationInfo opInfo = new EditOperationInfo("Remove IScheduleItem", String.Format("{0} called RemoveSchItemCommand", ContractName));
-								IEditOperation op = ei.BeginEdit(opInfo);
 								// The item is read after the dialog closes, so it reflects the
 								// selection at confirmation time.
 								IScheduleItem item = GetScheduledItem();
+								if (item == null)
+								{return;}
+
+								IMediaScheduleIntervalEditor ei = GetSchIntervalEditor();
+								EditOperationInfo opInfo = new EditOperationInfo("Remove IScheduleItem", String.Format("{0} called RemoveSchItemCommand", ContractName));
+								IEditOperation op = ei.BeginEdit(opInfo);
 								op.RemoveScheduleItem(item);
 								ei.EndEdit(op);
 							},
