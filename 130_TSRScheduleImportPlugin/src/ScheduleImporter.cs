@@ -108,6 +108,8 @@ namespace TSRScheduleImportPlugin
 
 				using (var sch = folder.OpenSchedule(Date))
 				{
+					if (sch == null)
+						return;
 					foreach (var bl in sch.Blocks.OfType<IScheduleBlock>())
 					{
 						// Ready requires at least one advert block; a schedule with none is
