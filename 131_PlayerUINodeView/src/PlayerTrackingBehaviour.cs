@@ -38,7 +38,9 @@ namespace PlayerUI.NodeView
         {
             base.LoadedHandlerBase(sender, e);
 
+            trackingTimer.Tick -= TrackingTimerHandler;
             trackingTimer.Tick += TrackingTimerHandler;
+            ThemeManager.Default.ThemeChangedEvent -= ThemeChangedHandler;
             ThemeManager.Default.ThemeChangedEvent += ThemeChangedHandler;
 
             var vm = AssociatedObject.DataContext as PlayerUI.NodeView.ViewModels.PlayerUINodeViewModel;
