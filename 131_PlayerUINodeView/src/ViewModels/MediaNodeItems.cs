@@ -89,7 +89,7 @@ namespace PlayerUI.NodeView.ViewModels
                     scheduleItems.Add(newItem);
 
                     // seach for next media
-                    if (schAirTime != null &&
+                    if (nextPlayingIndex == -1 && schAirTime != null &&
                         schAirTime.GetAirTimeStatus() == EPlayerItemStatus.Done)
                         nextPlayingIndex = i;
                 }
