@@ -281,7 +281,8 @@ namespace PlayerUI.NodeView.ViewModels
 
                 // Block progress is the item progress plus the item offset from block start. For
                 // example, an offset of 120 and a progress of 15 give 135.
-                playingBlock.Progress = playingSchedule.Progress + playingSchedule.ScheduleItem.GetOffsetFromBlockStart();
+                if (playingSchedule != null)
+                    playingBlock.Progress = playingSchedule.Progress + playingSchedule.ScheduleItem.GetOffsetFromBlockStart();
             }
 
 
