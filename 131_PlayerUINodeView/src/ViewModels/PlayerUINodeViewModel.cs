@@ -110,9 +110,19 @@ namespace PlayerUI.NodeView.ViewModels
         /// </summary>
         void OnCalculatableItemsChangedEvent(object sender, RuntimeCalculatable e)
         {
-            // Assumes the source has already been set by a full rebuild in
-            // OnScheduleIntervalChangedEvent.
+            if (!_uiDispatcher.CheckAccess())
+            {
+                _uiDispatcher.Invoke(new Action(() => OnCalculatableItemsChangedEvent(sender, e)));
+                return;
+            }
+
+            // The source is set by a full rebuild in OnScheduleIntervalChangedEvent; until then
+            // there are no rows to update.
             var nList = (NodeView.Source as NodeList);
+            if (nList == null)
+            {
+                return;
+            }
             var nodeItems = nList.Items;
 
             var blkCalc = e.CalculatableItem;
@@ -399,7 +409,10 @@ namespace PlayerUI.NodeView.ViewModels
             if (e.ScheduleState == CheckState.NotAvailable)
             {
                 var nodeList = (NodeView.Source as NodeList);
-                nodeList.Items.Clear();
+                if (nodeList != null)
+                {
+                    nodeList.Items.Clear();
+                }
             }
         }
 
