@@ -198,6 +198,10 @@ namespace PlayerUI.NodeView.ViewModels
             }
             while (offsetFromTop > 0 && scrollPos.BlockIndex > 0);
 
+            if (scrollPos.BlockIndex < 0)
+            {
+                return new ScrollPosition();
+            }
             return scrollPos;
         }
     }
