@@ -219,6 +219,8 @@ namespace Peakmeter
 					// The channel is found by its position in Source, so the n-th level drives the
 					// n-th overload and indicator children; levels past ChannelCount have no
 					// children and are ignored.
+					if (Source == null)
+						return;
 					int idx = Source.IndexOf(pml);
 
 					if (idx >= 0 && idx < Source.Count)
@@ -770,7 +772,8 @@ namespace Peakmeter
 				peakScale.Measure(sizeScale);
 			}
 
-			return availableSize;
+			return new Size(double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width,
+				double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
 		}
 		protected override Size ArrangeOverride(Size availableSize)
 		{
