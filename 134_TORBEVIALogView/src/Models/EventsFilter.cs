@@ -152,13 +152,12 @@ namespace TORBEVIA.LogView.Models
                 // the order of terms.
                 foreach (var item in checkedEvents.OrderByDescending(o => o.IsChecked.HasValue))
                 {
-                    // Partly ticked category: match only its unticked or partly ticked children by
-                    // main and sub index.
+                    // Partly ticked category: match only its ticked children by main and sub index.
                     if (item.IsChecked == false || item.IsChecked == null)
                     {
                         foreach (var subItem in item.Children)
                         {
-                            if (subItem.IsChecked == false || subItem.IsChecked == null)
+                            if (subItem.IsChecked == true)
                                 rv = rv.Or((o) => o.MainEventID == item.Index && o.SubEventID == subItem.Index);
                         }
                     }
@@ -190,7 +189,7 @@ namespace TORBEVIA.LogView.Models
                         _sb.AppendFormat("{0}.[", item.Name);
                         foreach (var subItem in item.Children)
                         {
-                            if (subItem.IsChecked == false || subItem.IsChecked == null)
+                            if (subItem.IsChecked == true)
                                 _sb.AppendFormat("{0}; ", subItem.Name);
                         }
                         _sb.Append("]; ");
