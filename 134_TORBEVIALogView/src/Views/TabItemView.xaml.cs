@@ -20,7 +20,7 @@ namespace TORBEVIA.LogView.Views
         {
             _sb = new StringBuilder();
             // Handlers are attached on Loaded because the grid columns must exist before width
-            // listeners can be registered; Loaded can fire more than once, and each time adds the
+            // listeners can be registered; Loaded can fire more than once, so Unloaded removes the
             // handlers again.
             this.Loaded += (s, ea) =>
             {
@@ -41,6 +41,23 @@ namespace TORBEVIA.LogView.Views
                
                 foreach (DataGridColumn column in SourceDataGrid.Columns)
                     dpd.AddValueChanged(column, SyncSourceToView);
+            };
+
+            this.Unloaded += (s, ea) =>
+            {
+                FilteredDataGrid.SelectionChanged -= FilteredDataGridSelectionChanged;
+                SourceDataGrid.SelectionChanged -= SourceDataGridSelectionChanged;
+
+                DependencyPropertyDescriptor dpd =
+                    DependencyPropertyDescriptor.FromProperty(
+                                                    DataGridColumn.WidthProperty,
+                                                    DataGridColumn.WidthProperty.OwnerType);
+
+                foreach (DataGridColumn column in FilteredDataGrid.Columns)
+                    dpd.RemoveValueChanged(column, SyncViewToSource);
+
+                foreach (DataGridColumn column in SourceDataGrid.Columns)
+                    dpd.RemoveValueChanged(column, SyncSourceToView);
             };
 
             // The Loaded lambda only subscribes here, so it may be registered before
