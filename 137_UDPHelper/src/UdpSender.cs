@@ -88,10 +88,19 @@ namespace UDPHelper
                 _endPointUdpSender = send_end_point;
 
                 _client = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                _client.Bind(send_local_end_point);
-                // Connect fixes the destination so Send needs no endpoint and datagrams from other
-                // peers are filtered.
-                _client.Connect(_endPointUdpSender);
+                try
+                {
+                    _client.Bind(send_local_end_point);
+                    // Connect fixes the destination so Send needs no endpoint and datagrams from other
+                    // peers are filtered.
+                    _client.Connect(_endPointUdpSender);
+                }
+                catch
+                {
+                    _client.Close();
+                    _client = null;
+                    throw;
+                }
                 {
                     if (_udpEventsDbgOption.IsActive)
                     {
