@@ -64,6 +64,7 @@ namespace EventSystem
         private readonly Thread _threadConsumer;
         private TcpClient _tcpClient;
         private ConcurrentQueue<byte[]> _sendQueue = new ConcurrentQueue<byte[]>();
+        private byte[] _pendingSend;
         #endregion
 
         /// <summary>
@@ -250,6 +251,9 @@ namespace EventSystem
                     {
                     }                    
                 }
+
+                // Receive returned 0: the peer closed the connection.
+                DisconnectInternal(_autoreconnect && _expectedState == ConnectionStatus.Connected, ConnectionStatus.DisconnectedByHost);
             }
             catch (Exception)
             {
@@ -258,13 +262,17 @@ namespace EventSystem
 
         private void WriteMessage()
         {
-            byte[] data;
+            byte[] data = _pendingSend;
+            _pendingSend = null;
             // Only one queued buffer is sent per Select pass.
-            if (!_sendQueue.TryDequeue(out data)) return;
+            if (data == null && !_sendQueue.TryDequeue(out data)) return;
 
             try
             {
-                _tcpClient.Client.Send(data);
+                SocketError error;
+                int sent = _tcpClient.Client.Send(data, 0, data.Length, SocketFlags.None, out error);
+                if (sent < data.Length && (error == SocketError.Success || error == SocketError.WouldBlock))
+                    _pendingSend = data.Skip(sent).ToArray();
             }
             catch
             {
@@ -450,6 +458,7 @@ namespace EventSystem
             // one.
             if (_sendQueue.Any())
                 _sendQueue = new ConcurrentQueue<byte[]>();
+            _pendingSend = null;
         }
 
         #endregion
