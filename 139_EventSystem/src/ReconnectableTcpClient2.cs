@@ -74,6 +74,7 @@ namespace EventSystem
         private readonly List<Socket> _writeSockets = new List<Socket>();
         private Thread _threadConsumer;
         private ConcurrentQueue<byte[]> _sendQueue = new ConcurrentQueue<byte[]>();
+        private byte[] _pendingSend;
         private ConnectionStatus _internalState = ConnectionStatus.Disconnected;
         private TcpClientDesiredState _desiredState = TcpClientDesiredState.Disconnected;
         #endregion
@@ -356,6 +357,8 @@ namespace EventSystem
             try { Client.Close(); } catch (Exception e) { LogException(e); }
 
             Client = null;            
+            // The rest of a partly sent buffer belongs to the closed connection.
+            _pendingSend = null;
         }
 
         #endregion
@@ -390,11 +393,19 @@ namespace EventSystem
 
         private void WriteMessage()
         {
-            if (!_sendQueue.TryDequeue(out var data)) return;
+            var data = _pendingSend;
+            _pendingSend = null;
+            if (data == null && !_sendQueue.TryDequeue(out data)) return;
 
             try
             {
-                Client.Client.Send(data);
+                int sent = Client.Client.Send(data, 0, data.Length, SocketFlags.None, out var error);
+                if (error != SocketError.Success && error != SocketError.WouldBlock)
+                    throw new SocketException((int)error);
+                // The non-blocking socket may take only part of the buffer; the rest goes first on
+                // the next pass.
+                if (sent < data.Length)
+                    _pendingSend = data.Skip(sent).ToArray();
             }
             catch (Exception e)
             {
