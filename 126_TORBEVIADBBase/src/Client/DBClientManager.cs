@@ -48,10 +48,11 @@ namespace TORBEVIA.DB.Base.Client
                     if (_dbClient == null)
                     {
                         // Создаём клиент сервиса
-                        _dbClient = new DBClient(_debugStream.Parent);
+                        var db_client = new DBClient(_debugStream.Parent);
                         // The client passes itself as the callback instance, so
                         // AttributeTableChanged notifications arrive on this same object.
-                        _dbClient.Init(_dbClient, _serviceUrl, null);
+                        db_client.Init(db_client, _serviceUrl, null);
+                        _dbClient = db_client;
                     }
                 }
             }

@@ -43,8 +43,9 @@ namespace TORBEVIA.Settings.Base.Client
                 {
                     if (_settingsClient == null)
                     {
-                        _settingsClient = new SettingsClient(_debugStream.Parent);
-                        _settingsClient.Init(_settingsClient, _serviceUrl);
+                        var settings_client = new SettingsClient(_debugStream.Parent);
+                        settings_client.Init(settings_client, _serviceUrl);
+                        _settingsClient = settings_client;
                     }
                 }
             }
