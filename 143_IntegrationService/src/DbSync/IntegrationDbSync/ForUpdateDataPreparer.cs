@@ -81,7 +81,7 @@ namespace IntegrationService.DbSync.IntegrationDbSync
             // recording.
             _edbTsOnlySyncItems = _edbUpdateSyncItems.Where(x => x.Hash.SolrovanElemMd5 == _calculateItemHash(x.MdbItemInfo, ApplyChangesTypes.ToExternal)).ToList();
             _mdbTsOnlySyncItems = _mdbUpdateSyncItems.Where(x => x.Hash.ExternalElemMd5 == _calculateItemHash(x.EdbItemInfo, ApplyChangesTypes.ToMdb)).ToList();
-            _bothTsOnlySyncItems = _bothUpdateSyncItems.Where(x => x.Hash != null ? x.Hash.SolrovanElemMd5 == _calculateItemHash(x.MdbItemInfo, ApplyChangesTypes.ToExternal) && x.Hash.ExternalElemMd5 == _calculateItemHash(x.EdbItemInfo, ApplyChangesTypes.ToMdb) : true).ToList();
+            _bothTsOnlySyncItems = _bothUpdateSyncItems.Where(x => x.Hash != null ? x.Hash.SolrovanElemMd5 == _calculateItemHash(x.MdbItemInfo, ApplyChangesTypes.ToExternal) && x.Hash.ExternalElemMd5 == _calculateItemHash(x.EdbItemInfo, ApplyChangesTypes.ToMdb) : false).ToList();
         }
 
         private void FilterByHashes()
