@@ -259,8 +259,8 @@ namespace IntegrationService.DbSync.IntegrationDbSync
 
                 // Only mappings for the requested direction are included, so a change in a field
                 // that flows the other way does not change this fingerprint.
-                if (fieldMapping.SyncToMdb && changes_types != ApplyChangesTypes.ToMdb ||
-                    fieldMapping.SyncToExternal && changes_types != ApplyChangesTypes.ToExternal)
+                if (!(fieldMapping.SyncToMdb && changes_types == ApplyChangesTypes.ToMdb ||
+                      fieldMapping.SyncToExternal && changes_types == ApplyChangesTypes.ToExternal))
                     continue;
 
                 if (fieldMapping.SolrovanFieldId == "Deleted")
@@ -1427,12 +1427,12 @@ WHERE PH.ID_Number <> ''
 
             IEnumerable<MediaItemInfo> edb_items = new List<MediaItemInfo>();
             IEnumerable<MediaItemInfo> mdb_items = new List<MediaItemInfo>();
-            // Both sides are read in parallel while hash records load on this thread. The two
-            // results are used only after both tasks have finished.
+            // Hash records load on this thread first, then both sides are read in parallel. The
+            // two results are used only after both tasks have finished.
+            var hashes = _syncDataBase.intgr_SyncElemItemsData.ToList();
+            
             var edb_task = Task.Run(() => edb_items = GetAllExistingDbItems(false), _cancellationToken);
             var mdb_task = Task.Run(() => mdb_items = GetAllExistingDbItems(true), _cancellationToken);
-            
-            var hashes = _syncDataBase.intgr_SyncElemItemsData.ToList();
             
             if (!Task.WaitAll(new[] { edb_task, mdb_task }, MILLISECONDS_TIMEOUT))
             {
