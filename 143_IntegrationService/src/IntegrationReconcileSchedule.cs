@@ -220,9 +220,9 @@ namespace IntegrationService
 			}
 			catch (Exception ex)
 			{
-			    // Failures outside the loop are only logged, and the stored log state is left as
-			    // it was.
-			    WriteException(ex, string.Empty, false);
+			    // Failures outside the loop are logged, and the stored log state is set to
+			    // Error.
+			    WriteException(ex, string.Empty, true);
 			}
 			_finished.Set();
 		}
