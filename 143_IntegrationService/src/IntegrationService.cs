@@ -1257,7 +1257,14 @@ namespace IntegrationService
                             continue;
                         }
 
-                        to_do(job);
+                        try
+                        {
+                            to_do(job);
+                        }
+                        catch (Exception ex)
+                        {
+                            DebugStream.WriteException(ex);
+                        }
                         // UpdateExecutionTime is called after the job returns, so the next run is
                         // measured from completion rather than from the start, and a long job
                         // never overlaps itself.
