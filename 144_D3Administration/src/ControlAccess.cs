@@ -329,10 +329,11 @@ namespace D3Administration
 				IEnumerable <IPermission> set_perm = _dbAdministration.LoadAccRights ();
 				_dictionaryMdb = new DictionaryPermissions (set_perm, _settingsManager.D2SettingsInstance);
 
+				bool has_groups = Groups.Count > 0;
 				CheckAfterLoad ();
 				// An import that reads zero groups counts as failure, so the local file is tried
 				// instead.
-				return Groups.Count > 0;
+				return has_groups;
 			}
 			catch (Exception ex)
 			{
@@ -588,6 +589,8 @@ namespace D3Administration
 					D3Group group2 = Groups.FindAccType (group);
 					if (group2 == null || group2.Disabled)
 						u.Groups.DestroyGroup (index);
+					else
+						index++;
 				}
 			}
 		}
