@@ -24,6 +24,7 @@ namespace D3Administration
         {
         }
         public DictionaryPermissions(IEnumerable<IPermission> container, D2Settings settings)
+            : base(StringComparer.OrdinalIgnoreCase)
         {
             _Settings = settings;
             foreach (IPermission r in container)
@@ -108,7 +109,7 @@ namespace D3Administration
                     uid = rightcode;
 
                 if (string.IsNullOrEmpty(uid))
-                    return;
+                    continue;
                 ResourcePermission resource_permission;
                 if (resource_context == null)
                     resource_permission = new ResourcePermission(uid, null, null, state);
