@@ -175,6 +175,9 @@ namespace D3Administration
             {
                 if (group.UID == group_id)
                     return group;
+            }
+            foreach (PermissionGroup group in array)
+            {
                 if (group.UID.Contains(group_id))
                     return group;
             }
