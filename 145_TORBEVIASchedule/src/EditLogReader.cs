@@ -172,10 +172,10 @@ namespace TORBEVIA.Schedule
                 // given.
                 if (str != null)
                 {
-                    // Records with a null Body throw here.
-                    if (r.Body.IndexOf(str, StringComparison.Ordinal) < 0) continue;
+                    // Records with a null Body are skipped here.
+                    if (r.Body == null || r.Body.IndexOf(str, StringComparison.Ordinal) < 0) continue;
                 }
-                else if (rx != null && !rx.IsMatch(r.Body)) continue;
+                else if (rx != null && (r.Body == null || !rx.IsMatch(r.Body))) continue;
 
                 foundEvents.Add(r);
 
