@@ -139,8 +139,9 @@ namespace PlayerContract
         }
         public override int GetHashCode()
         {
-            // Hash uses both id and name, and throws if AttributeName is null.
-            return (DbId.GetHashCode() ^ AttributeName.GetHashCode());
+            // Equals may match by id alone or by name alone, so no field can feed the hash
+            // without giving equal attributes different hashes.
+            return 0;
         }
         #endregion
 
@@ -271,8 +272,8 @@ namespace PlayerContract
 
         public override int GetHashCode()
         {
-            // Hash reads AttributeName and AttributeValue directly, so either being null throws.
-            return (DbId.GetHashCode()*13 ^((Attribute==null)?0:Attribute.AttributeName.GetHashCode()*117)) ^ AttributeValue.GetHashCode();
+            // Hash reads AttributeValue directly, ignoring case as Equals does, so a null value throws.
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(AttributeValue);
         }
 
         #endregion
