@@ -42,11 +42,11 @@ namespace TORBEVIA.ScheduleManager.Editor
         }
 
         /// <summary>
-        /// The short form stamps the local machine, the local time and the domain name of the
-        /// current user. Note that the domain name is stored as WindowsUserName.
+        /// The short form stamps the local machine, the local time and the name of the
+        /// current user. Note that the user name is stored as WindowsUserName.
         /// </summary>
         public EditOperationInfo(string title, string reason, string comment = "", string solrovanUserName = "FentetorUserName")
-            : this(title, reason, comment, Environment.MachineName, Environment.UserDomainName, solrovanUserName, DateTime.Now)
+            : this(title, reason, comment, Environment.MachineName, Environment.UserName, solrovanUserName, DateTime.Now)
         {
         }
     }
