@@ -109,7 +109,17 @@ namespace TORBEVIA.Schedule.Types
 
                 // A requested cancellation returns false; a plain timeout throws. In both cases
                 // the handler stays subscribed.
-                if (!wait_event.Wait(timeout, canceler))
+                bool signaled;
+                try
+                {
+                    signaled = wait_event.Wait(timeout, canceler);
+                }
+                catch (OperationCanceledException)
+                {
+                    signaled = false;
+                }
+
+                if (!signaled)
                 {
                     if (!canceler.IsCancellationRequested)
                     {
