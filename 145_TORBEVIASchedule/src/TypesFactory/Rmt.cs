@@ -232,9 +232,9 @@ namespace TORBEVIA.Schedule.TypesFactory
                 return -1;
             }
 
-            // A length must be between 0 and 2000 and must not exceed the whole input. A larger
-            // value cannot fit in the string.
-            if ((value < 0) || (value > 2000) || (value > len))
+            // A length must be between 0 and 2000 and must not exceed the characters left after
+            // the prefix. A larger value cannot fit in the string.
+            if ((value < 0) || (value > 2000) || (value > bad_string.Length - 3))
             {
                 TORBEVIA.Diagnostics.Debug.WriteLine("Can not read Name Bad len");
                 return -1;
@@ -265,7 +265,7 @@ namespace TORBEVIA.Schedule.TypesFactory
                 return -1;
             }
 
-            if ((value < 0) || (value > 2000) || (value > len))
+            if ((value < 0) || (value > 2000) || (value > bad_string.Length - 3))
             {
                 TORBEVIA.Diagnostics.Debug.WriteLine("Can not read ShName Bad len");
                 return -1;
@@ -311,6 +311,10 @@ namespace TORBEVIA.Schedule.TypesFactory
             }
             // AtStart is a single character, so only values 0 to 9 survive a save and read round
             // trip.
+            if (bad_string.Length < 1)
+            {
+                return -1;
+            }
             string s = bad_string.Substring(0, 1);
             AtStart = int.Parse(s);
 
