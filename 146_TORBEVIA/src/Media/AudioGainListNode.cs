@@ -48,9 +48,8 @@ namespace TORBEVIA.Media
 
                 using (DbgLock dbg = new DbgLock(_syncObject))
                 {
-                    // Transform data is built only once; later gain assignments do not rebuild an
-                    // existing list.
-                    if (_transList.Any()) return;
+                    // Transform data is rebuilt from the newly assigned gain.
+                    _transList.Clear();
 
                     CalculateTransData();
                 }
@@ -135,6 +134,15 @@ namespace TORBEVIA.Media
 
                             //treatment - Before - Between
                             _transList.Add(new TransformData(b, beg_time, nextNode.Gain, timeNextNext));
+                        }
+                        else if (nState == IntersectState.After)
+                        {
+                            double k = (double)(nextNode.Gain - prevNode.Gain) / (double)(nextNode.Pos - prevNode.Pos);
+                            double b = prevNode.Gain - k * prevNode.Pos;
+
+                            //treatment - Before - After
+                            _transList.Add(new TransformData(b, beg_time, b + k * end_pos, end_time));
+                            return;
                         }
                         break;
 
