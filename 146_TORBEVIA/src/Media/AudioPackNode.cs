@@ -133,7 +133,7 @@ namespace TORBEVIA.Media
                         //stop trying to create new audio objects
                         //we have no more data
                         NoMoreData = true;
-                        return MediaSample.InvalidValue;
+                        return GetNextSample(ptFinishDuration);
                     }
                     // Non-audio samples are returned at once and are not queued.
                     if (objSampleRes.Stream.Format.FormatType != EMediaFormatType.Audio)
