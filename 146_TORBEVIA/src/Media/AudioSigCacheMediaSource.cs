@@ -109,7 +109,7 @@ namespace TORBEVIA.Media
             {
                 cacheList = this._parentNode.CacheList;
                 maxSize = this._parentNode.MaxLength;
-                if (_maxIndex == maxSize)
+                if (_index >= maxSize)
                 {
                     return MediaSample.InvalidValue;
                 }
