@@ -103,11 +103,11 @@ namespace TORBEVIA.Media
 
             using (new DbgLock(_mySources))
             {
-                foreach (var mySource in _mySources)
+                foreach (var mySource in _mySources.ToArray())
                 {
                     // Each source's Dispose calls RemoveSource, which takes this same lock; this
                     // only works if DbgLock is reentrant for the owning thread, and it also
-                    // changes _mySources while it is being enumerated.
+                    // changes _mySources, so a copy is enumerated.
                     mySource.Dispose();
                 }
                 _mySources.Clear();
