@@ -187,7 +187,7 @@ namespace TORBEVIA.Media
 
                     // Seeking drops any partially used source sample, so the next read starts
                     // fresh at the new position.
-                    _pixelIndex = (int)(relation * _pixelEnd);
+                    _pixelIndex = (int)(relation * ScaleInfo.PixelSize);
                     if (_srcSample.IsValid())
                         _srcSample.Dispose();
                     _srcSample = MediaSample.InvalidValue;
