@@ -76,6 +76,7 @@ namespace TORBEVIA.Media
             // The encoder node becomes the writer's source, so the writer pulls samples that are
             // already encoded.
             _writerNode.SetMediaSource(_encoderNode);
+            _writerNode.StateChanged += (s, e) => { var handler = StateChanged; if (null != handler) handler(this, e); };
         }
 
         #region IMediaFileWriterControl
