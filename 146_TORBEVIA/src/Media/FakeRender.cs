@@ -108,8 +108,7 @@ namespace TORBEVIA.Media
                             int sampleTimeToWaitMs;
                             lock (_syncRoot)
                             {
-                                // TimeSpan.Milliseconds is only the 0-999 component, so a sample
-                                // of one second or longer adds just its remainder.
+                                // MediaTime.Milliseconds is the whole duration, full seconds included.
                                 _playbackPositionMs += sampleDuration.Milliseconds;
                                 // Wait time is the played position minus the elapsed real time,
                                 // e.g. 2000 ms played after 1800 ms elapsed waits 200 ms; a
@@ -153,8 +152,8 @@ namespace TORBEVIA.Media
                     return false;
             }
 
-            // When a task was running, its finally block raises the event, so a second one is sent
-            // only when no task existed.
+            // When a running task is cancelled, its finally block raises the event, so it is sent
+            // here only when no task ran or playback had already completed.
             bool useEvent = ReleaseTask(MediaTransportState.Stopped);
 
             lock(_syncRoot)
@@ -203,13 +202,15 @@ namespace TORBEVIA.Media
 
         /// <summary>
         /// Sets the new state first so the task's finally block sees it, then cancels and waits up
-        /// to 1.5 s; returns true if a task was cancelled.
+        /// to 1.5 s; returns true if the cancelled task raises the state event itself.
         /// </summary>
         private bool ReleaseTask(MediaTransportState state)
         {
             bool useEvent = false;
+            bool wasCompleted;
             lock (_syncRoot)
             {
+                wasCompleted = _state == MediaTransportState.Completed;
                 _state = state;
             }
 
@@ -229,7 +230,7 @@ namespace TORBEVIA.Media
 
                 _playerTokenSource.Dispose();
 
-                useEvent = true;
+                useEvent = !wasCompleted && !_playerTask.IsCanceled;
             }
 
             _playerTask = null;
