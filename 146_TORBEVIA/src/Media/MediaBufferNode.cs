@@ -99,19 +99,20 @@ namespace TORBEVIA.Media
                     {
                         try
                         {
-                            MediaSample sample = _mediaSource.GetMediaSample(null);
-                            // End of source marks the node complete and wakes readers. The loader
-                            // task then ends for good.
-                            if (sample.IsValid() == false)
-                            {
-                                IsComplete = true;
-                                _readyResetEvent.Set();
-                                return;
-                            }
-
+                            MediaSample sample;
                             MediaSample first;
                             using (DbgLock dbgLock = new DbgLock(_syncObject))
                             {
+                                sample = _mediaSource.GetMediaSample(null);
+                                // End of source marks the node complete and wakes readers. The loader
+                                // then waits to be signalled again.
+                                if (sample.IsValid() == false)
+                                {
+                                    IsComplete = true;
+                                    _readyResetEvent.Set();
+                                    break;
+                                }
+
                                 _buffer.Enqueue(sample);
                                 if (_buffer.TryPeek(out first) == false)
                                 {
@@ -224,6 +225,7 @@ namespace TORBEVIA.Media
                     
                     mediaSeek.Position = settingPos;
                     ClearBuffer();
+                    IsComplete = false;
 
                     if (isFlagSet)
                     {
