@@ -63,8 +63,8 @@ namespace TORBEVIA.Media
                         gainedValue.ChangeSampleDuration(_position.SamplingPeriod, Fractional.RoundType.Nearest);
                     }
 
+                    _skipTo = gainedValue - _position;
                     _position = gainedValue;
-                    _skipTo = _position;
                 }
             }
         }
@@ -129,17 +129,18 @@ namespace TORBEVIA.Media
         private MediaSample CreateMediaSample()
         {
             MediaSample sample = MediaSample.InvalidValue;
+            int bytesRead;
 
             while (true)
             {
-                var bytesRead = Read();
+                bytesRead = Read();
                 if (bytesRead == -1 || bytesRead == 0)
                     return MediaSample.InvalidValue;
 
                 sample = new MediaSample(this, _totalBytesSample, _debugLogStream.Parent, _mediaBufferCache);
                 // Duration in frames is bytes divided by BlockAlign: for example, 16-bit stereo
                 // has BlockAlign 4, so 4608 bytes / 4 = 1152 frames.
-                var ul = _totalBytesSample / AudioFormatHelper.BlockAlign(_audioFmt);
+                var ul = (uint)bytesRead / AudioFormatHelper.BlockAlign(_audioFmt);
                 sample.Duration = new MediaTime(ul, _audioFmt.SamplingPeriod);
 
                 // Chunks are dropped while the remaining skip is still above zero. The chunk that
@@ -158,9 +159,8 @@ namespace TORBEVIA.Media
             }
 
             sample.TimeStamp = _position;
-            // The full chunk size is always used, even after a short final read, so the tail of
-            // that chunk may hold bytes from the earlier read.
-            sample.Buffer.DataSize = (int)_totalBytesSample;
+            // Only the bytes actually read are used, so a short final read yields a shorter sample.
+            sample.Buffer.DataSize = bytesRead;
             System.Runtime.InteropServices.Marshal.Copy(_buffer, 0, sample.Buffer.Data, sample.Buffer.DataSize);
 
             return sample;
