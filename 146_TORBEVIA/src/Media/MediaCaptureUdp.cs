@@ -319,10 +319,9 @@ namespace TORBEVIA.Media {
                         if (_debugUdpDataOption.IsActive)
                             _debugStream.WriteDebug(UdpStreamKey, "GetMediaSample(): return SILENT buffer: Seq={0} Stamp={1} Samples={2}",
                                 _lastOutPacketSeq, _nextCaptureTimeStamp, _packetSampleSize);
-                        // _streams[0] relies on the format having been set, which happens before
-                        // any packet can be queued or Started reached via the receive thread; the
-                        // indexing throws if no format is known.
-                        ms = MakeSilentMediaSample(_streams[0], _actualAudioFormat, _nextCaptureTimeStamp, _packetSampleSize);
+                        // Without a known format there is no stream, and an invalid sample is
+                        // returned.
+                        ms = MakeSilentMediaSample((_streams != null) ? _streams[0] : null, _actualAudioFormat, _nextCaptureTimeStamp, _packetSampleSize);
                         _nextCaptureTimeStamp += _packetSampleSize;
 
                         _statUdpRecv.CancelTime();
@@ -367,10 +366,12 @@ namespace TORBEVIA.Media {
 
         #region Actual Audio Format
         private void ResetActualAudioFormat () {
-			_actualAudioFormat = null;
-			_packetSampleSize = 0;
-			_streams = null;
-			SetCapabilitiesFromFormat(null);
+			using (var lck = new DbgLock(_sync)) {
+				_actualAudioFormat = null;
+				_packetSampleSize = 0;
+				_streams = null;
+				SetCapabilitiesFromFormat(null);
+			}
 		}
 
 		/// <summary>
@@ -1039,7 +1040,7 @@ namespace TORBEVIA.Media {
 
 		/// <summary>
 		/// Inserts the current datagram in sequence order; a packet at or below the output cursor
-		/// is counted late and left undisposed in _inRtpDatagram. Ownership of an accepted datagram
+		/// is counted late and disposed. Ownership of an accepted datagram
 		/// passes to the queue. Returns whether the queue has reached the average depth.
 		/// </summary>
 		private bool EnqueueIncomingPacket () {
@@ -1077,8 +1078,11 @@ namespace TORBEVIA.Media {
 							_packetQueue.RemoveAt(0);
 						}
 					}
-					else
+					else {
 						_counterLatePackets++;
+						_inRtpDatagram.Dispose();
+						_inRtpDatagram = MediaSampleDatagram.InvalidDatagram;
+					}
 				}
 				ret = _packetQueue.Count >= _avgQueuePackets;
 			}
