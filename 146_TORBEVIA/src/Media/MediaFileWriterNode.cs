@@ -117,13 +117,16 @@ namespace TORBEVIA.Media
     }
 
     /// <summary>
-    /// A pending reset cancels handling of this task. The task has already been dequeued, so it is
-    /// dropped even if it is a control task.
+    /// A pending reset cancels handling of this task if it is a sample. A control task that was
+    /// already dequeued is still carried out.
     /// </summary>
     private void ProcessTask(object task, ref string current_url)
     {
-      if (ProcessReset())
+      if (ProcessReset() && task is MediaSample)
+      {
+        ((MediaSample) task).Dispose();
         return;
+      }
 
       if (ProcessAsMediaSample(task))
         return;
@@ -239,7 +242,11 @@ namespace TORBEVIA.Media
     /// </summary>
     private void ProcessItem(MediaSample media_sample)
     {
-      if (_skipSamples) return;
+      if (_skipSamples)
+      {
+        media_sample.Dispose();
+        return;
+      }
 
       var result = _mediaFileWriter.SetMediaSample(media_sample);
       media_sample.Dispose();
