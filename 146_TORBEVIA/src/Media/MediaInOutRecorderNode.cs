@@ -118,9 +118,9 @@ namespace TORBEVIA.Media
                     _smplToMix = MediaSample.InvalidValue;
                 }
 
-                // When MixRec is false, the clone gets a buffer from the cache without copying the
-                // data, so only playback is mixed into it.
-                _smplToMix = Clone(sample, MixRec);
+                // The clone always copies the record data; playback is mixed in only when MixRec
+                // is true.
+                _smplToMix = Clone(sample, true);
                 return;
             }
 
@@ -129,7 +129,10 @@ namespace TORBEVIA.Media
             {
                 // Ownership moves to the writer path: the field is cleared before WriteSample so
                 // the node does not dispose the sample again.
-                _smplToMix.MixAudioSamples(sample);
+                if (MixRec)
+                {
+                    _smplToMix.MixAudioSamples(sample);
+                }
                 var smpl_to_mix = _smplToMix;
                 _smplToMix = MediaSample.InvalidValue;
                 _wavWriter.WriteSample(smpl_to_mix);
