@@ -111,9 +111,11 @@ namespace TORBEVIA.Media
             // The mark check is captured under the lock, and the source is read afterwards without
             // holding it.
             bool _markIsSet;
+            IMediaMarks _curMark;
             using (DbgLock lkStep = new DbgLock(_syncObject))
             {
-                _markIsSet = _mark != null;
+                _curMark = _mark;
+                _markIsSet = _curMark != null;
                 if (_markIsSet)
                 {
                     if (_mediaSeekSource.Position < _mark.RollIn)
@@ -132,7 +134,7 @@ namespace TORBEVIA.Media
                 // or you can set Marks to any same MediaMarkNode.Marks to achive the same behavior
                 return _sample;
 
-            _sample.TimeStamp -= _mark.RollIn;
+            _sample.TimeStamp -= _curMark.RollIn;
             // Anything at or past Duration lies inside the RollOut trim. Its buffer is released
             // and the caller sees end of stream.
             if (_sample.TimeStamp >= Duration)
