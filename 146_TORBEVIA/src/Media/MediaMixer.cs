@@ -203,6 +203,13 @@ namespace TORBEVIA.Media
                             }
                             else
                             {
+                                if (_first.TimeStamp + _first.Duration <= _audioStartTime)
+                                {
+                                    MediaSample _staleSample;
+                                    _sink.SamplesQueue.TryDequeue(out _staleSample);
+                                    _first.Dispose();
+                                    continue;
+                                }
                                 _srcStart = _audioStartTime - _first.TimeStamp;
                                 _dataDuration = _first.TimeStamp + _first.Duration - _audioStartTime;
                                 if (_dataDuration > _audioDuratin)
