@@ -54,7 +54,7 @@ namespace TORBEVIA.Media
             {
                 IEnumerable<IMediaSink> r;
                 using (new DbgLock(_sync))
-                    r = _hsSinks;
+                    r = _hsSinks.ToArray();
                 return r;
             }
         }
@@ -68,7 +68,7 @@ namespace TORBEVIA.Media
             {
                 IEnumerable<IMediaSource> r;
                 using (new DbgLock(_sync))
-                    r = _hsSources;
+                    r = _hsSources.ToArray();
                 return r;
             }
         }
@@ -397,7 +397,7 @@ namespace TORBEVIA.Media
             CheckInitialized();
             IEnumerable<MediaMixerConnect> r;
             using (new DbgLock(_sync))
-                r = _dicConnects.Values;
+                r = _dicConnects.Values.ToArray();
             return r;
         }
 
@@ -526,8 +526,7 @@ namespace TORBEVIA.Media
 
         public void Dispose()
         {
-            // Not locked, and both sets are enumerated live, so it must not run alongside other
-            // calls.
+            // Not locked, so it must not run alongside other calls.
             foreach (var sink in Sinks) sink.Dispose();
             foreach (var source in Sources) source.Dispose();
             _dicConnects.Clear();
