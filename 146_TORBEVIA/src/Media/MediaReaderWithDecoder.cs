@@ -65,6 +65,16 @@ namespace TORBEVIA.Media
         {
             // Reader and decoder are built per Open; a failed decoder creation disposes the reader
             // so nothing stays half open.
+            if (_decoderNode != null)
+            {
+                _decoderNode.Dispose();
+                _decoderNode = null;
+            }
+            if (_reader != null)
+            {
+                _reader.Dispose();
+                _reader = null;
+            }
             _reader = _mediaSystem.CreateMediaReader(url, _mrt, out_steam_format);
             if (_reader == null)
                 return false;
