@@ -77,9 +77,9 @@ namespace TORBEVIA.Media {
 
     public void Dispose() {
       if (_mediaBufferCache != null) {
-        // Relies on the constructor having finished; the guard on _mediaBufferCache also makes a
-        // second call, including the finaliser's, do nothing.
-        foreach (var item in _factoriesDict) {
+        // The factory dictionary may be missing if the constructor threw; the guard on
+        // _mediaBufferCache also makes a second call, including the finaliser's, do nothing.
+        foreach (var item in _factoriesDict ?? new Dictionary<Type, IEnumerable<IFactoryBase>>()) {
           foreach (var item2 in item.Value) {
             item2.SetMediaSystem(null);
           }
@@ -395,7 +395,7 @@ namespace TORBEVIA.Media {
 
     public IMediaReader CreateMediaReaderWithDecoder(string url, MediaReaderType mrt = MediaReaderType.Auto, IAudioFormat outStreamFormat = null, ICreatingParams prms = null) {
       if (outStreamFormat == null) {
-        // SamplingPeriod of the default format is passed where the other calls pass a sample rate.
+        // The default format's sampling period goes to the constructor that takes a period.
         outStreamFormat = new AudioFormat(_defaultAudioFormat.SamplingPeriod, _defaultAudioFormat.Channels, "pcm.float.le", 32);
       }
       IMediaReader file = new MediaReaderWithDecoder(this, _debugLog, outStreamFormat, mrt, prms);
