@@ -153,8 +153,8 @@ namespace TORBEVIA.Media
                 sourceReader = media_system.CreateMediaReaderWithDecoder(source_file_path, MediaReaderType.FFMpeg);
                 if (sourceReader == null)
                 {
-                    // An unreadable source returns without writing anything and without any error.
-                    return;
+                    // An unreadable source writes nothing and is reported as an error.
+                    throw new Exception("Failed to open source file");
                 }
                 var ext = Path.GetExtension(destination_file_path);
                 encoderWriter = media_system.CreateFFMpegEncoderWithWriterNode(format, ext);
@@ -275,14 +275,24 @@ namespace TORBEVIA.Media
         public static string PutSrcToStorage(this IMediaSystem media_system, string file_name, string storage_path, Stream src_stream)
         {
             var tmp_dir = Path.GetTempPath();
-            // The temporary copy is not deleted after encoding.
+            // The temporary copy is deleted after encoding.
             var tmp_path = CombineWithinFolder(tmp_dir, file_name);
-            using (var src_file = System.IO.File.Create(tmp_path))
+            try
             {
-                src_stream.CopyTo(src_file);
+                using (var src_file = System.IO.File.Create(tmp_path))
+                {
+                    src_stream.CopyTo(src_file);
+                }
+                var ret = media_system.PutSrcToStorage(file_name, storage_path, tmp_path);
+                return ret;
             }
-            var ret = media_system.PutSrcToStorage(file_name, storage_path, tmp_path);
-            return ret;
+            finally
+            {
+                if (File.Exists(tmp_path))
+                {
+                    File.Delete(tmp_path);
+                }
+            }
         }
 
         public static string PutVoiceTrackToStorage(this IMediaSystem media_system, string file_name, string storage_path, Stream src_stream)
