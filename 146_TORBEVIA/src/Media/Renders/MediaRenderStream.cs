@@ -185,12 +185,12 @@ namespace TORBEVIA.Media.Renders
                             State = MediaTransportState.Completed;
                         }
                         RaiseStateChanged(MediaTransportState.Completed);
-                        return (pufOffset > 0) ? pufOffset : -1;
+                        return (pufOffset > offset) ? pufOffset - offset : -1;
                     }
 
-                    pufOffset = GetNextBuffer(count, buffer, pufOffset);
+                    pufOffset = GetNextBuffer(offset + count, buffer, pufOffset);
                 }
-                while (pufOffset != count);
+                while (pufOffset != offset + count);
 
                 return count;
             }
