@@ -189,18 +189,24 @@ namespace TORBEVIA.Media {
       }
       _isDisposed = true;
 
+      CancellationTokenSource cts;
+      using (DbgLock locker = new DbgLock(sync)) {
+        cts = _cancellTokenSource;
+        if (cts != null && cts.IsCancellationRequested == false) {
+          cts.Cancel();
+        }
+      }
+      // Waits for the task outside sync, because the task takes sync at its end.
+      if (cts != null) {
+        try {
+          _signalogramTask.Wait();
+          _signalogramTask.Dispose();
+        } catch (AggregateException) {
+        }
+      }
+
       using (DbgLock locker = new DbgLock(sync)) {
         if (_cancellTokenSource != null) {
-          // Waits for the task only if it has not been cancelled already. Wait is called while
-          // holding sync, and the task takes sync at its end.
-          if (_cancellTokenSource.IsCancellationRequested == false) {
-            _cancellTokenSource.Cancel();
-            try {
-              _signalogramTask.Wait();
-              _signalogramTask.Dispose();
-            } catch (AggregateException) {
-            }
-          }
           _cancellTokenSource.Dispose();
           _cancellTokenSource = null;
         }
