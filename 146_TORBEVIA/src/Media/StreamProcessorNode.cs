@@ -117,12 +117,16 @@ namespace TORBEVIA.Media
                         ? new MediaTime(0, _outStream.Format.SamplingPeriod)
                         : implInTime2OutTime(_sourceSeeker.Position);
                     var mtDly = implInTime2OutTime(_streamProc.Delay);
-                    // With a nonzero processor delay the start is moved back by that delay, and a
-                    // seek request is left pending at the real start. GetMediaSample then re-seeks
-                    // the source and drops the delayed output until the position is reached.
+                    // With a nonzero processor delay the start is moved back by that delay, and,
+                    // when the source can seek, a seek request is left pending at the real start.
+                    // GetMediaSample then re-seeks the source and drops the delayed output until
+                    // the position is reached.
                     if (mtDly.SamplePosition != 0)
                     {
-                        _seekReqPos= _position;
+                        if (null != _sourceSeeker)
+                        {
+                            _seekReqPos= _position;
+                        }
                         _position -= mtDly.SamplePosition;
                     }
                 }
