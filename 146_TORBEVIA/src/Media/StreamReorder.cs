@@ -65,6 +65,7 @@ namespace TORBEVIA.Media
                 }
             }
             _stream2SampleDict.Clear();
+            _isFlushed = false;
         }
 
         /// <summary>
@@ -121,7 +122,7 @@ namespace TORBEVIA.Media
         }
 
         /// <summary>
-        /// Once set, this is never cleared, not even by Reset or Init.
+        /// Once set, this stays set until Reset or Init clears it.
         /// </summary>
         public void Flush()
         {
