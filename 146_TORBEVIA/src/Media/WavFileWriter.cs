@@ -120,7 +120,7 @@ namespace TORBEVIA.Media
             }
 
             //Если время сохранения в файл, сохраняем
-            if (_nextSeparator <= now)
+            if (TransportState == MediaTransportState.Started && _nextSeparator <= now)
             {
                 // The boundary is checked after the push, so this sample goes to the file being
                 // closed and the next one to a new file.
