@@ -83,8 +83,10 @@ namespace TORBEVIA.Schedule.Types
             {
                 var simple_types = prop_storage.PropertyValues.Where(x =>
                                                      {
-                                                         // A property with a null value throws here, since
-                                                         // GetType is called on it.
+                                                         // A property with a null value is skipped, since
+                                                         // GetType cannot be called on it.
+                                                         if (x.Value == null)
+                                                             return false;
                                                          var type = x.Value.GetType();
                                                          return type.IsPrimitive ||
                                                                 type.Equals(typeof(string)) ||
