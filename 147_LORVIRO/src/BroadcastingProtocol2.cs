@@ -35,7 +35,7 @@ namespace LORVIRO {
 		[DataMember]
 		public Booking[] Bookings {
 			// Returns a copy of the list. A setter call with null leaves the list empty.
-			get { return _bookings.ToArray(); }
+			get { return _bookings == null ? new Booking[0] : _bookings.ToArray(); }
 			set {
 				_bookings = new List<Booking>();
 				if (value == null) {

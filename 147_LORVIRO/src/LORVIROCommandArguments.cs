@@ -57,7 +57,7 @@ namespace LORVIRO
             // Callers must use AddBooking or the setter.
             get
             {
-                return _bookings.ToArray();
+                return _bookings == null ? new Booking[0] : _bookings.ToArray();
             }
 
             // A null value gives an empty list, not a null one. Assigning null and reading back

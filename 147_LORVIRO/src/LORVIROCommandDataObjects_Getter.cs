@@ -300,7 +300,7 @@ namespace LORVIRO
 		{ 
 			// Returns a new array on every call. Changing its contents or length does not change
 			// the order; use AddBooking.
-			get { return _bookings.ToArray(); }
+			get { return _bookings == null ? new Booking[0] : _bookings.ToArray(); }
 			// Null leaves an empty list, so after this the getter returns an empty array rather
 			// than null.
 			set { 

@@ -172,8 +172,8 @@ namespace LORVIRO
         public Booking[] Bookings
         {
             // Returns a copy, so changing the array never changes the message. If the list is
-            // still null because the member was missing on the wire, this throws.
-            get { return _bookings.ToArray(); }
+            // still null because the member was missing on the wire, this returns an empty array.
+            get { return _bookings == null ? new Booking[0] : _bookings.ToArray(); }
             set
             {
                 // The list is replaced rather than cleared, so an array taken earlier from the
@@ -386,7 +386,7 @@ namespace LORVIRO
         [DataMember]
         public Booking[] Bookings
         {
-            get { return _bookings.ToArray(); }
+            get { return _bookings == null ? new Booking[0] : _bookings.ToArray(); }
             set
             {
                 // Null input gives an empty list, so the getter never returns null after the
