@@ -454,7 +454,7 @@ namespace LORVIRO
                             }
                             catch (Exception e)
                             {
-                                throw LORVIROException.CreateFromResult(LORVIROResult.TransportError);
+                                Log.Error($"Automatic media download failed: {e.Message}");
                             }
                             finally
                             {
@@ -849,7 +849,9 @@ namespace LORVIRO
                 localStream.Position = 0;
             }
             catch (Exception)
-            { }
+            {
+                localStream.SetLength(0);
+            }
             finally
             {
                 remoteStream?.Dispose();
@@ -858,15 +860,19 @@ namespace LORVIRO
         }
 
         /// <summary>
-        /// The target file is created or truncated before the copy. A failed download therefore
-        /// still leaves an empty file behind, and a copy failure is reported as InvalidArguments.
+        /// The target file is created or truncated before the copy. A failed download is reported
+        /// as TransportError without writing a file, and a copy failure is reported as InvalidArguments.
         /// </summary>
         private LORVIROResult DownloadMediaInternal(MediaInfo info, string targetPath)
         {
             var ret = LORVIROResult.Success;
             using (Stream downloadStream = DownloadMediaInternal(info))
-            using (var fileStream = new FileStream(targetPath, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (var fileStream = downloadStream.Length == 0 ? null : new FileStream(targetPath, FileMode.Create, FileAccess.Write, FileShare.None))
             {
+                if (fileStream == null)
+                {
+                    return LORVIROResult.TransportError;
+                }
                 try
                 {
                     downloadStream.CopyTo(fileStream);
