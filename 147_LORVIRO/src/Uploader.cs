@@ -52,6 +52,7 @@ namespace LORVIRO
             _mediaInfo = info;
             _timeout = timeout;
             _result = LORVIROResult.Success;
+            ConfirmationArgs = null;
             // Without this reset, a break left over from the previous run would stop the new run
             // before its first step.
             ShallBreak = false;
@@ -92,8 +93,7 @@ namespace LORVIRO
         }
 
         /// <summary>
-        /// Keeps the last confirmation received. UploadMedia never clears it, so a value from an
-        /// earlier run is still present on the next run.
+        /// Keeps the last confirmation received. UploadMedia clears it at the start of each run.
         /// </summary>
         public LORVIROUploadConfirmationArgs ConfirmationArgs { get; private set; }
 
@@ -151,11 +151,11 @@ namespace LORVIRO
 
             // The stream layout is GUID bytes followed by the whole file, e.g. a 1,000-byte file
             // gives a 1,016-byte stream. The entire file is buffered in memory before sending.
-            using (var memoryStream1 = new MemoryStream(guidData))
-            using (var fileStream = new FileStream(_path, FileMode.Open, FileAccess.Read, FileShare.Read, 4096))
-            using (var memoryStream2 = new MemoryStream())
+            try
             {
-                try
+                using (var memoryStream1 = new MemoryStream(guidData))
+                using (var fileStream = new FileStream(_path, FileMode.Open, FileAccess.Read, FileShare.Read, 4096))
+                using (var memoryStream2 = new MemoryStream())
                 {
                     memoryStream1.CopyTo(memoryStream2);
                     fileStream.CopyTo(memoryStream2);
@@ -165,10 +165,10 @@ namespace LORVIRO
 
                     _clientProxy.UploadData(memoryStream2);
                 }
-                catch
-                {
-                    StopExecution(LORVIROResult.TransportError, "failed to upload");
-                }
+            }
+            catch
+            {
+                StopExecution(LORVIROResult.TransportError, "failed to upload");
             }
         }
 
