@@ -53,7 +53,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 		}
 
 		/// <summary>
-		/// Days run from from.Date to to.Date and only blocks that intersect [from, to] are kept,
+		/// Days run from the day before from.Date to to.Date and only blocks that intersect [from, to] are kept,
 		/// so a block from 23:00 to 01:00 is picked up by a range that starts at midnight.
 		/// </summary>
 		public IEnumerable<IMediaBlock> this[DateTime from, DateTime to]
@@ -61,7 +61,8 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 			get
 			{
 				var result = new List<IMediaBlock>();
-				foreach (var day in DateEnumerator.EachDay(from.Date, to.Date))
+				var firstDay = from.Date > DateTime.MinValue ? from.Date.AddDays(-1) : from.Date;
+				foreach (var day in DateEnumerator.EachDay(firstDay, to.Date))
 				{
 					if (mediaBlocks.ContainsKey(day))
 					{
