@@ -72,9 +72,9 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 
         public FileInfo FindByName(string fileName)
         {
-            // This is a case-insensitive substring match, not an exact name match, so a name that
-            // contains another block's name finds that block.
-            FileInfo fi = MediaBlockFiles.FirstOrDefault(x => x.Name.IndexOf(fileName, StringComparison.CurrentCultureIgnoreCase) >= 0);
+            // This is a case-insensitive exact name match, so a name that only contains another
+            // block's name does not find that block.
+            FileInfo fi = MediaBlockFiles.FirstOrDefault(x => string.Equals(x.Name, fileName, StringComparison.CurrentCultureIgnoreCase));
             if (fi == null)
             {
                 return null;
@@ -243,6 +243,11 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
         {
             IFileInfoChange change = null;
 
+            if (startTimeFix == null)
+            {
+                startTimeFix = fileInfo;
+            }
+
             if (startTimeFix != null && fileInfo != null)
             {
                 EditOperationInfo operationInfo = new EditOperationInfo("start_time.fix file changed", "start_time.fix file was changed by an external application", "", "FentetorUserName");
@@ -308,7 +313,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
                 // mediaBlockFiles while it is being enumerated.
                 foreach (var oldFile in mediaBlockFiles)
                 {
-                    if (!newFiles.Exists(x => x.Name.IndexOf(oldFile.Name, StringComparison.CurrentCultureIgnoreCase) >= 0))
+                    if (!newFiles.Exists(x => string.Equals(x.Name, oldFile.Name, StringComparison.CurrentCultureIgnoreCase)))
                     {
                         items.Add(oldFile);
                     }
