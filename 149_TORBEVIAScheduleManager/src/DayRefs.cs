@@ -13,6 +13,8 @@ namespace TORBEVIA.ScheduleManager
 
 		ConcurrentDictionary<DateTime, int> dayRefs = new ConcurrentDictionary<DateTime, int>();
 
+		readonly object syncRoot = new object();
+
         public DayRefs(IDebugLogStream logStream)
         {
 			debugLogStream = logStream;
@@ -21,15 +23,18 @@ namespace TORBEVIA.ScheduleManager
 		public bool AddDayRef(DateTime day)
 		{
 			bool result = false;
-			// The first reference creates the entry with 0 and then increments it to 1; true is
-			// returned only when this call created it.
-			if (!dayRefs.ContainsKey(day))
+			lock (syncRoot)
 			{
-				result = dayRefs.TryAdd(day, 0);
-			}
+				// The first reference creates the entry with 0 and then increments it to 1; true is
+				// returned only when this call created it.
+				if (!dayRefs.ContainsKey(day))
+				{
+					result = dayRefs.TryAdd(day, 0);
+				}
 
-			dayRefs[day] = dayRefs[day] + 1;
-			WriteDebugLog("AddDayRef", String.Format("Day refs count:{0} for day: {1}", dayRefs[day], day.ToShortDateString()));
+				dayRefs[day] = dayRefs[day] + 1;
+				WriteDebugLog("AddDayRef", String.Format("Day refs count:{0} for day: {1}", dayRefs[day], day.ToShortDateString()));
+			}
 			return result;
 		}
 
@@ -41,24 +46,27 @@ namespace TORBEVIA.ScheduleManager
 		public bool CheckDayRef(DateTime day)
 		{
 			bool result = false;
-			if (!ContainsDayRef(day))
+			lock (syncRoot)
 			{
-				return true;
-			}
-
-			// A day with no entry counts as already free and returns true without raising
-			// OnDayFree.
-			dayRefs[day] = dayRefs[day] - 1;
-			WriteDebugLog("CheckDayRef", String.Format("Day refs count:{0} for day: {1}", dayRefs[day], day.ToShortDateString()));
-			// At zero or below the entry is removed and OnDayFree fires once; the check and the
-			// removal are separate steps, not one atomic update.
-			if (dayRefs[day] <= 0)
-			{
-				int dummy;
-				result = dayRefs.TryRemove(day, out dummy);
-				if (result && OnDayFree != null)
+				if (!ContainsDayRef(day))
 				{
-					OnDayFree(day);
+					return true;
+				}
+
+				// A day with no entry counts as already free and returns true without raising
+				// OnDayFree.
+				dayRefs[day] = dayRefs[day] - 1;
+				WriteDebugLog("CheckDayRef", String.Format("Day refs count:{0} for day: {1}", dayRefs[day], day.ToShortDateString()));
+				// At zero or below the entry is removed and OnDayFree fires once; the check and the
+				// removal happen under the same lock as the update.
+				if (dayRefs[day] <= 0)
+				{
+					int dummy;
+					result = dayRefs.TryRemove(day, out dummy);
+					if (result && OnDayFree != null)
+					{
+						OnDayFree(day);
+					}
 				}
 			}
 			return result;
