@@ -82,14 +82,14 @@ namespace TORBEVIA.ScheduleManager
         }
 
         /// <summary>
-        /// Returns the live list itself, not a copy, so callers enumerate it outside the lock while
-        /// other threads may change it.
+        /// Returns a copy taken under the lock, so callers can enumerate it outside the lock while
+        /// other threads may change the live list.
         /// </summary>
         public List<IMediaSchedule> GetSchedules()
         {
             List<IMediaSchedule> result;
             using (DbgLock conn = new DbgLock(mediaShedules))
-                result = mediaShedules;
+                result = new List<IMediaSchedule>(mediaShedules);
             return result;
         }
 
@@ -137,6 +137,8 @@ namespace TORBEVIA.ScheduleManager
             using (DbgLock conn = new DbgLock(mediaShedules))
             {
                 //удаляем еще не сущ, но запиненные клиенты
+                foreach (var schedule in mediaShedules.Where(s => scheduleItems.FirstOrDefault(x => x.Id == s.Id) == null).ToList())
+                    schedule.Dispose();
                 mediaShedules.RemoveAll(schedule => scheduleItems.FirstOrDefault(x => x.Id == schedule.Id) == null);
 
                 foreach (var scheduleInfo in scheduleItems)
