@@ -126,7 +126,7 @@ namespace TORBEVIA.ScheduleManager
 	    {
 	        lock (mediaShedules)
 	        {
-	            return mediaShedules;
+	            return new List<IMediaSchedule>(mediaShedules);
 	        }
 	    }
 
