@@ -29,8 +29,10 @@ namespace TORBEVIA.ScheduleManager
 
 		public void OpenInterval(IMediaSchedule schedule, DateTime begin, DateTime end)
 		{
-			// A null result, for example when the schedule is marked deleted, is not checked here.
+			// A null result, for example when the schedule is marked deleted, leaves no window open.
 			scheduleInterval = schedule.OpenScheduleInterval(begin, end);
+			if (scheduleInterval == null)
+				return;
 			scheduleInterval.ScheduleBlockChanged += OnScheduleChanged;
 			scheduleInterval.CalculatedItemsChanged += OnScheduleCalculatableChanged;
 			scheduleInterval.ScheduleAirTimeChanged += this.OnScheduleAirTimeChanged ;
@@ -78,10 +80,15 @@ namespace TORBEVIA.ScheduleManager
 				if (this.scheduleInterval == null)
 				{
 					// When no window is open, a dif only opens one for its range and subscribes to
-					// block changes; the dif itself is not processed.
+					// its events; the dif itself is not processed.
 					scheduleInterval = schedule.OpenScheduleInterval(scheduleIntervalDif.BeginDate, scheduleIntervalDif.EndDate);
 					if (scheduleInterval != null)
+					{
 						scheduleInterval.ScheduleBlockChanged += OnScheduleChanged;
+						scheduleInterval.CalculatedItemsChanged += OnScheduleCalculatableChanged;
+						scheduleInterval.ScheduleAirTimeChanged += OnScheduleAirTimeChanged;
+						scheduleInterval.ScheduleStateChanged += OnScheduleStateChanged;
+					}
 					return;
 				}
 
