@@ -314,12 +314,12 @@ namespace TORBEVIA.ScheduleManager
 						var mediaBlockNew = item.NewItem as IMediaBlock;
 						var mediaBlockOld = item.OldItem as IMediaBlock;
 						// An added block is matched by its new start time; a changed or removed
-						// block by its old start time, so a block moved out of a window still
-						// reaches that window.
+						// block by its old and new start times, so a block moved between windows
+						// reaches both of them.
 						if (mediaBlockNew != null && mediaBlockOld == null)
 							return interval.Intersect(mediaBlockNew.StartTime);
 						if (mediaBlockOld != null)
-							return interval.Intersect(mediaBlockOld.StartTime);
+							return interval.Intersect(mediaBlockOld.StartTime) || (mediaBlockNew != null && interval.Intersect(mediaBlockNew.StartTime));
 						return false;
 					});
 					// Windows with no matching block get no event.

@@ -192,14 +192,14 @@ namespace TORBEVIA.ScheduleManager
                 var changeInterval = interval as IMediaScheduleIntervalChange;
                 if (changeInterval != null)
                 {
-                    // A block is routed by the start time of its old version when one exists, so a
-                    // block moved out of a window still reaches that window as a removal; a new
-                    // block is routed by its new start time.
+                    // A block is routed by the start times of both its old and new versions, so a
+                    // block moved between windows reaches both of them; a new block is routed by
+                    // its new start time.
                     var tmpMediaDifs = diff.ChangedBlocks.Where(item => {
                         var newBlock = item.NewItem as IMediaBlock;
                         var oldBlock = item.OldItem as IMediaBlock;
                         if (newBlock != null && oldBlock == null) return interval.Intersect(newBlock.StartTime);
-                        else if (oldBlock != null) return interval.Intersect(oldBlock.StartTime);
+                        else if (oldBlock != null) return interval.Intersect(oldBlock.StartTime) || (newBlock != null && interval.Intersect(newBlock.StartTime));
                         return false;
                     }).ToList();
                     var tmpAirTimeDifs = diff.AirTimeInfoDifs.Where(item => {
