@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 using TORBEVIA.Core;
 using D3API.Common.Generic;
@@ -62,7 +63,7 @@ namespace TORBEVIA.ScheduleManager
             CancellationToken token = this.operationCts.Token;
             while (!token.IsCancellationRequested)
             {
-                DateTime startTime = DateTime.Now;
+                Stopwatch passWatch = Stopwatch.StartNew();
                 // Works on a snapshot so tasks can be added or removed from other threads while
                 // this pass runs.
                 IMediaTaskItem[] items = this.taskItems.ToArray();
@@ -70,14 +71,21 @@ namespace TORBEVIA.ScheduleManager
                 {
                     if (mediaTaskItem.CanDo)
                     {
-                        // An exception thrown here is not caught and ends the scheduler thread.
-                        mediaTaskItem.DoTask();
+                        // An exception thrown here is logged so the scheduler thread keeps running.
+                        try
+                        {
+                            mediaTaskItem.DoTask();
+                        }
+                        catch (Exception exception)
+                        {
+                            MediaScheduleServerManager.DebugStream.WriteException(exception, null, "DoScheduler");
+                        }
                     }
                 }
                 // One-shot tasks are dropped only after they report IsDo; a one-shot task whose
                 // CanDo stays false is kept and checked every pass.
                 this.taskItems.RemoveAll(delegate(IMediaTaskItem x) { return x.OnceDo && x.IsDo; });
-                TimeSpan timeSpan = DateTime.Now - startTime;
+                TimeSpan timeSpan = passWatch.Elapsed;
                 // Sleeps only for what is left of the interval, e.g. a 120 ms pass sleeps 380 ms;
                 // a pass of 500 ms or more starts the next at once.
                 if (timeSpan.TotalMilliseconds < scheduleIntervalMs)
