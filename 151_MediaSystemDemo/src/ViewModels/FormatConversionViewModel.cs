@@ -176,38 +176,54 @@ namespace MediaSystemDemo.ViewModels
                                     return;
                                 }
 
-                                // Only the first stream of the source is encoded; a file with no
-                                // streams makes First throw.
-                                var sourceStream = mediaFile.Streams.First();
-                                var encoder = _mediaSystem.CreateItem<IMediaEncoderInfo, IMediaEncoder>(_selectedEncoder);
-                                // The encoder node converts to the media system's default audio
-                                // format and feeds the file writer, which pulls samples through
-                                // it.
-                                var encoderNode = _mediaSystem.CreateEncoderNode(encoder, _mediaSystem.DefaultAudioFormat);
-                                encoderNode.SetMediaSource(mediaFile);
-                                encoderNode.InStream = sourceStream;
-                                var fileWriter = _mediaSystem.CreateMediaFileWriterNode();
-                                fileWriter.SetMediaSource(encoderNode);
-                                fileWriter.Init(_destPath);
-                                fileWriter.Start();
-
-                                var duration = mediaFile.Duration;
-                                // Pulling samples from the writer drives the whole chain; the loop
-                                // ends at the first sample that is not valid.
-                                for (MediaSample mSample; (mSample = fileWriter.GetMediaSample()).IsValid();)
+                                try
                                 {
-                                    // Percent from sample positions, e.g. position 22050 of 88200
-                                    // gives 25. A zero-length duration divides by zero, giving
-                                    // infinity or NaN.
-                                    Progress = 100d * mSample.TimeStamp.SamplePosition / duration.SamplePosition;
-                                    mSample.Dispose();
+                                    // Only the first stream of the source is encoded; a file with no
+                                    // streams makes First throw.
+                                    var sourceStream = mediaFile.Streams.First();
+                                    var encoder = _mediaSystem.CreateItem<IMediaEncoderInfo, IMediaEncoder>(_selectedEncoder);
+                                    // The encoder node converts to the media system's default audio
+                                    // format and feeds the file writer, which pulls samples through
+                                    // it.
+                                    var encoderNode = _mediaSystem.CreateEncoderNode(encoder, _mediaSystem.DefaultAudioFormat);
+                                    encoderNode.SetMediaSource(mediaFile);
+                                    encoderNode.InStream = sourceStream;
+                                    var fileWriter = _mediaSystem.CreateMediaFileWriterNode();
+                                    try
+                                    {
+                                        fileWriter.SetMediaSource(encoderNode);
+                                        fileWriter.Init(_destPath);
+                                        fileWriter.Start();
+
+                                        var duration = mediaFile.Duration;
+                                        // Pulling samples from the writer drives the whole chain; the loop
+                                        // ends at the first sample that is not valid.
+                                        for (MediaSample mSample; (mSample = fileWriter.GetMediaSample()).IsValid();)
+                                        {
+                                            // Percent from sample positions, e.g. position 22050 of 88200
+                                            // gives 25. A zero-length duration divides by zero, giving
+                                            // infinity or NaN.
+                                            Progress = 100d * mSample.TimeStamp.SamplePosition / duration.SamplePosition;
+                                            mSample.Dispose();
+                                        }
+                                        // Forces 100 because the last valid sample may stop short of the
+                                        // full duration.
+                                        Progress = 100;
+                                    }
+                                    finally
+                                    {
+                                        fileWriter.Stop();
+                                        fileWriter.Dispose();
+                                    }
                                 }
-                                // Forces 100 because the last valid sample may stop short of the
-                                // full duration.
-                                Progress = 100;
-                                fileWriter.Stop();
-                                fileWriter.Dispose();
-                                _busyIndicatorEvent.Publish(false);
+                                catch (Exception ex)
+                                {
+                                    _debugLogStream.WriteException(ex, null, "EncodeCommand");
+                                }
+                                finally
+                                {
+                                    _busyIndicatorEvent.Publish(false);
+                                }
                             });
                         },
                         () => !string.IsNullOrEmpty(_sourcePath) && !string.IsNullOrEmpty(_destPath));
