@@ -278,6 +278,9 @@ namespace MediaSystemDemo.ViewModels
                     {
                         RemoveGarbage();
                         _positionTimer.Stop();
+                        foreach (var cmd in PlayerCommands
+                            .Where(cmd => cmd != PlayCommand))
+                            cmd.RaiseCanExecuteChanged();
                         RendersEnabled = true;
                         break;
                     }
