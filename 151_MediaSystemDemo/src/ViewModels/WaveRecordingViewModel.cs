@@ -98,12 +98,16 @@ namespace MediaSystemDemo.ViewModels
                     _stopCommand = new DelegateCommand(
                         () =>
                         {
-                            // Only the render is disposed here; _mCapture keeps its last value, so
-                            // the position timer is stopped before resetting Position.
+                            // The render and the capture are disposed here; the position timer is
+                            // stopped before releasing the capture and resetting Position.
                             if (_mRender != null)
                                 _mRender.Dispose();
                             _mRender = null;
                             _posTimer.Stop();
+                            var capture = _mCapture as IDisposable;
+                            _mCapture = null;
+                            if (capture != null)
+                                capture.Dispose();
                             Position = MediaTime.CreateFromSecondsInTicks(0);
                             CommandChangeState();
                         },
