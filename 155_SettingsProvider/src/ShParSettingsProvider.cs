@@ -125,15 +125,23 @@ namespace SettingsProvider
                 case SH_PAR00000003:
                     // Both timestamps are read whatever file raised the event, since the two files
                     // are always reloaded together.
-                    dateTime = File.GetLastWriteTime(_shparFile);
-                    dateTime003 = File.GetLastWriteTime(_shpar003File);
-                    // Reloads only when at least one of the two write times has moved, dropping
-                    // duplicate watcher events.
-                    if (_lastDate == dateTime && _lastDate003 == dateTime003)
+                    try
+                    {
+                        dateTime = File.GetLastWriteTime(_shparFile);
+                        dateTime003 = File.GetLastWriteTime(_shpar003File);
+                        // Reloads only when at least one of the two write times has moved, dropping
+                        // duplicate watcher events.
+                        if (_lastDate == dateTime && _lastDate003 == dateTime003)
+                            return;
+                        // The && skips the path list when the INI read fails, and both stored times
+                        // stay unchanged so the next event retries.
+                        retVal = (ReadShParIni() && ReadShPar00000003Par());
+                    }
+                    catch (Exception ex)
+                    {
+                        _debugLogStream.WriteException(ex);
                         return;
-                    // The && skips the path list when the INI read fails, and both stored times
-                    // stay unchanged so the next event retries.
-                    retVal = (ReadShParIni() && ReadShPar00000003Par());
+                    }
                     break;
                 default:
                     return;
@@ -161,9 +169,9 @@ namespace SettingsProvider
             _fileSystemWatcherShPars.Path = _d2Root;
             _fileSystemWatcherShPars.NotifyFilter = FILTER;
             _fileSystemWatcherShPars.EnableRaisingEvents = true;
-            // Only ShPar.ini raises events; a change to ShPar00000003.par alone is seen only
-            // together with an INI change.
-            _fileSystemWatcherShPars.Filter = SH_PAR;
+            // Both ShPar.ini and ShPar00000003.par raise events; other names are ignored by the
+            // handler.
+            _fileSystemWatcherShPars.Filter = "ShPar*";
             _fileSystemWatcherShPars.Changed += FileChangedHandler;
         }
 
