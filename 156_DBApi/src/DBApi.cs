@@ -847,7 +847,7 @@ namespace DBApi
                 ctx.Configuration.AutoDetectChangesEnabled = false;
                 var res = ctx.PH.Where(ph => identity.Contains(ph.id)).ToList().Select(item => _converterPh.CreateDataBaseItem(item, ctx)).ToArray();
                 
-                ctx.Configuration.AutoDetectChangesEnabled = false;
+                ctx.Configuration.AutoDetectChangesEnabled = true;
                 return res;
             }
             finally
@@ -1664,7 +1664,7 @@ namespace DBApi
             {
                 // First throws when no parameter has this name; with several matches, the most
                 // recently modified value is returned.
-                return ctx.PARAMETERS.Where(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)).OrderByDescending(p => p.ModifyDate).First().Value;
+                return ctx.PARAMETERS.Where(p => p.Name.ToUpper() == name.ToUpper()).OrderByDescending(p => p.ModifyDate).First().Value;
             }
         }
 
