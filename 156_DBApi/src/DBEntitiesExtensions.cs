@@ -129,6 +129,7 @@ namespace DBApi
 
       // Records are only read here, so change detection is switched off to speed up loading and
       // converting them.
+      var auto_detect_changes = ctx.Configuration.AutoDetectChangesEnabled;
       ctx.Configuration.AutoDetectChangesEnabled = false;
 
       // добавляем к фильтру методов отбора строк свой фильтр // фильтор построен ( и не построен ) по принципу
@@ -277,7 +278,7 @@ namespace DBApi
 			using (new TORBEVIA.Core.DbgLock(null, "DbConverterPh.CreateDataBaseItem"))
 					foreach (var ph in items)
 							result.Add(converter_ph.CreateDataBaseItem(ph, ctx));
-			ctx.Configuration.AutoDetectChangesEnabled = false;
+			ctx.Configuration.AutoDetectChangesEnabled = auto_detect_changes;
 			return result;
 		}
 
