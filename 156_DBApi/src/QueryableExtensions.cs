@@ -132,7 +132,7 @@ namespace DBApi
                                                                        BindingFlags.Instance, null, new Type[] { },
                                 null)),
                         (Expression<Func<PH_TO_ATTRVALS, bool>>) (attrvals =>
-                            (attrvals.ATTRIB_VALS.attr_id != request.AttribId && attrvals.ATTRIB_VALS.Deleted == 0)
+                            (attrvals.ATTRIB_VALS.attr_id != request.AttribId || attrvals.ATTRIB_VALS.Deleted != 0)
                             ));
                     result = Expression.Lambda<Func<PH, bool>>(call2, phParameter2);
                     break;
