@@ -122,7 +122,7 @@ namespace ServicesModelProcess
         ~StarterService()
         {
             if (!this.IsDisposed)
-                this.Dispose();
+                this.IsDisposed = true;
         }
 
         readonly string[] ServiceUID;
