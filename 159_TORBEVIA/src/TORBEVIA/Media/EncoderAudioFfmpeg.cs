@@ -282,7 +282,8 @@ namespace TORBEVIA.Media
 							return false;
 						}
 
-						var fltFmt			=	intmSmpFmt.isPlanar();
+						var fltFmt			=	intmSmpFmt == AVSampleFormat.AV_SAMPLE_FMT_FLT || intmSmpFmt == AVSampleFormat.AV_SAMPLE_FMT_FLTP ||
+												intmSmpFmt == AVSampleFormat.AV_SAMPLE_FMT_DBL || intmSmpFmt == AVSampleFormat.AV_SAMPLE_FMT_DBLP;
 						var bitsPerSmpl		=	intmSmpFmt.bits_per_sample();
 						// The resampler output uses the codec's bit depth in a form av_pcm_format
 						// accepts; the codec then gets its own format at line 290.
