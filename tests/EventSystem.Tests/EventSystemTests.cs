@@ -366,6 +366,37 @@ namespace EventSystem.Tests
         }
 
         [Fact]
+        public void TcpClient_ReportsTheHostClosingTheConnection()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var states = new BlockingCollection<ConnectionStatus>();
+            var client = new ReconnectableTcpClient(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port, autoreconnect: false);
+            client.ConnectionStatusChanged += (sender, state) => states.Add(state);
+            try
+            {
+                client.Connect();
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    ConnectionStatus state;
+                    Assert.True(states.TryTake(out state, 15000) && state == ConnectionStatus.Connected, "not connected");
+                    peer.Close();
+                }
+                var closed = false;
+                var deadline = DateTime.Now.AddSeconds(15);
+                ConnectionStatus next;
+                while (!closed && states.TryTake(out next, Math.Max(0, (int)(deadline - DateTime.Now).TotalMilliseconds)))
+                    closed = next == ConnectionStatus.DisconnectedByHost;
+                Assert.True(closed, "the closed connection was not seen");
+            }
+            finally
+            {
+                client.Dispose();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void TcpPackager_CutsEventsOutOfTheStream()
         {
             var evt = Create("SET_VALUE:PLAYER1", "Player", "ValueServer");

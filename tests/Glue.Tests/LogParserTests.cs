@@ -102,6 +102,23 @@ namespace Glue.Tests
         }
 
         [Fact]
+        public void A_pattern_group_whose_last_field_fails_gives_no_duration()
+        {
+            string patterns = Path.Combine(folder, "durations.cfg");
+            File.WriteAllLines(patterns, new[]
+            {
+                "RECORDTYPE = MAiN_THREAD_LAG",
+                "message = lag (?<duration>\\d+) ms",
+                "THREADNAME = ^GC$",
+            });
+            var parser = new LogParser(null, 0, patterns, new FilesHistory("D3", folder), true);
+
+            DataTable table = parser.DataTableByPeriod(Begin, End, AnalyserFilters(), null);
+
+            Assert.All(table.Rows.Cast<DataRow>(), r => Assert.IsType<DBNull>(r[9]));
+        }
+
+        [Fact]
         public void A_select_filter_keeps_only_matching_rows()
         {
             var parser = new LogParser(new FilesHistory("D3", folder), true);
@@ -172,6 +189,29 @@ namespace Glue.Tests
 
             Assert.Equal(MessagesType.Information, group.Result("ERR_MSG anything"));
             Assert.Equal(StringFilterResult.No, group.ErrorExp.ExpResult("ERR_MSG"));
+        }
+
+        [Fact]
+        public void A_group_without_an_error_filter_still_finds_warnings()
+        {
+            var warning = new StringFilter { MsgType = MessagesType.Warning, Expression = "MAiN_THREAD_LAG" };
+            var group = new StringFilterGroup(null, null, warning, null);
+
+            Assert.Equal(MessagesType.Warning, group.Result("MAiN_THREAD_LAG lag 1500 ms"));
+        }
+
+        [Fact]
+        public void A_new_source_shows_its_own_expression()
+        {
+            using (var editor = new SettingsEditor())
+            {
+                editor.Source = new LogAnalyserSettings { LogFilesDirectory = folder, ExcludeExpression = "GCInfo" };
+                var expression = (TextBox)editor.Controls.Find("txtExpression", true).Single();
+
+                editor.Source = new LogAnalyserSettings { LogFilesDirectory = folder, ExcludeExpression = "Heartbeat" };
+
+                Assert.Equal("Heartbeat", expression.Text);
+            }
         }
 
         [Fact]

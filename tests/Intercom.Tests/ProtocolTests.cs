@@ -128,6 +128,36 @@ namespace Intercom.Tests
         }
 
         [Fact]
+        public void OrdinaryMessage_ArrivingWhileASegmentedOneIsIncomplete_IsHandedOn()
+        {
+            var port = IntercomProgram.FreePorts();
+            using (var sender = new UdpClient(new IPEndPoint(IPAddress.Loopback, port)))
+            using (var panel = new Server(_program.DebugLog, "panel"))
+            {
+                panel.InitSender(IPEndPointExt.Create(IntercomProgram.Ip, port), IPEndPointExt.Any);
+                panel.StartReceiver(IPEndPointExt.Create(IntercomProgram.Ip, port + 2));
+                var received = new BlockingCollection<Msg>();
+                panel.OnMsgReceived += (s, m) => received.Add(m);
+                sender.Client.ReceiveTimeout = 2000;
+
+                // A screen's leading message announces its attachment, whose segments never come; then a press.
+                var leader = new MsgScreen("scr_1", 0, 0, 8, 8, new byte[8]) { AttachmentSize = 8, Attachment = null };
+                var press = new MsgBtn("btn_1_u", MsgBtn.ActionPress);
+                foreach (var msg in new Msg[] { leader, press })
+                {
+                    var bytes = msg.Serialize();
+                    sender.Send(bytes, bytes.Length, new IPEndPoint(IPAddress.Loopback, port + 2));
+                    IPEndPoint from = null;
+                    var answer = sender.Receive(ref from);
+                    Assert.Equal(msg.MsgId, Assert.IsType<MsgAck>(Msg.Deserialize(answer, answer.Length)).AckMsgId);
+                }
+
+                Assert.True(received.TryTake(out var got, 2000));
+                Assert.Equal("btn_1_u", Assert.IsType<MsgBtn>(got).BtnId);
+            }
+        }
+
+        [Fact]
         public void MessageTypes_AreKnownByTheirNames_OrByTheCallersVocabulary()
         {
             var led = Msg.Deserialize(new MsgLed(MsgLed.Led2, MsgLed.LedColors.Red).Serialize(), 200);

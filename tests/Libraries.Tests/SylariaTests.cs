@@ -154,6 +154,27 @@ namespace Libraries.Tests
         }
 
         [Fact]
+        public void WorkThread_RunsEveryProcessHandler_InTheDefaultAsyncMode()
+        {
+            var thread = new WorkThread { BackgroundThread = true };
+            var first = new ManualResetEventSlim();
+            var second = new ManualResetEventSlim();
+            thread.Process += (s, e) => first.Set();
+            thread.Process += (s, e) => second.Set();
+
+            thread.Start();
+            try
+            {
+                Assert.True(first.Wait(5000));
+                Assert.True(second.Wait(5000));
+            }
+            finally
+            {
+                thread.Stop(false);
+            }
+        }
+
+        [Fact]
         public void Holiday_KnowsEasterAndTheDaysThatFollowIt()
         {
             Assert.Equal(new DateTime(2024, 3, 31), SYLARIA.Time.Holiday.GetEasterForYear(2024));

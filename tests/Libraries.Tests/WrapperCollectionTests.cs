@@ -46,9 +46,11 @@ namespace Libraries.Tests
         private sealed class Provider : IItemsProvider<int, string>
         {
             public readonly List<int[]> Requests = new List<int[]>();
+            public readonly ManualResetEventSlim KeysGate = new ManualResetEventSlim(true);
 
             public IEnumerable<int> GetKeys(string propName, ListSortDirection order)
             {
+                KeysGate.Wait(5000);
                 var keys = Enumerable.Range(1, 25);
                 return order == ListSortDirection.Descending ? keys.Reverse() : keys;
             }
@@ -106,6 +108,33 @@ namespace Libraries.Tests
 
                 Assert.Equal(25, list.FindKeyFromIndex(0));
                 Assert.Equal(24, list.FindIndexFromKey(1));
+            }
+        }
+
+        [Fact]
+        public void RowAskingWhileSortLoadsKeys_GetsItsDataOnceTheKeysArrive()
+        {
+            var provider = new Provider();
+            var cache = new CacheManager<int, Page<int, string>>(3);
+            using (var gui = new GuiThreadContext())
+            {
+                var list = gui.Invoke(() => new ASyncWrapperCollection<int, string>(provider, cache, 10));
+                Assert.True(gui.Invoke(() => list.Sort("Name", ListSortDirection.Ascending)).Wait(5000));
+                gui.Invoke(() => list[12]);
+                var shown = gui.Invoke(() => list[12]);
+
+                provider.KeysGate.Reset();
+                var sorting = gui.Invoke(() => list.Sort("Name", ListSortDirection.Ascending));
+                // The row on screen asks for its page while the new keys are still on their way.
+                gui.Invoke(() => { shown.PropertyChanged += (s, e) => { }; return 0; });
+                Page<int, string> page = null;
+                Assert.True(WaitFor(() => gui.Invoke(() => cache.TryGet(1, out page) && !page.IsLoading)));
+                provider.KeysGate.Set();
+                Assert.True(sorting.Wait(5000));
+
+                var row = gui.Invoke(() => list[12]);
+                gui.Invoke(() => { row.PropertyChanged += (s, e) => { }; return 0; });
+                Assert.True(WaitFor(() => gui.Invoke(() => row.Data) == "item13"));
             }
         }
 

@@ -104,5 +104,22 @@ namespace Media.Tests
             Assert.True(vm.PlayCommand.CanExecute());
             vm.Dispose();
         }
+
+        [Fact]
+        public void PlayBack_AtTheEndOfTheFile_HasStopAndPauseAskedAgain()
+        {
+            var vm = new PlayBackViewModel(_program.DebugLog, _program.MediaSystem);
+            vm.FilePath = _program.WriteSineWav("demo-end.wav", 16000, 2, 0.5, 0.5, 1000);
+            vm.PlayCommand.Execute();
+            int stopAsked = 0, pauseAsked = 0;
+            vm.StopCommand.CanExecuteChanged += (s, e) => Interlocked.Increment(ref stopAsked);
+            vm.PauseCommand.CanExecuteChanged += (s, e) => Interlocked.Increment(ref pauseAsked);
+
+            // The render is gone at the end, so the buttons bound to Stop and Pause must turn off.
+            Assert.True(WaitFor(() => Volatile.Read(ref stopAsked) > 0 && Volatile.Read(ref pauseAsked) > 0));
+            Assert.False(vm.StopCommand.CanExecute());
+            Assert.False(vm.PauseCommand.CanExecute());
+            vm.Dispose();
+        }
     }
 }

@@ -1,4 +1,7 @@
+using System;
 using System.ComponentModel.Composition;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using Configurator;
 using Xunit;
@@ -46,6 +49,31 @@ namespace Services.Tests
                         factory.Abort();
                     }
                 }
+            }
+        }
+
+        [Fact]
+        public void ConfiguratorServer_ReportsAnOpenThatFails_OnAPortInUse()
+        {
+            var port = TestAddress.FreePort();
+            var busy = new TcpListener(IPAddress.Parse(TestAddress.Host), port);
+            busy.Start();
+            try
+            {
+                using (var composer = ServiceProcess.NewComposer())
+                {
+                    composer.Run();
+                    var container = new MefContainer<IRootLevelService>("ApplicationRoot");
+                    AttributedModelServices.SatisfyImportsOnce(composer.Composer.Container, container);
+                    using (var server = new ConfiguratorServer(TestAddress.Host, port, "configurator", container))
+                    {
+                        Assert.ThrowsAny<Exception>(() => server.Open());
+                    }
+                }
+            }
+            finally
+            {
+                busy.Stop();
             }
         }
     }

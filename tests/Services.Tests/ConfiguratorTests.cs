@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Configurator;
 using D3Services.Services;
@@ -51,6 +52,21 @@ namespace Services.Tests
                 Assert.Equal("AudioMeterTestService", restored.Type.UID);
                 var settings = (CreatureSettingsBase)container.GetSettings("Meter1");
                 Assert.Equal("net.tcp://hostA:8101/Meter", settings.ServiceSettings.UriString);
+            }
+        }
+
+        [Fact]
+        public void Composer_StartsFromAFolderWithoutModules_WithTheRootLibraries()
+        {
+            var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NoModules");
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+            Directory.CreateDirectory(root);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Services.TestModule.dll"), Path.Combine(root, "Services.TestModule.dll"));
+
+            using (var composer = new AppComposer(root))
+            {
+                Assert.NotEmpty(composer.Container.Catalog.Parts);
             }
         }
 

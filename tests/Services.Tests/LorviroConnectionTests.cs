@@ -3,7 +3,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Security;
+using System.Xml.Linq;
 using LORVIRO;
 using Moq;
 using TORBEVIA.Core;
@@ -135,6 +138,41 @@ namespace Services.Tests
                 agency.Logout();
             }
             File.Delete(path);
+        }
+
+        /// <summary> Writes the object as the serializer sends it, leaves out its Bookings member and reads it back. </summary>
+        private static T WithoutBookings<T>(T value)
+        {
+            var serializer = new DataContractSerializer(typeof(T));
+            var xml = new MemoryStream();
+            serializer.WriteObject(xml, value);
+            xml.Position = 0;
+            var document = XDocument.Load(xml);
+            document.Root.Elements().Where(e => e.Name.LocalName == "Bookings").Remove();
+            return (T)serializer.ReadObject(document.CreateReader());
+        }
+
+        [Fact]
+        public void AnOrderOrProtocol_ReceivedWithoutBookings_HasNoBookings()
+        {
+            var order = WithoutBookings(new Order("O-3", "agency", OrderType.Unspecified, 2026, DateTime.Today, "30s", null, 1));
+            Assert.Equal("O-3", order.PublicId);
+            Assert.Empty(order.Bookings);
+            Assert.Empty(WithoutBookings(new BroadcastingProtocol("P-1")).Bookings);
+        }
+
+        [Fact]
+        public void MediaTheServerDoesNotHave_DownloadedToAFile_FailsAndWritesNoFile()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".mp3");
+            using (StartServer())
+            using (var station = Station("s-pw"))
+            {
+                station.ObbeVex.Login("station", Secure("s-pw"));
+                var info = new MediaInfo("M-2", Guid.NewGuid(), "spot", ".mp3", null, 5, null, null);
+                Assert.Throws<LORVIROTransportException>(() => station.ObbeVex.DownloadMedia(info, path));
+                Assert.False(File.Exists(path));
+            }
         }
     }
 }

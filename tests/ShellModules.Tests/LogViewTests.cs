@@ -87,5 +87,25 @@ namespace ShellModules.Tests
             Assert.Equal("LogViewTicked.*; ", filter.EventsView);
             filter.Dispose();
         }
+
+        [Fact]
+        public void EventsFilter_OfAPartlyTickedSource_KeepsTheRecordsOfItsTickedSubEventsOnly()
+        {
+            var text = new StringBuilder("TORBEVIA.App log\r\n");
+            var records = new[] { "Read", "read one", "Write", "written", "Read", "read two" };
+            for (var i = 0; i < records.Length; i += 2)
+                text.Append(new DebugLogItem("LogViewPartly", LogLevelEnum.Info, records[i], records[i + 1]) + "\r\n");
+            var items = Parse(Encoding.UTF8.GetBytes(text.ToString()), 40);
+            var filter = new EventsFilter();
+
+            var source = filter.Events.Single(e => e.Name == "LogViewPartly");
+            source.IsChecked = null;
+            source.Children.Single(e => e.Name == "Write").IsChecked = true;
+            var kept = items.Where(filter.QueryExpression.Compile()).Select(i => i.Theme);
+
+            Assert.Equal(new[] { "written" }, kept);
+            Assert.Equal("LogViewPartly.[Write; ]; ", filter.EventsView);
+            filter.Dispose();
+        }
     }
 }

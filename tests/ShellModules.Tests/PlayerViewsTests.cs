@@ -237,5 +237,28 @@ namespace ShellModules.Tests
             NodeItemProvider.SortBlockItem(new List<IMediaBlock> { evening, noon2 }, rows);
             Assert.Equal(new[] { "B3", "B2" }, rows.Cast<MediaBlockNodeItem>().Select(b => b.MediaBlock.Id));
         }
+
+        [Fact]
+        public void A_collapsed_playing_block_is_marked_and_scrolled_to_although_no_row_of_it_plays()
+        {
+            var morning = Block("B1", "Morning", "News", "Weather");
+            var noon = Block("B2", "Noon", "Song");
+            ScrollPosition start;
+            var rows = NodeItemProvider.CreateNodeItemsList(new List<IMediaBlock> { morning, noon }, out start);
+            rows[0].IsExpanded = false;
+            rows[1].IsExpanded = false;
+
+            // The player plays in the collapsed second block, but none of its rows is in the Playing state yet.
+            var positions = new ScrollPositionsContainer { PlayingPosition = new ScrollPosition(1, 0, 1) };
+            MediaBlockNodeItem playing = null, next = null;
+            NodeItemProvider.SetProgressOnBlock(rows, positions, ref playing, ref next);
+            Assert.Same(rows[1], playing);
+            Assert.Equal(EPlayerItemStatus.Playing, playing.Status);
+
+            // Stepping up from the collapsed first block ends at the top of the list.
+            var top = ScrollViewModelHelper.GetVerticallOffset(rows, new ScrollPosition(0, 0, 0), 2, 10);
+            Assert.Equal(0, top.BlockIndex);
+            Assert.Equal(0, top.SumIndex);
+        }
     }
 }

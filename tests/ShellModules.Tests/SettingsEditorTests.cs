@@ -55,5 +55,22 @@ namespace ShellModules.Tests
             Assert.Equal("Порт", property.Name);
             Assert.Equal(8012, property.RealProperty);
         }
+
+        [Fact]
+        public void SettingsTree_DropsTheNodeOfTheContainerOrValueThatIsDeleted()
+        {
+            var settings = _shell.Get<SettingsManager>();
+            var container = settings.GetContainer("SettingsEditorTests" + Guid.NewGuid().ToString("N"), null);
+            container.AddContainer(container.CreateContainer("Studio A"));
+            container.AddContainer(container.CreateContainer("Studio B"));
+            container.AddSettingsValue("Port", null, 8012, SettingsScopes.Global);
+            container.AddSettingsValue("Host", null, "127.0.0.1", SettingsScopes.Global);
+            var node = new SettingContainerTreeNode(container, _shell.Get<IPropertyLayoutHelper>(), _shell.Get<IPropertyEditorWpfHelper>());
+
+            container.DeleteContainer("Studio B");
+            container.DeleteValue("Host");
+
+            Assert.Equal(new[] { "Studio A", "Port" }, node.Items.Cast<SettingContainerTreeNode>().Select(n => (string)n["ViewName"]));
+        }
     }
 }

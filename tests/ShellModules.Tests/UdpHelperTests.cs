@@ -55,5 +55,24 @@ namespace ShellModules.Tests
                 Assert.Equal(sender.LocalEndPoint, receiver.SenderIPEndPoint);
             }
         }
+
+        [Fact]
+        public void UdpSender_WhoseLocalPortIsTaken_StaysStoppedAndStartsLaterOnAFreePort()
+        {
+            var log = _shell.Get<IDebugLog>();
+            using (var taken = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            using (var sender = new UdpSender(log))
+            {
+                // Mono shares bound ports by default; this socket keeps its port to itself.
+                taken.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
+                taken.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                var destination = (IPEndPoint)taken.LocalEndPoint;
+                Assert.Throws<SocketException>(() => sender.Start(destination, destination));
+                Assert.False(sender.IsStarted());
+
+                sender.Start(destination, null);
+                Assert.True(sender.IsStarted());
+            }
+        }
     }
 }

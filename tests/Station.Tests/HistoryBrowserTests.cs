@@ -42,6 +42,18 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Group_entry_of_the_field_menu_turns_a_node_into_a_group()
+        {
+            var root = new FilterTreeNode(new CombinerFilter<PH_HISTORY>(CombinerFilterEnum.And, false, null), "Group", false);
+            var node = Add(root, "UserName", 3, typeof(string));
+
+            node.FieldCommand.Execute(new MenuItemSelf<Type>("Group", root.FieldCommand, typeof(CombinerFilter<PH_HISTORY>)));
+
+            Assert.IsType<CombinerFilter<PH_HISTORY>>(node.FilterAction);
+            Assert.Equal("Group", node.FieldView);
+        }
+
+        [Fact]
         public void Action_filter_tells_an_item_moved_to_the_trash_from_other_changes_by_its_deleted_mark()
         {
             var deleted = new ComboboxFilter4Action { SelectedValue = PH_HISTORY_ACTION.ph_deleted };

@@ -67,6 +67,33 @@ namespace WpfControls.Tests
         }
     }
 
+    public class KeysOnCueProvider : IItemsProvider<int, Row>
+    {
+        public readonly ManualResetEventSlim KeysGate = new ManualResetEventSlim(true);
+
+        public IEnumerable<int> GetKeys(string propName, ListSortDirection order)
+        {
+            KeysGate.Wait(5000);
+            return Enumerable.Range(1, 25);
+        }
+
+        public Row[] GetData(int[] keys)
+        {
+            return keys.Select(k => new Row(k)).ToArray();
+        }
+    }
+
+    public class RowCollection : ASyncWrapperCollection<int, Row>
+    {
+        public RowCollection(IItemsProvider<int, Row> provider) : base(provider, 10) { }
+
+        public bool IsPageLoading(int pageIndex)
+        {
+            Page<Row> page;
+            return CacheData.TryGet(pageIndex, out page) && page.IsLoading;
+        }
+    }
+
     [Collection("EditorContainer")]
     public class NodeListTests
     {
@@ -123,6 +150,13 @@ namespace WpfControls.Tests
 
     public class CollectionTests
     {
+        private static bool WaitFor(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(5);
+            while (!condition() && DateTime.UtcNow < deadline) Thread.Sleep(25);
+            return condition();
+        }
+
         [Fact]
         public void ObservableRangeCollection_SmallRangeAddsItemByItem_LargeRangeResetsOnce()
         {
@@ -169,6 +203,41 @@ namespace WpfControls.Tests
         }
 
         [Fact]
+        public void AsyncWrapperCollection_RowAskingWhileSortLoadsKeys_GetsItsDataOnceTheKeysArrive()
+        {
+            var provider = new KeysOnCueProvider();
+            var rows = new RowCollection(provider);
+            var sorted = new ManualResetEventSlim();
+            rows.Sorted += (s, e) => sorted.Set();
+            Assert.InRange(rows.Count, 0, 25);
+            Assert.True(sorted.Wait(5000));
+            var shown = rows.GetItem(12);
+
+            sorted.Reset();
+            provider.KeysGate.Reset();
+            rows.Sort("Title", ListSortDirection.Ascending);
+            // The row on screen asks for its page while the new keys are still on their way.
+            shown.PropertyChanged += (s, e) => { };
+            Assert.True(WaitFor(() => !rows.IsPageLoading(1)));
+            provider.KeysGate.Set();
+            Assert.True(sorted.Wait(5000));
+
+            var item = rows.GetItem(12);
+            item.PropertyChanged += (s, e) => { };
+            Assert.True(WaitFor(() => item.Data != null));
+            Assert.Equal("row 13", ((dynamic)item).Title);
+        }
+
+        [Fact]
+        public void DataWrapper_ReadsAFieldTheItemLacks_AsNull()
+        {
+            var item = new DataWrapper<int, Row>(1, 0) { Data = new Row(1) };
+
+            Assert.Equal("row 1", ((dynamic)item).Title);
+            Assert.Null(((dynamic)item).Duration);
+        }
+
+        [Fact]
         public void WrapperCacheManager_EvictsOldestUnlockedPages_AboveTheCapacity()
         {
             var cache = new CacheManager<int, string>(2);
@@ -206,6 +275,23 @@ namespace WpfControls.Tests
             Assert.Equal(new[] { "a" }, removed);
             Assert.False(a.CanRead);
             Assert.Equal(0, cache.Count);
+        }
+
+        [Fact]
+        public void TimedCacheManager_KeysCanBeEnumeratedWhileItemsAreRemoved()
+        {
+            var cache = new Controls.Cache.CacheManager<string, System.IO.MemoryStream>(TimeSpan.FromMinutes(1),
+                key => new System.IO.MemoryStream(), (key, value) => { });
+            cache.Get("a");
+            cache.Get("b");
+
+            var keys = new List<string>();
+            foreach (var key in cache)
+            {
+                keys.Add(key);
+                cache.Clear();
+            }
+            Assert.Equal(new[] { "a", "b" }, keys.OrderBy(k => k));
         }
 
         [Fact]

@@ -102,6 +102,18 @@ namespace WpfControls.Tests
         }
 
         [Fact]
+        public void FieldMenu_GroupEntry_TurnsTheNodeIntoAGroup()
+        {
+            var node = Node(new TextFilterViewModel<Spot>(new TextFilterBase<Spot>("Title")), "Title");
+            var group = (MenuItemSelfUncheked<Type>)node.RootFieldNode.Childrens[0];
+
+            node.FieldCommand.Execute(group);
+
+            Assert.IsType<CombinerFilterViewModel<Spot>>(node.FilterAction);
+            Assert.Equal(group.Header, node.FieldView);
+        }
+
+        [Fact]
         public void OptionMenu_SelectsOneOperation_AndOptionalItemsToggleTheirSetting()
         {
             var vm = new TextFilterViewModel<Spot>(new TextFilterBase<Spot>("Title"));
@@ -148,6 +160,26 @@ namespace WpfControls.Tests
             Assert.False(a.IsChecked);
             Assert.False(b.IsChecked);
             Assert.Throws<ArgumentException>(() => root.AddChildItem(a));
+        }
+
+        [Fact]
+        public void CheckMenu_WithASeparator_PushesAndFollowsItsChildren()
+        {
+            var root = new MenuItemSelf<int>("all", null, 0);
+            var a = new MenuItemSelf<int>("a", null, 1);
+            var b = new MenuItemSelf<int>("b", null, 2);
+            root.AddChildItem(a);
+            root.AddSeparator();
+            root.AddChildItem(b);
+
+            root.IsChecked = true;
+            Assert.True(a.IsChecked);
+            Assert.True(b.IsChecked);
+
+            a.IsChecked = false;
+            Assert.Null(root.IsChecked);
+            b.IsChecked = false;
+            Assert.False(root.IsChecked);
         }
     }
 }
