@@ -99,20 +99,23 @@ public unsafe partial class AudioResamplerFFMPEG : IAudioResampler, IDisposable
 		doCloseFfmpegResamplerContext();
 		uint iFreq			= AudioFormatHelper.SampleFrequency(fmt_in);
 		_InSampleRate		= (int)iFreq;
-		// When the input and output rates are equal, no native context is created; Delay then
-		// reports zero and no native context is used.
-		_Bypass				= (int)iFreq == _OutSampleRate;
 		_InStream			= in_stream;
 		_InFormat			= fmt_in;
 		_StreamId			= in_stream.StreamId;
-		// Without a target format, the output copies the input channels, encoding and bit depth,
-		// and only the sample rate changes.
-		if (_OutFormat == null)
+		// Without a target format (or with one whose rate no longer matches), the output copies
+		// the input channels, encoding and bit depth, and only the sample rate changes.
+		if (_OutFormat == null || (int)AudioFormatHelper.SampleFrequency(_OutFormat) != _OutSampleRate)
 		{
 			Fractional oRate = new Fractional(1u, (uint)_OutSampleRate);
 			_OutFormat	= new AudioFormat(oRate, fmt_in.Channels, fmt_in.Encoding,
 						fmt_in.BitsPerSample, 0);
 		}
+		// When the input and output rates, channels and sample formats are equal, no native
+		// context is created; Delay then reports zero and no native context is used.
+		_Bypass				= (int)iFreq == _OutSampleRate
+							&& _OutFormat.Channels == fmt_in.Channels
+							&& _OutFormat.BitsPerSample == fmt_in.BitsPerSample
+							&& AudioFormatHelper.IsPcmFloatFormat(_OutFormat) == AudioFormatHelper.IsPcmFloatFormat(fmt_in);
 		_OutStream			= new MediaStream(_StreamId, _OutFormat);
 		// Position counters and the flush flag are cleared before the new context is created, so a
 		// re-Init starts from sample zero.
