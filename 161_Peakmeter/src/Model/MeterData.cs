@@ -135,9 +135,9 @@ namespace Peakmeter.Model
 
                 if (realDelaySec > _peakHoldTime)
                 {
-                    // Only the time beyond the hold counts toward the fall, e.g. 2.2 s since the
-                    // peak gives 0.5 s × 12 dB/s = 6 dB.
-                    realDelaySec -= _peakHoldTime;
+                    // Only the time beyond the hold, and at most the time since the last reading,
+                    // counts toward the fall, e.g. 2.2 s since the peak gives 0.5 s × 12 dB/s = 6 dB.
+                    realDelaySec = System.Math.Min(realDelaySec - _peakHoldTime, deltaSec);
                     var newPosPeak = _peakdBfs - (float)(_peakFalldBSec * realDelaySec);
                     _peakdBfs = (todBfs < newPosPeak) ? newPosPeak : todBfs;
                     //Рассчитали позицию пика
