@@ -282,15 +282,15 @@ namespace Peakmeter.ViewModels
                         int i = 0;
                         foreach (var mD in _lastMeterValue.Items)
                         {
+                            int slot = i++;
                             if (mD.IsDefined())
                             {
                                 // Each tick advances the channel's idle time by the nominal
                                 // interval, not the measured elapsed time.
                                 mD.TimerSetValue(_timerInterval);
 
-                                // The slot index advances only for defined channels, so values
-                                // shift left when an earlier channel is at the floor.
-                                Source[i++].Value = new PeakMeterValue(mD.BardBfs, mD.PeakdBfs);
+                                // The slot index follows the channel position.
+                                Source[slot].Value = new PeakMeterValue(mD.BardBfs, mD.PeakdBfs);
                             }
                             
                         }
