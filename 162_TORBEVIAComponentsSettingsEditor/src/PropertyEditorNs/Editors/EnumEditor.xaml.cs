@@ -123,9 +123,9 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.Editors
 							var vv = (_propItem.EditorPropertyContainer.Property).ToString();
 
 							// The current value is looked up by its ToString name. A combined
-							// flags value or an undefined number has no such key, and the indexer
-							// then throws.
-							_selectedKey = _info.DicValues[vv];
+							// flags value or an undefined number has no such key, and then
+							// nothing is selected.
+							_info.DicValues.TryGetValue(vv, out _selectedKey);
 						}
 					}
 				}
@@ -198,9 +198,9 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.Editors
 					text = enumDisplay.DisplayName;
 				}
 
-				// Enum members that share a value give the same name from ToString, so Add throws
-				// on the duplicate key.
-				this.DicValues.Add(nameOfEnumValue, new Tuple<string, Object, string>(nameOfEnumValue, enumKey, text));
+				// Enum members that share a value give the same name from ToString, so they share
+				// one entry.
+				this.DicValues[nameOfEnumValue] = new Tuple<string, Object, string>(nameOfEnumValue, enumKey, text);
 			}
 		}
 	}
