@@ -71,9 +71,11 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.Editors
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // When the value is not an IPeProperty, null is passed on, and the view model
-            // constructor then throws on prop.RealProperty.
-            return new ThemeManagerViewModel(value as IPeProperty);
+            // When the value is not an IPeProperty, no view model is created and null is returned.
+            var prop = value as IPeProperty;
+            if (prop == null)
+                return null;
+            return new ThemeManagerViewModel(prop);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
