@@ -12,6 +12,7 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.VariantTwo
 		#region Internal
 
 		private bool _isReadonly;
+		private readonly HashSet<IPeProperty> _forcedReadOnly;
 		public bool IsReadonly
 		{
 			get { return _isReadonly; }
@@ -22,7 +23,7 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.VariantTwo
 				_isReadonly = value;
 				foreach (var property in AllProperties)
 				{
-					property.IsReadOnly = value;
+					property.IsReadOnly = value || _forcedReadOnly.Contains(property);
 				}
 				OnPropertyChanged("IsReadonly");
 			}
@@ -63,6 +64,9 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.VariantTwo
 		public OrderedLayout(ICollection<IPropertyTab> tabs)
 			: base(tabs)
 		{
+			// Properties that are already read-only (not writable) keep that state in every mode.
+			_forcedReadOnly = new HashSet<IPeProperty>(AllProperties.Where(p => p.IsReadOnly));
+
 			// An empty tab collection leaves CurrentTab null.
 			CurrentTab = tabs.FirstOrDefault();
 
