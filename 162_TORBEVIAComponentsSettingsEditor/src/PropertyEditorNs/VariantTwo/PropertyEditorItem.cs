@@ -63,7 +63,7 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.VariantTwo
 			_editorPropertyContainer = new EditorViewModel.SimpleDependencyContainer(ValidationRules, this);
 
 			//if PropertyInfo is readonly SimpleDependencyContainer mustn't be in TwoWay binding mode
-			if (PropInfo.SetMethod != null && PropInfo.GetMethod.IsPublic)
+			if (PropInfo.SetMethod != null && PropInfo.SetMethod.IsPublic)
 			{
 				_bindingObj.Mode = BindingMode.TwoWay;
 				// PropertyChanged pushes every edit straight back to RealProperty, with no wait
