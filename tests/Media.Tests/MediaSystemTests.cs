@@ -84,6 +84,11 @@ namespace Media.Tests
             bars.SetValue(new TORBEVIA.Schedule.Types.AudioMeterValue { Position = position + TimeSpan.FromSeconds(0.1), Channels = new[] { 0.1f, 0.1f } });
             Assert.Equal(20 * Math.Log10(0.5) - 2.5, bars.Items[0].BardBfs, 1);
             Assert.Equal(20 * Math.Log10(0.5), bars.Items[0].PeakdBfs, 1);
+            // Past the 1.7 s hold the peak falls 12 dB a second, however often readings come.
+            bars.SetValue(new TORBEVIA.Schedule.Types.AudioMeterValue { Position = position + TimeSpan.FromSeconds(1.5), Channels = new[] { 0.1f, 0.1f } });
+            bars.SetValue(new TORBEVIA.Schedule.Types.AudioMeterValue { Position = position + TimeSpan.FromSeconds(2), Channels = new[] { 0.1f, 0.1f } });
+            bars.SetValue(new TORBEVIA.Schedule.Types.AudioMeterValue { Position = position + TimeSpan.FromSeconds(2.5), Channels = new[] { 0.1f, 0.1f } });
+            Assert.Equal(20 * Math.Log10(0.5) - 12 * 0.8, bars.Items[0].PeakdBfs, 1);
         }
 
         [Fact]
