@@ -12,7 +12,7 @@ using Xunit;
 namespace Station.Tests
 {
     /// <summary>
-    /// The device and stream plug-ins of the sample configuration (issue 16) with the stand-ins of
+    /// The device and stream plug-ins of the sample configuration with the stand-ins of
     /// the devices on free ports of this machine; the other config lines as the sample has them.
     /// </summary>
     public class DevicesTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace Station.Tests
 {
     /// <summary>
-    /// The value server's clients of the sample configuration (issue 16), created behind the licence
+    /// The value server's clients of the sample configuration, created behind the licence
     /// check and handed their config lines as the station's start hands them.
     /// </summary>
     public class ValueClientsTests
