@@ -21,12 +21,12 @@ namespace MediaPlanner
 		{
 
 		    List<ConflictBlock> list = new List<ConflictBlock>();
-		    list.AddRange(GetConflicts1(block, phs, settings, default_frequency, do_closed_day, check_settings));
-			list.AddRange(GetConflicts2(settings, duration, check_settings));
-		    list.AddRange(GetConflicts3(settings, phs, check_settings));
+		    list.AddRange(GetSpotConflicts(block, phs, settings, default_frequency, do_closed_day, check_settings));
+			list.AddRange(GetLengthOverflowConflicts(settings, duration, check_settings));
+		    list.AddRange(GetSamePlanNumberConflicts(settings, phs, check_settings));
 			list.AddRange(GetSpotsWithSamePositionsConflicts(groups));
-		    list.AddRange(GetConflicts5(settings, all_phonograms, check_settings));
-		    list.AddRange(GetConflicts7(settings, contains_conflicts, check_settings));
+		    list.AddRange(GetOneClientConflicts(settings, all_phonograms, check_settings));
+		    list.AddRange(GetVoiceRepeatConflicts(settings, contains_conflicts, check_settings));
 		    list.AddRange(GetBroadcastEqualsConflict(block, settings, all_phonograms));
 		    list.AddRange(GetPhWithBroadcastInBlockWithoutBroadcastConflict(block, settings, all_phonograms));
 		    list.AddRange(GetPhWithoutBroadcastInBlockWithBroadcastConflict(block, settings, all_phonograms));
@@ -141,7 +141,7 @@ namespace MediaPlanner
 			return list;
 		}
 
-		private static List<ConflictBlock> GetConflicts7(MediaPlannerComponentSettings settings, bool contains_conflicts, bool check_settings)
+		private static List<ConflictBlock> GetVoiceRepeatConflicts(MediaPlannerComponentSettings settings, bool contains_conflicts, bool check_settings)
 		{
 			List<ConflictBlock> list = new List<ConflictBlock>();
 
@@ -160,7 +160,7 @@ namespace MediaPlanner
 			return list;
 		}
 
-		private static List<ConflictBlock> GetConflicts5(MediaPlannerComponentSettings settings, List<Phonogram> all_phonograms, bool check_settings)
+		private static List<ConflictBlock> GetOneClientConflicts(MediaPlannerComponentSettings settings, List<Phonogram> all_phonograms, bool check_settings)
 		{
 			List<ConflictBlock> list = new List<ConflictBlock>();
 
@@ -169,7 +169,7 @@ namespace MediaPlanner
 				return list;
 			}
 
-			List<Phonogram> list2 = new List<Phonogram>();
+			List<Phonogram> sameClientSpots = new List<Phonogram>();
 
 			foreach (var phonogram1 in all_phonograms)
 			{
@@ -179,16 +179,16 @@ namespace MediaPlanner
 					// such spots every one appears twice in the group.
 					if (!phonogram1.Equals(phonogram2) && phonogram1.Covenantee == phonogram2.Covenantee)
 					{
-						list2.Add(phonogram2);
+						sameClientSpots.Add(phonogram2);
 					}
 				}
 			}
 
-			if (!list2.Any())
+			if (!sameClientSpots.Any())
 				return list;
 
 			ConflictBlock cb = new ConflictBlock(-8, Conflicts.OneClientInBlock);
-			foreach (var bph in list2)
+			foreach (var bph in sameClientSpots)
 			{
 				cb.AddToGroup(bph.GetHashCode());
 			}
@@ -223,7 +223,7 @@ namespace MediaPlanner
 			return list;
 		}
 
-		private static List<ConflictBlock> GetConflicts3(MediaPlannerComponentSettings settings, List<Phonogram> all_phonograms, bool check_settings)
+		private static List<ConflictBlock> GetSamePlanNumberConflicts(MediaPlannerComponentSettings settings, List<Phonogram> all_phonograms, bool check_settings)
 		{
 			List<ConflictBlock> list = new List<ConflictBlock>();
 
@@ -235,7 +235,7 @@ namespace MediaPlanner
 				return list;
 			}
 
-			List<Phonogram> list2 = new List<Phonogram>();
+			List<Phonogram> samePlanNumberSpots = new List<Phonogram>();
 
 			foreach (var phonogram1 in all_phonograms)
 			{
@@ -245,19 +245,19 @@ namespace MediaPlanner
 					// distinct spots.
 					if (!phonogram2.Equals(phonogram1) && phonogram1.PlanNumber == phonogram2.PlanNumber
 						&& phonogram1.MediaPlan == phonogram2.MediaPlan
-						&& !list2.Contains(phonogram1))
+						&& !samePlanNumberSpots.Contains(phonogram1))
 					{
-						list2.Add(phonogram1);
+						samePlanNumberSpots.Add(phonogram1);
 					}
 				}
 			}
 
-			if (!list2.Any())
+			if (!samePlanNumberSpots.Any())
 				return list;
 
 			ConflictBlock cb = new ConflictBlock(-10, Conflicts.SeveralSpotsInTheSameBlockWithSamePlanNumber);
 
-			foreach (var bph in list2)
+			foreach (var bph in samePlanNumberSpots)
 			{
 				cb.AddToGroup(bph.GetHashCode());
 			}
@@ -322,7 +322,7 @@ namespace MediaPlanner
 			return list;
 		}
 
-		private static List<ConflictBlock> GetConflicts2(MediaPlannerComponentSettings settings, int free_duration_ms, bool check_settings) 
+		private static List<ConflictBlock> GetLengthOverflowConflicts(MediaPlannerComponentSettings settings, int free_duration_ms, bool check_settings) 
 		{
 			List<ConflictBlock> list = new List<ConflictBlock>();
 
@@ -348,7 +348,7 @@ namespace MediaPlanner
 		}
 
 		// Общая проверка
-		private static List<ConflictBlock> GetConflicts1(GridBlock block, IEnumerable<Phonogram> all_phonograms, MediaPlannerComponentSettings settings, int default_frequency, bool do_closed_day, bool check_settings)
+		private static List<ConflictBlock> GetSpotConflicts(GridBlock block, IEnumerable<Phonogram> all_phonograms, MediaPlannerComponentSettings settings, int default_frequency, bool do_closed_day, bool check_settings)
 		{
 			List<ConflictBlock> list = new List<ConflictBlock>();
 
