@@ -896,9 +896,9 @@ namespace MediaPlanner
                 }
             }
 
-            var max_ec = dict.Select(g => new ec<int, int>(g.Key, g.Value.Sum(y => y.Value.Duration))).OrderByDescending(x => x.TotalDuration).FirstOrDefault();
+            var longest = dict.Select(g => new ScheduleDuration<int, int>(g.Key, g.Value.Sum(y => y.Value.Duration))).OrderByDescending(x => x.TotalDuration).FirstOrDefault();
 
-            return max_ec != null ? max_ec.ScheduleId : (int?) null;
+            return longest != null ? longest.ScheduleId : (int?) null;
         }
 
         private bool TimeRepeatableConflictsCrossBlocks(List<Phonogram> spots, GridBlock block, int row, int column, int maxDuration, int type, int cursor)

@@ -1,9 +1,9 @@
 namespace MediaPlanner
 {
     /// <summary>The total duration of the spots of one schedule (MediaGridView picks the schedule with the longest).</summary>
-    internal class ec<TScheduleId, TDuration>
+    internal class ScheduleDuration<TScheduleId, TDuration>
     {
-        public ec(TScheduleId scheduleId, TDuration totalDuration)
+        public ScheduleDuration(TScheduleId scheduleId, TDuration totalDuration)
         {
             ScheduleId = scheduleId;
             TotalDuration = totalDuration;
