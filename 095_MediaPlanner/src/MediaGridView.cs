@@ -1821,11 +1821,11 @@ namespace MediaPlanner
                     // Another spot at the current version that already holds the same placement in
                     // any of the plan's schedules blocks the change. The replaced spot itself is
                     // ignored.
-                    bool flag = block.Phonograms.Exists(x => x.Version == this.CurrentVersion     
+                    bool placementTaken = block.Phonograms.Exists(x => x.Version == this.CurrentVersion     
                                                     && x.Value.Id != existingSpot.Id
                                                     && x.ContainsParam(item.Id)
                                                     && x[item.Id].Placement == spot.PlacementMethod);
-                    if (flag)
+                    if (placementTaken)
                     {
                         var message = string.Format(Resources.Str_SpotsWithSamePositions2, block.DayOffset.ToString(), item.Name.ToString());
                         mediaGrid.Component.SendAlert(message);

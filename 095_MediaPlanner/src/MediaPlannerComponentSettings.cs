@@ -1888,7 +1888,7 @@ namespace MediaPlanner
 						setting.Value = (T)defVal;
 				}
                 
-				setting.Changed += (param0, param1) => OnChange(EventArgs.Empty);
+				setting.Changed += (sender, e) => OnChange(EventArgs.Empty);
 			}
 			catch (Exception ex)
 			{

@@ -81,10 +81,10 @@ namespace MediaPlanner
 
                     // The step is one-based, so after the first of 3 plans the text reads 1 of 3
                     // and the bar stands at 1.
-                    int num = i + 1;
+                    int step = i + 1;
 
-                    Progress.SafeUpdateText(progress, String.Format(Resources.Str_ProgressDone, num.ToString(), mediaPlans.Count.ToString()));
-                    Progress.SafeUpdateStep(progress, num);
+                    Progress.SafeUpdateText(progress, String.Format(Resources.Str_ProgressDone, step.ToString(), mediaPlans.Count.ToString()));
+                    Progress.SafeUpdateStep(progress, step);
 
                     // Changes are saved before the media plan itself is updated in the database.
                     mediaGridView.SaveChanges(true);
@@ -284,11 +284,11 @@ namespace MediaPlanner
         {
             // Counts spots that have no block across all media plans. When none exist, the method
             // returns before the date dialog and the progress window are shown.
-            int num = (int)DataAccessor.SelectScalar(
+            int unboundSpots = (int)DataAccessor.SelectScalar(
                 "SELECT count(*) from mp_positions where grid_block_id is NULL", 
                 null);
 
-            if (num == 0)
+            if (unboundSpots == 0)
             {
                 return;
             }

@@ -384,12 +384,12 @@ namespace MediaPlanner
 				return;
 			}
 			List<MediaPlan> list = (List<MediaPlan>)userObject;
-			int num = 0;
+			int done = 0;
 			foreach (MediaPlan current in list)
 			{
-				Progress.SafeUpdateText(form, string.Format(Properties.Resources.Str_ProgressDone, num, list.Count));
-				Progress.SafeUpdateStep(form, num);
-				num++;
+				Progress.SafeUpdateText(form, string.Format(Properties.Resources.Str_ProgressDone, done, list.Count));
+				Progress.SafeUpdateStep(form, done);
+				done++;
 				var scheduleItems = new List<Schedule>();
 				foreach(Schedule s in current.ScheduleItems)
 				{
@@ -471,10 +471,10 @@ namespace MediaPlanner
 		{
 			if (bindingSourceMediaPlans.IsBindingSuspended)
 				return;
-			object obj2 = bindingSourceMediaPlans.Current;
-			if (obj2 != null)
+			object currentRow = bindingSourceMediaPlans.Current;
+			if (currentRow != null)
 			{
-				_currentMediaPlanId = (int)((DataRowView)obj2)["Id"];
+				_currentMediaPlanId = (int)((DataRowView)currentRow)["Id"];
 			}
 			else
 			{

@@ -124,138 +124,138 @@ namespace MediaPlanner.Forms
 
 			// The property names are passed as strings to the bind calls. Renaming a settings
 			// property without updating the string breaks the binding without any compile error.
-			StdDisplayItem item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_FullCellColor;
-			item2.BindBackColor(tempSettings, "FullCellColor");
-			item2.DefaultBackColor = settings.DefaultFullCellColor;
-			item2.BindForeColor(tempSettings, "FullCellOutlineColor");
-			item2.DefaultForeColor = settings.DefaultFullCellOutlineColor;
-			elementsListBox.Items.Add(item2);
+			StdDisplayItem displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_FullCellColor;
+			displayItem.BindBackColor(tempSettings, "FullCellColor");
+			displayItem.DefaultBackColor = settings.DefaultFullCellColor;
+			displayItem.BindForeColor(tempSettings, "FullCellOutlineColor");
+			displayItem.DefaultForeColor = settings.DefaultFullCellOutlineColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_PartialCellColor;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "PartialCellColor");
-			item2.DefaultBackColor = settings.DefaultPartialCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_PartialCellColor;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "PartialCellColor");
+			displayItem.DefaultBackColor = settings.DefaultPartialCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_EmptyCellColor;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "EmptyCellColor");
-			item2.DefaultBackColor = settings.DefaultEmptyCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_EmptyCellColor;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "EmptyCellColor");
+			displayItem.DefaultBackColor = settings.DefaultEmptyCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_DisabledCellColor;
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_DisabledCellColor;
 			// Back colour editing is off here, yet the item still binds the back colour. The
 			// background is shown but cannot be changed.
-			item2.BackColorEnabled = false;
-			item2.BindBackColor(tempSettings, "DisabledCellColor");
-			item2.DefaultBackColor = settings.DefaultDisabledCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem.BackColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "DisabledCellColor");
+			displayItem.DefaultBackColor = settings.DefaultDisabledCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_WeekendStyle;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "WeekendCellColor");
-			item2.DefaultBackColor = settings.DefaultWeekendCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_WeekendStyle;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "WeekendCellColor");
+			displayItem.DefaultBackColor = settings.DefaultWeekendCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem__ClosedDayCellColor;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "ClosedDayCellColor");
-			item2.DefaultBackColor = settings.DefaultClosedDayCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem__ClosedDayCellColor;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "ClosedDayCellColor");
+			displayItem.DefaultBackColor = settings.DefaultClosedDayCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_ConflictColor;
-			item2.BackColorEnabled = false;
-			item2.BindForeColor(tempSettings, "ConflictColor");
-			item2.DefaultForeColor = settings.DefaultConflictColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_ConflictColor;
+			displayItem.BackColorEnabled = false;
+			displayItem.BindForeColor(tempSettings, "ConflictColor");
+			displayItem.DefaultForeColor = settings.DefaultConflictColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_VerticalConflict;
-			item2.BindForeColor(tempSettings, "ConflictVerticalSectionColor");
-			item2.DefaultForeColor = settings.DefaultConflictVerticalSelectionColor;
-			item2.BindBackColor(tempSettings, "ConflictVerticalSectionBackColor");
-			item2.DefaultBackColor = settings.DefaultConflictVerticalSelectionBackColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_VerticalConflict;
+			displayItem.BindForeColor(tempSettings, "ConflictVerticalSectionColor");
+			displayItem.DefaultForeColor = settings.DefaultConflictVerticalSelectionColor;
+			displayItem.BindBackColor(tempSettings, "ConflictVerticalSectionBackColor");
+			displayItem.DefaultBackColor = settings.DefaultConflictVerticalSelectionBackColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_CommaColor;
-			item2.BackColorEnabled = false;
-			item2.BindForeColor(tempSettings, "CommaColor");
-			item2.DefaultForeColor = settings.DefaultCommaColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_CommaColor;
+			displayItem.BackColorEnabled = false;
+			displayItem.BindForeColor(tempSettings, "CommaColor");
+			displayItem.DefaultForeColor = settings.DefaultCommaColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.BackColorEnabled = false;
-			item2.Name = Resources.Str_DisplayItem_ManagerVersionColor;
-			item2.BindForeColor(tempSettings, "ManagerVersionColor");
-			item2.DefaultForeColor = settings.DefaultManagerVersionColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.BackColorEnabled = false;
+			displayItem.Name = Resources.Str_DisplayItem_ManagerVersionColor;
+			displayItem.BindForeColor(tempSettings, "ManagerVersionColor");
+			displayItem.DefaultForeColor = settings.DefaultManagerVersionColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_DisplayItem_TrafficManagerVersionColor;
-			item2.BackColorEnabled = false;
-			item2.BindForeColor(tempSettings, "TrafficManagerVersionColor");
-			item2.DefaultForeColor = settings.DefaultTrafficManagerVersionColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_DisplayItem_TrafficManagerVersionColor;
+			displayItem.BackColorEnabled = false;
+			displayItem.BindForeColor(tempSettings, "TrafficManagerVersionColor");
+			displayItem.DefaultForeColor = settings.DefaultTrafficManagerVersionColor;
+			elementsListBox.Items.Add(displayItem);
 
-			TrailerDisplayItem item3 = new TrailerDisplayItem();
-			item3.Name = Resources.Str_ReleasedTrailerStyle;
-			item3.BindToProperty(tempSettings, "ReleasedTrailerStyle");
-			item3.DefaultTrailerStyle = settings.DefaultReleasedTrailerStyle;
-			elementsListBox.Items.Add(item3);
+			TrailerDisplayItem trailerItem = new TrailerDisplayItem();
+			trailerItem.Name = Resources.Str_ReleasedTrailerStyle;
+			trailerItem.BindToProperty(tempSettings, "ReleasedTrailerStyle");
+			trailerItem.DefaultTrailerStyle = settings.DefaultReleasedTrailerStyle;
+			elementsListBox.Items.Add(trailerItem);
 
-			item3 = new TrailerDisplayItem();
-			item3.Name = Resources.Str_NotReleasedTrailerStyle;
-			item3.BindToProperty(tempSettings, "NotReleasedTrailerStyle");
-			item3.DefaultTrailerStyle = settings.DefaultNotReleasedTrailerStyle;
-			elementsListBox.Items.Add(item3);
+			trailerItem = new TrailerDisplayItem();
+			trailerItem.Name = Resources.Str_NotReleasedTrailerStyle;
+			trailerItem.BindToProperty(tempSettings, "NotReleasedTrailerStyle");
+			trailerItem.DefaultTrailerStyle = settings.DefaultNotReleasedTrailerStyle;
+			elementsListBox.Items.Add(trailerItem);
 
-			item3 = new TrailerDisplayItem();
-			item3.Name = Resources.Str_BonusReleaseStyle;
-			item3.BindToProperty(tempSettings, "BonusReleaseStyle");
-			item3.DefaultTrailerStyle = settings.DefaultBonusReleaseStyle;
-			elementsListBox.Items.Add(item3);
+			trailerItem = new TrailerDisplayItem();
+			trailerItem.Name = Resources.Str_BonusReleaseStyle;
+			trailerItem.BindToProperty(tempSettings, "BonusReleaseStyle");
+			trailerItem.DefaultTrailerStyle = settings.DefaultBonusReleaseStyle;
+			elementsListBox.Items.Add(trailerItem);
 
-			item3 = new TrailerDisplayItem();
-			item3.Name = Resources.Str_MediaPlanSpotsInTimeStateStyle;
-			item3.BindToProperty(tempSettings, "MediaPlanSpotsInTimeStateStyle");
-			item3.DefaultTrailerStyle = settings.DefaultMediaPlanSpotsInTimeStateStyle;
-			elementsListBox.Items.Add(item3);
+			trailerItem = new TrailerDisplayItem();
+			trailerItem.Name = Resources.Str_MediaPlanSpotsInTimeStateStyle;
+			trailerItem.BindToProperty(tempSettings, "MediaPlanSpotsInTimeStateStyle");
+			trailerItem.DefaultTrailerStyle = settings.DefaultMediaPlanSpotsInTimeStateStyle;
+			elementsListBox.Items.Add(trailerItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_FirstInBlock;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "FirstInBlockCellColor");
-			item2.DefaultBackColor = settings.DefaultFirstInBlockCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_FirstInBlock;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "FirstInBlockCellColor");
+			displayItem.DefaultBackColor = settings.DefaultFirstInBlockCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_SecondInBlock;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "SecondInBlockCellColor");
-			item2.DefaultBackColor = settings.DefaultSecondInBlockCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_SecondInBlock;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "SecondInBlockCellColor");
+			displayItem.DefaultBackColor = settings.DefaultSecondInBlockCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_ThirdInBlock;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "ThirdInBlockkCellColor");
-			item2.DefaultBackColor = settings.DefaultThirdInBlockkCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_ThirdInBlock;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "ThirdInBlockkCellColor");
+			displayItem.DefaultBackColor = settings.DefaultThirdInBlockkCellColor;
+			elementsListBox.Items.Add(displayItem);
 
-			item2 = new StdDisplayItem();
-			item2.Name = Resources.Str_LastInBlock;
-			item2.ForeColorEnabled = false;
-			item2.BindBackColor(tempSettings, "LastInBlockCellColor");
-			item2.DefaultBackColor = settings.DefaultLastInBlockCellColor;
-			elementsListBox.Items.Add(item2);
+			displayItem = new StdDisplayItem();
+			displayItem.Name = Resources.Str_LastInBlock;
+			displayItem.ForeColorEnabled = false;
+			displayItem.BindBackColor(tempSettings, "LastInBlockCellColor");
+			displayItem.DefaultBackColor = settings.DefaultLastInBlockCellColor;
+			elementsListBox.Items.Add(displayItem);
 
 			FillMouseItems();
 
@@ -476,13 +476,13 @@ namespace MediaPlanner.Forms
 
 		private void FillMouseItems()
 		{
-			MouseClickActionItem item2 = new MouseClickActionItem(Resources.Str_SetPhonogramReleased);
-			item2.BindToProperty(tempSettings, "SetPhonogramReleasedClick");
-			mouseActionsListBox.Items.Add(item2);
+			MouseClickActionItem clickItem = new MouseClickActionItem(Resources.Str_SetPhonogramReleased);
+			clickItem.BindToProperty(tempSettings, "SetPhonogramReleasedClick");
+			mouseActionsListBox.Items.Add(clickItem);
 
-			item2 = new MouseClickActionItem(Resources.Str_SetPhonogramNotReleased);
-			item2.BindToProperty(tempSettings, "SetPhonogramNotReleasedClick");
-			mouseActionsListBox.Items.Add(item2);
+			clickItem = new MouseClickActionItem(Resources.Str_SetPhonogramNotReleased);
+			clickItem.BindToProperty(tempSettings, "SetPhonogramNotReleasedClick");
+			mouseActionsListBox.Items.Add(clickItem);
 		}
 
 		private void LoadServiceTimeBlock()

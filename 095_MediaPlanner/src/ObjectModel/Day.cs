@@ -109,10 +109,10 @@ namespace MediaPlanner.ObjectModel
         {
             // Throws NullReferenceException when obj is null.
             if (obj.GetType() != GetType()) return false;
-            var obj2 = (Day)obj;
+            var other = (Day)obj;
             // Holiday flag and date are ignored, so the same day and month in different years
             // compare equal.
-            return obj2.value == value && obj2.description == description;
+            return other.value == value && other.description == description;
         }
 
         public override int GetHashCode()
