@@ -24,11 +24,11 @@ namespace MediaPlanner
         // Нет никакой возможности подписаться на событие через конструктор - т.к. это Control, через наследование
         // библиотека управления компонентами у него поле designer (можно опять же через наследование наследника Control)
         // найдено единственное место во всем коде, с помощью котоого еще можно что-то как-то сделать:
-        private System.EventHandler sn;
+        private System.EventHandler dataAccessorChanged;
         /// <summary>
-        /// sn backs DataAccessorChanged and so backs UserChanged.
+        /// dataAccessorChanged backs DataAccessorChanged and userChanged backs UserChanged.
         /// </summary>
-        private System.EventHandler so;
+        private System.EventHandler userChanged;
 
         /// <summary>
         /// Explicit accessors keep the handler list in a field that OnDataAccessorChange can raise.
@@ -44,12 +44,12 @@ namespace MediaPlanner
                 // so a concurrent add is not lost.
                 do
                 {
-                    preHandler = this.sn;
+                    preHandler = this.dataAccessorChanged;
                     newHandler = (System.EventHandler)System.Delegate.Combine(
                             preHandler, value);
 
                 }
-                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.sn, newHandler, preHandler));
+                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.dataAccessorChanged, newHandler, preHandler));
             }
             remove
             {
@@ -58,13 +58,13 @@ namespace MediaPlanner
 
                 do
                 {
-                    preHandler = this.sn;
+                    preHandler = this.dataAccessorChanged;
                     newHandler = (System.EventHandler)System.Delegate.Remove(
                             preHandler, value);
 
                 }
 
-                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.sn, newHandler, preHandler));
+                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.dataAccessorChanged, newHandler, preHandler));
             }
         }
 
@@ -80,12 +80,12 @@ namespace MediaPlanner
 
                 do
                 {
-                    preHandler = this.so;
+                    preHandler = this.userChanged;
                     newHandler = (System.EventHandler)System.Delegate.Combine(
                             preHandler, value);
 
                 }
-                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.so, newHandler, preHandler));
+                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.userChanged, newHandler, preHandler));
             }
             remove
             {
@@ -94,13 +94,13 @@ namespace MediaPlanner
 
                 do
                 {
-                    preHandler = this.so;
+                    preHandler = this.userChanged;
                     newHandler = (System.EventHandler)System.Delegate.Remove(
                             preHandler, value);
 
                 }
 
-                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.so, newHandler, preHandler));
+                while (preHandler != System.Threading.Interlocked.CompareExchange(ref this.userChanged, newHandler, preHandler));
             }
         }
         //Конец добавления (задачка 5012)
@@ -532,14 +532,14 @@ namespace MediaPlanner
             // Settings are reloaded from the new accessor before handlers run, so they see the new
             // settings.
             settings = MediaPlannerComponentSettings.Load(dataAccessor, SettingsNode);
-            EventHandler eventHandler = sn;
+            EventHandler eventHandler = dataAccessorChanged;
             if (eventHandler != null)
                 eventHandler(this, e);
         }
 
         private void OnUserChange(EventArgs e)
         {
-            EventHandler eventHandler = so;
+            EventHandler eventHandler = userChanged;
             if (eventHandler != null)
                 eventHandler(this, e);
         }

@@ -7,13 +7,13 @@ namespace MediaPlanner.Forms
 	public partial class OptionsForm : Form
 	{
 		/// <summary>Reads the name template counter that the counter dialog edits.</summary>
-		private ParseValue<int> vs;
+		private ParseValue<int> counterParser;
 
 		/// <summary>
 		/// Succeeds only for text fitting Int32; null, empty or overflowing text returns false with
 		/// value 0.
 		/// </summary>
-		private static bool wc(string text_value, out int value)
+		private static bool TryParseCounter(string text_value, out int value)
 		{
 			return Int32.TryParse(text_value, out value);
 		}

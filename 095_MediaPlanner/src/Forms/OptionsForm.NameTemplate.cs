@@ -83,8 +83,8 @@ namespace MediaPlanner.Forms
         {
             int curr_counter = component.Settings.GetMediaPlanNameTemplateCounter(component.DataAccessor);
             // The parser is created on first use and then reused.
-            if (vs == null) vs = new ParseValue<int>(wc);
-            var form = new EditGenericItemForm<int>(vs, curr_counter.ToString(), null, null);
+            if (counterParser == null) counterParser = new ParseValue<int>(TryParseCounter);
+            var form = new EditGenericItemForm<int>(counterParser, curr_counter.ToString(), null, null);
             if (form.ShowDialog(this) != DialogResult.OK)
             {
                 // On cancel, any text in the box is overwritten with the stored counter.
