@@ -91,22 +91,22 @@ namespace storm.controls
 		/// </summary>
 		public void UpdateDropDownWidth(int maxWidth = 500)
 		{
-			int num = this.comboBox.Width;
+			int width = this.comboBox.Width;
 			using (System.Drawing.Graphics graphics = this.comboBox.CreateGraphics())
 			{
 				System.Drawing.Font font = this.comboBox.Font;
-				int num2 = (this.comboBox.Items.Count > this.comboBox.MaxDropDownItems) ? SystemInformation.VerticalScrollBarWidth : 0;
+				int scrollBarWidth = (this.comboBox.Items.Count > this.comboBox.MaxDropDownItems) ? SystemInformation.VerticalScrollBarWidth : 0;
 				foreach (ColorComboBox.ColorInfo colorInfo in this.comboBox.Items)
 				{
-					num = Math.Max(num, Math.Min((int)graphics.MeasureString(colorInfo.LocalName, font).Width + 44 + num2, maxWidth));
+					width = Math.Max(width, Math.Min((int)graphics.MeasureString(colorInfo.LocalName, font).Width + 44 + scrollBarWidth, maxWidth));
 					// Nothing can exceed the cap, so stop measuring.
-					if (num == maxWidth)
+					if (width == maxWidth)
 					{
 						break;
 					}
 				}
 			}
-			this.comboBox.DropDownWidth = num;
+			this.comboBox.DropDownWidth = width;
 		}
 		protected override void RefreshColorList()
 		{
