@@ -818,8 +818,7 @@ namespace MediaPlanner
 			MediaPlan mediaPlan = GetSelectedMediaPlan();
 			if (mediaPlan == null)
 				return;
-			bool flag = component.CheckPermission(RIGHTS.ACC_MP_EDIT_MANAGER_LIST);
-			if (!flag)
+			if (!component.CheckPermission(RIGHTS.ACC_MP_EDIT_MANAGER_LIST))
 			{
 				return;
 			}

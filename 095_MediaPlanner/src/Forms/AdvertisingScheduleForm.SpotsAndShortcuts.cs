@@ -209,13 +209,11 @@ namespace MediaPlanner.Forms
                     var phonograms = block.Phonograms;
 
                     orders = phonograms.FindReference((phRef) => {
-                        var b1 = phRef.Value.PlanNumber == ph.PlanNumber && phRef.Value.MediaPlan == ph.MediaPlan;
-                        if (b1)
+                        if (phRef.Value.PlanNumber == ph.PlanNumber && phRef.Value.MediaPlan == ph.MediaPlan)
                             return true;
                         foreach(var item in phRef.Value.SubstSpots)
                         {
-                            var b2 = (item.Spot.PlanNumber == ph.PlanNumber && item.Spot.MediaPlan == ph.MediaPlan);     
-                            if (b2)
+                            if (item.Spot.PlanNumber == ph.PlanNumber && item.Spot.MediaPlan == ph.MediaPlan)
                                 return true;
                         }
                         return false;
