@@ -294,8 +294,8 @@ namespace MediaPlanner
             // Totals are in milliseconds and the result is in whole seconds. Example: a 180000 ms
             // break holding 150000 ms of spots plus 10000 ms of static occupation gives occupation
             // 160 and free 20. Free goes negative when the break is overfilled.
-            bd.occupation = (int)summTimeSpots / 1000;
-            bd.free = (int)(gridBlock.Duration - summTimeSpots)/1000;
+            bd.occupation = summTimeSpots / 1000;
+            bd.free = (gridBlock.Duration - summTimeSpots)/1000;
 
             return bd;
         }

@@ -626,7 +626,7 @@ namespace MediaPlanner
 			var mul_discounts = list.Where(x => x.Discount.DiscountCombinationType == DiscountCombinationType.Multiplication);
 			foreach (var discount in mul_discounts)
 			{
-				total_discounts *= (decimal)discount.DiscountRate;
+				total_discounts *= discount.DiscountRate;
 
 				// if needed: write the infomation about the discount usage to diffent collection
 				if (volume_discounts != null)

@@ -351,13 +351,13 @@ namespace MediaPlanner.Forms
             if (!OnlySelectedMediaplanSpots && phonogram != null)
                 SelectMediaplan(phonogram.MediaPlan);
 
-            // When a spot is selected, add, remove and copy stay enabled only if its plan type has
-            // underlying value 0. Changing the federal spot is offered only for multi-local plans.
+            // When a spot is selected, add, remove and copy stay enabled only if its plan is local.
+            // Changing the federal spot is offered only for multi-local plans.
             if (phonogram != null)
             {
-                addTrailerBtn.Enabled = (int) phonogram.MediaPlan.PlanType == 0 ? addTrailerBtn.Enabled : false;
-                removeTrailerToolStripButton.Enabled = (int) phonogram.MediaPlan.PlanType == 0 ? removeTrailerToolStripButton.Enabled : false;
-                createSpotCopyToolStripButton.Enabled = (int) phonogram.MediaPlan.PlanType == 0 ? createSpotCopyToolStripButton.Enabled : false;
+                addTrailerBtn.Enabled = phonogram.MediaPlan.PlanType == MediaPlanType.Local ? addTrailerBtn.Enabled : false;
+                removeTrailerToolStripButton.Enabled = phonogram.MediaPlan.PlanType == MediaPlanType.Local ? removeTrailerToolStripButton.Enabled : false;
+                createSpotCopyToolStripButton.Enabled = phonogram.MediaPlan.PlanType == MediaPlanType.Local ? createSpotCopyToolStripButton.Enabled : false;
                 changeFederalSpot.Enabled = phonogram.MediaPlan.PlanType == MediaPlanType.MultiLocal;
             }
         }

@@ -96,7 +96,7 @@ namespace MediaPlanner.Forms
 				/* Don't increment PlanNumber for SponsoringSpot, because
 				 * in the next time its EndPonogram will have ph.PlanNumber - 1,
 				 * so in sorting method it'll be located before SponsoringSpot clone. */
-				startNumber : (short)startNumber++;
+				startNumber : startNumber++;
 
 			newTrailer.Broadcast = phonogram.Broadcast;
 			AddPhonogram(newTrailer);

@@ -131,12 +131,12 @@ namespace MediaPlanner.Reports
 
                     // A missing invoice amount is shown as 0.00; N2 formats with the current
                     // culture.
-                    dataRow.AppendChild(ReportHelper.CreateColumn(xmlDoc, "accountSum", ((decimal)(account.Sum == null ? 0 : (decimal)account.Sum)).ToString("N2")));      
+                    dataRow.AppendChild(ReportHelper.CreateColumn(xmlDoc, "accountSum", (account.Sum == null ? 0 : (decimal)account.Sum).ToString("N2")));      
                     dataRow.AppendChild(ReportHelper.CreateColumn(xmlDoc, "paymentsSum", account.PaymentsSum(component.DataAccessor).ToString("N2")));
                     // Balance is payments minus the invoice amount, so a debt shows as negative:
                     // an invoice of 1000 with 400 paid gives -600.00. A missing invoice amount
                     // counts as zero.
-                    dataRow.AppendChild(ReportHelper.CreateColumn(xmlDoc, "balanceSum", (account.PaymentsSum(component.DataAccessor) - ((decimal)(account.Sum == null ? 0 : (decimal)account.Sum))).ToString("N2")));
+                    dataRow.AppendChild(ReportHelper.CreateColumn(xmlDoc, "balanceSum", (account.PaymentsSum(component.DataAccessor) - (account.Sum == null ? 0 : (decimal)account.Sum)).ToString("N2")));
 
                     data.AppendChild(dataRow);
                 }
