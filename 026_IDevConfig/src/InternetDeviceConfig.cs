@@ -35,7 +35,7 @@ namespace IDevConfig
             this.UpdateFieldStates();
             // This runs after UpdateFieldStates so that it overrides whatever enabled state that
             // method gave the metadata fields.
-            if(Module1.IsDjinLite() != 0)
+            if(EngineGlobals.IsDjinLite() != 0)
             {
                 this.MetaSource1TextBox.Text = "121";
                 this.MetaSource1TextBox.Enabled = false;
@@ -64,7 +64,7 @@ namespace IDevConfig
             // The stream vector sits at byte offset 8 of ConnectInfoData, and every stream lookup
             // in this class uses that same offset. The index comes straight from the list, so list
             // rows must stay in step with the vector order.
-            StreamConnectInfo *connect_info = Module1.GetStreamAt((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8), (uint)index);
+            StreamConnectInfo *connect_info = EngineGlobals.GetStreamAt((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8), (uint)index);
             this.SetSelectedStreamParams(connect_info);
         }
 
@@ -129,7 +129,7 @@ namespace IDevConfig
             // A stream can be removed only when more than one exists, so at least one always
             // remains. This is also kept false while no connect data is loaded.
             this.RemoveStreamButton.Enabled = ((this.ConnectInfoData != null)
-                                               && (Module1.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)) > 1U));
+                                               && (EngineGlobals.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)) > 1U));
             this.Mp3Btn.Visible = is_ice;
             this.AudioFormatLabel.Visible = is_ice;
             this.AudioFormat.Visible = is_ice;
@@ -205,10 +205,10 @@ namespace IDevConfig
                 return;
             }
             this.StreamsListView.Items.Clear();
-            for(i = 0U; i < Module1.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)); ++i)
+            for(i = 0U; i < EngineGlobals.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)); ++i)
             {
                 item = new ListViewItem();
-                item.Text = new string(Module1.GetStringBuffer((ATL.CString*)(((byte*)Module1.GetStreamAt((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8), i)) + 16)));
+                item.Text = new string(EngineGlobals.GetStringBuffer((ATL.CString*)(((byte*)EngineGlobals.GetStreamAt((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8), i)) + 16)));
                 // The initially chosen row is also shaded, so GetSelectedStreamIndex can find it
                 // after the list loses its selection.
                 if(selected_item_index == (int)i)
@@ -219,9 +219,9 @@ namespace IDevConfig
                 this.StreamsListView.Items.Add(item);
             }
             this.StreamsListView.Select();
-            this.RemoveStreamButton.Enabled = (Module1.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)) > 1U);
+            this.RemoveStreamButton.Enabled = (EngineGlobals.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)) > 1U);
             // The device type can change only on a new device that still has exactly one stream.
-            this.InternetDeviceTypes.Enabled = ((Module1.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)) == 1U)
+            this.InternetDeviceTypes.Enabled = ((EngineGlobals.GetStreamCount((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8)) == 1U)
                                                 && this.IsNewDevice);
         }
 
@@ -256,14 +256,14 @@ namespace IDevConfig
             // The edit fields are saved before the dialog opens, so the dialog works on the
             // stream's current data.
             this.SaveSelectedStreamParams();
-            connect_info = Module1.GetStreamAt((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8), (uint)index);
+            connect_info = EngineGlobals.GetStreamAt((std.StreamConnectInfoVector*)(((byte*)this.ConnectInfoData) + 8), (uint)index);
             dlg = new MountNameEdit(connect_info);
             // The label and the list row are updated only on OK. The name is read back from offset
             // 16 of the stream record, the same place FillStreamsList reads it from.
             if(DialogResult.OK == dlg.ShowDialog())
             {
-                this.StreamNameDescriptionLabel.Text = new string(Module1.GetStringBuffer((ATL.CString*)(((byte*)connect_info) + 16)));
-                this.StreamsListView.Items[index].Text = new string(Module1.GetStringBuffer((ATL.CString*)(((byte*)connect_info) + 16)));
+                this.StreamNameDescriptionLabel.Text = new string(EngineGlobals.GetStringBuffer((ATL.CString*)(((byte*)connect_info) + 16)));
+                this.StreamsListView.Items[index].Text = new string(EngineGlobals.GetStringBuffer((ATL.CString*)(((byte*)connect_info) + 16)));
             }
         }
     }

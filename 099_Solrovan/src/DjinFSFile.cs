@@ -19,7 +19,7 @@ internal partial class DjinFSFile : IFileHandle, IDisposable
 	[return: MarshalAs(UnmanagedType.U1)]
 	public virtual unsafe bool IsOpen()
 	{
-		return !Module1.IsFsRecordNull(this.FileObject.op_FunctionCall());
+		return !EngineGlobals.IsFsRecordNull(this.FileObject.op_FunctionCall());
 	}
 
 	/// <summary>

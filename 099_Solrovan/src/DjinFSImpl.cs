@@ -13,14 +13,14 @@ internal struct NativeRecordOne
 	public unsafe static void CopyFrom(NativeRecordOne* target, NativeRecordOne* source)
 	{
 		// Copies into already allocated storage at target; target must point to 12 writable bytes.
-		Module1.CopyElementList(target, source);
+		EngineGlobals.CopyElementList(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeRecordOne* self)
 	{
 		// Clears the list in place; the storage itself is not freed here.
-		Module1.ClearElementList(self);
+		EngineGlobals.ClearElementList(self);
 	}
 }
 
@@ -34,13 +34,13 @@ internal struct NativeRecordTwo
 	[SpecialName]
 	public unsafe static void CopyFrom(NativeRecordTwo* target, NativeRecordTwo* source)
 	{
-		Module1.CopyItemList(target, source);
+		EngineGlobals.CopyItemList(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeRecordTwo* self)
 	{
-		Module1.ClearItemList(self);
+		EngineGlobals.ClearItemList(self);
 	}
 }
 
@@ -54,13 +54,13 @@ internal struct NativeRecordThree
 	[SpecialName]
 	public unsafe static void CopyFrom(NativeRecordThree* target, NativeRecordThree* source)
 	{
-		Module1.CopyAttribList(target, source);
+		EngineGlobals.CopyAttribList(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeRecordThree* self)
 	{
-		Module1.ClearAttribList(self);
+		EngineGlobals.ClearAttribList(self);
 	}
 }
 
@@ -74,12 +74,12 @@ internal struct NativeRecordFour
 	[SpecialName]
 	public unsafe static void CopyFrom(NativeRecordFour* target, NativeRecordFour* source)
 	{
-		Module1.CopyAihList(target, source);
+		EngineGlobals.CopyAihList(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeRecordFour* self)
 	{
-		Module1.ClearAihList(self);
+		EngineGlobals.ClearAihList(self);
 	}
 }

@@ -18,7 +18,7 @@ internal partial class DjinFindHandle : IFindHandle, IDisposable
 	[return: MarshalAs(UnmanagedType.U1)]
 	public virtual unsafe bool IsOpen()
 	{
-		return !Module1.IsFindRecordNull(this.FileObject.op_FunctionCall());
+		return !EngineGlobals.IsFindRecordNull(this.FileObject.op_FunctionCall());
 	}
 
 	[HandleProcessCorruptedStateExceptions]

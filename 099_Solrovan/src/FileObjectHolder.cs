@@ -25,7 +25,7 @@ internal class FileObjectHolder : IDisposable
 		FsNativeRecord* dynRef = this.DynRef;
 		if (dynRef != null)
 		{
-			Module1.DestroyAii(dynRef, 1U);
+			EngineGlobals.DestroyAii(dynRef, 1U);
 		}
 		this.Present = false;
 	}
@@ -36,10 +36,10 @@ internal class FileObjectHolder : IDisposable
 		FsNativeRecord* dynRef;
 		// Allocates 8 bytes, the size of FsNativeRecord, then copy-constructs src into them; the
 		// caller keeps ownership of src.
-		FsNativeRecord* ptr = (FsNativeRecord*)Module1.@new(8U);
+		FsNativeRecord* ptr = (FsNativeRecord*)EngineGlobals.@new(8U);
 		if (ptr != null)
 		{
-			dynRef = Module1.CopyFsRecord(ptr, src);
+			dynRef = EngineGlobals.CopyFsRecord(ptr, src);
 		}
 		else
 		{

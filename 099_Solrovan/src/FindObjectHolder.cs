@@ -18,10 +18,10 @@ internal class FindObjectHolder : IDisposable
 		this.Present = true;
 		FindNativeRecord* dynRef;
 		// Allocates 8 bytes, the size of FindNativeRecord; a failed allocation leaves DynRef null.
-		FindNativeRecord* ptr = (FindNativeRecord*)Module1.@new(8U);
+		FindNativeRecord* ptr = (FindNativeRecord*)EngineGlobals.@new(8U);
 		if (ptr != null)
 		{
-			dynRef = Module1.CopyFindRecord(ptr, src);
+			dynRef = EngineGlobals.CopyFindRecord(ptr, src);
 		}
 		else
 		{
@@ -40,7 +40,7 @@ internal class FindObjectHolder : IDisposable
 		FindNativeRecord* dynRef = this.DynRef;
 		if (dynRef != null)
 		{
-			Module1.DestroyAqg(dynRef, 1U);
+			EngineGlobals.DestroyAqg(dynRef, 1U);
 		}
 		this.Present = false;
 	}

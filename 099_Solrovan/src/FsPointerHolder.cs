@@ -22,7 +22,7 @@ internal class FsPointerHolder : IDisposable
 		FsPointer* dynRef = this.DynRef;
 		if (dynRef != null)
 		{
-			Module1.DestroyFsPointer(dynRef, 1U);
+			EngineGlobals.DestroyFsPointer(dynRef, 1U);
 		}
 		this.Present = false;
 	}

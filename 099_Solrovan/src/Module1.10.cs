@@ -3,7 +3,7 @@ using ManagedPlugins.Controller;
 using Structures;
 using TpLayout;
 
-partial class Module1
+partial class EngineGlobals
 {
     /// <summary>
     /// Releases the record's contents, then frees the memory only when bit 0 of A_0 is set. The

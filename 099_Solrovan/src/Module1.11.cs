@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
 	#region _SUPERLIGHT
 	internal static unsafe int

@@ -1,6 +1,6 @@
 using System;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     internal static unsafe int CompareKeyToElement(void* key, void* el, void* p_key_func, uint type)
     {

@@ -1,4 +1,4 @@
-internal partial class Module1
+internal partial class EngineGlobals
 {
     internal static unsafe tDB_AttribArray* NextAttribOf(AttribArrayList* list, tDB_AttribArray* item)
     {

@@ -1,6 +1,6 @@
 using System;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     #region vector and iterator access
 

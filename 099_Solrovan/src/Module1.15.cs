@@ -1,6 +1,6 @@
 using System;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     internal static unsafe void TrimCapacity(CountedItemC* a)
     {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Std;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]

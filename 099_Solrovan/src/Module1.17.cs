@@ -1,6 +1,6 @@
 using System;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     /// <summary>
     /// Native free entry point used by every Free*Buffer helper below. It takes one pointer and no

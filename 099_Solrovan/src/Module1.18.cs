@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     /// <summary>
     /// Copies a range of UserAttribProp elements into _Dest and returns one past the last element

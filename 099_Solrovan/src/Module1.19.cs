@@ -4,7 +4,7 @@ using srutil;
 using StateTreeWrapper;
 using Std;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     [global::System.Runtime.CompilerServices.MethodImplAttribute( global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity]

@@ -1,4 +1,4 @@
-internal partial class Module1
+internal partial class EngineGlobals
 {
     internal static unsafe void* ReleaseOptionallyFree(NativeStrings.AnsiString* self, uint flags)
     {

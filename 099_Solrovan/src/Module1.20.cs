@@ -8,7 +8,7 @@ using StateTree.StateTreeSpace;
 using StateTree.WMISpace;
 using Std;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     /// <summary>
     /// The 32-bit value at offset 4 of the wrapper is the matrix handle slot. Zero means no matrix

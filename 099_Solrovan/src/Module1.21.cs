@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using NativeStrings;
 using Std;
 
-internal partial class Module1 {
+internal partial class EngineGlobals {
 
     /// <summary>
     /// Cast chain only: the counter is handed on as a tree header, so its first fields must have

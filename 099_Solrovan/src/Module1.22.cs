@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
     internal static unsafe SND_SRC_DATA_SOURCE* CopySourceData(SND_SRC_DATA_SOURCE* target, SND_SRC_DATA_SOURCE* source)
     {

@@ -8,7 +8,7 @@ using NativeStrings;
 using NMedia;
 using Solrovan.Plugins;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
   internal static unsafe IAtlStringMgr* GetStringManager()
   {

@@ -1,4 +1,4 @@
-internal partial class Module1 {
+internal partial class EngineGlobals {
     internal static unsafe void ReportProgress(NativeProgressCallback* self, int perc, int time) {
         // Native code may leave the state word at offset 4 negative; the first report turns any
         // negative value into 1, so progress is forwarded only when the word reads exactly 1. Any

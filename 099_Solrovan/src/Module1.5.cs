@@ -1,4 +1,4 @@
-internal partial class Module1
+internal partial class EngineGlobals
 {
     /// <summary>
     /// Reads the packet id stored as a 32-bit value at byte offset 24 of the record; the signed

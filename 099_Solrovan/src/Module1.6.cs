@@ -2,7 +2,7 @@ using Solrovan;
 using System;
 using D3API.Common.BlockHandler;
 
-internal partial class Module1
+internal partial class EngineGlobals
 {
 	internal static unsafe int GetRepeatEnd(
         BLK_REPEAT_INFO* a)

@@ -1,4 +1,4 @@
-internal partial class Module1
+internal partial class EngineGlobals
 {
     /// <summary>
     /// List helpers for send elements: the list link sits 4 bytes into each SCH_SEND_ELEM and the

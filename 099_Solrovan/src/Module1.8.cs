@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-internal unsafe partial class Module1
+internal unsafe partial class EngineGlobals
 {
   /// <summary>
   /// A reverse walk starts from the list tail, and the reverse end is a null element pointer.

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using NativeStrings;
 
-internal unsafe partial class Module1
+internal unsafe partial class EngineGlobals
 {
     internal static void InitDjk()
     {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.Security;
 
-internal partial class Module1 {
+internal partial class EngineGlobals {
     internal static double hypot(double x, double y) {
         double result = _hypot(x, y);
         return result;

@@ -11,12 +11,12 @@ internal struct NativeWord4
 	[SpecialName]
 	public unsafe static void CopyFrom(NativeWord4* target, NativeWord4* source)
 	{
-		Module1.CopyHandle(target, source);
+		EngineGlobals.CopyHandle(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeWord4* self)
 	{
-		Module1.FreeHandle(self);
+		EngineGlobals.FreeHandle(self);
 	}
 }

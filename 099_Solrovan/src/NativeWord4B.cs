@@ -11,12 +11,12 @@ internal struct NativeWord4B
 	[SpecialName]
 	public unsafe static void CopyFrom(NativeWord4B* target, NativeWord4B* source)
 	{
-		Module1.CopyExtensionPointHandle(target, source);
+		EngineGlobals.CopyExtensionPointHandle(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeWord4B* self)
 	{
-		Module1.FreeExtensionPointHandle(self);
+		EngineGlobals.FreeExtensionPointHandle(self);
 	}
 }

@@ -12,12 +12,12 @@ internal struct NativeWord4C
 	public unsafe static void CopyFrom(NativeWord4C* target, NativeWord4C* source)
 	{
 		// Target must point to four writable bytes.
-		Module1.CopyInstanceHandle(target, source);
+		EngineGlobals.CopyInstanceHandle(target, source);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeWord4C* self)
 	{
-		Module1.FreeInstanceHandle(self);
+		EngineGlobals.FreeInstanceHandle(self);
 	}
 }

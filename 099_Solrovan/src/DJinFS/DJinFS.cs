@@ -14,13 +14,13 @@ namespace DJinFS
 		public unsafe static void CopyFrom(FsNativeRecord* target, FsNativeRecord* source)
 		{
 			// Target must be storage already allocated for the record.
-			Module1.CopyFsRecord(target, source);
+			EngineGlobals.CopyFsRecord(target, source);
 		}
 
 		[SpecialName]
 		public unsafe static void Destroy(FsNativeRecord* self)
 		{
-			Module1.DestroyFsRecord(self);
+			EngineGlobals.DestroyFsRecord(self);
 		}
 	}
 
@@ -34,13 +34,13 @@ namespace DJinFS
 		[SpecialName]
 		public unsafe static void CopyFrom(FindNativeRecord* target, FindNativeRecord* source)
 		{
-			Module1.CopyFindRecord(target, source);
+			EngineGlobals.CopyFindRecord(target, source);
 		}
 
 		[SpecialName]
 		public unsafe static void Destroy(FindNativeRecord* self)
 		{
-			Module1.DestroyFindRecord(self);
+			EngineGlobals.DestroyFindRecord(self);
 		}
 	}
 }

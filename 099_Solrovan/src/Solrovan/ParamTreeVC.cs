@@ -39,7 +39,7 @@ internal partial class ParamTreeVC : IValueContainer2Editable, IDisposable
 		{
 			throw new FentetorException("This object is read only!");
 		}
-		Module1.SetParamTreeValue(path, RootNode, value);
+		EngineGlobals.SetParamTreeValue(path, RootNode, value);
 	}
 
 	public virtual unsafe IEnumerator GetEnumerator()
@@ -57,7 +57,7 @@ internal partial class ParamTreeVC : IValueContainer2Editable, IDisposable
 			{
 				throw new FentetorException("ParamTreeVC. No Root set");
 			}
-			return new string(Module1.GetStringBuffer((NativeStrings.NativeStringFieldPtr*)Module1.GetParamTreeName(RootNode)));
+			return new string(EngineGlobals.GetStringBuffer((NativeStrings.NativeStringFieldPtr*)EngineGlobals.GetParamTreeName(RootNode)));
 		}
 	}
 

@@ -30,10 +30,10 @@ namespace Solrovan {
 		/// </summary>
 		internal unsafe void ToManagedAttribVal(PH_ATTRIB_VAL *src, AttributeValue dst)
 		{
-			dst.Name = new string(Module1.GetItemChars((NativeStrings.ItemPointer*)Module1.GetAttribWideName(src)));
-			dst.DbId = Module1.GetAttribId(src);
-			dst.JMPosition = Module1.GetAttribPosition(src);
-			dst.SchOrder = Module1.GetAttribOrder(src);
+			dst.Name = new string(EngineGlobals.GetItemChars((NativeStrings.ItemPointer*)EngineGlobals.GetAttribWideName(src)));
+			dst.DbId = EngineGlobals.GetAttribId(src);
+			dst.JMPosition = EngineGlobals.GetAttribPosition(src);
+			dst.SchOrder = EngineGlobals.GetAttribOrder(src);
 		}
 
 		/// <summary>
@@ -56,28 +56,28 @@ namespace Solrovan {
 		/// Reads through the native helper rather than a raw offset, so it follows whatever layout
 		/// that helper assumes.
 		/// </summary>
-		public uint SamplingFrequency { get { return (uint)Module1.GetSampleRate((FONO_INFO*)PElem); } }
+		public uint SamplingFrequency { get { return (uint)EngineGlobals.GetSampleRate((FONO_INFO*)PElem); } }
 
 		/// <summary>
 		/// Name, Comment and the attribute lists all read from the string-info record that starts
 		/// 305 bytes into the element.
 		/// </summary>
 		public string Name {
-			get { return new string(Module1.GetItemChars((NativeStrings.ItemPointer*)Module1.GetStringInfoName((FONO_STRING_INFO*)((byte*)PElem + 305)))); }
+			get { return new string(EngineGlobals.GetItemChars((NativeStrings.ItemPointer*)EngineGlobals.GetStringInfoName((FONO_STRING_INFO*)((byte*)PElem + 305)))); }
 		}
 
 		public string Comment {
-			get { return new string(Module1.GetItemChars((NativeStrings.ItemPointer*)Module1.GetStringInfoComment((FONO_STRING_INFO*)((byte*)PElem + 305)))); }
+			get { return new string(EngineGlobals.GetItemChars((NativeStrings.ItemPointer*)EngineGlobals.GetStringInfoComment((FONO_STRING_INFO*)((byte*)PElem + 305)))); }
 		}
 
 		public string FileName {
 			get { 
-				return new string(Module1.GetItemChars((NativeStrings.ItemPointer*)Module1.GetFonoInfoName((FONO_INFO*)PElem))); 
+				return new string(EngineGlobals.GetItemChars((NativeStrings.ItemPointer*)EngineGlobals.GetFonoInfoName((FONO_INFO*)PElem))); 
 			}
 		}
 
 		public string IdNumber {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 545))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 545))); }
 		}
 
 		/// <summary>
@@ -89,7 +89,7 @@ namespace Solrovan {
 		}
 
 		public PhonoTypes PhonoType { 
-			set { Module1.SetPhonoType((FONO_INFO*)PElem, (uint)value); }
+			set { EngineGlobals.SetPhonoType((FONO_INFO*)PElem, (uint)value); }
 		}
 
 		public uint RemoteCmd {
@@ -115,8 +115,8 @@ namespace Solrovan {
 		}
 
 		public float Gain {
-			get { return Module1.GetSourceVolume((FONO_INFO*)PElem); }
-			set { Module1.SetSourceVolume((FONO_INFO*)PElem, value); }
+			get { return EngineGlobals.GetSourceVolume((FONO_INFO*)PElem); }
+			set { EngineGlobals.SetSourceVolume((FONO_INFO*)PElem, value); }
 		}
 
 		public float Loudness {
@@ -130,19 +130,19 @@ namespace Solrovan {
 		}
 
 		public string Rds {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 525))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 525))); }
 		}
 
 		public string LcCode {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 529))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 529))); }
 		}
 
 		public string Publisher {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 533))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 533))); }
 		}
 
 		public string CDId {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 537))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 537))); }
 		}
 
 		public uint CDTrackId {
@@ -151,7 +151,7 @@ namespace Solrovan {
 		}
 
 		public string FullMediaId {
-			get { return new string(Module1.GetFullMusicId((FONO_INFO*)PElem)); }
+			get { return new string(EngineGlobals.GetFullMusicId((FONO_INFO*)PElem)); }
 		}
 
 		public uint DDB_ID {
@@ -165,11 +165,11 @@ namespace Solrovan {
 		}
 
 		public string DDB_Owner {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 573))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 573))); }
 		}
 
 		public string OwnerName {
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 585))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr*)((byte*)PElem + 585))); }
 		}
 
 		public Mood Mood { set { *(int*)((byte*)PElem + 4) = (int)value; } }
@@ -198,24 +198,24 @@ namespace Solrovan {
 		/// written only through the native helpers.
 		/// </summary>
 		public int FadeIn {
-			get { return Module1.GetFadeInRaw((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
-			set { Module1.SetFadeIn((FONO_LABEL_INFO*)((byte*)PElem + 405), value); }
+			get { return EngineGlobals.GetFadeInRaw((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
+			set { EngineGlobals.SetFadeIn((FONO_LABEL_INFO*)((byte*)PElem + 405), value); }
 		}
 
 		public int FadeOut {
-			get { return Module1.GetFadeOut((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
-			set { Module1.SetFadeOut((FONO_LABEL_INFO*)((byte*)PElem + 405), value); }
+			get { return EngineGlobals.GetFadeOut((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
+			set { EngineGlobals.SetFadeOut((FONO_LABEL_INFO*)((byte*)PElem + 405), value); }
 		}
 
 		public int StartNext {
-			get { return Module1.GetLabelStart((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
+			get { return EngineGlobals.GetLabelStart((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
 			// The trailing 0 is passed as-is on every write; StartNext has no way to set it.
-			set { Module1.SetLabelStartPosition((FONO_LABEL_INFO*)((byte*)PElem + 405), value, 0); }
+			set { EngineGlobals.SetLabelStartPosition((FONO_LABEL_INFO*)((byte*)PElem + 405), value, 0); }
 		}
 
 		public int StartThis {
-			get { return Module1.GetLabelCursorPosition((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
-			set { Module1.SetLabelPosition((FONO_LABEL_INFO*)((byte*)PElem + 405), value); }
+			get { return EngineGlobals.GetLabelCursorPosition((FONO_LABEL_INFO*)((byte*)PElem + 405)); }
+			set { EngineGlobals.SetLabelPosition((FONO_LABEL_INFO*)((byte*)PElem + 405), value); }
 		}
 
 		public int StartTime {
@@ -229,13 +229,13 @@ namespace Solrovan {
 		}
 
 		public int PlanSize {
-			get { return Module1.GetPlanSize((FONO_INFO*)PElem); }
-			set { Module1.SetPlanSize((FONO_INFO*)PElem, value); }
+			get { return EngineGlobals.GetPlanSize((FONO_INFO*)PElem); }
+			set { EngineGlobals.SetPlanSize((FONO_INFO*)PElem, value); }
 		}
 
-		public int RealSize { get { return Module1.GetRealSize((FONO_INFO*)PElem); } }
+		public int RealSize { get { return EngineGlobals.GetRealSize((FONO_INFO*)PElem); } }
 
-		public int Runtime { get { return Module1.GetRuntime((FONO_INFO*)PElem); } }
+		public int Runtime { get { return EngineGlobals.GetRuntime((FONO_INFO*)PElem); } }
 
 		/// <summary>
 		/// Returns null when the native nullable is flagged empty; otherwise it returns the stored
@@ -244,7 +244,7 @@ namespace Solrovan {
 		public int? Version {
 			get {
 				NULLABLE *v = (NULLABLE *)((byte *)PElem + 549);
-				return Module1.IsNullableNull(v) != 0 ? null : (int?)(int)Module1.GetNullableValue(v);
+				return EngineGlobals.IsNullableNull(v) != 0 ? null : (int?)(int)EngineGlobals.GetNullableValue(v);
 			}
 		}
 
@@ -259,13 +259,13 @@ namespace Solrovan {
 			List<AttributeValue> list = null;
 
 			if (attrib != null)
-				if (Module1.GetFirstAttribValue(attrib) != null)
+				if (EngineGlobals.GetFirstAttribValue(attrib) != null)
 				{
 					list = new List<AttributeValue>();
 
 					// Walks the native value chain from the first value to the end; items are
 					// added in chain order.
-					for (pavalue = Module1.GetFirstAttribValue(attrib); pavalue != null; pavalue = Module1.GetPhAttribHead((NativeRecordOne*)pavalue))
+					for (pavalue = EngineGlobals.GetFirstAttribValue(attrib); pavalue != null; pavalue = EngineGlobals.GetPhAttribHead((NativeRecordOne*)pavalue))
 					{
 						avalue = new AttributeValue();
 						ToManagedAttribVal(pavalue, avalue);
@@ -279,17 +279,17 @@ namespace Solrovan {
 		}
 
 		public List<AttributeValue> Category {
-			get { return GetAttribValues(Module1.GetCategoryAttrib((FONO_STRING_INFO*)((byte*)PElem + 305))); }
+			get { return GetAttribValues(EngineGlobals.GetCategoryAttrib((FONO_STRING_INFO*)((byte*)PElem + 305))); }
 			set { SetAttribValues(new Attribute(1/*XML_TAG_T_MEDIA_ATTRIB_ID_CATEGORY*/), value); }
 		}
 
 		public List<AttributeValue> Artist {
-			get { return GetAttribValues(Module1.GetArtistAttrib((FONO_STRING_INFO*)((byte*)PElem + 305))); }
+			get { return GetAttribValues(EngineGlobals.GetArtistAttrib((FONO_STRING_INFO*)((byte*)PElem + 305))); }
 			set { SetAttribValues(new Attribute(2/*XML_TAG_T_MEDIA_ATTRIB_ID_ARTIST*/), value); }
 		}
 		
 		public List<AttributeValue> Author {
-			get { return GetAttribValues(Module1.GetAuthorAttrib((FONO_STRING_INFO*)((byte*)PElem + 305))); }
+			get { return GetAttribValues(EngineGlobals.GetAuthorAttrib((FONO_STRING_INFO*)((byte*)PElem + 305))); }
 			set { SetAttribValues(new Attribute(3/*XML_TAG_T_MEDIA_ATTRIB_ID_AUTHOR*/), value); }
 		}
 
@@ -305,11 +305,11 @@ namespace Solrovan {
 
 			attributes = new List<Attribute>();
 
-			for (pattrib = Module1.BaseLastAttrib((NativeRecordThree *)((byte *)PElem + 393)); pattrib != null; pattrib = Module1.RootAttrib((NativeRecordTwo *)pattrib))
+			for (pattrib = EngineGlobals.BaseLastAttrib((NativeRecordThree *)((byte *)PElem + 393)); pattrib != null; pattrib = EngineGlobals.RootAttrib((NativeRecordTwo *)pattrib))
 			{
 				// The attribute id is read from 29 bytes into the native attribute record.
 				attrib = new Attribute(*(uint *)((byte *)pattrib + 29));
-				attrib.Name = new string(Module1.GetItemChars((NativeStrings.ItemPointer *)Module1.GetAttribName(pattrib)));
+				attrib.Name = new string(EngineGlobals.GetItemChars((NativeStrings.ItemPointer *)EngineGlobals.GetAttribName(pattrib)));
 				attributes.Add(attrib);
 			}
 
@@ -318,7 +318,7 @@ namespace Solrovan {
 
 		public List<AttributeValue> GetAttibuteValues(Attribute attrib)
 		{
-			return GetAttribValues(Module1.FindAttribValues((PH_ATTRIBS *)((byte *)PElem + 393), attrib.DbId));
+			return GetAttribValues(EngineGlobals.FindAttribValues((PH_ATTRIBS *)((byte *)PElem + 393), attrib.DbId));
 		}
 
 		public void SetAttibuteValues(Attribute attribute, List<AttributeValue> attib_values)
@@ -326,7 +326,7 @@ namespace Solrovan {
 			SetAttribValues(attribute, attib_values);
 		}
 
-		public Markup CurrentMarkup { get { return Module1.CreateMarkup((FONO_INFO *)PElem); } }
+		public Markup CurrentMarkup { get { return EngineGlobals.CreateMarkup((FONO_INFO *)PElem); } }
 
 		/// <summary>
 		/// Allowed hours are kept as a 7 by 24 byte grid at offset 45, one byte per hour; for
@@ -367,13 +367,13 @@ namespace Solrovan {
 		{
 			// The clone is a new native element, so the wrapper is built with ownership (true) and
 			// frees it on dispose.
-			return new MediaPElem(Module1.ClonePElem(PElem), true);
+			return new MediaPElem(EngineGlobals.ClonePElem(PElem), true);
 		}
 
-		public unsafe bool LoadFileInfo() { return Module1.LoadPElemFileInfo(PElem, 0, 0, 1, 1, 0) != 0; }
+		public unsafe bool LoadFileInfo() { return EngineGlobals.LoadPElemFileInfo(PElem, 0, 0, 1, 1, 0) != 0; }
 
 		public unsafe void SaveTo(IValueContainer dst, ISerializeOptions options) {
-			Module1.SavePElem(PElem, dst, options);
+			EngineGlobals.SavePElem(PElem, dst, options);
 		}
 
 		/// <summary>
@@ -383,11 +383,11 @@ namespace Solrovan {
 		{
 			MediaPElem media_elem;
 			media_elem = (MediaPElem)mediaElem;
-			Module1.AssignPElem(PElem, media_elem.GetPElem(), audio_marks);			
+			EngineGlobals.AssignPElem(PElem, media_elem.GetPElem(), audio_marks);			
 		}
 
 		public unsafe ExtProperty.IExtPropertyContainer DynamicData {
-			get { return PElem == null ? null : (ExtProperty.IExtPropertyContainer)Module1.ValueToObject(Module1.GetPElemDynamicData(PElem)); } 
+			get { return PElem == null ? null : (ExtProperty.IExtPropertyContainer)EngineGlobals.ValueToObject(EngineGlobals.GetPElemDynamicData(PElem)); } 
 		}
 
 		#region IDisposable Support
@@ -618,9 +618,9 @@ namespace Solrovan.Sys
 			if (user == null)
 				return;
 
-			_Login = new string (Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)user + 20)));
-			_FullName = new string (Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)user + 28)));
-			_Description = new string (Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)user + 32)));
+			_Login = new string (EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)user + 20)));
+			_FullName = new string (EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)user + 28)));
+			_Description = new string (EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)user + 32)));
 			_Disabled = *(int *)((byte *)user + 36) != 0;
 			_DbId = *(int *)((byte *)user + 4);
 		}

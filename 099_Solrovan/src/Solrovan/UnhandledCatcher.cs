@@ -17,13 +17,13 @@ internal static partial class UnhandledCatcher
 		string obj = null;
 		obj = FentetorException.ExceptionToString(args.Exception);
 		DebugLog.DoDbgLog("ERR_MSG", "THREAD EXCEPTION", obj, EVT_LOG_TYPE.LOG_LEVEL1);
-		BASIC_APP* bscPreBase = Module1.GetBscPreBase();
+		BASIC_APP* bscPreBase = EngineGlobals.GetBscPreBase();
 		// Reads the configured failure action from the application block: 1 writes a dump and
 		// keeps running, 2 rethrows to force a restart, any other value only logs.
 		switch (*(int*)((byte*)bscPreBase + 212))
 		{
 		case 1:
-			Module1.WriteDumpAndContinue(true, 0);
+			EngineGlobals.WriteDumpAndContinue(true, 0);
 			break;
 		case 2:
 			// Set before the throw so the domain handler can tell this failure was a requested

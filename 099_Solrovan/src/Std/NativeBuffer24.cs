@@ -15,13 +15,13 @@ namespace Std
 		public unsafe static void CopyFrom(NativeBuffer24* target, NativeBuffer24* source)
 		{
 			// Target must point to 24 writable bytes.
-			Module1.CopyBuffer24(target, source);
+			EngineGlobals.CopyBuffer24(target, source);
 		}
 
 		[SpecialName]
 		public unsafe static void Destroy(NativeBuffer24* self)
 		{
-			Module1.DestroyBuffer24(self);
+			EngineGlobals.DestroyBuffer24(self);
 		}
 	}
 }

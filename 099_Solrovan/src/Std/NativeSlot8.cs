@@ -14,13 +14,13 @@ namespace Std
 		public unsafe static void CopyFrom(NativeSlot8* target, NativeSlot8* source)
 		{
 			// Target must point to 8 writable bytes.
-			Module1.AssignCore(target, source);
+			EngineGlobals.AssignCore(target, source);
 		}
 
 		[SpecialName]
 		public unsafe static void Destroy(NativeSlot8* self)
 		{
-			Module1.ClearCore(self);
+			EngineGlobals.ClearCore(self);
 		}
 	}
 }

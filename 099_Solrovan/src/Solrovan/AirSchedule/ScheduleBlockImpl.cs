@@ -61,14 +61,14 @@ namespace Solrovan.AirSchedule {
 				if (CurrentElement == null)
 				{
 					var nat_blk = ScheduleBlock.GetNativeBlock();
-					CurrentElement = nat_blk != null ? Module1.GetElementHeadConst ((BlockHeaderList *)((byte *)nat_blk + 160)) : null; 
+					CurrentElement = nat_blk != null ? EngineGlobals.GetElementHeadConst ((BlockHeaderList *)((byte *)nat_blk + 160)) : null; 
 					if (CurrentElement == null)
 						return false;
 				}
 				else
-					if (Module1.RootElem ((NativeRecordFour *)((byte *)CurrentElement + 673)) != null)
+					if (EngineGlobals.RootElem ((NativeRecordFour *)((byte *)CurrentElement + 673)) != null)
 					{
-						CurrentElement = Module1.RootElem ((NativeRecordFour *)((byte *)CurrentElement + 673));
+						CurrentElement = EngineGlobals.RootElem ((NativeRecordFour *)((byte *)CurrentElement + 673));
 						return true;
 					}
 					else 
@@ -139,27 +139,27 @@ namespace Solrovan.AirSchedule {
 
 		public unsafe string Name
 		{
-			get { return new string(Module1.GetItemChars((NativeStrings.ItemPointer *)Module1.GetBlockName(NativeBlock))); }
+			get { return new string(EngineGlobals.GetItemChars((NativeStrings.ItemPointer *)EngineGlobals.GetBlockName(NativeBlock))); }
 		}
 
 		public unsafe string Comment
 		{
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)NativeBlock + 364))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)NativeBlock + 364))); }
 		}
 
 		public unsafe string Description
 		{
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)NativeBlock + 368))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr *)((byte *)NativeBlock + 368))); }
 		}
 
 		public unsafe string FileName
 		{
-			get { return new string(Module1.GetFieldChars((NativeStrings.NativeStringFieldPtr *)Module1.GetFileLabel((P_FILE *)NativeBlock))); }
+			get { return new string(EngineGlobals.GetFieldChars((NativeStrings.NativeStringFieldPtr *)EngineGlobals.GetFileLabel((P_FILE *)NativeBlock))); }
 		}
 
 		public unsafe int ContentVersion
 		{
-			get { return Module1.GetFileSaveVersion((P_FILE *)NativeBlock); }
+			get { return EngineGlobals.GetFileSaveVersion((P_FILE *)NativeBlock); }
 		}
 
 		public uint GlobalId
@@ -172,18 +172,18 @@ namespace Solrovan.AirSchedule {
 		{ get { return new EnumerableElements (this);} }
 		
 		unsafe public void SaveTo(IValueContainer dst, ISerializeOptions options) {
-			Module1.SaveBlock(NativeBlock, dst, options);
+			EngineGlobals.SaveBlock(NativeBlock, dst, options);
 		}
 		
 		unsafe public void CancelEdit () {
-			Module1.CancelFileEdit((P_FILE*)NativeBlock);
+			EngineGlobals.CancelFileEdit((P_FILE*)NativeBlock);
 		}
 
 		unsafe public void EndEdit () {
-			Module1.EndFileEdit ((P_FILE *)NativeBlock, 0);
+			EngineGlobals.EndFileEdit ((P_FILE *)NativeBlock, 0);
 		}
 	
-		unsafe public bool IsEdit () { return Module1.GetFileEditState((P_FILE *)NativeBlock) > 0 ; }
+		unsafe public bool IsEdit () { return EngineGlobals.GetFileEditState((P_FILE *)NativeBlock) > 0 ; }
 		
 		/// <summary>
 		/// Scans every element first: it throws if in_block_id is already used. Otherwise the
@@ -196,7 +196,7 @@ namespace Solrovan.AirSchedule {
 			
 			elem_to_insert = null;
 			
-			after_elem = Module1.GetElementHeadConst ((BlockHeaderList *)((byte *)NativeBlock + 160));
+			after_elem = EngineGlobals.GetElementHeadConst ((BlockHeaderList *)((byte *)NativeBlock + 160));
 
 			while (after_elem != null)
 			{
@@ -206,12 +206,12 @@ namespace Solrovan.AirSchedule {
 				if (*(uint *)((byte *)after_elem + 718) == before_elem_id)
 					elem_to_insert = after_elem;
 				
-				after_elem = Module1.RootElem ((NativeRecordFour *)((byte *)after_elem + 673));
+				after_elem = EngineGlobals.RootElem ((NativeRecordFour *)((byte *)after_elem + 673));
 			}
 			
 			// elem must be a MediaPElem, or the cast throws.
 			el = (MediaPElem)elem;
-			Module1.InsertBlockElement (NativeBlock, el.GetPElem(), elem_to_insert);			
+			EngineGlobals.InsertBlockElement (NativeBlock, el.GetPElem(), elem_to_insert);			
 		}
 		
 		/// <summary>
@@ -221,17 +221,17 @@ namespace Solrovan.AirSchedule {
 		unsafe public void RemoveElement (uint mediaElemId) {
 			P_ELEM* elem_to_remove;
 			
-			elem_to_remove = Module1.GetElementHeadConst ((BlockHeaderList *)((byte *)NativeBlock + 160));
+			elem_to_remove = EngineGlobals.GetElementHeadConst ((BlockHeaderList *)((byte *)NativeBlock + 160));
 
 			while (elem_to_remove != null)
 			{
 				if (*(uint *)((byte *)elem_to_remove + 718) == mediaElemId)
 				{
-					Module1.FindPrevElement ((BlockHeaderList *)((byte *)NativeBlock + 160), elem_to_remove);
+					EngineGlobals.FindPrevElement ((BlockHeaderList *)((byte *)NativeBlock + 160), elem_to_remove);
 					break;
 				}
 
-				elem_to_remove = Module1.RootElem ((NativeRecordFour *)((byte *)elem_to_remove + 673));
+				elem_to_remove = EngineGlobals.RootElem ((NativeRecordFour *)((byte *)elem_to_remove + 673));
 			}
 		}
 

@@ -113,9 +113,9 @@ public sealed partial class D2EventServerConnection : IEventServerConnection, ID
 	public unsafe void UnSubscribe()
 	{
 		// Detaches only when the server named by the client's server id is still available.
-		if (NativeEventClient != null && Module1.IsEventServerAvailable(*(int*)((byte*)NativeEventClient + 4)))
+		if (NativeEventClient != null && EngineGlobals.IsEventServerAvailable(*(int*)((byte*)NativeEventClient + 4)))
 		{
-			Module1.DetachEventClient(Module1.GetClientEventServer(*(int*)((byte*)NativeEventClient + 4)));
+			EngineGlobals.DetachEventClient(EngineGlobals.GetClientEventServer(*(int*)((byte*)NativeEventClient + 4)));
 		}
 	}
 
@@ -154,14 +154,14 @@ public class D2EventManager : IEventManager
 		{
 			string result;
 			// Returns null instead of throwing when no event server exists.
-			EVENT_SERVER* eventServer = Module1.GetEventServer();
+			EVENT_SERVER* eventServer = EngineGlobals.GetEventServer();
 			if (eventServer == null)
 			{
 				result = null;
 			}
 			else
 			{
-				result = new string(Module1.GetStringBuffer((NativeStrings.NativeStringFieldPtr*)((byte*)eventServer + 88)));
+				result = new string(EngineGlobals.GetStringBuffer((NativeStrings.NativeStringFieldPtr*)((byte*)eventServer + 88)));
 			}
 			return result;
 		}

@@ -12,7 +12,7 @@ public sealed class D2Administration : IAdministration
 		[return: MarshalAs(UnmanagedType.U1)]
 		get
 		{
-			bool result = Module1.SPFWindowsAuthentication(Module1.GetSPF());
+			bool result = EngineGlobals.SPFWindowsAuthentication(EngineGlobals.GetSPF());
 			return result;
 		}
 	}

@@ -8,7 +8,7 @@ public sealed class D2Configuration : IConfiguration
 
 	public int GetCurrentCulture()
 	{
-		int solrovanLANGID = Module1.GetSolrovanLANGID();
+		int solrovanLANGID = EngineGlobals.GetSolrovanLANGID();
 		return solrovanLANGID;
 	}
 
@@ -16,7 +16,7 @@ public sealed class D2Configuration : IConfiguration
 	{
 		// Each call copies the native string, so changes made later in native state show up on the
 		// next call.
-		string result = new string(Module1.GetRootPath());
+		string result = new string(EngineGlobals.GetRootPath());
 		return result;
 	}
 
@@ -24,31 +24,31 @@ public sealed class D2Configuration : IConfiguration
 	{
 		// Dump, log and system folders sit under the start path, not the root path, e.g. start
 		// path C:\App gives C:\App\DMP.
-		string result = Path.Combine(new string(Module1.GetStartPath()), "DMP");
+		string result = Path.Combine(new string(EngineGlobals.GetStartPath()), "DMP");
 		return result;
 	}
 
 	public unsafe string GetLogsPath()
 	{
-		string result = Path.Combine(new string(Module1.GetStartPath()), "DBG_LOG");
+		string result = Path.Combine(new string(EngineGlobals.GetStartPath()), "DBG_LOG");
 		return result;
 	}
 
 	public unsafe string GetSystemPath()
 	{
-		string result = Path.Combine(new string(Module1.GetStartPath()), "SYSTEM");
+		string result = Path.Combine(new string(EngineGlobals.GetStartPath()), "SYSTEM");
 		return result;
 	}
 
 	public unsafe string GetExeName()
 	{
-		string result = new string(Module1.GetExeFullName());
+		string result = new string(EngineGlobals.GetExeFullName());
 		return result;
 	}
 
 	public void SavePrivateParameters()
 	{
-		Module1.SavePrivateParams();
+		EngineGlobals.SavePrivateParams();
 	}
 
 	public ISpfConfiguration GetSharedSettings()
