@@ -10,7 +10,7 @@ using System.ServiceModel;
 using System.Reflection;
 using System.Xml.Serialization;
 
-internal unsafe partial class Module1
+internal unsafe partial class SjmGlobals
 {
     /// <summary>
     /// Lays out two eight-byte headers back to back, so the second header starts at offset 8. Both

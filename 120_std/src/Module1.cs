@@ -1,4 +1,4 @@
-internal partial class Module1
+internal partial class SjmGlobals
 {
     internal static unsafe std.Allocator* InitAllocatorFrom(std.Allocator* self, std.Allocator* _Al)
     {

@@ -9,7 +9,7 @@ using NJM;
 using NJM.Model;
 using SjmNjm;
 
-internal unsafe partial class Module1
+internal unsafe partial class SjmGlobals
 {
     internal static bool MatchLayoutInfo(j.__l8.bar* predicate, SJM_LAY_INFO* info)
     {
@@ -255,13 +255,13 @@ namespace std
         [SpecialName]
         unsafe public static void AssignFromBuffer(NativeBuffer24* target, NativeBuffer24* source)
         {
-            Module1.div(target, source);
+            SjmGlobals.div(target, source);
         }
 
         [SpecialName]
         unsafe public static void ReleaseBuffer(NativeBuffer24* buffer)
         {
-            Module1.diw(buffer);
+            SjmGlobals.diw(buffer);
         }
     }
 }
@@ -275,13 +275,13 @@ namespace ATL
         [SpecialName]
         unsafe public static void AssignFromRef(NativeRef4* target, NativeRef4* source)
         {
-            Module1.evj(target, source);
+            SjmGlobals.evj(target, source);
         }
 
         [SpecialName]
         unsafe public static void ReleaseRef(NativeRef4* reference)
         {
-            Module1.eua(reference);
+            SjmGlobals.eua(reference);
         }
     }
 }
@@ -296,13 +296,13 @@ namespace std
         [SpecialName]
         unsafe public static void AssignFromVector(NativeVector24* target, NativeVector24* source)
         {
-            Module1.dix(target, source);
+            SjmGlobals.dix(target, source);
         }
 
         [SpecialName]
         unsafe public static void ReleaseVector(NativeVector24* vector)
         {
-            Module1.diy(vector);
+            SjmGlobals.diy(vector);
         }
     }
 
@@ -312,7 +312,7 @@ namespace std
         [SpecialName]
         unsafe public static void AssignFromCounter(NativeCounter* target, NativeCounter* source)
         {
-            Module1.dhv(target, source);
+            SjmGlobals.dhv(target, source);
         }
     }
 }
@@ -324,7 +324,7 @@ internal struct ProgressorPass
     [SpecialName]
     unsafe public static void AssignFromPass(ProgressorPass* target, ProgressorPass* source)
     {
-        Module1.dhw(target, source);
+        SjmGlobals.dhw(target, source);
     }
 }
 
