@@ -1184,12 +1184,12 @@ internal partial class EngineGlobals
     /// <summary>
     /// Returns the given allocator unchanged; the second argument is unused.
     /// </summary>
-    internal static unsafe Std.AlsAllocator* AlsFromAllocator(Std.AlsAllocator* a, Std.AngVectorBase* A_0)
+    internal static unsafe Std.AlsAllocator* AlsFromAllocator(Std.AlsAllocator* a, Std.AngVectorBase* other)
     {
         Std.AlsAllocator* b = a;
         return b;
     }
-    internal static unsafe Std.BkmAllocator* BkmFromAllocator(Std.BkmAllocator* a, Std.BnjVectorBase* A_0)
+    internal static unsafe Std.BkmAllocator* BkmFromAllocator(Std.BkmAllocator* a, Std.BnjVectorBase* other)
     {
         Std.BkmAllocator* b = a;
         return b;

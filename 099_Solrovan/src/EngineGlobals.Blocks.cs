@@ -64,52 +64,52 @@ internal partial class EngineGlobals
 	
 	internal static unsafe FlaggedValue* CopyNameInfo(
         FlaggedValue* a,
-        FlaggedValue* A_0)
+        FlaggedValue* source)
 	{
-		xiz((NativeStrings.Bounds*)a, (NativeStrings.Bounds*)A_0);
-		*((byte*)a + 4 / unchecked((uint)sizeof(byte))) = *((byte*)(A_0) + 4 / unchecked((uint)sizeof(byte)));
+		xiz((NativeStrings.Bounds*)a, (NativeStrings.Bounds*)source);
+		*((byte*)a + 4 / unchecked((uint)sizeof(byte))) = *((byte*)(source) + 4 / unchecked((uint)sizeof(byte)));
 
 		return (FlaggedValue*)a;
 	}
 	
 	internal static unsafe RepeatInfoRef* CopyRepeatInfo(
         RepeatInfoRef* a,
-        RepeatInfoRef* A_0)
+        RepeatInfoRef* source)
 	{
-		ofg((BLK_REPEAT_INFO*)a, (BLK_REPEAT_INFO*)A_0);
-		*((byte*)a + 44 / unchecked((uint)sizeof(byte))) = *((byte*)(A_0) + 44 / unchecked((uint)sizeof(byte)));
+		ofg((BLK_REPEAT_INFO*)a, (BLK_REPEAT_INFO*)source);
+		*((byte*)a + 44 / unchecked((uint)sizeof(byte))) = *((byte*)(source) + 44 / unchecked((uint)sizeof(byte)));
 
 		return (RepeatInfoRef*)a;
 	}
 	
 	internal static unsafe GraphicInfo* CopyGraphicInfo(
         GraphicInfo* a,
-        GraphicInfo* A_0)
+        GraphicInfo* source)
 	{
-		xiu((NativeStrings.AnsiString*)a, (NativeStrings.AnsiString*)A_0);
-		*((byte*)a + 4 / unchecked((uint)sizeof(byte))) = *((byte*)(A_0) + 4 / unchecked((uint)sizeof(byte)));
+		xiu((NativeStrings.AnsiString*)a, (NativeStrings.AnsiString*)source);
+		*((byte*)a + 4 / unchecked((uint)sizeof(byte))) = *((byte*)(source) + 4 / unchecked((uint)sizeof(byte)));
 
 		return (GraphicInfo*)a;
 	}
 
 	internal static unsafe IMPORT_ERROR_ELEM* CopyImportErrorElem(
         IMPORT_ERROR_ELEM* a,
-        IMPORT_ERROR_ELEM* A_0)
+        IMPORT_ERROR_ELEM* source)
 	{
-		xpi((STR_KEY*)a, (STR_KEY*)A_0);
-		*((int*)a + 16 / unchecked((uint)sizeof(int))) = *((int*)(A_0) + 16 / unchecked((uint)sizeof(int)));
+		xpi((STR_KEY*)a, (STR_KEY*)source);
+		*((int*)a + 16 / unchecked((uint)sizeof(int))) = *((int*)(source) + 16 / unchecked((uint)sizeof(int)));
 		return (IMPORT_ERROR_ELEM*)a;
 	}
 
 	internal static unsafe void* DeleteImportErrorElem(
         IMPORT_ERROR_ELEM* a,
-        uint A_0)
+        uint flags)
 	{
 		ofz((IMPORT_ERROR_ELEM*)a);
-		// Bit 0 of A_0 decides whether the memory itself is freed after the contents are released.
+		// Bit 0 of flags decides whether the memory itself is freed after the contents are released.
 		// With 0 the object is only emptied and the same pointer is returned, as for an object
 		// embedded in another one.
-		if ((A_0 & 1u) != 0u)
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}
@@ -124,12 +124,12 @@ internal partial class EngineGlobals
 
 	internal static unsafe void* DeleteImportErrorArray(
         IMPORT_ERROR_ARRAY* a,
-        uint A_0)
+        uint flags)
 	{
 		ClearImportErrorArray((IMPORT_ERROR_ARRAY*)a);
 		// Same flag rule: only bit 0 is tested, so a value of 2 clears the array but keeps its
 		// storage.
-		if ((A_0 & 1u) != 0u)
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}
@@ -144,20 +144,20 @@ internal partial class EngineGlobals
 	
 	internal static unsafe BOOK_ELEM* CopyBookElem(
         BOOK_ELEM* a,
-        BOOK_ELEM* A_0)
+        BOOK_ELEM* source)
 	{
-		xpi((STR_KEY*)a, (STR_KEY*)A_0);
-		*((int*)a + 16 / unchecked((uint)sizeof(int))) = *((int*)(A_0) + 16 / unchecked((uint)sizeof(int)));
+		xpi((STR_KEY*)a, (STR_KEY*)source);
+		*((int*)a + 16 / unchecked((uint)sizeof(int))) = *((int*)(source) + 16 / unchecked((uint)sizeof(int)));
 		return (BOOK_ELEM*)a;
 	}
 	
 	internal static unsafe void* DeleteBookElem(
         BOOK_ELEM* a,
-        uint A_0)
+        uint flags)
 	{
 		ClearBookElem((BOOK_ELEM*)a);
-		// Contents are always cleared. The element is freed only when bit 0 of A_0 is set.
-		if ((A_0 & 1u) != 0u)
+		// Contents are always cleared. The element is freed only when bit 0 of flags is set.
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}
@@ -200,14 +200,14 @@ internal partial class EngineGlobals
 
 	internal static unsafe P_BLOCK_CMD* CopyBlockCmd(
         P_BLOCK_CMD* a,
-        P_BLOCK_CMD* A_0)
+        P_BLOCK_CMD* source)
 	{
 		// Copies four parts in layout order: the key, the int at 4, the string at 8 and the int at
 		// 12.
-		xpj((KEY_ELEM*)a, (KEY_ELEM*)A_0);
-		*(((int*)a) + 4 / unchecked((uint)sizeof(int))) = *(((int*)A_0) + 4 / unchecked((uint)sizeof(int)));
-		xiu((NativeStrings.AnsiString*)((nint)a + 8), (NativeStrings.AnsiString*)((nint)A_0 + 8));
-		*(((int*)a) + 12 / unchecked((uint)sizeof(int))) = *(((int*)A_0) + 12 / unchecked((uint)sizeof(int)));
+		xpj((KEY_ELEM*)a, (KEY_ELEM*)source);
+		*(((int*)a) + 4 / unchecked((uint)sizeof(int))) = *(((int*)source) + 4 / unchecked((uint)sizeof(int)));
+		xiu((NativeStrings.AnsiString*)((nint)a + 8), (NativeStrings.AnsiString*)((nint)source + 8));
+		*(((int*)a) + 12 / unchecked((uint)sizeof(int))) = *(((int*)source) + 12 / unchecked((uint)sizeof(int)));
 		return (P_BLOCK_CMD*)a;
 	}
 	
@@ -219,11 +219,11 @@ internal partial class EngineGlobals
 	
 	internal static unsafe void* DeleteBlockCmd(
         P_BLOCK_CMD* a,
-        uint A_0)
+        uint flags)
 	{
 		xro((P_BLOCK_CMD*)a);
-		// Contents are always cleared. The command is freed only when bit 0 of A_0 is set.
-		if ((A_0 & 1u) != 0u)
+		// Contents are always cleared. The command is freed only when bit 0 of flags is set.
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}
@@ -406,19 +406,19 @@ internal partial class EngineGlobals
 
 	internal static unsafe BlockElemList* CopyBlockElemList(
         BlockElemList* a,
-        BlockElemList* A_0)
+        BlockElemList* source)
 	{
-		xpb((CList2ElBs*)a, (CList2ElBs*)A_0);
+		xpb((CList2ElBs*)a, (CList2ElBs*)source);
 		return (BlockElemList*)a;
 	}
 	
 	internal static unsafe void* DeleteBlockElemList(
         BlockElemList* a,
-        uint A_0)
+        uint flags)
 	{
 		ReleaseBlockElemList((BlockElemList*)a);
-		// Contents are always cleared. The list is freed only when bit 0 of A_0 is set.
-		if ((A_0 & 1u) != 0u)
+		// Contents are always cleared. The list is freed only when bit 0 of flags is set.
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}
@@ -457,12 +457,12 @@ internal partial class EngineGlobals
 
 	internal static unsafe P_BLOCK_SESSION* CopySession(
         P_BLOCK_SESSION* a,
-        P_BLOCK_SESSION* A_0)
+        P_BLOCK_SESSION* source)
 	{
-		*(((int*)a) + 4 / unchecked((uint)sizeof(int))) = *(((int*)A_0) + 4 / unchecked((uint)sizeof(int)));
-		*(((int*)a) + 8 / unchecked((uint)sizeof(int))) = *(((int*)A_0) + 8 / unchecked((uint)sizeof(int)));
-		*(((byte*)a) + 12 / unchecked((uint)sizeof(byte))) = *(((byte*)A_0) + 12 / unchecked((uint)sizeof(byte)));
-		*((byte*)a + 13 / unchecked((uint)sizeof(byte))) = *((byte*)(A_0) + 13 / unchecked((uint)sizeof(byte)));
+		*(((int*)a) + 4 / unchecked((uint)sizeof(int))) = *(((int*)source) + 4 / unchecked((uint)sizeof(int)));
+		*(((int*)a) + 8 / unchecked((uint)sizeof(int))) = *(((int*)source) + 8 / unchecked((uint)sizeof(int)));
+		*(((byte*)a) + 12 / unchecked((uint)sizeof(byte))) = *(((byte*)source) + 12 / unchecked((uint)sizeof(byte)));
+		*((byte*)a + 13 / unchecked((uint)sizeof(byte))) = *((byte*)(source) + 13 / unchecked((uint)sizeof(byte)));
 
 		return (P_BLOCK_SESSION*)a;
 	}
@@ -476,11 +476,11 @@ internal partial class EngineGlobals
 	
 	internal static unsafe void* DeleteSession(
         P_BLOCK_SESSION* a,
-        uint A_0)
+        uint flags)
 	{
 		xrb((P_BLOCK_SESSION*)a);
-		// Contents are always cleared. The session is freed only when bit 0 of A_0 is set.
-		if ((A_0 & 1u) != 0u)
+		// Contents are always cleared. The session is freed only when bit 0 of flags is set.
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}
@@ -489,19 +489,19 @@ internal partial class EngineGlobals
 
 	internal static unsafe P_BLOCK_LOG* CopyBlockLog(
         P_BLOCK_LOG* a,
-        P_BLOCK_LOG* A_0)
+        P_BLOCK_LOG* source)
 	{
-		*(((int*)a) + 4 / unchecked((uint)sizeof(int))) = *(((int*)A_0) + 4 / unchecked((uint)sizeof(int)));
+		*(((int*)a) + 4 / unchecked((uint)sizeof(int))) = *(((int*)source) + 4 / unchecked((uint)sizeof(int)));
 		return (P_BLOCK_LOG*)a;
 	}
 	
 	internal static unsafe void* DeleteBlockLog(
         P_BLOCK_LOG* a,
-        uint A_0)
+        uint flags)
 	{
 		xqq((P_BLOCK_LOG*)a);
-		// Contents are always cleared. The log is freed only when bit 0 of A_0 is set.
-		if ((A_0 & 1u) != 0u)
+		// Contents are always cleared. The log is freed only when bit 0 of flags is set.
+		if ((flags & 1u) != 0u)
 		{
 			delete((void*)a);
 		}

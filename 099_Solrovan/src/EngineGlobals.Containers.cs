@@ -242,14 +242,14 @@ internal partial class EngineGlobals
             Reallocate(a, ComputeGrowth(a, GetContainerSize(a) + _Count));
         }
     }
-    internal static unsafe void ClearRange(Std.StdContainer* a, UserAttribProp* A_0, UserAttribProp* A_1)
+    internal static unsafe void ClearRange(Std.StdContainer* a, UserAttribProp* first, UserAttribProp* last)
     {
     }
     internal static unsafe Std.UserAttribAllocator* ReturnBaseHandle(Std.UserAttribAllocator* a)
     {
         return a;
     }
-    internal static unsafe Std.UserAttribAllocatorBase* InitFromBase(Std.UserAttribAllocatorBase* a, Std.UserAttribAllocator* A_0)
+    internal static unsafe Std.UserAttribAllocatorBase* InitFromBase(Std.UserAttribAllocatorBase* a, Std.UserAttribAllocator* allocator)
     {
         InitHeaderFields((Std.PointerTriple*)a);
         return a;
@@ -275,7 +275,7 @@ internal partial class EngineGlobals
         var b = a;
         return b;
     }
-    internal static unsafe void CopyIterator(Std.ListIteratorBase* a, Std.ListIteratorBase* A_0)
+    internal static unsafe void CopyIterator(Std.ListIteratorBase* a, Std.ListIteratorBase* source)
     {
     }
     /// <summary>
@@ -608,13 +608,13 @@ internal partial class EngineGlobals
         return a;
     }
     /// <summary>
-    /// Releases the element list first. The object's own memory is freed only when bit 0 of A_0 is
+    /// Releases the element list first. The object's own memory is freed only when bit 0 of flags is
     /// set. The pointer is returned either way, so callers must not touch it after a deleting call.
     /// </summary>
-    internal static unsafe void* DestroySyncInfo(CAT_SYNC_INFO* a, uint A_0)
+    internal static unsafe void* DestroySyncInfo(CAT_SYNC_INFO* a, uint flags)
     {
         ReleaseSyncInfo(a);
-        if ((A_0 & 1) != 0)
+        if ((flags & 1) != 0)
             delete((void*)a);
         var b = (void*)a;
         return b;

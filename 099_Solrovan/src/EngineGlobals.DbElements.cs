@@ -6,24 +6,24 @@ using TpLayout;
 partial class EngineGlobals
 {
     /// <summary>
-    /// Releases the record's contents, then frees the memory only when bit 0 of A_0 is set. The
+    /// Releases the record's contents, then frees the memory only when bit 0 of flags is set. The
     /// pointer is returned either way, so callers must not use it after a delete. Every Dispose*
     /// helper below follows this same pattern.
     /// </summary>
-    internal unsafe static void* DisposeAnswerElem(tDB_AnswerElem* a, uint A_0)
+    internal unsafe static void* DisposeAnswerElem(tDB_AnswerElem* a, uint flags)
     {
         DestroyAnswerElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static void* DisposeBeo(AnswerList* a, uint A_0)
+    internal unsafe static void* DisposeBeo(AnswerList* a, uint flags)
     {
         DestroyBeoBase(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -57,10 +57,10 @@ partial class EngineGlobals
     {
         ReleaseBep(((BepRecord*)(a)));
     }
-    internal unsafe static void* DisposeSchOrderElem(SCH_ORDER_ELEM* a, uint A_0)
+    internal unsafe static void* DisposeSchOrderElem(SCH_ORDER_ELEM* a, uint flags)
     {
         DestroySchOrderElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -77,10 +77,10 @@ partial class EngineGlobals
     {
         DestroyBerRecord(((BerRecord*)(a)));
     }
-    internal unsafe static void* DisposeSchOrderArray(SCH_ORDER_ARRAY* a, uint A_0)
+    internal unsafe static void* DisposeSchOrderArray(SCH_ORDER_ARRAY* a, uint flags)
     {
         DestroySchOrderArray(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -139,10 +139,10 @@ partial class EngineGlobals
         tDB_PhElem* result = ((tDB_PhElem*)(((int*)(a)) - 1));
         return result;
     }
-    internal unsafe static void* DisposePhaseElem(tDB_PhElem* a, uint A_0)
+    internal unsafe static void* DisposePhaseElem(tDB_PhElem* a, uint flags)
     {
         DestroyPhaseElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -169,10 +169,10 @@ partial class EngineGlobals
     {
         AssignFromAnsi((((UStr*)(((tDB_AttribElem*)(&(*(((tDB_AttribElem*)(((int*)(a)) + 1))))))))), name_a);
     }
-    internal unsafe static void* DisposeAttribElem(tDB_AttribElem* a, uint A_0)
+    internal unsafe static void* DisposeAttribElem(tDB_AttribElem* a, uint flags)
     {
         DestroyAttribElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -220,18 +220,18 @@ partial class EngineGlobals
         // helpers assume that base sits at offset 0.
         ClearElementList(((CList2ElBs*)(a)));
     }
-    internal unsafe static BexList* AssignBexList(BexList* a, BexList* A_0)
+    internal unsafe static BexList* AssignBexList(BexList* a, BexList* source)
     {
         // Returns the target so calls can be chained. The element-list assign handles the
         // contents.
-        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(A_0)));
+        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(source)));
         BexList* result = a;
         return result;
     }
-    internal unsafe static void* DisposeBexList(BexList* a, uint A_0)
+    internal unsafe static void* DisposeBexList(BexList* a, uint flags)
     {
         ReleaseBexList(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -254,26 +254,26 @@ partial class EngineGlobals
     {
         ClearElementList(((CList2ElBs*)(a)));
     }
-    internal unsafe static AttribArrayList* AssignBfcList(AttribArrayList* a, AttribArrayList* A_0)
+    internal unsafe static AttribArrayList* AssignBfcList(AttribArrayList* a, AttribArrayList* source)
     {
-        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(A_0)));
+        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(source)));
         AttribArrayList* result = a;
         return result;
     }
-    internal unsafe static void* DisposeAttribArrayTable(tDB_AttribArray* a, uint A_0)
+    internal unsafe static void* DisposeAttribArrayTable(tDB_AttribArray* a, uint flags)
     {
         DestroyAttribArrayTable(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static void* DisposeBfcList(AttribArrayList* a, uint A_0)
+    internal unsafe static void* DisposeBfcList(AttribArrayList* a, uint flags)
     {
         ReleaseBfcList(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -296,26 +296,26 @@ partial class EngineGlobals
     {
         ClearElementList(((CList2ElBs*)(a)));
     }
-    internal unsafe static AttrValueList* AssignBfhList(AttrValueList* a, AttrValueList* A_0)
+    internal unsafe static AttrValueList* AssignBfhList(AttrValueList* a, AttrValueList* source)
     {
-        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(A_0)));
+        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(source)));
         AttrValueList* result = a;
         return result;
     }
-    internal unsafe static void* DisposeAttrValArray(tDB_AttrValArray* a, uint A_0)
+    internal unsafe static void* DisposeAttrValArray(tDB_AttrValArray* a, uint flags)
     {
         DestroyAttrValArray(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static void* DisposeBfhList(AttrValueList* a, uint A_0)
+    internal unsafe static void* DisposeBfhList(AttrValueList* a, uint flags)
     {
         ReleaseBfhList(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -331,10 +331,10 @@ partial class EngineGlobals
         tDB_JBtnElem* result = a;
         return result;
     }
-    internal unsafe static void* DisposeJButtonElem(tDB_JBtnElem* a, uint A_0)
+    internal unsafe static void* DisposeJButtonElem(tDB_JBtnElem* a, uint flags)
     {
         DestroyJButtonElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -349,26 +349,26 @@ partial class EngineGlobals
     {
         ClearElementList(((CList2ElBs*)(a)));
     }
-    internal unsafe static BfkList* AssignBfkList(BfkList* a, BfkList* A_0)
+    internal unsafe static BfkList* AssignBfkList(BfkList* a, BfkList* source)
     {
-        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(A_0)));
+        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(source)));
         BfkList* result = a;
         return result;
     }
-    internal unsafe static void* DisposeJButtonArray(tDB_JBtnArray* a, uint A_0)
+    internal unsafe static void* DisposeJButtonArray(tDB_JBtnArray* a, uint flags)
     {
         DestroyJButtonArray(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static void* DisposeBfkList(BfkList* a, uint A_0)
+    internal unsafe static void* DisposeBfkList(BfkList* a, uint flags)
     {
         ReleaseBfkList(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -379,64 +379,64 @@ partial class EngineGlobals
     {
         ClearElementList(((CList2ElBs*)(a)));
     }
-    internal unsafe static BflList* AssignBflList(BflList* a, BflList* A_0)
+    internal unsafe static BflList* AssignBflList(BflList* a, BflList* source)
     {
-        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(A_0)));
+        AssignElementList(((CList2ElBs*)(a)), ((CList2ElBs*)(source)));
         BflList* result = a;
         return result;
     }
-    internal unsafe static tDB_ClientElem* CopyClientElem(tDB_ClientElem* a, tDB_ClientElem* A_0)
+    internal unsafe static tDB_ClientElem* CopyClientElem(tDB_ClientElem* a, tDB_ClientElem* source)
     {
         // The record starts with the list, so the list assignment must use the record's base
         // address. The order of the copies follows the field order in memory.
-        AssignBflList(((BflList*)(a)), ((BflList*)(A_0)));
-        (*((((int*)(a)) + 3))) = (*((((int*)(A_0)) + 3)));
+        AssignBflList(((BflList*)(a)), ((BflList*)(source)));
+        (*((((int*)(a)) + 3))) = (*((((int*)(source)) + 3)));
         // The holder is embedded at int offset 4. It runs up to the scalar that starts at int
         // offset 26.
-        CopyBfmRecord(((AnswerHolder*)(((int*)(a)) + 4)), ((AnswerHolder*)(((int*)(A_0)) + 4)));
-        (*((((int*)(a)) + 26))) = (*((((int*)(A_0)) + 26)));
-        (*((((int*)(a)) + 27))) = (*((((int*)(A_0)) + 27)));
-        (*((((int*)(a)) + 28))) = (*((((int*)(A_0)) + 28)));
-        (*((((int*)(a)) + 29))) = (*((((int*)(A_0)) + 29)));
-        (*((((int*)(a)) + 30))) = (*((((int*)(A_0)) + 30)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 31)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 31)));
-        (*((((int*)(a)) + 32))) = (*((((int*)(A_0)) + 32)));
-        (*((((int*)(a)) + 33))) = (*((((int*)(A_0)) + 33)));
-        (*((((int*)(a)) + 34))) = (*((((int*)(A_0)) + 34)));
-        (*((((int*)(a)) + 35))) = (*((((int*)(A_0)) + 35)));
-        (*((((int*)(a)) + 36))) = (*((((int*)(A_0)) + 36)));
+        CopyBfmRecord(((AnswerHolder*)(((int*)(a)) + 4)), ((AnswerHolder*)(((int*)(source)) + 4)));
+        (*((((int*)(a)) + 26))) = (*((((int*)(source)) + 26)));
+        (*((((int*)(a)) + 27))) = (*((((int*)(source)) + 27)));
+        (*((((int*)(a)) + 28))) = (*((((int*)(source)) + 28)));
+        (*((((int*)(a)) + 29))) = (*((((int*)(source)) + 29)));
+        (*((((int*)(a)) + 30))) = (*((((int*)(source)) + 30)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 31)), ((NativeStrings.AnsiString*)(((int*)(source)) + 31)));
+        (*((((int*)(a)) + 32))) = (*((((int*)(source)) + 32)));
+        (*((((int*)(a)) + 33))) = (*((((int*)(source)) + 33)));
+        (*((((int*)(a)) + 34))) = (*((((int*)(source)) + 34)));
+        (*((((int*)(a)) + 35))) = (*((((int*)(source)) + 35)));
+        (*((((int*)(a)) + 36))) = (*((((int*)(source)) + 36)));
         // Int offset 37 is skipped, and that field is not copied. Both records must have the same
         // layout.
-        AssignSetBase(((Std.StdSetBase*)(((int*)(a)) + 38)), ((Std.StdSetBase*)(((int*)(A_0)) + 38)));
+        AssignSetBase(((Std.StdSetBase*)(((int*)(a)) + 38)), ((Std.StdSetBase*)(((int*)(source)) + 38)));
         tDB_ClientElem* result = a;
         return result;
     }
-    internal unsafe static void* DisposeClientElem(tDB_ClientElem* a, uint A_0)
+    internal unsafe static void* DisposeClientElem(tDB_ClientElem* a, uint flags)
     {
         DestroyClientElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static void* DisposeBflList(BflList* a, uint A_0)
+    internal unsafe static void* DisposeBflList(BflList* a, uint flags)
     {
         ReleaseBflList(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static AnswerHolder* CopyBfmRecord(AnswerHolder* a, AnswerHolder* A_0)
+    internal unsafe static AnswerHolder* CopyBfmRecord(AnswerHolder* a, AnswerHolder* source)
     {
         // The critical section is at int offset 2, and the list it guards is at int offset 18. The
         // same layout is used in CopyClientListBase.
-        CopyCriticalSection(((CRIT_SEC*)(((int*)(a)) + 2)), ((CRIT_SEC*)(((int*)(A_0)) + 2)));
-        CopyAnswerList2(((AnswerList2*)(((int*)(a)) + 18)), ((AnswerList2*)(((int*)(A_0)) + 18)));
+        CopyCriticalSection(((CRIT_SEC*)(((int*)(a)) + 2)), ((CRIT_SEC*)(((int*)(source)) + 2)));
+        CopyAnswerList2(((AnswerList2*)(((int*)(a)) + 18)), ((AnswerList2*)(((int*)(source)) + 18)));
         AnswerHolder* result = a;
         return result;
     }
@@ -445,10 +445,10 @@ partial class EngineGlobals
         // The list base begins one int into the record, so the first int is left untouched.
         ClearListBase(((CList2Base*)(((int*)(a)) + 1)));
     }
-    internal unsafe static ClientListBase* CopyClientListBase(ClientListBase* a, ClientListBase* A_0)
+    internal unsafe static ClientListBase* CopyClientListBase(ClientListBase* a, ClientListBase* source)
     {
-        CopyCriticalSection(((CRIT_SEC*)(((int*)(a)) + 2)), ((CRIT_SEC*)(((int*)(A_0)) + 2)));
-        CopyBfpRecord(((BfpRecord*)(((int*)(a)) + 18)), ((BfpRecord*)(((int*)(A_0)) + 18)));
+        CopyCriticalSection(((CRIT_SEC*)(((int*)(a)) + 2)), ((CRIT_SEC*)(((int*)(source)) + 2)));
+        CopyBfpRecord(((BfpRecord*)(((int*)(a)) + 18)), ((BfpRecord*)(((int*)(source)) + 18)));
         ClientListBase* result = a;
         return result;
     }
@@ -456,29 +456,29 @@ partial class EngineGlobals
     {
         DestroyClientListBase(((ClientListBase*)(a)));
     }
-    internal unsafe static tDB_ClientList* CopyClientList(tDB_ClientList* a, tDB_ClientList* A_0)
+    internal unsafe static tDB_ClientList* CopyClientList(tDB_ClientList* a, tDB_ClientList* source)
     {
         // The base part is copied first, and then the extra int that lies beyond the base at
         // offset 22.
-        CopyClientListBase(((ClientListBase*)(a)), ((ClientListBase*)(A_0)));
-        (*((((int*)(a)) + 22))) = (*((((int*)(A_0)) + 22)));
+        CopyClientListBase(((ClientListBase*)(a)), ((ClientListBase*)(source)));
+        (*((((int*)(a)) + 22))) = (*((((int*)(source)) + 22)));
         tDB_ClientList* result = a;
         return result;
     }
-    internal unsafe static void* DisposeClientList(tDB_ClientList* a, uint A_0)
+    internal unsafe static void* DisposeClientList(tDB_ClientList* a, uint flags)
     {
         ReleaseClientList(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static void* DisposeClientListBase(ClientListBase* a, uint A_0)
+    internal unsafe static void* DisposeClientListBase(ClientListBase* a, uint flags)
     {
         DestroyClientListBase(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -513,80 +513,80 @@ partial class EngineGlobals
     {
         DestroyAttribListOwner(((AttribListOwner*)(a)));
     }
-    internal unsafe static void* DisposeAttribTmpArray(ATTRIB_TMP_ARRAY* a, uint A_0)
+    internal unsafe static void* DisposeAttribTmpArray(ATTRIB_TMP_ARRAY* a, uint flags)
     {
         ReleaseAttribTmpArray(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static INSERT_ITEM_OPTIONS* CopyInsertItemOptions(INSERT_ITEM_OPTIONS* a, INSERT_ITEM_OPTIONS* A_0)
+    internal unsafe static INSERT_ITEM_OPTIONS* CopyInsertItemOptions(INSERT_ITEM_OPTIONS* a, INSERT_ITEM_OPTIONS* source)
     {
         // The first four bytes hold the bounds string. After it come five single-byte flags at
         // bytes 4–8, then ints at byte offsets 12 and 16. Bytes 9–11 are padding and are not
         // copied.
-        CopyBounds(((NativeStrings.Bounds*)(a)), ((NativeStrings.Bounds*)(A_0)));
-        (*(((sbyte*)(a)) + 4)) = (*(((sbyte*)(A_0)) + 4));
-        (*(((sbyte*)(a)) + 5)) = (*(((sbyte*)(A_0)) + 5));
-        (*(((sbyte*)(a)) + 6)) = (*(((sbyte*)(A_0)) + 6));
-        (*(((sbyte*)(a)) + 7)) = (*(((sbyte*)(A_0)) + 7));
-        (*(((sbyte*)(a)) + 8)) = (*(((sbyte*)(A_0)) + 8));
-        (*(((int*)(a)) + 3)) = (*(((int*)(A_0)) + 3));
-        (*(((int*)(a)) + 4)) = (*(((int*)(A_0)) + 4));
+        CopyBounds(((NativeStrings.Bounds*)(a)), ((NativeStrings.Bounds*)(source)));
+        (*(((sbyte*)(a)) + 4)) = (*(((sbyte*)(source)) + 4));
+        (*(((sbyte*)(a)) + 5)) = (*(((sbyte*)(source)) + 5));
+        (*(((sbyte*)(a)) + 6)) = (*(((sbyte*)(source)) + 6));
+        (*(((sbyte*)(a)) + 7)) = (*(((sbyte*)(source)) + 7));
+        (*(((sbyte*)(a)) + 8)) = (*(((sbyte*)(source)) + 8));
+        (*(((int*)(a)) + 3)) = (*(((int*)(source)) + 3));
+        (*(((int*)(a)) + 4)) = (*(((int*)(source)) + 4));
         INSERT_ITEM_OPTIONS* result = a;
         return result;
     }
-    internal unsafe static tDB_AnswerElemAv* CopyAnswerElemAv(tDB_AnswerElemAv* a, tDB_AnswerElemAv* A_0)
+    internal unsafe static tDB_AnswerElemAv* CopyAnswerElemAv(tDB_AnswerElemAv* a, tDB_AnswerElemAv* source)
     {
         // The base answer-element part is copied first. Then the one extra int at offset 7, which
         // is the only field added by this derived type. The Att and Ph copies below use the same
         // layout.
-        CopyAnswerElem(((tDB_AnswerElem*)(a)), ((tDB_AnswerElem*)(A_0)));
-        (*(((int*)(a)) + 7)) = (*(((int*)(A_0)) + 7));
+        CopyAnswerElem(((tDB_AnswerElem*)(a)), ((tDB_AnswerElem*)(source)));
+        (*(((int*)(a)) + 7)) = (*(((int*)(source)) + 7));
         tDB_AnswerElemAv* result = a;
         return result;
     }
-    internal unsafe static void* DisposeAnswerElemAv(tDB_AnswerElemAv* a, uint A_0)
+    internal unsafe static void* DisposeAnswerElemAv(tDB_AnswerElemAv* a, uint flags)
     {
         DestroyAnswerElemAv(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static tDB_AnswerElemAtt* CopyAnswerElemAtt(tDB_AnswerElemAtt* a, tDB_AnswerElemAtt* A_0)
+    internal unsafe static tDB_AnswerElemAtt* CopyAnswerElemAtt(tDB_AnswerElemAtt* a, tDB_AnswerElemAtt* source)
     {
-        CopyAnswerElem(((tDB_AnswerElem*)(a)), ((tDB_AnswerElem*)(A_0)));
-        (*(((int*)(a)) + 7)) = (*(((int*)(A_0)) + 7));
+        CopyAnswerElem(((tDB_AnswerElem*)(a)), ((tDB_AnswerElem*)(source)));
+        (*(((int*)(a)) + 7)) = (*(((int*)(source)) + 7));
         tDB_AnswerElemAtt* result = a;
         return result;
     }
-    internal unsafe static void* DisposeAnswerElemAtt(tDB_AnswerElemAtt* a, uint A_0)
+    internal unsafe static void* DisposeAnswerElemAtt(tDB_AnswerElemAtt* a, uint flags)
     {
         DestroyAnswerElemAtt(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static tDB_AnswerElemPh* CopyAnswerElemPh(tDB_AnswerElemPh* a, tDB_AnswerElemPh* A_0)
+    internal unsafe static tDB_AnswerElemPh* CopyAnswerElemPh(tDB_AnswerElemPh* a, tDB_AnswerElemPh* source)
     {
-        CopyAnswerElem(((tDB_AnswerElem*)(a)), ((tDB_AnswerElem*)(A_0)));
-        (*(((int*)(a)) + 7)) = (*(((int*)(A_0)) + 7));
+        CopyAnswerElem(((tDB_AnswerElem*)(a)), ((tDB_AnswerElem*)(source)));
+        (*(((int*)(a)) + 7)) = (*(((int*)(source)) + 7));
         tDB_AnswerElemPh* result = a;
         return result;
     }
-    internal unsafe static void* DisposeAnswerElemPh(tDB_AnswerElemPh* a, uint A_0)
+    internal unsafe static void* DisposeAnswerElemPh(tDB_AnswerElemPh* a, uint flags)
     {
         DestroyAnswerElemPh(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -596,17 +596,17 @@ partial class EngineGlobals
     /// <summary>
     /// Only ints 1 and 2 are copied; int 0 is left as it was in the target.
     /// </summary>
-    internal unsafe static ROTATOR_ENGINE* CopyRotatorEngine(ROTATOR_ENGINE* a, ROTATOR_ENGINE* A_0)
+    internal unsafe static ROTATOR_ENGINE* CopyRotatorEngine(ROTATOR_ENGINE* a, ROTATOR_ENGINE* source)
     {
-        (*((((int*)(a)) + 1))) = (*((((int*)(A_0)) + 1)));
-        (*((((int*)(a)) + 2))) = (*((((int*)(A_0)) + 2)));
+        (*((((int*)(a)) + 1))) = (*((((int*)(source)) + 1)));
+        (*((((int*)(a)) + 2))) = (*((((int*)(source)) + 2)));
         ROTATOR_ENGINE* result = a;
         return result;
     }
-    internal unsafe static void* DisposeRotatorEngine(ROTATOR_ENGINE* a, uint A_0)
+    internal unsafe static void* DisposeRotatorEngine(ROTATOR_ENGINE* a, uint flags)
     {
         DestroyRotatorEngine(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -634,47 +634,47 @@ partial class EngineGlobals
     {
         (*(((int*)(a)) + 2)) = ((int)(identity));
     }
-    internal unsafe static SCHEDULE* CopySchedule(SCHEDULE* a, SCHEDULE* A_0)
+    internal unsafe static SCHEDULE* CopySchedule(SCHEDULE* a, SCHEDULE* source)
     {
         // The key part at offset 0 is copied first. Then the embedded row source at int offset 1,
         // which spans ints 1–3.
-        CopyKeyElem(((KEY_ELEM*)(a)), ((KEY_ELEM*)(A_0)));
+        CopyKeyElem(((KEY_ELEM*)(a)), ((KEY_ELEM*)(source)));
         SCHEDULE* rowSource = null;
         // A null source passes a null row source on, but the later field reads below still
-        // dereference A_0, so the source must not be null.
-        if ((A_0 != null))
+        // dereference source, so the source must not be null.
+        if ((source != null))
         {
-            rowSource = ((&(*(((SCHEDULE*)(((int*)(A_0)) + 1))))));
+            rowSource = ((&(*(((SCHEDULE*)(((int*)(source)) + 1))))));
         }
         CopyRowDataSrc(((ROW_DATA_SRC*)(((int*)(a)) + 1)), ((ROW_DATA_SRC*)(rowSource)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 4)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 4)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 5)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 5)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 6)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 6)));
-        (*(((int*)(a)) + 7)) = (*(((int*)(A_0)) + 7));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 8)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 8)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 9)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 9)));
-        (*(((int*)(a)) + 10)) = (*(((int*)(A_0)) + 10));
-        (*(((int*)(a)) + 11)) = (*(((int*)(A_0)) + 11));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 4)), ((NativeStrings.AnsiString*)(((int*)(source)) + 4)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 5)), ((NativeStrings.AnsiString*)(((int*)(source)) + 5)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 6)), ((NativeStrings.AnsiString*)(((int*)(source)) + 6)));
+        (*(((int*)(a)) + 7)) = (*(((int*)(source)) + 7));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 8)), ((NativeStrings.AnsiString*)(((int*)(source)) + 8)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 9)), ((NativeStrings.AnsiString*)(((int*)(source)) + 9)));
+        (*(((int*)(a)) + 10)) = (*(((int*)(source)) + 10));
+        (*(((int*)(a)) + 11)) = (*(((int*)(source)) + 11));
         // The node link takes up ints 12–16, which is why the next copied field is at offset 17.
-        CopyNodeLink(((NC_NODE*)(((int*)(a)) + 12)), ((NC_NODE*)(((int*)(A_0)) + 12)));
-        (*(((int*)(a)) + 17)) = (*(((int*)(A_0)) + 17));
+        CopyNodeLink(((NC_NODE*)(((int*)(a)) + 12)), ((NC_NODE*)(((int*)(source)) + 12)));
+        (*(((int*)(a)) + 17)) = (*(((int*)(source)) + 17));
         SCHEDULE* result = a;
         return result;
     }
-    internal unsafe static void* DisposeSchedule(SCHEDULE* a, uint A_0)
+    internal unsafe static void* DisposeSchedule(SCHEDULE* a, uint flags)
     {
         DestroySchedule(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static ROW_DATA_SRC* CopyRowDataSrc(ROW_DATA_SRC* a, ROW_DATA_SRC* A_0)
+    internal unsafe static ROW_DATA_SRC* CopyRowDataSrc(ROW_DATA_SRC* a, ROW_DATA_SRC* source)
     {
-        (*((((int*)(a)) + 1))) = (*((((int*)(A_0)) + 1)));
-        (*((((int*)(a)) + 2))) = (*((((int*)(A_0)) + 2)));
+        (*((((int*)(a)) + 1))) = (*((((int*)(source)) + 1)));
+        (*((((int*)(a)) + 2))) = (*((((int*)(source)) + 2)));
         ROW_DATA_SRC* result = a;
         return result;
     }
@@ -682,28 +682,28 @@ partial class EngineGlobals
     {
         ClearBfvRecord(a, 1);
     }
-    internal unsafe static void* DisposeSchedules(SCHEDULES* a, uint A_0)
+    internal unsafe static void* DisposeSchedules(SCHEDULES* a, uint flags)
     {
         DestroySchedules(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static SCHEDULES_SAVE* CopySchedulesSave(SCHEDULES_SAVE* a, SCHEDULES_SAVE* A_0)
+    internal unsafe static SCHEDULES_SAVE* CopySchedulesSave(SCHEDULES_SAVE* a, SCHEDULES_SAVE* source)
     {
         // Only the SCHEDULES base part is copied; this assumes the save variant adds no copied
         // fields.
-        CopySchedules(((SCHEDULES*)(a)), ((SCHEDULES*)(A_0)));
+        CopySchedules(((SCHEDULES*)(a)), ((SCHEDULES*)(source)));
         SCHEDULES_SAVE* result = a;
         return result;
     }
-    internal unsafe static void* DisposeSchedulesSave(SCHEDULES_SAVE* a, uint A_0)
+    internal unsafe static void* DisposeSchedulesSave(SCHEDULES_SAVE* a, uint flags)
     {
         DestroySchedulesSave(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -721,10 +721,10 @@ partial class EngineGlobals
     {
         (*(((int*)(a)) + 2)) = ((int)(identity));
     }
-    internal unsafe static void* DisposeNetwork(NETWORK* a, uint A_0)
+    internal unsafe static void* DisposeNetwork(NETWORK* a, uint flags)
     {
         DestroyNetwork(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -741,29 +741,29 @@ partial class EngineGlobals
     {
         ClearBfyRecord(a, 1);
     }
-    internal unsafe static void* DisposeNetworks(NETWORKS* a, uint A_0)
+    internal unsafe static void* DisposeNetworks(NETWORKS* a, uint flags)
     {
         DestroyNetworks(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static CLOCK_ELEM* CopyClockElem(CLOCK_ELEM* a, CLOCK_ELEM* A_0)
+    internal unsafe static CLOCK_ELEM* CopyClockElem(CLOCK_ELEM* a, CLOCK_ELEM* source)
     {
         // The key part is copied first, then the int at offset 1 and the string at offset 2.
-        CopyKeyElem(((KEY_ELEM*)(a)), ((KEY_ELEM*)(A_0)));
-        (*((((int*)(a)) + 1))) = (*((((int*)(A_0)) + 1)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 2)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 2)));
+        CopyKeyElem(((KEY_ELEM*)(a)), ((KEY_ELEM*)(source)));
+        (*((((int*)(a)) + 1))) = (*((((int*)(source)) + 1)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 2)), ((NativeStrings.AnsiString*)(((int*)(source)) + 2)));
         CLOCK_ELEM* result = a;
         return result;
     }
-    internal unsafe static void* DisposeClockElem(CLOCK_ELEM* a, uint A_0)
+    internal unsafe static void* DisposeClockElem(CLOCK_ELEM* a, uint flags)
     {
         DestroyClockElem(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -774,10 +774,10 @@ partial class EngineGlobals
     {
         ClearBgbRecord(a, 1);
     }
-    internal unsafe static void* DisposeClockArray(CLOCK_ARR* a, uint A_0)
+    internal unsafe static void* DisposeClockArray(CLOCK_ARR* a, uint flags)
     {
         DestroyClockArray(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -792,15 +792,15 @@ partial class EngineGlobals
         bool result = (AreStringsEqual(((NativeStrings.AnsiString*)(device)), ((NativeStrings.AnsiString*)(a))) && AreStringsEqual(((NativeStrings.AnsiString*)(((int*)(device)) + 1)), ((NativeStrings.AnsiString*)(((int*)(a)) + 1)))) && ((*(((int*)(device)) + 2)) == (*(((int*)(a)) + 2)));
         return result;
     }
-    internal unsafe static VIDEO_DEVICE* CopyVideoDevice(VIDEO_DEVICE* a, VIDEO_DEVICE* A_0)
+    internal unsafe static VIDEO_DEVICE* CopyVideoDevice(VIDEO_DEVICE* a, VIDEO_DEVICE* source)
     {
-        AssignAnsiString(((NativeStrings.AnsiString*)(a)), ((NativeStrings.AnsiString*)(A_0)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 1)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 1)));
-        (*(((int*)(a)) + 2)) = (*(((int*)(A_0)) + 2));
-        (*(((int*)(a)) + 3)) = (*(((int*)(A_0)) + 3));
-        (*(((int*)(a)) + 4)) = (*(((int*)(A_0)) + 4));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 5)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 5)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 6)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 6)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(a)), ((NativeStrings.AnsiString*)(source)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 1)), ((NativeStrings.AnsiString*)(((int*)(source)) + 1)));
+        (*(((int*)(a)) + 2)) = (*(((int*)(source)) + 2));
+        (*(((int*)(a)) + 3)) = (*(((int*)(source)) + 3));
+        (*(((int*)(a)) + 4)) = (*(((int*)(source)) + 4));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 5)), ((NativeStrings.AnsiString*)(((int*)(source)) + 5)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 6)), ((NativeStrings.AnsiString*)(((int*)(source)) + 6)));
         VIDEO_DEVICE* result = a;
         return result;
     }
@@ -815,19 +815,19 @@ partial class EngineGlobals
         DestroyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)));
     }
     [System.Runtime.CompilerServices.SpecialName]
-    internal unsafe static MEDIA_PLAN* AssignMediaPlan(MEDIA_PLAN* a, MEDIA_PLAN* A_0)
+    internal unsafe static MEDIA_PLAN* AssignMediaPlan(MEDIA_PLAN* a, MEDIA_PLAN* source)
     {
-        (*(((int*)(a)))) = (*(((int*)(A_0))));
+        (*(((int*)(a)))) = (*(((int*)(source))));
         // This builds a new bounds object on the target, unlike CopyMediaPlan, which assigns into
         // an existing one. So it is meant for memory that has not been constructed yet.
-        ConstructBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 1)));
+        ConstructBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)), ((NativeStrings.Bounds*)(((int*)(source)) + 1)));
         return a;
     }
-    internal unsafe static MEDIA_PLAN* CopyMediaPlan(MEDIA_PLAN* a, MEDIA_PLAN* A_0)
+    internal unsafe static MEDIA_PLAN* CopyMediaPlan(MEDIA_PLAN* a, MEDIA_PLAN* source)
     {
-        (*(((int*)(a)))) = (*(((int*)(A_0))));
+        (*(((int*)(a)))) = (*(((int*)(source))));
         // The target's bounds must already be constructed, for example through InitMediaPlan.
-        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 1)));
+        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)), ((NativeStrings.Bounds*)(((int*)(source)) + 1)));
         MEDIA_PLAN* result = a;
         return result;
     }
@@ -836,7 +836,7 @@ partial class EngineGlobals
         // The manager has no state to set, so this only returns the pointer.
         return a;
     }
-    internal unsafe static MEDIA_PLAN_MANAGER* AssignMediaPlanManager(MEDIA_PLAN_MANAGER* a, MEDIA_PLAN_MANAGER* A_0)
+    internal unsafe static MEDIA_PLAN_MANAGER* AssignMediaPlanManager(MEDIA_PLAN_MANAGER* a, MEDIA_PLAN_MANAGER* source)
     {
         // Nothing is copied. The source is ignored and the target is returned as it was.
         MEDIA_PLAN_MANAGER* result = a;
@@ -890,17 +890,17 @@ partial class EngineGlobals
         int result = ((int)(GetContainerSize(((Std.StdContainer*)(a)))));
         return result;
     }
-    internal unsafe static UserAttribProp* CopyUserAttribProp(UserAttribProp* a, UserAttribProp* A_0)
+    internal unsafe static UserAttribProp* CopyUserAttribProp(UserAttribProp* a, UserAttribProp* source)
     {
         // Three strings at ints 0–2, then five raw ints at 3–7.
-        AssignAnsiString(((NativeStrings.AnsiString*)(a)), ((NativeStrings.AnsiString*)(A_0)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 1)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 1)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 2)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 2)));
-        (*(((int*)(a)) + 3)) = (*(((int*)(A_0)) + 3));
-        (*(((int*)(a)) + 4)) = (*(((int*)(A_0)) + 4));
-        (*(((int*)(a)) + 5)) = (*(((int*)(A_0)) + 5));
-        (*(((int*)(a)) + 6)) = (*(((int*)(A_0)) + 6));
-        (*(((int*)(a)) + 7)) = (*(((int*)(A_0)) + 7));
+        AssignAnsiString(((NativeStrings.AnsiString*)(a)), ((NativeStrings.AnsiString*)(source)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 1)), ((NativeStrings.AnsiString*)(((int*)(source)) + 1)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 2)), ((NativeStrings.AnsiString*)(((int*)(source)) + 2)));
+        (*(((int*)(a)) + 3)) = (*(((int*)(source)) + 3));
+        (*(((int*)(a)) + 4)) = (*(((int*)(source)) + 4));
+        (*(((int*)(a)) + 5)) = (*(((int*)(source)) + 5));
+        (*(((int*)(a)) + 6)) = (*(((int*)(source)) + 6));
+        (*(((int*)(a)) + 7)) = (*(((int*)(source)) + 7));
         UserAttribProp* result = a;
         return result;
     }
@@ -909,78 +909,78 @@ partial class EngineGlobals
         // The record is always set to the DB_RMS direction, whatever direction it had before.
         SetNormalizeDirection(a, NORMALIZE.DIRECTION.DB_RMS);
     }
-    internal unsafe static SendMailEnvironment.SmtpSettings* CopySmtpSettings(SendMailEnvironment.SmtpSettings* a, SendMailEnvironment.SmtpSettings* A_0)
+    internal unsafe static SendMailEnvironment.SmtpSettings* CopySmtpSettings(SendMailEnvironment.SmtpSettings* a, SendMailEnvironment.SmtpSettings* source)
     {
         // The first field is a bounds string at offset 0, followed by an int at offset 1.
-        CopyBounds(((NativeStrings.Bounds*)(a)), ((NativeStrings.Bounds*)(A_0)));
-        (*(((int*)(a)) + 1)) = (*(((int*)(A_0)) + 1));
-        (*(((byte*)(a)) + 8)) = (*(((byte*)(A_0)) + 8));
-        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 3)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 3)));
-        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 4)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 4)));
-        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 5)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 5)));
+        CopyBounds(((NativeStrings.Bounds*)(a)), ((NativeStrings.Bounds*)(source)));
+        (*(((int*)(a)) + 1)) = (*(((int*)(source)) + 1));
+        (*(((byte*)(a)) + 8)) = (*(((byte*)(source)) + 8));
+        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 3)), ((NativeStrings.Bounds*)(((int*)(source)) + 3)));
+        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 4)), ((NativeStrings.Bounds*)(((int*)(source)) + 4)));
+        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 5)), ((NativeStrings.Bounds*)(((int*)(source)) + 5)));
         SendMailEnvironment.SmtpSettings* result = a;
         return result;
     }
-    internal unsafe static SendMailEnvironment.SmtpEmailContent* CopySmtpEmailContent(SendMailEnvironment.SmtpEmailContent* a, SendMailEnvironment.SmtpEmailContent* A_0)
+    internal unsafe static SendMailEnvironment.SmtpEmailContent* CopySmtpEmailContent(SendMailEnvironment.SmtpEmailContent* a, SendMailEnvironment.SmtpEmailContent* source)
     {
         // The content is three bounds strings, at ints 0, 1 and 2.
-        CopyBounds(((NativeStrings.Bounds*)(a)), ((NativeStrings.Bounds*)(A_0)));
-        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 1)));
-        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 2)), ((NativeStrings.Bounds*)(((int*)(A_0)) + 2)));
+        CopyBounds(((NativeStrings.Bounds*)(a)), ((NativeStrings.Bounds*)(source)));
+        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 1)), ((NativeStrings.Bounds*)(((int*)(source)) + 1)));
+        CopyBounds(((NativeStrings.Bounds*)(((int*)(a)) + 2)), ((NativeStrings.Bounds*)(((int*)(source)) + 2)));
         SendMailEnvironment.SmtpEmailContent* result = a;
         return result;
     }
-    internal unsafe static PARAM_SWP* CopyParamSwp(PARAM_SWP* a, PARAM_SWP* A_0)
+    internal unsafe static PARAM_SWP* CopyParamSwp(PARAM_SWP* a, PARAM_SWP* source)
     {
         // Int 0 is skipped. The five strings at ints 1–5 and the ints at 6–7 are copied.
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 1)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 1)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 2)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 2)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 3)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 3)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 4)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 4)));
-        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 5)), ((NativeStrings.AnsiString*)(((int*)(A_0)) + 5)));
-        (*(((int*)(a)) + 6)) = (*(((int*)(A_0)) + 6));
-        (*(((int*)(a)) + 7)) = (*(((int*)(A_0)) + 7));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 1)), ((NativeStrings.AnsiString*)(((int*)(source)) + 1)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 2)), ((NativeStrings.AnsiString*)(((int*)(source)) + 2)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 3)), ((NativeStrings.AnsiString*)(((int*)(source)) + 3)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 4)), ((NativeStrings.AnsiString*)(((int*)(source)) + 4)));
+        AssignAnsiString(((NativeStrings.AnsiString*)(((int*)(a)) + 5)), ((NativeStrings.AnsiString*)(((int*)(source)) + 5)));
+        (*(((int*)(a)) + 6)) = (*(((int*)(source)) + 6));
+        (*(((int*)(a)) + 7)) = (*(((int*)(source)) + 7));
         PARAM_SWP* result = a;
         return result;
     }
-    internal unsafe static void* DisposeParamSwp(PARAM_SWP* a, uint A_0)
+    internal unsafe static void* DisposeParamSwp(PARAM_SWP* a, uint flags)
     {
         DestroyParamSwp(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static PARAM_SP* CopyParamSp(PARAM_SP* a, PARAM_SP* A_0)
+    internal unsafe static PARAM_SP* CopyParamSp(PARAM_SP* a, PARAM_SP* source)
     {
         // Both parameter variants share the PARAM_SWP layout, so the shared copy handles them
         // completely.
-        CopyParamSwp(((PARAM_SWP*)(a)), ((PARAM_SWP*)(A_0)));
+        CopyParamSwp(((PARAM_SWP*)(a)), ((PARAM_SWP*)(source)));
         PARAM_SP* result = a;
         return result;
     }
-    internal unsafe static void* DisposeParamSp(PARAM_SP* a, uint A_0)
+    internal unsafe static void* DisposeParamSp(PARAM_SP* a, uint flags)
     {
         DestroyParamSp(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
         void* result = ((void*)a);
         return result;
     }
-    internal unsafe static PARAM_SW* CopyParamSw(PARAM_SW* a, PARAM_SW* A_0)
+    internal unsafe static PARAM_SW* CopyParamSw(PARAM_SW* a, PARAM_SW* source)
     {
-        CopyParamSwp(((PARAM_SWP*)(a)), ((PARAM_SWP*)(A_0)));
+        CopyParamSwp(((PARAM_SWP*)(a)), ((PARAM_SWP*)(source)));
         PARAM_SW* result = a;
         return result;
     }
-    internal unsafe static void* DisposeParamSw(PARAM_SW* a, uint A_0)
+    internal unsafe static void* DisposeParamSw(PARAM_SW* a, uint flags)
     {
         DestroyParamSw(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }
@@ -999,10 +999,10 @@ partial class EngineGlobals
     internal unsafe static void CloseBaseParamFile(BASE_PARAM_FILE* a)
     {
     }
-    internal unsafe static void* DisposeBaseParamFile(BASE_PARAM_FILE* a, uint A_0)
+    internal unsafe static void* DisposeBaseParamFile(BASE_PARAM_FILE* a, uint flags)
     {
         DestroyBaseParamFile(a);
-        if (((A_0 & 1U) != 0U))
+        if (((flags & 1U) != 0U))
         {
             delete(a);
         }

@@ -95,42 +95,42 @@ internal unsafe partial class EngineGlobals
     }
   }
   /// <summary>
-  /// Always runs the teardown. The memory is released only when bit 0 of A_0 is set, so the same
+  /// Always runs the teardown. The memory is released only when bit 0 of flags is set, so the same
   /// routine works both for objects it owns and for objects embedded in others. It returns the
   /// pointer either way.
   /// </summary>
-  internal static unsafe void* DeleteExtensionPoint(CExtensionPointObj* a, uint A_0)
+  internal static unsafe void* DeleteExtensionPoint(CExtensionPointObj* a, uint flags)
   {
     void* r = (void*) 0;
     xnu((CExtensionPointObj*) a);
-    if ((uint) (A_0 & 1) != 0)
+    if ((uint) (flags & 1) != 0)
       delete((void*) a);
     r = (void* ) a;
     return r;
   }
-  internal static unsafe void* DeleteCommandTable(CommandTable* a, uint A_0)
+  internal static unsafe void* DeleteCommandTable(CommandTable* a, uint flags)
   {
     void* r = (void*) 0;
     ogy((CommandTable*) a);
-    if ((uint) (A_0 & 1) != 0)
+    if ((uint) (flags & 1) != 0)
       delete((void*) a);
     r = (void* ) a;
     return r;
   }
-  internal static unsafe void* DeleteActionList(ActionList* a, uint A_0)
+  internal static unsafe void* DeleteActionList(ActionList* a, uint flags)
   {
     void* r = (void*) 0;
     otw((ActionList*) a);
-    if ((uint) (A_0 & 1) != 0)
+    if ((uint) (flags & 1) != 0)
       delete((void*) a);
     r = (void* ) a;
     return r;
   }
-  internal static unsafe void* DeletePointerVector(PointerVector* a, uint A_0)
+  internal static unsafe void* DeletePointerVector(PointerVector* a, uint flags)
   {
     void* r = (void*) 0;
     ouv((PointerVector*) a);
-    if ((uint) (A_0 & 1) != 0)
+    if ((uint) (flags & 1) != 0)
       delete((void*) a);
     r = (void* ) a;
     return r;
@@ -434,7 +434,7 @@ internal unsafe partial class EngineGlobals
     r = (Std.ayj* ) a;
     return r;
   }
-  internal static unsafe Std.ayk* InitAyk(Std.ayk* a, Std.ayj* A_0)
+  internal static unsafe Std.ayk* InitAyk(Std.ayk* a, Std.ayj* other)
   {
     Std.ayk* r = (Std.ayk*) 0;
     InitAzp((Std.azp*) a);
@@ -629,7 +629,7 @@ internal unsafe partial class EngineGlobals
       pfe((Std.ExtenderActionVector*) a, (uint) GrowExtenderCapacity((Std.ExtenderActionVector*) a, (uint) ExtenderVectorSize((Std.ExtenderActionVector*) a) + _Count));
     }
   }
-  internal static unsafe void ExtenderVectorDestroyRange(Std.ExtenderActionVector* a, ExtenderActionParameters* A_0, ExtenderActionParameters* A_1)
+  internal static unsafe void ExtenderVectorDestroyRange(Std.ExtenderActionVector* a, ExtenderActionParameters* first, ExtenderActionParameters* last)
   {
   }
   internal static unsafe Std.ayo* InitAyo(Std.ayo* a)
@@ -638,7 +638,7 @@ internal unsafe partial class EngineGlobals
     r = (Std.ayo* ) a;
     return r;
   }
-  internal static unsafe Std.ayp* InitAyp(Std.ayp* a, Std.ayo* A_0)
+  internal static unsafe Std.ayp* InitAyp(Std.ayp* a, Std.ayo* other)
   {
     Std.ayp* r = (Std.ayp*) 0;
     InitAzr((Std.azr*) a);
@@ -1232,7 +1232,7 @@ internal unsafe partial class EngineGlobals
     r = (Std.azr* ) a;
     return r;
   }
-  internal static unsafe void CheckIteratorsCompatible(Std.ExtenderActionIterator* a, Std.ExtenderActionIterator* A_0)
+  internal static unsafe void CheckIteratorsCompatible(Std.ExtenderActionIterator* a, Std.ExtenderActionIterator* other)
   {
   }
   /// <summary>

@@ -59,15 +59,15 @@ internal partial class EngineGlobals
         return retval;
     } // FindInsertPosition
 
-    internal static unsafe void OnElementInserted(BesRecord* a, SCH_ORDER_ELEM* A_0)
+    internal static unsafe void OnElementInserted(BesRecord* a, SCH_ORDER_ELEM* element)
     {
     } // OnElementInserted
 
-    internal static unsafe void OnElementErased(BesRecord* a, SCH_ORDER_ELEM* A_0)
+    internal static unsafe void OnElementErased(BesRecord* a, SCH_ORDER_ELEM* element)
     {
     } // OnElementErased
 
-    internal static unsafe void OnElementsSwapped(BesRecord* a, SCH_ORDER_ELEM* A_0, SCH_ORDER_ELEM* A_1)
+    internal static unsafe void OnElementsSwapped(BesRecord* a, SCH_ORDER_ELEM* first, SCH_ORDER_ELEM* second)
     {
     }
 
@@ -410,14 +410,14 @@ internal partial class EngineGlobals
         return retval;
 
     } // FindPhInsertPosition
-    internal static unsafe void OnPhElementInserted(BevRecord* a, tDB_PhElem* A_0)
+    internal static unsafe void OnPhElementInserted(BevRecord* a, tDB_PhElem* element)
     {
     } // OnPhElementInserted
-    internal static unsafe void OnPhElementErased(BevRecord* a, tDB_PhElem* A_0)
+    internal static unsafe void OnPhElementErased(BevRecord* a, tDB_PhElem* element)
     {
     } // OnPhElementErased
 
-    internal static unsafe void OnPhElementsSwapped(BevRecord* a, tDB_PhElem* A_0, tDB_PhElem* A_1)
+    internal static unsafe void OnPhElementsSwapped(BevRecord* a, tDB_PhElem* first, tDB_PhElem* second)
     {
     }
 
@@ -830,14 +830,14 @@ internal partial class EngineGlobals
         return retval;
     }
 
-    internal static unsafe void OnAttribElementInserted(AttribElemTree* a, tDB_AttribElem* A_0)
+    internal static unsafe void OnAttribElementInserted(AttribElemTree* a, tDB_AttribElem* element)
     {
     } // OnAttribElementInserted
-    internal static unsafe void OnAttribElementErased(AttribElemTree* a, tDB_AttribElem* A_0)
+    internal static unsafe void OnAttribElementErased(AttribElemTree* a, tDB_AttribElem* element)
     {
     } // OnAttribElementErased
 
-    internal static unsafe void OnAttribElementsSwapped(AttribElemTree* a, tDB_AttribElem* A_0, tDB_AttribElem* A_1)
+    internal static unsafe void OnAttribElementsSwapped(AttribElemTree* a, tDB_AttribElem* first, tDB_AttribElem* second)
     {
     }
 
