@@ -199,7 +199,7 @@ internal unsafe partial class SjmGlobals
     {
         return _This;
     }
-    internal static std.agp* InitLayoutHolder(std.agp* _This, std.ago* A_0)
+    internal static std.agp* InitLayoutHolder(std.agp* _This, std.ago* _Other)
     {
         ResetLayoutBlock((std.aig*)_This);
         return _This;
@@ -345,7 +345,7 @@ internal unsafe partial class SjmGlobals
         return _This;
     }
     [SpecialName]
-    internal static std.ahr* ReturnAllocator(std.ahr* _This, std.ahr* A_0)
+    internal static std.ahr* ReturnAllocator(std.ahr* _This, std.ahr* _Other)
     {
         return _This;
     }
@@ -408,7 +408,7 @@ internal unsafe partial class SjmGlobals
     {
         ShareAudioFormat(_This, (NMedia.AUDIO_FORMAT*)*(int*)_Other, (std._Ref_count_base*)*(int*)((nint)_Other + 4));
     }
-    internal static std.afu* InitAllocatorBase(std.afu* _This, std.ahr* A_0)
+    internal static std.afu* InitAllocatorBase(std.afu* _This, std.ahr* _Al)
     {
         return _This;
     }
@@ -582,7 +582,7 @@ internal unsafe partial class SjmGlobals
     {
         DestroyBufferAtK(_Al, _Ptr);
     }
-    internal static std._Nonscalar_ptr_iterator_tag GetIteratorTag(COLUMN_INFO* A_0, COLUMN_INFO* A_1)
+    internal static std._Nonscalar_ptr_iterator_tag GetIteratorTag(COLUMN_INFO* _First, COLUMN_INFO* _Last)
     {
         std._Nonscalar_ptr_iterator_tag tag;
         return tag = default(std._Nonscalar_ptr_iterator_tag);
@@ -620,7 +620,7 @@ internal unsafe partial class SjmGlobals
         eei(_Al, _Ptr, ForwardBufferPointer(_Last));
     }
     [SpecialName]
-    internal static std.ajk* ReturnAllocatorK(std.ajk* _This, std.ajk* A_0)
+    internal static std.ajk* ReturnAllocatorK(std.ajk* _This, std.ajk* _Other)
     {
         return _This;
     }
@@ -646,13 +646,13 @@ internal unsafe partial class SjmGlobals
         DeleteEntry(_Ptr, 0u);
     }
     /// <summary>
-    /// Bit 1 of A_0 decides whether the memory is freed after eek runs. With 0 the object is
+    /// Bit 1 of flags decides whether the memory is freed after eek runs. With 0 the object is
     /// destroyed but its storage stays allocated.
     /// </summary>
-    internal static void* DeleteEntry(std.ajl* _This, uint A_0)
+    internal static void* DeleteEntry(std.ajl* _This, uint flags)
     {
         eek(_This);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
             delete((void*)_This);
         return _This;
     }
@@ -715,13 +715,13 @@ internal unsafe partial class SjmGlobals
         return return_value;
     }
     /// <summary>
-    /// Bit 1 of A_0 chooses between destroying the object only and destroying it and then deleting
+    /// Bit 1 of flags chooses between destroying the object only and destroying it and then deleting
     /// its storage.
     /// </summary>
-    internal static void* DeleteColumnInfo(COLUMN_INFO* _This, uint A_0)
+    internal static void* DeleteColumnInfo(COLUMN_INFO* _This, uint flags)
     {
         evf(_This);
-        if ((A_0 & 1u) != 0u)
+        if ((flags & 1u) != 0u)
             delete((void*)_This);
         return _This;
     }
@@ -771,7 +771,7 @@ internal unsafe partial class SjmGlobals
         ReturnAllocatorK(_Al, _This);
         return _Al;
     }
-    internal static std.ako* InitAllocatorBaseK(std.ako* _This, std.ajk* A_0)
+    internal static std.ako* InitAllocatorBaseK(std.ako* _This, std.ajk* _Al)
     {
         return _This;
     }
@@ -857,19 +857,19 @@ internal unsafe partial class SjmGlobals
     /// Copies the row source, the title string at offset 12, the flags at 16 and 20, and the group
     /// collection at 24. The 32-bit field at offset 0 is not copied.
     /// </summary>
-    internal static SJM_LAY_INFO* CopyLayoutInfo(SJM_LAY_INFO* _This, SJM_LAY_INFO* A_0)
+    internal static SJM_LAY_INFO* CopyLayoutInfo(SJM_LAY_INFO* _This, SJM_LAY_INFO* source)
     {
-        CopyRowDataSource((ROW_DATA_SRC*)_This, (ROW_DATA_SRC*)A_0);
-        eug((ATL.cy*)((nint)_This + 12), (ATL.cy*)((nint)A_0 + 12));
-        *(int*)((nint)_This + 16) = *(int*)((nint)A_0 + 16);
-        *(int*)((nint)_This + 20) = *(int*)((nint)A_0 + 20);
-        dji((fr*)((nint)_This + 24), (fr*)((nint)A_0 + 24));
+        CopyRowDataSource((ROW_DATA_SRC*)_This, (ROW_DATA_SRC*)source);
+        eug((ATL.cy*)((nint)_This + 12), (ATL.cy*)((nint)source + 12));
+        *(int*)((nint)_This + 16) = *(int*)((nint)source + 16);
+        *(int*)((nint)_This + 20) = *(int*)((nint)source + 20);
+        dji((fr*)((nint)_This + 24), (fr*)((nint)source + 24));
         return _This;
     }
-    internal static ROW_DATA_SRC* CopyRowDataSource(ROW_DATA_SRC* _This, ROW_DATA_SRC* A_0)
+    internal static ROW_DATA_SRC* CopyRowDataSource(ROW_DATA_SRC* _This, ROW_DATA_SRC* source)
     {
-        *(int*)((nint)_This + 4) = *(int*)((nint)A_0 + 4);
-        *(int*)((nint)_This + 8) = *(int*)((nint)A_0 + 8);
+        *(int*)((nint)_This + 4) = *(int*)((nint)source + 4);
+        *(int*)((nint)_This + 8) = *(int*)((nint)source + 8);
         return _This;
     }
     /// <summary>
