@@ -34,138 +34,138 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         public event DeleteStationControlEventsCompletedEventHandler DeleteStationControlEventsCompleted {
-            add { CombineHandler(ref jk, value); }
-            remove { RemoveHandler(ref jk, value); }
+            add { CombineHandler(ref deleteStationControlEventsCompleted, value); }
+            remove { RemoveHandler(ref deleteStationControlEventsCompleted, value); }
         }
         
         public event CloseConnectionCompletedEventHandler CloseConnectionCompleted {
-            add { CombineHandler(ref jl, value); }
-            remove { RemoveHandler(ref jl, value); }
+            add { CombineHandler(ref closeConnectionCompleted, value); }
+            remove { RemoveHandler(ref closeConnectionCompleted, value); }
         }
         
         public event GetSynchronizedStationSongIDsCompletedEventHandler GetSynchronizedStationSongIDsCompleted {
-            add { CombineHandler(ref jm, value); }
-            remove { RemoveHandler(ref jm, value); }
+            add { CombineHandler(ref getSynchronizedStationSongIDsCompleted, value); }
+            remove { RemoveHandler(ref getSynchronizedStationSongIDsCompleted, value); }
         }
         
         public event GetSynchronizedStationLinkIDsCompletedEventHandler GetSynchronizedStationLinkIDsCompleted {
-            add { CombineHandler(ref jn, value); }
-            remove { RemoveHandler(ref jn, value); }
+            add { CombineHandler(ref getSynchronizedStationLinkIDsCompleted, value); }
+            remove { RemoveHandler(ref getSynchronizedStationLinkIDsCompleted, value); }
         }
         
         public event GetStationSongsByIDCompletedEventHandler GetStationSongsByIDCompleted {
-            add { CombineHandler(ref jo, value); }
-            remove { RemoveHandler(ref jo, value); }
+            add { CombineHandler(ref getStationSongsByIDCompleted, value); }
+            remove { RemoveHandler(ref getStationSongsByIDCompleted, value); }
         }
         
         public event GetSongsByIDCompletedEventHandler GetSongsByIDCompleted {
-            add { CombineHandler(ref jp, value); }
-            remove { RemoveHandler(ref jp, value); }
+            add { CombineHandler(ref getSongsByIDCompleted, value); }
+            remove { RemoveHandler(ref getSongsByIDCompleted, value); }
         }
         
         public event GetLinksByIDCompletedEventHandler GetLinksByIDCompleted {
-            add { CombineHandler(ref jq, value); }
-            remove { RemoveHandler(ref jq, value); }
+            add { CombineHandler(ref getLinksByIDCompleted, value); }
+            remove { RemoveHandler(ref getLinksByIDCompleted, value); }
         }
         
         public event GetStationLinksByIDCompletedEventHandler GetStationLinksByIDCompleted {
-            add { CombineHandler(ref jr, value); }
-            remove { RemoveHandler(ref jr, value); }
+            add { CombineHandler(ref getStationLinksByIDCompleted, value); }
+            remove { RemoveHandler(ref getStationLinksByIDCompleted, value); }
         }
         
         public event GetSystemInfoCompletedEventHandler GetSystemInfoCompleted {
-            add { CombineHandler(ref js, value); }
-            remove { RemoveHandler(ref js, value); }
+            add { CombineHandler(ref getSystemInfoCompleted, value); }
+            remove { RemoveHandler(ref getSystemInfoCompleted, value); }
         }
         
         public event ImportPolicyCompletedEventHandler ImportPolicyCompleted {
-            add { CombineHandler(ref jt, value); }
-            remove { RemoveHandler(ref jt, value); }
+            add { CombineHandler(ref importPolicyCompleted, value); }
+            remove { RemoveHandler(ref importPolicyCompleted, value); }
         }
         
         public event GetPolicyCompletedEventHandler GetPolicyCompleted {
-            add { CombineHandler(ref ju, value); }
-            remove { RemoveHandler(ref ju, value); }
+            add { CombineHandler(ref getPolicyCompleted, value); }
+            remove { RemoveHandler(ref getPolicyCompleted, value); }
         }
         
         public event GetSynchronizedPolicyCompletedEventHandler GetSynchronizedPolicyCompleted {
-            add { CombineHandler(ref jv, value); }
-            remove { RemoveHandler(ref jv, value); }
+            add { CombineHandler(ref getSynchronizedPolicyCompleted, value); }
+            remove { RemoveHandler(ref getSynchronizedPolicyCompleted, value); }
         }
         
         public event GetSpecificPolicyCompletedEventHandler GetSpecificPolicyCompleted {
-            add { CombineHandler(ref jw, value); }
-            remove { RemoveHandler(ref jw, value); }
+            add { CombineHandler(ref getSpecificPolicyCompleted, value); }
+            remove { RemoveHandler(ref getSpecificPolicyCompleted, value); }
         }
         
         public event GetSpecificSynchronizedPolicyCompletedEventHandler GetSpecificSynchronizedPolicyCompleted {
-            add { CombineHandler(ref jx, value); }
-            remove { RemoveHandler(ref jx, value); }
+            add { CombineHandler(ref getSpecificSynchronizedPolicyCompleted, value); }
+            remove { RemoveHandler(ref getSpecificSynchronizedPolicyCompleted, value); }
         }
         
         public event AcknowledgeDeactivationSynchronizationCompletedEventHandler AcknowledgeDeactivationSynchronizationCompleted {
-            add { CombineHandler(ref jy, value); }
-            remove { RemoveHandler(ref jy, value); }
+            add { CombineHandler(ref acknowledgeDeactivationSynchronizationCompleted, value); }
+            remove { RemoveHandler(ref acknowledgeDeactivationSynchronizationCompleted, value); }
         }
         
         public event GetGlobalSettingsCompletedEventHandler GetGlobalSettingsCompleted {
-            add { CombineHandler(ref jz, value); }
-            remove { RemoveHandler(ref jz, value); }
+            add { CombineHandler(ref getGlobalSettingsCompleted, value); }
+            remove { RemoveHandler(ref getGlobalSettingsCompleted, value); }
         }
         
         public event SetGlobalSettingsCompletedEventHandler SetGlobalSettingsCompleted {
-            add { CombineHandler(ref ka, value); }
-            remove { RemoveHandler(ref ka, value); }
+            add { CombineHandler(ref setGlobalSettingsCompleted, value); }
+            remove { RemoveHandler(ref setGlobalSettingsCompleted, value); }
         }
         
         public event GetSongsForDeactivationCompletedEventHandler GetSongsForDeactivationCompleted {
-            add { CombineHandler(ref kb, value); }
-            remove { RemoveHandler(ref kb, value); }
+            add { CombineHandler(ref getSongsForDeactivationCompleted, value); }
+            remove { RemoveHandler(ref getSongsForDeactivationCompleted, value); }
         }
         
         public event GetLinksForDeactivationCompletedEventHandler GetLinksForDeactivationCompleted {
-            add { CombineHandler(ref kc, value); }
-            remove { RemoveHandler(ref kc, value); }
+            add { CombineHandler(ref getLinksForDeactivationCompleted, value); }
+            remove { RemoveHandler(ref getLinksForDeactivationCompleted, value); }
         }
         
         public event DeactivateSongsCompletedEventHandler DeactivateSongsCompleted {
-            add { CombineHandler(ref kd, value); }
-            remove { RemoveHandler(ref kd, value); }
+            add { CombineHandler(ref deactivateSongsCompleted, value); }
+            remove { RemoveHandler(ref deactivateSongsCompleted, value); }
         }
         
         public event DeactivateLinksCompletedEventHandler DeactivateLinksCompleted {
-            add { CombineHandler(ref ke, value); }
-            remove { RemoveHandler(ref ke, value); }
+            add { CombineHandler(ref deactivateLinksCompleted, value); }
+            remove { RemoveHandler(ref deactivateLinksCompleted, value); }
         }
         
         public event GetStationBrowseListEntriesCompletedEventHandler GetStationBrowseListEntriesCompleted {
-            add { CombineHandler(ref kf, value); }
-            remove { RemoveHandler(ref kf, value); }
+            add { CombineHandler(ref getStationBrowseListEntriesCompleted, value); }
+            remove { RemoveHandler(ref getStationBrowseListEntriesCompleted, value); }
         }
         
         public event GetStationBrowseListsCompletedEventHandler GetStationBrowseListsCompleted {
-            add { CombineHandler(ref kg, value); }
-            remove { RemoveHandler(ref kg, value); }
+            add { CombineHandler(ref getStationBrowseListsCompleted, value); }
+            remove { RemoveHandler(ref getStationBrowseListsCompleted, value); }
         }
         
         public event ImportStationBrowseListEntriesCompletedEventHandler ImportStationBrowseListEntriesCompleted {
-            add { CombineHandler(ref kh, value); }
-            remove { RemoveHandler(ref kh, value); }
+            add { CombineHandler(ref importStationBrowseListEntriesCompleted, value); }
+            remove { RemoveHandler(ref importStationBrowseListEntriesCompleted, value); }
         }
         
         public event DoLicenseCompletedEventHandler DoLicenseCompleted {
-            add { CombineHandler(ref ki, value); }
-            remove { RemoveHandler(ref ki, value); }
+            add { CombineHandler(ref doLicenseCompleted, value); }
+            remove { RemoveHandler(ref doLicenseCompleted, value); }
         }
         
         public event IsDMCAEnabledCompletedEventHandler IsDMCAEnabledCompleted {
-            add { CombineHandler(ref kj, value); }
-            remove { RemoveHandler(ref kj, value); }
+            add { CombineHandler(ref isDMCAEnabledCompleted, value); }
+            remove { RemoveHandler(ref isDMCAEnabledCompleted, value); }
         }
         
         public event UpdateStationDmcaExemptRecordlabelsCompletedEventHandler UpdateStationDmcaExemptRecordlabelsCompleted {
-            add { CombineHandler(ref kk, value); }
-            remove { RemoveHandler(ref kk, value); }
+            add { CombineHandler(ref updateStationDmcaExemptRecordlabelsCompleted, value); }
+            remove { RemoveHandler(ref updateStationDmcaExemptRecordlabelsCompleted, value); }
         }
     }
 }

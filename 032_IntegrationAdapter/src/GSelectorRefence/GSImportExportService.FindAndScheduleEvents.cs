@@ -17,7 +17,7 @@ namespace IntegrationAdapter.GSelectorRefence {
                 // This value is only a first guess at the current list. The loop below re-reads it
                 // from the result of each failed swap, so a stale read here costs a retry, not a
                 // lost handler.
-                FindSongCompletedEventHandler findSongCompletedEvent = this.ig;
+                FindSongCompletedEventHandler findSongCompletedEvent = this.findSongCompleted;
                 while (true) {
                     // This is the exact reference the swap compares against. It must stay
                     // unchanged during one pass, because comparing against a different copy could
@@ -33,7 +33,7 @@ namespace IntegrationAdapter.GSelectorRefence {
                     // read in this pass, and it returns whatever the field held. Plain assignment
                     // here could drop a handler that another thread added or removed between the
                     // read and the write.
-                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.ig, handler3, a);
+                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.findSongCompleted, handler3, a);
                     // The swap succeeded only when it returned the list that was read. Otherwise
                     // another thread won the race. The returned list then becomes the base for the
                     // next pass, so the combine is redone on current data instead of being applied
@@ -51,7 +51,7 @@ namespace IntegrationAdapter.GSelectorRefence {
             remove {
                 // This is the starting guess for the current list. A failed swap below returns a
                 // fresher value for the next attempt.
-                FindSongCompletedEventHandler findSongCompletedEvent = this.ig;
+                FindSongCompletedEventHandler findSongCompletedEvent = this.findSongCompleted;
                 while (true) {
                     FindSongCompletedEventHandler source = findSongCompletedEvent;
                     // Remove takes out only the last occurrence of the given handler. If a handler
@@ -61,7 +61,7 @@ namespace IntegrationAdapter.GSelectorRefence {
                     FindSongCompletedEventHandler handler3 = (FindSongCompletedEventHandler) Delegate.Remove(source, value);
                     // The new list is published only if no other thread replaced the list since
                     // this pass read it. Otherwise the current list is returned for a retry.
-                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.ig, handler3, source);
+                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.findSongCompleted, handler3, source);
                     // If the returned list is the same reference that was read, the swap took
                     // effect. Comparing by reference is deliberate: two different lists with equal
                     // contents must not count as a match.
@@ -80,27 +80,27 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindSongByIDCompletedEventHandler FindSongByIDCompleted {
             add {
-                FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.ih;
+                FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.findSongByIDCompleted;
                 while (true) {
                     FindSongByIDCompletedEventHandler a = findSongByIDCompletedEvent;
                     FindSongByIDCompletedEventHandler handler3 = (FindSongByIDCompletedEventHandler) Delegate.Combine(a, value);
                     // The new list is published only if the stored list is still the one read in
                     // this pass. A concurrent change forces another pass.
-                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.ih, handler3, a);
+                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.findSongByIDCompleted, handler3, a);
                     if (ReferenceEquals(findSongByIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.ih;
+                FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.findSongByIDCompleted;
                 while (true) {
                     FindSongByIDCompletedEventHandler source = findSongByIDCompletedEvent;
                     // If the handler is absent, the list is unchanged and the swap below succeeds
                     // without effect. If the handler appears more than once, only its last
                     // occurrence is removed.
                     FindSongByIDCompletedEventHandler handler3 = (FindSongByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.ih, handler3, source);
+                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.findSongByIDCompleted, handler3, source);
                     if (ReferenceEquals(findSongByIDCompletedEvent, source)) {
                         return;
                     }
@@ -114,26 +114,26 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindSongByMediaIDCompletedEventHandler FindSongByMediaIDCompleted {
             add {
-                FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.ii;
+                FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.findSongByMediaIDCompleted;
                 while (true) {
                     FindSongByMediaIDCompletedEventHandler a = findSongByMediaIDCompletedEvent;
                     FindSongByMediaIDCompletedEventHandler handler3 = (FindSongByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
                     // A failed swap returns the list another thread just stored, and the next pass
                     // recombines on top of it.
-                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.ii, handler3, a);
+                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.findSongByMediaIDCompleted, handler3, a);
                     if (ReferenceEquals(findSongByMediaIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.ii;
+                FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.findSongByMediaIDCompleted;
                 while (true) {
                     FindSongByMediaIDCompletedEventHandler source = findSongByMediaIDCompletedEvent;
                     // Removing a handler that was never added leaves the list as it was and ends
                     // the loop on the first pass.
                     FindSongByMediaIDCompletedEventHandler handler3 = (FindSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.ii, handler3, source);
+                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.findSongByMediaIDCompleted, handler3, source);
                     if (ReferenceEquals(findSongByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -147,24 +147,24 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindSongByReferenceCompletedEventHandler FindSongByReferenceCompleted {
             add {
-                FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.ij;
+                FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.findSongByReferenceCompleted;
                 while (true) {
                     FindSongByReferenceCompletedEventHandler a = findSongByReferenceCompletedEvent;
                     FindSongByReferenceCompletedEventHandler handler3 = (FindSongByReferenceCompletedEventHandler) Delegate.Combine(a, value);
                     // The swap guards against a subscriber added or removed concurrently being
                     // overwritten.
-                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.ij, handler3, a);
+                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.findSongByReferenceCompleted, handler3, a);
                     if (ReferenceEquals(findSongByReferenceCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.ij;
+                FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.findSongByReferenceCompleted;
                 while (true) {
                     FindSongByReferenceCompletedEventHandler source = findSongByReferenceCompletedEvent;
                     FindSongByReferenceCompletedEventHandler handler3 = (FindSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.ij, handler3, source);
+                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.findSongByReferenceCompleted, handler3, source);
                     if (ReferenceEquals(findSongByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -178,26 +178,26 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationSongCompletedEventHandler FindStationSongCompleted {
             add {
-                FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.ik;
+                FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.findStationSongCompleted;
                 while (true) {
                     FindStationSongCompletedEventHandler a = findStationSongCompletedEvent;
                     FindStationSongCompletedEventHandler handler3 = (FindStationSongCompletedEventHandler) Delegate.Combine(a, value);
                     // Retrying when the swap fails keeps every concurrent subscription. A plain
                     // store would drop all but one.
-                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.ik, handler3, a);
+                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.findStationSongCompleted, handler3, a);
                     if (ReferenceEquals(findStationSongCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.ik;
+                FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.findStationSongCompleted;
                 while (true) {
                     FindStationSongCompletedEventHandler source = findStationSongCompletedEvent;
                     // Only the last matching handler is removed, so duplicate subscriptions need a
                     // matching number of removals.
                     FindStationSongCompletedEventHandler handler3 = (FindStationSongCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.ik, handler3, source);
+                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.findStationSongCompleted, handler3, source);
                     if (ReferenceEquals(findStationSongCompletedEvent, source)) {
                         return;
                     }
@@ -210,23 +210,23 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationSongByIDCompletedEventHandler FindStationSongByIDCompleted {
             add {
-                FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.il;
+                FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.findStationSongByIDCompleted;
                 while (true) {
                     FindStationSongByIDCompletedEventHandler a = findStationSongByIDCompletedEvent;
                     FindStationSongByIDCompletedEventHandler handler3 = (FindStationSongByIDCompletedEventHandler) Delegate.Combine(a, value);
                     // The swap succeeds only if the stored list has not changed since it was read.
-                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.il, handler3, a);
+                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.findStationSongByIDCompleted, handler3, a);
                     if (ReferenceEquals(findStationSongByIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.il;
+                FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.findStationSongByIDCompleted;
                 while (true) {
                     FindStationSongByIDCompletedEventHandler source = findStationSongByIDCompletedEvent;
                     FindStationSongByIDCompletedEventHandler handler3 = (FindStationSongByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.il, handler3, source);
+                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.findStationSongByIDCompleted, handler3, source);
                     if (ReferenceEquals(findStationSongByIDCompletedEvent, source)) {
                         return;
                     }
@@ -240,23 +240,23 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationSongByMediaIDCompletedEventHandler FindStationSongByMediaIDCompleted {
             add {
-                FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.im;
+                FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.findStationSongByMediaIDCompleted;
                 while (true) {
                     FindStationSongByMediaIDCompletedEventHandler a = findStationSongByMediaIDCompletedEvent;
                     FindStationSongByMediaIDCompletedEventHandler handler3 = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
                     // A lost race makes the loop run again with the list returned here.
-                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.im, handler3, a);
+                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.findStationSongByMediaIDCompleted, handler3, a);
                     if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.im;
+                FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.findStationSongByMediaIDCompleted;
                 while (true) {
                     FindStationSongByMediaIDCompletedEventHandler source = findStationSongByMediaIDCompletedEvent;
                     FindStationSongByMediaIDCompletedEventHandler handler3 = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.im, handler3, source);
+                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.findStationSongByMediaIDCompleted, handler3, source);
                     if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -269,23 +269,23 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationSongByReferenceCompletedEventHandler FindStationSongByReferenceCompleted {
             add {
-                FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.io;
+                FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.findStationSongByReferenceCompleted;
                 while (true) {
                     FindStationSongByReferenceCompletedEventHandler a = findStationSongByReferenceCompletedEvent;
                     FindStationSongByReferenceCompletedEventHandler handler3 = (FindStationSongByReferenceCompletedEventHandler) Delegate.Combine(a, value);
                     // The new list is published only against the exact reference that was read.
-                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.io, handler3, a);
+                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.findStationSongByReferenceCompleted, handler3, a);
                     if (ReferenceEquals(findStationSongByReferenceCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.io;
+                FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.findStationSongByReferenceCompleted;
                 while (true) {
                     FindStationSongByReferenceCompletedEventHandler source = findStationSongByReferenceCompletedEvent;
                     FindStationSongByReferenceCompletedEventHandler handler3 = (FindStationSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.io, handler3, source);
+                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.findStationSongByReferenceCompleted, handler3, source);
                     if (ReferenceEquals(findStationSongByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -299,24 +299,24 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindLinkCompletedEventHandler FindLinkCompleted {
             add {
-                FindLinkCompletedEventHandler findLinkCompletedEvent = this.ip;
+                FindLinkCompletedEventHandler findLinkCompletedEvent = this.findLinkCompleted;
                 while (true) {
                     FindLinkCompletedEventHandler a = findLinkCompletedEvent;
                     FindLinkCompletedEventHandler handler3 = (FindLinkCompletedEventHandler) Delegate.Combine(a, value);
                     // If another thread updated this event's list first, the swap fails and the
                     // loop recombines on the newer list.
-                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.ip, handler3, a);
+                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.findLinkCompleted, handler3, a);
                     if (ReferenceEquals(findLinkCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindLinkCompletedEventHandler findLinkCompletedEvent = this.ip;
+                FindLinkCompletedEventHandler findLinkCompletedEvent = this.findLinkCompleted;
                 while (true) {
                     FindLinkCompletedEventHandler source = findLinkCompletedEvent;
                     FindLinkCompletedEventHandler handler3 = (FindLinkCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.ip, handler3, source);
+                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.findLinkCompleted, handler3, source);
                     if (ReferenceEquals(findLinkCompletedEvent, source)) {
                         return;
                     }
@@ -330,22 +330,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationLinkCompletedEventHandler FindStationLinkCompleted {
             add {
-                FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.iq;
+                FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.findStationLinkCompleted;
                 while (true) {
                     FindStationLinkCompletedEventHandler a = findStationLinkCompletedEvent;
                     FindStationLinkCompletedEventHandler handler3 = (FindStationLinkCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.iq, handler3, a);
+                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.findStationLinkCompleted, handler3, a);
                     if (ReferenceEquals(findStationLinkCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.iq;
+                FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.findStationLinkCompleted;
                 while (true) {
                     FindStationLinkCompletedEventHandler source = findStationLinkCompletedEvent;
                     FindStationLinkCompletedEventHandler handler3 = (FindStationLinkCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.iq, handler3, source);
+                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.findStationLinkCompleted, handler3, source);
                     if (ReferenceEquals(findStationLinkCompletedEvent, source)) {
                         return;
                     }
@@ -358,24 +358,24 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindLinkByIDCompletedEventHandler FindLinkByIDCompleted {
             add {
-                FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.ir;
+                FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.findLinkByIDCompleted;
                 while (true) {
                     FindLinkByIDCompletedEventHandler a = findLinkByIDCompletedEvent;
                     FindLinkByIDCompletedEventHandler handler3 = (FindLinkByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.ir, handler3, a);
+                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.findLinkByIDCompleted, handler3, a);
                     if (ReferenceEquals(findLinkByIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.ir;
+                FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.findLinkByIDCompleted;
                 while (true) {
                     FindLinkByIDCompletedEventHandler source = findLinkByIDCompletedEvent;
                     // Removing an absent handler returns the same list, and the swap succeeds at
                     // once.
                     FindLinkByIDCompletedEventHandler handler3 = (FindLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.ir, handler3, source);
+                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.findLinkByIDCompleted, handler3, source);
                     if (ReferenceEquals(findLinkByIDCompletedEvent, source)) {
                         return;
                     }
@@ -388,22 +388,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationLinkByIDCompletedEventHandler FindStationLinkByIDCompleted {
             add {
-                FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.it;
+                FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.findStationLinkByIDCompleted;
                 while (true) {
                     FindStationLinkByIDCompletedEventHandler a = findStationLinkByIDCompletedEvent;
                     FindStationLinkByIDCompletedEventHandler handler3 = (FindStationLinkByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.it, handler3, a);
+                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.findStationLinkByIDCompleted, handler3, a);
                     if (ReferenceEquals(findStationLinkByIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.it;
+                FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.findStationLinkByIDCompleted;
                 while (true) {
                     FindStationLinkByIDCompletedEventHandler source = findStationLinkByIDCompletedEvent;
                     FindStationLinkByIDCompletedEventHandler handler3 = (FindStationLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.it, handler3, source);
+                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.findStationLinkByIDCompleted, handler3, source);
                     if (ReferenceEquals(findStationLinkByIDCompletedEvent, source)) {
                         return;
                     }
@@ -416,22 +416,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindLinkByMediaIDCompletedEventHandler FindLinkByMediaIDCompleted {
             add {
-                FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.iu;
+                FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.findLinkByMediaIDCompleted;
                 while (true) {
                     FindLinkByMediaIDCompletedEventHandler a = findLinkByMediaIDCompletedEvent;
                     FindLinkByMediaIDCompletedEventHandler handler3 = (FindLinkByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.iu, handler3, a);
+                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.findLinkByMediaIDCompleted, handler3, a);
                     if (ReferenceEquals(findLinkByMediaIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.iu;
+                FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.findLinkByMediaIDCompleted;
                 while (true) {
                     FindLinkByMediaIDCompletedEventHandler source = findLinkByMediaIDCompletedEvent;
                     FindLinkByMediaIDCompletedEventHandler handler3 = (FindLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.iu, handler3, source);
+                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.findLinkByMediaIDCompleted, handler3, source);
                     if (ReferenceEquals(findLinkByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -444,24 +444,24 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindLinksByRelatedSongAttributeCompletedEventHandler FindLinksByRelatedSongAttributeCompleted {
             add {
-                FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.iv;
+                FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.findLinksByRelatedSongAttributeCompleted;
                 while (true) {
                     FindLinksByRelatedSongAttributeCompletedEventHandler a = linksByRelatedSongAttributeCompletedEvent;
                     FindLinksByRelatedSongAttributeCompletedEventHandler handler3 = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Combine(a, value);
                     // The swap repeats until no other thread has changed this list between the
                     // read and the write.
-                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.iv, handler3, a);
+                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.findLinksByRelatedSongAttributeCompleted, handler3, a);
                     if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.iv;
+                FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.findLinksByRelatedSongAttributeCompleted;
                 while (true) {
                     FindLinksByRelatedSongAttributeCompletedEventHandler source = linksByRelatedSongAttributeCompletedEvent;
                     FindLinksByRelatedSongAttributeCompletedEventHandler handler3 = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Remove(source, value);
-                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.iv, handler3, source);
+                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.findLinksByRelatedSongAttributeCompleted, handler3, source);
                     if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, source)) {
                         return;
                     }
@@ -474,22 +474,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationLinkByMediaIDCompletedEventHandler FindStationLinkByMediaIDCompleted {
             add {
-                FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.iw;
+                FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.findStationLinkByMediaIDCompleted;
                 while (true) {
                     FindStationLinkByMediaIDCompletedEventHandler a = findStationLinkByMediaIDCompletedEvent;
                     FindStationLinkByMediaIDCompletedEventHandler handler3 = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.iw, handler3, a);
+                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.findStationLinkByMediaIDCompleted, handler3, a);
                     if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.iw;
+                FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.findStationLinkByMediaIDCompleted;
                 while (true) {
                     FindStationLinkByMediaIDCompletedEventHandler source = findStationLinkByMediaIDCompletedEvent;
                     FindStationLinkByMediaIDCompletedEventHandler handler3 = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.iw, handler3, source);
+                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.findStationLinkByMediaIDCompleted, handler3, source);
                     if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -502,22 +502,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindLinkByReferenceCompletedEventHandler FindLinkByReferenceCompleted {
             add {
-                FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.ix;
+                FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.findLinkByReferenceCompleted;
                 while (true) {
                     FindLinkByReferenceCompletedEventHandler a = findLinkByReferenceCompletedEvent;
                     FindLinkByReferenceCompletedEventHandler handler3 = (FindLinkByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.ix, handler3, a);
+                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.findLinkByReferenceCompleted, handler3, a);
                     if (ReferenceEquals(findLinkByReferenceCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.ix;
+                FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.findLinkByReferenceCompleted;
                 while (true) {
                     FindLinkByReferenceCompletedEventHandler source = findLinkByReferenceCompletedEvent;
                     FindLinkByReferenceCompletedEventHandler handler3 = (FindLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.ix, handler3, source);
+                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.findLinkByReferenceCompleted, handler3, source);
                     if (ReferenceEquals(findLinkByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -530,22 +530,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationLinkByReferenceCompletedEventHandler FindStationLinkByReferenceCompleted {
             add {
-                FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.iy;
+                FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.findStationLinkByReferenceCompleted;
                 while (true) {
                     FindStationLinkByReferenceCompletedEventHandler a = findStationLinkByReferenceCompletedEvent;
                     FindStationLinkByReferenceCompletedEventHandler handler3 = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.iy, handler3, a);
+                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.findStationLinkByReferenceCompleted, handler3, a);
                     if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.iy;
+                FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.findStationLinkByReferenceCompleted;
                 while (true) {
                     FindStationLinkByReferenceCompletedEventHandler source = findStationLinkByReferenceCompletedEvent;
                     FindStationLinkByReferenceCompletedEventHandler handler3 = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.iy, handler3, source);
+                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.findStationLinkByReferenceCompleted, handler3, source);
                     if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -558,22 +558,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationBreakCompletedEventHandler FindStationBreakCompleted {
             add {
-                FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.iz;
+                FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.findStationBreakCompleted;
                 while (true) {
                     FindStationBreakCompletedEventHandler a = findStationBreakCompletedEvent;
                     FindStationBreakCompletedEventHandler handler3 = (FindStationBreakCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.iz, handler3, a);
+                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.findStationBreakCompleted, handler3, a);
                     if (ReferenceEquals(findStationBreakCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.iz;
+                FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.findStationBreakCompleted;
                 while (true) {
                     FindStationBreakCompletedEventHandler source = findStationBreakCompletedEvent;
                     FindStationBreakCompletedEventHandler handler3 = (FindStationBreakCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.iz, handler3, source);
+                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.findStationBreakCompleted, handler3, source);
                     if (ReferenceEquals(findStationBreakCompletedEvent, source)) {
                         return;
                     }
@@ -586,22 +586,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationBreakByIDCompletedEventHandler FindStationBreakByIDCompleted {
             add {
-                FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.ja;
+                FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.findStationBreakByIDCompleted;
                 while (true) {
                     FindStationBreakByIDCompletedEventHandler a = findStationBreakByIDCompletedEvent;
                     FindStationBreakByIDCompletedEventHandler handler3 = (FindStationBreakByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.ja, handler3, a);
+                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.findStationBreakByIDCompleted, handler3, a);
                     if (ReferenceEquals(findStationBreakByIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.ja;
+                FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.findStationBreakByIDCompleted;
                 while (true) {
                     FindStationBreakByIDCompletedEventHandler source = findStationBreakByIDCompletedEvent;
                     FindStationBreakByIDCompletedEventHandler handler3 = (FindStationBreakByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.ja, handler3, source);
+                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.findStationBreakByIDCompleted, handler3, source);
                     if (ReferenceEquals(findStationBreakByIDCompletedEvent, source)) {
                         return;
                     }
@@ -614,22 +614,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationBreakByReferenceCompletedEventHandler FindStationBreakByReferenceCompleted {
             add {
-                FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.jb;
+                FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.findStationBreakByReferenceCompleted;
                 while (true) {
                     FindStationBreakByReferenceCompletedEventHandler a = findStationBreakByReferenceCompletedEvent;
                     FindStationBreakByReferenceCompletedEventHandler handler3 = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.jb, handler3, a);
+                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.findStationBreakByReferenceCompleted, handler3, a);
                     if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.jb;
+                FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.findStationBreakByReferenceCompleted;
                 while (true) {
                     FindStationBreakByReferenceCompletedEventHandler source = findStationBreakByReferenceCompletedEvent;
                     FindStationBreakByReferenceCompletedEventHandler handler3 = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.jb, handler3, source);
+                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.findStationBreakByReferenceCompleted, handler3, source);
                     if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -642,22 +642,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationControlCompletedEventHandler FindStationControlCompleted {
             add {
-                FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.jc;
+                FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.findStationControlCompleted;
                 while (true) {
                     FindStationControlCompletedEventHandler a = findStationControlCompletedEvent;
                     FindStationControlCompletedEventHandler handler3 = (FindStationControlCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.jc, handler3, a);
+                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.findStationControlCompleted, handler3, a);
                     if (ReferenceEquals(findStationControlCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.jc;
+                FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.findStationControlCompleted;
                 while (true) {
                     FindStationControlCompletedEventHandler source = findStationControlCompletedEvent;
                     FindStationControlCompletedEventHandler handler3 = (FindStationControlCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.jc, handler3, source);
+                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.findStationControlCompleted, handler3, source);
                     if (ReferenceEquals(findStationControlCompletedEvent, source)) {
                         return;
                     }
@@ -670,22 +670,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationControlByIDCompletedEventHandler FindStationControlByIDCompleted {
             add {
-                FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.jd;
+                FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.findStationControlByIDCompleted;
                 while (true) {
                     FindStationControlByIDCompletedEventHandler a = findStationControlByIDCompletedEvent;
                     FindStationControlByIDCompletedEventHandler handler3 = (FindStationControlByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.jd, handler3, a);
+                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.findStationControlByIDCompleted, handler3, a);
                     if (ReferenceEquals(findStationControlByIDCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.jd;
+                FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.findStationControlByIDCompleted;
                 while (true) {
                     FindStationControlByIDCompletedEventHandler source = findStationControlByIDCompletedEvent;
                     FindStationControlByIDCompletedEventHandler handler3 = (FindStationControlByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.jd, handler3, source);
+                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.findStationControlByIDCompleted, handler3, source);
                     if (ReferenceEquals(findStationControlByIDCompletedEvent, source)) {
                         return;
                     }
@@ -698,22 +698,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event FindStationControlByReferenceCompletedEventHandler FindStationControlByReferenceCompleted {
             add {
-                FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.je;
+                FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.findStationControlByReferenceCompleted;
                 while (true) {
                     FindStationControlByReferenceCompletedEventHandler a = findStationControlByReferenceCompletedEvent;
                     FindStationControlByReferenceCompletedEventHandler handler3 = (FindStationControlByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.je, handler3, a);
+                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.findStationControlByReferenceCompleted, handler3, a);
                     if (ReferenceEquals(findStationControlByReferenceCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.je;
+                FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.findStationControlByReferenceCompleted;
                 while (true) {
                     FindStationControlByReferenceCompletedEventHandler source = findStationControlByReferenceCompletedEvent;
                     FindStationControlByReferenceCompletedEventHandler handler3 = (FindStationControlByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.je, handler3, source);
+                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.findStationControlByReferenceCompleted, handler3, source);
                     if (ReferenceEquals(findStationControlByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -727,24 +727,24 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event CreateStationScheduleCompletedEventHandler CreateStationScheduleCompleted {
             add {
-                CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.jf;
+                CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.createStationScheduleCompleted;
                 while (true) {
                     CreateStationScheduleCompletedEventHandler a = createStationScheduleCompletedEvent;
                     CreateStationScheduleCompletedEventHandler handler3 = (CreateStationScheduleCompletedEventHandler) Delegate.Combine(a, value);
                     // The swap ensures that concurrent subscribers to schedule-creation
                     // completions are all kept.
-                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.jf, handler3, a);
+                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.createStationScheduleCompleted, handler3, a);
                     if (ReferenceEquals(createStationScheduleCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.jf;
+                CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.createStationScheduleCompleted;
                 while (true) {
                     CreateStationScheduleCompletedEventHandler source = createStationScheduleCompletedEvent;
                     CreateStationScheduleCompletedEventHandler handler3 = (CreateStationScheduleCompletedEventHandler) Delegate.Remove(source, value);
-                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.jf, handler3, source);
+                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.createStationScheduleCompleted, handler3, source);
                     if (ReferenceEquals(createStationScheduleCompletedEvent, source)) {
                         return;
                     }
@@ -757,23 +757,23 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event UnscheduleStationCompletedEventHandler UnscheduleStationCompleted {
             add {
-                UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.jg;
+                UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.unscheduleStationCompleted;
                 while (true) {
                     UnscheduleStationCompletedEventHandler a = unscheduleStationCompletedEvent;
                     UnscheduleStationCompletedEventHandler handler3 = (UnscheduleStationCompletedEventHandler) Delegate.Combine(a, value);
-                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.jg, handler3, a);
+                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.unscheduleStationCompleted, handler3, a);
                     if (ReferenceEquals(unscheduleStationCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.jg;
+                UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.unscheduleStationCompleted;
                 while (true) {
                     UnscheduleStationCompletedEventHandler source = unscheduleStationCompletedEvent;
                     // Unsubscribing only removes the last copy of a duplicated handler.
                     UnscheduleStationCompletedEventHandler handler3 = (UnscheduleStationCompletedEventHandler) Delegate.Remove(source, value);
-                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.jg, handler3, source);
+                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.unscheduleStationCompleted, handler3, source);
                     if (ReferenceEquals(unscheduleStationCompletedEvent, source)) {
                         return;
                     }
@@ -786,22 +786,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event SetScheduleStatusCompletedEventHandler SetScheduleStatusCompleted {
             add {
-                SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.jh;
+                SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.setScheduleStatusCompleted;
                 while (true) {
                     SetScheduleStatusCompletedEventHandler a = setScheduleStatusCompletedEvent;
                     SetScheduleStatusCompletedEventHandler handler3 = (SetScheduleStatusCompletedEventHandler) Delegate.Combine(a, value);
-                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.jh, handler3, a);
+                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.setScheduleStatusCompleted, handler3, a);
                     if (ReferenceEquals(setScheduleStatusCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.jh;
+                SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.setScheduleStatusCompleted;
                 while (true) {
                     SetScheduleStatusCompletedEventHandler source = setScheduleStatusCompletedEvent;
                     SetScheduleStatusCompletedEventHandler handler3 = (SetScheduleStatusCompletedEventHandler) Delegate.Remove(source, value);
-                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.jh, handler3, source);
+                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.setScheduleStatusCompleted, handler3, source);
                     if (ReferenceEquals(setScheduleStatusCompletedEvent, source)) {
                         return;
                     }
@@ -814,22 +814,22 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event HoldSongsCompletedEventHandler HoldSongsCompleted {
             add {
-                HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.ji;
+                HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.holdSongsCompleted;
                 while (true) {
                     HoldSongsCompletedEventHandler a = holdSongsCompletedEvent;
                     HoldSongsCompletedEventHandler handler3 = (HoldSongsCompletedEventHandler) Delegate.Combine(a, value);
-                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.ji, handler3, a);
+                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.holdSongsCompleted, handler3, a);
                     if (ReferenceEquals(holdSongsCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.ji;
+                HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.holdSongsCompleted;
                 while (true) {
                     HoldSongsCompletedEventHandler source = holdSongsCompletedEvent;
                     HoldSongsCompletedEventHandler handler3 = (HoldSongsCompletedEventHandler) Delegate.Remove(source, value);
-                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.ji, handler3, source);
+                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.holdSongsCompleted, handler3, source);
                     if (ReferenceEquals(holdSongsCompletedEvent, source)) {
                         return;
                     }
@@ -842,24 +842,24 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         public event HoldStationLinksCompletedEventHandler HoldStationLinksCompleted {
             add {
-                HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.jj;
+                HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.holdStationLinksCompleted;
                 while (true) {
                     HoldStationLinksCompletedEventHandler a = holdStationLinksCompletedEvent;
                     HoldStationLinksCompletedEventHandler handler3 = (HoldStationLinksCompletedEventHandler) Delegate.Combine(a, value);
-                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.jj, handler3, a);
+                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.holdStationLinksCompleted, handler3, a);
                     if (ReferenceEquals(holdStationLinksCompletedEvent, a)) {
                         return;
                     }
                 }
             }
             remove {
-                HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.jj;
+                HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.holdStationLinksCompleted;
                 while (true) {
                     HoldStationLinksCompletedEventHandler source = holdStationLinksCompletedEvent;
                     HoldStationLinksCompletedEventHandler handler3 = (HoldStationLinksCompletedEventHandler) Delegate.Remove(source, value);
                     // The swap publishes the reduced list only if it is still current. Otherwise
                     // the removal is retried on the newer list.
-                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.jj, handler3, source);
+                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.holdStationLinksCompleted, handler3, source);
                     if (ReferenceEquals(holdStationLinksCompletedEvent, source)) {
                         return;
                     }

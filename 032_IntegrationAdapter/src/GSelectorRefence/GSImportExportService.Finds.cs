@@ -57,12 +57,12 @@ namespace IntegrationAdapter.GSelectorRefence {
         private void OnFindStationSongByIDOperationCompleted(object arg) {
             // If nobody has subscribed, the result, and any error, is dropped without notice.
             // Subscribe before starting the call, or the completion can be lost.
-            if ((this.il != null)) {
+            if ((this.findStationSongByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // UserState is passed through unchanged, so when several calls of the same
                 // operation are in flight, it is the only thing that tells a handler which request
                 // a given completion belongs to.
-                this.il(this, new FindStationSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationSongByIDCompleted(this, new FindStationSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -98,9 +98,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationSongByMediaIDOperationCompleted(object arg) {
-            if ((this.im != null)) {
+            if ((this.findStationSongByMediaIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.im(this, new FindStationSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationSongByMediaIDCompleted(this, new FindStationSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -137,9 +137,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationSongByReferenceOperationCompleted(object arg) {
-            if ((this.io != null)) {
+            if ((this.findStationSongByReferenceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.io(this, new FindStationSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationSongByReferenceCompleted(this, new FindStationSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -174,9 +174,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// </summary>
         private void OnFindLinkOperationCompleted(object arg) {
             // Without a subscriber, the completion is discarded.
-            if ((this.ip != null)) {
+            if ((this.findLinkCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ip(this, new FindLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findLinkCompleted(this, new FindLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -208,9 +208,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkOperationCompleted(object arg) {
-            if ((this.iq != null)) {
+            if ((this.findStationLinkCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.iq(this, new FindStationLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationLinkCompleted(this, new FindStationLinkCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -244,9 +244,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// result.
         /// </summary>
         private void OnFindLinkByIDOperationCompleted(object arg) {
-            if ((this.ir != null)) {
+            if ((this.findLinkByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ir(this, new FindLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findLinkByIDCompleted(this, new FindLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -276,9 +276,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkByIDOperationCompleted(object arg) {
-            if ((this.it != null)) {
+            if ((this.findStationLinkByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.it(this, new FindStationLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationLinkByIDCompleted(this, new FindStationLinkByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -310,9 +310,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// args.
         /// </summary>
         private void OnFindLinkByMediaIDOperationCompleted(object arg) {
-            if ((this.iu != null)) {
+            if ((this.findLinkByMediaIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.iu(this, new FindLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findLinkByMediaIDCompleted(this, new FindLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -348,9 +348,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// If the handler is absent, this completion has no effect.
         /// </summary>
         private void OnFindLinksByRelatedSongAttributeOperationCompleted(object arg) {
-            if ((this.iv != null)) {
+            if ((this.findLinksByRelatedSongAttributeCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.iv(this, new FindLinksByRelatedSongAttributeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findLinksByRelatedSongAttributeCompleted(this, new FindLinksByRelatedSongAttributeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -380,9 +380,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkByMediaIDOperationCompleted(object arg) {
-            if ((this.iw != null)) {
+            if ((this.findStationLinkByMediaIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.iw(this, new FindStationLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationLinkByMediaIDCompleted(this, new FindStationLinkByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -417,9 +417,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The same completion pattern is used for the reference lookup.
         /// </summary>
         private void OnFindLinkByReferenceOperationCompleted(object arg) {
-            if ((this.ix != null)) {
+            if ((this.findLinkByReferenceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ix(this, new FindLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findLinkByReferenceCompleted(this, new FindLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -451,9 +451,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationLinkByReferenceOperationCompleted(object arg) {
-            if ((this.iy != null)) {
+            if ((this.findStationLinkByReferenceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.iy(this, new FindStationLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationLinkByReferenceCompleted(this, new FindStationLinkByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -488,9 +488,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The break lookup completes through the same dispatch as the other operations.
         /// </summary>
         private void OnFindStationBreakOperationCompleted(object arg) {
-            if ((this.iz != null)) {
+            if ((this.findStationBreakCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.iz(this, new FindStationBreakCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationBreakCompleted(this, new FindStationBreakCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -520,9 +520,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationBreakByIDOperationCompleted(object arg) {
-            if ((this.ja != null)) {
+            if ((this.findStationBreakByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ja(this, new FindStationBreakByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationBreakByIDCompleted(this, new FindStationBreakByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -554,9 +554,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
 
         private void OnFindStationBreakByReferenceOperationCompleted(object arg) {
-            if ((this.jb != null)) {
+            if ((this.findStationBreakByReferenceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jb(this, new FindStationBreakByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationBreakByReferenceCompleted(this, new FindStationBreakByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -590,9 +590,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The control lookup raises its event only if a handler is attached.
         /// </summary>
         private void OnFindStationControlOperationCompleted(object arg) {
-            if ((this.jc != null)) {
+            if ((this.findStationControlCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jc(this, new FindStationControlCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationControlCompleted(this, new FindStationControlCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 

@@ -15,10 +15,10 @@ namespace IntegrationAdapter.GSelectorRefence {
         public event ImportStationBreaksCompletedEventHandler ImportStationBreaksCompleted {
             // Delegate addition builds a new invocation list, so handlers run in the order they
             // were added.
-            add { hd += value; }
+            add { importStationBreaksCompleted += value; }
             // Removing a handler that was never added leaves the list as it is and throws nothing.
             // Removing the last handler makes the list null.
-            remove { hd -= value; }
+            remove { importStationBreaksCompleted -= value; }
         }
         
         /// <summary>
@@ -26,8 +26,8 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Handlers subscribed after a call has finished do not see its result.
         /// </summary>
         public event ImportStationControlEventsCompletedEventHandler ImportStationControlEventsCompleted {
-            add { he += value; }
-            remove { he -= value; }
+            add { importStationControlEventsCompleted += value; }
+            remove { importStationControlEventsCompleted -= value; }
         }
         
         /// <summary>
@@ -35,23 +35,23 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// not told when another variant finishes.
         /// </summary>
         public event ImportStationScheduleCompletedEventHandler ImportStationScheduleCompleted {
-            add { hf += value; }
-            remove { hf -= value; }
+            add { importStationScheduleCompleted += value; }
+            remove { importStationScheduleCompleted -= value; }
         }
         
         public event ImportStationScheduleAndBroadcastCompletedEventHandler ImportStationScheduleAndBroadcastCompleted {
-            add { hg += value; }
-            remove { hg -= value; }
+            add { importStationScheduleAndBroadcastCompleted += value; }
+            remove { importStationScheduleAndBroadcastCompleted -= value; }
         }
         
         public event ImportStationScheduleForReconciliationCompletedEventHandler ImportStationScheduleForReconciliationCompleted {
-            add { hh += value; }
-            remove { hh -= value; }
+            add { importStationScheduleForReconciliationCompleted += value; }
+            remove { importStationScheduleForReconciliationCompleted -= value; }
         }
         
         public event ImportStationScheduleRunSchedulerAndBroadcastCompletedEventHandler ImportStationScheduleRunSchedulerAndBroadcastCompleted {
-            add { hi += value; }
-            remove { hi -= value; }
+            add { importStationScheduleRunSchedulerAndBroadcastCompleted += value; }
+            remove { importStationScheduleRunSchedulerAndBroadcastCompleted -= value; }
         }
         
         /// <summary>
@@ -60,93 +60,93 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// you started.
         /// </summary>
         public event GetSongsCompletedEventHandler GetSongsCompleted {
-            add { hj += value; }
-            remove { hj -= value; }
+            add { getSongsCompleted += value; }
+            remove { getSongsCompleted -= value; }
         }
         
         public event GetSynchronizedSongsCompletedEventHandler GetSynchronizedSongsCompleted {
-            add { hk += value; }
-            remove { hk -= value; }
+            add { getSynchronizedSongsCompleted += value; }
+            remove { getSynchronizedSongsCompleted -= value; }
         }
         
         public event GetModifiedSongsCompletedEventHandler GetModifiedSongsCompleted {
-            add { hl += value; }
-            remove { hl -= value; }
+            add { getModifiedSongsCompleted += value; }
+            remove { getModifiedSongsCompleted -= value; }
         }
         
         public event GetStationSongsCompletedEventHandler GetStationSongsCompleted {
-            add { hm += value; }
-            remove { hm -= value; }
+            add { getStationSongsCompleted += value; }
+            remove { getStationSongsCompleted -= value; }
         }
         
         public event GetSynchronizedStationSongsCompletedEventHandler GetSynchronizedStationSongsCompleted {
-            add { hn += value; }
-            remove { hn -= value; }
+            add { getSynchronizedStationSongsCompleted += value; }
+            remove { getSynchronizedStationSongsCompleted -= value; }
         }
         
         public event GetModifiedStationSongsCompletedEventHandler GetModifiedStationSongsCompleted {
-            add { ho += value; }
-            remove { ho -= value; }
+            add { getModifiedStationSongsCompleted += value; }
+            remove { getModifiedStationSongsCompleted -= value; }
         }
         
         public event GetLinksCompletedEventHandler GetLinksCompleted {
-            add { hp += value; }
-            remove { hp -= value; }
+            add { getLinksCompleted += value; }
+            remove { getLinksCompleted -= value; }
         }
         
         public event GetStationLinksCompletedEventHandler GetStationLinksCompleted {
-            add { hq += value; }
-            remove { hq -= value; }
+            add { getStationLinksCompleted += value; }
+            remove { getStationLinksCompleted -= value; }
         }
         
         public event GetSynchronizedLinksCompletedEventHandler GetSynchronizedLinksCompleted {
-            add { hr += value; }
-            remove { hr -= value; }
+            add { getSynchronizedLinksCompleted += value; }
+            remove { getSynchronizedLinksCompleted -= value; }
         }
 
         public event GetSynchronizedStationLinksCompletedEventHandler GetSynchronizedStationLinksCompleted {
-            add { hs += value; }
-            remove { hs -= value; }
+            add { getSynchronizedStationLinksCompleted += value; }
+            remove { getSynchronizedStationLinksCompleted -= value; }
         }
         
         public event GetModifiedLinksCompletedEventHandler GetModifiedLinksCompleted {
-            add { ht += value; }
-            remove { ht -= value; }
+            add { getModifiedLinksCompleted += value; }
+            remove { getModifiedLinksCompleted -= value; }
         }
         
         public event GetModifiedStationLinksCompletedEventHandler GetModifiedStationLinksCompleted {
-            add { hu += value; }
-            remove { hu -= value; }
+            add { getModifiedStationLinksCompleted += value; }
+            remove { getModifiedStationLinksCompleted -= value; }
         }
         
         public event GetStationBreaksCompletedEventHandler GetStationBreaksCompleted {
-            add { hv += value; }
-            remove { hv -= value; }
+            add { getStationBreaksCompleted += value; }
+            remove { getStationBreaksCompleted -= value; }
         }
         
         public event GetSynchronizedStationBreaksCompletedEventHandler GetSynchronizedStationBreaksCompleted {
-            add { hw += value; }
-            remove { hw -= value; }
+            add { getSynchronizedStationBreaksCompleted += value; }
+            remove { getSynchronizedStationBreaksCompleted -= value; }
         }
         
         public event GetStationControlEventsCompletedEventHandler GetStationControlEventsCompleted {
-            add { hx += value; }
-            remove { hx -= value; }
+            add { getStationControlEventsCompleted += value; }
+            remove { getStationControlEventsCompleted -= value; }
         }
         
         public event GetSynchronizedStationControlEventsCompletedEventHandler GetSynchronizedStationControlEventsCompleted {
-            add { hy += value; }
-            remove { hy -= value; }
+            add { getSynchronizedStationControlEventsCompleted += value; }
+            remove { getSynchronizedStationControlEventsCompleted -= value; }
         }
         
         public event GetStationScheduleCompletedEventHandler GetStationScheduleCompleted {
-            add { hz += value; }
-            remove { hz -= value; }
+            add { getStationScheduleCompleted += value; }
+            remove { getStationScheduleCompleted -= value; }
         }
         
         public event GetStationScheduleForDataExchangeCompletedEventHandler GetStationScheduleForDataExchangeCompleted {
-            add { ia += value; }
-            remove { ia -= value; }
+            add { getStationScheduleForDataExchangeCompleted += value; }
+            remove { getStationScheduleForDataExchangeCompleted -= value; }
         }
         
         /// <summary>
@@ -154,13 +154,13 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// reference time for the synchronized and modified queries.
         /// </summary>
         public event GetCurrentDateTimeCompletedEventHandler GetCurrentDateTimeCompleted {
-            add { ib += value; }
-            remove { ib -= value; }
+            add { getCurrentDateTimeCompleted += value; }
+            remove { getCurrentDateTimeCompleted -= value; }
         }
         
         public event GetStationsCompletedEventHandler GetStationsCompleted {
-            add { ic += value; }
-            remove { ic -= value; }
+            add { getStationsCompleted += value; }
+            remove { getStationsCompleted -= value; }
         }
         
         /// <summary>
@@ -168,8 +168,8 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// delegate field so it does not share handlers with an existing event.
         /// </summary>
         public event GetStationsForSongCompletedEventHandler GetStationsForSongCompleted {
-            add { ie += value; }
-            remove { ie -= value; }
+            add { getStationsForSongCompleted += value; }
+            remove { getStationsForSongCompleted -= value; }
         }
     }
 }

@@ -21,9 +21,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportPolicyOperationCompleted(object arg) {
-            if ((this.jt != null)) {
+            if ((this.importPolicyCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jt(this, new ImportPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importPolicyCompleted(this, new ImportPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -51,9 +51,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetPolicyOperationCompleted(object arg) {
-            if ((this.ju != null)) {
+            if ((this.getPolicyCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ju(this, new GetPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getPolicyCompleted(this, new GetPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -83,9 +83,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedPolicyOperationCompleted(object arg) {
-            if ((this.jv != null)) {
+            if ((this.getSynchronizedPolicyCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jv(this, new GetSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedPolicyCompleted(this, new GetSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -115,9 +115,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSpecificPolicyOperationCompleted(object arg) {
-            if ((this.jw != null)) {
+            if ((this.getSpecificPolicyCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jw(this, new GetSpecificPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSpecificPolicyCompleted(this, new GetSpecificPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -149,9 +149,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSpecificSynchronizedPolicyOperationCompleted(object arg) {
-            if ((this.jx != null)) {
+            if ((this.getSpecificSynchronizedPolicyCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jx(this, new GetSpecificSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSpecificSynchronizedPolicyCompleted(this, new GetSpecificSynchronizedPolicyCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -183,9 +183,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnAcknowledgeDeactivationSynchronizationOperationCompleted(object arg) {
-            if ((this.jy != null)) {
+            if ((this.acknowledgeDeactivationSynchronizationCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jy(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.acknowledgeDeactivationSynchronizationCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -211,9 +211,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetGlobalSettingsOperationCompleted(object arg) {
-            if ((this.jz != null)) {
+            if ((this.getGlobalSettingsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jz(this, new GetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getGlobalSettingsCompleted(this, new GetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -241,9 +241,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnSetGlobalSettingsOperationCompleted(object arg) {
-            if ((this.ka != null)) {
+            if ((this.setGlobalSettingsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ka(this, new SetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setGlobalSettingsCompleted(this, new SetGlobalSettingsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -273,9 +273,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSongsForDeactivationOperationCompleted(object arg) {
-            if ((this.kb != null)) {
+            if ((this.getSongsForDeactivationCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.kb(this, new GetSongsForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSongsForDeactivationCompleted(this, new GetSongsForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -305,9 +305,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetLinksForDeactivationOperationCompleted(object arg) {
-            if ((this.kc != null)) {
+            if ((this.getLinksForDeactivationCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.kc(this, new GetLinksForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getLinksForDeactivationCompleted(this, new GetLinksForDeactivationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -337,9 +337,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnDeactivateSongsOperationCompleted(object arg) {
-            if ((this.kd != null)) {
+            if ((this.deactivateSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.kd(this, new DeactivateSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.deactivateSongsCompleted(this, new DeactivateSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -369,9 +369,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnDeactivateLinksOperationCompleted(object arg) {
-            if ((this.ke != null)) {
+            if ((this.deactivateLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ke(this, new DeactivateLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.deactivateLinksCompleted(this, new DeactivateLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -401,9 +401,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationBrowseListEntriesOperationCompleted(object arg) {
-            if ((this.kf != null)) {
+            if ((this.getStationBrowseListEntriesCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.kf(this, new GetStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationBrowseListEntriesCompleted(this, new GetStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -433,9 +433,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationBrowseListsOperationCompleted(object arg) {
-            if ((this.kg != null)) {
+            if ((this.getStationBrowseListsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.kg(this, new GetStationBrowseListsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationBrowseListsCompleted(this, new GetStationBrowseListsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -477,9 +477,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationBrowseListEntriesOperationCompleted(object arg) {
-            if ((this.kh != null)) {
+            if ((this.importStationBrowseListEntriesCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.kh(this, new ImportStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationBrowseListEntriesCompleted(this, new ImportStationBrowseListEntriesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -509,9 +509,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnDoLicenseOperationCompleted(object arg) {
-            if ((this.ki != null)) {
+            if ((this.doLicenseCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ki(this, new DoLicenseCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.doLicenseCompleted(this, new DoLicenseCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

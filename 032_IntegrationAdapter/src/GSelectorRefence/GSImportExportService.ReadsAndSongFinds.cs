@@ -14,9 +14,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// GetSynchronizedStationLinksCompleted has a subscriber.
         /// </summary>
         private void OnGetSynchronizedStationLinksOperationCompleted(object arg) {
-            if ((this.hs != null)) {
+            if ((this.getSynchronizedStationLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hs(this, new GetSynchronizedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedStationLinksCompleted(this, new GetSynchronizedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -72,13 +72,13 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// without a trace. Subscribe before calling the Async method, or the outcome is lost.
         /// </summary>
         private void OnGetModifiedLinksOperationCompleted(object arg) {
-            if ((this.ht != null)) {
+            if ((this.getModifiedLinksCompleted != null)) {
                 // The argument is always the InvokeCompletedEventArgs that the base class hands to
                 // the callback registered above, so the cast holds. A server fault or network
                 // failure arrives in Error rather than being thrown here. Reading Result on the
                 // wrapping event args rethrows that error.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ht(this, new GetModifiedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getModifiedLinksCompleted(this, new GetModifiedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -112,9 +112,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetModifiedStationLinksOperationCompleted(object arg) {
-            if ((this.hu != null)) {
+            if ((this.getModifiedStationLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hu(this, new GetModifiedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getModifiedStationLinksCompleted(this, new GetModifiedStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -144,9 +144,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationBreaksOperationCompleted(object arg) {
-            if ((this.hv != null)) {
+            if ((this.getStationBreaksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hv(this, new GetStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationBreaksCompleted(this, new GetStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -176,9 +176,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedStationBreaksOperationCompleted(object arg) {
-            if ((this.hw != null)) {
+            if ((this.getSynchronizedStationBreaksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hw(this, new GetSynchronizedStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedStationBreaksCompleted(this, new GetSynchronizedStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -206,9 +206,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationControlEventsOperationCompleted(object arg) {
-            if ((this.hx != null)) {
+            if ((this.getStationControlEventsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hx(this, new GetStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationControlEventsCompleted(this, new GetStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -240,9 +240,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedStationControlEventsOperationCompleted(object arg) {
-            if ((this.hy != null)) {
+            if ((this.getSynchronizedStationControlEventsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hy(this, new GetSynchronizedStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedStationControlEventsCompleted(this, new GetSynchronizedStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -285,9 +285,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// subscriber, a failed schedule fetch goes unnoticed.
         /// </summary>
         private void OnGetStationScheduleOperationCompleted(object arg) {
-            if ((this.hz != null)) {
+            if ((this.getStationScheduleCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hz(this, new GetStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationScheduleCompleted(this, new GetStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -328,9 +328,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationScheduleForDataExchangeOperationCompleted(object arg) {
-            if ((this.ia != null)) {
+            if ((this.getStationScheduleForDataExchangeCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ia(this, new GetStationScheduleForDataExchangeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationScheduleForDataExchangeCompleted(this, new GetStationScheduleForDataExchangeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -361,9 +361,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// when the call completes.
         /// </summary>
         private void OnGetCurrentDateTimeOperationCompleted(object arg) {
-            if ((this.ib != null)) {
+            if ((this.getCurrentDateTimeCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ib(this, new GetCurrentDateTimeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getCurrentDateTimeCompleted(this, new GetCurrentDateTimeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -388,9 +388,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationsOperationCompleted(object arg) {
-            if ((this.ic != null)) {
+            if ((this.getStationsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ic(this, new GetStationsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationsCompleted(this, new GetStationsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -417,9 +417,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationsForSongOperationCompleted(object arg) {
-            if ((this.ie != null)) {
+            if ((this.getStationsForSongCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ie(this, new GetStationsForSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationsForSongCompleted(this, new GetStationsForSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -455,9 +455,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// handler is attached.
         /// </summary>
         private void OnFindSongOperationCompleted(object arg) {
-            if ((this.ig != null)) {
+            if ((this.findSongCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ig(this, new FindSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findSongCompleted(this, new FindSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -483,9 +483,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindSongByIDOperationCompleted(object arg) {
-            if ((this.ih != null)) {
+            if ((this.findSongByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ih(this, new FindSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findSongByIDCompleted(this, new FindSongByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -511,9 +511,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindSongByMediaIDOperationCompleted(object arg) {
-            if ((this.ii != null)) {
+            if ((this.findSongByMediaIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ii(this, new FindSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findSongByMediaIDCompleted(this, new FindSongByMediaIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -542,9 +542,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindSongByReferenceOperationCompleted(object arg) {
-            if ((this.ij != null)) {
+            if ((this.findSongByReferenceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ij(this, new FindSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findSongByReferenceCompleted(this, new FindSongByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -578,9 +578,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnFindStationSongOperationCompleted(object arg) {
-            if ((this.ik != null)) {
+            if ((this.findStationSongCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ik(this, new FindStationSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationSongCompleted(this, new FindStationSongCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

@@ -61,14 +61,14 @@ namespace IntegrationAdapter.GSelectorRefence {
         private void OnImportStationBreaksOperationCompleted(object arg) {
             // If nobody has subscribed, the result, including any error, is silently dropped.
             // Subscribe before calling the Async method if the outcome matters.
-            if ((this.hd != null)) {
+            if ((this.importStationBreaksCompleted != null)) {
                 // The argument is always the InvokeCompletedEventArgs built by the protocol base
                 // class, so this cast holds for every callback wired up in the Async method above.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // Error, Cancelled and UserState are copied through unchanged. Reading Result on
                 // the typed event args when Error is set throws, so handlers should check Error
                 // first.
-                this.hd(this, new ImportStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationBreaksCompleted(this, new ImportStationBreaksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -98,9 +98,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationControlEventsOperationCompleted(object arg) {
-            if ((this.he != null)) {
+            if ((this.importStationControlEventsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.he(this, new ImportStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationControlEventsCompleted(this, new ImportStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -133,9 +133,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationScheduleOperationCompleted(object arg) {
-            if ((this.hf != null)) {
+            if ((this.importStationScheduleCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hf(this, new ImportStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationScheduleCompleted(this, new ImportStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -168,9 +168,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationScheduleAndBroadcastOperationCompleted(object arg) {
-            if ((this.hg != null)) {
+            if ((this.importStationScheduleAndBroadcastCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hg(this, new ImportStationScheduleAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationScheduleAndBroadcastCompleted(this, new ImportStationScheduleAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -215,9 +215,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// returned in Results.
         /// </summary>
         private void OnImportStationScheduleForReconciliationOperationCompleted(object arg) {
-            if ((this.hh != null)) {
+            if ((this.importStationScheduleForReconciliationCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hh(this, new ImportStationScheduleForReconciliationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationScheduleForReconciliationCompleted(this, new ImportStationScheduleForReconciliationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -252,9 +252,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnImportStationScheduleRunSchedulerAndBroadcastOperationCompleted(object arg) {
-            if ((this.hi != null)) {
+            if ((this.importStationScheduleRunSchedulerAndBroadcastCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hi(this, new ImportStationScheduleRunSchedulerAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.importStationScheduleRunSchedulerAndBroadcastCompleted(this, new ImportStationScheduleRunSchedulerAndBroadcastCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -286,9 +286,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSongsOperationCompleted(object arg) {
-            if ((this.hj != null)) {
+            if ((this.getSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hj(this, new GetSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSongsCompleted(this, new GetSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -311,9 +311,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedSongsOperationCompleted(object arg) {
-            if ((this.hk != null)) {
+            if ((this.getSynchronizedSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hk(this, new GetSynchronizedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedSongsCompleted(this, new GetSynchronizedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -345,9 +345,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetModifiedSongsOperationCompleted(object arg) {
-            if ((this.hl != null)) {
+            if ((this.getModifiedSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hl(this, new GetModifiedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getModifiedSongsCompleted(this, new GetModifiedSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -374,9 +374,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationSongsOperationCompleted(object arg) {
-            if ((this.hm != null)) {
+            if ((this.getStationSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hm(this, new GetStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationSongsCompleted(this, new GetStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -401,9 +401,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedStationSongsOperationCompleted(object arg) {
-            if ((this.hn != null)) {
+            if ((this.getSynchronizedStationSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hn(this, new GetSynchronizedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedStationSongsCompleted(this, new GetSynchronizedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -434,9 +434,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetModifiedStationSongsOperationCompleted(object arg) {
-            if ((this.ho != null)) {
+            if ((this.getModifiedStationSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ho(this, new GetModifiedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getModifiedStationSongsCompleted(this, new GetModifiedStationSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -463,9 +463,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetLinksOperationCompleted(object arg) {
-            if ((this.hp != null)) {
+            if ((this.getLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hp(this, new GetLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getLinksCompleted(this, new GetLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -490,9 +490,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetStationLinksOperationCompleted(object arg) {
-            if ((this.hq != null)) {
+            if ((this.getStationLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hq(this, new GetStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationLinksCompleted(this, new GetStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -515,9 +515,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         }
         
         private void OnGetSynchronizedLinksOperationCompleted(object arg) {
-            if ((this.hr != null)) {
+            if ((this.getSynchronizedLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.hr(this, new GetSynchronizedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedLinksCompleted(this, new GetSynchronizedLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 

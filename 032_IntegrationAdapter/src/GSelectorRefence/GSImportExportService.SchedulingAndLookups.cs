@@ -34,13 +34,13 @@ namespace IntegrationAdapter.GSelectorRefence {
         private void OnFindStationControlByIDOperationCompleted(object arg) {
             // If nothing is subscribed, the result is silently discarded, and so is any exception
             // held in Error, so a failed async call leaves no trace.
-            if ((this.jd != null)) {
+            if ((this.findStationControlByIDCompleted != null)) {
                 // The argument passed to this callback by InvokeAsync is always an
                 // InvokeCompletedEventArgs, so the cast cannot fail here.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // Results, Error, Cancelled and UserState are copied one for one into the typed
                 // args. When Error is set or Cancelled is true, Results holds no usable value.
-                this.jd(this, new FindStationControlByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationControlByIDCompleted(this, new FindStationControlByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -90,9 +90,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// and any error is dropped with it.
         /// </summary>
         private void OnFindStationControlByReferenceOperationCompleted(object arg) {
-            if ((this.je != null)) {
+            if ((this.findStationControlByReferenceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.je(this, new FindStationControlByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.findStationControlByReferenceCompleted(this, new FindStationControlByReferenceCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -141,9 +141,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// none, the result and any error are lost.
         /// </summary>
         private void OnCreateStationScheduleOperationCompleted(object arg) {
-            if ((this.jf != null)) {
+            if ((this.createStationScheduleCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jf(this, new CreateStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.createStationScheduleCompleted(this, new CreateStationScheduleCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -191,9 +191,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The completed event is raised only when a handler is attached.
         /// </summary>
         private void OnUnscheduleStationOperationCompleted(object arg) {
-            if ((this.jg != null)) {
+            if ((this.unscheduleStationCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jg(this, new UnscheduleStationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.unscheduleStationCompleted(this, new UnscheduleStationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -238,9 +238,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Without a subscriber to SetScheduleStatusCompleted, the outcome is discarded.
         /// </summary>
         private void OnSetScheduleStatusOperationCompleted(object arg) {
-            if ((this.jh != null)) {
+            if ((this.setScheduleStatusCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jh(this, new SetScheduleStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setScheduleStatusCompleted(this, new SetScheduleStatusCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -276,9 +276,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The result and any error are dropped when HoldSongsCompleted has no handlers.
         /// </summary>
         private void OnHoldSongsOperationCompleted(object arg) {
-            if ((this.ji != null)) {
+            if ((this.holdSongsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ji(this, new HoldSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.holdSongsCompleted(this, new HoldSongsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -313,9 +313,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Completion is raised only when subscribed.
         /// </summary>
         private void OnHoldStationLinksOperationCompleted(object arg) {
-            if ((this.jj != null)) {
+            if ((this.holdStationLinksCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jj(this, new HoldStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.holdStationLinksCompleted(this, new HoldStationLinksCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -351,9 +351,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// A deletion failure reported through Error is lost if nothing is subscribed.
         /// </summary>
         private void OnDeleteStationControlEventsOperationCompleted(object arg) {
-            if ((this.jk != null)) {
+            if ((this.deleteStationControlEventsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jk(this, new DeleteStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.deleteStationControlEventsCompleted(this, new DeleteStationControlEventsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -385,9 +385,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// a typed class.
         /// </summary>
         private void OnCloseConnectionOperationCompleted(object arg) {
-            if ((this.jl != null)) {
+            if ((this.closeConnectionCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jl(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.closeConnectionCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -428,9 +428,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Both the array and errMsg are delivered only to subscribers.
         /// </summary>
         private void OnGetSynchronizedStationSongIDsOperationCompleted(object arg) {
-            if ((this.jm != null)) {
+            if ((this.getSynchronizedStationSongIDsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jm(this, new GetSynchronizedStationSongIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedStationSongIDsCompleted(this, new GetSynchronizedStationSongIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -468,9 +468,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// With no handler attached, the IDs and the error text are both discarded.
         /// </summary>
         private void OnGetSynchronizedStationLinkIDsOperationCompleted(object arg) {
-            if ((this.jn != null)) {
+            if ((this.getSynchronizedStationLinkIDsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jn(this, new GetSynchronizedStationLinkIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSynchronizedStationLinkIDsCompleted(this, new GetSynchronizedStationLinkIDsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -506,9 +506,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Completion is raised only when subscribed.
         /// </summary>
         private void OnGetStationSongsByIDOperationCompleted(object arg) {
-            if ((this.jo != null)) {
+            if ((this.getStationSongsByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jo(this, new GetStationSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationSongsByIDCompleted(this, new GetStationSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -543,9 +543,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The result is dropped without a subscriber.
         /// </summary>
         private void OnGetSongsByIDOperationCompleted(object arg) {
-            if ((this.jp != null)) {
+            if ((this.getSongsByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jp(this, new GetSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSongsByIDCompleted(this, new GetSongsByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -578,9 +578,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// Completion is delivered only when subscribed.
         /// </summary>
         private void OnGetLinksByIDOperationCompleted(object arg) {
-            if ((this.jq != null)) {
+            if ((this.getLinksByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jq(this, new GetLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getLinksByIDCompleted(this, new GetLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -614,9 +614,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The event is raised only when a handler is attached.
         /// </summary>
         private void OnGetStationLinksByIDOperationCompleted(object arg) {
-            if ((this.jr != null)) {
+            if ((this.getStationLinksByIDCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.jr(this, new GetStationLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getStationLinksByIDCompleted(this, new GetStationLinksByIDCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -648,9 +648,9 @@ namespace IntegrationAdapter.GSelectorRefence {
         /// The result is discarded if no handler is attached.
         /// </summary>
         private void OnGetSystemInfoOperationCompleted(object arg) {
-            if ((this.js != null)) {
+            if ((this.getSystemInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.js(this, new GetSystemInfoCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.getSystemInfoCompleted(this, new GetSystemInfoCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
