@@ -22,23 +22,23 @@ namespace IntegrationAdapter.GSelectorRefence {
                     // This is the exact reference the swap compares against. It must stay
                     // unchanged during one pass, because comparing against a different copy could
                     // replace a list that another thread has just published.
-                    FindSongCompletedEventHandler a = findSongCompletedEvent;
+                    FindSongCompletedEventHandler source = findSongCompletedEvent;
                     // Combine returns a new list and leaves the old one unchanged. If the stored
                     // list is null, the result is just the new handler. If the new handler is
                     // null, the result is the old list itself, so the swap below succeeds without
                     // changing anything. Adding a handler that is already subscribed appends a
                     // second copy, and it then runs twice for each completion.
-                    FindSongCompletedEventHandler handler3 = (FindSongCompletedEventHandler) Delegate.Combine(a, value);
+                    FindSongCompletedEventHandler combined = (FindSongCompletedEventHandler) Delegate.Combine(source, value);
                     // The swap stores the new list only if the field still holds the list that was
                     // read in this pass, and it returns whatever the field held. Plain assignment
                     // here could drop a handler that another thread added or removed between the
                     // read and the write.
-                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.findSongCompleted, handler3, a);
+                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.findSongCompleted, combined, source);
                     // The swap succeeded only when it returned the list that was read. Otherwise
                     // another thread won the race. The returned list then becomes the base for the
                     // next pass, so the combine is redone on current data instead of being applied
                     // twice.
-                    if (ReferenceEquals(findSongCompletedEvent, a)) {
+                    if (ReferenceEquals(findSongCompletedEvent, source)) {
                         // The loop ends only after a successful publish. Under heavy contention it
                         // can spin several times, but each pass does a small, bounded amount of
                         // work and holds no lock.
@@ -58,10 +58,10 @@ namespace IntegrationAdapter.GSelectorRefence {
                     // was added twice, one removal still leaves one copy subscribed. If the
                     // handler is not in the list, or is null, the source list comes back unchanged
                     // and the swap succeeds as a no-op. Removing the last handler leaves null.
-                    FindSongCompletedEventHandler handler3 = (FindSongCompletedEventHandler) Delegate.Remove(source, value);
+                    FindSongCompletedEventHandler reduced = (FindSongCompletedEventHandler) Delegate.Remove(source, value);
                     // The new list is published only if no other thread replaced the list since
                     // this pass read it. Otherwise the current list is returned for a retry.
-                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.findSongCompleted, handler3, source);
+                    findSongCompletedEvent = Interlocked.CompareExchange<FindSongCompletedEventHandler>(ref this.findSongCompleted, reduced, source);
                     // If the returned list is the same reference that was read, the swap took
                     // effect. Comparing by reference is deliberate: two different lists with equal
                     // contents must not count as a match.
@@ -82,12 +82,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindSongByIDCompletedEventHandler findSongByIDCompletedEvent = this.findSongByIDCompleted;
                 while (true) {
-                    FindSongByIDCompletedEventHandler a = findSongByIDCompletedEvent;
-                    FindSongByIDCompletedEventHandler handler3 = (FindSongByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    FindSongByIDCompletedEventHandler source = findSongByIDCompletedEvent;
+                    FindSongByIDCompletedEventHandler combined = (FindSongByIDCompletedEventHandler) Delegate.Combine(source, value);
                     // The new list is published only if the stored list is still the one read in
                     // this pass. A concurrent change forces another pass.
-                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.findSongByIDCompleted, handler3, a);
-                    if (ReferenceEquals(findSongByIDCompletedEvent, a)) {
+                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.findSongByIDCompleted, combined, source);
+                    if (ReferenceEquals(findSongByIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -99,8 +99,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                     // If the handler is absent, the list is unchanged and the swap below succeeds
                     // without effect. If the handler appears more than once, only its last
                     // occurrence is removed.
-                    FindSongByIDCompletedEventHandler handler3 = (FindSongByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.findSongByIDCompleted, handler3, source);
+                    FindSongByIDCompletedEventHandler reduced = (FindSongByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findSongByIDCompletedEvent = Interlocked.CompareExchange<FindSongByIDCompletedEventHandler>(ref this.findSongByIDCompleted, reduced, source);
                     if (ReferenceEquals(findSongByIDCompletedEvent, source)) {
                         return;
                     }
@@ -116,12 +116,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindSongByMediaIDCompletedEventHandler findSongByMediaIDCompletedEvent = this.findSongByMediaIDCompleted;
                 while (true) {
-                    FindSongByMediaIDCompletedEventHandler a = findSongByMediaIDCompletedEvent;
-                    FindSongByMediaIDCompletedEventHandler handler3 = (FindSongByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
+                    FindSongByMediaIDCompletedEventHandler source = findSongByMediaIDCompletedEvent;
+                    FindSongByMediaIDCompletedEventHandler combined = (FindSongByMediaIDCompletedEventHandler) Delegate.Combine(source, value);
                     // A failed swap returns the list another thread just stored, and the next pass
                     // recombines on top of it.
-                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.findSongByMediaIDCompleted, handler3, a);
-                    if (ReferenceEquals(findSongByMediaIDCompletedEvent, a)) {
+                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.findSongByMediaIDCompleted, combined, source);
+                    if (ReferenceEquals(findSongByMediaIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -132,8 +132,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                     FindSongByMediaIDCompletedEventHandler source = findSongByMediaIDCompletedEvent;
                     // Removing a handler that was never added leaves the list as it was and ends
                     // the loop on the first pass.
-                    FindSongByMediaIDCompletedEventHandler handler3 = (FindSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.findSongByMediaIDCompleted, handler3, source);
+                    FindSongByMediaIDCompletedEventHandler reduced = (FindSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindSongByMediaIDCompletedEventHandler>(ref this.findSongByMediaIDCompleted, reduced, source);
                     if (ReferenceEquals(findSongByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -149,12 +149,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.findSongByReferenceCompleted;
                 while (true) {
-                    FindSongByReferenceCompletedEventHandler a = findSongByReferenceCompletedEvent;
-                    FindSongByReferenceCompletedEventHandler handler3 = (FindSongByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    FindSongByReferenceCompletedEventHandler source = findSongByReferenceCompletedEvent;
+                    FindSongByReferenceCompletedEventHandler combined = (FindSongByReferenceCompletedEventHandler) Delegate.Combine(source, value);
                     // The swap guards against a subscriber added or removed concurrently being
                     // overwritten.
-                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.findSongByReferenceCompleted, handler3, a);
-                    if (ReferenceEquals(findSongByReferenceCompletedEvent, a)) {
+                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.findSongByReferenceCompleted, combined, source);
+                    if (ReferenceEquals(findSongByReferenceCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -163,8 +163,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindSongByReferenceCompletedEventHandler findSongByReferenceCompletedEvent = this.findSongByReferenceCompleted;
                 while (true) {
                     FindSongByReferenceCompletedEventHandler source = findSongByReferenceCompletedEvent;
-                    FindSongByReferenceCompletedEventHandler handler3 = (FindSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.findSongByReferenceCompleted, handler3, source);
+                    FindSongByReferenceCompletedEventHandler reduced = (FindSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindSongByReferenceCompletedEventHandler>(ref this.findSongByReferenceCompleted, reduced, source);
                     if (ReferenceEquals(findSongByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -180,12 +180,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationSongCompletedEventHandler findStationSongCompletedEvent = this.findStationSongCompleted;
                 while (true) {
-                    FindStationSongCompletedEventHandler a = findStationSongCompletedEvent;
-                    FindStationSongCompletedEventHandler handler3 = (FindStationSongCompletedEventHandler) Delegate.Combine(a, value);
+                    FindStationSongCompletedEventHandler source = findStationSongCompletedEvent;
+                    FindStationSongCompletedEventHandler combined = (FindStationSongCompletedEventHandler) Delegate.Combine(source, value);
                     // Retrying when the swap fails keeps every concurrent subscription. A plain
                     // store would drop all but one.
-                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.findStationSongCompleted, handler3, a);
-                    if (ReferenceEquals(findStationSongCompletedEvent, a)) {
+                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.findStationSongCompleted, combined, source);
+                    if (ReferenceEquals(findStationSongCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -196,8 +196,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                     FindStationSongCompletedEventHandler source = findStationSongCompletedEvent;
                     // Only the last matching handler is removed, so duplicate subscriptions need a
                     // matching number of removals.
-                    FindStationSongCompletedEventHandler handler3 = (FindStationSongCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.findStationSongCompleted, handler3, source);
+                    FindStationSongCompletedEventHandler reduced = (FindStationSongCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongCompletedEvent = Interlocked.CompareExchange<FindStationSongCompletedEventHandler>(ref this.findStationSongCompleted, reduced, source);
                     if (ReferenceEquals(findStationSongCompletedEvent, source)) {
                         return;
                     }
@@ -212,11 +212,11 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.findStationSongByIDCompleted;
                 while (true) {
-                    FindStationSongByIDCompletedEventHandler a = findStationSongByIDCompletedEvent;
-                    FindStationSongByIDCompletedEventHandler handler3 = (FindStationSongByIDCompletedEventHandler) Delegate.Combine(a, value);
+                    FindStationSongByIDCompletedEventHandler source = findStationSongByIDCompletedEvent;
+                    FindStationSongByIDCompletedEventHandler combined = (FindStationSongByIDCompletedEventHandler) Delegate.Combine(source, value);
                     // The swap succeeds only if the stored list has not changed since it was read.
-                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.findStationSongByIDCompleted, handler3, a);
-                    if (ReferenceEquals(findStationSongByIDCompletedEvent, a)) {
+                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.findStationSongByIDCompleted, combined, source);
+                    if (ReferenceEquals(findStationSongByIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -225,8 +225,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationSongByIDCompletedEventHandler findStationSongByIDCompletedEvent = this.findStationSongByIDCompleted;
                 while (true) {
                     FindStationSongByIDCompletedEventHandler source = findStationSongByIDCompletedEvent;
-                    FindStationSongByIDCompletedEventHandler handler3 = (FindStationSongByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.findStationSongByIDCompleted, handler3, source);
+                    FindStationSongByIDCompletedEventHandler reduced = (FindStationSongByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongByIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByIDCompletedEventHandler>(ref this.findStationSongByIDCompleted, reduced, source);
                     if (ReferenceEquals(findStationSongByIDCompletedEvent, source)) {
                         return;
                     }
@@ -242,11 +242,11 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.findStationSongByMediaIDCompleted;
                 while (true) {
-                    FindStationSongByMediaIDCompletedEventHandler a = findStationSongByMediaIDCompletedEvent;
-                    FindStationSongByMediaIDCompletedEventHandler handler3 = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
+                    FindStationSongByMediaIDCompletedEventHandler source = findStationSongByMediaIDCompletedEvent;
+                    FindStationSongByMediaIDCompletedEventHandler combined = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Combine(source, value);
                     // A lost race makes the loop run again with the list returned here.
-                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.findStationSongByMediaIDCompleted, handler3, a);
-                    if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, a)) {
+                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.findStationSongByMediaIDCompleted, combined, source);
+                    if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -255,8 +255,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationSongByMediaIDCompletedEventHandler findStationSongByMediaIDCompletedEvent = this.findStationSongByMediaIDCompleted;
                 while (true) {
                     FindStationSongByMediaIDCompletedEventHandler source = findStationSongByMediaIDCompletedEvent;
-                    FindStationSongByMediaIDCompletedEventHandler handler3 = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.findStationSongByMediaIDCompleted, handler3, source);
+                    FindStationSongByMediaIDCompletedEventHandler reduced = (FindStationSongByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationSongByMediaIDCompletedEventHandler>(ref this.findStationSongByMediaIDCompleted, reduced, source);
                     if (ReferenceEquals(findStationSongByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -271,11 +271,11 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.findStationSongByReferenceCompleted;
                 while (true) {
-                    FindStationSongByReferenceCompletedEventHandler a = findStationSongByReferenceCompletedEvent;
-                    FindStationSongByReferenceCompletedEventHandler handler3 = (FindStationSongByReferenceCompletedEventHandler) Delegate.Combine(a, value);
+                    FindStationSongByReferenceCompletedEventHandler source = findStationSongByReferenceCompletedEvent;
+                    FindStationSongByReferenceCompletedEventHandler combined = (FindStationSongByReferenceCompletedEventHandler) Delegate.Combine(source, value);
                     // The new list is published only against the exact reference that was read.
-                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.findStationSongByReferenceCompleted, handler3, a);
-                    if (ReferenceEquals(findStationSongByReferenceCompletedEvent, a)) {
+                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.findStationSongByReferenceCompleted, combined, source);
+                    if (ReferenceEquals(findStationSongByReferenceCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -284,8 +284,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationSongByReferenceCompletedEventHandler findStationSongByReferenceCompletedEvent = this.findStationSongByReferenceCompleted;
                 while (true) {
                     FindStationSongByReferenceCompletedEventHandler source = findStationSongByReferenceCompletedEvent;
-                    FindStationSongByReferenceCompletedEventHandler handler3 = (FindStationSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.findStationSongByReferenceCompleted, handler3, source);
+                    FindStationSongByReferenceCompletedEventHandler reduced = (FindStationSongByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationSongByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationSongByReferenceCompletedEventHandler>(ref this.findStationSongByReferenceCompleted, reduced, source);
                     if (ReferenceEquals(findStationSongByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -301,12 +301,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindLinkCompletedEventHandler findLinkCompletedEvent = this.findLinkCompleted;
                 while (true) {
-                    FindLinkCompletedEventHandler a = findLinkCompletedEvent;
-                    FindLinkCompletedEventHandler handler3 = (FindLinkCompletedEventHandler) Delegate.Combine(a, value);
+                    FindLinkCompletedEventHandler source = findLinkCompletedEvent;
+                    FindLinkCompletedEventHandler combined = (FindLinkCompletedEventHandler) Delegate.Combine(source, value);
                     // If another thread updated this event's list first, the swap fails and the
                     // loop recombines on the newer list.
-                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.findLinkCompleted, handler3, a);
-                    if (ReferenceEquals(findLinkCompletedEvent, a)) {
+                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.findLinkCompleted, combined, source);
+                    if (ReferenceEquals(findLinkCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -315,8 +315,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindLinkCompletedEventHandler findLinkCompletedEvent = this.findLinkCompleted;
                 while (true) {
                     FindLinkCompletedEventHandler source = findLinkCompletedEvent;
-                    FindLinkCompletedEventHandler handler3 = (FindLinkCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.findLinkCompleted, handler3, source);
+                    FindLinkCompletedEventHandler reduced = (FindLinkCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkCompletedEvent = Interlocked.CompareExchange<FindLinkCompletedEventHandler>(ref this.findLinkCompleted, reduced, source);
                     if (ReferenceEquals(findLinkCompletedEvent, source)) {
                         return;
                     }
@@ -332,10 +332,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.findStationLinkCompleted;
                 while (true) {
-                    FindStationLinkCompletedEventHandler a = findStationLinkCompletedEvent;
-                    FindStationLinkCompletedEventHandler handler3 = (FindStationLinkCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.findStationLinkCompleted, handler3, a);
-                    if (ReferenceEquals(findStationLinkCompletedEvent, a)) {
+                    FindStationLinkCompletedEventHandler source = findStationLinkCompletedEvent;
+                    FindStationLinkCompletedEventHandler combined = (FindStationLinkCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.findStationLinkCompleted, combined, source);
+                    if (ReferenceEquals(findStationLinkCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -344,8 +344,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationLinkCompletedEventHandler findStationLinkCompletedEvent = this.findStationLinkCompleted;
                 while (true) {
                     FindStationLinkCompletedEventHandler source = findStationLinkCompletedEvent;
-                    FindStationLinkCompletedEventHandler handler3 = (FindStationLinkCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.findStationLinkCompleted, handler3, source);
+                    FindStationLinkCompletedEventHandler reduced = (FindStationLinkCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkCompletedEvent = Interlocked.CompareExchange<FindStationLinkCompletedEventHandler>(ref this.findStationLinkCompleted, reduced, source);
                     if (ReferenceEquals(findStationLinkCompletedEvent, source)) {
                         return;
                     }
@@ -360,10 +360,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindLinkByIDCompletedEventHandler findLinkByIDCompletedEvent = this.findLinkByIDCompleted;
                 while (true) {
-                    FindLinkByIDCompletedEventHandler a = findLinkByIDCompletedEvent;
-                    FindLinkByIDCompletedEventHandler handler3 = (FindLinkByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.findLinkByIDCompleted, handler3, a);
-                    if (ReferenceEquals(findLinkByIDCompletedEvent, a)) {
+                    FindLinkByIDCompletedEventHandler source = findLinkByIDCompletedEvent;
+                    FindLinkByIDCompletedEventHandler combined = (FindLinkByIDCompletedEventHandler) Delegate.Combine(source, value);
+                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.findLinkByIDCompleted, combined, source);
+                    if (ReferenceEquals(findLinkByIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -374,8 +374,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                     FindLinkByIDCompletedEventHandler source = findLinkByIDCompletedEvent;
                     // Removing an absent handler returns the same list, and the swap succeeds at
                     // once.
-                    FindLinkByIDCompletedEventHandler handler3 = (FindLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.findLinkByIDCompleted, handler3, source);
+                    FindLinkByIDCompletedEventHandler reduced = (FindLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkByIDCompletedEvent = Interlocked.CompareExchange<FindLinkByIDCompletedEventHandler>(ref this.findLinkByIDCompleted, reduced, source);
                     if (ReferenceEquals(findLinkByIDCompletedEvent, source)) {
                         return;
                     }
@@ -390,10 +390,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.findStationLinkByIDCompleted;
                 while (true) {
-                    FindStationLinkByIDCompletedEventHandler a = findStationLinkByIDCompletedEvent;
-                    FindStationLinkByIDCompletedEventHandler handler3 = (FindStationLinkByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.findStationLinkByIDCompleted, handler3, a);
-                    if (ReferenceEquals(findStationLinkByIDCompletedEvent, a)) {
+                    FindStationLinkByIDCompletedEventHandler source = findStationLinkByIDCompletedEvent;
+                    FindStationLinkByIDCompletedEventHandler combined = (FindStationLinkByIDCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.findStationLinkByIDCompleted, combined, source);
+                    if (ReferenceEquals(findStationLinkByIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -402,8 +402,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationLinkByIDCompletedEventHandler findStationLinkByIDCompletedEvent = this.findStationLinkByIDCompleted;
                 while (true) {
                     FindStationLinkByIDCompletedEventHandler source = findStationLinkByIDCompletedEvent;
-                    FindStationLinkByIDCompletedEventHandler handler3 = (FindStationLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.findStationLinkByIDCompleted, handler3, source);
+                    FindStationLinkByIDCompletedEventHandler reduced = (FindStationLinkByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkByIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByIDCompletedEventHandler>(ref this.findStationLinkByIDCompleted, reduced, source);
                     if (ReferenceEquals(findStationLinkByIDCompletedEvent, source)) {
                         return;
                     }
@@ -418,10 +418,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.findLinkByMediaIDCompleted;
                 while (true) {
-                    FindLinkByMediaIDCompletedEventHandler a = findLinkByMediaIDCompletedEvent;
-                    FindLinkByMediaIDCompletedEventHandler handler3 = (FindLinkByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.findLinkByMediaIDCompleted, handler3, a);
-                    if (ReferenceEquals(findLinkByMediaIDCompletedEvent, a)) {
+                    FindLinkByMediaIDCompletedEventHandler source = findLinkByMediaIDCompletedEvent;
+                    FindLinkByMediaIDCompletedEventHandler combined = (FindLinkByMediaIDCompletedEventHandler) Delegate.Combine(source, value);
+                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.findLinkByMediaIDCompleted, combined, source);
+                    if (ReferenceEquals(findLinkByMediaIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -430,8 +430,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindLinkByMediaIDCompletedEventHandler findLinkByMediaIDCompletedEvent = this.findLinkByMediaIDCompleted;
                 while (true) {
                     FindLinkByMediaIDCompletedEventHandler source = findLinkByMediaIDCompletedEvent;
-                    FindLinkByMediaIDCompletedEventHandler handler3 = (FindLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.findLinkByMediaIDCompleted, handler3, source);
+                    FindLinkByMediaIDCompletedEventHandler reduced = (FindLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindLinkByMediaIDCompletedEventHandler>(ref this.findLinkByMediaIDCompleted, reduced, source);
                     if (ReferenceEquals(findLinkByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -446,12 +446,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.findLinksByRelatedSongAttributeCompleted;
                 while (true) {
-                    FindLinksByRelatedSongAttributeCompletedEventHandler a = linksByRelatedSongAttributeCompletedEvent;
-                    FindLinksByRelatedSongAttributeCompletedEventHandler handler3 = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Combine(a, value);
+                    FindLinksByRelatedSongAttributeCompletedEventHandler source = linksByRelatedSongAttributeCompletedEvent;
+                    FindLinksByRelatedSongAttributeCompletedEventHandler combined = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Combine(source, value);
                     // The swap repeats until no other thread has changed this list between the
                     // read and the write.
-                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.findLinksByRelatedSongAttributeCompleted, handler3, a);
-                    if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, a)) {
+                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.findLinksByRelatedSongAttributeCompleted, combined, source);
+                    if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -460,8 +460,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindLinksByRelatedSongAttributeCompletedEventHandler linksByRelatedSongAttributeCompletedEvent = this.findLinksByRelatedSongAttributeCompleted;
                 while (true) {
                     FindLinksByRelatedSongAttributeCompletedEventHandler source = linksByRelatedSongAttributeCompletedEvent;
-                    FindLinksByRelatedSongAttributeCompletedEventHandler handler3 = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Remove(source, value);
-                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.findLinksByRelatedSongAttributeCompleted, handler3, source);
+                    FindLinksByRelatedSongAttributeCompletedEventHandler reduced = (FindLinksByRelatedSongAttributeCompletedEventHandler) Delegate.Remove(source, value);
+                    linksByRelatedSongAttributeCompletedEvent = Interlocked.CompareExchange<FindLinksByRelatedSongAttributeCompletedEventHandler>(ref this.findLinksByRelatedSongAttributeCompleted, reduced, source);
                     if (ReferenceEquals(linksByRelatedSongAttributeCompletedEvent, source)) {
                         return;
                     }
@@ -476,10 +476,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.findStationLinkByMediaIDCompleted;
                 while (true) {
-                    FindStationLinkByMediaIDCompletedEventHandler a = findStationLinkByMediaIDCompletedEvent;
-                    FindStationLinkByMediaIDCompletedEventHandler handler3 = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.findStationLinkByMediaIDCompleted, handler3, a);
-                    if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, a)) {
+                    FindStationLinkByMediaIDCompletedEventHandler source = findStationLinkByMediaIDCompletedEvent;
+                    FindStationLinkByMediaIDCompletedEventHandler combined = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.findStationLinkByMediaIDCompleted, combined, source);
+                    if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -488,8 +488,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationLinkByMediaIDCompletedEventHandler findStationLinkByMediaIDCompletedEvent = this.findStationLinkByMediaIDCompleted;
                 while (true) {
                     FindStationLinkByMediaIDCompletedEventHandler source = findStationLinkByMediaIDCompletedEvent;
-                    FindStationLinkByMediaIDCompletedEventHandler handler3 = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.findStationLinkByMediaIDCompleted, handler3, source);
+                    FindStationLinkByMediaIDCompletedEventHandler reduced = (FindStationLinkByMediaIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkByMediaIDCompletedEvent = Interlocked.CompareExchange<FindStationLinkByMediaIDCompletedEventHandler>(ref this.findStationLinkByMediaIDCompleted, reduced, source);
                     if (ReferenceEquals(findStationLinkByMediaIDCompletedEvent, source)) {
                         return;
                     }
@@ -504,10 +504,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.findLinkByReferenceCompleted;
                 while (true) {
-                    FindLinkByReferenceCompletedEventHandler a = findLinkByReferenceCompletedEvent;
-                    FindLinkByReferenceCompletedEventHandler handler3 = (FindLinkByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.findLinkByReferenceCompleted, handler3, a);
-                    if (ReferenceEquals(findLinkByReferenceCompletedEvent, a)) {
+                    FindLinkByReferenceCompletedEventHandler source = findLinkByReferenceCompletedEvent;
+                    FindLinkByReferenceCompletedEventHandler combined = (FindLinkByReferenceCompletedEventHandler) Delegate.Combine(source, value);
+                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.findLinkByReferenceCompleted, combined, source);
+                    if (ReferenceEquals(findLinkByReferenceCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -516,8 +516,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindLinkByReferenceCompletedEventHandler findLinkByReferenceCompletedEvent = this.findLinkByReferenceCompleted;
                 while (true) {
                     FindLinkByReferenceCompletedEventHandler source = findLinkByReferenceCompletedEvent;
-                    FindLinkByReferenceCompletedEventHandler handler3 = (FindLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.findLinkByReferenceCompleted, handler3, source);
+                    FindLinkByReferenceCompletedEventHandler reduced = (FindLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindLinkByReferenceCompletedEventHandler>(ref this.findLinkByReferenceCompleted, reduced, source);
                     if (ReferenceEquals(findLinkByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -532,10 +532,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.findStationLinkByReferenceCompleted;
                 while (true) {
-                    FindStationLinkByReferenceCompletedEventHandler a = findStationLinkByReferenceCompletedEvent;
-                    FindStationLinkByReferenceCompletedEventHandler handler3 = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.findStationLinkByReferenceCompleted, handler3, a);
-                    if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, a)) {
+                    FindStationLinkByReferenceCompletedEventHandler source = findStationLinkByReferenceCompletedEvent;
+                    FindStationLinkByReferenceCompletedEventHandler combined = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.findStationLinkByReferenceCompleted, combined, source);
+                    if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -544,8 +544,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationLinkByReferenceCompletedEventHandler findStationLinkByReferenceCompletedEvent = this.findStationLinkByReferenceCompleted;
                 while (true) {
                     FindStationLinkByReferenceCompletedEventHandler source = findStationLinkByReferenceCompletedEvent;
-                    FindStationLinkByReferenceCompletedEventHandler handler3 = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.findStationLinkByReferenceCompleted, handler3, source);
+                    FindStationLinkByReferenceCompletedEventHandler reduced = (FindStationLinkByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationLinkByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationLinkByReferenceCompletedEventHandler>(ref this.findStationLinkByReferenceCompleted, reduced, source);
                     if (ReferenceEquals(findStationLinkByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -560,10 +560,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.findStationBreakCompleted;
                 while (true) {
-                    FindStationBreakCompletedEventHandler a = findStationBreakCompletedEvent;
-                    FindStationBreakCompletedEventHandler handler3 = (FindStationBreakCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.findStationBreakCompleted, handler3, a);
-                    if (ReferenceEquals(findStationBreakCompletedEvent, a)) {
+                    FindStationBreakCompletedEventHandler source = findStationBreakCompletedEvent;
+                    FindStationBreakCompletedEventHandler combined = (FindStationBreakCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.findStationBreakCompleted, combined, source);
+                    if (ReferenceEquals(findStationBreakCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -572,8 +572,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationBreakCompletedEventHandler findStationBreakCompletedEvent = this.findStationBreakCompleted;
                 while (true) {
                     FindStationBreakCompletedEventHandler source = findStationBreakCompletedEvent;
-                    FindStationBreakCompletedEventHandler handler3 = (FindStationBreakCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.findStationBreakCompleted, handler3, source);
+                    FindStationBreakCompletedEventHandler reduced = (FindStationBreakCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationBreakCompletedEvent = Interlocked.CompareExchange<FindStationBreakCompletedEventHandler>(ref this.findStationBreakCompleted, reduced, source);
                     if (ReferenceEquals(findStationBreakCompletedEvent, source)) {
                         return;
                     }
@@ -588,10 +588,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.findStationBreakByIDCompleted;
                 while (true) {
-                    FindStationBreakByIDCompletedEventHandler a = findStationBreakByIDCompletedEvent;
-                    FindStationBreakByIDCompletedEventHandler handler3 = (FindStationBreakByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.findStationBreakByIDCompleted, handler3, a);
-                    if (ReferenceEquals(findStationBreakByIDCompletedEvent, a)) {
+                    FindStationBreakByIDCompletedEventHandler source = findStationBreakByIDCompletedEvent;
+                    FindStationBreakByIDCompletedEventHandler combined = (FindStationBreakByIDCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.findStationBreakByIDCompleted, combined, source);
+                    if (ReferenceEquals(findStationBreakByIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -600,8 +600,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationBreakByIDCompletedEventHandler findStationBreakByIDCompletedEvent = this.findStationBreakByIDCompleted;
                 while (true) {
                     FindStationBreakByIDCompletedEventHandler source = findStationBreakByIDCompletedEvent;
-                    FindStationBreakByIDCompletedEventHandler handler3 = (FindStationBreakByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.findStationBreakByIDCompleted, handler3, source);
+                    FindStationBreakByIDCompletedEventHandler reduced = (FindStationBreakByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationBreakByIDCompletedEvent = Interlocked.CompareExchange<FindStationBreakByIDCompletedEventHandler>(ref this.findStationBreakByIDCompleted, reduced, source);
                     if (ReferenceEquals(findStationBreakByIDCompletedEvent, source)) {
                         return;
                     }
@@ -616,10 +616,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.findStationBreakByReferenceCompleted;
                 while (true) {
-                    FindStationBreakByReferenceCompletedEventHandler a = findStationBreakByReferenceCompletedEvent;
-                    FindStationBreakByReferenceCompletedEventHandler handler3 = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.findStationBreakByReferenceCompleted, handler3, a);
-                    if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, a)) {
+                    FindStationBreakByReferenceCompletedEventHandler source = findStationBreakByReferenceCompletedEvent;
+                    FindStationBreakByReferenceCompletedEventHandler combined = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.findStationBreakByReferenceCompleted, combined, source);
+                    if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -628,8 +628,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationBreakByReferenceCompletedEventHandler findStationBreakByReferenceCompletedEvent = this.findStationBreakByReferenceCompleted;
                 while (true) {
                     FindStationBreakByReferenceCompletedEventHandler source = findStationBreakByReferenceCompletedEvent;
-                    FindStationBreakByReferenceCompletedEventHandler handler3 = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.findStationBreakByReferenceCompleted, handler3, source);
+                    FindStationBreakByReferenceCompletedEventHandler reduced = (FindStationBreakByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationBreakByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationBreakByReferenceCompletedEventHandler>(ref this.findStationBreakByReferenceCompleted, reduced, source);
                     if (ReferenceEquals(findStationBreakByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -644,10 +644,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.findStationControlCompleted;
                 while (true) {
-                    FindStationControlCompletedEventHandler a = findStationControlCompletedEvent;
-                    FindStationControlCompletedEventHandler handler3 = (FindStationControlCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.findStationControlCompleted, handler3, a);
-                    if (ReferenceEquals(findStationControlCompletedEvent, a)) {
+                    FindStationControlCompletedEventHandler source = findStationControlCompletedEvent;
+                    FindStationControlCompletedEventHandler combined = (FindStationControlCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.findStationControlCompleted, combined, source);
+                    if (ReferenceEquals(findStationControlCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -656,8 +656,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationControlCompletedEventHandler findStationControlCompletedEvent = this.findStationControlCompleted;
                 while (true) {
                     FindStationControlCompletedEventHandler source = findStationControlCompletedEvent;
-                    FindStationControlCompletedEventHandler handler3 = (FindStationControlCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.findStationControlCompleted, handler3, source);
+                    FindStationControlCompletedEventHandler reduced = (FindStationControlCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationControlCompletedEvent = Interlocked.CompareExchange<FindStationControlCompletedEventHandler>(ref this.findStationControlCompleted, reduced, source);
                     if (ReferenceEquals(findStationControlCompletedEvent, source)) {
                         return;
                     }
@@ -672,10 +672,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.findStationControlByIDCompleted;
                 while (true) {
-                    FindStationControlByIDCompletedEventHandler a = findStationControlByIDCompletedEvent;
-                    FindStationControlByIDCompletedEventHandler handler3 = (FindStationControlByIDCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.findStationControlByIDCompleted, handler3, a);
-                    if (ReferenceEquals(findStationControlByIDCompletedEvent, a)) {
+                    FindStationControlByIDCompletedEventHandler source = findStationControlByIDCompletedEvent;
+                    FindStationControlByIDCompletedEventHandler combined = (FindStationControlByIDCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.findStationControlByIDCompleted, combined, source);
+                    if (ReferenceEquals(findStationControlByIDCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -684,8 +684,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationControlByIDCompletedEventHandler findStationControlByIDCompletedEvent = this.findStationControlByIDCompleted;
                 while (true) {
                     FindStationControlByIDCompletedEventHandler source = findStationControlByIDCompletedEvent;
-                    FindStationControlByIDCompletedEventHandler handler3 = (FindStationControlByIDCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.findStationControlByIDCompleted, handler3, source);
+                    FindStationControlByIDCompletedEventHandler reduced = (FindStationControlByIDCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationControlByIDCompletedEvent = Interlocked.CompareExchange<FindStationControlByIDCompletedEventHandler>(ref this.findStationControlByIDCompleted, reduced, source);
                     if (ReferenceEquals(findStationControlByIDCompletedEvent, source)) {
                         return;
                     }
@@ -700,10 +700,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.findStationControlByReferenceCompleted;
                 while (true) {
-                    FindStationControlByReferenceCompletedEventHandler a = findStationControlByReferenceCompletedEvent;
-                    FindStationControlByReferenceCompletedEventHandler handler3 = (FindStationControlByReferenceCompletedEventHandler) Delegate.Combine(a, value);
-                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.findStationControlByReferenceCompleted, handler3, a);
-                    if (ReferenceEquals(findStationControlByReferenceCompletedEvent, a)) {
+                    FindStationControlByReferenceCompletedEventHandler source = findStationControlByReferenceCompletedEvent;
+                    FindStationControlByReferenceCompletedEventHandler combined = (FindStationControlByReferenceCompletedEventHandler) Delegate.Combine(source, value);
+                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.findStationControlByReferenceCompleted, combined, source);
+                    if (ReferenceEquals(findStationControlByReferenceCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -712,8 +712,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 FindStationControlByReferenceCompletedEventHandler findStationControlByReferenceCompletedEvent = this.findStationControlByReferenceCompleted;
                 while (true) {
                     FindStationControlByReferenceCompletedEventHandler source = findStationControlByReferenceCompletedEvent;
-                    FindStationControlByReferenceCompletedEventHandler handler3 = (FindStationControlByReferenceCompletedEventHandler) Delegate.Remove(source, value);
-                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.findStationControlByReferenceCompleted, handler3, source);
+                    FindStationControlByReferenceCompletedEventHandler reduced = (FindStationControlByReferenceCompletedEventHandler) Delegate.Remove(source, value);
+                    findStationControlByReferenceCompletedEvent = Interlocked.CompareExchange<FindStationControlByReferenceCompletedEventHandler>(ref this.findStationControlByReferenceCompleted, reduced, source);
                     if (ReferenceEquals(findStationControlByReferenceCompletedEvent, source)) {
                         return;
                     }
@@ -729,12 +729,12 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.createStationScheduleCompleted;
                 while (true) {
-                    CreateStationScheduleCompletedEventHandler a = createStationScheduleCompletedEvent;
-                    CreateStationScheduleCompletedEventHandler handler3 = (CreateStationScheduleCompletedEventHandler) Delegate.Combine(a, value);
+                    CreateStationScheduleCompletedEventHandler source = createStationScheduleCompletedEvent;
+                    CreateStationScheduleCompletedEventHandler combined = (CreateStationScheduleCompletedEventHandler) Delegate.Combine(source, value);
                     // The swap ensures that concurrent subscribers to schedule-creation
                     // completions are all kept.
-                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.createStationScheduleCompleted, handler3, a);
-                    if (ReferenceEquals(createStationScheduleCompletedEvent, a)) {
+                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.createStationScheduleCompleted, combined, source);
+                    if (ReferenceEquals(createStationScheduleCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -743,8 +743,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 CreateStationScheduleCompletedEventHandler createStationScheduleCompletedEvent = this.createStationScheduleCompleted;
                 while (true) {
                     CreateStationScheduleCompletedEventHandler source = createStationScheduleCompletedEvent;
-                    CreateStationScheduleCompletedEventHandler handler3 = (CreateStationScheduleCompletedEventHandler) Delegate.Remove(source, value);
-                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.createStationScheduleCompleted, handler3, source);
+                    CreateStationScheduleCompletedEventHandler reduced = (CreateStationScheduleCompletedEventHandler) Delegate.Remove(source, value);
+                    createStationScheduleCompletedEvent = Interlocked.CompareExchange<CreateStationScheduleCompletedEventHandler>(ref this.createStationScheduleCompleted, reduced, source);
                     if (ReferenceEquals(createStationScheduleCompletedEvent, source)) {
                         return;
                     }
@@ -759,10 +759,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 UnscheduleStationCompletedEventHandler unscheduleStationCompletedEvent = this.unscheduleStationCompleted;
                 while (true) {
-                    UnscheduleStationCompletedEventHandler a = unscheduleStationCompletedEvent;
-                    UnscheduleStationCompletedEventHandler handler3 = (UnscheduleStationCompletedEventHandler) Delegate.Combine(a, value);
-                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.unscheduleStationCompleted, handler3, a);
-                    if (ReferenceEquals(unscheduleStationCompletedEvent, a)) {
+                    UnscheduleStationCompletedEventHandler source = unscheduleStationCompletedEvent;
+                    UnscheduleStationCompletedEventHandler combined = (UnscheduleStationCompletedEventHandler) Delegate.Combine(source, value);
+                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.unscheduleStationCompleted, combined, source);
+                    if (ReferenceEquals(unscheduleStationCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -772,8 +772,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 while (true) {
                     UnscheduleStationCompletedEventHandler source = unscheduleStationCompletedEvent;
                     // Unsubscribing only removes the last copy of a duplicated handler.
-                    UnscheduleStationCompletedEventHandler handler3 = (UnscheduleStationCompletedEventHandler) Delegate.Remove(source, value);
-                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.unscheduleStationCompleted, handler3, source);
+                    UnscheduleStationCompletedEventHandler reduced = (UnscheduleStationCompletedEventHandler) Delegate.Remove(source, value);
+                    unscheduleStationCompletedEvent = Interlocked.CompareExchange<UnscheduleStationCompletedEventHandler>(ref this.unscheduleStationCompleted, reduced, source);
                     if (ReferenceEquals(unscheduleStationCompletedEvent, source)) {
                         return;
                     }
@@ -788,10 +788,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.setScheduleStatusCompleted;
                 while (true) {
-                    SetScheduleStatusCompletedEventHandler a = setScheduleStatusCompletedEvent;
-                    SetScheduleStatusCompletedEventHandler handler3 = (SetScheduleStatusCompletedEventHandler) Delegate.Combine(a, value);
-                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.setScheduleStatusCompleted, handler3, a);
-                    if (ReferenceEquals(setScheduleStatusCompletedEvent, a)) {
+                    SetScheduleStatusCompletedEventHandler source = setScheduleStatusCompletedEvent;
+                    SetScheduleStatusCompletedEventHandler combined = (SetScheduleStatusCompletedEventHandler) Delegate.Combine(source, value);
+                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.setScheduleStatusCompleted, combined, source);
+                    if (ReferenceEquals(setScheduleStatusCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -800,8 +800,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 SetScheduleStatusCompletedEventHandler setScheduleStatusCompletedEvent = this.setScheduleStatusCompleted;
                 while (true) {
                     SetScheduleStatusCompletedEventHandler source = setScheduleStatusCompletedEvent;
-                    SetScheduleStatusCompletedEventHandler handler3 = (SetScheduleStatusCompletedEventHandler) Delegate.Remove(source, value);
-                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.setScheduleStatusCompleted, handler3, source);
+                    SetScheduleStatusCompletedEventHandler reduced = (SetScheduleStatusCompletedEventHandler) Delegate.Remove(source, value);
+                    setScheduleStatusCompletedEvent = Interlocked.CompareExchange<SetScheduleStatusCompletedEventHandler>(ref this.setScheduleStatusCompleted, reduced, source);
                     if (ReferenceEquals(setScheduleStatusCompletedEvent, source)) {
                         return;
                     }
@@ -816,10 +816,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.holdSongsCompleted;
                 while (true) {
-                    HoldSongsCompletedEventHandler a = holdSongsCompletedEvent;
-                    HoldSongsCompletedEventHandler handler3 = (HoldSongsCompletedEventHandler) Delegate.Combine(a, value);
-                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.holdSongsCompleted, handler3, a);
-                    if (ReferenceEquals(holdSongsCompletedEvent, a)) {
+                    HoldSongsCompletedEventHandler source = holdSongsCompletedEvent;
+                    HoldSongsCompletedEventHandler combined = (HoldSongsCompletedEventHandler) Delegate.Combine(source, value);
+                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.holdSongsCompleted, combined, source);
+                    if (ReferenceEquals(holdSongsCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -828,8 +828,8 @@ namespace IntegrationAdapter.GSelectorRefence {
                 HoldSongsCompletedEventHandler holdSongsCompletedEvent = this.holdSongsCompleted;
                 while (true) {
                     HoldSongsCompletedEventHandler source = holdSongsCompletedEvent;
-                    HoldSongsCompletedEventHandler handler3 = (HoldSongsCompletedEventHandler) Delegate.Remove(source, value);
-                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.holdSongsCompleted, handler3, source);
+                    HoldSongsCompletedEventHandler reduced = (HoldSongsCompletedEventHandler) Delegate.Remove(source, value);
+                    holdSongsCompletedEvent = Interlocked.CompareExchange<HoldSongsCompletedEventHandler>(ref this.holdSongsCompleted, reduced, source);
                     if (ReferenceEquals(holdSongsCompletedEvent, source)) {
                         return;
                     }
@@ -844,10 +844,10 @@ namespace IntegrationAdapter.GSelectorRefence {
             add {
                 HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.holdStationLinksCompleted;
                 while (true) {
-                    HoldStationLinksCompletedEventHandler a = holdStationLinksCompletedEvent;
-                    HoldStationLinksCompletedEventHandler handler3 = (HoldStationLinksCompletedEventHandler) Delegate.Combine(a, value);
-                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.holdStationLinksCompleted, handler3, a);
-                    if (ReferenceEquals(holdStationLinksCompletedEvent, a)) {
+                    HoldStationLinksCompletedEventHandler source = holdStationLinksCompletedEvent;
+                    HoldStationLinksCompletedEventHandler combined = (HoldStationLinksCompletedEventHandler) Delegate.Combine(source, value);
+                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.holdStationLinksCompleted, combined, source);
+                    if (ReferenceEquals(holdStationLinksCompletedEvent, source)) {
                         return;
                     }
                 }
@@ -856,10 +856,10 @@ namespace IntegrationAdapter.GSelectorRefence {
                 HoldStationLinksCompletedEventHandler holdStationLinksCompletedEvent = this.holdStationLinksCompleted;
                 while (true) {
                     HoldStationLinksCompletedEventHandler source = holdStationLinksCompletedEvent;
-                    HoldStationLinksCompletedEventHandler handler3 = (HoldStationLinksCompletedEventHandler) Delegate.Remove(source, value);
+                    HoldStationLinksCompletedEventHandler reduced = (HoldStationLinksCompletedEventHandler) Delegate.Remove(source, value);
                     // The swap publishes the reduced list only if it is still current. Otherwise
                     // the removal is retried on the newer list.
-                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.holdStationLinksCompleted, handler3, source);
+                    holdStationLinksCompletedEvent = Interlocked.CompareExchange<HoldStationLinksCompletedEventHandler>(ref this.holdStationLinksCompleted, reduced, source);
                     if (ReferenceEquals(holdStationLinksCompletedEvent, source)) {
                         return;
                     }
