@@ -42,19 +42,19 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
             mediaBlock.Id = externalData.Id;
             mediaBlock.ShortId = externalData.ShortId;
 
-            int oad1 = 0;
-            var obj = container.GetValue("Time");
+            int offsetMs = 0;
+            var time = container.GetValue("Time");
 
             // "Time" may be stored as int or uint; any other type leaves the offset at zero, so
             // the block starts at midnight of the given day.
-            if (obj.GetType() == typeof(int))
-                oad1 = (int)obj;
-            else if (obj.GetType() == typeof(uint))
-                oad1 = (int) (uint)obj;
+            if (time.GetType() == typeof(int))
+                offsetMs = (int)time;
+            else if (time.GetType() == typeof(uint))
+                offsetMs = (int) (uint)time;
 
             // The offset is in milliseconds and is truncated to whole seconds, so 3600500 gives
             // Date plus one hour.
-            mediaBlock.StartTime = externalData.Date + new TimeSpan(0, 0, oad1/1000);
+            mediaBlock.StartTime = externalData.Date + new TimeSpan(0, 0, offsetMs/1000);
             _valueContainerSerializer.LoadValues(mediaBlock, container, true);
 
             foreach (IValueContainer itm in container.Containers)

@@ -43,38 +43,38 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 		/// </summary>
 		public IEnumerable<FileInfo> GetBlockFiles(DateTime day)
 		{
-			var obj = mediaDays.FirstOrDefault(x => x.Date == day);
-			if (obj != null)
+			var mediaDay = mediaDays.FirstOrDefault(x => x.Date == day);
+			if (mediaDay != null)
 			{
-				return obj.MediaBlockFiles;
+				return mediaDay.MediaBlockFiles;
 			}
-			obj = new MediaDay(day, directoryInfo);
-			obj.ReadBlocks();
-			SubscribeEvents(obj);
-			mediaDays.Add(obj);
-			return obj.MediaBlockFiles;
+			mediaDay = new MediaDay(day, directoryInfo);
+			mediaDay.ReadBlocks();
+			SubscribeEvents(mediaDay);
+			mediaDays.Add(mediaDay);
+			return mediaDay.MediaBlockFiles;
 
 
 		}
 
 		public FileInfo GetAirTimeFile(DateTime day)
 		{
-			var obj = mediaDays.FirstOrDefault(x => x.Date == day);
-			if (obj != null)
+			var mediaDay = mediaDays.FirstOrDefault(x => x.Date == day);
+			if (mediaDay != null)
 			{
-				return obj.AirTimeFile;
+				return mediaDay.AirTimeFile;
 			}
-			obj = new MediaDay(day, directoryInfo);
-			obj.ReadBlocks();
-			SubscribeEvents(obj);
-			mediaDays.Add(obj);
-			return obj.AirTimeFile;
+			mediaDay = new MediaDay(day, directoryInfo);
+			mediaDay.ReadBlocks();
+			SubscribeEvents(mediaDay);
+			mediaDays.Add(mediaDay);
+			return mediaDay.AirTimeFile;
 		}
 
 		public FileInfo GetBlockFile(IMediaBlock mediaBlock)
 		{
-			var obj = mediaDays.FirstOrDefault(x => x.Date == mediaBlock.StartTime.Date);
-			if (obj == null)
+			var mediaDay = mediaDays.FirstOrDefault(x => x.Date == mediaBlock.StartTime.Date);
+			if (mediaDay == null)
 			{
 				MediaScheduleServerManager.DebugStream.Write(LogLevelEnum.Warning,
 					string.Format("Can`t find block media day by date:{0}", mediaBlock.StartTime.Date),
@@ -82,7 +82,7 @@ namespace TORBEVIA.ScheduleManager.CatalogManager
 				return null;
 			}
 			// Block files are named by the block's ShortId plus ".blk".
-			return obj.FindByName(string.Format("{0}.blk", mediaBlock.ShortId));
+			return mediaDay.FindByName(string.Format("{0}.blk", mediaBlock.ShortId));
 		}
 
 		/// <summary>
