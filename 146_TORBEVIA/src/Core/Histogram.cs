@@ -244,10 +244,10 @@ namespace TORBEVIA.Core
             for (int i = _outMin; i <= _outMax; ++i)
             {
                 double delta = (i - _currentValues._expect);
-                double num = _counters[i - _outMin];
+                double count = _counters[i - _outMin];
 
-                _currentValues._stddev += (delta * delta) * num;
-                _currentValues._jitter += Math.Abs(delta) * num;
+                _currentValues._stddev += (delta * delta) * count;
+                _currentValues._jitter += Math.Abs(delta) * count;
             }
 
             _currentValues._stddev = Math.Sqrt(_currentValues._stddev / n);

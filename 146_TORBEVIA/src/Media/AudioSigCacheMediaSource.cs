@@ -182,11 +182,11 @@ namespace TORBEVIA.Media
         /// Called as the node loads data; it releases a waiting reader once the loaded count covers
         /// the requested end.
         /// </summary>
-        private void SampleReadedHandler(long num)
+        private void SampleReadedHandler(long loadedIndex)
         {
             using (new DbgLock(_syncObject))
             {
-                _loadedIndex = num;
+                _loadedIndex = loadedIndex;
                 if (_waitHandleEvent.IsSet)
                 {
                     return;

@@ -80,8 +80,8 @@ namespace TORBEVIA.Media {
         // The factory dictionary may be missing if the constructor threw; the guard on
         // _mediaBufferCache also makes a second call, including the finaliser's, do nothing.
         foreach (var item in _factoriesDict ?? new Dictionary<Type, IEnumerable<IFactoryBase>>()) {
-          foreach (var item2 in item.Value) {
-            item2.SetMediaSystem(null);
+          foreach (var factory in item.Value) {
+            factory.SetMediaSystem(null);
           }
         }
         _mediaBufferCache.Dispose();
@@ -101,16 +101,16 @@ namespace TORBEVIA.Media {
     private void CheckFactories(HashSet<IEnumerable<IFactoryBase>> set) {
       string strFactError = string.Empty;
       int count;
-      string str2;
+      string message;
       foreach (var item in set) {
         // Count() enumerates each group once more; a lazily built sequence is evaluated again
         // here.
         count = item.Count();
-        str2 = string.Format("Factories type = {0} count = {1}", item.GetType().Name, count);
-        _debugLogStream.Write(count > 0 ? LogLevelEnum.Debug : LogLevelEnum.Warning, str2, "CheckFactories");
+        message = string.Format("Factories type = {0} count = {1}", item.GetType().Name, count);
+        _debugLogStream.Write(count > 0 ? LogLevelEnum.Debug : LogLevelEnum.Warning, message, "CheckFactories");
         if (count == 0) {
           // Empty groups accumulate so one exception lists all of them, separated by tabs.
-          strFactError += str2 + '\t';
+          strFactError += message + '\t';
         }
       }
       if (!string.IsNullOrEmpty(strFactError)) {
