@@ -215,7 +215,7 @@ namespace MdbHistoryBrowser.Models
         /// </summary>        
         public PH_HISTORY_GROUP[] GetData(int[] key)
         {
-            PH_HISTORY[] array = null;
+            PH_HISTORY[] rows = null;
             PH_HISTORY_GROUP[] elemGroped = null;
             try
             {
@@ -230,7 +230,7 @@ namespace MdbHistoryBrowser.Models
                                 .OrderBy(one => one.GroupID)
                                 .ThenBy(one => (byte)one.OP_Code);
 
-                array = res.ToArray();
+                rows = res.ToArray();
 
             }
             catch(ObjectDisposedException exc)
@@ -258,7 +258,7 @@ namespace MdbHistoryBrowser.Models
             // null if no rows matched that key.
             elemGroped = new PH_HISTORY_GROUP[key.Length];
             int elemGrpIdx;
-            foreach (PH_HISTORY item in array)
+            foreach (PH_HISTORY item in rows)
             {
                 // A row whose GroupID is not found in key falls back to slot 0.
                 elemGrpIdx = 0;

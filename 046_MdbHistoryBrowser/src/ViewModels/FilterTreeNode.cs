@@ -226,10 +226,10 @@ namespace MdbHistoryBrowser.ViewModels
                 return expr;
             }
 
-            var obj = PH_History_Provider._entityConnection;
+            var connection = PH_History_Provider._entityConnection;
             // Building the query reads the shared provider context; the lock keeps this from
             // running alongside other users of the same connection.
-            lock (obj) // For the MDB table_adapters 'database is locked'
+            lock (connection) // For the MDB table_adapters 'database is locked'
             {
                 Entities phEntities = PH_History_Provider.KeyEntities;
 
