@@ -20,7 +20,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.Caches
             T result = item;
             // Runs only when the id is already present. It merges the new item into the cached one
             // and records the merged instance as the result.
-            T cc(int key, BaseModel value)
+            T Merge(int key, BaseModel value)
             {
                 result = (T) update_func(value as T, item);
                 return result;
@@ -28,7 +28,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.Caches
             // If the id is new, the item itself is stored and returned. ConcurrentDictionary may
             // call the update delegate more than once under contention, and result keeps the last
             // value it produced.
-            dictionary.AddOrUpdate(item.Id, item, cc);
+            dictionary.AddOrUpdate(item.Id, item, Merge);
             return result;
         }
 
