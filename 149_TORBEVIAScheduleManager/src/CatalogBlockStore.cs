@@ -710,7 +710,7 @@ namespace TORBEVIA.ScheduleManager
                 srcBlock.ScheduleItems.RemoveRange( ibSplitScheduleItemIndex, srcItemsDelCount );
                 // The new block's CurId is one above its largest remaining InBlockId, or 1 when it
                 // has no items.
-                dstBlock.CurId = (uint)(( dstBlock.ScheduleItems.Count > 0 ) ? dstBlock.ScheduleItems.Max( x => x.InBlockId ) : 0) + 1;
+                dstBlock.CurId = (( dstBlock.ScheduleItems.Count > 0 ) ? dstBlock.ScheduleItems.Max( x => x.InBlockId ) : 0) + 1;
 
                 var editCmd = new AddBlockCmd( ( TypesFactory.MediaBlock )dstBlock, cmd.OperationInfo );
                 // The new block is added before the source is rewritten. If adding fails, the

@@ -13,7 +13,7 @@ namespace Solrovan.Practices.Prism.Extender.Controls {
         /// </summary>
         public static readonly DependencyProperty FixedWidthProperty =
             DependencyProperty.Register( "FixedWidth", typeof( double ), typeof( GridViewColumnFixedWidth ),
-            new FrameworkPropertyMetadata( (double)double.NaN, FixedWidthChangedCallback ) );
+            new FrameworkPropertyMetadata( double.NaN, FixedWidthChangedCallback ) );
 
         /// <summary>
         /// Overriding Width metadata with a coerce callback makes every Width set, including user

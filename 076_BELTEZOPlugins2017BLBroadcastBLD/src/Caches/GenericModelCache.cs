@@ -22,7 +22,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.DataModel.Caches
             // and records the merged instance as the result.
             T Merge(int key, BaseModel value)
             {
-                result = (T) update_func(value as T, item);
+                result = update_func(value as T, item);
                 return result;
             }
             // If the id is new, the item itself is stored and returned. ConcurrentDictionary may

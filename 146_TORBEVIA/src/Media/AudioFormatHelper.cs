@@ -173,7 +173,7 @@ namespace TORBEVIA.Media
         public static uint BytesPerSample(this IAudioFormat fmt)
         {
             // Bits are rounded up to whole bytes: 24 bits gives 3 and 12 bits gives 2.
-            return (uint)((fmt.BitsPerSample + 7) >> 3);
+            return (fmt.BitsPerSample + 7) >> 3;
         }
 
         /// <summary>

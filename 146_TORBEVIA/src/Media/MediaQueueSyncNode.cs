@@ -153,7 +153,7 @@ namespace TORBEVIA.Media
 				var audio_format = (IAudioFormat)stream.Format;
 				// Empty sample sized as block align times sample positions; Streams is empty until
 				// SetMediaSource is called, so First throws if no source is set.
-				var empty_sample_size = (uint)AudioFormatHelper.BlockAlign(audio_format) * _SampleDuration.SamplePosition;
+				var empty_sample_size = AudioFormatHelper.BlockAlign(audio_format) * _SampleDuration.SamplePosition;
 				ret = new MediaSample( stream, (uint)empty_sample_size, _DebugLog, _mediaBufferCache );
 				ret.Duration = _SampleDuration;
 			}

@@ -48,7 +48,7 @@ namespace TORBEVIA.Media
 					CurrentSample.Dispose();
 				// One float per channel per sample frame, so 480 frames of stereo give 480 * 2 * 4
 				// = 3840 bytes.
-				var bufferSize = (uint)_sampleDuration.SamplePosition * _format.Channels * (int)sizeof(float);
+				var bufferSize = (uint)_sampleDuration.SamplePosition * _format.Channels * sizeof(float);
 				CurrentSample = new MediaSample(_streams[0], _mediaBufferCache.ObtainMediaBuffer((int)bufferSize), timestamp, _sampleDuration);
 			}
 		}
