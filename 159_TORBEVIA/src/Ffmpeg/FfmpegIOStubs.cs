@@ -73,7 +73,7 @@ public unsafe struct FfmpegIOStubs
             var holder = Of(opaque);
             var scratch = ScratchOf(holder, buf_size);
             int n = holder.Stream.Read(scratch, 0, buf_size);
-            if (n <= 0) return Module1.AVERROR_EOF;
+            if (n <= 0) return FfmpegNative.AVERROR_EOF;
             Marshal.Copy(scratch, 0, (IntPtr)buf, n);
             return n;
         }
@@ -98,8 +98,8 @@ public unsafe struct FfmpegIOStubs
         try
         {
             var stream = Of(opaque).Stream;
-            if ((whence & Module1.AVSEEK_SIZE) != 0) return stream.Length;
-            switch (whence & ~Module1.AVSEEK_FORCE)
+            if ((whence & FfmpegNative.AVSEEK_SIZE) != 0) return stream.Length;
+            switch (whence & ~FfmpegNative.AVSEEK_FORCE)
             {
                 case 0: return stream.Seek(offset, SeekOrigin.Begin);
                 case 1: return stream.Seek(offset, SeekOrigin.Current);
@@ -141,7 +141,7 @@ public unsafe struct FfmpegFifoBufferPcm
     public bool Setup(AVSampleFormat format, int channels)
     {
         Clear();
-        _fifo = Module1.av_audio_fifo_alloc(format, channels, 4096);
+        _fifo = FfmpegNative.av_audio_fifo_alloc(format, channels, 4096);
         _format = format;
         _channels = channels;
         return _fifo != null;
@@ -149,21 +149,21 @@ public unsafe struct FfmpegFifoBufferPcm
 
     public void Clear()
     {
-        if (_fifo != null) Module1.av_audio_fifo_free(_fifo);
+        if (_fifo != null) FfmpegNative.av_audio_fifo_free(_fifo);
         _fifo = null;
     }
 
-    public int Size { get { return _fifo == null ? 0 : Module1.av_audio_fifo_size(_fifo); } }
+    public int Size { get { return _fifo == null ? 0 : FfmpegNative.av_audio_fifo_size(_fifo); } }
 
     /// <summary> Writes samples given as one pointer per plane (one for packed formats). </summary>
     public bool Write(byte** planes, int samples)
     {
-        return _fifo != null && Module1.av_audio_fifo_write(_fifo, (void**)planes, samples) == samples;
+        return _fifo != null && FfmpegNative.av_audio_fifo_write(_fifo, (void**)planes, samples) == samples;
     }
 
     /// <summary> Reads up to the given number of samples into the planes; gives how many it read. </summary>
     public int Read(byte** planes, int samples)
     {
-        return _fifo == null ? 0 : Module1.av_audio_fifo_read(_fifo, (void**)planes, samples);
+        return _fifo == null ? 0 : FfmpegNative.av_audio_fifo_read(_fifo, (void**)planes, samples);
     }
 }

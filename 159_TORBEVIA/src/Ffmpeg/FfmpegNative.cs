@@ -137,7 +137,7 @@ public struct AVAudioFifo { }
 
 /// <summary> The global entries of the C++/CLI glue: the library's use count, the channel layout and sample format of
 /// a PCM format, and the FFmpeg functions themselves. </summary>
-public static unsafe class Module1
+public static unsafe class FfmpegNative
 {
     internal const string AvFormat = "libavformat.so.59", AvCodec = "libavcodec.so.59", AvUtil = "libavutil.so.57", Swr = "libswresample.so.4";
     public const long AV_NOPTS_VALUE = long.MinValue;
@@ -288,34 +288,34 @@ public static unsafe class coderTools
         { AVCodecID.AV_CODEC_ID_COOK, "cook" },
     };
 
-    public static long av_get_default_channel_layout(uint channels) { return Module1.av_get_default_channel_layout((int)channels); }
+    public static long av_get_default_channel_layout(uint channels) { return FfmpegNative.av_get_default_channel_layout((int)channels); }
     public static AVSampleFormat ffmpegAvSampleFormat_from_AudioSampleFormat(uint bits, bool is_float) { return FfmpegAvUtilExt.av_pcm_format(bits, is_float); }
-    public static int av_get_bytes_per_sample(AVSampleFormat fmt) { return Module1.av_get_bytes_per_sample(fmt); }
-    public static AVSampleFormat av_get_packed_sample_fmt(AVSampleFormat fmt) { return Module1.av_get_packed_sample_fmt(fmt); }
+    public static int av_get_bytes_per_sample(AVSampleFormat fmt) { return FfmpegNative.av_get_bytes_per_sample(fmt); }
+    public static AVSampleFormat av_get_packed_sample_fmt(AVSampleFormat fmt) { return FfmpegNative.av_get_packed_sample_fmt(fmt); }
     public static bool ffmpeg_av_sample_fmt_is_intTypeAudioSample(AVSampleFormat fmt)
     {
-        var packed = Module1.av_get_packed_sample_fmt(fmt);
+        var packed = FfmpegNative.av_get_packed_sample_fmt(fmt);
         return packed == AVSampleFormat.AV_SAMPLE_FMT_U8 || packed == AVSampleFormat.AV_SAMPLE_FMT_S16 || packed == AVSampleFormat.AV_SAMPLE_FMT_S32;
     }
     public static SwrContext* swr_alloc_set_opts(SwrContext* s, long out_ch_layout, AVSampleFormat out_fmt, int out_rate, long in_ch_layout, AVSampleFormat in_fmt, int in_rate, int log_offset, void* log_ctx)
     {
-        return Module1.swr_alloc_set_opts(s, out_ch_layout, out_fmt, out_rate, in_ch_layout, in_fmt, in_rate, log_offset, log_ctx);
+        return FfmpegNative.swr_alloc_set_opts(s, out_ch_layout, out_fmt, out_rate, in_ch_layout, in_fmt, in_rate, log_offset, log_ctx);
     }
-    public static int swr_init(SwrContext* s) { return Module1.swr_init(s); }
-    public static int swr_is_initialized(SwrContext* s) { return Module1.swr_is_initialized(s); }
+    public static int swr_init(SwrContext* s) { return FfmpegNative.swr_init(s); }
+    public static int swr_is_initialized(SwrContext* s) { return FfmpegNative.swr_is_initialized(s); }
 }
 
 /// <summary> FFmpeg's memory and I/O entries as the writer and the encoder factory call them. </summary>
 public static unsafe class FfmpegUtils
 {
-    public static void* av_malloc(int size) { return Module1.av_malloc((ulong)size); }
-    public static void* av_malloc(uint size) { return Module1.av_malloc(size); }
-    public static void av_free(void* ptr) { Module1.av_free(ptr); }
+    public static void* av_malloc(int size) { return FfmpegNative.av_malloc((ulong)size); }
+    public static void* av_malloc(uint size) { return FfmpegNative.av_malloc(size); }
+    public static void av_free(void* ptr) { FfmpegNative.av_free(ptr); }
     public static AVIOContext* avio_alloc_context(byte* buffer, int size, int write_flag, void* opaque, IntPtr read_packet, IntPtr write_packet, IntPtr seek)
     {
-        return Module1.avio_alloc_context(buffer, size, write_flag, opaque, read_packet, write_packet, seek);
+        return FfmpegNative.avio_alloc_context(buffer, size, write_flag, opaque, read_packet, write_packet, seek);
     }
-    public static long av_get_default_channel_layout(uint channels) { return Module1.av_get_default_channel_layout((int)channels); }
+    public static long av_get_default_channel_layout(uint channels) { return FfmpegNative.av_get_default_channel_layout((int)channels); }
 
     /// <summary> Gone since FFmpeg 5.0, where codecs and formats no longer need registering: nothing to do. </summary>
     public static void av_register_all() { }
@@ -325,8 +325,8 @@ public static unsafe class FfmpegUtils
 /// <summary> The decoder factory's start and end of use of the library. </summary>
 public static class ffmpegCodecs
 {
-    public static void ffmpeg_InitLibraryAndCodecs() { Module1.su(); }
-    public static void ffmpeg_ReleaseCodecsAndLibrary() { Module1.sv(); }
+    public static void ffmpeg_InitLibraryAndCodecs() { FfmpegNative.su(); }
+    public static void ffmpeg_ReleaseCodecsAndLibrary() { FfmpegNative.sv(); }
 }
 
 /// <summary> Sample format helpers of the encoder. </summary>
@@ -347,17 +347,17 @@ public static unsafe class FfmpegAvUtilExt
     {
         var fmts = codec->sample_fmts;
         if (fmts == null) return wanted;
-        var packed = Module1.av_get_packed_sample_fmt(wanted);
+        var packed = FfmpegNative.av_get_packed_sample_fmt(wanted);
         for (var p = fmts; *p != AVSampleFormat.AV_SAMPLE_FMT_NONE; p++)
             if (*p == wanted) return wanted;
         for (var p = fmts; *p != AVSampleFormat.AV_SAMPLE_FMT_NONE; p++)
-            if (Module1.av_get_packed_sample_fmt(*p) == packed) return *p;
+            if (FfmpegNative.av_get_packed_sample_fmt(*p) == packed) return *p;
         return *fmts;
     }
 
-    public static bool isPlanar(this AVSampleFormat fmt) { return Module1.av_sample_fmt_is_planar(fmt) != 0; }
+    public static bool isPlanar(this AVSampleFormat fmt) { return FfmpegNative.av_sample_fmt_is_planar(fmt) != 0; }
 
-    public static uint bits_per_sample(this AVSampleFormat fmt) { return (uint)Module1.av_get_bytes_per_sample(fmt) << 3; }
+    public static uint bits_per_sample(this AVSampleFormat fmt) { return (uint)FfmpegNative.av_get_bytes_per_sample(fmt) << 3; }
 }
 
 /// <summary> What the reader finds out about an MPEG audio stream: where its frames lie in the file (after the tags),

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using TORBEVIA.Core;
-using static Module1;
+using static FfmpegNative;
 
 namespace TORBEVIA.Media
 {

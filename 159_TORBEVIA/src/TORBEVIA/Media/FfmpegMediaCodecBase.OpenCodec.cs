@@ -1,5 +1,5 @@
 using System;
-using static Module1;
+using static FfmpegNative;
 
 namespace TORBEVIA.Media {
     public partial class FfmpegMediaCodecSpecificData

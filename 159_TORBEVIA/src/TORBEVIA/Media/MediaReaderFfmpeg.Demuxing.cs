@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Runtime.InteropServices;
-using static Module1;
+using static FfmpegNative;
 
 namespace TORBEVIA.Media
 {
@@ -368,7 +368,7 @@ public unsafe partial class MediaReaderFfmpegFactory
 	public MediaReaderFfmpegFactory(TORBEVIA.Core.IDebugLog dbgLog)
 	{
 		_DebugLog = dbgLog;
-		global::Module1.su();
+		global::FfmpegNative.su();
 		var info = new MediaFileReaderInfoFfmpeg("MediaReaderFfmpeg", "FFMPEG media file reader", "Media file reader (demuxer) based on FFMPEG open software library");
 		foreach (var ext in new[] { ".wav", ".w64", ".mp3", ".mp2", ".mp1", ".flac", ".ogg", ".oga", ".mka", ".aac", ".ac3", ".eac3", ".dts" })
 			fixed (char* p = ext)

@@ -151,7 +151,7 @@ public unsafe partial class AudioResamplerFFMPEG : IAudioResampler, IDisposable
 				throw new Exception("FFMPEG audio resampler: invalid sequence - set output sample rate and invoke Init() first");
 			// swr_get_delay is asked in output-rate units so the result can be put directly into a
 			// MediaTime with period 1/_OutSampleRate.
-			long iDelay		= _FfmpegResamplerContext != null ? global::Module1.swr_get_delay(_FfmpegResamplerContext, (long)iSampleRate) : 0;
+			long iDelay		= _FfmpegResamplerContext != null ? global::FfmpegNative.swr_get_delay(_FfmpegResamplerContext, (long)iSampleRate) : 0;
 			MediaTime dlt	= new MediaTime(iDelay, 1u, (uint)_OutSampleRate);
 			return dlt;
 		}
@@ -224,17 +224,17 @@ public unsafe partial class AudioResamplerFFMPEG : IAudioResampler, IDisposable
 
 			uint iChannels	= _InFormat.Channels;
 			uint oChannels	= _OutFormat.Channels;
-			in_ch_layout	= global::Module1.sw(iChannels);
-			out_ch_layout  	= global::Module1.sw(oChannels);
-			av_in_format	= global::Module1.ta(_InFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_InFormat));
-			av_out_format	= global::Module1.ta(_OutFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_OutFormat));
+			in_ch_layout	= global::FfmpegNative.sw(iChannels);
+			out_ch_layout  	= global::FfmpegNative.sw(oChannels);
+			av_in_format	= global::FfmpegNative.ta(_InFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_InFormat));
+			av_out_format	= global::FfmpegNative.ta(_OutFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_OutFormat));
 
-			ctx				= global::Module1.swr_alloc_set_opts(null, (long)out_ch_layout, av_out_format, _OutSampleRate,
+			ctx				= global::FfmpegNative.swr_alloc_set_opts(null, (long)out_ch_layout, av_out_format, _OutSampleRate,
                             (long)in_ch_layout, av_in_format, _InSampleRate, 0, null);
 			// The context is stored before the checks, so a context that fails swr_init is still
 			// freed by the next close or by Cleanup.
 			_FfmpegResamplerContext = ctx;
-			if (ctx == null || global::Module1.swr_init(ctx) != 0 || global::Module1.swr_is_initialized(_FfmpegResamplerContext) == 0)
+			if (ctx == null || global::FfmpegNative.swr_init(ctx) != 0 || global::FfmpegNative.swr_is_initialized(_FfmpegResamplerContext) == 0)
 				throw new Exception("FFMPEG audio resampler: Context creation failure");
 		}
 	}
@@ -340,7 +340,7 @@ public class AudioResamplerFactory : IAudioResamplerFactory, IDisposable
 	{
 		_DebugLog	= dbgLog;
 		// su() here is paired with sv() in Dispose; both the finalizer and Dispose call sv().
-		global::Module1.su();
+		global::FfmpegNative.su();
 		_resamplers	= new List<IAudioResamplerInfo>();
 		_resamplers.Add(new AudioResamplerInfo("AudioResamplerFFMPEG", "FFMPEG audio resampler", "Audio resampler based on FFMPEG open software library"));
 	}
@@ -383,11 +383,11 @@ public class AudioResamplerFactory : IAudioResamplerFactory, IDisposable
 	{
 		if (disposing)
 		{
-			global::Module1.sv();
+			global::FfmpegNative.sv();
 		}
 		else
 		{
-			global::Module1.sv();
+			global::FfmpegNative.sv();
 		}
 	}
 
@@ -995,20 +995,20 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 		trinfo->Start=trinfo->Size=-1;
 		// The current avio position is saved and restored at the end, so the caller's read
 		// position does not move.
-		long pos					= global::Module1.avio_seek(_MyAvioContext, 0, SEEK_CUR);
+		long pos					= global::FfmpegNative.avio_seek(_MyAvioContext, 0, SEEK_CUR);
 		if (pos>=0)
 		{
-			long rsize				= global::Module1.avio_size(_MyAvioContext);
+			long rsize				= global::FfmpegNative.avio_size(_MyAvioContext);
 			// Twelve bytes is the least needed for the RIFF tag, size and WAVE form type; the
 			// 8-byte RIFF header is then removed, so rsize is compared with the RIFF size field.
 			if (rsize>=12)
 			{
 				rsize-=8;
-				if (0 == global::Module1.avio_seek(_MyAvioContext, 0, SEEK_SET))
+				if (0 == global::FfmpegNative.avio_seek(_MyAvioContext, 0, SEEK_SET))
 				{
-					uint tag		= global::Module1.avio_rl32(_MyAvioContext);
-					uint size		= global::Module1.avio_rl32(_MyAvioContext);
-					uint format		= global::Module1.avio_rl32(_MyAvioContext);
+					uint tag		= global::FfmpegNative.avio_rl32(_MyAvioContext);
+					uint size		= global::FfmpegNative.avio_rl32(_MyAvioContext);
+					uint format		= global::FfmpegNative.avio_rl32(_MyAvioContext);
 					// RIFF chunks are padded to an even length, so an odd size is rounded up
 					// before it is compared or skipped.
 					if ((size&1)!=0) ++size;
@@ -1017,8 +1017,8 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 					{
 						for (;;)
 						{
-							tag		= global::Module1.avio_rl32(_MyAvioContext);
-							size	= global::Module1.avio_rl32(_MyAvioContext);
+							tag		= global::FfmpegNative.avio_rl32(_MyAvioContext);
+							size	= global::FfmpegNative.avio_rl32(_MyAvioContext);
 							// Each chunk header takes 8 bytes off the remaining budget; the loop
 							// stops once 8 bytes or fewer remain, so a damaged size cannot make it
 							// read past the file.
@@ -1027,14 +1027,14 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 							{
 								// Start is the position right after the data chunk header, and
 								// Size is the unpadded chunk length.
-								trinfo->Start=global::Module1.avio_seek(_MyAvioContext, 0, SEEK_CUR);
+								trinfo->Start=global::FfmpegNative.avio_seek(_MyAvioContext, 0, SEEK_CUR);
 								trinfo->Size =size;
 								break;
 							}
 							if ((size&1)!=0) ++size;
 							long toskip	= (long)size;
 							// A failed skip ends the search and leaves Size at -1.
-							if (global::Module1.avio_skip(_MyAvioContext, toskip)<0)
+							if (global::FfmpegNative.avio_skip(_MyAvioContext, toskip)<0)
 								break;
 							rsize	-= toskip;
 							if (rsize<=8) break;
@@ -1042,7 +1042,7 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 					}
 				}
 			}
-			global::Module1.avio_seek(_MyAvioContext, pos, SEEK_SET);
+			global::FfmpegNative.avio_seek(_MyAvioContext, pos, SEEK_SET);
 		}
 		return trinfo->Size>=0;
 	}
@@ -1052,11 +1052,11 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 	private unsafe bool doEstimateMp3MpegStreamSize(ParseAudioMpegStreamInfo* trinfo)
 	{
 		trinfo->Start=trinfo->Size=-1;
-		long pos					= global::Module1.avio_seek(_MyAvioContext, 0, SEEK_CUR);
+		long pos					= global::FfmpegNative.avio_seek(_MyAvioContext, 0, SEEK_CUR);
 		long size;
 		if (pos>=0)
 		{
-			size					= global::Module1.avio_size(_MyAvioContext);
+			size					= global::FfmpegNative.avio_size(_MyAvioContext);
 			if (size>=0)
 			{
 				uint ilyrics200size;
@@ -1076,7 +1076,7 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 				// Size counts only audio bytes.
 				trinfo->Size		= size-iapeSize-id3v2size;
 			}
-			global::Module1.avio_seek(_MyAvioContext, pos, SEEK_SET);
+			global::FfmpegNative.avio_seek(_MyAvioContext, pos, SEEK_SET);
 		}
 		return trinfo->Size>=0;
 	}
@@ -1084,15 +1084,15 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 ///<summary>Get mp3 ID3v1 total size located at end of file</summary>
 	private unsafe uint doGetMpegFileID3V1Size()
 	{
-		var fsize					= global::Module1.avio_size(_MyAvioContext);
+		var fsize					= global::FfmpegNative.avio_size(_MyAvioContext);
 		if (fsize>=128)
 		{
 			fsize-=128;
 			// ID3v1 is a fixed 128-byte block at the end of the file; if the seek does not land
 			// exactly there, the tag is treated as absent.
-			if (fsize!=global::Module1.avio_seek(_MyAvioContext, fsize, SEEK_SET))
+			if (fsize!=global::FfmpegNative.avio_seek(_MyAvioContext, fsize, SEEK_SET))
 				return 0;
-			uint iTAG				= global::Module1.avio_rl24(_MyAvioContext);
+			uint iTAG				= global::FfmpegNative.avio_rl24(_MyAvioContext);
 			// Only the first three bytes are compared with TagId3v1, read as little-endian.
 			return iTAG!=TagId3v1 ? 0u : 128u;
 		}
@@ -1202,11 +1202,11 @@ public partial class MediaReaderFfmpegFactory : IMediaFileFactory, IDisposable
 	{
 		if (disposing)
 		{
-			global::Module1.sv();
+			global::FfmpegNative.sv();
 		}
 		else
 		{
-			global::Module1.sv();
+			global::FfmpegNative.sv();
 		}
 	}
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using static Module1;
+using static FfmpegNative;
 
 namespace TORBEVIA.Media
 {
