@@ -41,8 +41,8 @@ namespace TORBEVIA.Media
         /// allow_resampler decides whether a mismatch between decoded and requested audio is
         /// converted or whether the output format is changed to match the decoder.
         /// </summary>
-        public unsafe DecoderAudioFfmpeg(TORBEVIA.Core.IDebugLog __unnamed000, IMediaSystem __unnamed001, Boolean allow_resampler)
-            : base(false, __unnamed000, __unnamed001)
+        public unsafe DecoderAudioFfmpeg(TORBEVIA.Core.IDebugLog dbgLog, IMediaSystem mediaSys, Boolean allow_resampler)
+            : base(false, dbgLog, mediaSys)
         {
             _StreamId = null;
 

@@ -16,7 +16,7 @@ namespace TORBEVIA.Media {
         // Is it coming or flush mode after Flush() method is called...
         private Boolean _FlushMode;
 
-        public DecoderVideoFfmpeg(TORBEVIA.Core.IDebugLog __unnamed000, IMediaSystem mediaSys) : base(false, __unnamed000, mediaSys) {
+        public DecoderVideoFfmpeg(TORBEVIA.Core.IDebugLog dbgLog, IMediaSystem mediaSys) : base(false, dbgLog, mediaSys) {
         }
 
 

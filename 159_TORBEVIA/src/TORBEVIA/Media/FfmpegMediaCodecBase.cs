@@ -28,9 +28,9 @@ namespace TORBEVIA.Media {
         /// mediaSys must be non-null, because the buffer cache is created from it right here. Every
         /// derived decoder passes its media system straight through to this constructor.
         /// </summary>
-        protected unsafe FfmpegMediaCodecBase(Boolean encoder_flag, TORBEVIA.Core.IDebugLog __unnamed001, IMediaSystem mediaSys)
+        protected unsafe FfmpegMediaCodecBase(Boolean encoder_flag, TORBEVIA.Core.IDebugLog dbgLog, IMediaSystem mediaSys)
         {
-            _DebugLog = __unnamed001;
+            _DebugLog = dbgLog;
             _MediaSys = mediaSys;
 
             _Codec = null;

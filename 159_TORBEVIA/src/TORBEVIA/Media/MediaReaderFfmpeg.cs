@@ -680,12 +680,12 @@ public unsafe partial class MediaReaderFfmpeg : IMediaReader, IDisposable
 {
 #region /* codeblock */
 ///<summary>CTOR</summary>
-	public MediaReaderFfmpeg(TORBEVIA.Core.IDebugLog A_0, IMediaSystem A_1)
+	public MediaReaderFfmpeg(TORBEVIA.Core.IDebugLog dbgLog, IMediaSystem mediaSys)
 	{
 		_name						= "";
-		_DebugLog					= A_0;
-		_MediaSys					= A_1;
-		_mediaBufferCache			= A_1.CreateMediaBufferCache(nameof(MediaReaderFfmpeg));
+		_DebugLog					= dbgLog;
+		_MediaSys					= mediaSys;
+		_mediaBufferCache			= mediaSys.CreateMediaBufferCache(nameof(MediaReaderFfmpeg));
 		_ResourceUrl				= null;
 
 		_MyFileReader				= null;
