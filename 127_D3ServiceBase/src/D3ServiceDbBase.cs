@@ -106,7 +106,7 @@ namespace D3ServiceBase
 
             DBEntities context = null;
 
-            bool flag;
+            bool succeeded;
             try
             {
                 context = GetDbContext(disable_navigation_field);
@@ -123,22 +123,22 @@ namespace D3ServiceBase
                 switch (compare)
                 {
                     case ExpressionType.LessThan:
-                        flag = changes < expected_count;
+                        succeeded = changes < expected_count;
                         break;
                     case ExpressionType.LessThanOrEqual:
-                        flag = changes <= expected_count;
+                        succeeded = changes <= expected_count;
                         break;
                     case ExpressionType.Equal:
-                        flag = changes == expected_count;
+                        succeeded = changes == expected_count;
                         break;
                     case ExpressionType.NotEqual:
-                        flag = changes != expected_count;
+                        succeeded = changes != expected_count;
                         break;
                     case ExpressionType.GreaterThan:
-                        flag = changes > expected_count;
+                        succeeded = changes > expected_count;
                         break;
                     case ExpressionType.GreaterThanOrEqual:
-                        flag = changes >= expected_count;
+                        succeeded = changes >= expected_count;
                         break;
                     default:
                         // This throw happens inside the try, so an unsupported comparison is
@@ -146,7 +146,7 @@ namespace D3ServiceBase
                         throw new NotImplementedException();
                 }
 
-                if (!flag)
+                if (!succeeded)
                 {
                     DebugStream.Write(LogLevelEnum.Debug, string.Format("Changes count = {0} expected value = {1} compare = {2}", changes, expected_count, compare), method_name);
                 }
@@ -156,7 +156,7 @@ namespace D3ServiceBase
                 // Any failure in the action or in the save is reported as false, not rethrown.
                 DebugStream.WriteException(ex, null, "SafeCallEF");
 
-                flag = false;
+                succeeded = false;
             }
             finally
             {
@@ -167,7 +167,7 @@ namespace D3ServiceBase
                 }
             }
 
-            return flag;
+            return succeeded;
         }
     }
 }
