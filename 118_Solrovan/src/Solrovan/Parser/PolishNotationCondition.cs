@@ -108,7 +108,7 @@ namespace Solrovan.Parser
             int fl_open = 0;
             int fl_close = 0;
                 
-            bool flag = false;
+            bool flushOperand = false;
             int n = 0;
             String tmp;
             int i = 0;
@@ -147,7 +147,7 @@ namespace Solrovan.Parser
                     tmpRezultExp = ExpResultPUSH(tmpRezultExp, '(');
                     // Marks that text typed before '(' must be flushed as its own operand when the
                     // next operand begins.
-                    flag = (w_exp.Trim() != String.Empty);
+                    flushOperand = (w_exp.Trim() != String.Empty);
                 }
                 else if (expression[i] == '|' || expression[i] == '&')
                 {
@@ -177,8 +177,7 @@ namespace Solrovan.Parser
                                 }
 
                                 tmp = ExpResultDEL(ref tmpRezultExp).ToString();
-                                flag = (w_exp.Trim() != String.Empty);
-                                if (flag)
+                                if (w_exp.Trim() != String.Empty)
                                 {
                                     polish_expression_array.Add(w_exp.Trim());
                                     n = n + 1;
@@ -196,19 +195,19 @@ namespace Solrovan.Parser
                         }
                     }
 
-                    flag = (w_exp.Trim() != String.Empty);
+                    flushOperand = (w_exp.Trim() != String.Empty);
                 }
                 else
                 {
                     /// Проверка на пробелы в рабочей строке.
-                    if (flag)
+                    if (flushOperand)
                     {   
                         if (w_exp.Trim() != String.Empty)
                             polish_expression_array.Add(w_exp.Trim());
                         
                         n = n + 1;
                         w_exp = String.Empty;
-                        flag = false;
+                        flushOperand = false;
                     }
                     w_exp = String.Concat(w_exp, expression[i].ToString());
                 }
@@ -216,8 +215,7 @@ namespace Solrovan.Parser
                 i = i + 1;
             }
 
-            flag = (w_exp.Trim() != String.Empty);
-            if (flag)
+            if (w_exp.Trim() != String.Empty)
             {
                 polish_expression_array.Add(w_exp.Trim());
             }
