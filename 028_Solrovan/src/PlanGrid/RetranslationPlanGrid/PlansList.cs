@@ -55,19 +55,19 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
         private void UpdateEnabled()
         {
             // Every action requires a data folder that is set and exists on disk.
-            bool flag = !(string.IsNullOrEmpty(datapath) || (!System.IO.Directory.Exists(datapath)));
-            btnCreate.Enabled =flag;
-            btnEdit.Enabled = (flag && (selected_plan_fullname != null));
+            bool dataPathExists = !(string.IsNullOrEmpty(datapath) || (!System.IO.Directory.Exists(datapath)));
+            btnCreate.Enabled =dataPathExists;
+            btnEdit.Enabled = (dataPathExists && (selected_plan_fullname != null));
             cmnuPlanEdit.Enabled = btnEdit.Enabled;
             // An active plan can never be deleted from here. IsActive is refreshed on selection
             // and after editing.
-            btnDelete.Enabled = (((flag && (selected_plan_fullname != null)) && (!IsActive)));
+            btnDelete.Enabled = (((dataPathExists && (selected_plan_fullname != null)) && (!IsActive)));
             cmnuPlanDelete.Enabled = btnDelete.Enabled;
-            cmnuSaveAs.Enabled =flag;
-            btnOpen.Enabled = (flag && (selected_plan_fullname != null));
+            cmnuSaveAs.Enabled =dataPathExists;
+            btnOpen.Enabled = (dataPathExists && (selected_plan_fullname != null));
             // This depends on isSelected instead of selected_plan_fullname, so an item with a null
             // Tag can still be exported.
-            btnExportToExcel.Enabled = ((!isSelected) ? false : flag);
+            btnExportToExcel.Enabled = ((!isSelected) ? false : dataPathExists);
             cmnuPlanOpen.Enabled = btnOpen.Enabled;
         }
 
