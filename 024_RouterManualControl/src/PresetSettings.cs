@@ -86,9 +86,9 @@ namespace RouterManualControl
     {
       // Remembers the lowest selected row index, so the selection survives rebinding. For example,
       // rows 3 and 5 selected gives 3.
-      int num = -1;
+      int lowestIndex = -1;
       foreach (DataGridViewRow selectedRow in (IEnumerable) this.PresetGridView.SelectedRows)
-        num = Math.Min(num < 0 ? selectedRow.Index : num, selectedRow.Index);
+        lowestIndex = Math.Min(lowestIndex < 0 ? selectedRow.Index : lowestIndex, selectedRow.Index);
       List<ICustomItem> customItemList = new List<ICustomItem>();
       customItemList.AddRange(presetItems.Collections());
       // Sorting by UserName gives a stable display order. Preset Ids are GUIDs and carry no order.
@@ -97,9 +97,9 @@ namespace RouterManualControl
       this.PresetGridView.Invalidate();
       // Selection is restored only for an index above zero. With no selection or row 0, the grid
       // keeps its default after rebinding.
-      if (num <= 0)
+      if (lowestIndex <= 0)
         return;
-      DataGridViewHelper.SelectRow(this.PresetGridView, num);
+      DataGridViewHelper.SelectRow(this.PresetGridView, lowestIndex);
     }
 
     private void EditPresetToolStripButton_Click(object sender, EventArgs e)
@@ -179,9 +179,8 @@ namespace RouterManualControl
     private void OnSelectionChanged(object sender, EventArgs e)
     {
       int count = this.PresetGridView.SelectedRows.Count;
-      bool flag = count != 0;
       this.EditPresetToolStripButton.Enabled = count == 1;
-      this.RemovePresetToolStripButton.Enabled = flag;
+      this.RemovePresetToolStripButton.Enabled = count != 0;
       this.CopyPresetToolStripButton.Enabled = count == 1;
       this.EditToolStripMenuItem.Enabled = this.EditPresetToolStripButton.Enabled;
       this.RemoveToolStripMenuItem.Enabled = this.RemovePresetToolStripButton.Enabled;

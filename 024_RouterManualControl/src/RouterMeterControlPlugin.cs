@@ -204,10 +204,10 @@ namespace RouterManualControl
         /// <summary>
         /// Set Configuration Loaded flag
         /// </summary>
-        /// <param name="flag">Flag</param>
-        private void SetConfigurationLoadedFlag(bool flag)
+        /// <param name="loaded">Flag</param>
+        private void SetConfigurationLoadedFlag(bool loaded)
         {
-            this.configurationWasLoaded = flag;
+            this.configurationWasLoaded = loaded;
         }
         #endregion
 
