@@ -124,7 +124,7 @@ namespace Controls.ViewModels {
 
                     if (isSpan) {
                         isSpan = false;
-                        var flag = true;
+                        var addBack = true;
 
                         // A run is merged only with two or more columns and only if it contains
                         // the column named by the span name, e.g. widths 50, 30 and 20 become one
@@ -145,12 +145,12 @@ namespace Controls.ViewModels {
                                     DataType = modelCol.DataType
                                 };
                                 list.Add(spanCol);
-                                flag = false;
+                                addBack = false;
                                 isRefuse = true;
                             }
                         }
 
-                        if (flag) {
+                        if (addBack) {
                             foreach (var c2 in _SpanColumns) {
                                 list.Add(c2);
                             }
@@ -164,7 +164,7 @@ namespace Controls.ViewModels {
             // Handles a run that reaches the last visible column, which the loop never closes.
             if (isSpan) {
 
-                var flag = true;
+                var addBack = true;
                 if (_SpanColumns.Count > 1) {
                     var width = 0;
                     foreach (var c in _SpanColumns) {
@@ -176,11 +176,11 @@ namespace Controls.ViewModels {
                     if (modelCol != null) {
                         var spanCol = new ListViewColumnModel(modelName) { Width = width, DataType = modelCol.DataType };
                         list.Add(spanCol);
-                        flag = false;
+                        addBack = false;
                     }
                 }
 
-                if (flag) {
+                if (addBack) {
                     foreach (var c in _SpanColumns) {
                         list.Add(c);
                     }
