@@ -25,16 +25,16 @@ namespace Solrovan.ManagedPlugins.Components
         /// <returns>Short Id string.</returns>
         public static string ShortId()
         {
-            long num = 1;
+            long product = 1;
             foreach (byte b in Guid.NewGuid().ToByteArray())
             {
                 // This product of 16 factors, each from 1 to 256, overflows long and wraps
                 // silently in the default unchecked context. The result is just mixed bits.
-                num *= ((int)b + 1);
+                product *= ((int)b + 1);
             }
             // The difference can be negative, and {0:x} then prints the two's-complement form as
             // 16 hex digits.
-            return string.Format("{0:x}", num - DateTime.Now.Ticks);
+            return string.Format("{0:x}", product - DateTime.Now.Ticks);
         }
 
         /// <summary>

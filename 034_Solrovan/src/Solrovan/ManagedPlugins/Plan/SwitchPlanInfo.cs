@@ -53,38 +53,38 @@ namespace Solrovan.ManagedPlugins.Plan
             {
                 DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Directory " + info.PlanFolder + " is not found.", EVT_LOG_TYPE.DL_WARN);
             }
-            AxisInfo info2 = null;
-            AxisInfo info3 = null;
+            AxisInfo inputAxis = null;
+            AxisInfo reserveAxis = null;
             // Missing counts become zero, so an event without outputs gives an empty plan with no
             // axes and no lines.
-            int num = Convert.ToInt32(((IValueContainer) evt).GetValue(@"outs\count") ?? 0);
-            int num2 = Convert.ToInt32(((IValueContainer) evt).GetValue(@"srcs\count") ?? 0);
-            for (int i = 0; i < num; i++)
+            int outputCount = Convert.ToInt32(((IValueContainer) evt).GetValue(@"outs\count") ?? 0);
+            int sourceCount = Convert.ToInt32(((IValueContainer) evt).GetValue(@"srcs\count") ?? 0);
+            for (int i = 0; i < outputCount; i++)
             {
                 // Keys use a two-digit index: output 3 is read from "outs\out03\name", and output
                 // 100 from "outs\out100\name".
                 string str = @"outs\out" + i.ToString("00");
                 string key = (string) (((IValueContainer) evt).GetValue(str + @"\name") ?? "");
                 string userName = (string) (((IValueContainer) evt).GetValue(str + @"\user_name") ?? "");
-                bool flag = Convert.ToInt32(((IValueContainer) evt).GetValue(str + @"\switch") ?? 0) != 0;
-                bool flag2 = Convert.ToInt32(((IValueContainer) evt).GetValue(str + @"\reserve") ?? 0) != 0;
+                bool canSwitch = Convert.ToInt32(((IValueContainer) evt).GetValue(str + @"\switch") ?? 0) != 0;
+                bool allowsReserve = Convert.ToInt32(((IValueContainer) evt).GetValue(str + @"\reserve") ?? 0) != 0;
                 // The input axis is built once, on the first output with switching on, and gets
                 // every source. All switching outputs therefore share it. If no output switches,
                 // the sources are never read.
-                if (flag && (info2 == null))
+                if (canSwitch && (inputAxis == null))
                 {
-                    info2 = new AxisInfo
+                    inputAxis = new AxisInfo
                     {
                         Type = "input",
                         UserTypeName = Localization.Getting.EO("Inputs", "Входы")
                     };
-                    for (int j = 0; j < num2; j++)
+                    for (int j = 0; j < sourceCount; j++)
                     {
-                        SwitchInterval semantics = new SwitchInterval(null, info2);
+                        SwitchInterval semantics = new SwitchInterval(null, inputAxis);
                         string str4 = @"srcs\src" + j.ToString("00");
                         semantics.SourceId = (string) (((IValueContainer) evt).GetValue(str4 + @"\name") ?? "");
                         semantics.UserName = (string) (((IValueContainer) evt).GetValue(str4 + @"\user_name") ?? "");
-                        info2.Sources.Add(semantics);
+                        inputAxis.Sources.Add(semantics);
                         // The indexer overwrites an existing id, so an unchanged count means a
                         // duplicate. The later source wins in Inputs, but both stay in the axis
                         // source list.
@@ -98,31 +98,31 @@ namespace Solrovan.ManagedPlugins.Plan
                 }
                 // The reserve axis always holds two sources in this order: index 0 enables the
                 // reserve and index 1 disables it. ReservedChannel.SaveData depends on this order.
-                if (flag2 && (info3 == null))
+                if (allowsReserve && (reserveAxis == null))
                 {
-                    info3 = new AxisInfo
+                    reserveAxis = new AxisInfo
                     {
                         Type = "reserve",
                         UserTypeName = Localization.Getting.EO("Reserve", "Резерв")
                     };
-                    SwitchInterval interval2 = new SwitchInterval(null, info3)
+                    SwitchInterval interval2 = new SwitchInterval(null, reserveAxis)
                     {
                         SourceUserName = Localization.Getting.EO("Enable reserve", "Разрешить резерв"),
                         Reserve = true
                     };
-                    info3.Sources.Add(interval2);
-                    interval2 = new SwitchInterval(null, info3)
+                    reserveAxis.Sources.Add(interval2);
+                    interval2 = new SwitchInterval(null, reserveAxis)
                     {
                         SourceUserName = Localization.Getting.EO("Disable reserve", "Запретить резерв"),
                         Reserve = false
                     };
-                    info3.Sources.Add(interval2);
+                    reserveAxis.Sources.Add(interval2);
                 }
-                if (flag2 || flag)
+                if (allowsReserve || canSwitch)
                 {
                     // The type name comes from the flags: switching only gives "S", reserve only
                     // "R", both "SR". Outputs with neither flag are skipped and get no line.
-                    string type = (flag ? "S" : "") + (flag2 ? "R" : "");
+                    string type = (canSwitch ? "S" : "") + (allowsReserve ? "R" : "");
                     // Outputs with the same flags share one line type, created on first use.
                     LineTypeInfo lineTypeInfo = info.GetLineTypeInfo(type);
                     if (lineTypeInfo == null)
@@ -132,13 +132,13 @@ namespace Solrovan.ManagedPlugins.Plan
                             Type = type,
                             UserTypeName = type
                         };
-                        if (flag)
+                        if (canSwitch)
                         {
-                            lineTypeInfo.AxisInfo.Add(info2);
+                            lineTypeInfo.AxisInfo.Add(inputAxis);
                         }
-                        if (flag2)
+                        if (allowsReserve)
                         {
-                            lineTypeInfo.AxisInfo.Add(info3);
+                            lineTypeInfo.AxisInfo.Add(reserveAxis);
                         }
                         info.LineTypes.Add(lineTypeInfo);
                     }
@@ -150,22 +150,22 @@ namespace Solrovan.ManagedPlugins.Plan
                     // With a duplicate output id, LineObjects keeps both lines while Outputs keeps
                     // only the last.
                     info.LineObjects.Add(item);
-                    int num5 = info.Outputs.Count;
+                    int outputsBefore = info.Outputs.Count;
                     info.Outputs[key] = item;
-                    if (num5 == info.Outputs.Count)
+                    if (outputsBefore == info.Outputs.Count)
                     {
                         DebugLog.DoDbgLog("ERR_MSG", "Switch plan", "Initialization. Duplicated output id:" + key, EVT_LOG_TYPE.DL_ERROR);
                     }
                 }
             }
             // The input axis, when present, always comes before the reserve axis.
-            if (info2 != null)
+            if (inputAxis != null)
             {
-                info.Axises.Add(info2);
+                info.Axises.Add(inputAxis);
             }
-            if (info3 != null)
+            if (reserveAxis != null)
             {
-                info.Axises.Add(info3);
+                info.Axises.Add(reserveAxis);
             }
             return info;
         }
