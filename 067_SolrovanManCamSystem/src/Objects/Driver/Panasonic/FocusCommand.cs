@@ -84,11 +84,11 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 
             // The expected reply is the response prefix plus the command with the request part
             // removed, so "#D11" expects "d11" somewhere in the reply.
-            bool flag = result.Contains(string.Format("{0}{1}", responseCmd, command.Replace(requestCmd, "")));
+            bool confirmed = result.Contains(string.Format("{0}{1}", responseCmd, command.Replace(requestCmd, "")));
 
-            if (!flag)
+            if (!confirmed)
                 DebugLog.DoDbgLog("PanasonicDriver", "PanasonicCommand", "Focus ChangeState fail: " + result);
-            return flag;
+            return confirmed;
         }
     }
 }

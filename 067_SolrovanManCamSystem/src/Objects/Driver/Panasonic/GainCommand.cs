@@ -77,12 +77,12 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 
             string result = client.SendSyncCommand(requestCmd);
             
-            bool flag = result == requestCmd;
+            bool confirmed = result == requestCmd;
             
-            if(!flag)
+            if(!confirmed)
                 DebugLog.DoDbgLog("PanasonicDriver", "PanasonicCommand", string.Format("Gain ChangeState fail: {0}", result));
 
-            return flag;
+            return confirmed;
         }
 
         //GAIN 3dB Step,  8-26 , Auto 

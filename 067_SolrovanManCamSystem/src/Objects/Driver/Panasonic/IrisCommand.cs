@@ -78,12 +78,12 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 
             string result = client.SendSyncCommand(command);
 
-            bool flag = result.Contains(string.Format("{0}{1}", responseCmd, command.Replace(requestCmd, "")));
+            bool confirmed = result.Contains(string.Format("{0}{1}", responseCmd, command.Replace(requestCmd, "")));
 
-            if(!flag)
+            if(!confirmed)
                 DebugLog.DoDbgLog("PanasonicDriver", "PanasonicCommand", string.Format(" Iris ChangeState fail: {0}",result));
 
-            return flag;
+            return confirmed;
         }
 
         private int GetValueStep()

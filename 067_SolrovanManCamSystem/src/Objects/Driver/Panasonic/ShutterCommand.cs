@@ -61,12 +61,12 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             // Reached only for a type other than Up or Down, and then it sends an empty command.
             string result = client.SendSyncCommand(requestCmd);
 
-            bool flag = result == requestCmd;
+            bool confirmed = result == requestCmd;
 
-            if (!flag)
+            if (!confirmed)
                 DebugLog.DoDbgLog("PanasonicDriver", "PanasonicCommand", string.Format("Shutter ChangeState fail: {0}", result));
 
-            return flag;
+            return confirmed;
         }
 
         /// <summary>
