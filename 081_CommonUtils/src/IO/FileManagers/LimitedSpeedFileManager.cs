@@ -82,14 +82,14 @@ namespace CommonUtils.IO.FileManagers
 				var buffer_length = (int)(n - offset);
 				while (buffer_length > 0)
 				{
-					var num = Math.Min(1024, buffer_length);
-					fs.Write(data, byte_readed, num);
-					if (num == 0)
+					var chunk = Math.Min(1024, buffer_length);
+					fs.Write(data, byte_readed, chunk);
+					if (chunk == 0)
 					{
 						throw new EndOfStreamException("IO.EOF_ReadBeyondEOF");
 					}
-					byte_readed += num;
-					buffer_length -= num;
+					byte_readed += chunk;
+					buffer_length -= chunk;
 				}
 			}
 		}

@@ -59,22 +59,22 @@ namespace CommonUtils.IO.Streams
 
 			int n = 0;
 			// Clamps the request to the remaining bytes and to the array size. For example, 2500
-			// bytes left and count 4096 give num 2500, read in pieces of 1024, 1024 and 452.
-			int num = Math.Min(Math.Max(Math.Min((int)_byteToEnd.Value, count), 0),
+			// bytes left and count 4096 give remaining 2500, read in pieces of 1024, 1024 and 452.
+			int remaining = Math.Min(Math.Max(Math.Min((int)_byteToEnd.Value, count), 0),
 				array.Length - offset);
-			while (num > 0)
+			while (remaining > 0)
 			{
-				int num2 = Math.Min(1 * 1024, num);
-				WaitIfNeeded(num2);
-				int num3 = base.Read(array, (int)offset_temp, num2);
-				n += num3;
-				if (num3 == 0)
+				int chunk = Math.Min(1 * 1024, remaining);
+				WaitIfNeeded(chunk);
+				int bytesRead = base.Read(array, (int)offset_temp, chunk);
+				n += bytesRead;
+				if (bytesRead == 0)
 				{
 					throw new EndOfStreamException("IO.EOF_ReadBeyondEOF");
 				}
 
-				offset_temp += num3;
-				num -= num3;
+				offset_temp += bytesRead;
+				remaining -= bytesRead;
 			}
 
 			_byteToEnd = _byteToEnd - n;
