@@ -38,9 +38,9 @@ namespace BriraVik.NewDesign.Utils.Collections
         {
             // Emptiness is checked before and after the enqueue, so an item lands signalled even
             // when a consumer drained the queue in between.
-            bool flag = this.IsEmpty;
+            bool wasEmpty = this.IsEmpty;
             base.Enqueue(item);
-            if (flag || this.Count == 1)
+            if (wasEmpty || this.Count == 1)
             {
                 this._signal();
             }
