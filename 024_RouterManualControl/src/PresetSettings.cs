@@ -15,7 +15,7 @@ namespace RouterManualControl
   {
     private IMatrixControl activeMatrixCtrl;
     private IAcyncResult acyncResult = new AcyncResult();
-    private IContainer components = (IContainer) null;
+    private IContainer components = null;
     private ToolStrip toolStrip1;
     private DataGridView PresetGridView;
     private Button CancelBtn;
@@ -59,7 +59,7 @@ namespace RouterManualControl
       PresetEdit presetEdit = new PresetEdit(this.activeMatrixCtrl, presetItem);
       presetEdit.OnCheckPresetName += new CheckPresetName(this.OnPresetNameExists);
       presetEdit.OnTryToSavePreset += new TryToSavePreset(this.OnTryToSavePreset);
-      if (presetEdit.ShowDialog((IWin32Window) this) == DialogResult.Cancel)
+      if (presetEdit.ShowDialog(this) == DialogResult.Cancel)
         return;
       this.UpdatePresetsList(this.activeMatrixCtrl.PresetManager.Items);
     }
@@ -70,12 +70,12 @@ namespace RouterManualControl
     /// </summary>
     private bool OnPresetNameExists(PresetItem presetItem)
     {
-      return this.activeMatrixCtrl.PresetManager.Items.Exists((Predicate<ICustomItem>) (item =>
+      return this.activeMatrixCtrl.PresetManager.Items.Exists(item =>
       {
         if (item.UserName == presetItem.UserName)
           return item.Id != presetItem.Id;
         return false;
-      }));
+      });
     }
 
     /// <summary>
@@ -92,8 +92,8 @@ namespace RouterManualControl
       List<ICustomItem> customItemList = new List<ICustomItem>();
       customItemList.AddRange(presetItems.Collections());
       // Sorting by UserName gives a stable display order. Preset Ids are GUIDs and carry no order.
-      customItemList.Sort((Comparison<ICustomItem>) ((item1, item2) => item1.UserName.CompareTo(item2.UserName)));
-      this.PresetGridView.DataSource = (object) customItemList;
+      customItemList.Sort((item1, item2) => item1.UserName.CompareTo(item2.UserName));
+      this.PresetGridView.DataSource = customItemList;
       this.PresetGridView.Invalidate();
       // Selection is restored only for an index above zero. With no selection or row 0, the grid
       // keeps its default after rebinding.
@@ -115,7 +115,7 @@ namespace RouterManualControl
       PresetEdit presetEdit = new PresetEdit(this.activeMatrixCtrl, dataBoundItem);
       presetEdit.OnCheckPresetName += new CheckPresetName(this.OnPresetNameExists);
       presetEdit.OnTryToSavePreset += new TryToSavePreset(this.OnTryToSavePreset);
-      if (presetEdit.ShowDialog((IWin32Window) this) == DialogResult.Cancel)
+      if (presetEdit.ShowDialog(this) == DialogResult.Cancel)
       {
         dataBoundItem.State = ItemState.None;
       }
@@ -139,16 +139,16 @@ namespace RouterManualControl
           if (presetItem1 != null)
           {
             presetItem1.State = ItemState.Removing;
-            items.Add((ICustomItem) presetItem1);
+            items.Add(presetItem1);
           }
         }
       }
       if (items.Count == 0)
         return;
       // A single preset is named in the prompt. Several presets get a generic question.
-      if (MessageBox.Show(items.Count == 1 ? string.Format(Resources.RemovePresetQuest, (object) items[0].UserName) : Resources.RemovePresetsQuest, Resources.Warning, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.Cancel)
+      if (MessageBox.Show(items.Count == 1 ? string.Format(Resources.RemovePresetQuest, items[0].UserName) : Resources.RemovePresetsQuest, Resources.Warning, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.Cancel)
         return;
-      this.OnTryToRemovePresets((Form) this, items, this.acyncResult);
+      this.OnTryToRemovePresets(this, items, this.acyncResult);
     }
 
     private void CopyPresetToolStripButton_Click(object sender, EventArgs e)
@@ -162,12 +162,12 @@ namespace RouterManualControl
       // overwriting the source.
       PresetItem presetItem = (PresetItem) dataBoundItem.Clone();
       presetItem.Id = Guid.NewGuid().ToString();
-      presetItem.UserName = string.Format("{0}_{1}", (object) presetItem.UserName, (object) Resources.CopyText);
+      presetItem.UserName = string.Format("{0}_{1}", presetItem.UserName, Resources.CopyText);
       presetItem.State = ItemState.Creating;
       PresetEdit presetEdit = new PresetEdit(this.activeMatrixCtrl, presetItem);
       presetEdit.OnCheckPresetName += new CheckPresetName(this.OnPresetNameExists);
       presetEdit.OnTryToSavePreset += new TryToSavePreset(this.OnTryToSavePreset);
-      if (presetEdit.ShowDialog((IWin32Window) this) == DialogResult.Cancel)
+      if (presetEdit.ShowDialog(this) == DialogResult.Cancel)
         return;
       this.UpdatePresetsList(this.activeMatrixCtrl.PresetManager.Items);
     }
@@ -212,8 +212,8 @@ namespace RouterManualControl
           asyncReqType = AsyncEventType.RemoveData;
           break;
       }
-      AsyncRequestForm asyncRequestForm = new AsyncRequestForm(this.activeMatrixCtrl.PresetManager, asyncReqType, (ICustomItem) item);
-      asyncRequestForm.ShowDialog((IWin32Window) ownerForm);
+      AsyncRequestForm asyncRequestForm = new AsyncRequestForm(this.activeMatrixCtrl.PresetManager, asyncReqType, item);
+      asyncRequestForm.ShowDialog(ownerForm);
       // The reply goes to the caller's result object. When that is this form's own acyncResult, a
       // SuccessResult refreshes the list.
       asyncResult.ShowResult(asyncRequestForm.ReplyResult);
@@ -222,7 +222,7 @@ namespace RouterManualControl
     private void OnTryToRemovePresets(Form ownerForm, List<ICustomItem> items, IAcyncResult asyncResult)
     {
       AsyncRequestForm asyncRequestForm = new AsyncRequestForm(this.activeMatrixCtrl.PresetManager, AsyncEventType.RemoveData, items);
-      asyncRequestForm.ShowDialog((IWin32Window) ownerForm);
+      asyncRequestForm.ShowDialog(ownerForm);
       asyncResult.ShowResult(asyncRequestForm.ReplyResult);
     }
 
@@ -270,7 +270,7 @@ namespace RouterManualControl
 
     private void InitializeComponent()
     {
-      this.components = (IContainer) new Container();
+      this.components = new Container();
       ComponentResourceManager resources = new ComponentResourceManager(typeof (PresetSettings));
       this.toolStrip1 = new ToolStrip();
       this.AddPresetToolStripButton = new ToolStripButton();
@@ -294,48 +294,48 @@ namespace RouterManualControl
       this.SuspendLayout();
       this.toolStrip1.Items.AddRange(new ToolStripItem[5]
       {
-        (ToolStripItem) this.AddPresetToolStripButton,
-        (ToolStripItem) this.EditPresetToolStripButton,
-        (ToolStripItem) this.RemovePresetToolStripButton,
-        (ToolStripItem) this.CopyPresetToolStripButton,
-        (ToolStripItem) this.toolStripSeparator1
+        this.AddPresetToolStripButton,
+        this.EditPresetToolStripButton,
+        this.RemovePresetToolStripButton,
+        this.CopyPresetToolStripButton,
+        this.toolStripSeparator1
       });
-      resources.ApplyResources((object) this.toolStrip1, "toolStrip1");
+      resources.ApplyResources(this.toolStrip1, "toolStrip1");
       this.toolStrip1.Name = "toolStrip1";
       this.AddPresetToolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-      this.AddPresetToolStripButton.Image = (Image) Resources.add_mp;
-      resources.ApplyResources((object) this.AddPresetToolStripButton, "AddPresetToolStripButton");
+      this.AddPresetToolStripButton.Image = Resources.add_mp;
+      resources.ApplyResources(this.AddPresetToolStripButton, "AddPresetToolStripButton");
       this.AddPresetToolStripButton.Name = "AddPresetToolStripButton";
       this.AddPresetToolStripButton.Click += new EventHandler(this.AddPresetToolStripButton_Click);
       this.EditPresetToolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-      this.EditPresetToolStripButton.Image = (Image) Resources.edit_mp;
-      resources.ApplyResources((object) this.EditPresetToolStripButton, "EditPresetToolStripButton");
+      this.EditPresetToolStripButton.Image = Resources.edit_mp;
+      resources.ApplyResources(this.EditPresetToolStripButton, "EditPresetToolStripButton");
       this.EditPresetToolStripButton.Name = "EditPresetToolStripButton";
       this.EditPresetToolStripButton.Click += new EventHandler(this.EditPresetToolStripButton_Click);
       this.RemovePresetToolStripButton.Alignment = ToolStripItemAlignment.Right;
       this.RemovePresetToolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-      this.RemovePresetToolStripButton.Image = (Image) Resources.delete_mp;
-      resources.ApplyResources((object) this.RemovePresetToolStripButton, "RemovePresetToolStripButton");
+      this.RemovePresetToolStripButton.Image = Resources.delete_mp;
+      resources.ApplyResources(this.RemovePresetToolStripButton, "RemovePresetToolStripButton");
       this.RemovePresetToolStripButton.Name = "RemovePresetToolStripButton";
       this.RemovePresetToolStripButton.Click += new EventHandler(this.RemovePresetToolStripButton_Click);
       this.CopyPresetToolStripButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-      this.CopyPresetToolStripButton.Image = (Image) Resources.copy;
-      resources.ApplyResources((object) this.CopyPresetToolStripButton, "CopyPresetToolStripButton");
+      this.CopyPresetToolStripButton.Image = Resources.copy;
+      resources.ApplyResources(this.CopyPresetToolStripButton, "CopyPresetToolStripButton");
       this.CopyPresetToolStripButton.Name = "CopyPresetToolStripButton";
       this.CopyPresetToolStripButton.Click += new EventHandler(this.CopyPresetToolStripButton_Click);
       this.toolStripSeparator1.Name = "toolStripSeparator1";
-      resources.ApplyResources((object) this.toolStripSeparator1, "toolStripSeparator1");
+      resources.ApplyResources(this.toolStripSeparator1, "toolStripSeparator1");
       this.PresetGridView.AllowUserToAddRows = false;
       this.PresetGridView.AllowUserToDeleteRows = false;
       this.PresetGridView.AllowUserToResizeColumns = false;
       this.PresetGridView.AllowUserToResizeRows = false;
-      resources.ApplyResources((object) this.PresetGridView, "PresetGridView");
+      resources.ApplyResources(this.PresetGridView, "PresetGridView");
       this.PresetGridView.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
       this.PresetGridView.Columns.AddRange(new DataGridViewColumn[3]
       {
-        (DataGridViewColumn) this.Id,
-        (DataGridViewColumn) this.UserName,
-        (DataGridViewColumn) this.ItemStateColumn
+        this.Id,
+        this.UserName,
+        this.ItemStateColumn
       });
       this.PresetGridView.ContextMenuStrip = this.PresetEditContextMenu;
       this.PresetGridView.Name = "PresetGridView";
@@ -344,50 +344,50 @@ namespace RouterManualControl
       this.PresetGridView.DoubleClick += new EventHandler(this.OnDoubleClick);
       this.PresetGridView.MouseDown += new MouseEventHandler(this.OnMouseDown);
       this.Id.DataPropertyName = "Id";
-      resources.ApplyResources((object) this.Id, "Id");
+      resources.ApplyResources(this.Id, "Id");
       this.Id.Name = "Id";
       this.Id.ReadOnly = true;
       this.UserName.DataPropertyName = "UserName";
-      resources.ApplyResources((object) this.UserName, "UserName");
+      resources.ApplyResources(this.UserName, "UserName");
       this.UserName.Name = "UserName";
       this.UserName.ReadOnly = true;
       this.ItemStateColumn.DataPropertyName = "State";
-      resources.ApplyResources((object) this.ItemStateColumn, "ItemStateColumn");
+      resources.ApplyResources(this.ItemStateColumn, "ItemStateColumn");
       this.ItemStateColumn.Name = "ItemStateColumn";
       this.PresetEditContextMenu.Items.AddRange(new ToolStripItem[4]
       {
-        (ToolStripItem) this.AddToolStripMenuItem,
-        (ToolStripItem) this.EditToolStripMenuItem,
-        (ToolStripItem) this.CopyToolStripMenuItem,
-        (ToolStripItem) this.RemoveToolStripMenuItem
+        this.AddToolStripMenuItem,
+        this.EditToolStripMenuItem,
+        this.CopyToolStripMenuItem,
+        this.RemoveToolStripMenuItem
       });
       this.PresetEditContextMenu.Name = "PresetEditContextMenu";
-      resources.ApplyResources((object) this.PresetEditContextMenu, "PresetEditContextMenu");
-      this.AddToolStripMenuItem.Image = (Image) Resources.add_mp;
+      resources.ApplyResources(this.PresetEditContextMenu, "PresetEditContextMenu");
+      this.AddToolStripMenuItem.Image = Resources.add_mp;
       this.AddToolStripMenuItem.Name = "AddToolStripMenuItem";
-      resources.ApplyResources((object) this.AddToolStripMenuItem, "AddToolStripMenuItem");
+      resources.ApplyResources(this.AddToolStripMenuItem, "AddToolStripMenuItem");
       this.AddToolStripMenuItem.Click += new EventHandler(this.AddPresetToolStripButton_Click);
-      resources.ApplyResources((object) this.EditToolStripMenuItem, "EditToolStripMenuItem");
-      this.EditToolStripMenuItem.Image = (Image) Resources.edit_mp;
+      resources.ApplyResources(this.EditToolStripMenuItem, "EditToolStripMenuItem");
+      this.EditToolStripMenuItem.Image = Resources.edit_mp;
       this.EditToolStripMenuItem.Name = "EditToolStripMenuItem";
       this.EditToolStripMenuItem.Click += new EventHandler(this.EditPresetToolStripButton_Click);
-      resources.ApplyResources((object) this.CopyToolStripMenuItem, "CopyToolStripMenuItem");
-      this.CopyToolStripMenuItem.Image = (Image) Resources.copy;
+      resources.ApplyResources(this.CopyToolStripMenuItem, "CopyToolStripMenuItem");
+      this.CopyToolStripMenuItem.Image = Resources.copy;
       this.CopyToolStripMenuItem.Name = "CopyToolStripMenuItem";
       this.CopyToolStripMenuItem.Click += new EventHandler(this.CopyPresetToolStripButton_Click);
-      resources.ApplyResources((object) this.RemoveToolStripMenuItem, "RemoveToolStripMenuItem");
-      this.RemoveToolStripMenuItem.Image = (Image) Resources.delete_mp;
+      resources.ApplyResources(this.RemoveToolStripMenuItem, "RemoveToolStripMenuItem");
+      this.RemoveToolStripMenuItem.Image = Resources.delete_mp;
       this.RemoveToolStripMenuItem.Name = "RemoveToolStripMenuItem";
       this.RemoveToolStripMenuItem.Click += new EventHandler(this.RemovePresetToolStripButton_Click);
-      resources.ApplyResources((object) this.CancelBtn, "CancelBtn");
+      resources.ApplyResources(this.CancelBtn, "CancelBtn");
       this.CancelBtn.DialogResult = DialogResult.OK;
       this.CancelBtn.Name = "CancelBtn";
       this.CancelBtn.UseVisualStyleBackColor = true;
-      resources.ApplyResources((object) this, "$this");
+      resources.ApplyResources(this, "$this");
       this.AutoScaleMode = AutoScaleMode.Font;
-      this.Controls.Add((Control) this.PresetGridView);
-      this.Controls.Add((Control) this.toolStrip1);
-      this.Controls.Add((Control) this.CancelBtn);
+      this.Controls.Add(this.PresetGridView);
+      this.Controls.Add(this.toolStrip1);
+      this.Controls.Add(this.CancelBtn);
       this.MaximizeBox = false;
       this.MinimizeBox = false;
       this.Name = "PresetSettings";
