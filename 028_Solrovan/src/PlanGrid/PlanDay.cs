@@ -354,7 +354,7 @@ namespace Solrovan.PlanGrid
                 pos = pgl.Height;
                 i++;
 
-                int y = ((int)py + (int)scrool_pos);
+                int y = (py + (int)scrool_pos);
                 e.Graphics.DrawLine(p, 0, y, splitContainerView.Panel2.Width, y);
                 e.Graphics.DrawString(pgl.LineOutputName, f, br, 1, y + 5);
                 py += pos+2;

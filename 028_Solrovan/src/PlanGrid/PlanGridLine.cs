@@ -602,13 +602,13 @@ namespace Solrovan.PlanGrid
             LineIntervalData left;
             if (item_index > 0)
             {
-                left = (LineIntervalData)list.Values[item_index - 1];
+                left = list.Values[item_index - 1];
                 earlier = left.Begin.Add(this.MinSize);
             }
             LineIntervalData right;
             if (item_index < list.Count - 1)
             {
-                right = (LineIntervalData)list.Values[item_index + 1];
+                right = list.Values[item_index + 1];
                 later = right.GetEnd();
             }
 
@@ -787,7 +787,7 @@ namespace Solrovan.PlanGrid
             LineIntervalData left;
             if (item_index > 0)
             {
-                left = (list.Values[item_index - 1] as LineIntervalData);
+                left = list.Values[item_index - 1];
                 ts1 = left.GetEnd();
             }
 

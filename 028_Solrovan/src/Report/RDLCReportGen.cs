@@ -77,7 +77,7 @@ namespace Solrovan.Report
 		{
 			// InvariantCulture keeps a dot as the decimal separator whatever the user's locale, so
 			// "N1" on 2.54 gives "2.5cm". The "N" format also inserts group separators above 999.
-			return PixToCM(pixval).ToString((string)"N" + dec ,CultureInfo.InvariantCulture) + "cm";
+			return PixToCM(pixval).ToString("N" + dec ,CultureInfo.InvariantCulture) + "cm";
 		}
 
 		private static string RdlDataType(Type t)
@@ -253,7 +253,7 @@ namespace Solrovan.Report
 					string left						= PixToCMStr(ileft,2);
 					string height					= PixToCMStr(_l.Size.Height,2);
 					string width					= PixToCMStr(_l.Size.Width,2);
-					int ih							= ((int)_l.PosY + _l.Size.Height);
+					int ih							= (_l.PosY + _l.Size.Height);
 					if (ih > h)
 					{
 						h = ih;

@@ -593,7 +593,7 @@ namespace Solrovan.PlanGrid.RetranslationPlanGrid
             // parent's DialogResult closes it when it is shown modally.
             if (lstPlanFiles.FocusedItem == null)
                 return;
-            ((Form)this.ParentForm).DialogResult = DialogResult.OK;
+            this.ParentForm.DialogResult = DialogResult.OK;
         }
 
         private void btnRefresh_Click(object sender, EventArgs e)
