@@ -45,7 +45,7 @@ namespace Solrovan.ManagedPlugins.Plan
         {
             SwitchPlanInfo info = new SwitchPlanInfo
             {
-                PlanFolder = (string) ((IValueContainer) evt).GetValue("PlansPath")
+                PlanFolder = (string) evt.GetValue("PlansPath")
             };
             // A missing plan folder only logs a warning; the plan is still built and keeps the
             // path.
@@ -57,17 +57,17 @@ namespace Solrovan.ManagedPlugins.Plan
             AxisInfo reserveAxis = null;
             // Missing counts become zero, so an event without outputs gives an empty plan with no
             // axes and no lines.
-            int outputCount = Convert.ToInt32(((IValueContainer) evt).GetValue(@"outs\count") ?? 0);
-            int sourceCount = Convert.ToInt32(((IValueContainer) evt).GetValue(@"srcs\count") ?? 0);
+            int outputCount = Convert.ToInt32(evt.GetValue(@"outs\count") ?? 0);
+            int sourceCount = Convert.ToInt32(evt.GetValue(@"srcs\count") ?? 0);
             for (int i = 0; i < outputCount; i++)
             {
                 // Keys use a two-digit index: output 3 is read from "outs\out03\name", and output
                 // 100 from "outs\out100\name".
                 string str = @"outs\out" + i.ToString("00");
-                string key = (string) (((IValueContainer) evt).GetValue(str + @"\name") ?? "");
-                string userName = (string) (((IValueContainer) evt).GetValue(str + @"\user_name") ?? "");
-                bool canSwitch = Convert.ToInt32(((IValueContainer) evt).GetValue(str + @"\switch") ?? 0) != 0;
-                bool allowsReserve = Convert.ToInt32(((IValueContainer) evt).GetValue(str + @"\reserve") ?? 0) != 0;
+                string key = (string) (evt.GetValue(str + @"\name") ?? "");
+                string userName = (string) (evt.GetValue(str + @"\user_name") ?? "");
+                bool canSwitch = Convert.ToInt32(evt.GetValue(str + @"\switch") ?? 0) != 0;
+                bool allowsReserve = Convert.ToInt32(evt.GetValue(str + @"\reserve") ?? 0) != 0;
                 // The input axis is built once, on the first output with switching on, and gets
                 // every source. All switching outputs therefore share it. If no output switches,
                 // the sources are never read.
@@ -82,8 +82,8 @@ namespace Solrovan.ManagedPlugins.Plan
                     {
                         SwitchInterval semantics = new SwitchInterval(null, inputAxis);
                         string str4 = @"srcs\src" + j.ToString("00");
-                        semantics.SourceId = (string) (((IValueContainer) evt).GetValue(str4 + @"\name") ?? "");
-                        semantics.UserName = (string) (((IValueContainer) evt).GetValue(str4 + @"\user_name") ?? "");
+                        semantics.SourceId = (string) (evt.GetValue(str4 + @"\name") ?? "");
+                        semantics.UserName = (string) (evt.GetValue(str4 + @"\user_name") ?? "");
                         inputAxis.Sources.Add(semantics);
                         // The indexer overwrites an existing id, so an unchanged count means a
                         // duplicate. The later source wins in Inputs, but both stay in the axis
