@@ -193,7 +193,7 @@ namespace Solrovan.ManCamSystem.Objects
             PhysDevice = man.CreateMediaDevice(deviceInfo);
             if (PhysDevice == null)
             {
-                DebugLog.DoDbgLog("DeviceDetectorObject", "MSG", string.Format("Can`t create MediaDevice. Detector name:{0}", Name), (EVT_LOG_TYPE)EVT_LOG_TYPE.DL_TEXT);
+                DebugLog.DoDbgLog("DeviceDetectorObject", "MSG", string.Format("Can`t create MediaDevice. Detector name:{0}", Name), EVT_LOG_TYPE.DL_TEXT);
                 return;
             }
 
@@ -281,8 +281,8 @@ namespace Solrovan.ManCamSystem.Objects
             // 4096-byte stereo buffer gives 2048 shorts and 1024 frames.
             for (int i = 0; i < size / 2; i += audioFormat.Channels)
             {
-                currentL = (short)pRaw[i];
-                currentR = (short)pRaw[i + sampleSize];
+                currentL = pRaw[i];
+                currentR = pRaw[i + sampleSize];
                 // The sample is scaled to about -1.0..1.0, then passed through the low-pass stage
                 // first and the high-pass stage second, which keeps only the band between LowFreq
                 // and HighFreq.
@@ -343,7 +343,7 @@ namespace Solrovan.ManCamSystem.Objects
             // earliest turn-off is one buffer after the quiet begins.
             if((indLevel <= BottomLevelValue) && (SignalExists == true) && (StartDetectTime != null))
             {
-                if ((DateTime.Now - StartDetectTime.Value).TotalMilliseconds >= (double)BottomLevelResponsePeriod)
+                if ((DateTime.Now - StartDetectTime.Value).TotalMilliseconds >= BottomLevelResponsePeriod)
                 {
                     StartDetectTime = null;
                     SignalExists = false;
