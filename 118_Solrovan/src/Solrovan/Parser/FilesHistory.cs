@@ -151,7 +151,7 @@ namespace Solrovan.Parser
         public bool UpdateFilesInfo()
         {
             bool filterby_source_name;
-            System.IO.DirectoryInfo dirinfo = (System.IO.DirectoryInfo)DirInfo;
+            System.IO.DirectoryInfo dirinfo = DirInfo;
             if (dirinfo == null)
             {
                 return false;

@@ -120,7 +120,7 @@ namespace Solrovan.Parser
                         // not an integer resets the result to null.
                         foreach (Match Mtch in gr.Values[i].Matches(s1))
                         {
-                            GroupCollection gc = (Mtch as Match).Groups;
+                            GroupCollection gc = Mtch.Groups;
                             try
                             {
                                 ret = int.Parse(gc["duration"].Value);
