@@ -35,7 +35,7 @@ namespace Controls
         }
         public static object GetAlternativeContent(DependencyObject element)
         {
-            return (object)element.GetValue(CustomProperties.AlternativeContentProperty);
+            return element.GetValue(CustomProperties.AlternativeContentProperty);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Controls
         }
         public static object GetHeader(DependencyObject element)
         {
-            return (object)element.GetValue(CustomProperties.HeaderProperty);
+            return element.GetValue(CustomProperties.HeaderProperty);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace Controls.Converters
         public static uint FromColor(Color color)
         {
             // Alpha is dropped, so a translucent colour converts back as opaque.
-            return (uint) (color.R | ((uint)color.G) << 8 | ((uint)color.B)<<16);
+            return color.R | ((uint)color.G) << 8 | ((uint)color.B)<<16;
         }
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
