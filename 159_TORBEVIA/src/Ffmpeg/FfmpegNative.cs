@@ -148,23 +148,23 @@ public static unsafe class FfmpegNative
     private static int _users;
 
     /// <summary> Start of use (the factories' constructors): on the first, FFmpeg logs errors only. </summary>
-    public static void su()
+    public static void BeginUse()
     {
         if (System.Threading.Interlocked.Increment(ref _users) == 1)
             av_log_set_level(AV_LOG_ERROR);
     }
 
     /// <summary> End of use (the factories' Dispose). </summary>
-    public static void sv()
+    public static void EndUse()
     {
         System.Threading.Interlocked.Decrement(ref _users);
     }
 
     /// <summary> The default channel layout of a channel count. </summary>
-    public static ulong sw(uint channels) { return (ulong)av_get_default_channel_layout((int)channels); }
+    public static ulong DefaultChannelLayout(uint channels) { return (ulong)av_get_default_channel_layout((int)channels); }
 
     /// <summary> The packed sample format of PCM of the given bits, fixed or float. </summary>
-    public static AVSampleFormat ta(uint bits, bool is_float) { return FfmpegAvUtilExt.av_pcm_format(bits, is_float); }
+    public static AVSampleFormat PcmSampleFormat(uint bits, bool is_float) { return FfmpegAvUtilExt.av_pcm_format(bits, is_float); }
 
     [DllImport(AvUtil)] public static extern void av_log_set_level(int level);
     [DllImport(AvUtil)] public static extern long av_get_default_channel_layout(int nb_channels);
@@ -325,8 +325,8 @@ public static unsafe class FfmpegUtils
 /// <summary> The decoder factory's start and end of use of the library. </summary>
 public static class ffmpegCodecs
 {
-    public static void ffmpeg_InitLibraryAndCodecs() { FfmpegNative.su(); }
-    public static void ffmpeg_ReleaseCodecsAndLibrary() { FfmpegNative.sv(); }
+    public static void ffmpeg_InitLibraryAndCodecs() { FfmpegNative.BeginUse(); }
+    public static void ffmpeg_ReleaseCodecsAndLibrary() { FfmpegNative.EndUse(); }
 }
 
 /// <summary> Sample format helpers of the encoder. </summary>

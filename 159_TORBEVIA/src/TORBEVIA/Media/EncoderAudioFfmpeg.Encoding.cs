@@ -46,8 +46,8 @@ namespace TORBEVIA.Media
 			}
 			if (_SwrContext == null)
 			{
-				_SwrContext = swr_alloc_set_opts(null, (long)sw(_OutNumAudChans), _CdcSampleFormat, (int)_OutSampleFreq,
-											(long)sw(_InpNumAudChans), _InpSampleFormat, (int)_InpSampleFreq, 0, null);
+				_SwrContext = swr_alloc_set_opts(null, (long)DefaultChannelLayout(_OutNumAudChans), _CdcSampleFormat, (int)_OutSampleFreq,
+											(long)DefaultChannelLayout(_InpNumAudChans), _InpSampleFormat, (int)_InpSampleFreq, 0, null);
 				if (_SwrContext == null || swr_init(_SwrContext) != 0)
 					throw new Exception("FFMPEG audio encoder: resampler creation failure");
 			}
@@ -76,7 +76,7 @@ namespace TORBEVIA.Media
 			frame->nb_samples		= samples;
 			frame->format			= (int)_CdcSampleFormat;
 			frame->channels			= (int)_OutNumAudChans;
-			frame->channel_layout	= sw(_OutNumAudChans);
+			frame->channel_layout	= DefaultChannelLayout(_OutNumAudChans);
 			frame->sample_rate		= (int)_OutSampleFreq;
 			if (av_frame_get_buffer(frame, 0) < 0)
 				throw new Exception("FFMPEG audio encoder: frame allocation failure");

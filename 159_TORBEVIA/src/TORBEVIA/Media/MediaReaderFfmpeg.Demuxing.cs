@@ -368,7 +368,7 @@ public unsafe partial class MediaReaderFfmpegFactory
 	public MediaReaderFfmpegFactory(TORBEVIA.Core.IDebugLog dbgLog)
 	{
 		_DebugLog = dbgLog;
-		global::FfmpegNative.su();
+		global::FfmpegNative.BeginUse();
 		var info = new MediaFileReaderInfoFfmpeg("MediaReaderFfmpeg", "FFMPEG media file reader", "Media file reader (demuxer) based on FFMPEG open software library");
 		foreach (var ext in new[] { ".wav", ".w64", ".mp3", ".mp2", ".mp1", ".flac", ".ogg", ".oga", ".mka", ".aac", ".ac3", ".eac3", ".dts" })
 			fixed (char* p = ext)

@@ -224,10 +224,10 @@ public unsafe partial class AudioResamplerFFMPEG : IAudioResampler, IDisposable
 
 			uint iChannels	= _InFormat.Channels;
 			uint oChannels	= _OutFormat.Channels;
-			in_ch_layout	= global::FfmpegNative.sw(iChannels);
-			out_ch_layout  	= global::FfmpegNative.sw(oChannels);
-			av_in_format	= global::FfmpegNative.ta(_InFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_InFormat));
-			av_out_format	= global::FfmpegNative.ta(_OutFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_OutFormat));
+			in_ch_layout	= global::FfmpegNative.DefaultChannelLayout(iChannels);
+			out_ch_layout  	= global::FfmpegNative.DefaultChannelLayout(oChannels);
+			av_in_format	= global::FfmpegNative.PcmSampleFormat(_InFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_InFormat));
+			av_out_format	= global::FfmpegNative.PcmSampleFormat(_OutFormat.BitsPerSample, AudioFormatHelper.IsPcmFloatFormat(_OutFormat));
 
 			ctx				= global::FfmpegNative.swr_alloc_set_opts(null, (long)out_ch_layout, av_out_format, _OutSampleRate,
                             (long)in_ch_layout, av_in_format, _InSampleRate, 0, null);
@@ -339,8 +339,8 @@ public class AudioResamplerFactory : IAudioResamplerFactory, IDisposable
 	public AudioResamplerFactory(TORBEVIA.Core.IDebugLog dbgLog)
 	{
 		_DebugLog	= dbgLog;
-		// su() here is paired with sv() in Dispose; both the finalizer and Dispose call sv().
-		global::FfmpegNative.su();
+		// BeginUse() here is paired with EndUse() in Dispose; both the finalizer and Dispose call EndUse().
+		global::FfmpegNative.BeginUse();
 		_resamplers	= new List<IAudioResamplerInfo>();
 		_resamplers.Add(new AudioResamplerInfo("AudioResamplerFFMPEG", "FFMPEG audio resampler", "Audio resampler based on FFMPEG open software library"));
 	}
@@ -383,11 +383,11 @@ public class AudioResamplerFactory : IAudioResamplerFactory, IDisposable
 	{
 		if (disposing)
 		{
-			global::FfmpegNative.sv();
+			global::FfmpegNative.EndUse();
 		}
 		else
 		{
-			global::FfmpegNative.sv();
+			global::FfmpegNative.EndUse();
 		}
 	}
 
@@ -1202,11 +1202,11 @@ public partial class MediaReaderFfmpegFactory : IMediaFileFactory, IDisposable
 	{
 		if (disposing)
 		{
-			global::FfmpegNative.sv();
+			global::FfmpegNative.EndUse();
 		}
 		else
 		{
-			global::FfmpegNative.sv();
+			global::FfmpegNative.EndUse();
 		}
 	}
 

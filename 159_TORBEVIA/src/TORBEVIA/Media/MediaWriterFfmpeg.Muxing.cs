@@ -81,7 +81,7 @@ namespace TORBEVIA.Media
 			par->codec_id = codecId;
 			par->sample_rate = (int)rate;
 			par->channels = (int)afmt.Channels;
-			par->channel_layout = sw(afmt.Channels);
+			par->channel_layout = DefaultChannelLayout(afmt.Channels);
 			par->bit_rate = (long)afmt.BitRate;
 			par->frame_size = (int)AudioFormatHelper.FormatBlockingSize(afmt);
 			if (AudioFormatHelper.IsPcmFormat(afmt))

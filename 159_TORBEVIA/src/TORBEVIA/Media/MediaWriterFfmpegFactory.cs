@@ -42,7 +42,7 @@ namespace TORBEVIA.Media
 			_DebugLog = dbgLog;
 			_HardSettings = setManager.HardcodedSettingsInstance;
 			// Paired with the call in ClearAll, which runs on dispose or finalization.
-			global::FfmpegNative.su();
+			global::FfmpegNative.BeginUse();
 
 			// Entries are fixed at construction and returned as the same list every time, so
 			// callers see every entry in this order.
@@ -174,7 +174,7 @@ namespace TORBEVIA.Media
 		}
 		private void ClearAll()
 		{
-			global::FfmpegNative.sv();
+			global::FfmpegNative.EndUse();
 			_Containers = null;
 			_HardSettings = null;
 			this._DebugLog = null;
