@@ -1,5 +1,5 @@
 // Stand-in for the station's event server: the separate server (not in the tree) that the
-// D3EventManager of 139_EventSystem connects to. It speaks the frames of 139's TcpPackager and
+// D3EventManager of EventSystem connects to. It speaks the frames of 139's TcpPackager and
 // routes events between the connected clients by address, subscription and reply.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Excel, the COM interop assembly of Microsoft Excel.
 // Excel is an outside program that is not installed here and no package registry serves its interop
-// assembly, so this holds only the members that 028_Solrovan's plan export (PlanGrid/Excel/Export.cs,
+// assembly, so this holds only the members that Solrovan.Controls's plan export (PlanGrid/Excel/Export.cs,
 // PlanData.ExportToExcel), 021's export to the announce composer and 092's media plan workbook call; as in the
 // embedded interop types, the indexers of cells and sheets are dynamic. Creating the Application fails as it does on a machine without
 // Excel, and the export then reports that Excel is not installed.

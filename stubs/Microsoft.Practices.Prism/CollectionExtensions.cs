@@ -1,5 +1,5 @@
 // Stand-in for Prism 4's Microsoft.Practices.Prism.CollectionExtensions (Prism is not served):
-// AddRange on any ICollection<T>, as 084_ScheduleUIModule calls it on an ObservableCollection.
+// AddRange on any ICollection<T>, as ScheduleUIModule calls it on an ObservableCollection.
 using System;
 using System.Collections.Generic;
 

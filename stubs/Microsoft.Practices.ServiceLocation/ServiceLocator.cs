@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Practices.ServiceLocation (Common Service Locator 1.x, not served): the
-// locator interface that 121_Controls' WindowService imports, and the static ambient locator.
+// locator interface that Controls' WindowService imports, and the static ambient locator.
 using System;
 
 namespace Microsoft.Practices.ServiceLocation

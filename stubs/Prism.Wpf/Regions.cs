@@ -1,4 +1,4 @@
-// Stand-in for the later Prism.Wpf (Prism.Wpf.dll, not served): 030_TaskProgressIndication names
+// Stand-in for the later Prism.Wpf (Prism.Wpf.dll, not served): TaskProgressIndication names
 // the namespace Prism.Regions; it holds the region-lifetime contract here.
 namespace Prism.Regions
 {

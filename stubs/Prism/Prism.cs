@@ -1,4 +1,4 @@
-// Stand-in for the later Prism.Core (Prism.dll, not served): 030_TaskProgressIndication names the
+// Stand-in for the later Prism.Core (Prism.dll, not served): TaskProgressIndication names the
 // namespaces Prism, Prism.Commands and Prism.Navigation; each holds its principal type here.
 using System;
 using System.Windows.Input;

@@ -22,7 +22,7 @@ namespace Integration.Tests
         {
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             var program = Path.GetFullPath(Path.Combine(bin.FullName, "..", "..", "..", "..", "..",
-                "157_ServicesModelProcess", "bin", bin.Parent.Name, bin.Name));
+                "ServicesModelProcess", "bin", bin.Parent.Name, bin.Name));
             var root = Path.Combine(bin.FullName, "ServiceProcess");
             if (Directory.Exists(root))
                 Directory.Delete(root, true);

@@ -21,9 +21,9 @@ namespace MediaPlanner.Tests
         private static string ProcessorsFolder()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "092_EltaLix")))
+            while (!Directory.Exists(Path.Combine(dir, "EltaLix")))
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            return Path.Combine(dir, "092_EltaLix", "bin", "Release", ReportProcessorManager.ProcessorsFolderName);
+            return Path.Combine(dir, "EltaLix", "bin", "Release", ReportProcessorManager.ProcessorsFolderName);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace MediaStream.Tests
         {
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             var program = Path.GetFullPath(Path.Combine(bin.FullName, "..", "..", "..", "..", "..",
-                "157_ServicesModelProcess", "bin", bin.Parent.Name, bin.Name));
+                "ServicesModelProcess", "bin", bin.Parent.Name, bin.Name));
             var root = Path.Combine(bin.FullName, "ServiceProcess");
             foreach (var folder in new[] { root, Path.Combine(bin.FullName, "SYSTEM") }.Where(Directory.Exists))
                 Directory.Delete(folder, true);

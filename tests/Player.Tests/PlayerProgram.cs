@@ -44,7 +44,7 @@ namespace Player.Tests
                 Directory.Delete(Root, true);
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             var program = Path.GetFullPath(Path.Combine(bin.FullName, "..", "..", "..", "..", "..",
-                "157_ServicesModelProcess", "bin", bin.Parent.Name, bin.Name));
+                "ServicesModelProcess", "bin", bin.Parent.Name, bin.Name));
             Directory.CreateDirectory(Path.Combine(Root, "Modules"));
             foreach (var file in Directory.GetFiles(program))
                 File.Copy(file, Path.Combine(Root, Path.GetFileName(file)));

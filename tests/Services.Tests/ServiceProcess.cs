@@ -22,7 +22,7 @@ namespace Services.Tests
                 var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
                 var configuration = bin.Parent.Name;
                 return Path.GetFullPath(Path.Combine(bin.FullName, "..", "..", "..", "..", "..",
-                    "157_ServicesModelProcess", "bin", configuration, bin.Name));
+                    "ServicesModelProcess", "bin", configuration, bin.Name));
             }
         }
 
