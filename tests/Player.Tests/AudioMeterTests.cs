@@ -75,7 +75,7 @@ namespace Player.Tests
             {
                 shellManager.RegisterMeter(shellManager.CreateProvider(node, "PlayerImpl", "Player"));
                 var deadline = DateTime.Now.AddSeconds(10);
-                while (view.Source[0].Value.MainLevel == 0 && DateTime.Now < deadline)
+                while ((view.Source[0].Value.MainLevel == 0 || view.Source[1].Value.MainLevel == 0) && DateTime.Now < deadline)
                 {
                     node.GetMediaSample().Dispose();
                     Thread.Sleep(10);
