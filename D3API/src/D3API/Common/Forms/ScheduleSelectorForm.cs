@@ -40,7 +40,7 @@ namespace D3API.Common.Forms
             {
                 // Only checks matching names and never unchecks any. Names absent from the list
                 // are ignored, and a null value throws.
-                List<string> schedules = (List<string>)value;
+                List<string> schedules = value;
                 for (int i = 0; i < SchedulesCheckedList.Items.Count; ++i)
                 {
                     string scheduleName = (string)SchedulesCheckedList.Items[i];
