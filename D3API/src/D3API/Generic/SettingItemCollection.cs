@@ -53,9 +53,9 @@ namespace D3API.Generic
             {
                 foreach (T item in this.Fixed)
                 {
-                    ISettingItem item2 = item as ISettingItem;
-                    if (!item2.FromVid)
-                        sb.AppendLine(item2.ToString());
+                    ISettingItem settingItem = item as ISettingItem;
+                    if (!settingItem.FromVid)
+                        sb.AppendLine(settingItem.ToString());
                 }
             }
 
@@ -99,11 +99,11 @@ namespace D3API.Generic
             int iCount = 0;
             foreach (T item in this.Fixed)
             {
-                ISettingItem item2 = item as ISettingItem;
-                if (!item2.FromVid)
+                ISettingItem settingItem = item as ISettingItem;
+                if (!settingItem.FromVid)
                 {
                     string key = string.Format("ITEM_{0}", iCount++);
-                    container.SetValue(key, item2.ToString());
+                    container.SetValue(key, settingItem.ToString());
                 }
             }
         }
