@@ -79,7 +79,7 @@ namespace TORBEVIA.AudioMeterManager
 			var values = new float[cnt];
 			for (var i = 0; i < cnt; i++)
 			{
-				values[i] = (float) _todBfsTransform.GetY(channels[i]);
+				values[i] = _todBfsTransform.GetY(channels[i]);
 			}
 
 			var value = new AudioIndicatorValue(values);
