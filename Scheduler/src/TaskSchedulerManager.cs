@@ -84,7 +84,7 @@ namespace Scheduler
                 // Returns the item whose Step is null, i.e. the task-level row; First throws when
                 // the task has no item in the batch, so the null checks callers make never see
                 // null.
-                return (ProgressItem)this.Cast<ProgressItem>().First(t => t.Task == task && t.Step == null);
+                return this.Cast<ProgressItem>().First(t => t.Task == task && t.Step == null);
             }
 
             /// <summary>
@@ -93,7 +93,7 @@ namespace Scheduler
             /// </summary>
             public ProgressItem GetProgress(TaskInProgress task, ActionStep step)
             {
-                return (ProgressItem)this.Cast<ProgressItem>().First(t => t.Task == task && t.Step == step);
+                return this.Cast<ProgressItem>().First(t => t.Task == task && t.Step == step);
             }
         }
 
