@@ -163,7 +163,7 @@ namespace Scheduler
 
         private void Log(string envt, string text)
         {
-            DebugLog.DoDbgLog("TaskScheduler+", Title + ": " + envt, text, (EVT_LOG_TYPE)(-1));
+            DebugLog.DoDbgLog("TaskScheduler+", Title + ": " + envt, text, EVT_LOG_TYPE.DL_NONE);
         }
 
 		// trigger calls
@@ -189,7 +189,7 @@ namespace Scheduler
                 {
                     if (_Settings.OvertaskAction == QueuePolicy.Queue)
                     {
-                        task.Log("Task queued", (EVT_LOG_TYPE)(-1));
+                        task.Log("Task queued", EVT_LOG_TYPE.DL_NONE);
 
                         PendingList.Add(task);
 
@@ -197,7 +197,7 @@ namespace Scheduler
                         return;
                     }
 
-                    task.Log("Task rejected", "No more parallel tasks", (EVT_LOG_TYPE)(-1));
+                    task.Log("Task rejected", "No more parallel tasks", EVT_LOG_TYPE.DL_NONE);
                     return;
                 }
 
@@ -207,7 +207,7 @@ namespace Scheduler
                 {
                     if (_Settings.OvertaskAction == QueuePolicy.Queue)
                     {
-                        task.Log("Task queued", (EVT_LOG_TYPE)(-1));
+                        task.Log("Task queued", EVT_LOG_TYPE.DL_NONE);
 
                         PendingList.Add(task);
 
@@ -215,7 +215,7 @@ namespace Scheduler
                         return;
                     }
 
-                    task.Log("Task rejected", "Sequental task already in progress", (EVT_LOG_TYPE)(-1));
+                    task.Log("Task rejected", "Sequental task already in progress", EVT_LOG_TYPE.DL_NONE);
                     return;
                 }
 
