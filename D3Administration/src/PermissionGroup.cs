@@ -90,8 +90,8 @@ namespace D3Administration
         public PermissionGroup FindScopeByRight(string permission_id)
         {
             if (Rights.IsPresent(permission_id)) return this;
-            PermissionGroup[] array = Nested.Values.ToArray();
-            foreach (PermissionGroup permission_scope in array)
+            PermissionGroup[] nestedGroups = Nested.Values.ToArray();
+            foreach (PermissionGroup permission_scope in nestedGroups)
             {
                 PermissionGroup ret_val = permission_scope.FindScopeByRight(permission_id);
                 if (ret_val != null) return ret_val;
@@ -102,8 +102,8 @@ namespace D3Administration
         {
             IPermission ret_val;
             if (Rights.TryGetValue(permission_id, out ret_val)) return ret_val;
-            PermissionGroup[] array = Nested.Values.ToArray();
-            foreach (PermissionGroup permission_scope in array)
+            PermissionGroup[] nestedGroups = Nested.Values.ToArray();
+            foreach (PermissionGroup permission_scope in nestedGroups)
             {
                 ret_val = permission_scope.FindRegisteredRight(permission_id);
                 if (ret_val != null) return ret_val;
@@ -170,13 +170,13 @@ namespace D3Administration
 
         public PermissionGroup FindByScopeId(string group_id)
         {
-            PermissionGroup[] array = Nested.Values.ToArray();
-            foreach (PermissionGroup group in array)
+            PermissionGroup[] nestedGroups = Nested.Values.ToArray();
+            foreach (PermissionGroup group in nestedGroups)
             {
                 if (group.UID == group_id)
                     return group;
             }
-            foreach (PermissionGroup group in array)
+            foreach (PermissionGroup group in nestedGroups)
             {
                 if (group.UID.Contains(group_id))
                     return group;
