@@ -120,12 +120,12 @@ namespace D3Administration
                 else
                     break;
             }
-            if (string.IsNullOrEmpty(id)) return (PermissionState)(-1);
+            if (string.IsNullOrEmpty(id)) return PermissionState.Absent;
             PermissionGroup scope = FindScopeByRight(id);
-            if (scope == null) return (PermissionState)(-1);
+            if (scope == null) return PermissionState.Absent;
             IPermission right = scope.FindRegisteredRight(id);
             if (right != null) return right.DefaultState;
-            return (PermissionState)(-1);
+            return PermissionState.Absent;
         }
 
         public string GetRightFullName(IPermission permission)
