@@ -1277,13 +1277,13 @@ namespace D3Services.Services
         /// </summary>
         IMediaBlock GetMediaBlockByBooking(IMediaScheduleInterval scheduleInterval, Booking booking)
         {
-            int num = 0;
+            int commercialBlockNumber = 0;
             foreach (IMediaBlock mediaBlock in scheduleInterval.Blocks)
             {
                 if (mediaBlock.Type == BlockTypes.CommercialBlock)
                 {
-                    num++;
-                    if (num == booking.Block)
+                    commercialBlockNumber++;
+                    if (commercialBlockNumber == booking.Block)
                         return mediaBlock;
                 }
             }
