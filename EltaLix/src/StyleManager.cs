@@ -10,7 +10,7 @@ namespace EltaLix
     {
         internal static string GetWeekdayStyleForHeaderTop(DateTime date)
         {
-            if(date.DayOfWeek == DayOfWeek.Saturday || (int)date.DayOfWeek == 0)
+            if(date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                 return ExcelStyles.CalendarWeekend_Top;
 
             return ExcelStyles.CalendarDefault_Top;
@@ -18,7 +18,7 @@ namespace EltaLix
 
         internal static string GetWeekdayStyleForHeaderBottom(DateTime date)
         {
-            if (date.DayOfWeek == DayOfWeek.Saturday || (int)date.DayOfWeek == 0)
+            if (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                 return ExcelStyles.CalendarWeekend_Bottom;
 
             return ExcelStyles.CalendarDefault_Bottom;
@@ -35,12 +35,12 @@ namespace EltaLix
 
             if (sortedIsWeekend)
             {
-                if (date.DayOfWeek == DayOfWeek.Saturday || (int) date.DayOfWeek == 0)
+                if (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                     return ExcelStyles.Block_Default;
                 return ExcelStyles.Block_Weekend;
             }
 
-            if (date.DayOfWeek == DayOfWeek.Saturday || (int) date.DayOfWeek == 0)
+            if (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                 return ExcelStyles.Block_Weekend;
 
             return ExcelStyles.Block_Default;
