@@ -132,14 +132,14 @@ namespace NjmEditorModule.ImportExport.Logic
         {
             // нет способа сделать глубокое копирование, поэтому сериализация-десериализация
             Type page_type = page.GetType();
-            IButton first_button = page.Buttons != null ? ((IEnumerable<IButton>) page.Buttons).FirstOrDefault() : null;
+            IButton first_button = page.Buttons != null ? page.Buttons.FirstOrDefault() : null;
             List<Type> known_types = new List<Type>
             {
                 page_type
             };
             if (first_button != null)
             {
-                known_types.AddRange(((IEnumerable<IButton>) page.Buttons).Where(b => b != null).Select(b => b.GetType()).Distinct());
+                known_types.AddRange(page.Buttons.Where(b => b != null).Select(b => b.GetType()).Distinct());
             }
             known_types.Add(typeof (FontInfo));
             IPage new_page = (SerializationHelper.DeserializeDataContractFromString(page_type,
