@@ -111,8 +111,8 @@ namespace SYLARIA
 			unchecked
 			{
 				// Converting through UInt64 lets enums of any underlying type be compared.
-				ulong val = (ulong)Convert.ToUInt64(filter);
-				ulong flag = (ulong)Convert.ToUInt64(_filterFlags);
+				ulong val = Convert.ToUInt64(filter);
+				ulong flag = Convert.ToUInt64(_filterFlags);
 
 				return (val & flag) == val;
 			}
