@@ -623,7 +623,7 @@ namespace SignalogramOutput.ViewModels
 				if (scheduleItem.EstimateStartTime > tk)
 					continue;
 
-				var T0 = (TimeSpan) (scheduleItem.EstimateStartTime - DateTime.Today);
+				var T0 = scheduleItem.EstimateStartTime - DateTime.Today;
 				var Tk = T0 + TimeSpan.FromSeconds(airTime.Duration.Seconds);
 
 				var signalogramInfo = new SignalogramInfo() { Channels = 2 };
