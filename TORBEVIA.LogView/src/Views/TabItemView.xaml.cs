@@ -169,7 +169,7 @@ namespace TORBEVIA.LogView.Views
                 return;
 
             // Each selected entry becomes one line of its ToString text, in selection order.
-            var items = grid.SelectedItems as IList;
+            var items = grid.SelectedItems;
 
             if (items.Count == 0)
                 return;
