@@ -68,7 +68,7 @@ namespace TORBEVIA.ScheduleManager.Extensions
             IPropertyStorage ps = property_storage;
             if (ps == null) return false;
 
-            var pv = (IPropertyValue)ps.GetProperty(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER);
+            var pv = ps.GetProperty(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER);
             // The container is created on first write, so a set on a new storage adds the property
             // and stores the value.
             if (pv == null)
@@ -130,7 +130,7 @@ namespace TORBEVIA.ScheduleManager.Extensions
             var ps = schedule_item.MediaItem.PropertyStorage;
             if (ps == null) return false;
 
-            var pv = (IPropertyValue)ps.GetProperty(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER);
+            var pv = ps.GetProperty(ValueContainerSerializer.INTERNAL_VALUE_CONTAINER);
             if (pv == null) return false;
 
             var vc = pv.Value as IValueContainer;
