@@ -176,8 +176,8 @@ namespace MatrixConfigurator.Model
           _iVirtualLine.Cue = value;
       }
     }
-    private bool bu;
-    public bool IsReadOnly { get => bu; set => bu = value; }
+    private bool _isReadOnly;
+    public bool IsReadOnly { get => _isReadOnly; set => _isReadOnly = value; }
     #endregion
     #region Methods
     /// <summary>
