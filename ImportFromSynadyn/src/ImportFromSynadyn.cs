@@ -120,7 +120,7 @@ namespace ImportFromSynadyn
                                     List<AttributeValue> att_v = new List<AttributeValue>();
                                     if (!string.IsNullOrEmpty(artist))
                                         att_v.Add(new AttributeValue() { Name = artist });
-                                    elemm.SetAttibuteValues(new Solrovan.Attribute((uint)Solrovan.Attribute.ArtistDbId), att_v);
+                                    elemm.SetAttibuteValues(new Solrovan.Attribute(Solrovan.Attribute.ArtistDbId), att_v);
 
                                     // -1 is the blank entry of the form's genre list and means no
                                     // genre is written.
@@ -140,7 +140,7 @@ namespace ImportFromSynadyn
                                 if (!string.IsNullOrEmpty(category))
                                     avv.Add(new AttributeValue() { Name = category });
 
-                                elemm.SetAttibuteValues(new Solrovan.Attribute((uint)Solrovan.Attribute.CategoryDbId), avv);
+                                elemm.SetAttibuteValues(new Solrovan.Attribute(Solrovan.Attribute.CategoryDbId), avv);
                                 elemm.Type = MdbType;
 
                                 if (has_dig)
