@@ -266,12 +266,12 @@ namespace SettingsProvider
                 var name = buffer.GetValue("Name").ToString();
                 sb.AppendFormat("{0}: {1}; ", "Name", name);
 
-                // The double cast unboxes the stored value, so it throws unless the value is a
+                // The cast unboxes the stored value, so it throws unless the value is a
                 // boxed int.
-                var atStart = (int)(object)buffer.GetValue("AtStart");
+                var atStart = (int)buffer.GetValue("AtStart");
                 sb.AppendFormat("{0}: {1}; ", "AtStart", atStart);
 
-                var prerollType = (int)(object)buffer.GetValue("Preroll");
+                var prerollType = (int)buffer.GetValue("Preroll");
                 sb.AppendFormat("{0}: {1}; ", "Preroll", prerollType);
 
                 var extStr = buffer.GetValue("ExtStr").ToString();
