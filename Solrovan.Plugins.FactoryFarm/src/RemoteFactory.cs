@@ -50,9 +50,9 @@ namespace Solrovan.Plugins
             List<T> res = new List<T>();
             foreach (var item in GetObjectIds())
             {
-                var item2 = GetSettings(item);
-                if (item2 != null)
-                    res.Add(item2);
+                var settings = GetSettings(item);
+                if (settings != null)
+                    res.Add(settings);
             }
             return res;
         }
