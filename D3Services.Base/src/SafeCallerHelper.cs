@@ -12,25 +12,25 @@ namespace D3Services.Base
           Action<T> try_action,
           Action<Exception> catch_action = null) where T : class
         {
-            T obj = default (T);
+            T channel = default (T);
             try
             {
-                obj = factory.CreateChannel();
+                channel = factory.CreateChannel();
                 if (try_action != null)
-                    try_action(obj);
+                    try_action(channel);
             }
             catch (Exception ex)
             {
                 if (catch_action != null)
                     catch_action(ex);
-                if (obj != null)
-                    ((ICommunicationObject) obj).Abort();
+                if (channel != null)
+                    ((ICommunicationObject) channel).Abort();
             }
             finally
             {
-                if (obj != null)
+                if (channel != null)
                 {
-                    ICommunicationObject communicationObject = (ICommunicationObject) obj;
+                    ICommunicationObject communicationObject = (ICommunicationObject) channel;
                     if (communicationObject.State == CommunicationState.Opened)
                         communicationObject.Close();
                 }
