@@ -190,12 +190,12 @@ namespace D3Services.Base
         {
             if (IsConnected || _isDisposed)
                 return;
-            TService t;
+            TService client;
             try
             {
                 if (_factory == null)
                     ConstructFactory();
-                t = _factory.CreateChannel();
+                client = _factory.CreateChannel();
             }
             catch (Exception ex)
             {
@@ -203,19 +203,19 @@ namespace D3Services.Base
                 DestructFactory();
                 return;
             }
-            if (!(t is IChannel channel))
+            if (!(client is IChannel channel))
                 return;
             channel.Faulted += channel_Faulted;
             try
             {
-                t.Subscribe();
+                client.Subscribe();
             }
             catch (Exception )
             {
-                t = default (TService);
+                client = default (TService);
             }
             using (new DbgLock(_locker, null, 0L))
-                _client = t;
+                _client = client;
             if (!IsConnected)
                 return;
             OnClientConnected();
