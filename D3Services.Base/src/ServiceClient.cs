@@ -239,7 +239,7 @@ namespace D3Services.Base
             {
                 _client.Unsubscribe();
                 if (_client is IChannel)
-                    ((ICommunicationObject)(IChannel)_client).Close();
+                    ((IChannel)_client).Close();
                 OnClientDisconnected();
             }
             catch (Exception ex)
