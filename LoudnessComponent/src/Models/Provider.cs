@@ -158,7 +158,7 @@ namespace LoudnessComponent.Models
 
                 var selectedBlocks = new List<AirBlock>();
 
-                var num = 0;
+                var addedCount = 0;
                 foreach (var one_sch_blocks in blockIds.GroupBy(x => x.ScheduleDbId))
                 {
                     var streams_ids = (from streams in context.logger_Streams
@@ -183,15 +183,15 @@ namespace LoudnessComponent.Models
                             journal.ModifyTime = DateTime.Now;
 
                             context.logger_LoudnessJournal.AddObject(journal);
-                            ++num;
+                            ++addedCount;
                         }
                     }
                 }
 
-                // All new entries are saved in one SaveChanges call. num counts the added objects,
+                // All new entries are saved in one SaveChanges call. addedCount counts the added objects,
                 // so the check compares the number of inserts against the affected rows.
                 var result = context.SaveChanges();
-                if (result != num)
+                if (result != addedCount)
                 {
                     FentetorException.AssertAndLog("Failed to add records");
                 }
