@@ -85,8 +85,8 @@ namespace LoudnessComponent.Models
         /// </summary>
         public static Dictionary<ControlState, string> GetTypes()
 		{
-            var array = (ControlState[])Enum.GetValues(typeof(ControlState));
-            var values = array.ToDictionary(state => state, state => EnumToAttributeExtension.GetDisplayName(state));
+            var states = (ControlState[])Enum.GetValues(typeof(ControlState));
+            var values = states.ToDictionary(state => state, state => EnumToAttributeExtension.GetDisplayName(state));
 			return values;
 		}
     }
