@@ -80,22 +80,22 @@ namespace GalroTor.XMLRemoting
             try
             {
                 byte[] inArray = new byte[bytesperlong * 3];
-                ulong[] array = new ulong[3];
+                ulong[] keepAliveValues = new ulong[3];
 
                 if (time == 0 || interval == 0)
-                    array[0] = 0;
+                    keepAliveValues[0] = 0;
                 else
-                    array[0] = 1;
+                    keepAliveValues[0] = 1;
 
-                array[1] = time;
-                array[2] = interval;
+                keepAliveValues[1] = time;
+                keepAliveValues[2] = interval;
 
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < keepAliveValues.Length; i++)
                 {
-                    inArray[i * bytesperlong + 3] = (byte)(array[i] >> ((bytesperlong - 1) * bitsperbyte) & 0xff);
-                    inArray[i * bytesperlong + 2] = (byte)(array[i] >> ((bytesperlong - 2) * bitsperbyte) & 0xff);
-                    inArray[i * bytesperlong + 1] = (byte)(array[i] >> ((bytesperlong - 3) * bitsperbyte) & 0xff);
-                    inArray[i * bytesperlong + 0] = (byte)(array[i] & 0xff);
+                    inArray[i * bytesperlong + 3] = (byte)(keepAliveValues[i] >> ((bytesperlong - 1) * bitsperbyte) & 0xff);
+                    inArray[i * bytesperlong + 2] = (byte)(keepAliveValues[i] >> ((bytesperlong - 2) * bitsperbyte) & 0xff);
+                    inArray[i * bytesperlong + 1] = (byte)(keepAliveValues[i] >> ((bytesperlong - 3) * bitsperbyte) & 0xff);
+                    inArray[i * bytesperlong + 0] = (byte)(keepAliveValues[i] & 0xff);
                 }
 
                 byte[] result = System.BitConverter.GetBytes((int)0);
