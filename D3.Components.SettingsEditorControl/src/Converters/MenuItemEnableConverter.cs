@@ -45,10 +45,10 @@ namespace TORBEVIA.Components.SettingsEditorControl.Converters
 
 		private bool CheckChildrenIsNotifyCollectionChanged(ITreeItem item)
 		{
-			var item1 = item as ITreeItemsContainer;
+			var container = item as ITreeItemsContainer;
 			// Both a non-container and a container whose Children does not raise collection
 			// changes give false.
-			return (item1 != null && (item1.Children is INotifyCollectionChanged));
+			return (container != null && (container.Children is INotifyCollectionChanged));
 		}
 
 	}
