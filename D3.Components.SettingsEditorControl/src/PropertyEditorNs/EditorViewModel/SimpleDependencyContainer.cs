@@ -90,14 +90,14 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.EditorViewM
         public SimpleDependencyContainer(IEnumerable<IValidatableObject> validationAttributes, IPeProperty parentEditorPropertyItem)
         {
             ParentItem = parentEditorPropertyItem;
-            var list2=new List<PropertyEditorBindingValidationRule>();
+            var rules=new List<PropertyEditorBindingValidationRule>();
             if (validationAttributes!=null)
                 foreach (var validatableObject in validationAttributes)
                 {
-                    list2.Add(new PropertyEditorBindingValidationRule(validatableObject,this));
+                    rules.Add(new PropertyEditorBindingValidationRule(validatableObject,this));
                 }
-            list2.Add(new PropertyEditorBindingValidationRule(new DefaultValueConvertValidator(),this));
-            _validationRules = new List<ValidationRule>(list2);
+            rules.Add(new PropertyEditorBindingValidationRule(new DefaultValueConvertValidator(),this));
+            _validationRules = new List<ValidationRule>(rules);
         }
 
         /// <summary>
