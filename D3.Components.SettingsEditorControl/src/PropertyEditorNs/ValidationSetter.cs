@@ -102,7 +102,7 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs
 
         public static object GetValidationRulesContainer(UIElement element)
         {
-            return (object)element.GetValue(ValidationRulesContainerProperty);
+            return element.GetValue(ValidationRulesContainerProperty);
         }
 
         #endregion

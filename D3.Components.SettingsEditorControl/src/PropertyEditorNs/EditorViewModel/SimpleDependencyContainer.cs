@@ -42,7 +42,7 @@ namespace TORBEVIA.Components.SettingsEditorControl.PropertyEditorNs.EditorViewM
         {
             get
             {
-                return (object)GetValue(SimpleDependencyContainer.PropertyProperty);
+                return GetValue(SimpleDependencyContainer.PropertyProperty);
             }
             set
             {
