@@ -238,10 +238,10 @@ namespace Solrovan.Plugins
             if(f.ShowDialog(this) == DialogResult.Cancel)
 				return;
 			
-            SettingItem item2 = f.Data;
+            SettingItem editedItem = f.Data;
             // The edited rule replaces the original object in the collection.
-            _do.Items.Replace(item, item2);
-            UpdateList(item2);
+            _do.Items.Replace(item, editedItem);
+            UpdateList(editedItem);
         }
 		
 		private void toolStripMenuCopy_Click(object sender, EventArgs e)
@@ -258,10 +258,10 @@ namespace Solrovan.Plugins
             if(f.ShowDialog(this) == DialogResult.Cancel)
 				return;
 			
-            SettingItem item2 = f.Data;
+            SettingItem editedItem = f.Data;
 			
-            _do.Items.Add(item2);
-            UpdateList(item2);
+            _do.Items.Add(editedItem);
+            UpdateList(editedItem);
 		}
 		
 		private void toolStripMenuDel_Click(object sender, EventArgs e)
