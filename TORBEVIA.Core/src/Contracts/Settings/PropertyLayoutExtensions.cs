@@ -87,7 +87,7 @@ namespace Contracts.Settings
                 Debug.Fail(msg);
                 return false;
             }
-            else if (prop.RealProperty == (object)valueNew)
+            else if (prop.RealProperty == valueNew)
             {
                 msg = string.Format("The property  with UID '{0}' has  the same value equal to '{1}'", key, prop.RealProperty);
                 return false;
@@ -121,7 +121,7 @@ namespace Contracts.Settings
                 msg = string.Format("The property attribute with MDB ID '{0}' and Name '{1}' is read-only. Setting prohibited.", db_id, attr_name);
                 return false;
             }
-            else if (prop.RealProperty == (object)value_new)
+            else if (prop.RealProperty == value_new)
             {
                 msg = string.Format("The property attribute with MDB ID '{0}' and Name '{1}' has the same value equal to '{2}'", db_id, attr_name, prop.RealProperty);
                 return false;

@@ -364,7 +364,7 @@ namespace TORBEVIA.Media
                 // headroom left in long.
                 if (a == m_adv)
                 {
-                    var am1 = (UInt64)((Int64)Int64.MaxValue - n_new);
+                    var am1 = (UInt64)(Int64.MaxValue - n_new);
                     UInt64 s1 = 0;
                     if ((rtyp == RoundType.LE && !neg) || (rtyp == RoundType.GE && neg))
                         s1 = (r * d) / n2;

@@ -265,7 +265,7 @@ namespace TORBEVIA.Media
                     nnn         += (remi * num) / den;
                     // The frame index within a second is only computed when den >= num. Otherwise
                     // a frame lasts longer than a second and the frame field stays 0.
-                    tc.frms     = (uint)((den >= num) ? ((remi * num % den) / num) : 0);
+                    tc.frms     = (den >= num) ? ((remi * num % den) / num) : 0;
                     tc.drop     = true;
                 } // else
                 tc.secs     = (uint)(nnn % 60);
@@ -309,7 +309,7 @@ namespace TORBEVIA.Media
                     ++tc.mins;
                     if(tc.secs < 28)
                     {
-                        tc.frms     = (uint)(2 + tc.secs);
+                        tc.frms     = 2 + tc.secs;
                         tc.secs     = 0;
                     } // if
                     else
