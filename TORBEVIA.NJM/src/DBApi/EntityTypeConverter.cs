@@ -53,9 +53,9 @@ namespace DBApi
                 { FormatNcRootPath (_btnMargin_bottom), (a, b, c) => ((IPage)a).MarginBottom = (int)(uint)c },
                 { FormatNcRootPath (_textColor), (a, b, c) => ((IPage)a).ButtonTextColor = (uint)c },
                 { FormatNcRootPath (_mode), (a, b, c) => ((IPage)a).TimeStretch = ((uint)c & (uint)PageMode.SJM_PAGE_MODE_BTN_TS) != 0 },
-                { FormatNcRootPath (_fadeOutMs), (a, b, c) => ((IPage)a).FadeOutMs = (uint)c != (uint)0xFFFFFFFF ? (uint)c : (uint?)null },
-                { FormatNcRootPath (_fadeOutNextMs), (a, b, c) => ((IPage)a).FadeOutNextMs = (uint)c != (uint)0xFFFFFFFF ? (uint)c : (uint?)null },
-                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IPage)a).BalanceDbSec = (uint)c != (uint)0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_fadeOutMs), (a, b, c) => ((IPage)a).FadeOutMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_fadeOutNextMs), (a, b, c) => ((IPage)a).FadeOutNextMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IPage)a).BalanceDbSec = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
                 { FormatNcRootPath (_lfName_lfFaceName), (a, b, c) => ((IPage)a).ButtonTextFont.FaceName = (string)c },
                 { FormatNcRootPath (_lfName_lfWeight), (a, b, c) => ((IPage)a).ButtonTextFont.Bold = FontWeight.FromOpenTypeWeight ((int)(uint)c) >= FontWeights.Bold },
                 { FormatNcRootPath (_lfName_lfItalic), (a, b, c) => ((IPage)a).ButtonTextFont.Italic = (uint)c != 0 },
@@ -82,9 +82,9 @@ namespace DBApi
                 { FormatNcRootPath (_cmdId), (a, b, c) => ((IButton)a).CmdId = (uint)c },
                 { FormatNcRootPath (_byStop), (a, b, c) => ((IButton)a).ByStop = (IndicatorFireEnum)(int)(uint)c },
                 { FormatNcRootPath (_startType), (a, b, c) => ((IButton)a).StartType = (StartTypeEnum)(int)(uint)c },
-                { FormatNcRootPath (_fadeOutMs), (a, b, c) => ((IButton)a).FadeOutMs = (uint)c != (uint)0xFFFFFFFF ? (uint)c : (uint?)null },
-                { FormatNcRootPath (_fadeOutNextMs), (a, b, c) => ((IButton)a).FadeOutNextMs = (uint)c != (uint)0xFFFFFFFF ? (uint)c : (uint?)null },
-                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IButton)a).BalanceDbSec = (uint)c != (uint)0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_fadeOutMs), (a, b, c) => ((IButton)a).FadeOutMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_fadeOutNextMs), (a, b, c) => ((IButton)a).FadeOutNextMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IButton)a).BalanceDbSec = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
                 { FormatNcRootPath (_advancedParameters), (a, b, c) => ((AdvancedButtonFields)a).CopyFrom (SerializerHelper.ObjectFromString<AdvancedButtonFields> ((string)c)) },
                 { FormatNcRootPath (FormatContainerPath (_p_elem)), (a, b, c) => FromItemContainer ((IButton)a, (IValueContainer)c) },
                 { FormatNcRootPath (_contentPositioningMode), (a, b, c) => ((IButton)a).ContentPositioningMode = (ContentPositioningModeEnum)(int)(uint)c },
@@ -120,7 +120,7 @@ namespace DBApi
                 { FormatNcRootPath (_btnMargin_top), (a, b) => (uint)((IPage)a).MarginTop },
                 { FormatNcRootPath (_btnMargin_bottom), (a, b) => (uint)((IPage)a).MarginBottom },
                 { FormatNcRootPath (_textColor), (a, b) => ((IPage)a).ButtonTextColor },
-                { FormatNcRootPath (_mode), (a, b) => (uint)(((IPage)a).TimeStretch ? (uint)PageMode.SJM_PAGE_MODE_BTN_TS : 0u) },
+                { FormatNcRootPath (_mode), (a, b) => ((IPage)a).TimeStretch ? (uint)PageMode.SJM_PAGE_MODE_BTN_TS : 0u },
                 { FormatNcRootPath (_fadeOutMs), (a, b) => ((IPage)a).FadeOutMs },
                 { FormatNcRootPath (_fadeOutNextMs), (a, b) => ((IPage)a).FadeOutNextMs },
                 { FormatNcRootPath (_balanceDbSec), (a, b) => ((IPage)a).BalanceDbSec },
@@ -1384,12 +1384,12 @@ namespace DBApi
         #endregion Marking info
 
         #region Container field parser
-        private static readonly char _pageListSeparator = (char)';';
+        private static readonly char _pageListSeparator = ';';
         /// <summary>
         /// '\' separates path levels, so names that contain '.', such as "BtnMargin.left", stay
         /// single names.
         /// </summary>
-        private static readonly char _containerPathSeparator = (char)'\\';
+        private static readonly char _containerPathSeparator = '\\';
         private static readonly string _root = "root";
         private static readonly string _pageOrderContainer = "PageOrderContainer";
         private static readonly string _p_elem = "p_elem";
