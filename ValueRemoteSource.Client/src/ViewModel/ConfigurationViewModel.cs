@@ -119,7 +119,7 @@ namespace ValueRemoteSource.Client.ViewModel
 				if (_selectedItem != null)	// Если пусто, то выпендриваться не будем, а оставим кнопку создания как есть
 				{
 					string addCommandText = string.Empty;
-					switch ((NodeTypeEnum)_selectedItem.Node.NodeType)
+					switch (_selectedItem.Node.NodeType)
 					{
 						case NodeTypeEnum.DataSource:
 							addCommandText = NodeTypeEnum.Variable.GetDescription();
@@ -188,7 +188,7 @@ namespace ValueRemoteSource.Client.ViewModel
 				SelectedItem = sharpTreeNode;
 			}
 			IDialogWindow view;
-			switch ((NodeTypeEnum)SelectedItem.Node.NodeType)
+			switch (SelectedItem.Node.NodeType)
 			{
 				case NodeTypeEnum.Root:
 					view = new DataSourceWindow();
@@ -216,7 +216,7 @@ namespace ValueRemoteSource.Client.ViewModel
 					SelectorTypeEnum? parentSelectorType = null;
 					if (parentSelector != null)
 					{
-						parentSelectorType = ((SelectorPropertyTreeNode)parentSelector).SelectedSelectorType;
+						parentSelectorType = parentSelector.SelectedSelectorType;
 					}
 					view = new SelectorWindow();
 					model = new SelectorPropertyTreeNode(null);
@@ -294,7 +294,7 @@ namespace ValueRemoteSource.Client.ViewModel
 			PropertyTreeNode model = (PropertyTreeNode)SelectedItem.Node.Clone();
 			DialogPropertyTreeNode viewModel = null;
 			IDialogWindow view;
-			switch ((NodeTypeEnum)SelectedItem.Node.NodeType)
+			switch (SelectedItem.Node.NodeType)
 			{
 				case NodeTypeEnum.DataSource:
 					view = new DataSourceWindow();
