@@ -84,7 +84,7 @@ namespace BELTEZO
            {
            if(!LockFileEx(stream.SafeFileHandle, (UInt32)(lock_type == LOCK_TYPES.Exclusive? LOCKFILE_EXCLUSIVE_LOCK:0),
                0,
-               (UInt32)UInt32.MaxValue,
+               UInt32.MaxValue,
                (UInt32)0, 
                ref overlapped)
             ) {
@@ -128,7 +128,7 @@ namespace BELTEZO
                 stream.Unlock(0, UInt32.MaxValue);
                 return true;
             }
-            if(!UnlockFile(stream.SafeFileHandle, 0, 0, (UInt32)UInt32.MaxValue, (UInt32)0))
+            if(!UnlockFile(stream.SafeFileHandle, 0, 0, UInt32.MaxValue, (UInt32)0))
             {
                 return false;
             }
