@@ -170,7 +170,7 @@ namespace SchedulerMediaAnalyser.Plugin
                 var findedTunable = SchedulerMediaAnalyser.Extenders.Cast<ITunable>().SingleOrDefault(o => o.TunableSettings.GetType().FullName == subNode.ContainerName);
                 if (findedTunable != null)
                 {
-                    var settingsObject = (object)_vcSerializer.Deserialize(subNode, findedTunable.TunableSettings.GetType());
+                    var settingsObject = _vcSerializer.Deserialize(subNode, findedTunable.TunableSettings.GetType());
                     if (settingsObject != null)
                     {
                         // Loaded settings start in state Present.
