@@ -49,7 +49,7 @@ namespace Solrovan.Plugins.AnnounceComposerIntegration.Extenders
 					// The block's file name and the element id are captured before the editor
 					// dialog opens, so they can be used to find the block and element again
 					// afterwards.
-					uint id_in_schedule_block = (uint)(target is IMediaElem ? ((IMediaElem)target).IdInScheduleBlock : 0);
+					uint id_in_schedule_block = target is IMediaElem ? ((IMediaElem)target).IdInScheduleBlock : 0;
 
 					// Создаем новый анонс
 					IMediaElem new_announce = GetNewAnnounce(GetSequenceNumber(schedule));
