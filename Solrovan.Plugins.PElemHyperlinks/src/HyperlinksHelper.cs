@@ -31,7 +31,7 @@ namespace Solrovan.Plugins.PElemHyperlinks
 				int count = 0;
 				foreach (IValue value in vc.Values)
 				{
-					if (((int)Convert.ToInt32(value.Value)) == (int)CustomTypeId.Hyperlink)
+					if (Convert.ToInt32(value.Value) == (int)CustomTypeId.Hyperlink)
 					{
 						if (count == index)
 						{
@@ -56,7 +56,7 @@ namespace Solrovan.Plugins.PElemHyperlinks
 			{
 				foreach (IValue value in vc.Values)
 				{
-					if (((int)Convert.ToInt32(value.Value)) == (int)CustomTypeId.Hyperlink)
+					if (Convert.ToInt32(value.Value) == (int)CustomTypeId.Hyperlink)
 					{
 						string s = D3API.Common.ValueContainer.VCLoader.Load(elem, value.Name, "");
 						// Empty values are skipped, so list positions can differ from the indexes
