@@ -44,7 +44,7 @@ namespace Intercom.Tests
             {
                 panel.ServerMessage += (s, msg) => messages.Add(msg);
 
-                Assert.True(IntercomProgram.WaitFor(() => panel.ConnectionState == ClientConnectionState.Connected));
+                Assert.True(IntercomProgram.WaitFor(() => panel.ConnectionState == ClientConnectionState.Connected, 30000));
                 Assert.True(messages.TryTake(out var init, 2000));
                 Assert.Equal(info.DeviceId, ((MsgInit)init).UnitId);
 

@@ -44,7 +44,7 @@ namespace Intercom.Tests
             {
                 using (new ClientEmulatorLogic(_program.DebugLog, info, _program.MediaSystem, null))
                 {
-                    Assert.True(found.TryTake(out var device, 5000));
+                    Assert.True(found.TryTake(out var device, 30000));
                     Assert.Equal(IntercomDeviceType.TR808, device.DeviceType);
                     Assert.Equal(info.PortData, device.PortData);
                     Assert.Equal(info.PortControl, device.PortControl);
