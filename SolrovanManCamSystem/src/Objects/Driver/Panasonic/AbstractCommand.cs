@@ -10,9 +10,9 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 
         protected string _speedResponse = "";
 
-        protected string ds = "";
+        protected string _setRequest = "";
 
-        protected string dt = "";
+        protected string _setResponse = "";
 
         protected string _getValueRequest = "";
 
@@ -131,7 +131,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
 
         public virtual bool SetPosition(IHttpExplorer client, int position, string format)
         {
-            return this.Set(client, position, format, ds, dt);
+            return this.Set(client, position, format, _setRequest, _setResponse);
         }
 
         public virtual string GetValue(IHttpExplorer client)

@@ -12,8 +12,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             _speedRequest = "#F";
             _speedResponse = "fS";
 
-            ds = "#AXF";
-            dt = "axf";
+            _setRequest = "#AXF";
+            _setResponse = "axf";
             _getValueRequest = "#GF";
             _getValueResponse = "gf";
         }
@@ -61,16 +61,16 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
                 // these return before the shared send.
                 if (cft == CameraFocusType.Up)
                 {
-                    requestCmd = ds;
-                    responseCmd = dt;
+                    requestCmd = _setRequest;
+                    responseCmd = _setResponse;
 
                     return SetSpeed(client, _speed, SpeedType.Right);
 
                 }
                 else if (cft == CameraFocusType.Down)
                 {
-                    requestCmd = ds;
-                    responseCmd = dt;
+                    requestCmd = _setRequest;
+                    responseCmd = _setResponse;
 
                     return SetSpeed(client, _speed, SpeedType.Left);
                 }

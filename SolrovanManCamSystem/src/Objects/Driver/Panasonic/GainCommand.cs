@@ -19,8 +19,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             _getValueRequest = "QGU";
             _getValueResponse = _cmd;
 
-            ds = _cmd;
-            dt = _cmd;
+            _setRequest = _cmd;
+            _setResponse = _cmd;
         }
 
         public CameraGainType GetMode(IHttpExplorer client)

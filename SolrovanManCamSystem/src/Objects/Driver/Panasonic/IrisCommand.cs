@@ -17,8 +17,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             _speedRequest = "#F";
             _speedResponse = "fS";
 
-            ds = "#AXI";
-            dt = "axi";
+            _setRequest = "#AXI";
+            _setResponse = "axi";
             _getValueRequest = "#GI";
             _getValueResponse = "gi";
 
@@ -58,8 +58,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             }
             else if (citype == CameraIrisType.Up)
             {
-                requestCmd = ds;
-                responseCmd = dt;
+                requestCmd = _setRequest;
+                responseCmd = _setResponse;
 
                 // The local value moves without reading the camera first, so it can drift from the
                 // real iris if the iris is changed elsewhere.
@@ -69,8 +69,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             }
             else if (citype == CameraIrisType.Down)
             {
-                requestCmd = ds;
-                responseCmd = dt;
+                requestCmd = _setRequest;
+                responseCmd = _setResponse;
 
                 _engineValue.ChangeValue(ValueChangeType.Decrement);
                 command = string.Format("{0}{1}", requestCmd, _engineValue.Value.ToString("X"));

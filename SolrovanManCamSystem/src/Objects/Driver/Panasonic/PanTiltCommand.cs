@@ -6,8 +6,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
     {
         public PanTiltCommand()
         {
-            this.ds = this._getValueRequest = "#APC";
-            this.dt = this._getValueResponse = "aPC";
+            this._setRequest = this._getValueRequest = "#APC";
+            this._setResponse = this._getValueResponse = "aPC";
         }
 
         public override bool ChangeState(IHttpExplorer client, object state_type)
@@ -80,7 +80,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             else if (moveType == CameraMoveType.Home)
             {
                 // Home sends both axes to 7FFF in one absolute position command.
-                data_value = string.Format("{0}7FFF7FFF", this.ds);
+                data_value = string.Format("{0}7FFF7FFF", this._setRequest);
             }
             // Останавливаем движение
             else if (moveType == CameraMoveType.Stop)
@@ -90,7 +90,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             
             // For a move type not handled above, an empty command is sent.
             string result = client.SendSyncCommand(data_value);
-            return result.Contains(string.Format("{0}{1}", this.dt, data_value.Replace(this.ds, String.Empty)));
+            return result.Contains(string.Format("{0}{1}", this._setResponse, data_value.Replace(this._setRequest, String.Empty)));
         }
 
         public bool SetPosition(IHttpExplorer client, int pan_pos, int tilt_pos) 
@@ -99,8 +99,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             // GetPanTiltPosition reads back.
             var panValue = pan_pos.ToString("X4");
             var tiltValue = tilt_pos.ToString("X4");
-            string result = client.SendSyncCommand(string.Format("{0}{1}{2}", this.ds, panValue, tiltValue));
-            var returned = result.Contains(string.Format("{0}{1}{2}", this.dt, panValue, tiltValue));
+            string result = client.SendSyncCommand(string.Format("{0}{1}{2}", this._setRequest, panValue, tiltValue));
+            var returned = result.Contains(string.Format("{0}{1}{2}", this._setResponse, panValue, tiltValue));
 
             if (!returned)
             {

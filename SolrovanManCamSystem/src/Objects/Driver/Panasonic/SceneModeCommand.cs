@@ -7,7 +7,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             _getValueRequest = "QSF";
             _getValueResponse = "OSF:";
 
-            ds = dt = "XSF:";
+            _setRequest = _setResponse = "XSF:";
         }
 
         public StateMode GetMode(IHttpExplorer client)

@@ -14,8 +14,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             _getValueRequest = "QSH";
             _getValueResponse = _cmd;
 
-            ds = _cmd;
-            dt = _cmd;
+            _setRequest = _cmd;
+            _setResponse = _cmd;
         }
 
         public CameraShutterType GetMode(IHttpExplorer client)

@@ -10,8 +10,8 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             _speedRequest = "#Z";
             _speedResponse = "zS";
 
-            ds = "#AXZ";
-            dt = "axz";
+            _setRequest = "#AXZ";
+            _setResponse = "axz";
             _getValueRequest = "#GZ";
             _getValueResponse = "gz";
         }
@@ -36,7 +36,7 @@ namespace Solrovan.ManCamSystem.Objects.Driver.Panasonic
             // command.
             string result = client.SendSyncCommand(requestCmd);
 
-            return result.Contains(string.Format("{0}{1}", dt, requestCmd.Replace(ds, "")));
+            return result.Contains(string.Format("{0}{1}", _setResponse, requestCmd.Replace(_setRequest, "")));
         }
     }
 }
