@@ -151,6 +151,31 @@ namespace SolrovanCore.Tests
             Assert.NotEqual(description, new FieldOperationDescription { UID = "lt" });
             Assert.False(new FieldOperationDescription().IsValid);
         }
+
+        [Serializable]
+        public class Playlist
+        {
+            public List<int> Lengths { get; set; }
+            public List<string> Titles { get; set; }
+            public List<Playlist> Children { get; set; }
+        }
+
+        [Fact]
+        public void VCSerializer2_RoundTripsListsOfNumbersStringsAndObjects()
+        {
+            var serializer = typeof(VCSerializer).Assembly.GetType("Solrovan.Serialization.VCSerializer2");
+            var config = new SolrovanEngine.ParamTree("Playlist");
+            var saved = new Playlist { Lengths = new List<int> { 30, 45 }, Titles = new List<string> { "news", "jingle" },
+                Children = new List<Playlist> { new Playlist { Titles = new List<string> { "weather" } } } };
+
+            serializer.GetMethod("Serialize").Invoke(null, new object[] { saved, config });
+            var back = new Playlist();
+            serializer.GetMethod("Deserialize").Invoke(null, new object[] { back, config });
+
+            Assert.Equal(new List<int> { 30, 45 }, back.Lengths);
+            Assert.Equal(new List<string> { "news", "jingle" }, back.Titles);
+            Assert.Equal(new List<string> { "weather" }, back.Children.Single().Titles);
+        }
     }
 
     public class EvtMethodCallerTests

@@ -108,18 +108,16 @@ namespace Solrovan.Serialization
 							foreach( object item in (IEnumerable)val )
 							{
 								var item_type = item.GetType();
-								var item_cont = coll_cont.AddNode( "item" );
 								ptype = GetPropertyType( item_type );
 								switch( ptype )
 								{
 									case PropTypes.Primitive:
-										// A primitive item is added as a value while an empty
-										// "item" node was already added above, so each primitive
-										// leaves one node and one value.
+										// A primitive item is a value of the collection node, an
+										// object item a child node of it.
 										coll_cont.AddValue( "item", item );
 										break;
 									case PropTypes.Object:
-										Serialize( item, item_cont );
+										Serialize( item, coll_cont.AddNode( "item" ) );
 										break;
 									default:
 										// A collection inside a collection is rejected.
@@ -227,12 +225,18 @@ namespace Solrovan.Serialization
 							// The item node name is computed but every child node of the
 							// collection is read as an item whatever its name.
 							string item_nodename = GetItemNodeName( p, item_type );
-							foreach( IValueContainer item in coll_cont )
-							{
-								var item_val = Activator.CreateInstance( item_type );
-								Deserialize( item_val, item );
-								coll.Add( item_val );
+							// Primitive items are read from the values of the collection node.
+							if( GetPropertyType( item_type ) == PropTypes.Primitive ){
+								foreach( IValue item in coll_cont.Values )
+									coll.Add( Convert.ChangeType( item.Value, item_type ) );
 							}
+							else
+								foreach( IValueContainer item in coll_cont )
+								{
+									var item_val = Activator.CreateInstance( item_type );
+									Deserialize( item_val, item );
+									coll.Add( item_val );
+								}
 							if( p.PropertyType.IsArray ){
 								var arr = Array.CreateInstance( item_type, coll.Count );
 								coll.CopyTo( arr, 0 );
