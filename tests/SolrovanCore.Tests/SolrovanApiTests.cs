@@ -419,6 +419,27 @@ namespace SolrovanCore.Tests
                 Assert.Same(host, byHandle.Parent);
             }
         }
+
+        [Fact]
+        public void ProxyEditor_ReturnsAManualProxyWithAPortAbove32767()
+        {
+            using (var editor = new D3API.Common.Forms.Controls.ProxyEditor())
+            {
+                var manual = ProxySettings.Default;
+                manual.UsedProxy = true;
+                manual.AutomaticSettings = false;
+                manual.Address = "proxy.local";
+                editor.SetProxy(manual);
+                ((System.Windows.Forms.NumericUpDown)editor.Controls.Find("numProxyPort", true).Single()).Value = 60000;
+
+                ProxySettings proxy = editor.GetProxy();
+                editor.SetProxy(proxy);
+
+                Assert.Equal("proxy.local", proxy.Address);
+                Assert.Equal(60000, proxy.Port);
+                Assert.Equal(60000, editor.GetProxy().Port);
+            }
+        }
     }
 }
 

@@ -12,7 +12,7 @@ namespace D3API.Common
         public bool UsedProxy ;
         public bool AutomaticSettings ;
         public string Address ;
-        public short Port ;
+        public int Port ;
         public bool Autentification ;
         public string Login ;
         public string Password ;

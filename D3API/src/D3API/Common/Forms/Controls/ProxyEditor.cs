@@ -77,7 +77,7 @@ namespace D3API.Common.Forms.Controls
             }
 
             proxy.Address = txtProxyAddress.Text;
-            proxy.Port = Convert.ToInt16(numProxyPort.Value);
+            proxy.Port = Convert.ToInt32(numProxyPort.Value);
 
             proxy.Autentification = chkProxyAutentification.Checked;
 
