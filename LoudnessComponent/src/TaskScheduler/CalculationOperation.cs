@@ -34,7 +34,7 @@ namespace LoudnessComponent.TaskScheduler
         public void IterateOverJournalElements(IProgressCallback callback)
         {
             // Cursor passed to GetNotProcessedItem; it starts at Int32.MaxValue and is set to each
-            // finished entry's Id. An entry whose cursor is not advanced may be fetched again in
+            // finished or failed entry's Id. An entry whose cursor is not advanced may be fetched again in
             // the next pass.
             int processedEntryId = Int32.MaxValue;
             while (!callback.Cancellable.IsCancelRequested)
@@ -88,10 +88,11 @@ namespace LoudnessComponent.TaskScheduler
                     FentetorException.AssertAndLog("Error while calculating loudness", ex);
 
                     // On an exception the entry is put back to NotProcessed with the message, and the
-                    // cursor is left unchanged, so the same entry can be tried again in the next
-                    // pass.
+                    // cursor moves past it, so the later entries are processed and this one is tried
+                    // again in the next run.
                     if (_processedItem != null)
                     {
+                        processedEntryId = _processedItem.Id;
                         _processedItem.LoudnessJournal.ControlResult = (int)Journal.ControlState.NotProcessed;
                         _processedItem.LoudnessJournal.ErrorText = ex.Message;
                         _provider.UpdateJournal(_processedItem.LoudnessJournal);
