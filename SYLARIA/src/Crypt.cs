@@ -13,7 +13,7 @@ namespace SYLARIA
         #region Encryption/decryption
 
         /// <summary>
-        /// Encrypts given text using Rijndael algorithm (using password to make result different every time)
+        /// Encrypts given text using Rijndael algorithm (using password and a random salt to make result different every time)
         /// </summary>
         /// <param name="text">Text which has to be encrypted</param>
         /// <param name="password">Password used for data encryption</param>
@@ -26,7 +26,7 @@ namespace SYLARIA
         }
 
         /// <summary>
-        /// Decrypts given text using Rijndael algorithm (using password to make result different every time)
+        /// Decrypts given text using Rijndael algorithm (using password and the salt stored with the text)
         /// </summary>
         /// <param name="text">Text which has to be decrypted</param>
         /// <param name="password">Password used for data decryption</param>
@@ -258,6 +258,11 @@ namespace SYLARIA
         #region Support
 
         /// <summary>
+        /// Length of the random salt written ahead of encrypted data; never a whole number of 16-byte blocks
+        /// </summary>
+        private const int SaltLength = 8;
+
+        /// <summary>
         /// Can't be instantiated by user
         /// </summary>
         private Crypt() { }
@@ -273,10 +278,12 @@ namespace SYLARIA
         {
             // Prepare target stream
             MemoryStream memory = new MemoryStream();
-            CryptoStream stream = GetCryptStream(memory, password, direction);
+            MemoryStream source = new MemoryStream(data);
+            CryptoStream stream = GetCryptStream(memory, password, direction,
+                direction == CryptDirection.Decrypt ? ReadSalt(source) : null);
 
             // Encrypt data
-            stream.Write(data, 0, data.Length);
+            stream.Write(data, (int)source.Position, data.Length - (int)source.Position);
             stream.Close();
 
             // Return encrypted data (memory stream is destroyed after method returns)
@@ -299,7 +306,8 @@ namespace SYLARIA
 
             // Create target file stream and link it to crypt stream
             FileStream target = new FileStream(targetPath, FileMode.Create, FileAccess.Write);
-            CryptoStream crypt = GetCryptStream(target, password, direction);
+            CryptoStream crypt = GetCryptStream(target, password, direction,
+                direction == CryptDirection.Decrypt ? ReadSalt(source) : null);
 
             // Transform
             int bufferSize = 0x1000;
@@ -323,16 +331,20 @@ namespace SYLARIA
         /// <param name="stream">Base stream</param>
         /// <param name="password">Password to generate encryption Key</param>
         /// <param name="direction">Encrypt/Decrypt</param>
+        /// <param name="salt">Salt read from the encrypted data (ignored when encrypting)</param>
         /// <returns>Returns crypto stream writing to the base stream</returns>
-        private static CryptoStream GetCryptStream(Stream stream, string password, CryptDirection direction)
+        private static CryptoStream GetCryptStream(Stream stream, string password, CryptDirection direction, byte[] salt)
         {
-            // Get key and IV (salt is a placeholder)
-            PasswordDeriveBytes pdb = new PasswordDeriveBytes(
-                password, new byte[]
-                {
-                    0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
-                    0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00
-                });
+            // Encryption takes a new random salt and writes it to the base stream ahead of the data
+            if (direction == CryptDirection.Encrypt)
+            {
+                salt = new byte[SaltLength];
+                new RNGCryptoServiceProvider().GetBytes(salt);
+                stream.Write(salt, 0, salt.Length);
+            }
+
+            // Get key and IV
+            PasswordDeriveBytes pdb = new PasswordDeriveBytes(password, salt);
 
             Rijndael rijndael = Rijndael.Create();
 
@@ -353,6 +365,20 @@ namespace SYLARIA
 
             // Create crypto stream
             return new CryptoStream(stream, transform, CryptoStreamMode.Write);
+        }
+
+        /// <summary>
+        /// Reads the salt that encryption wrote ahead of the data. Data without one (its length a whole
+        /// number of blocks) was encrypted with the zero salt and is read with it
+        /// </summary>
+        /// <param name="source">Encrypted data, at its start</param>
+        /// <returns>Returns the salt</returns>
+        private static byte[] ReadSalt(Stream source)
+        {
+            byte[] salt = new byte[source.Length % 16 == SaltLength ? SaltLength : 16];
+            if (salt.Length == SaltLength)
+                source.Read(salt, 0, SaltLength);
+            return salt;
         }
 
         #endregion

@@ -19,6 +19,39 @@ namespace Libraries.Tests
         }
 
         [Fact]
+        public void Crypt_EncryptsTheSameTextDifferentlyEveryTime_AndStillDecryptsTextWrittenWithTheZeroSalt()
+        {
+            string first = Crypt.Encrypt("Эфир в 18:00", "password");
+            string second = Crypt.Encrypt("Эфир в 18:00", "password");
+
+            Assert.NotEqual(first, second);
+            Assert.Equal("Эфир в 18:00", Crypt.Decrypt(second, "password"));
+            Assert.Equal("Эфир в 18:00", Crypt.Decrypt("tJkRA0KTGyUjwItK87cizUh9mFgQ73FLaeIR7Kkv72s=", "password"));
+        }
+
+        [Fact]
+        public void Crypt_EncryptsTheSameFileDifferentlyEveryTime_AndDecryptsIt()
+        {
+            string plain = Path.GetTempFileName(), secret = Path.GetTempFileName(), back = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(plain, "Эфир в 18:00");
+                Crypt.EncryptFile(plain, back, "password");
+                Crypt.EncryptFile(plain, secret, "password");
+                Assert.NotEqual(File.ReadAllBytes(back), File.ReadAllBytes(secret));
+
+                Crypt.DecryptFile(secret, back, "password");
+                Assert.Equal("Эфир в 18:00", File.ReadAllText(back));
+            }
+            finally
+            {
+                File.Delete(plain);
+                File.Delete(secret);
+                File.Delete(back);
+            }
+        }
+
+        [Fact]
         public void Crypt_SignatureVerifiesOnlyTheSignedData()
         {
             string container = "LibrariesTests_" + Guid.NewGuid().ToString("N");
