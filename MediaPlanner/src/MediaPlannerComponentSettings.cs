@@ -1990,6 +1990,7 @@ namespace MediaPlanner
 					using (MemoryStream stream = new MemoryStream(buffer))
 					{
 						BinaryFormatter formatter = new BinaryFormatter();
+						formatter.Binder = new SettingSerializationBinder();
 						try
 						{
 							setting.Value = (T)formatter.Deserialize(stream);
