@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using MediaPlanner.DataAccess;
@@ -74,6 +76,27 @@ namespace MediaPlanner.Tests
             }
         }
 
+        private static Setting<T> ThroughDatabaseRow<T>(MediaPlanDBAccessor db, byte[] value)
+        {
+            var table = new DataTable();
+            table.Columns.Add("id", typeof(int));
+            table.Columns.Add("name", typeof(string));
+            table.Columns.Add("enabled", typeof(bool));
+            table.Columns.Add("value", typeof(byte[]));
+            table.Rows.Add(1, "setting", true, value);
+            return (Setting<T>)typeof(MediaPlanDBAccessor).GetMethod("RowToSetting", BindingFlags.NonPublic | BindingFlags.Instance)
+                .MakeGenericMethod(typeof(T)).Invoke(db, new object[] { table.Rows[0] });
+        }
+
+        private static void RoundTripsThroughDatabase<T>(MediaPlanDBAccessor db, T value)
+        {
+            var setting = new Setting<T>(1, "setting") { Value = value };
+            var stored = (Dictionary<string, object>)typeof(MediaPlanDBAccessor).GetMethod("GetSettingParams", BindingFlags.NonPublic | BindingFlags.Static)
+                .MakeGenericMethod(typeof(T)).Invoke(null, new object[] { setting });
+
+            Assert.Equal(Serialize(value), Serialize(ThroughDatabaseRow<T>(db, (byte[])stored["value"]).Value));
+        }
+
         [Fact]
         public void The_settings_node_reads_back_what_was_saved_there()
         {
@@ -95,6 +118,27 @@ namespace MediaPlanner.Tests
             int built = Foreign.Built;
 
             MediaPlannerComponentSettings.Load(new MediaPlanDBAccessor(new Planner()), new ExternalSettings { Container = node });
+
+            Assert.Equal(built, Foreign.Built);
+        }
+
+        [Fact]
+        public void A_database_setting_reads_back_what_was_written()
+        {
+            var db = new MediaPlanDBAccessor(new Planner());
+
+            RoundTripsThroughDatabase(db, new DateTime(2024, 3, 1));
+            RoundTripsThroughDatabase(db, new Dictionary<MediaPlanStatus, bool> { { MediaPlanStatus.Agreed, true } });
+            RoundTripsThroughDatabase(db, new ImmutableList<RegionItem>(new[] { new RegionItem(1, "North") { ScheduleItems = new List<Schedule> { new Schedule(2) { Disabled = 1 } } } }));
+            RoundTripsThroughDatabase(db, new ImmutableList<ConflictValue>(new[] { new ConflictValue(Conflicts.BlockLengthOverflow, true) }));
+        }
+
+        [Fact]
+        public void A_value_of_another_type_in_a_database_setting_is_not_built()
+        {
+            int built = Foreign.Built;
+
+            ThroughDatabaseRow<int>(new MediaPlanDBAccessor(new Planner()), Serialize(new Foreign()));
 
             Assert.Equal(built, Foreign.Built);
         }

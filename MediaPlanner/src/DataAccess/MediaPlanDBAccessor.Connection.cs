@@ -844,6 +844,7 @@ namespace MediaPlanner.DataAccess
                 using (IO.MemoryStream stream = new IO.MemoryStream(bytes))
                 {
                     BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new SettingSerializationBinder();
                     try
                     {
                         setting.Value = (T)formatter.Deserialize(stream);
