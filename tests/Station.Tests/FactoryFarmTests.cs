@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Solrovan;
 using Solrovan.Events;
 using Solrovan.Plugins;
@@ -42,6 +43,32 @@ namespace Station.Tests
             Assert.Equal(XPlayerMode.Live, told.XPlayerMode);
             Assert.Same(told, factory.GetObjState(player.UID));
             Assert.True(factory.DeleteObject(player.UID));
+        }
+
+        [Fact]
+        public void X_player_disposed_on_the_station_thread_while_its_event_thread_waits_there_on_a_schedule_search_does_not_hang()
+        {
+            SynchronizationContext station = TestStation.Started.MainThreadContext;
+            var handler = new ValueXPlayerHandler();
+            var player = new ValueXPlayer.Plugins.ValueXPlayer(new ValueXPlayerConfiguration(new EvtAddress(null, "XPLAYER9"), "Main", new EvtAddress(null, "ValueServer"), "XPlayer9"), handler);
+            // As the X-player's event thread does on a new queue: it has the station's thread search the schedule and waits.
+            var search = new Thread(() => handler.FindBlockInSchedule(player)) { IsBackground = true };
+            var deleted = new ManualResetEvent(false);
+            station.Post(_ =>
+            {
+                search.Start();
+                DateTime deadline = DateTime.Now.AddSeconds(20);
+                while ((search.ThreadState & ThreadState.WaitSleepJoin) == 0 && DateTime.Now < deadline)
+                    Thread.Sleep(20);
+                player.Dispose();
+                deleted.Set();
+            }, null);
+
+            bool gone = deleted.WaitOne(TimeSpan.FromSeconds(20));
+            if (!gone)
+                search.Abort();
+            Assert.True(gone, "the station's thread was held in the X-player's Dispose");
+            Assert.True(search.Join(TimeSpan.FromSeconds(20)), "the schedule search");
         }
 
         [Fact]

@@ -992,8 +992,9 @@ namespace ValueXPlayer.Plugins
         }
 
         /// <summary>
-        /// Holding the lock on the player keeps the schedule search apart from an async dispose,
-        /// which also locks on the player before posting.
+        /// The search runs on the main-thread context, as the async dispose's posted callback does,
+        /// so the two never overlap. No lock on the player is held while waiting on that thread,
+        /// which may itself be in Dispose.
         /// </summary>
         public void FindBlockInSchedule(ValueXPlayer xPlayer)
         {
@@ -1002,10 +1003,7 @@ namespace ValueXPlayer.Plugins
                 return;
             }
 
-            lock (xPlayer)
-            {
-                _synchronizationContext.Send(FindBlocksInScheduleCallBack, xPlayer);
-            }
+            _synchronizationContext.Send(FindBlocksInScheduleCallBack, xPlayer);
         }
     }
 
