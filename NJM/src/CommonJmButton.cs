@@ -34,7 +34,7 @@ namespace NJM
 		[DataMember] private Model.IndicatorFireEnum _byStop;
 		[DataMember] private Nullable<uint> _fadeOutMs;
 		[DataMember] private Nullable<uint> _fadeOutNextMs;
-		[DataMember] private Nullable<uint> _balanceDbSec;
+		[DataMember] private Nullable<int> _balanceDbSec;
 		[DataMember] private Model.ButtonIconTitlePositionEnum _iconTitlePosition;
 		[DataMember] private Model.ButtonContentHorizontalAlignmentEnum _titleHorizontalAlignment;
 		[DataMember] private Model.ButtonContentHorizontalAlignmentEnum _iconHorizontalAlignment;
@@ -559,7 +559,7 @@ namespace NJM
 		}
 
 		[UndoRedoMember]
-		public Nullable<uint> BalanceDbSec
+		public Nullable<int> BalanceDbSec
 		{
 			get
 			{

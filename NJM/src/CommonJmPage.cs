@@ -63,7 +63,7 @@ namespace NJM
         [DataMember]
         private uint? _fadeOutNextMs;
         [DataMember]
-        private uint? _balanceDbSec;
+        private int? _balanceDbSec;
         [DataMember]
         private int? _masterId;
         [DataMember]
@@ -350,7 +350,7 @@ namespace NJM
         }
 
         [UndoRedoMember]
-        public uint? BalanceDbSec
+        public int? BalanceDbSec
         {
             get { return _balanceDbSec; }
 

@@ -10,6 +10,9 @@ using NJM.Model;
 using BriraVik.NewDesign.Layout.ConfigProvider;
 using NjmEditorModule.ImportExport.Logic;
 using TORBEVIA.Schedule.Types;
+using BELTEZO;
+using TORBEVIA.Core;
+using TORBEVIA.Core.Helpers;
 using Xunit;
 
 namespace Njm.Tests
@@ -49,6 +52,28 @@ namespace Njm.Tests
             Assert.False(buttons[1].LoopAll);
             Assert.Equal(ButtonTypes.Normal, buttons[2].ButtonType);
             Assert.Equal(row.NcRoot, layout.ToNcRoot());
+        }
+
+        [Fact]
+        public void Converter_reads_a_left_balance_of_a_page_and_of_its_button()
+        {
+            // Tenths of a decibel in the stored 32 bits: -24 dB on the page, -12 dB on its button.
+            var row = new SJM_LAYOUTS { id = 4, Name = "Evening" };
+            var page = new SJM_PAGES { id = 13, Name = "Voices", layout_id = 4, NcRoot = NcRoot("BalanceDbSec", unchecked((uint)-240)) };
+            page.SJM_BUTTONS.Add(new SJM_BUTTONS { id = 24, Name = "Left", NcRoot = NcRoot("BalanceDbSec", unchecked((uint)-120)) });
+            row.SJM_PAGES.Add(page);
+
+            IPage read = row.ToLayout(new Mock<IDBApi>().Object).Pages.Single();
+
+            Assert.Equal(-240, read.BalanceDbSec);
+            Assert.Equal(-120, read.Buttons.Single().BalanceDbSec);
+        }
+
+        private static string NcRoot(string name, object value)
+        {
+            var root = new ValueContainer("root");
+            root.AddValue(name, value);
+            return HexConverter.ByteArrayToHexString(ChunkStorage.ConvertValueContainerToBinary(root));
         }
 
         private static string TempFolder()

@@ -341,7 +341,7 @@ namespace NJM.Model
       /// </summary>
       [PropertyItem(EditorResNames.BalanceDbSec, typeof(Resources), Order = 222, IsNullable = true)]
       [GroupForItem(EditorResNames.GroupFaderSettings)]
-      UInt32? BalanceDbSec { get; set; }
+      Int32? BalanceDbSec { get; set; }
 
       #endregion // SJM FADER POS
 

@@ -141,11 +141,11 @@ namespace NJM.Model
 		uint? FadeOutNextMs { get; set; }
 
 		/// <summary>
-		/// Unsigned, so no negative value can be stored. Null means unset.
+		/// Signed, from -240 to 240 tenths of a decibel. Null means unset.
 		/// </summary>
 		[GroupForItem("GroupFaderSettings")]
 		[PropertyItem("BalanceDbSec", typeof(Properties.Resources), Order = 222, IsNullable = true)]
-		uint? BalanceDbSec { get; set; }
+		int? BalanceDbSec { get; set; }
 
         int? MasterId { get; set; }
 

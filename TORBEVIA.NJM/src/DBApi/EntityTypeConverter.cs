@@ -55,7 +55,7 @@ namespace DBApi
                 { FormatNcRootPath (_mode), (a, b, c) => ((IPage)a).TimeStretch = ((uint)c & (uint)PageMode.SJM_PAGE_MODE_BTN_TS) != 0 },
                 { FormatNcRootPath (_fadeOutMs), (a, b, c) => ((IPage)a).FadeOutMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
                 { FormatNcRootPath (_fadeOutNextMs), (a, b, c) => ((IPage)a).FadeOutNextMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
-                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IPage)a).BalanceDbSec = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IPage)a).BalanceDbSec = (uint)c != 0xFFFFFFFF ? (int)(uint)c : (int?)null },
                 { FormatNcRootPath (_lfName_lfFaceName), (a, b, c) => ((IPage)a).ButtonTextFont.FaceName = (string)c },
                 { FormatNcRootPath (_lfName_lfWeight), (a, b, c) => ((IPage)a).ButtonTextFont.Bold = FontWeight.FromOpenTypeWeight ((int)(uint)c) >= FontWeights.Bold },
                 { FormatNcRootPath (_lfName_lfItalic), (a, b, c) => ((IPage)a).ButtonTextFont.Italic = (uint)c != 0 },
@@ -84,7 +84,7 @@ namespace DBApi
                 { FormatNcRootPath (_startType), (a, b, c) => ((IButton)a).StartType = (StartTypeEnum)(int)(uint)c },
                 { FormatNcRootPath (_fadeOutMs), (a, b, c) => ((IButton)a).FadeOutMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
                 { FormatNcRootPath (_fadeOutNextMs), (a, b, c) => ((IButton)a).FadeOutNextMs = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
-                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IButton)a).BalanceDbSec = (uint)c != 0xFFFFFFFF ? (uint)c : (uint?)null },
+                { FormatNcRootPath (_balanceDbSec), (a, b, c) => ((IButton)a).BalanceDbSec = (uint)c != 0xFFFFFFFF ? (int)(uint)c : (int?)null },
                 { FormatNcRootPath (_advancedParameters), (a, b, c) => ((AdvancedButtonFields)a).CopyFrom (SerializerHelper.ObjectFromString<AdvancedButtonFields> ((string)c)) },
                 { FormatNcRootPath (FormatContainerPath (_p_elem)), (a, b, c) => FromItemContainer ((IButton)a, (IValueContainer)c) },
                 { FormatNcRootPath (_contentPositioningMode), (a, b, c) => ((IButton)a).ContentPositioningMode = (ContentPositioningModeEnum)(int)(uint)c },
@@ -123,7 +123,7 @@ namespace DBApi
                 { FormatNcRootPath (_mode), (a, b) => ((IPage)a).TimeStretch ? (uint)PageMode.SJM_PAGE_MODE_BTN_TS : 0u },
                 { FormatNcRootPath (_fadeOutMs), (a, b) => ((IPage)a).FadeOutMs },
                 { FormatNcRootPath (_fadeOutNextMs), (a, b) => ((IPage)a).FadeOutNextMs },
-                { FormatNcRootPath (_balanceDbSec), (a, b) => ((IPage)a).BalanceDbSec },
+                { FormatNcRootPath (_balanceDbSec), (a, b) => (uint?)((IPage)a).BalanceDbSec },
                 { FormatNcRootPath (_lfName_lfFaceName), (a, b) => ((IPage)a).ButtonTextFont.FaceName },
                 { FormatNcRootPath (_lfName_lfWeight), (a, b) => (uint)(((IPage)a).ButtonTextFont.Bold ? FontWeights.Bold : FontWeights.Normal).ToOpenTypeWeight() },
                 { FormatNcRootPath (_lfName_lfItalic), (a, b) => ((IPage)a).ButtonTextFont.Italic ? 1 : 0 },
@@ -150,7 +150,7 @@ namespace DBApi
                 { FormatNcRootPath (_startType), (a, b) => (uint)(int)((IButton)a).StartType },
                 { FormatNcRootPath (_fadeOutMs), (a, b) => ((IButton)a).FadeOutMs },
                 { FormatNcRootPath (_fadeOutNextMs), (a, b) => ((IButton)a).FadeOutNextMs },
-                { FormatNcRootPath (_balanceDbSec), (a, b) => ((IButton)a).BalanceDbSec },
+                { FormatNcRootPath (_balanceDbSec), (a, b) => (uint?)((IButton)a).BalanceDbSec },
                 { FormatNcRootPath (_advancedParameters), (a, b) => SerializerHelper.ObjectToString<AdvancedButtonFields> (((AdvancedButtonFields)a).Clone ()) },
                 { FormatNcRootPath (FormatContainerPath (_p_elem)), (a, b) => ToItemContainer ((IButton)a) },
                 { FormatNcRootPath (_contentPositioningMode), (a, b) => ((IButton)a).ContentPositioningMode },
@@ -263,7 +263,7 @@ namespace DBApi
                 get { return 0; }
             }
 
-            public static uint? BalanceDbSec
+            public static int? BalanceDbSec
             {
                 get { return null; }
             }
@@ -407,7 +407,7 @@ namespace DBApi
                 get { return null; }
             }
 
-            public static uint? BalanceDbSec
+            public static int? BalanceDbSec
             {
                 get { return null; }
             }
