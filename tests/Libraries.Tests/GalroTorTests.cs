@@ -84,5 +84,56 @@ namespace Libraries.Tests
                 server.Stop();
             }
         }
+
+        [Fact]
+        public void XmlRemotingHost_KeepsTheConnectedPeerWhenASecondConnectsUnderItsName()
+        {
+            int port = FreePort();
+            var server = new XmlRemotingHost("STATION");
+            var viewerSeen = new ManualResetEventSlim();
+            server.EventReceived += (XElement package, out bool remove) =>
+            {
+                remove = true;
+                if ((string)package.Element("Src") == "VIEWER") viewerSeen.Set();
+            };
+            server.Start(Loopback, port, false);
+            WaitForListener(port);
+
+            var first = new XmlRemotingHost("EDITOR");
+            var second = new XmlRemotingHost("EDITOR");
+            var viewer = new XmlRemotingHost("VIEWER");
+            var firstGot = new ManualResetEventSlim();
+            first.EventReceived += (XElement package, out bool remove) =>
+            {
+                remove = true;
+                if ((string)package.Element("Cmd") == "OPEN") firstGot.Set();
+            };
+            XElement ignored;
+            try
+            {
+                foreach (var peer in new[] { first, second, viewer })
+                {
+                    peer.Start(false);
+                    peer.AppendConnectionToHost("STATION", Loopback, port);
+                    // The server takes connections one at a time, so the viewer's event comes after the second's HOST.
+                    Assert.True(peer.SendEventToHost("STATION", new XElement("root",
+                        new XElement("Type", "EVT"), new XElement("Cmd", "HELLO"),
+                        new XElement("Dst", "STATION"), new XElement("Src", peer.HostName)), out ignored));
+                }
+                Assert.True(viewerSeen.Wait(5000));
+
+                Assert.True(server.SendEventToHost("EDITOR", new XElement("root",
+                    new XElement("Type", "EVT"), new XElement("Cmd", "OPEN"),
+                    new XElement("Dst", "EDITOR"), new XElement("Src", "STATION")), out ignored));
+                Assert.True(firstGot.Wait(5000));
+            }
+            finally
+            {
+                viewer.Stop();
+                second.Stop();
+                first.Stop();
+                server.Stop();
+            }
+        }
     }
 }

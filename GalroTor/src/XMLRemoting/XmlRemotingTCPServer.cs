@@ -215,6 +215,12 @@ namespace GalroTor.XMLRemoting
                         {
                             if (Host.Connections.ContainsKey(HOSTPackage.Value))
                             {
+                                // A peer still connected under this name keeps its connection; the newcomer is closed.
+                                if (Host.Connections[HOSTPackage.Value].IsConnected)
+                                {
+                                    new_client.Close();
+                                    continue;
+                                }
                                 Host.Connections[HOSTPackage.Value].Disconnect();
                                 Host.Connections.Remove(HOSTPackage.Value);
                             }
