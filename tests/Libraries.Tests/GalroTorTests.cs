@@ -135,5 +135,28 @@ namespace Libraries.Tests
                 server.Stop();
             }
         }
+
+        [Fact]
+        public void TCPConnectionBytes_DisconnectsWhenThePeerClosesTheConnection()
+        {
+            var listener = new TcpListener(IPAddress.Parse(Loopback), 0);
+            listener.Start();
+            var connector = new GalroTor.Connection.AxiaNodeConnector { Host = Loopback, Port = ((IPEndPoint)listener.LocalEndpoint).Port };
+            var disconnected = new ManualResetEventSlim();
+            connector.Disconnected += () => disconnected.Set();
+            try
+            {
+                Assert.True(connector.Connect());
+                listener.AcceptSocket().Close();
+
+                Assert.True(disconnected.Wait(5000));
+                Assert.False(connector.IsConnected);
+            }
+            finally
+            {
+                connector.Disconnect();
+                listener.Stop();
+            }
+        }
     }
 }

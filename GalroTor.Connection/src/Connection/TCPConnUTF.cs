@@ -192,13 +192,18 @@ namespace GalroTor.Connection
         }
 
         /// <summary>
-        /// A zero-byte success, which means the peer closed, still passes an empty array to
-        /// OnReceive and posts another receive.
+        /// A zero-byte success, which means the peer closed, disconnects.
         /// </summary>
         protected void ProcessReceive(SocketAsyncEventArgs e)
         {
             if (e.SocketError != SocketError.Success)
                 return;
+
+            if (e.BytesTransferred == 0)
+            {
+                Disconnect();
+                return;
+            }
 
             var s = (Socket)e.UserToken;
 
