@@ -88,9 +88,10 @@ namespace GalroTor.Connection
                 completeArgsReceive.UserToken = client;
             
 
-                // Connected fires only when the receive is pending; if it completes at once, the
-                // handler is not run and Connect tears the link down.
-                if (client.ReceiveAsync(completeArgsReceive))
+                // A receive that completes at once raises no Completed event, so its args are
+                // handed to the handler on the thread pool, as a completion would be.
+                if (client.ReceiveAsync(completeArgsReceive)
+                    || ThreadPool.QueueUserWorkItem(state => saea_Completed(this, (SocketAsyncEventArgs)state), completeArgsReceive))
                 {
                     if (Connected != null)
                         Connected();
@@ -219,9 +220,10 @@ namespace GalroTor.Connection
                 Array.Copy(e.Buffer, 0, receivedBytes, 0, receivedBytes.Length);
                 OnReceive(receivedBytes);
 
-                // The return value is ignored, so a receive that completes synchronously is never
-                // processed.
-                s.ReceiveAsync(completeArgsReceive);
+                // A receive that completes at once raises no Completed event, so its args are
+                // handed to the handler on the thread pool, as a completion would be.
+                if (!s.ReceiveAsync(completeArgsReceive))
+                    ThreadPool.QueueUserWorkItem(state => saea_Completed(s, (SocketAsyncEventArgs)state), completeArgsReceive);
             }
             catch (SocketException ex)
             {
