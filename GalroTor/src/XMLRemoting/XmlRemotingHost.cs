@@ -102,7 +102,7 @@ namespace GalroTor.XMLRemoting
                 return false;
 
             var data =
-              System.Text.Encoding.Default.GetBytes(package.ToString() + "\0");
+              System.Text.Encoding.UTF8.GetBytes(package.ToString() + "\0");
             
             try
             {
