@@ -137,6 +137,48 @@ namespace Libraries.Tests
         }
 
         [Fact]
+        public void XmlRemotingHost_TakesEachOfTwoPackagesThatArriveTogether()
+        {
+            int port = FreePort();
+            var server = new XmlRemotingHost("STATION");
+            var commands = new System.Collections.Concurrent.BlockingCollection<string>();
+            server.EventReceived += (XElement package, out bool remove) =>
+            {
+                remove = true;
+                commands.Add((string)package.Element("Cmd"));
+            };
+            server.Start(Loopback, port, false);
+            WaitForListener(port);
+
+            using (var peer = new TcpClient(Loopback, port))
+            {
+                try
+                {
+                    peer.Client.Send(XmlRemotingHost.GetHOSTPackage("EDITOR"));
+                    byte[] buffer = null;
+                    peer.Client.Poll(5000000, SelectMode.SelectRead);
+                    Assert.NotNull(XmlRemotingHost.ReadPackage(peer.Client, ref buffer));
+
+                    string two = "";
+                    foreach (string cmd in new[] { "FIRST", "SECOND" })
+                        two += new XElement("root", new XElement("Type", "EVT"), new XElement("Cmd", cmd),
+                            new XElement("Dst", "STATION"), new XElement("Src", "EDITOR")).ToString() + "\0";
+                    peer.Client.Send(System.Text.Encoding.UTF8.GetBytes(two));
+
+                    string cmdReceived;
+                    Assert.True(commands.TryTake(out cmdReceived, 5000));
+                    Assert.Equal("FIRST", cmdReceived);
+                    Assert.True(commands.TryTake(out cmdReceived, 5000));
+                    Assert.Equal("SECOND", cmdReceived);
+                }
+                finally
+                {
+                    server.Stop();
+                }
+            }
+        }
+
+        [Fact]
         public void TCPConnectionBytes_DisconnectsWhenThePeerClosesTheConnection()
         {
             var listener = new TcpListener(IPAddress.Parse(Loopback), 0);

@@ -146,9 +146,11 @@ namespace GalroTor.XMLRemoting
 
             try
             {
-                foundZero = false;
+                // A package already whole in the buffer is taken without reading more.
+                offset = buffer == null ? 0 : Array.IndexOf(buffer, (byte)0) + 1;
+                foundZero = offset > 0;
 
-                while (client.Poll(5000, SelectMode.SelectRead))
+                while (!foundZero && client.Poll(5000, SelectMode.SelectRead))
                 {
                     bool connectionLost = client.Poll(0, SelectMode.SelectError);
                     bool connectionAlive = client.Connected && client.Available != 0;
