@@ -38,6 +38,22 @@ namespace Libraries.Tests
             }
         }
 
+        private static XElement Evt(string cmd, string src)
+        {
+            return new XElement("root", new XElement("Type", "EVT"), new XElement("Cmd", cmd),
+                new XElement("Dst", "STATION"), new XElement("Src", src));
+        }
+
+        private static TcpClient RawPeer(int port, string name)
+        {
+            var peer = new TcpClient(Loopback, port);
+            peer.Client.Send(XmlRemotingHost.GetHOSTPackage(name));
+            byte[] buffer = null;
+            peer.Client.Poll(5000000, SelectMode.SelectRead);
+            Assert.NotNull(XmlRemotingHost.ReadPackage(peer.Client, ref buffer));
+            return peer;
+        }
+
         [Fact]
         public void Func_SavesThroughTheStationHostAndPassesItsAnswersToTheCallback()
         {
@@ -150,20 +166,11 @@ namespace Libraries.Tests
             server.Start(Loopback, port, false);
             WaitForListener(port);
 
-            using (var peer = new TcpClient(Loopback, port))
+            using (var peer = RawPeer(port, "EDITOR"))
             {
                 try
                 {
-                    peer.Client.Send(XmlRemotingHost.GetHOSTPackage("EDITOR"));
-                    byte[] buffer = null;
-                    peer.Client.Poll(5000000, SelectMode.SelectRead);
-                    Assert.NotNull(XmlRemotingHost.ReadPackage(peer.Client, ref buffer));
-
-                    string two = "";
-                    foreach (string cmd in new[] { "FIRST", "SECOND" })
-                        two += new XElement("root", new XElement("Type", "EVT"), new XElement("Cmd", cmd),
-                            new XElement("Dst", "STATION"), new XElement("Src", "EDITOR")).ToString() + "\0";
-                    peer.Client.Send(System.Text.Encoding.UTF8.GetBytes(two));
+                    peer.Client.Send(System.Text.Encoding.UTF8.GetBytes(Evt("FIRST", "EDITOR") + "\0" + Evt("SECOND", "EDITOR") + "\0"));
 
                     string cmdReceived;
                     Assert.True(commands.TryTake(out cmdReceived, 5000));
@@ -173,6 +180,53 @@ namespace Libraries.Tests
                 }
                 finally
                 {
+                    server.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void XmlRemotingHost_TakesAPackageThatArrivesInTwoParts()
+        {
+            int port = FreePort();
+            var server = new XmlRemotingHost("STATION");
+            var commands = new System.Collections.Concurrent.BlockingCollection<string>();
+            server.EventReceived += (XElement package, out bool remove) =>
+            {
+                remove = true;
+                commands.Add((string)package.Element("Cmd"));
+            };
+            server.Start(Loopback, port, false);
+            WaitForListener(port);
+
+            var viewer = new XmlRemotingHost("VIEWER");
+            using (var peer = RawPeer(port, "EDITOR"))
+            {
+                try
+                {
+                    byte[] package = System.Text.Encoding.UTF8.GetBytes(Evt("SPLIT", "EDITOR") + "\0");
+                    peer.Client.Send(package, 0, package.Length / 2, SocketFlags.None);
+
+                    // The server reads its peers in name order, so before the viewer's second event
+                    // it has read the editor's first part and waited for more.
+                    viewer.Start(false);
+                    viewer.AppendConnectionToHost("STATION", Loopback, port);
+                    string cmdReceived;
+                    XElement ignored;
+                    foreach (string cmd in new[] { "ONE", "TWO" })
+                    {
+                        Assert.True(viewer.SendEventToHost("STATION", Evt(cmd, "VIEWER"), out ignored));
+                        Assert.True(commands.TryTake(out cmdReceived, 5000));
+                        Assert.Equal(cmd, cmdReceived);
+                    }
+
+                    peer.Client.Send(package, package.Length / 2, package.Length - package.Length / 2, SocketFlags.None);
+                    Assert.True(commands.TryTake(out cmdReceived, 5000));
+                    Assert.Equal("SPLIT", cmdReceived);
+                }
+                finally
+                {
+                    viewer.Stop();
                     server.Stop();
                 }
             }

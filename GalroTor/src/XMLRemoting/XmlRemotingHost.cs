@@ -186,7 +186,8 @@ namespace GalroTor.XMLRemoting
                             }
                         }
 
-                        offset = i = i + 1;
+                        // Without a terminator the next part is searched from its first byte.
+                        offset = foundZero ? i + 1 : i;
 
                         if (foundZero)
                             break;
@@ -198,7 +199,8 @@ namespace GalroTor.XMLRemoting
                 return null;
             }
 
-            if (offset == 0)
+            // A package not yet whole stays in the buffer for the next read.
+            if (!foundZero)
                 return null;
 
             XElement newPackage = null;

@@ -108,6 +108,8 @@ namespace GalroTor.XMLRemoting
                 XElement HOSTPackage;
                 try
                 {
+                    // A package left unfinished by the last connection is no part of this one.
+                    Buffer = null;
                     buf = XmlRemotingHost.GetHOSTPackage(Host.HostName);
 
                     if (s.Client.Send(buf) == 0)
