@@ -162,6 +162,8 @@ namespace Solrovan.ManCamSystem.Objects
         private CameraConnectionType connectionType;
         private string ipAddress;
         private string port;
+        private string login;
+        private string password;
 
         public VideoDevice() { }
 
@@ -230,6 +232,18 @@ namespace Solrovan.ManCamSystem.Objects
         {
             get { return port; }
             set { port = value; }
+        }
+
+        public string Login
+        {
+            get { return login; }
+            set { login = value; }
+        }
+
+        public string Password
+        {
+            get { return password; }
+            set { password = value; }
         }
 
         public string DeviceTypeName

@@ -122,6 +122,12 @@ namespace Solrovan.ManCamSystem.Objects
 
                         if (val.Name == "port")
                             dev.Port = Convert.ToString(val.Value);
+
+                        if (val.Name == "login")
+                            dev.Login = Convert.ToString(val.Value);
+
+                        if (val.Name == "password")
+                            dev.Password = Convert.ToString(val.Value);
                     }
                     // A device is added only if every value converted; one bad type or id value
                     // skips this device and logs it, while the others still load.

@@ -29,9 +29,9 @@ namespace Solrovan.ManCamSystem.Objects.Driver.ViscaJvc
             _camera.Name = device_settings.Name;
             _camera.CameraType = device_settings.ProtocolType;
 
-            // The login and password are fixed here rather than taken from device_settings, so
-            // every camera driven by this class must accept the same credentials.
-            _manager = new ViscaJvcCameraManager(device_settings.IpAddress, device_settings.Port, "jvc", "0000");
+            // The login and password come from device_settings; a device that names none keeps
+            // the camera's built-in account.
+            _manager = new ViscaJvcCameraManager(device_settings.IpAddress, device_settings.Port, device_settings.Login ?? "jvc", device_settings.Password ?? "0000");
             _presetManager = new CameraPresetManager<ViscaJvcPreset>(_camera.Id);
             // Presets are loaded at construction, so GetDevicePresets returns stored presets
             // before any refresh has been requested.
