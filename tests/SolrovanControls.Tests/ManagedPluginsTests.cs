@@ -113,6 +113,7 @@ namespace SolrovanControls.Tests
     using Solrovan;
     using Solrovan.ManagedPlugins.BRIBENOR;
     using Solrovan.ManagedPlugins.Plan;
+    using Solrovan.PlanGrid.RetranslationPlanGrid;
 
     /// <summary>The plug-ins of 034 as the station host drives them.</summary>
     public class StationPluginsTests
@@ -139,6 +140,21 @@ namespace SolrovanControls.Tests
                     Assert.Equal(new[] { "Satellite|White", "Line|Blue" },
                         inputs.Nodes.Cast<TreeNode>().Select(n => n.Text + "|" + (n.BackColor.ToArgb() == Color.Blue.ToArgb() ? "Blue" : n.BackColor.Name)));
                 }
+            }
+        }
+
+        [Fact]
+        public void ReservedChannel_ShowsTheComment_OfAnIntervalWhoseInputIsGone()
+        {
+            var inputs = new AxisInfo { Type = "input" };
+            inputs.Sources.Add(new SwitchInterval(null, inputs) { SourceId = "SRC1", SourceUserName = "Satellite" });
+            var gone = new IntervalData(new SwitchInterval(null, inputs) { SourceId = "SRC9" }) { Comment = "Old feed" };
+
+            using (var editor = (ReservedChannel)new EditionData().GetControl(gone))
+            {
+                Assert.Equal(-1, editor.Controls.OfType<ComboBox>().Single().SelectedIndex);
+                Assert.Equal("Old feed", editor.Controls.OfType<TextBox>().Single().Text);
+                Assert.False(editor.Controls.OfType<CheckBox>().Single().Visible);
             }
         }
 

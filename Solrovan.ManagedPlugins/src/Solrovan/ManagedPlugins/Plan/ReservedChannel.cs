@@ -117,12 +117,11 @@ namespace Solrovan.ManagedPlugins.Plan
                             info = info2;
                         }
                     }
-                    // An unmatched source clears the selection and returns before the comment and
-                    // check box are loaded.
+                    // An unmatched source clears the selection; the comment and check box are still
+                    // loaded from this interval.
                     if (info == null)
                     {
                         this.cmbChannel.SelectedIndex = -1;
-                        return;
                     }
                     else
                     {
