@@ -130,6 +130,7 @@ namespace Solrovan.Plugins
         resources.ApplyResources(this.tlpInd, "tlpInd");
         this.tlpInd.Controls.Add(this.txtIndName, 1, 0);
         this.tlpInd.Controls.Add(this.label2, 0, 0);
+        this.tlpInd.Enabled = false;
         this.tlpInd.Name = "tlpInd";
         // 
         // txtIndName

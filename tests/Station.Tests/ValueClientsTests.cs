@@ -193,6 +193,18 @@ namespace Station.Tests
             EventBus.WaitFor(() => Convert.ToInt32(listener.Next("SET_VALUE:StudioLamp").GetValue("State")) == 1, "the lamp on in the value server");
         }
 
+        [Fact]
+        public void ValueGPI_item_dialog_takes_only_the_GPI_fields_for_a_new_or_a_GPI_item()
+        {
+            var port = new ValueGPI::Solrovan.Plugins.SettingItem { ValueName = "StudioLamp", DuGPI_COMName = "COM3", DuGPIBitNum = 2, Description = "Studio" };
+            foreach (var source in new[] { null, port })
+                using (var dialog = new ValueGPI::Solrovan.Plugins.EditSettingItem(null, source))
+                {
+                    Assert.True(dialog.Controls["tlpGPI"].Enabled);
+                    Assert.False(dialog.Controls["tlpInd"].Enabled);
+                }
+        }
+
         /// <summary>
         /// A NOTIFY of a player with its progress: one element, POS_S10 of its SIZE_S10 played (flags as
         /// numbers: the event frames carry no booleans).
