@@ -44,6 +44,19 @@ namespace Libraries.Tests
                 new XElement("Dst", "STATION"), new XElement("Src", src));
         }
 
+        private static XmlRemotingHost StationTakingCommands(int port, System.Collections.Concurrent.BlockingCollection<string> commands)
+        {
+            var server = new XmlRemotingHost("STATION");
+            server.EventReceived += (XElement package, out bool remove) =>
+            {
+                remove = true;
+                commands.Add((string)package.Element("Cmd"));
+            };
+            server.Start(Loopback, port, false);
+            WaitForListener(port);
+            return server;
+        }
+
         private static TcpClient RawPeer(int port, string name)
         {
             var peer = new TcpClient(Loopback, port);
@@ -132,9 +145,7 @@ namespace Libraries.Tests
                     peer.Start(false);
                     peer.AppendConnectionToHost("STATION", Loopback, port);
                     // The server takes connections one at a time, so the viewer's event comes after the second's HOST.
-                    Assert.True(peer.SendEventToHost("STATION", new XElement("root",
-                        new XElement("Type", "EVT"), new XElement("Cmd", "HELLO"),
-                        new XElement("Dst", "STATION"), new XElement("Src", peer.HostName)), out ignored));
+                    Assert.True(peer.SendEventToHost("STATION", Evt("HELLO", peer.HostName), out ignored));
                 }
                 Assert.True(viewerSeen.Wait(5000));
 
@@ -156,15 +167,8 @@ namespace Libraries.Tests
         public void XmlRemotingHost_TakesEachOfTwoPackagesThatArriveTogether()
         {
             int port = FreePort();
-            var server = new XmlRemotingHost("STATION");
             var commands = new System.Collections.Concurrent.BlockingCollection<string>();
-            server.EventReceived += (XElement package, out bool remove) =>
-            {
-                remove = true;
-                commands.Add((string)package.Element("Cmd"));
-            };
-            server.Start(Loopback, port, false);
-            WaitForListener(port);
+            var server = StationTakingCommands(port, commands);
 
             using (var peer = RawPeer(port, "EDITOR"))
             {
@@ -189,15 +193,8 @@ namespace Libraries.Tests
         public void XmlRemotingHost_TakesAPackageThatArrivesInTwoParts()
         {
             int port = FreePort();
-            var server = new XmlRemotingHost("STATION");
             var commands = new System.Collections.Concurrent.BlockingCollection<string>();
-            server.EventReceived += (XElement package, out bool remove) =>
-            {
-                remove = true;
-                commands.Add((string)package.Element("Cmd"));
-            };
-            server.Start(Loopback, port, false);
-            WaitForListener(port);
+            var server = StationTakingCommands(port, commands);
 
             var viewer = new XmlRemotingHost("VIEWER");
             using (var peer = RawPeer(port, "EDITOR"))
