@@ -577,5 +577,16 @@ namespace Station.Tests
             addresses.RemoveModule(addresses.GetModuleByName("SignalDetectorManagerPlugin").Id);
             Assert.Equal(new[] { "CaptionManagerPlugin", "RemoteManagerPlugin" }, addresses.ModuleList.Select(m => m.ModuleName).ToArray());
         }
+
+        [Fact]
+        public void Microphone_active_again_while_deactivating_counts_its_active_time()
+        {
+            var microphone = new MicrophoneView(new DeviceMap(), null, DetectorState.MapToCamera);
+            microphone.UpdateState(DetectorState.Deactivating);
+            microphone.UpdateState(DetectorState.Activating);
+
+            Assert.Equal(DetectorState.MapToCamera, microphone.State);
+            EventBus.WaitFor(() => microphone.FullActiveTime > 0, "the microphone's active time runs");
+        }
     }
 }

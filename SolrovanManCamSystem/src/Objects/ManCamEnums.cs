@@ -131,6 +131,11 @@ namespace Solrovan.ManCamSystem.Objects
 
             stateTimeCounter.StartTimeCounter();
 
+            if ((detectorState == DetectorState.Deactivating) && (state == DetectorState.Activating))
+            {
+                state = DetectorState.MapToCamera;
+            }
+
             if ((state >= DetectorState.MapToCamera) && (detectorState < DetectorState.MapToCamera))
             {
                 activeTimeCounter.StartTimeCounter();
@@ -139,11 +144,6 @@ namespace Solrovan.ManCamSystem.Objects
             if (state < DetectorState.MapToCamera)
             {
                 activeTimeCounter.ResetTimeCounter();
-            }
-
-            if ((detectorState == DetectorState.Deactivating) && (state == DetectorState.Activating))
-            {
-                state = DetectorState.MapToCamera;
             }
 
             detectorState = state;
