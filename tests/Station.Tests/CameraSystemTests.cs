@@ -588,5 +588,25 @@ namespace Station.Tests
             Assert.Equal(DetectorState.MapToCamera, microphone.State);
             EventBus.WaitFor(() => microphone.FullActiveTime > 0, "the microphone's active time runs");
         }
+
+        [Fact]
+        public void Scene_loaded_after_a_camera_left_the_schedule_drops_that_cameras_titration()
+        {
+            TestStation.Started.ToString();
+            IScheduleFolder folder = ScheduleManager.GetScheduleFolders(true).Single(f => f.Name == Studio.Config("PhysCameraControl", "schedule_name"));
+            var scene = new SceneItem { Id = "talk", Name = "Talk show", ScheduleId = folder.DbId };
+            scene.DeviceMapItems.Add(new DeviceMap { VirtualDevice = new VideoDevice { Id = "2", Name = "Host" } });
+            scene.DeviceMapItems.Add(new DeviceMap { VirtualDevice = new VideoDevice { Id = "9", Name = "Studio B" } });
+            scene.TitrationItems.Add(new TitrationItem { DeviceId = "2", CaptionItems = { "Anna Petrova" } });
+            scene.TitrationItems.Add(new TitrationItem { DeviceId = "9", CaptionItems = { "Studio B" } });
+            IValueContainer saved = Solrovan.Events.EventManager.CreateFentetorEvent();
+            scene.SaveSettings(saved);
+
+            var loaded = new SceneItem();
+            loaded.LoadSettings(saved);
+
+            Assert.DoesNotContain(loaded.DeviceMapItems, m => m.VirtualDevice.Name == "Studio B");
+            Assert.Equal(new[] { "2" }, loaded.TitrationItems.Select(t => t.DeviceId).ToArray());
+        }
     }
 }

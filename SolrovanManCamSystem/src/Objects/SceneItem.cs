@@ -137,14 +137,6 @@ namespace Solrovan.ManCamSystem.Objects
                 DeviceMapItems.Add(item);
             }
 
-            // The sync runs after the device maps are loaded and before the titrations. It adds
-            // maps for new virtual devices and drops maps whose device has gone; titrations loaded
-            // afterwards are not pruned.
-            if (curSchedule != null)
-            {
-                SyncWithVirtualDevices(curSchedule.VideoDevices);
-            }
-
             int titrationsCount = Convert.ToInt32(container.GetValue("TitrationItemsCount"));
             for (int i = 0; i < titrationsCount; i++)
             {
@@ -153,6 +145,13 @@ namespace Solrovan.ManCamSystem.Objects
                 TitrationItem item = new TitrationItem();
                 item.LoadSettings(node);
                 TitrationItems.Add(item);
+            }
+
+            // The sync runs after the device maps and the titrations are loaded. It adds maps for new
+            // virtual devices, drops maps whose device has gone and the titrations of those devices.
+            if (curSchedule != null)
+            {
+                SyncWithVirtualDevices(curSchedule.VideoDevices);
             }
 
             ViewLogicParam.LoadSettings(container);
