@@ -25,7 +25,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 
 			DataTable t = ExecuteSelectQuery(where_clause);
 
-			// Throws if no row has this id, because the empty table from a failed query has no
+			// Throws if no row has this id, because the empty table from a failed connection has no
 			// Rows[0].
 			return from_row(t.Rows[0]);
 		}
@@ -42,8 +42,8 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 		}
 
 		/// <summary>
-		/// Never throws on connection or query errors: the caller gets an empty table in both
-		/// cases, which looks the same as no matching rows.
+		/// Never throws on connection errors: the caller gets an empty table then, which looks the
+		/// same as no matching rows. A query that fails, e.g. on a timeout, throws to the caller.
 		/// </summary>
 		internal DataTable ExecuteSelectQuery(string select_query_text, Dictionary<string, object> parameters = null)
 		{
@@ -74,7 +74,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 				}
 				catch (Exception e)
 				{
-					return data_table;
+					throw;
 				}
 				finally
 				{

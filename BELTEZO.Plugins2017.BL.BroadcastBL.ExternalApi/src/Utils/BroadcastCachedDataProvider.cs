@@ -145,7 +145,7 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 					if (!TryReadDbAllChangedBroadcasts(_lastMaxTimestamp, out ICollection<Broadcast> broadcasts_changed))
 						return false;
 
-					// A larger stamp means at least one row is newer, so an empty read here is a failed query.
+					// A larger stamp means at least one row is newer, so an empty read here is a failed connection.
 					if (broadcasts_changed.Count == 0 && new_time_stamp > _lastMaxTimestamp)
 						return false;
 
@@ -195,8 +195,8 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 
 		private bool TryReadDbAllActiveBroadcasts(out ICollection<Broadcast> broadcasts)
 		{
-			// The accessor returns an empty list rather than null when the query fails, so a
-			// database error looks like "no rows".
+			// The accessor returns an empty list rather than null when the connection fails, so
+			// that error looks like "no rows"; a failing query throws instead.
 			broadcasts = _dataAccessor.Read("deleted = 0");
 			return broadcasts != null;
 		}

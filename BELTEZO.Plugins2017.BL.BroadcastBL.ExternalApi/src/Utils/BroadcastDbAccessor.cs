@@ -110,8 +110,8 @@ namespace BELTEZO.Plugins2017.BL.BroadcastBL.ExternalApi.Utils
 
 			var table = ExecuteSelectQuery(query);
 
-			// MAX over an empty table returns one row holding NULL; this case and a failed query
-			// both give null.
+			// MAX over an empty table returns one row holding NULL; this case and a failed
+			// connection both give null.
 			return table.Rows.Count == 0 || table.Rows[0].IsNull(TIMESTAMP_COLUMN_NAME) ? 
 				null : 
 				table.Rows[0][TIMESTAMP_COLUMN_NAME] as byte[];
