@@ -487,7 +487,9 @@ namespace MediaPlanner.ObjectModel
                 {
                     // Throws KeyNotFoundException if a schedule in parameters has no default
                     // value; AddParam silently skips schedules already present.
-                    item.AddParam(param, this.parametersDefaultValues[param]);
+                    var value = new PositionAttribute(this.parametersDefaultValues[param]);
+                    value.DiscountsIdentifiers = new List<int>(value.DiscountsIdentifiers);
+                    item.AddParam(param, value);
                 }
                 removedItems.Remove(item);
             }
@@ -603,7 +605,9 @@ namespace MediaPlanner.ObjectModel
 
                     foreach (int param in this.parameters)
                     {
-                        value.AddParam(param, this.parametersDefaultValues[param]);
+                        var attr = new PositionAttribute(this.parametersDefaultValues[param]);
+                        attr.DiscountsIdentifiers = new List<int>(attr.DiscountsIdentifiers);
+                        value.AddParam(param, attr);
                     }
                     removedItems.Remove(value);
 
