@@ -77,6 +77,7 @@ namespace MediaPlanner.Forms
             private int? _rightId;
             public int Id { get; set; }
             public int LeftId { get; private set; }
+            public Network Network { get; private set; }
 
             public int? RightId
             {
@@ -111,7 +112,7 @@ namespace MediaPlanner.Forms
                 get { return RightId == null ? null : (!_rightNameMap.ContainsKey(RightId.Value) ? string.Empty : _rightNameMap[RightId.Value]); }
             }
 
-            public MapEntity(Dictionary<int, string> left_name_map, Dictionary<int, string> right_name_map, int id, int left_id, int? right_id = null)
+            public MapEntity(Dictionary<int, string> left_name_map, Dictionary<int, string> right_name_map, int id, int left_id, int? right_id = null, Network network = null)
             {
                 if(left_name_map == null)
                     throw new ArgumentNullException("left_name_map");
@@ -122,6 +123,7 @@ namespace MediaPlanner.Forms
                 _rightNameMap = right_name_map;
                 Id = id;
                 LeftId = left_id;
+                Network = network;
                 // Writes the field, not the property, so a freshly built entity starts with
                 // Changed false.
                 _rightId = right_id;

@@ -355,6 +355,10 @@ namespace MediaPlanner.Forms
         private void mappingScheduleStripButton_Click(object sender, EventArgs e)
         {
             var schedules_name_map = this.component.DataAccessor.GetSchedules().ToDictionary(x => x.Id, x => x.Name);
+            // Each row carries its schedule's network, by which the map form filters its rows.
+            var schedule_networks = ((List<Network>)this.channelsComboBox.DataSource).Where(x => x.Id != -1)
+                .SelectMany(x => x.GetSchedulesList(this.component.DataAccessor), (network, schedule) => new { schedule.Id, network })
+                .ToLookup(x => x.Id, x => x.network);
 
             var tariff_scales = this.component.DataAccessor.GetTariffScales(false);
             // Hidden scales cannot be chosen in the schedule mapping.
@@ -368,7 +372,8 @@ namespace MediaPlanner.Forms
                         .ToDictionary(q => q.Id, q => q.Name),
                     id: x.Id,
                     left_id: x.ScheduleId,
-                    right_id: x.TariffScaleId))
+                    right_id: x.TariffScaleId,
+                    network: schedule_networks[x.ScheduleId].FirstOrDefault()))
                 .ToList<MapEntitiesForm.MapEntity>();
 
             // Every schedule without an existing mapping gets a row with Id 0 and no scale. The
@@ -381,7 +386,8 @@ namespace MediaPlanner.Forms
                         .ToDictionary(q => q.Id, q => q.Name),
                     id: 0,
                     left_id: x,
-                    right_id: null));
+                    right_id: null,
+                    network: schedule_networks[x].FirstOrDefault()));
 
             map_entities.AddRange(addition_entities);
 
