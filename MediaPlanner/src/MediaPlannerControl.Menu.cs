@@ -380,10 +380,9 @@ namespace MediaPlanner
 			        logMessage.AppendFormat("Network={0}({1}), ", mediaPlan.Network.Id, mediaPlan.Network.Name);
 			        logMessage.AppendFormat("Schedules={0}", schedules);
 			        this.component.WriteLog(logMessage.ToString(), Actions.ExtractScheduleFromMediaPlan);
-			        // Only the extracted plan's cache entry is cleared; the return skips the grid
-			        // refresh that follows the finally block.
+			        // Only the extracted plan's cache entry is cleared; the grid refresh that follows
+			        // the finally block then shows the new plan.
 			        this.component.DataAccessor.ClearMediaPlanCache(mediaPlan.Id);
-			        return;
 		        }
 		        else
 		        {
