@@ -695,10 +695,10 @@ namespace TORBEVIA.ScheduleManager
                 DateTime ourPlanTime = srcBlock.StartTime.Add( srcBlock.Size );
                 if ( splitCmd.BlockPlanTime >= srcBlock.StartTime && splitCmd.BlockPlanTime < ourPlanTime )
                 {
-                    // When the plan time falls inside the source, the first part's length is cut
-                    // away. Example: a block starting at 10:00 with a size of 60 min, split at
-                    // 10:20, gives the new block 20 min and leaves 40 min on the source.
-                    dstBlock.Size = splitCmd.BlockPlanTime - srcBlock.StartTime;
+                    // When the plan time falls inside the source, the part from it to the source's
+                    // end is cut away. Example: a block starting at 10:00 with a size of 60 min, split
+                    // at 10:20, gives the new block 40 min and leaves 20 min on the source.
+                    dstBlock.Size = ourPlanTime - splitCmd.BlockPlanTime;
                     srcBlock.Size -= dstBlock.Size;
                 }
 

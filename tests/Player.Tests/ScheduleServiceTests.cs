@@ -83,5 +83,41 @@ namespace Player.Tests
             Assert.True(File.Exists(log), "no " + log);
             Assert.Contains("Title: Add block", File.ReadAllText(log));
         }
+
+        /// <summary>
+        /// A block split at a time inside it keeps the span up to that time with its earlier items; the new block, with
+        /// the split item and those after it, starts there and gets the rest of the span.
+        /// </summary>
+        [Fact]
+        public void SplitBlock_AtATimeInsideTheBlock_LeavesTheLeadingSpanOnTheSourceAndGivesTheNewBlockTheRest()
+        {
+            var start = DateTime.Today.AddDays(5).AddHours(10);
+            var block = _program.AddBlock(start, "Split", _program.WriteSineWav("split1.wav", 1, 0.5), _program.WriteSineWav("split2.wav", 1, 0.5));
+            block.Size = TimeSpan.FromMinutes(60);
+
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            using (var interval = schedule.OpenScheduleInterval(start.AddHours(-1), start.AddHours(2)))
+            {
+                var editor = (IMediaScheduleIntervalEditor)interval;
+                var operation = editor.BeginEdit(new TORBEVIA.ScheduleManager.Editor.EditOperationInfo("Split block", "Test"));
+                operation.SplitBlock(block, block.ScheduleItems[1].InBlockId, start.AddMinutes(20));
+                using (var done = new ManualResetEventSlim())
+                {
+                    EditOperationState state = null;
+                    operation.OnCheckOperationState += s => { state = s; done.Set(); };
+                    editor.EndEdit(operation);
+                    Assert.True(done.Wait(10000), "the edit was not executed");
+                    Assert.Equal(EditOperationStateType.Executed, state.State);
+                }
+
+                var deadline = DateTime.Now.AddSeconds(10);
+                IMediaBlock[] blocks;
+                while ((blocks = interval.Blocks.Where(b => b.Title == "Split").OrderBy(b => b.StartTime).ToArray()).Length < 2 && DateTime.Now < deadline)
+                    Thread.Sleep(20);
+                Assert.Equal(new[] { start, start.AddMinutes(20) }, blocks.Select(b => b.StartTime));
+                Assert.Equal(TimeSpan.FromMinutes(20), blocks[0].Size);
+                Assert.Equal(TimeSpan.FromMinutes(40), blocks[1].Size);
+            }
+        }
     }
 }
