@@ -87,6 +87,7 @@ namespace SignalogramOutput.ViewModels
 		private object sync = new object();
 
 		private TimeSpan lastPlayTime = TimeSpan.MinValue;
+		private DateTime lastPlayDay;
 
 		private CacheManager<string, ISignalogramSource> Cache;
 
@@ -325,6 +326,13 @@ namespace SignalogramOutput.ViewModels
 			// список не воспроизводимых
 			var notplaylist = items.Where(i => i.ItemStatus == EPlayerItemStatus.Ready).ToArray();
 			
+			// New schedule content or a new day (the times count from today) drops the last play time.
+			if (isChangeContent || lastPlayDay != DateTime.Today)
+			{
+				lastPlayTime = TimeSpan.MinValue;
+				lastPlayDay = DateTime.Today;
+			}
+
 			if (playlist.Any())
 			{
 				foreach (var playerItem in playlist)
@@ -357,9 +365,9 @@ namespace SignalogramOutput.ViewModels
 						}
 					}
 				}
-				// The cursor never moves backwards between updates. A smaller computed play time
-				// is replaced by the last one shown, so small estimate jitter does not make it
-				// step back.
+				// The cursor never moves backwards between updates of the same content on the same
+				// day. A smaller computed play time is replaced by the last one shown, so small
+				// estimate jitter does not make it step back.
 				if (playerTime < lastPlayTime)
 					playerTime = lastPlayTime;
 				lastPlayTime = playerTime;
