@@ -291,13 +291,16 @@ namespace PlayerContract
 			// emptied; the next UpdateInterval call reopens it.
 			if (e.ScheduleState == CheckState.NotAvailable)
 			{
-				schedInt.ScheduleAirTimeChanged -= schedInt_ScheduleAirTimeChanged;
-				schedInt.ScheduleBlockChanged -= schedInt_ScheduleBlockChanged;
-				schedInt.ScheduleStateChanged -= schedInt_ScheduleStateChanged;
-				schedInt.Dispose();
-				schedInt = null;
-				content.ScheduleInterval = null;
-				content.PlayerItems.Clear();
+				using (_LogStream.CreateLock(content, default(TimeSpan), "schedInt_ScheduleStateChanged"))
+				{
+					schedInt.ScheduleAirTimeChanged -= schedInt_ScheduleAirTimeChanged;
+					schedInt.ScheduleBlockChanged -= schedInt_ScheduleBlockChanged;
+					schedInt.ScheduleStateChanged -= schedInt_ScheduleStateChanged;
+					schedInt.Dispose();
+					schedInt = null;
+					content.ScheduleInterval = null;
+					content.PlayerItems.Clear();
+				}
 			}
 			
 			if (MediaScheduleStateEvent != null)
