@@ -15,11 +15,12 @@ namespace Configurator
         private static List<CommandLineParameter> _parameterList = null; // аргументы с параметрами
         private static ReadOnlyCollection<CommandLineParameter> _parameters = null; // аргументы с параметрами
         /// <summary>
-        /// Matches -key, -key=value or -key=value{settings}. Key and value are word characters
-        /// only, so "-port=8080{x}" gives Name "port", Value "8080", Settings "{x}", while
-        /// "-path=C:\x" does not match and is kept as a plain argument.
+        /// Matches -key, -key=value, -key=value{settings} or -key={settings}. Key and value are word
+        /// characters only, so "-port=8080{x}" gives Name "port", Value "8080", Settings "{x}",
+        /// "-port={x}" gives Value null and Settings "{x}", while "-path=C:\x" does not match and
+        /// is kept as a plain argument.
         /// </summary>
-        private static Regex _parameterRegex = new Regex(@"^-(?<key>\w+)(=(?<value>\w+)(?<settings>\{.+)?)?$", RegexOptions.Singleline | RegexOptions.CultureInvariant);
+        private static Regex _parameterRegex = new Regex(@"^-(?<key>\w+)(=(?<value>\w+)(?<settings>\{.+)?|=(?<settings>\{.+))?$", RegexOptions.Singleline | RegexOptions.CultureInvariant);
         private static bool IsParsed
         {
             get

@@ -83,5 +83,21 @@ namespace Services.Tests
             Assert.Throws<FormatException>(() => ServiceConnectionsSettings.Parse("hostA:8001"));
             Assert.Throws<ArgumentException>(() => new ServiceConnectionsSettings { Port = 0 }.UriString);
         }
+
+        [Fact]
+        public void CommandLineManager_TakesTheSettingsOfAnArgumentGivenWithoutAValue()
+        {
+            var regex = (System.Text.RegularExpressions.Regex)typeof(CommandLineManager)
+                .GetField("_parameterRegex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
+            var match = regex.Match("-run_service={ServiceSettings:{Port:8012}}");
+
+            Assert.True(match.Success);
+            Assert.Equal("run_service", match.Groups["key"].Value);
+            Assert.False(match.Groups["value"].Success);
+            Assert.Equal("{ServiceSettings:{Port:8012}}", match.Groups["settings"].Value);
+            Assert.Equal("{x}", regex.Match("-port=8080{x}").Groups["settings"].Value);
+            Assert.False(regex.Match("-port=").Success);
+        }
     }
 }
