@@ -367,6 +367,8 @@ namespace WrapperCollection
                     catch (AggregateException)
                     {
                         // Because i will not ask for the result if the page has been removed
+                        // A load that failed in the provider may run again, like one that brought no data.
+                        page.IsLoading = false;
                     }
                 }, GuiScheduler);
         }

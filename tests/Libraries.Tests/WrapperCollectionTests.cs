@@ -161,5 +161,41 @@ namespace Libraries.Tests
             Assert.Equal(new[] { 3 }, removed);
             Assert.Equal(new[] { 1, 2, 4 }, cache.OrderBy(k => k).ToArray());
         }
+
+        private sealed class FailingOnceProvider : IItemsProvider<int, string>
+        {
+            private int _calls;
+
+            public IEnumerable<int> GetKeys(string propName, ListSortDirection order)
+            {
+                return Enumerable.Range(1, 25);
+            }
+
+            public string[] GetData(int[] keys)
+            {
+                if (Interlocked.Increment(ref _calls) == 1) throw new InvalidOperationException("database is away");
+                return keys.Select(k => "item" + k).ToArray();
+            }
+        }
+
+        [Fact]
+        public void PageWhoseLoadFailed_IsLoadedAgainWhenARowAsksForIt()
+        {
+            var cache = new CacheManager<int, Page<int, string>>(3);
+            using (var gui = new GuiThreadContext())
+            {
+                var list = gui.Invoke(() => new ASyncWrapperCollection<int, string>(new FailingOnceProvider(), cache, 10));
+                Assert.True(gui.Invoke(() => list.Sort("Name", ListSortDirection.Ascending)).Wait(5000));
+
+                // The first load of page 1 throws in the provider.
+                Assert.Null(gui.Invoke(() => list[12]));
+                Page<int, string> page = null;
+                Assert.True(WaitFor(() => gui.Invoke(() => cache.TryGet(1, out page) && !page.IsLoading)));
+
+                var row = gui.Invoke(() => list[12]);
+                gui.Invoke(() => { row.PropertyChanged += (s, e) => { }; return 0; });
+                Assert.True(WaitFor(() => gui.Invoke(() => row.Data) == "item13"));
+            }
+        }
     }
 }
