@@ -294,6 +294,24 @@ namespace Foundation.Tests
             Assert.Equal(35, time.SamplePosition);
             Assert.Equal("00:00:01:10", time.FormatTimecodeString());
         }
+
+        [Fact]
+        public void IniParser_FailsOnAKeyLineWithoutATypeOrABadHexValue_InsteadOfGivingNoSettings()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ini");
+            try
+            {
+                var root = new ValueContainer("root");
+                File.WriteAllText(path, "{FORMAT}\nRate=48000\n");
+                Assert.Throws<ArgumentOutOfRangeException>(() => TORBEVIA.Core.Helpers.IniParser.ReadIni(path, root, "D2"));
+                File.WriteAllText(path, "{FORMAT}\n%X,Mask=zz\n");
+                Assert.Throws<FormatException>(() => TORBEVIA.Core.Helpers.IniParser.ReadIni(path, root, "D2"));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 
     /// <summary>

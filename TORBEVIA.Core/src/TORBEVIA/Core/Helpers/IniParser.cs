@@ -150,14 +150,15 @@ namespace TORBEVIA.Core.Helpers
                         text_line = reader.ReadLine();
                     }
 
-                    // The new container is attached only after the whole file parses; on an
-                    // exception it is logged and the caller sees no container.
+                    // The new container is attached only after the whole file parses; an
+                    // exception is printed and passed on to the caller.
                     root_container.AddContainer(valCont);
 
                 }
                 catch (Exception alalal)
                 {
                     Console.WriteLine(alalal.Message);
+                    throw;
                 }
             }
             else
