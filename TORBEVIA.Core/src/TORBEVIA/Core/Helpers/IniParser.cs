@@ -130,8 +130,8 @@ namespace TORBEVIA.Core.Helpers
                                 sectionPair.Section = currentRoot;
                                 string fullKey = keySplit[0];
                                 // Every key line must have the form "type,key"; without a comma
-                                // IndexOf returns -1, Substring throws, and the catch ends the
-                                // read.
+                                // IndexOf returns -1, Substring throws, and the read fails
+                                // with it.
                                 int i = fullKey.IndexOf(',');
                                 sectionPair.FieldType = fullKey.Substring(0, i);
                                 sectionPair.Key = fullKey.Substring(i + 1);
