@@ -70,22 +70,23 @@ namespace storm.controls
 				treeNode.Text = storm.controls.Resources.Str_Filter_Blanks;
 				// A null tag makes Fill set a null filter, which matches blanks.
 				treeNode.Tag = null;
+				// Added before it is selected: once the tree has a handle, a node outside it cannot be selected.
+				this.tree.Nodes.Add(treeNode);
 				if (grid.HasFilter(prop, null))
 				{
 					this.tree.SelectedNode = treeNode;
 				}
-				this.tree.Nodes.Add(treeNode);
 			}
 			foreach (object current in values)
 			{
 				System.Windows.Forms.TreeNode treeNode = new System.Windows.Forms.TreeNode();
 				treeNode.Text = valueMap[current];
 				treeNode.Tag = current;
+				this.tree.Nodes.Add(treeNode);
 				if (grid.HasFilter(prop, current) || all)
 				{
 					this.tree.SelectedNode = treeNode;
 				}
-				this.tree.Nodes.Add(treeNode);
 			}
 			// "All" overrides any per-value selection.
 			if (all)
