@@ -420,9 +420,6 @@ namespace MediaPlanner.DataAccess
             else
 			    ExecuteUpdateQuery(PhonogramsTable, "id = " + phonogram.Id, GetPhonogramItemParams(phonogram, spot));
 
-            // Sponsoring spots always hold plan_number 0 in memory after a save, matching the
-            // model in the class remarks.
-            phonogram.PlanNumber = 0;
             return;
         }
 

@@ -161,7 +161,7 @@ namespace MediaPlanner.Forms
             }
             foreach (var phonogram in phonograms.ReferenceSet.Items)
             {
-                // UpdatePhonogram may overwrite PlanNumber, so the in-memory value is kept.
+                // The in-memory plan number is put back after the update.
                 var planNumber = phonogram.PlanNumber;
                 component.DataAccessor.UpdatePhonogram(phonogram);
                 phonogram.PlanNumber = planNumber;
