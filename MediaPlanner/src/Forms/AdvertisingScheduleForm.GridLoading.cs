@@ -613,7 +613,9 @@ namespace MediaPlanner.Forms
         private void SaveAndExitBtn_Click(object sender, EventArgs e)
         {
             SaveChanges();
-            DialogResult = DialogResult.OK;
+            // A failed save leaves the change indicator on, and the form open with the changes.
+            if (!ContainsChanges)
+                DialogResult = DialogResult.OK;
         }
 
         private void CloseDayBtn_Click(object sender, EventArgs e)

@@ -185,7 +185,7 @@ namespace MediaPlanner.Forms
 				DialogResult result = MessageBox.Show(Properties.Resources.Str_SaveChangesText, Properties.Resources.Str_SaveChangesTitle,
 					MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
-				// Yes saves and then falls through to return true at the end.
+				// Yes saves and then falls through to the end, which returns false if the save failed.
 				if (result == DialogResult.Yes)
 				{
 					SaveChanges();
@@ -197,7 +197,7 @@ namespace MediaPlanner.Forms
 				}
 				else return false;
 			}
-			return true;
+			return !ContainsChanges;
 		}
 
 		private void LoadMediaplansGrid()
