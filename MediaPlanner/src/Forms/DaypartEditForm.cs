@@ -146,7 +146,6 @@ namespace MediaPlanner.Forms
                 MessageBox.Show(Resources.Str_DaypartError_EmptyName);
                 return false;
             }
-            Daypart.Name = _nameTextBox.Text;
 
             int hour;
             // The combo text can be typed rather than picked, so it is parsed and range-checked
@@ -182,6 +181,7 @@ namespace MediaPlanner.Forms
                 return false;
             }
 
+            Daypart.Name = _nameTextBox.Text;
             // 00:00 is stored as null and 23:59 as null, matching the defaults Initialize shows
             // for null, so both bounds round-trip. For example, 7 and 30 give 07:30:00, while 0
             // and 0 give null.
