@@ -163,8 +163,8 @@ namespace MediaPlanner.Forms
 		#endregion
 		#region Grid filling
 		/// <summary>
-		/// Returns false only when the user picks Cancel; the caller should then abort the
-		/// operation that asked to save.
+		/// Returns false when the user picks Cancel, or when a save that the user asked for fails;
+		/// the caller should then abort the operation that asked to save.
 		/// </summary>
 		private bool DoSaveChanges(CommitedOperations commitedOperations)
 		{
