@@ -33,9 +33,9 @@ namespace TORBEVIA.ExpressionFilter
                 // The member must be a DateTime (or have a TimeOfDay property), and only the time
                 // of day is compared, so the date part has no effect.
                 var timeOfDay = Expression.Property(MemberExp, "TimeOfDay");
-                // Before and After compare against ToTime, not FromTime; FromTime is only used as
-                // the lower end of Between.
-                ConstantExpression fromDateExp = Expression.Constant(ToTime);
+                // Before and After compare against FromTime, the one time the single editor
+                // sets; ToTime is only used as the upper end of Between.
+                ConstantExpression fromDateExp = Expression.Constant(FromTime);
 
                 BinaryExpression compareExp = null;
 

@@ -66,5 +66,18 @@ namespace Station.Tests
             Assert.Equal(new[] { 1 }, rows.Where(deleted.QueryExpression.Compile()).Select(r => r.ID));
             Assert.Equal(new[] { 2 }, rows.Where(updated.QueryExpression.Compile()).Select(r => r.ID));
         }
+
+        [Fact]
+        public void Time_filter_before_and_after_compare_with_the_time_entered_as_its_from_time()
+        {
+            var filter = new TimeToDateFilter<PH_HISTORY>("ModifyDate", new FilterTreeNode(true)) { FromTime = new TimeSpan(12, 0, 0) };
+            var rows = new[] { Row(1, "anna", PH_HISTORY_ACTION.ph_created), Row(2, "anna", PH_HISTORY_ACTION.ph_created) };
+            rows[0].ModifyDate = DateTime.Today.AddHours(8);
+            rows[1].ModifyDate = DateTime.Today.AddHours(19);
+
+            Assert.Equal(new[] { 2 }, rows.Where(filter.QueryExpression.Compile()).Select(r => r.ID));
+            filter.SelectedItem = TORBEVIA.ExpressionFilter.DataFilterEnum.Before;
+            Assert.Equal(new[] { 1 }, rows.Where(filter.QueryExpression.Compile()).Select(r => r.ID));
+        }
     }
 }

@@ -91,7 +91,7 @@ namespace Wpf.Tests
             date.ToDateTimeValue = new DateTime(2020, 1, 2, 19, 30, 0);
             Assert.Equal(new[] { "Morning news", "Evening show" }, Titles(date));
 
-            var time = new TimeToDateFilter<Row>("Start") { ToTime = new TimeSpan(12, 0, 0) };
+            var time = new TimeToDateFilter<Row>("Start") { FromTime = new TimeSpan(12, 0, 0) };
             Assert.Equal(new[] { "Evening show", "Night news" }, Titles(time));
 
             time.SelectedItem = DataFilterEnum.Between;

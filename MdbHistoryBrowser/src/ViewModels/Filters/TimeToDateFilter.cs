@@ -103,8 +103,8 @@ namespace MdbHistoryBrowser.ViewModels.Filters
 				// Compares only TimeOfDay, so 23:00 on any date is After 22:00.
 				var memberExp = Expression.Property(MemberExp, "TimeOfDay");
 				
-				// Before and After compare against ToTime; FromTime is used only by Between.
-				var constant = Expression.Constant(this.ToTime);
+				// Before and After compare against FromTime; ToTime is used only by Between.
+				var constant = Expression.Constant(this.FromTime);
 				BinaryExpression result = null;
 				
 				switch (this.SelectedItem.Value)
