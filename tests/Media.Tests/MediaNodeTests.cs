@@ -96,5 +96,25 @@ namespace Media.Tests
             Assert.False(capture.GetMediaSample().IsValid());
             capture.Dispose();
         }
+
+        [Fact]
+        public void PflNode_SwitchedToInOrOut_GivesTheRecordedOrThePlayedSample()
+        {
+            var ms = _program.MediaSystem;
+            var pfl = new MediaInOutMixerPfl(_program.DebugLog, ms, new CreatingParams("pfl"));
+            pfl.PlaySink.SetMediaSource(ms.CreateMediaReader(_program.WriteSineWav("pfl-play.wav", 16000, 1, 0.5, 0.5, 1000), MediaReaderType.FileReader));
+            pfl.RecSink.SetMediaSource(ms.CreateMediaReader(_program.WriteSineWav("pfl-rec.wav", 16000, 1, 0.5, 0.25, 1000), MediaReaderType.FileReader));
+            pfl.Start();
+            foreach (var mix in new[] { MixType.In, MixType.Out })
+            {
+                pfl.SwitchSilent(mix);
+                pfl.PlaySource.GetMediaSample().Dispose();
+                pfl.RecSource.GetMediaSample().Dispose();
+                using (var heard = pfl.GetMediaSample(null))
+                    Assert.Equal(mix == MixType.In ? 0.25 : 0.5, MediaProgram.Floats(heard).Max(), 2);
+            }
+            pfl.Stop();
+            pfl.Dispose();
+        }
     }
 }

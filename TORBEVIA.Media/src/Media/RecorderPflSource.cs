@@ -79,10 +79,10 @@ namespace TORBEVIA.Media
                 case MixType.None:
                     break;
                 case MixType.In:
-                    to_release.MixAudioSamples(smpl_out);
+                    to_release.MixAudioSamples(smpl_in);
                     break;
                 case MixType.Out:
-                    to_release.MixAudioSamples(smpl_in);
+                    to_release.MixAudioSamples(smpl_out);
                     break;
                 case MixType.Full:
                     to_release.MixAudioSamples(smpl_in);

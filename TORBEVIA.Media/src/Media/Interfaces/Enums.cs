@@ -77,7 +77,7 @@ namespace TORBEVIA.Media
         Right = 2
     }
 
-    /// <summary> What the PFL source mixes: nothing, the played (In), the recorded (Out) or both. </summary>
+    /// <summary> What the PFL source mixes: nothing, the recorded (In), the played (Out) or both. </summary>
     public enum MixType
     {
         None,
