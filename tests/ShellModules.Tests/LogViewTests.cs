@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using TORBEVIA.Core;
 using TORBEVIA.ExpressionFilter;
 using TORBEVIA.ExpressionFilter.WPF.ViewModels;
@@ -106,6 +108,62 @@ namespace ShellModules.Tests
             Assert.Equal(new[] { "written" }, kept);
             Assert.Equal("LogViewPartly.[Write; ]; ", filter.EventsView);
             filter.Dispose();
+        }
+
+        [Fact]
+        public void LogReaderService_ReadOfATabAskedWhileAnotherIsRead_IsLeftToTheRunningTask()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "LogViewReader" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var first = Tab(Path.Combine(folder, "App_2024-12-13__10_15_30.txt"));
+            var second = Tab(Path.Combine(folder, "App_2024-12-13__11_15_30.txt"));
+            File.WriteAllBytes(first.FileInfo.FullPath, SampleLog("LogViewDisk", "disk full"));
+            File.WriteAllBytes(second.FileInfo.FullPath, SampleLog("LogViewNet", "link up"));
+            var scheduler = new CountingScheduler();
+            LogReaderService service = null;
+            using (var secondRead = new ManualResetEventSlim())
+            {
+                // The second tab is asked for while the reading task still hands over the first one's records.
+                service = new LogReaderService(packet =>
+                {
+                    if (packet.Target == first) service.ReadFiles(second);
+                    else secondRead.Set();
+                });
+                // The tasks take the culture of the thread that starts them.
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+                Task.Factory.StartNew(() => service.ReadFiles(first), CancellationToken.None, TaskCreationOptions.None, scheduler);
+                Thread.CurrentThread.CurrentCulture = culture;
+
+                Assert.True(secondRead.Wait(TimeSpan.FromSeconds(30)));
+                // The task that asked for the first tab, and the one reading task for both tabs.
+                Assert.Equal(2, scheduler.Queued);
+            }
+            service.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        private static TabItemViewModel Tab(string path)
+        {
+            // The tab's constructor builds its WPF filter view, which Mono does not load; the reader uses only its file and filter.
+            var tab = (TabItemViewModel)FormatterServices.GetUninitializedObject(typeof(TabItemViewModel));
+            typeof(TabItemViewModel).GetField("FileInfo").SetValue(tab, new LogFileInfo(path));
+            return tab;
+        }
+
+        private sealed class CountingScheduler : TaskScheduler
+        {
+            public int Queued;
+
+            protected override void QueueTask(Task task)
+            {
+                Interlocked.Increment(ref Queued);
+                ThreadPool.QueueUserWorkItem(_ => TryExecuteTask(task));
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return false; }
+
+            protected override IEnumerable<Task> GetScheduledTasks() { return new Task[0]; }
         }
     }
 }

@@ -28,6 +28,7 @@ namespace TORBEVIA.LogView.Models
         private Dictionary<TabItemViewModel, LogParser> _parserDict = new Dictionary<TabItemViewModel, LogParser>();
 
         private CancellationTokenSource _cts = new CancellationTokenSource();
+        private Task _readTask;
         private bool _isDisposed;
 
         public LogReaderService(Action<LogItemDataPacket> addPacketHandler)
@@ -43,7 +44,7 @@ namespace TORBEVIA.LogView.Models
             }
 
             // A tab that is already queued is moved to the front and not added again. A new task
-            // starts only when the queue was empty, so at most one task runs.
+            // starts only when no task is reading, so at most one task runs.
             using (new DbgLock(_itemsList))
             {
                 var index = _itemsList.IndexOf(viewModel);
@@ -55,13 +56,13 @@ namespace TORBEVIA.LogView.Models
                 }
 
                 _itemsList.Add(viewModel);
-                if (_itemsList.Count > 1)
+                if (_readTask != null && !_readTask.IsCompleted)
                 {
                     return;
                 }
-            }
 
-            Task.Factory.StartNew(TaskHandler, _cts.Token);
+                _readTask = Task.Factory.StartNew(TaskHandler, _cts.Token);
+            }
         }
 
         private void TaskHandler()
@@ -73,6 +74,7 @@ namespace TORBEVIA.LogView.Models
                 {
                     if (_itemsList.Count == 0)
                     {
+                        _readTask = null;
                         break;
                     }
                     viewModel = _itemsList[0];
