@@ -49,9 +49,13 @@ namespace Controls.Behaviors
                 return;
             }
 
-            // Only a TreeViewItem can be selected from here; a data item bound into SelectedItem
-            // leaves the tree unchanged.
+            // A TreeViewItem is selected directly; for a data item bound into SelectedItem its
+            // container is found by walking the item's parents, expanding each level on the way.
             var c = value as TreeViewItem;
+            if (c == null && AssociatedObject != null)
+            {
+                c = FindTreeViewItem(AssociatedObject, value as IParent);
+            }
 
             if (c != null)
             {
