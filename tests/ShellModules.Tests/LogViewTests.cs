@@ -143,6 +143,41 @@ namespace ShellModules.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void LogReaderService_PartOfARecordReadWithoutEndingAny_IsNotPassedToTheParserAgain()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "LogViewReader" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var tab = Tab(Path.Combine(folder, "App_2024-12-13__10_15_30.txt"));
+            var other = Tab(Path.Combine(folder, "App_2024-12-13__11_15_30.txt"));
+            File.WriteAllBytes(other.FileInfo.FullPath, SampleLog("LogViewNet", "link up"));
+            var log = SampleLog("LogViewDisk", "disk full", "LogViewDisk", "disk checked twice over");
+            var cut = Encoding.UTF8.GetString(log).IndexOf("checked", StringComparison.Ordinal);
+            var packets = new System.Collections.Concurrent.BlockingCollection<LogItemDataPacket>();
+            var service = new LogReaderService(packets.Add);
+            Func<TabItemViewModel[], string[]> read = tabs =>
+            {
+                var culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+                foreach (var t in tabs)
+                    service.ReadFiles(t);
+                Thread.CurrentThread.CurrentCulture = culture;
+                LogItemDataPacket packet;
+                Assert.True(packets.TryTake(out packet, TimeSpan.FromSeconds(30)));
+                return packet.ScrData.Select(i => i.Theme).ToArray();
+            };
+
+            File.WriteAllBytes(tab.FileInfo.FullPath, log.Take(cut).ToArray());
+            Assert.Equal(new[] { "disk full" }, read(new[] { tab }));
+            // The middle part gives no record; the other tab, read after it, tells when that read is over.
+            File.AppendAllText(tab.FileInfo.FullPath, "checked");
+            Assert.Equal(new[] { "link up" }, read(new[] { tab, other }));
+            File.AppendAllText(tab.FileInfo.FullPath, Encoding.UTF8.GetString(log.Skip(cut + 7).ToArray()));
+            Assert.Equal(new[] { "disk checked twice over" }, read(new[] { tab }));
+            service.Dispose();
+            Directory.Delete(folder, true);
+        }
+
         private static TabItemViewModel Tab(string path)
         {
             // The tab's constructor builds its WPF filter view, which Mono does not load; the reader uses only its file and filter.

@@ -114,11 +114,11 @@ namespace TORBEVIA.LogView.Models
                         if ((items != null) && (items.Count != 0))
                         {
                             resultItems.AddRange(items);
-                            // The saved offset moves only when records are produced. The parser
-                            // keeps the incomplete tail itself, so the next read does not pass
-                            // those bytes in again.
-                            viewModel.FileInfo.StreamPostion = fileStream.Position;
                         }
+                        // The saved offset moves with every read, also one that produces no
+                        // records. The parser keeps the incomplete tail itself, so the next read
+                        // does not pass those bytes in again.
+                        viewModel.FileInfo.StreamPostion = fileStream.Position;
                     }
                 }
 
