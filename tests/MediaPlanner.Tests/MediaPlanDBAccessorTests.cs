@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using MediaPlanner.DataAccess;
 using MediaPlanner.ObjectModel;
 using Solrovan;
@@ -11,22 +10,6 @@ namespace MediaPlanner.Tests
     /// </summary>
     public class MediaPlanDBAccessorTests
     {
-        /// <summary>The planner the accessor belongs to, without a database server.</summary>
-        private class Planner : IMediaPlannerComponent
-        {
-            private readonly ExternalEngine callbackTable = new ExternalEngine();
-            public MediaPlanDBAccessor DataAccessor { get { return null; } }
-            public MediaPlannerComponentSettings Settings { get; set; }
-            public ExternalEngine CallbackTable { get { return callbackTable; } }
-            public ExternalSettings SettingsNode { get { return null; } }
-            public List<SpotShowType> SpotShowTypes { get; set; }
-            public bool CheckPermissions { get { return true; } }
-            public void SendAlert(string message) { }
-            public void SendMessage(int importance, string message) { }
-            public void WriteLog(string log, MediaPlanner.Utilities.Actions action) { }
-            public bool CheckPermission(Solrovan.Sys.RIGHTS permission, bool silent = true) { return true; }
-        }
-
         public MediaPlanDBAccessorTests()
         {
             if (Solrovan.Sys.DebugLog.Implementation == null)
@@ -36,7 +19,7 @@ namespace MediaPlanner.Tests
         [Fact]
         public void A_sponsoring_spot_keeps_its_plan_number_through_saves()
         {
-            var planner = new Planner();
+            var planner = new StoredSettingsTests.Planner();
             var db = new MediaPlanDBAccessor(planner);
             var spot = new Phonogram(planner) { Id = 7, PlanNumber = 5, Type = new SpotShowType(1, 1, "Sponsoring") };
             Assert.Equal(SpotType.SponsoringSpot, spot.Type.Template);

@@ -46,7 +46,7 @@ namespace MediaPlanner.Tests
         }
 
         /// <summary>The planner the settings belong to, without a database server.</summary>
-        private class Planner : IMediaPlannerComponent
+        internal class Planner : IMediaPlannerComponent
         {
             private readonly ExternalEngine callbackTable = new ExternalEngine();
             public MediaPlanDBAccessor DataAccessor { get { return null; } }
