@@ -182,9 +182,17 @@ namespace Player.Tests
                 item.Block = block;
                 block.ScheduleItems.Add(item);
             }
+            Edit(interval, "Add block", operation => operation.AddBlock(block));
+            interval.Dispose();
+            return block;
+        }
+
+        /// <summary> Runs one edit of the interval and waits until it is executed. </summary>
+        public static void Edit(IMediaScheduleIntervalInfo interval, string name, Action<IEditOperation> change)
+        {
             var editor = (IMediaScheduleIntervalEditor)interval;
-            var operation = editor.BeginEdit(new EditOperationInfo("Add block", "Test"));
-            operation.AddBlock(block);
+            var operation = editor.BeginEdit(new EditOperationInfo(name, "Test"));
+            change(operation);
             using (var done = new ManualResetEventSlim())
             {
                 EditOperationState state = null;
@@ -193,8 +201,6 @@ namespace Player.Tests
                 Assert.True(done.Wait(10000), "the edit was not executed");
                 Assert.Equal(EditOperationStateType.Executed, state.State);
             }
-            interval.Dispose();
-            return block;
         }
 
         public void Dispose()

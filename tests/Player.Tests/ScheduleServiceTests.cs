@@ -98,17 +98,7 @@ namespace Player.Tests
             var schedule = _program.ScheduleManager.FindScheduleById("Default");
             using (var interval = schedule.OpenScheduleInterval(start.AddHours(-1), start.AddHours(2)))
             {
-                var editor = (IMediaScheduleIntervalEditor)interval;
-                var operation = editor.BeginEdit(new TORBEVIA.ScheduleManager.Editor.EditOperationInfo("Split block", "Test"));
-                operation.SplitBlock(block, block.ScheduleItems[1].InBlockId, start.AddMinutes(20));
-                using (var done = new ManualResetEventSlim())
-                {
-                    EditOperationState state = null;
-                    operation.OnCheckOperationState += s => { state = s; done.Set(); };
-                    editor.EndEdit(operation);
-                    Assert.True(done.Wait(10000), "the edit was not executed");
-                    Assert.Equal(EditOperationStateType.Executed, state.State);
-                }
+                PlayerProgram.Edit(interval, "Split block", operation => operation.SplitBlock(block, block.ScheduleItems[1].InBlockId, start.AddMinutes(20)));
 
                 var deadline = DateTime.Now.AddSeconds(10);
                 IMediaBlock[] blocks;

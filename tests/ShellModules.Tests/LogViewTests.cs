@@ -31,22 +31,33 @@ namespace ShellModules.Tests
             return Encoding.UTF8.GetBytes(text.ToString());
         }
 
-        private static List<LogItem> Parse(byte[] log, int split)
+        /// <summary> Runs the action in the culture the sample logs are written in; tasks it starts take that culture. </summary>
+        private static void InLogCulture(Action action)
         {
             var culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
             try
             {
-                var parser = new LogParser(Encoding.UTF8);
-                var first = parser.PushByteArray(log.Take(split).ToArray(), split) ?? new List<LogItem>();
-                var rest = parser.PushByteArray(log.Skip(split).ToArray(), log.Length - split);
-                Assert.Equal("TORBEVIA.App log", parser.MetaData);
-                return first.Concat(rest).ToList();
+                action();
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        private static List<LogItem> Parse(byte[] log, int split)
+        {
+            var parser = new LogParser(Encoding.UTF8);
+            List<LogItem> items = null;
+            InLogCulture(() =>
+            {
+                var first = parser.PushByteArray(log.Take(split).ToArray(), split) ?? new List<LogItem>();
+                var rest = parser.PushByteArray(log.Skip(split).ToArray(), log.Length - split);
+                items = first.Concat(rest).ToList();
+            });
+            Assert.Equal("TORBEVIA.App log", parser.MetaData);
+            return items;
         }
 
         [Fact]
@@ -129,11 +140,7 @@ namespace ShellModules.Tests
                     if (packet.Target == first) service.ReadFiles(second);
                     else secondRead.Set();
                 });
-                // The tasks take the culture of the thread that starts them.
-                var culture = Thread.CurrentThread.CurrentCulture;
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
-                Task.Factory.StartNew(() => service.ReadFiles(first), CancellationToken.None, TaskCreationOptions.None, scheduler);
-                Thread.CurrentThread.CurrentCulture = culture;
+                InLogCulture(() => Task.Factory.StartNew(() => service.ReadFiles(first), CancellationToken.None, TaskCreationOptions.None, scheduler));
 
                 Assert.True(secondRead.Wait(TimeSpan.FromSeconds(30)));
                 // The task that asked for the first tab, and the one reading task for both tabs.
@@ -157,11 +164,7 @@ namespace ShellModules.Tests
             var service = new LogReaderService(packets.Add);
             Func<TabItemViewModel[], string[]> read = tabs =>
             {
-                var culture = Thread.CurrentThread.CurrentCulture;
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
-                foreach (var t in tabs)
-                    service.ReadFiles(t);
-                Thread.CurrentThread.CurrentCulture = culture;
+                InLogCulture(() => { foreach (var t in tabs) service.ReadFiles(t); });
                 LogItemDataPacket packet;
                 Assert.True(packets.TryTake(out packet, TimeSpan.FromSeconds(30)));
                 return packet.ScrData.Select(i => i.Theme).ToArray();
