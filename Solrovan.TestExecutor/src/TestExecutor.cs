@@ -197,24 +197,29 @@ namespace Solrovan
 						try
 						{
 							// Initialize and cleanup run around every method, not once per class;
-							// cleanup is skipped if initialize or the test throws.
+							// cleanup is skipped only if initialize throws.
 							if (testClassContainer.ClassInitializeMethod != null)
 							{
 								ActionToSendCallBack(testClassContainer.ClassInitializeMethod);
 							}
 
-							if (packagingMethod.IsUseUIThread)
+							try
 							{
-								ActionToSendCallBack(packagingMethod.TestMethod);
+								if (packagingMethod.IsUseUIThread)
+								{
+									ActionToSendCallBack(packagingMethod.TestMethod);
+								}
+								else
+								{
+									packagingMethod.TestMethod();
+								}
 							}
-							else
+							finally
 							{
-								packagingMethod.TestMethod();
-							}
-
-							if (testClassContainer.ClassCleanupMethod != null)
-							{
-								ActionToSendCallBack(testClassContainer.ClassCleanupMethod);
+								if (testClassContainer.ClassCleanupMethod != null)
+								{
+									ActionToSendCallBack(testClassContainer.ClassCleanupMethod);
+								}
 							}
 						}
 						catch (Exception e)

@@ -265,8 +265,8 @@ namespace SolrovanCore.Tests
                 executor.AddTestClass(failing);
                 executor.AddTestClass(new object());   // no [TestClass]: ignored
                 Assert.False(RunSelfTests(executor));
-                // Cleanup is skipped when the test throws.
-                Assert.Equal(new[] { "begin", "router" }, failing.Calls);
+                // Cleanup runs when the test throws too.
+                Assert.Equal(new[] { "begin", "router", "end" }, failing.Calls);
                 Assert.Contains(Station.Log.Lines, l => l.StartsWith("DL_ERROR|TestExecutor|Exception in test method") && l.Contains("router down"));
             }
         }
@@ -274,15 +274,16 @@ namespace SolrovanCore.Tests
         [Fact]
         public void TestExecutor_NativeTestFailsOnNonZeroCode()
         {
-            int runs = 0;
+            int runs = 0, ends = 0;
             using (var executor = new TestExecutor())
             {
                 executor.AddNativeTestClass("mixer", "native", false, () => { runs++; return 0; }, null, null);
                 Assert.True(RunSelfTests(executor));
-                executor.AddNativeTestClass("mixer", "native", false, () => 3, null, null);
+                executor.AddNativeTestClass("mixer", "native", false, () => 3, null, () => ends++);
                 Assert.False(RunSelfTests(executor));
             }
             Assert.Equal(1, runs);
+            Assert.Equal(1, ends);
             Assert.Contains(Station.Log.Lines, l => l.Contains("Name=mixer; Code=3"));
         }
 
