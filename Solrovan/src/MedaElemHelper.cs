@@ -37,20 +37,14 @@ namespace Solrovan
             return ValListToStr(Elem.Artist);
         }
 
-        /// <summary>
-        /// Reads Elem.Artist, the same list as GetArtist.
-        /// </summary>
         public string GetAuthor()
         {
-            return ValListToStr(Elem.Artist);
+            return ValListToStr(Elem.Author);
         }
 
-        /// <summary>
-        /// Reads Elem.Artist, the same list as GetArtist.
-        /// </summary>
         public string GetCategory()
         {
-            return ValListToStr(Elem.Artist);
+            return ValListToStr(Elem.Category);
         }
     }
 }

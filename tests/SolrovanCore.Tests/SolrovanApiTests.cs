@@ -407,6 +407,20 @@ namespace SolrovanCore.Tests
         }
 
         [Fact]
+        public void MedaElemHelper_JoinsEachListOfTheElement()
+        {
+            var elem = new SolrovanEngine.MediaElem();
+            elem.Artist = new System.Collections.Generic.List<AttributeValue> { new AttributeValue("Band"), new AttributeValue("Singer") };
+            elem.Author = new System.Collections.Generic.List<AttributeValue> { new AttributeValue("Writer") };
+            elem.Category = new System.Collections.Generic.List<AttributeValue> { new AttributeValue("Pop"), new AttributeValue("Hits") };
+            var helper = new MedaElemHelper(elem);
+
+            Assert.Equal("Band;Singer", helper.GetArtist());
+            Assert.Equal("Writer", helper.GetAuthor());
+            Assert.Equal("Pop;Hits", helper.GetCategory());
+        }
+
+        [Fact]
         public void WindowRelator_PutsThePluginControlIntoTheHostWindow()
         {
             using (var host = new System.Windows.Forms.Form())
