@@ -886,7 +886,14 @@ namespace EventSystem
                     switch (evt_type)
                     {
                         case EHost:
-                            DispatchHandshake(result_event);
+                            try
+                            {
+                                DispatchHandshake(result_event);
+                            }
+                            catch (Exception e)
+                            {
+                                Debug.Fail(e, "Handshake dispatch failed");
+                            }
                             break;
 
 

@@ -366,6 +366,46 @@ namespace EventSystem.Tests
         }
 
         [Fact]
+        public void Client_GoesOnDispatching_WhenTheServerComesBackUnderAnotherName()
+        {
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            EventBusFixture.WriteSettings("CLIENT", ((IPEndPoint)server.LocalEndpoint).Port);
+            var manager = new D3EventManager();
+            EventBusFixture.WriteSettings("CLIENT", _bus.Port);
+            var studio = new TestEndPoint(Unique("Studio"));
+            manager.Connect(studio, "test");
+            var packager = new TcpPackager();
+            Func<string, string, byte[]> frame = (type, value) =>
+            {
+                var vc = new TORBEVIA.Core.ValueContainer("root");
+                vc.AddContainer(new TORBEVIA.Core.ValueContainer("ARGS"));
+                vc.SetValue("Type", type);
+                vc.SetValue(type == "HOST" ? "HOST" : "Cmd", value);
+                vc.SetValue("Dst", studio.EventEndPointName);
+                return packager.PrepareEventToPost(vc);
+            };
+            try
+            {
+                foreach (var name in new[] { "Engine", "Backup" })
+                {
+                    Assert.True(server.Server.Poll(15000000, SelectMode.SelectRead), "the manager did not connect");
+                    using (var link = server.AcceptTcpClient())
+                    {
+                        var data = frame("HOST", name).Concat(frame("EVT", "CUE_" + name)).ToArray();
+                        link.GetStream().Write(data, 0, data.Length);
+                        Assert.Equal("CUE_" + name, studio.Next().Type);
+                    }
+                }
+            }
+            finally
+            {
+                manager.Dispose();
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void TcpClient_ReportsTheHostClosingTheConnection()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
