@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using MediaPlanner.DataAccess;
 using MediaPlanner.Forms;
 using MediaPlanner.ObjectModel;
 using Xunit;
@@ -14,7 +17,7 @@ namespace MediaPlanner.Tests
     public class MessageBoxesCollection { }
 
     /// <summary>
-    /// The advertising schedule window: how it closes after saving its changes.
+    /// The advertising schedule window: how it closes after saving its changes, and which plans it keeps read-only.
     /// </summary>
     [Collection("Message boxes")]
     public class AdvertisingScheduleFormTests
@@ -66,6 +69,30 @@ namespace MediaPlanner.Tests
 
                 Assert.True(answered);
                 Assert.NotEqual(DialogResult.Cancel, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void A_plan_whose_lock_was_released_is_no_longer_read_only_after_the_next_check()
+        {
+            // The accessor has no server, so the lock query finds no locks.
+            var planner = new MediaPlannerControl { Settings = new MediaPlannerComponentSettings() };
+            typeof(MediaPlannerControl).GetField("dataAccessor", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(planner, new MediaPlanDBAccessor(planner));
+            using (var form = new AdvertisingScheduleForm(planner, null, null, DateTime.Today))
+            {
+                var plans = new DataTable();
+                plans.Columns.Add("id", typeof(int));
+                plans.Columns.Add("name", typeof(string));
+                plans.Columns.Add("editor_name", typeof(string));
+                plans.Rows.Add(42, "Morning", "other");
+                typeof(AdvertisingScheduleForm).GetField("MediaPlansBindingSource", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new BindingSource { DataSource = plans });
+                // An earlier check found plan 42 locked by another user.
+                var readOnly = (List<LockedMediaplan>)typeof(AdvertisingScheduleForm).GetField("readOnlyMediaplansId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                readOnly.Add(new LockedMediaplan { Id = 42, Owner = "other" });
+
+                Invoke(form, "CheckMediaplansOnloaded");
+
+                Assert.False(form.IsObjectLocked(42));
             }
         }
     }

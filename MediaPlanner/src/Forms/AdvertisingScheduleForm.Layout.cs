@@ -335,12 +335,12 @@ namespace MediaPlanner.Forms
 				return true;
 
 			var lockInfos = CurrentComponent.DataAccessor.GetLockedMediaplans(objectIds);
+			// The read-only set from the previous call is cleared first, so plans whose locks were
+			// released since then are no longer read-only.
+			readOnlyMediaplansId.Clear();
 			if (lockInfos.Count == 0)
 				return true;
 
-			// The read-only set is cleared only when at least one lock comes back, so with an
-			// empty lock list the set from the previous call is kept.
-			readOnlyMediaplansId.Clear();
 			// Only plans whose id appears in the lock list get an editor name and join the
 			// read-only set; the others keep their row data unchanged.
 			foreach (DataRow dr in dt.Rows)
