@@ -227,7 +227,7 @@ namespace MediaPlanner.Forms
 					organizationComboBox.SelectedItem = account.Organization;
 				}
 				// If the account has no payer, the payer falls back to the plan's organization.
-				if (account.Organization == null && mediaPlan.Organization != null)
+				if (account.Organization == null && mediaPlan != null && mediaPlan.Organization != null)
 				{
 					organizationComboBox.SelectedItem = mediaPlan.Organization;
 				}
