@@ -667,14 +667,12 @@ internal partial class EngineGlobals
 
     internal static unsafe bool IsSearchTreeEmpty(SearchTreeHeader* table)
     {
-        // The result comes straight from the entries check, so despite the method name it is true
-        // when entries exist, not when the table is empty.
-        return HasBckEntries((srutil.BckSlot*)table);
+        return !HasBckEntries((srutil.BckSlot*)table);
     }
 
     internal static unsafe bool IsSearchTreeIndexEmpty(SearchTreeHeader* table)
     {
-        return HasBclEntries((srutil.BclSlot*)((byte*)table + 8));
+        return !HasBclEntries((srutil.BclSlot*)((byte*)table + 8));
     }
 
     internal static unsafe srutil.BckSlot* InitSearchTreeCore(srutil.BckSlot* slot)
@@ -767,12 +765,12 @@ internal partial class EngineGlobals
 
     internal static unsafe bool IsSortedTableEmpty(OrderKeyFunctor* table)
     {
-        return HasBcpEntries((srutil.BcpSlot*)table);
+        return !HasBcpEntries((srutil.BcpSlot*)table);
     }
 
     internal static unsafe bool IsSortedTableIndexEmpty(OrderKeyFunctor* table)
     {
-        return HasBcqEntries((srutil.BcqSlot*)((byte*)table + 8));
+        return !HasBcqEntries((srutil.BcqSlot*)((byte*)table + 8));
     }
 
     internal static unsafe srutil.BcpSlot* InitSortedTableCore(srutil.BcpSlot* slot)
@@ -805,12 +803,12 @@ internal partial class EngineGlobals
 
     internal static unsafe bool IsOrderedTableEmpty(OrderedTableHeader* table)
     {
-        return HasBcvEntries((srutil.BcvSlot*)table);
+        return !HasBcvEntries((srutil.BcvSlot*)table);
     }
 
     internal static unsafe bool IsOrderedTableIndexEmpty(OrderedTableHeader* table)
     {
-        return HasBcwEntries((srutil.BcwSlot*)((byte*)table + 8));
+        return !HasBcwEntries((srutil.BcwSlot*)((byte*)table + 8));
     }
 
     internal static unsafe srutil.BcvSlot* InitOrderedTableCore(srutil.BcvSlot* slot)
@@ -843,12 +841,12 @@ internal partial class EngineGlobals
 
     internal static unsafe bool IsAttributeTableEmpty(AttribKeyFunctor* table)
     {
-        return HasBcyEntries((srutil.AttribKeyCompareState*)table);
+        return !HasBcyEntries((srutil.AttribKeyCompareState*)table);
     }
 
     internal static unsafe bool IsAttributeTableIndexEmpty(AttribKeyFunctor* table)
     {
-        return HasBczEntries((srutil.AttribKeyHashState*)((byte*)table + 8));
+        return !HasBczEntries((srutil.AttribKeyHashState*)((byte*)table + 8));
     }
 
     internal static unsafe srutil.AttribKeyCompareState* InitAttributeTableCore(srutil.AttribKeyCompareState* slot)
@@ -881,12 +879,12 @@ internal partial class EngineGlobals
 
     internal static unsafe bool IsAttrValueTableEmpty(AttrValueTableHeader* table)
     {
-        return HasBdaEntries((srutil.AttrValueTableCore*)table);
+        return !HasBdaEntries((srutil.AttrValueTableCore*)table);
     }
 
     internal static unsafe bool IsAttrValueTableIndexEmpty(AttrValueTableHeader* table)
     {
-        return HasBdbEntries((srutil.AttrValueTableIndex*)((byte*)table + 8));
+        return !HasBdbEntries((srutil.AttrValueTableIndex*)((byte*)table + 8));
     }
 
     internal static unsafe srutil.AttrValueTableCore* InitAttrValueTableCore(srutil.AttrValueTableCore* slot)
