@@ -287,8 +287,8 @@ namespace PlayerContract
 
 		void schedInt_ScheduleStateChanged(object sender, MediaScheduleState e)
 		{
-			// When the schedule reports the NotAvailable state the interval is released and the item list
-			// emptied; the next UpdateInterval call reopens it.
+			// When the schedule reports the NotAvailable state the interval is released, the items still
+			// in the mixer are taken off it and the item list emptied; the next UpdateInterval call reopens it.
 			if (e.ScheduleState == CheckState.NotAvailable)
 			{
 				using (_LogStream.CreateLock(content, default(TimeSpan), "schedInt_ScheduleStateChanged"))
@@ -299,6 +299,7 @@ namespace PlayerContract
 					schedInt.Dispose();
 					schedInt = null;
 					content.ScheduleInterval = null;
+					content.PlayerItems.ForEach(x => DelFromChain(x, "On schedule not available"));
 					content.PlayerItems.Clear();
 				}
 			}

@@ -6,6 +6,7 @@ using D3Services;
 using PlayerContract;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
+using TORBEVIA.ScheduleManager;
 using Xunit;
 
 namespace Player.Tests
@@ -97,5 +98,42 @@ namespace Player.Tests
                 player.Stop();
             }
         }
+
+        [Fact]
+        public void Player_ScheduleNotAvailableWhileAnItemPlays_TakesTheItemOffTheMixer()
+        {
+            var lost = _program.AddBlock(DateTime.Now.AddMinutes(50), "Lost", _program.WriteSineWav("lost.wav", 5, 0.5)).ScheduleItems.Single();
+            var after = _program.AddBlock(DateTime.Now.AddMinutes(55), "After", _program.WriteSineWav("after.wav", 5, 0.1)).ScheduleItems.Single();
+            var player = _program.Player;
+            Func<Func<bool>, bool> waitFor = condition =>
+            {
+                var deadline = DateTime.Now.AddSeconds(10);
+                while (!condition() && DateTime.Now < deadline)
+                    Thread.Sleep(20);
+                return condition();
+            };
+            player.PlayItem(lost.GetInScheduleId());
+            ((IMediaScheduleIntervalStateChange)player.GetScheduleInterval()).SendScheduleStateChangeEvent(new MediaScheduleState { ScheduleState = CheckState.NotAvailable });
+            Assert.True(waitFor(() => !player.GetStatus().Playing && player.GetScheduleInterval() != null));
+
+            var levels = new List<float>();
+            EventHandler<AudioMeterEventArgs> onLevel = (s, e) => { lock (levels) levels.Add(e.MeterValue.Channels.Max()); };
+            var meter = _program.MeterManager.GetMeter("PlayerImpl");
+            meter.MeterValueEvent += onLevel;
+            try
+            {
+                player.PlayItem(after.GetInScheduleId());
+                Assert.True(waitFor(() => { lock (levels) return levels.Count(l => l > 0.05f) >= 10; }));
+                // Only the item started now sounds: the one that played when the schedule went away is not mixed in.
+                lock (levels)
+                    Assert.Equal(0.1, levels.Last(), 1);
+            }
+            finally
+            {
+                meter.MeterValueEvent -= onLevel;
+                player.Stop();
+            }
+        }
+
     }
 }
