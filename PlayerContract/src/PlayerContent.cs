@@ -27,17 +27,9 @@ namespace PlayerContract
         [OnSerializing()]
         private void OnSerializing(StreamingContext ctx)
         {
-            // Holds this instance's monitor for the whole write; only code that also locks on this
-            // instance is held off. If serialization throws, OnSerialized may not run and the lock
-            // stays held.
-            Monitor.Enter(this);
-        }
-
-        [OnSerialized()]
-        private void OnSerialized(StreamingContext ctx)
-        {
-            // Must run on the same thread that entered in OnSerializing, or Exit throws.
-            Monitor.Exit(this);
+            // Waits until code that locks on this instance is done with it. The monitor is not kept
+            // for the write: a write that throws never reaches OnSerialized to release it.
+            lock (this) { }
         }
 
         private List<PlayerItem> items = new List<PlayerItem>();

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
+using System.Threading.Tasks;
 using D3Services;
 using PlayerContract;
 using TORBEVIA.Media;
@@ -135,5 +138,13 @@ namespace Player.Tests
             }
         }
 
+        [Fact]
+        public void PlayerContent_WriteThatFails_LeavesTheContentFreeToLock()
+        {
+            var content = new PlayerContent { ScheduleInterval = new MediaScheduleIntervalInfoImpl() };
+
+            Assert.Throws<SerializationException>(() => new DataContractSerializer(typeof(PlayerContent)).WriteObject(Stream.Null, content));
+            Assert.True(Task.Run(() => { lock (content) { } }).Wait(5000));
+        }
     }
 }
