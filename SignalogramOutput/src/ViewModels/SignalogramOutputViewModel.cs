@@ -146,9 +146,12 @@ namespace SignalogramOutput.ViewModels
 
 		private void ChangeWindowTimeWidth()
 		{
-			WindowTimeWidth = TimeSpan.FromMinutes(ScaleList[ScaleIndex]);
-			UpdateTimeWidth();
-			ChangeContent();
+			lock (sync)
+			{
+				WindowTimeWidth = TimeSpan.FromMinutes(ScaleList[ScaleIndex]);
+				UpdateTimeWidth();
+				ChangeContent();
+			}
 		}
 
 		private DelegateCommand _PlusScaleCommand;
@@ -208,7 +211,8 @@ namespace SignalogramOutput.ViewModels
 		{
 			var items = await this.GetAllPlayerItemsAsync();
 			if (items != null)
-				ChangePosition(true, items);
+				lock (sync)
+					ChangePosition(true, items);
 		}
 
 		private void OnCalculatableItemsChangedEvent(object sender, RuntimeCalculatable e)
@@ -218,7 +222,8 @@ namespace SignalogramOutput.ViewModels
 			var calculatable = e.CalculatableItem;
 			if (calculatable == null)
 				return;
-			ChangePosition(false, calculatable.PlayerInfo.PlayerItems);
+			lock (sync)
+				ChangePosition(false, calculatable.PlayerInfo.PlayerItems);
 		}
 
 		private void OnClientConnected(object sender, EventArgs e)
@@ -249,6 +254,8 @@ namespace SignalogramOutput.ViewModels
 
 		private void ChangeContent()
 		{
+			lock (sync)
+			{
 				var items = GetAllPlayerItems();
 				if (items == null)
 					return;
@@ -260,6 +267,7 @@ namespace SignalogramOutput.ViewModels
 
 				ChangeItems(siglist, topModels, bottomModels);
 				ChangePosition(false, items);
+			}
 		}
 
 		private Task<IEnumerable<IPlayerItemInfo>> GetActivePlayerItemsAsync()
