@@ -216,9 +216,7 @@ namespace Controls.Behaviors
 			//use ask wrap collection do sort
 			if(WrapColl != null)
 			{
-				// The collection sorts by the plain column name; the formatted header built above
-				// only serves the null check.
-				WrapColl.Sort(columnVm.Name, _lastDirection);
+				WrapColl.Sort(header, _lastDirection);
 			}
 		}
 
