@@ -286,6 +286,17 @@ namespace Foundation.Tests
         }
 
         [Fact]
+        public void Fractional_MapsARangeEndingAtZero_FromItsNegativeStart()
+        {
+            long pos;
+            ulong length;
+
+            Assert.True(new Fractional(1, 25).MapPositionRangeToOtherRate(0, -50, Fractional.OneMillisecondDur, out pos, out length));
+            Assert.Equal(-2000, pos);
+            Assert.Equal(2000UL, length);
+        }
+
+        [Fact]
         public void MediaTime_SetFromATimecode_FormatsTheSameTimecodeBack()
         {
             var time = new MediaTime(0, 1, 25);

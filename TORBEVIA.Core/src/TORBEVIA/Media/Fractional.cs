@@ -422,7 +422,7 @@ namespace TORBEVIA.Media
 
         /// <summary>
         /// Maps the interval between N1 and N2, taken in either order. It gives the mapped start in
-        /// pos and the mapped length in nSamples. When one end is 0, pos stays 0. Equal ends give
+        /// pos and the mapped length in nSamples. When the lower end is 0, pos stays 0. Equal ends give
         /// length 0 and return true.
         /// </summary>
         public bool MapPositionRangeToOtherRate(long N1, long N2, Fractional new_dt, out long pos, out UInt64 nSamples, RoundType rtyp = RoundType.LE)
@@ -453,6 +453,7 @@ namespace TORBEVIA.Media
                     {
                         ret = MapPositionToOtherRate(N1, new_dt, out t0, rtyp);
                         nSamples = (UInt64)(-t0);
+                        pos = t0;
                     }
                     else
                     {
