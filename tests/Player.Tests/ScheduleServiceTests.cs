@@ -84,6 +84,24 @@ namespace Player.Tests
             Assert.Contains("Title: Add block", File.ReadAllText(log));
         }
 
+        /// <summary> An item after the first is planned to start its StartThis lead-in before its predecessor ends, as it is estimated to. </summary>
+        [Fact]
+        public void PlanStartTime_OfALaterItem_TakesOffItsStartThis_AsTheEstimateDoes()
+        {
+            var block = _program.TypesFactory.CreateMediaBlock();
+            block.StartTime = DateTime.Today.AddHours(8);
+            foreach (var name in new[] { "plan1.wav", "plan2.wav" })
+            {
+                var item = _program.TypesFactory.CreateScheduleItemFromFile(_program.WriteSineWav(name, 1, 0.5));
+                item.Block = block;
+                block.ScheduleItems.Add(item);
+            }
+            block.ScheduleItems[1].MediaItem.Marks.StartThis = TORBEVIA.Media.MediaTime.CreateFromSecondsInTicks(0.2);
+
+            Assert.Equal(block.StartTime.AddSeconds(0.8), block.ScheduleItems[1].PlanStartTime);
+            Assert.Equal(block.ScheduleItems[1].EstimateStartTime, block.ScheduleItems[1].PlanStartTime);
+        }
+
         /// <summary>
         /// A block split at a time inside it keeps the span up to that time with its earlier items; the new block, with
         /// the split item and those after it, starts there and gets the rest of the span.

@@ -93,7 +93,6 @@ namespace TORBEVIA.Schedule.TypesFactory
                 bool first_item = true;
                 foreach (IScheduleItem item in Block.ScheduleItems)
                 {
-                    if (item == this) break;
                     var marks = item.MediaItem.Marks;
                     var has_number = marks.Duration.IsDefined && !(marks.Duration.IsZero);
                     // The first item is taken from its start, so its StartThis offset is never
@@ -102,6 +101,7 @@ namespace TORBEVIA.Schedule.TypesFactory
                         first_item = false;
                     else if (has_number)
                         shift -= marks.StartThis.Time;
+                    if (item == this) break;
 
                     // With a non-zero duration mark, an item counts Duration minus StartNext, so
                     // the next item starts StartNext before this one ends. Example: Duration 60s,
