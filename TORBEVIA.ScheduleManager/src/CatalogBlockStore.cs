@@ -625,12 +625,12 @@ namespace TORBEVIA.ScheduleManager
                 FileInfo blockFile = dayManager.GetBlockFile( cmd.MediaBlock );
                 if ( blockFile == null ) return null;
 
+                IMediaBlock newBlock = cmd.MediaBlock;
+                CheckDuplicatedInBlockId( newBlock );
                 // The file is rewritten before the in-memory update. If the write fails, null is
                 // returned and the loaded block is left as it was.
                 if ( ! BlockReaderHepler.WriteMediaBlockToFile( cmd.MediaBlock, blockFile, schTypeFactory, OpenModes.OpenOrCreate) ) return null;
 
-                IMediaBlock newBlock = cmd.MediaBlock;
-                CheckDuplicatedInBlockId( newBlock );
                 blockManager.UpdateBlock( newBlock, oldBlock );
                 blockManager.Sort( day );
                 return new MediaBlockDifImpl( newBlock, oldBlock, cmd.OperationInfo );

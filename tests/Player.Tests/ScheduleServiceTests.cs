@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using D3Services.ScheduleService;
 using TORBEVIA.Schedule.Types;
+using TORBEVIA.ScheduleManager.CatalogManager;
 using Xunit;
 
 namespace Player.Tests
@@ -100,6 +101,26 @@ namespace Player.Tests
 
             Assert.Equal(block.StartTime.AddSeconds(0.8), block.ScheduleItems[1].PlanStartTime);
             Assert.Equal(block.ScheduleItems[1].EstimateStartTime, block.ScheduleItems[1].PlanStartTime);
+        }
+
+        /// <summary> A block updated with two items of one id is written with the ids that the store renumbers it to. </summary>
+        [Fact]
+        public void UpdatedBlock_WithARepeatedItemId_IsWrittenWithTheIdsItIsHeldWith()
+        {
+            var start = DateTime.Today.AddDays(6).AddHours(10);
+            var block = _program.AddBlock(start, "Renumber", _program.WriteSineWav("renumber1.wav", 1, 0.5), _program.WriteSineWav("renumber2.wav", 1, 0.5));
+            block.ScheduleItems[1].InBlockId = block.ScheduleItems[0].InBlockId;
+
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            using (var interval = schedule.OpenScheduleInterval(start.AddHours(-1), start.AddHours(1)))
+            {
+                PlayerProgram.Edit(interval, "Update block", operation => operation.UpdateBlock(block));
+                var held = interval.Blocks.Single(b => b.Id == block.Id).ScheduleItems.Select(i => i.InBlockId).ToArray();
+                var file = new FileInfo(Path.Combine(_program.ScheduleFolder, start.ToString("yyyy-MM-dd"), block.ShortId + ".blk"));
+                var written = BlockReaderHepler.ReadMediaBlockFromFile(start.Date, file, _program.TypesFactory);
+                Assert.Equal(2, held.Distinct().Count());
+                Assert.Equal(held, written.ScheduleItems.Select(i => i.InBlockId));
+            }
         }
 
         /// <summary>
