@@ -101,8 +101,6 @@ namespace SchedulerMediaAnalyser.Plugin
                 currentNode = dst.CreateNode(_currentProperty, string.Empty);
             }
 
-            // Nodes with higher indexes left over from an earlier, longer list are not removed
-            // here and would load again.
             for (var i = 0; i < CategoriesList.Count; i++)
             {
                 var categories = CategoriesList[i];
@@ -114,6 +112,13 @@ namespace SchedulerMediaAnalyser.Plugin
                 }
 
                 _vcSerializer.Serialize(categories, categoryNode);
+            }
+
+            // Nodes with higher indexes left over from an earlier, longer list are removed, so
+            // they do not load again.
+            for (var i = CategoriesList.Count; currentNode.FindNode(string.Format("{0}_{1}", Categories.CategoriesProperty, i)) != null; i++)
+            {
+                ((Solrovan.IValueContainerEditable)currentNode).DeleteNode(string.Format("{0}_{1}", Categories.CategoriesProperty, i));
             }
 
             var analyzersNode = dst.FindNode(_analyzersProperty);

@@ -116,6 +116,23 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Audio_check_category_removed_and_saved_again_over_its_settings_does_not_come_back()
+        {
+            var args = new ConfigurationArgs();
+            args.CategoriesList.Add(new Categories(MediaType.MT_MUSIC, "Rock"));
+            args.CategoriesList.Add(new Categories(MediaType.MT_MUSIC, "Jazz"));
+            var saved = new SolrovanEngine.ParamTree("ARGS");
+            args.SaveTo(saved, null);
+            args.CategoriesList.RemoveAt(1);
+            args.SaveTo(saved, null);
+
+            var loaded = new ConfigurationArgs();
+            loaded.LoadFrom(saved);
+
+            Assert.Equal(new[] { "Rock" }, loaded.CategoriesList.Select(c => c.Category));
+        }
+
+        [Fact]
         public void Import_text_cleaner_strips_the_header_lines_of_the_agency_of_the_source()
         {
             var cleaner = BehindTheCheck.Extender<DbImportPreprocessor>("DbImportFilePreprocessors", "DbImport");
