@@ -608,5 +608,24 @@ namespace Station.Tests
             Assert.DoesNotContain(loaded.DeviceMapItems, m => m.VirtualDevice.Name == "Studio B");
             Assert.Equal(new[] { "2" }, loaded.TitrationItems.Select(t => t.DeviceId).ToArray());
         }
+
+        [Fact]
+        public void Scene_settings_show_the_device_type_of_each_mapped_camera()
+        {
+            TestStation.Started.ToString();
+            IScheduleFolder folder = ScheduleManager.GetScheduleFolders(true).Single(f => f.Name == Studio.Config("PhysCameraControl", "schedule_name"));
+            var scene = new SceneItem { Id = "talk", Name = "Talk show", ScheduleId = folder.DbId };
+            string[] types = OnStation(() =>
+            {
+                using (var dialog = new Solrovan.ManCamSystem.CameraManager.SceneSettings(new Solrovan.ManCamSystem.CameraManager.SceneManagerSettings(), scene))
+                {
+                    dialog.Show();
+                    return Field<DataGridView>(dialog, "DeviceMappingGridView").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["DeviceType"].Value).ToArray();
+                }
+            });
+
+            string camera = new VideoDevice { DeviceType = VideoDeviceType.Camera }.DeviceTypeName;
+            Assert.Equal(new[] { camera, camera, camera }, types);
+        }
     }
 }

@@ -54,7 +54,7 @@ namespace Solrovan.ManCamSystem.CameraManager
                     {
                         return "";
                     }
-                    return deviceMap.VirtualDevice.Name;
+                    return ((VideoDevice)deviceMap.VirtualDevice).DeviceTypeName;
                 }
             }
 
