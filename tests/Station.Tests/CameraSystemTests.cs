@@ -367,6 +367,48 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Remote_lists_a_scene_renamed_in_a_status_with_as_many_scenes_as_before()
+        {
+            TestStation.Started.ToString();
+            var remote = OnStation(() =>
+            {
+                var plugin = new Solrovan.ManCamSystem.RemoteControl.RemoteControlPlugin();
+                plugin.SetSite(new StationSite("RemoteScenes", TestStation.Started));
+                var window = new Form();
+                plugin.CreateChildWnd(window);
+                window.Show();
+                return plugin;
+            });
+            var manager = Field<Solrovan.ManCamSystem.RemoteControl.RemoteControlManager>(remote, "RemoteControlMan");
+            var scenes = Field<ComboBox>(remote, "PresetsComboBox");
+            // The scene manager's status with its one scene, as it sends it to the remote.
+            Func<string, Solrovan.Events.IEvent> status = name =>
+            {
+                Solrovan.Events.IEvent evt = Solrovan.Events.EventManager.CreateFentetorEvent();
+                evt.Sender = "SceneManagerPlugin";
+                evt.Type = "status";
+                evt.SetValue("active_scene_id", "talk");
+                IValueContainer scene = evt.CreateNode("presets", "");
+                scene.SetValue("id", "talk");
+                scene.SetValue("name", name);
+                return evt;
+            };
+            Func<string> listed = () => OnStation(() => string.Join(";", scenes.Items.Cast<object>().Select(scenes.GetItemText)));
+            try
+            {
+                manager.OnEvent(status("Talk show"));
+                EventBus.WaitFor(() => listed() == "Talk show", "the remote lists the scene");
+
+                manager.OnEvent(status("Morning talk"));
+                EventBus.WaitFor(() => listed() == "Morning talk", "the remote lists the scene by its new name");
+            }
+            finally
+            {
+                OnStation(() => { remote.FindForm().Dispose(); return 0; });
+            }
+        }
+
+        [Fact]
         public void Camera_control_window_lists_the_cameras_of_the_service_and_moves_the_chosen_one_home()
         {
             Service();

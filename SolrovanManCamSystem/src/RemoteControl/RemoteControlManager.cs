@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Solrovan.Events;
 using Solrovan.ManCamSystem.Objects;
 using Solrovan.Sys;
@@ -169,12 +170,11 @@ namespace Solrovan.ManCamSystem.RemoteControl
                 VirtualDevices.Clear();
                 VirtualDevices.AddRange(devices);
             }
-            // Presets are replaced only when the count differs, so an equal-sized list with
-            // different contents keeps the old items.
-            if (presetItems.Count != PresetItems.Count)
+            // Presets are replaced by the new list when their count, ids or names differ, so the
+            // window binds the new list.
+            if (presetItems.Count != PresetItems.Count || presetItems.Where((p, i) => p.Id != PresetItems[i].Id || p.Name != PresetItems[i].Name).Any())
             {
-                PresetItems.Clear();
-                PresetItems.AddRange(presetItems);
+                PresetItems = presetItems;
             }
            
             // The second argument tells subscribers whether the device list was replaced.

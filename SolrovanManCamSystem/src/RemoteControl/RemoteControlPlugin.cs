@@ -339,9 +339,9 @@ namespace Solrovan.ManCamSystem.RemoteControl
         void ChangePresetItems(List<ICustomItem> items, string activeItem)
         {
             List<ICustomItem> currItems = (List<ICustomItem>)PresetsComboBox.DataSource;
-            // Skips rebinding when the count and selected id both match, so a list with the same
-            // count but different presets is not refreshed.
-            if (currItems != null && currItems.Count == items.Count && (string)PresetsComboBox.SelectedValue == activeItem)
+            // Skips rebinding when the list is the one bound and the selected id matches; the
+            // manager hands over a new list whenever the presets change.
+            if (currItems == items && (string)PresetsComboBox.SelectedValue == activeItem)
             {
                 return;
             }
