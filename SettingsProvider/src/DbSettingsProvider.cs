@@ -41,12 +41,12 @@ namespace SettingsProvider
         }
 
         /// <summary>
-        /// Dropping the cached service here also unsubscribes its table-change handler, and the
-        /// next DbProvider read fetches a fresh service from the current provider.
+        /// The service is fetched again from the current provider here, and the table-change
+        /// handler moves to it with the value.
         /// </summary>
         private void OnProvidersUpdate(object sender, EventArgs eventArgs)
         {
-           DbProvider = null;
+           DbProvider = _valueProvider.GetDbService<IDBSettings>();
           _debugLogStream.WriteToConsole(LogLevelEnum.Debug,"Update DbSettingsProvider of OnProvidersUpdate");
         }
 

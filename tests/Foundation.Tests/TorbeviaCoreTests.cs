@@ -2,14 +2,17 @@ using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using CommonHandlers.EmailSender;
+using Contracts;
 using System.IO;
 using System.Linq;
+using Moq;
 using Settings;
 using SettingsProvider;
 using TORBEVIA.Core;
 using TORBEVIA.Core.PropertyLayout;
 using TORBEVIA.Core.Settings;
 using TORBEVIA.Media;
+using TORBEVIA.Schedule.Types;
 using Xunit;
 
 namespace Foundation.Tests
@@ -351,6 +354,27 @@ namespace Foundation.Tests
                     Assert.Equal(d2Root, manager.HardcodedSettingsInstance.D2Root);
                     Assert.Equal(8, manager.GetContainer("Studio/Mixer", "Mixer").GetValue<int>("Channels"));
                 }
+            }
+        }
+
+        [Fact]
+        public void DbSettings_AfterTheProvidersChange_StillReportsTableChanges()
+        {
+            var db = new Mock<IDBSettings>();
+            db.Setup(d => d.LoadStorages()).Returns(new DbStorage[0]);
+            var mdb = new Mock<IMdbProvider>();
+            mdb.Setup(m => m.GetDbService<IDBSettings>()).Returns(db.Object);
+            using (var log = new DebugLog())
+            using (var manager = new SettingsManagerBase(log, new ISettingsProvider[0]))
+            using (var provider = new DbSettingsProvider(new Lazy<IMdbProvider>(() => mdb.Object), log))
+            {
+                provider.Run(manager);
+                var updates = 0;
+                provider.SettingsUpdate += (s, e) => updates++;
+
+                mdb.Raise(m => m.ProvidersUpdate += null, EventArgs.Empty);
+                db.Raise(d => d.OnTableChanged += null, EventArgs.Empty);
+                Assert.Equal(1, updates);
             }
         }
     }
