@@ -137,7 +137,17 @@ namespace SettingsProvider
                     // comparing the write time drops the repeats.
                     if (_lastDate == dateTime)
                         return;
-                    retVal = ReadRemote();
+                    // A file still held or half written by its writer fails here and is read
+                    // again at its next change.
+                    try
+                    {
+                        retVal = ReadRemote();
+                    }
+                    catch (Exception ex)
+                    {
+                        _debugLogStream.WriteException(ex);
+                        retVal = false;
+                    }
                     break;
                 default:
                     return;
