@@ -251,5 +251,42 @@ namespace Libraries.Tests
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public void TCPConnectionBytes_KeepsReadingWhileASendWaitsForThePeer()
+        {
+            var listener = new TcpListener(IPAddress.Parse(Loopback), 0);
+            listener.Start();
+            var connector = new GalroTor.Connection.AxiaNodeConnector { Host = Loopback, Port = ((IPEndPoint)listener.LocalEndpoint).Port };
+            var lines = new System.Collections.Concurrent.BlockingCollection<string>();
+            connector.GetOther += arr => { foreach (string line in arr) lines.Add(line); };
+            try
+            {
+                Assert.True(connector.Connect());
+                using (var peer = listener.AcceptSocket())
+                {
+                    // The peer reads nothing yet, so this send stays in flight longer than 5 seconds.
+                    var data = new byte[32 * 1024 * 1024];
+                    Assert.True(connector.SendEvent(data));
+                    peer.Send(System.Text.Encoding.ASCII.GetBytes("FIRST\r\n"));
+
+                    string lineReceived;
+                    Assert.True(lines.TryTake(out lineReceived, 15000));
+                    Assert.Equal("FIRST", lineReceived);
+
+                    var chunk = new byte[65536];
+                    for (int read = 0; read < data.Length; )
+                        read += peer.Receive(chunk);
+                    peer.Send(System.Text.Encoding.ASCII.GetBytes("SECOND\r\n"));
+                    Assert.True(lines.TryTake(out lineReceived, 5000));
+                    Assert.Equal("SECOND", lineReceived);
+                }
+            }
+            finally
+            {
+                connector.Disconnect();
+                listener.Stop();
+            }
+        }
     }
 }

@@ -211,9 +211,9 @@ namespace GalroTor.Connection
             try
             {
                 
-                // On timeout the next receive is never posted, so this connection stops reading.
-                if (!eventSync.WaitOne(5000))//synchronization packet
-                    return;
+                // A send still in flight after 5 seconds does not stop reading: the chunk is handed
+                // on and the next receive is posted all the same.
+                eventSync.WaitOne(5000);//synchronization packet
 
                                     
                 byte[] receivedBytes = new byte[e.BytesTransferred];
