@@ -288,5 +288,35 @@ namespace Libraries.Tests
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public void TCPConnectionBytes_ConnectOrDisconnectThatGivesUpWaitingLeavesTheLockToItsHolder()
+        {
+            var listener = new TcpListener(IPAddress.Parse(Loopback), 0);
+            listener.Start();
+            var connector = new GalroTor.Connection.AxiaNodeConnector { Host = Loopback, Port = ((IPEndPoint)listener.LocalEndpoint).Port };
+            // Taken here as a connect or disconnect on another thread holds it.
+            var lockConnect = (AutoResetEvent)typeof(GalroTor.Connection.TCPConnectionBytes)
+                .GetField("lockConnect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(connector);
+            try
+            {
+                Assert.True(lockConnect.WaitOne(0));
+                Assert.False(connector.Connect());
+                Assert.False(lockConnect.WaitOne(0));
+                lockConnect.Set();
+
+                Assert.True(connector.Connect());
+                Assert.True(lockConnect.WaitOne(0));
+                connector.Disconnect();
+                Assert.False(lockConnect.WaitOne(0));
+                Assert.True(connector.IsConnected);
+                lockConnect.Set();
+            }
+            finally
+            {
+                connector.Disconnect();
+                listener.Stop();
+            }
+        }
     }
 }

@@ -55,11 +55,11 @@ namespace GalroTor.Connection
 
             TcpClient Connection = null;
 
+            if (!lockConnect.WaitOne(5000))
+                return false;
+
             try
             {
-
-                if (!lockConnect.WaitOne(5000))
-                    return false;
 
                 Connection = new TcpClient(Host, Port);
                 // Keep-alive starts after 5 seconds idle and then probes once a second.
@@ -120,11 +120,11 @@ namespace GalroTor.Connection
             // With no socket there is nothing to close, so Disconnected is not raised either.
             if (client == null) return;
 
+            if (!lockConnect.WaitOne(5000))
+                return;
+
             try
             {
-                if (!lockConnect.WaitOne(5000))
-                    return;
-            
                 completeArgsReceive.Dispose();
                 completeArgsSend.Dispose();
         
