@@ -328,6 +328,9 @@ namespace SYLARIA
                 if (member.MemberType == MemberTypes.Property)
                 {
                     PropertyInfo property = (PropertyInfo)member;
+                    // An indexer has no value without its index, so it is passed over
+                    if (property.GetIndexParameters().Length > 0)
+                        continue;
                     object value = property.GetValue(obj, null);
 
                     if (_pathStack.Contains(value))

@@ -155,6 +155,20 @@ namespace Libraries.Tests
             Assert.Contains("Self: {Node} (see above)", dump);
         }
 
+        private class Row
+        {
+            public string Name { get; set; }
+            public string this[int index] { get { return Name; } }
+        }
+
+        [Fact]
+        public void ObjectToStringDump_PassesOverAnIndexer()
+        {
+            string dump = SYLARIA.Debug.ObjectToStringDump(new Row { Name = "first" });
+
+            Assert.Contains("Name: first", dump);
+        }
+
         [Fact]
         public void RingBuffer_ReadsWholeLinesAcrossTheWrap()
         {
