@@ -328,8 +328,9 @@ namespace SYLARIA
                 if (member.MemberType == MemberTypes.Property)
                 {
                     PropertyInfo property = (PropertyInfo)member;
-                    // An indexer has no value without its index, so it is passed over
-                    if (property.GetIndexParameters().Length > 0)
+                    // An indexer has no value without its index, nor a write-only property without a
+                    // getter, so they are passed over
+                    if (!property.CanRead || property.GetIndexParameters().Length > 0)
                         continue;
                     object value = property.GetValue(obj, null);
 

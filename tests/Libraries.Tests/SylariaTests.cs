@@ -169,6 +169,20 @@ namespace Libraries.Tests
             Assert.Contains("Name: first", dump);
         }
 
+        private class Login
+        {
+            public string Name { get; set; }
+            public string Password { set { } }
+        }
+
+        [Fact]
+        public void ObjectToStringDump_PassesOverAWriteOnlyProperty()
+        {
+            string dump = SYLARIA.Debug.ObjectToStringDump(new Login { Name = "first" });
+
+            Assert.Contains("Name: first", dump);
+        }
+
         [Fact]
         public void RingBuffer_ReadsWholeLinesAcrossTheWrap()
         {
