@@ -530,6 +530,47 @@ namespace Station.Tests
         }
 
         [Fact]
+        public void Caption_for_MagicSoft_CG_that_dropped_the_connection_is_played_with_its_text_after_the_reconnect()
+        {
+            TestStation.Started.ToString();
+            int commands = DevicesTests.FreePort(), results = DevicesTests.FreePort();
+            var cg = new MagicSoftCg(commands, results);
+            cg.Start();
+            // The manager with the driver that its Activate makes; the caption manager's event is handed to it as the bus hands it.
+            var manager = new Solrovan.ManCamSystem.Driver.MagicSoftCGManager { TitrationModuleAddr = new Solrovan.Events.EvtAddress(Studio.Config("MagicSoftCG", "titrationmoduleaddr")) };
+            var driver = new MagicSoftCG("127.0.0.1", commands, results);
+            manager.GetType().GetField("titrationDrv", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, driver);
+            try
+            {
+                Assert.True(driver.Connect());
+                // The CG goes away and comes back at the same ports.
+                cg.Dispose();
+                EventBus.WaitFor(() => !driver.IsConnected(), "the driver sees the CG gone");
+                cg = new MagicSoftCg(commands, results);
+                cg.Start();
+
+                Solrovan.Events.IEvent evt = Solrovan.Events.EventManager.CreateFentetorEvent();
+                evt.Sender = manager.TitrationModuleAddr.Address;
+                evt.Type = "status";
+                IValueContainer action = evt.CreateNode("simple_action", "");
+                action.SetValue("cmd", "On");
+                action.SetValue("ctrl_id", "lower_third");
+                IValueContainer param = action.CreateNode("param", "");
+                param.SetValue("id", "name");
+                param.SetValue("value", "Anna Petrova");
+                manager.OnEvent(evt);
+
+                EventBus.WaitFor(() => cg.Lines.Contains("*PROJECT_PLAY*lower_third"), "the lower third is played");
+                Assert.Equal("Anna Petrova", cg.Variable("lower_third_name"));
+            }
+            finally
+            {
+                driver.Disconnect();
+                cg.Dispose();
+            }
+        }
+
+        [Fact]
         public void Vision_mixer_that_does_not_answer_leaves_the_ATEM_driver_unconnected()
         {
             // No ATEM switcher at the mixer's address (127.0.0.1 in station.cfg).

@@ -99,11 +99,6 @@ namespace Solrovan.ManCamSystem.Driver
 
             foreach (SimpleTitrationAction simplAction in titAction.SimpleActions)
             {
-                foreach (KeyValuePair<string, string> param in simplAction.Params)
-                {                    
-                    titrationDrv.ChangeVariable(simplAction.DeviceId, param.Key, param.Value);
-                }
-
                 if (!titrationDrv.IsConnected())
                 {
                     titrationDrv.Disconnect();
@@ -112,6 +107,11 @@ namespace Solrovan.ManCamSystem.Driver
                         DebugLog.DoDbgLog(GetType().Name, "ApplyTextData", "Can not connected with MagicSoftCG", EVT_LOG_TYPE.DL_ERROR);
                         continue;
                     }
+                }
+
+                foreach (KeyValuePair<string, string> param in simplAction.Params)
+                {                    
+                    titrationDrv.ChangeVariable(simplAction.DeviceId, param.Key, param.Value);
                 }
 
                 switch (simplAction.Cmd)
