@@ -181,6 +181,33 @@ namespace ShellModules.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void LogReaderService_TabWhoseFileIsGone_DoesNotStopTheTabsQueuedAfterIt()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "LogViewReader" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var first = Tab(Path.Combine(folder, "App_2024-12-13__10_15_30.txt"));
+            var gone = Tab(Path.Combine(folder, "App_2024-12-13__11_15_30.txt"));
+            var second = Tab(Path.Combine(folder, "App_2024-12-13__12_15_30.txt"));
+            File.WriteAllBytes(first.FileInfo.FullPath, SampleLog("LogViewDisk", "disk full"));
+            File.WriteAllBytes(second.FileInfo.FullPath, SampleLog("LogViewNet", "link up"));
+            LogReaderService service = null;
+            using (var secondRead = new ManualResetEventSlim())
+            {
+                // Both are asked for while the reading task hands over the first tab's records, so both wait in its queue.
+                service = new LogReaderService(packet =>
+                {
+                    if (packet.Target == first) { service.ReadFiles(gone); service.ReadFiles(second); }
+                    else if (packet.Target == second) secondRead.Set();
+                });
+                InLogCulture(() => service.ReadFiles(first));
+
+                Assert.True(secondRead.Wait(TimeSpan.FromSeconds(30)));
+            }
+            service.Dispose();
+            Directory.Delete(folder, true);
+        }
+
         private static TabItemViewModel Tab(string path)
         {
             // The tab's constructor builds its WPF filter view, which Mono does not load; the reader uses only its file and filter.

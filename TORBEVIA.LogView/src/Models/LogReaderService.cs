@@ -93,33 +93,42 @@ namespace TORBEVIA.LogView.Models
 
                 var resultItems = new List<LogItem>();
 
-                // ReadWrite sharing lets the file be read while another process is still writing
-                // to it.
-                using (var fileStream = new FileStream(viewModel.FileInfo.FullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                try
                 {
-                    viewModel.FileInfo.ByteFileSize = fileStream.Length;
-
-                    if (viewModel.FileInfo.StreamPostion != 0)
+                    // ReadWrite sharing lets the file be read while another process is still writing
+                    // to it.
+                    using (var fileStream = new FileStream(viewModel.FileInfo.FullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
-                        // The offset is relative to the stream's position, which is 0 right after
-                        // opening, so this seeks to the saved offset.
-                        fileStream.Seek(viewModel.FileInfo.StreamPostion, SeekOrigin.Current);
-                    }
+                        viewModel.FileInfo.ByteFileSize = fileStream.Length;
 
-                    while (fileStream.Position < fileStream.Length)
-                    {
-                        int byteReaded = fileStream.Read(_buffer, 0, _bufferSize);
-                        
-                        var items = parser.PushByteArray(_buffer, byteReaded);
-                        if ((items != null) && (items.Count != 0))
+                        if (viewModel.FileInfo.StreamPostion != 0)
                         {
-                            resultItems.AddRange(items);
+                            // The offset is relative to the stream's position, which is 0 right after
+                            // opening, so this seeks to the saved offset.
+                            fileStream.Seek(viewModel.FileInfo.StreamPostion, SeekOrigin.Current);
                         }
-                        // The saved offset moves with every read, also one that produces no
-                        // records. The parser keeps the incomplete tail itself, so the next read
-                        // does not pass those bytes in again.
-                        viewModel.FileInfo.StreamPostion = fileStream.Position;
+
+                        while (fileStream.Position < fileStream.Length)
+                        {
+                            int byteReaded = fileStream.Read(_buffer, 0, _bufferSize);
+                        
+                            var items = parser.PushByteArray(_buffer, byteReaded);
+                            if ((items != null) && (items.Count != 0))
+                            {
+                                resultItems.AddRange(items);
+                            }
+                            // The saved offset moves with every read, also one that produces no
+                            // records. The parser keeps the incomplete tail itself, so the next read
+                            // does not pass those bytes in again.
+                            viewModel.FileInfo.StreamPostion = fileStream.Position;
+                        }
                     }
+                }
+                catch (Exception)
+                {
+                    // A file that can't be opened or a record that can't be parsed ends the read of
+                    // this tab only: the records read before it are still passed on, and the task
+                    // goes on with the tabs queued after it.
                 }
 
                 if (resultItems.Count != 0)
