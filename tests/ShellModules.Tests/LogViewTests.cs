@@ -208,6 +208,37 @@ namespace ShellModules.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void LogReaderService_ParserReleasedWhileItsTabIsRead_IsEndedOnceTheReadIsOver()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "LogViewReader" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var tab = Tab(Path.Combine(folder, "App_2024-12-13__10_15_30.txt"));
+            // A log of several of the reader's 32 KB reads.
+            File.WriteAllBytes(tab.FileInfo.FullPath, SampleLog(Enumerable.Range(0, 1000).SelectMany(i => new[] { "LogViewDisk", "disk check " + i }).ToArray()));
+            var packets = new System.Collections.Concurrent.BlockingCollection<LogItemDataPacket>();
+            var service = new LogReaderService(packets.Add);
+            Thread release = null;
+            tab.FileInfo.PropertyChanged += (sender, e) =>
+            {
+                // After the first read of the file, the tab's parser is released on another thread, which waits or is done.
+                if (release != null || e.PropertyName != "StreamPostion") return;
+                release = new Thread(() => service.ReleaseParser(tab));
+                release.Start();
+                var deadline = DateTime.Now.AddSeconds(30);
+                while ((release.ThreadState & (ThreadState.Stopped | ThreadState.WaitSleepJoin)) == 0 && DateTime.Now < deadline)
+                    Thread.Sleep(10);
+            };
+            InLogCulture(() => service.ReadFiles(tab));
+
+            LogItemDataPacket packet;
+            Assert.True(packets.TryTake(out packet, TimeSpan.FromSeconds(30)));
+            Assert.Equal(1000, packet.ScrData.Count);
+            Assert.True(release.Join(TimeSpan.FromSeconds(30)));
+            service.Dispose();
+            Directory.Delete(folder, true);
+        }
+
         private static TabItemViewModel Tab(string path)
         {
             // The tab's constructor builds its WPF filter view, which Mono does not load; the reader uses only its file and filter.

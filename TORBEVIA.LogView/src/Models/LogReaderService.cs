@@ -82,6 +82,7 @@ namespace TORBEVIA.LogView.Models
                 }
 
                 LogParser parser;
+                DbgLock parserLock;
                 using (new DbgLock(_parserDict))
                 {
                     if (!_parserDict.TryGetValue(viewModel, out parser))
@@ -89,6 +90,9 @@ namespace TORBEVIA.LogView.Models
                         parser = new LogParser(this._defaultEncoding);
                         _parserDict.Add(viewModel, parser);
                     }
+                    // The parser is locked before the dictionary is let go, so ReleaseParser ends it
+                    // only once this read of the tab is over.
+                    parserLock = new DbgLock(parser);
                 }
 
                 var resultItems = new List<LogItem>();
@@ -97,6 +101,7 @@ namespace TORBEVIA.LogView.Models
                 {
                     // ReadWrite sharing lets the file be read while another process is still writing
                     // to it.
+                    using (parserLock)
                     using (var fileStream = new FileStream(viewModel.FileInfo.FullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         viewModel.FileInfo.ByteFileSize = fileStream.Length;
@@ -148,7 +153,8 @@ namespace TORBEVIA.LogView.Models
         }
 
         /// <summary>
-        /// Drops the tab's parser so that the next read creates a new one.
+        /// Drops the tab's parser so that the next read creates a new one. A read of the tab that
+        /// is under way ends first.
         /// </summary>
         public void ReleaseParser(TabItemViewModel viewModel)
         {
@@ -167,7 +173,10 @@ namespace TORBEVIA.LogView.Models
                 _parserDict.Remove(viewModel);
             }
 
-            parser.EndFileParse();
+            using (new DbgLock(parser))
+            {
+                parser.EndFileParse();
+            }
         }
 
         public void Dispose()
