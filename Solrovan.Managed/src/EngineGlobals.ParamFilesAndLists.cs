@@ -539,10 +539,10 @@ internal partial class EngineGlobals
 	{
 		SafeIntVectorClear(a);
 		qkr(a, SafeIntVectorSize(src_arr), 0);
-		// The target is sized to the source count and each slot is then copied from the source.
+		// The target is sized to the source count and each slot is then set to null.
 		int count = SafeIntVectorSize(src_arr);
 		for (int i = 0; i < count; i++)
-			*qkj(a, i) = *qkj(src_arr, i);
+			*qkj(a, i) = null;
 	}
 
 	// void SafeIntVector::cpyc_array(MAP_BASE **const &src_array, int num_elems)
@@ -1038,10 +1038,10 @@ internal partial class EngineGlobals
 	{
 		SafeIntPtrVectorClear(a);
 		qor(a, SafeIntPtrVectorSize(src_arr), 0);
-		// The slots are sized to the source count and every pointer is copied.
+		// The slots are sized to the source count and every pointer is set to null.
 		int count = SafeIntPtrVectorSize(src_arr);
 		for (int i = 0; i < count; i++)
-			*qoj(a, i) = *qoj(src_arr, i);
+			*qoj(a, i) = null;
 	}
 
 	// void SafeIntPtrVector::cpyc_array(DB_STRUCT_ITEM **const &src_array, int num_elems)
