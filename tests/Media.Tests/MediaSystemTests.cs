@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using TORBEVIA.Core;
 using TORBEVIA.Media;
@@ -172,6 +173,43 @@ namespace Media.Tests
             }
             Assert.Equal(MediaProgram.Rate / 20L, mixer.TimelinePos.SamplePosition);
             mixer.Dispose();
+        }
+
+        /// <summary> A buffer whose memory can't be let go. </summary>
+        private class StuckBuffer : IMediaBuffer
+        {
+            public readonly ManualResetEventSlim Released = new ManualResetEventSlim();
+            public IntPtr Data { get { return IntPtr.Zero; } }
+            public int DataSize { get; set; }
+            public int BufferSize { get; set; }
+            public IMediaBuffer SmartClone() { return this; }
+            public void ClearMemory() { }
+            public void CachedBufferRelease() { Released.Set(); throw new InvalidOperationException("still in use"); }
+            public void AddRef() { }
+            public bool Release() { return false; }
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void BufferCaches_AfterTheirCleanupFailed_TakeANewCacheAgain()
+        {
+            // A collection of its own, as the program's other caches share the static one.
+            var type = typeof(MediaBufferCache).Assembly.GetType("TORBEVIA.Media.MediaBufferCacheCollection");
+            var shared = typeof(MediaBufferCache).GetField("_cacheCollection", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var caches = Activator.CreateInstance(type);
+            Action<object, string, MediaBufferCache> call = (target, name, c) => type.GetMethod(name).Invoke(target, new object[] { c });
+            var cache = new MediaBufferCache(_program.DebugLog, "stuck");
+            call(shared, "RemoveCache", cache);
+            var buffer = new StuckBuffer { BufferSize = 64 };
+            cache.InitMediaBufferCache(0);
+            cache.PutMediaBufferToCache(buffer);
+
+            call(caches, "AddCache", cache);
+            Assert.True(buffer.Released.Wait(5000), "the expired buffer was not released");
+            call(caches, "RemoveCache", cache);
+            call(caches, "AddCache", cache);
+            call(caches, "RemoveCache", cache);
+            cache.Dispose();
         }
     }
 }

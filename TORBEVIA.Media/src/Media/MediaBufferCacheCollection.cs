@@ -91,12 +91,13 @@ namespace TORBEVIA.Media
                     try
                     {
                         // The task has already left its loop; this only collects its completion,
-                        // and any exception it carried is swallowed.
+                        // and any exception it carried is swallowed. The task is let go either way,
+                        // so the next first cache starts a new one.
                         Task.WaitAll(_activeTask);
                         _activeTask.Dispose();
-                        _activeTask = null;
                     }
                     catch (Exception) { }
+                    finally { _activeTask = null; }
                 }
 
                 _garbageThreadStopReq = false;
