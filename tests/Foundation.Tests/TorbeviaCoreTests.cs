@@ -310,6 +310,27 @@ namespace Foundation.Tests
         }
 
         [Fact]
+        public void MultipleFilesStream_GivesTheLengthOfAllFiles_AfterTheyAreRead()
+        {
+            string first = Path.GetTempFileName(), second = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(first, "abc");
+                File.WriteAllText(second, "defgh");
+                using (var stream = new MultipleFilesStream(new[] { first, second }.ToList()))
+                {
+                    Assert.Equal(8, stream.Read(new byte[16], 0, 16));
+                    Assert.Equal(8, stream.Length);
+                }
+            }
+            finally
+            {
+                File.Delete(first);
+                File.Delete(second);
+            }
+        }
+
+        [Fact]
         public void IniParser_FailsOnAKeyLineWithoutATypeOrABadHexValue_InsteadOfGivingNoSettings()
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ini");

@@ -100,6 +100,8 @@ namespace TORBEVIA.Core
             fileStreams = streams;
             currentStreamIndex = 0;
             currentStream = fileStreams[currentStreamIndex];
+            // Summed now, while every file is still open: Read closes each file and drops its slot.
+            length = Length;
         }
         #endregion
 
@@ -203,8 +205,7 @@ namespace TORBEVIA.Core
         /// </summary>
         public override long Length
         {
-            // Summed lazily from all files on first access. This must run before the first file is
-            // closed, since the slots are later nulled; it excludes end markers.
+            // Summed from all files when the stream is made (see Init); it excludes end markers.
             get
             {
                 if (length == -1)
