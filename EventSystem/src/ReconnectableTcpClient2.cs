@@ -222,7 +222,9 @@ namespace EventSystem
                         break;
                     }
 
-                    // Error falls into the default case, so a later Connect restarts connecting.
+                    // Without auto-reconnect the wish to connect is dropped, so Error stays until a
+                    // later Connect restarts connecting through the default case.
+                    _desiredState = TcpClientDesiredState.Disconnected;
                     SetInternalState(ConnectionStatus.Error);                    
                     break;
 

@@ -437,6 +437,27 @@ namespace EventSystem.Tests
         }
 
         [Fact]
+        public void TcpClient2_WithoutAutoReconnect_StopsAfterAFailedConnect()
+        {
+            var states = new BlockingCollection<ConnectionStatus>();
+            var client = new ReconnectableTcpClient2(IPAddress.Loopback, EventBusFixture.FreePort(), autoreconnect: false);
+            client.ConnectionStatusChanged += (sender, state) => states.Add(state);
+            try
+            {
+                client.Connect();
+                ConnectionStatus state;
+                Assert.True(states.TryTake(out state, 15000) && state == ConnectionStatus.Connecting, "not connecting");
+                Assert.True(states.TryTake(out state, 15000) && state == ConnectionStatus.Error, "no error");
+                // Another attempt would begin about a second after the error.
+                Assert.False(states.TryTake(out state, 3000), "went on to " + state);
+            }
+            finally
+            {
+                client.Dispose();
+            }
+        }
+
+        [Fact]
         public void TcpPackager_CutsEventsOutOfTheStream()
         {
             var evt = Create("SET_VALUE:PLAYER1", "Player", "ValueServer");
