@@ -832,12 +832,13 @@ namespace EventSystem
 
             if (!ReferenceEquals(sender, EventDrivenTcp))
             {
-                var evt = Packager.EventFromByteArray();
-                if (evt == null)
-                    return;
-                var senderEvent = new SenderEvent { DataEvent = evt, Sender = sender };
-                RecievedEvents.Enqueue(senderEvent);
-                EventInQueue.Set();
+                IEvent evt;
+                while ((evt = Packager.EventFromByteArray()) != null)
+                {
+                    var senderEvent = new SenderEvent { DataEvent = evt, Sender = sender };
+                    RecievedEvents.Enqueue(senderEvent);
+                    EventInQueue.Set();
+                }
                 return;
             }
             else

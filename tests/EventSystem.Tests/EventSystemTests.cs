@@ -366,6 +366,39 @@ namespace EventSystem.Tests
         }
 
         [Fact]
+        public void ServerMode_DispatchesEveryEventThatArrivesInOneRead()
+        {
+            var port = EventBusFixture.FreePort();
+            EventBusFixture.WriteSettings("SERVER", port);
+            string host_name;
+            var config = EventBusFixture.ReadSettings(out host_name);
+            var manager = new D3EventManager();
+            EventBusFixture.WriteSettings("CLIENT", _bus.Port);
+            var studio = new TestEndPoint(Unique("Studio"));
+            manager.Connect(studio, "test");
+            var packager = new TcpPackager();
+            Func<string, string, byte[]> frame = (type, value) =>
+            {
+                var vc = new TORBEVIA.Core.ValueContainer("root");
+                vc.AddContainer(new TORBEVIA.Core.ValueContainer("ARGS"));
+                vc.SetValue("Type", type);
+                vc.SetValue(type == "HOST" ? "HOST" : "Cmd", value);
+                vc.SetValue("Dst", studio.EventEndPointName);
+                return packager.PrepareEventToPost(vc);
+            };
+
+            using (var engine = new TcpClient())
+            {
+                engine.Connect(IPAddress.Parse(config.IP), port);
+                var data = frame("HOST", "Engine").Concat(frame("EVT", "CUE")).Concat(frame("EVT", "PLAY")).ToArray();
+                engine.GetStream().Write(data, 0, data.Length);
+                Assert.Equal("CUE", studio.Next().Type);
+                Assert.Equal("PLAY", studio.Next().Type);
+            }
+            manager.Dispose();
+        }
+
+        [Fact]
         public void Client_GoesOnDispatching_WhenTheServerComesBackUnderAnotherName()
         {
             var server = new TcpListener(IPAddress.Loopback, 0);
