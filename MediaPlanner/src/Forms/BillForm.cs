@@ -129,7 +129,7 @@ namespace MediaPlanner.Forms
 					if (accountMediaplans.Count > 0)
 						cur = accountMediaplans.FirstOrDefault(x => x.MediaPlan != null && x.MediaPlan.Id == mp.Id);
 					else
-						cur = mp.Id == mediaPlan.Id ? accMp : null;//режим создания(если был задан медиаплан)
+						cur = mediaPlan != null && mp.Id == mediaPlan.Id ? accMp : null;//режим создания(если был задан медиаплан)
 
 					if (cur != null)
 					{
