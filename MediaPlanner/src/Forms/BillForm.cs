@@ -416,7 +416,7 @@ namespace MediaPlanner.Forms
 				{
 					component.WriteLog(String.Format("@ Change bill contractor @ Contractor={0}({1}), BillId={2}", contractor.Id, contractor.Name, account.Id), Actions.ChangeBillContractor);
 				}
-				if (account.Organization != null && account.Organization.Name != payer.Name)
+				if (account.Organization != null && payer != null && account.Organization.Name != payer.Name)
 				{
 					component.WriteLog(String.Format("@ Change bill payer @ Payer={0}({1}), BillId={2}", payer.Id, payer.Name, account.Id), Actions.ChangeBillPayer);
 				}
