@@ -80,6 +80,11 @@ namespace MediaPlanner.Forms
             {
                 var cell = reportTemplatesGrid[e.ColumnIndex, e.RowIndex];
                 cell.ErrorText = String.Empty;
+                // The editor text is written back before the refill, as on a row change. A change of
+                // application has already made the new one active, so the old one's text is not
+                // written over it.
+                if (e.ColumnIndex != reportTemplateApplicationColumn.Index)
+                    SaveTemplates();
                 xsltTemplateTextBox.Clear();
                 FillTemplates();
             }
