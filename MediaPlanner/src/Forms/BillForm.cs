@@ -63,12 +63,15 @@ namespace MediaPlanner.Forms
 			else//создаем новый счет
 			{
 				account = new Account();
-				// ReleasedCost is used when it is set, and Cost otherwise.
-				account.Price = mediaPlan.ReleasedCost ?? mediaPlan.Cost;
-				// The end date gets one extra day, so the last day of the plan is counted. A plan
-				// from 1 to 10 March is counted over the range 1 March to 11 March. The last
-				// argument is true once the plan status is OnCoordination or later.
-				account.SpotsCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1);
+				if (mediaPlan != null)
+				{
+					// ReleasedCost is used when it is set, and Cost otherwise.
+					account.Price = mediaPlan.ReleasedCost ?? mediaPlan.Cost;
+					// The end date gets one extra day, so the last day of the plan is counted. A plan
+					// from 1 to 10 March is counted over the range 1 March to 11 March. The last
+					// argument is true once the plan status is OnCoordination or later.
+					account.SpotsCount = MediaGridView.GetPhonogramsCount(mediaPlan, component, mediaPlan.BeginDate.Date, mediaPlan.EndDate.Date.AddDays(1), mediaPlan.Status < MediaPlanStatus.Reserved ? 0 : 1);
+				}
 				addPaymentBtn.Enabled = false;
 				changePaymentBtn.Enabled = false;
 				removePaymentBtn.Enabled = false;
