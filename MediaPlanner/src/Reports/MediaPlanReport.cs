@@ -442,7 +442,7 @@ namespace MediaPlanner.Reports
                     decimal translationCount = 0;
                     decimal vat = 0;
                     decimal totalWithVat = 0;
-                    // Never assigned after this, so the one-second columns print 0.000.
+                    // The base cost of the row's hour, from the last day whose spots have one.
                     decimal oneSecondCost = 0;
 
                     for (int i = 0; i != days; i++)
@@ -463,6 +463,8 @@ namespace MediaPlanner.Reports
                         BlockInfo block_info = GetBlockInfo(grid_spot);
                         stringDuration += block_info.iDuration;
                         translationCount += block_info.TranslationCount;
+                        if (block_info.OneSecondCost != 0)
+                            oneSecondCost = block_info.OneSecondCost;
 
                         XmlNode trailers_node = CreateAttributedElement(doc, "day", "duration", block_info.sDuration);
                         if (grid_spot != null)
