@@ -324,9 +324,8 @@ namespace MediaPlanner.Forms
 
         private void EditReportButton_Click(object sender, EventArgs e)
         {
-            // Cells[2] is read as the report name column. The grid column order must keep that
-            // index.
-            string reportName = (string)reportTemplatesGrid.CurrentRow.Cells[2].Value;
+            // The report name is read from the cell of the name column.
+            string reportName = (string)reportTemplatesGrid.CurrentRow.Cells[reportTemplateNameColumn.Name].Value;
             foreach (ReportTemplate template in reportTemplates)
             {
                 if (template.Name != reportName) continue;
@@ -354,10 +353,10 @@ namespace MediaPlanner.Forms
                     return;
 
                 template.Name = editor.ReportName;
-                reportTemplatesGrid.CurrentRow.Cells[2].Value = editor.ReportName;
+                reportTemplatesGrid.CurrentRow.Cells[reportTemplateNameColumn.Name].Value = editor.ReportName;
                 if (template.TemplateStatus != ReportTemplate.ReportTemplateStatus.NEW_TEMPLATE)
                     template.TemplateStatus = ReportTemplate.ReportTemplateStatus.EDIT_TEMPLATE_NAME;
-                reportTemplatesGrid.InvalidateCell(reportTemplatesGrid.CurrentRow.Cells[2]);
+                reportTemplatesGrid.InvalidateCell(reportTemplatesGrid.CurrentRow.Cells[reportTemplateNameColumn.Name]);
                 break;
             }
         }
@@ -368,7 +367,7 @@ namespace MediaPlanner.Forms
         /// </summary>
         private void RemoveReport_Click(object sender, EventArgs e)
         {
-            string reportName = (string)reportTemplatesGrid.CurrentRow.Cells[2].Value;
+            string reportName = (string)reportTemplatesGrid.CurrentRow.Cells[reportTemplateNameColumn.Name].Value;
             BindingList<ReportTemplate> listOfUsedReports = new BindingList<ReportTemplate>();
             foreach (ReportTemplate template in reportTemplates)
             {
