@@ -5,9 +5,9 @@ namespace MediaPlanner.ObjectModel
     /// </summary>
     public enum ConflictWorkType
     {
-        NoAction = 0,
+        Disallow = 0,
         AllowWithConflict = 1,
         AllowWithoutConflict = 2,
-        Disallow = 3
+        NoAction = 3
     }
 }
