@@ -27,9 +27,11 @@ namespace Player.Tests
         private sealed class PlayerEvents : IPlayerClient
         {
             public IMediaScheduleIntervalInfo Interval;
+            /// <summary> Intervals that the following calls hand out in turn, as the player's interval changes between them. </summary>
+            public readonly Queue<IMediaScheduleIntervalInfo> Later = new Queue<IMediaScheduleIntervalInfo>();
             public PlayerStatus GetStatus() { return null; }
             public IMediaScheduleInfo GetSchedule() { return null; }
-            public IMediaScheduleIntervalInfo GetScheduleInterval() { return Interval; }
+            public IMediaScheduleIntervalInfo GetScheduleInterval() { var interval = Interval; if (Later.Count > 0) Interval = Later.Dequeue(); return interval; }
             public void Play() { }
             public void PlayItem(string id) { }
             public void SetNext(string id) { }
@@ -105,6 +107,37 @@ namespace Player.Tests
                 player.Playing(early, 5);
                 Assert.True(shown(now.AddSeconds(-55) - DateTime.Today));
                 view.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// An item whose block left the player's interval while the view was being rebuilt is left out of the waveforms,
+        /// whether it left before the waveforms were chosen or before they were asked for.
+        /// </summary>
+        [Fact]
+        public void Content_AnItemWhoseBlockLeftTheInterval_IsLeftOutOfTheWaveforms()
+        {
+            // The waveform caches go below the D3 root, which the program's settings leave empty.
+            _program.Settings.HardcodedSettingsInstance.D3Root = _program.Root;
+            var now = DateTime.Now;
+            _program.AddBlock(now.AddSeconds(-50), "Gone", _program.WriteSineWav("gone.wav", 1, 0.5));
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            using (var before = schedule.OpenScheduleInterval(now.AddSeconds(-52), now.AddSeconds(-48)))
+            using (var after = schedule.OpenScheduleInterval(now.AddSeconds(-47), now.AddSeconds(-46)))
+            {
+                foreach (var later in new[] { new[] { after }, new[] { before, after } })
+                {
+                    var player = new PlayerEvents { Interval = before };
+                    foreach (var interval in later)
+                        player.Later.Enqueue(interval);
+                    var view = new SignalogramOutputViewModel(_program.MediaSystem, player, _program.TypesFactory, _program.Settings);
+
+                    view.WaveWidth = 600;
+
+                    Assert.NotNull(view.Items);
+                    Assert.DoesNotContain(view.Items, i => i.SignalogramInfo.Data != null);
+                    view.Dispose();
+                }
             }
         }
     }

@@ -609,6 +609,8 @@ namespace SignalogramOutput.ViewModels
 			foreach (var item in playerItems)
 			{
 				var scheduleItem = item.GetScheduleItem(scheduleMediaInfo);
+				if (scheduleItem == null)
+					continue;
 				var airTime = scheduleItem.GetAirTimeInfo();
 				var estimateStartTime = scheduleItem.EstimateStartTime;
 				if (estimateStartTime == DateTime.MinValue)
@@ -665,8 +667,9 @@ namespace SignalogramOutput.ViewModels
 
 		private async Task GetSignalogramm(PlayerSignalogramItemModel model)
 		{
-			// It returns without touching data when the item is outside the window or the request
-			// is unchanged. In those cases UpdateModel has already updated the info itself.
+			// It returns without touching data when the item is outside the window, the request is
+			// unchanged or the item is no longer in the interval. In the first two cases UpdateModel
+			// has already updated the info itself.
 			if(!UpdateModel(model))
 				return;
 
@@ -733,6 +736,8 @@ namespace SignalogramOutput.ViewModels
 			var request = new SignalogramRequest(All, WaveOffsetInMediaScale, WaveWidth_);
 
 			var scheduleItem = model.player_item_info.GetScheduleItem(scheduleMediaInfo);
+			if (scheduleItem == null)
+				return false;
 			var airTimeInfo = scheduleItem.GetAirTimeInfo();
 
 			request.Marks = scheduleItem.MediaItem.Marks;
