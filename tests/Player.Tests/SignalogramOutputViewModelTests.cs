@@ -140,5 +140,32 @@ namespace Player.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// A view that is disposed no longer follows the player, while another view on the same player still does.
+        /// </summary>
+        [Fact]
+        public void Dispose_TheDisposedViewNoLongerFollowsThePlayer_AndAnotherViewOnItStillDoes()
+        {
+            var now = DateTime.Now;
+            var item = _program.AddBlock(now.AddSeconds(-40), "Followed", _program.WriteSineWav("followed.wav", 1, 0.5)).ScheduleItems.Single();
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            using (var interval = schedule.OpenScheduleInterval(now.AddSeconds(-42), now.AddSeconds(-38)))
+            {
+                var player = new PlayerEvents { Interval = interval };
+                var moved = new List<string>();
+                var disposed = new SignalogramOutputViewModel(_program.MediaSystem, player, _program.TypesFactory, _program.Settings);
+                disposed.PropertyChanged += (s, e) => { if (e.PropertyName == "CursorPos") lock (moved) moved.Add("disposed"); };
+                var open = new SignalogramOutputViewModel(_program.MediaSystem, player, _program.TypesFactory, _program.Settings);
+                open.PropertyChanged += (s, e) => { if (e.PropertyName == "CursorPos") lock (moved) moved.Add("open"); };
+
+                disposed.Dispose();
+                player.Playing(item, 0.5);
+
+                lock (moved)
+                    Assert.Equal(new[] { "open" }, moved);
+                open.Dispose();
+            }
+        }
     }
 }

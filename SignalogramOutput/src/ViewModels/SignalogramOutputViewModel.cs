@@ -820,8 +820,14 @@ namespace SignalogramOutput.ViewModels
 
 		public void Dispose()
 		{
-			// Clearing the cache releases every cached source. Player event handlers stay
-			// attached.
+			// The player event handlers are detached first, so the player client, which lives on,
+			// neither keeps this instance nor rebuilds it; clearing the cache then releases every
+			// cached source.
+			var client = PlayerService as IServiceClient;
+			if (client != null)
+				client.Connected -= OnClientConnected;
+			PlayerService.ScheduleIntervalChangedEvent -= OnScheduleIntervalChangedEvent;
+			PlayerService.CalculatableItemsChangedEvent -= OnCalculatableItemsChangedEvent;
 			Cache.Clear();
 		}
 
