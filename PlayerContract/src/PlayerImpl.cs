@@ -48,12 +48,16 @@ namespace PlayerContract
 		{
 			var list = _ScheduleManager.GetSchedules();
 			var newSchedule = list.Find(x => x.Id == "Default");
-			if(newSchedule == null && _Schedule != null)
+			if(newSchedule != _Schedule && _Schedule != null)
 			{
+				// A schedule that is removed or replaced first loses the player's interval, as when it
+				// reports that it is not available; one that already did so has left none.
+				if (schedInt != null)
+					schedInt_ScheduleStateChanged(schedInt, new MediaScheduleState { ScheduleState = CheckState.NotAvailable });
 				_Schedule.Dispose();
 				_Schedule = null;
 			}
-			else if(newSchedule != null && _Schedule == null)
+			if(newSchedule != null && _Schedule == null)
 			{
 				_Schedule = newSchedule;
 				UpdateInterval();

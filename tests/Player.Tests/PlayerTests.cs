@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using D3Services;
 using PlayerContract;
+using TORBEVIA.AudioMeterManager;
 using TORBEVIA.Media;
 using TORBEVIA.Schedule.Types;
 using TORBEVIA.ScheduleManager;
@@ -26,6 +27,71 @@ namespace Player.Tests
         public PlayerTests(PlayerProgram program)
         {
             _program = program;
+        }
+
+        /// <summary> A schedule manager whose list of schedules the test changes. </summary>
+        private sealed class ScheduleList : IMediaScheduleManager
+        {
+            public List<IMediaSchedule> Schedules = new List<IMediaSchedule>();
+            public event SchedulesListChanged OnSchedulesListChanged;
+            public List<IMediaSchedule> GetSchedules() { return new List<IMediaSchedule>(Schedules); }
+            public IMediaSchedule FindScheduleById(string scheduleId) { return Schedules.Find(s => s.Id == scheduleId); }
+            public void Change(params IMediaSchedule[] schedules) { Schedules = schedules.ToList(); OnSchedulesListChanged(); }
+            public void Dispose() { }
+        }
+
+        /// <summary>
+        /// A "Default" schedule whose intervals are intervals of the program's "Default" schedule, and which keeps the
+        /// player's air times and reports to itself. Closed, it tells its intervals that it is not available and opens no
+        /// more, as the schedules of the schedule manager do; one that does not close tells them nothing.
+        /// </summary>
+        private sealed class DefaultSchedule : IMediaSchedule
+        {
+            private readonly IMediaSchedule _schedule;
+            private readonly bool _closes;
+            private bool _closed;
+            public readonly List<IMediaScheduleInterval> Opened = new List<IMediaScheduleInterval>();
+            public int Opens;
+
+            public DefaultSchedule(IMediaSchedule schedule, bool closes) { _schedule = schedule; _closes = closes; }
+            public string Id { get { return "Default"; } }
+            public string Name { get { return "Default"; } }
+
+            public IMediaScheduleInterval OpenScheduleInterval(DateTime from, DateTime to)
+            {
+                lock (Opened)
+                {
+                    Opens++;
+                    if (_closed)
+                        return null;
+                    var interval = _schedule.OpenScheduleInterval(from, to);
+                    Opened.Add(interval);
+                    return interval;
+                }
+            }
+
+            public IMediaScheduleInterval ChangeInterval(IMediaScheduleInterval interval, DateTime from, DateTime to) { return _schedule.ChangeInterval(interval, from, to); }
+            public void SetMediaScheduleItemAirTime(MediaScheduleItemAirTime airTimeItem) { }
+            public void SetCalculatedItems(RuntimeCalculatable runtimeCalculatable) { }
+
+            public void Dispose()
+            {
+                if (!_closes)
+                    return;
+                IMediaScheduleInterval[] opened;
+                lock (Opened)
+                {
+                    _closed = true;
+                    opened = Opened.ToArray();
+                }
+                foreach (IMediaScheduleIntervalStateChange interval in opened)
+                    interval.SendScheduleStateChangeEvent(new MediaScheduleState { ScheduleState = CheckState.NotAvailable });
+            }
+        }
+
+        private PlayerImpl NewPlayer(ScheduleList schedules)
+        {
+            return new PlayerImpl(_program.MediaSystem, schedules, _program.DebugLog, new AudioMeterManager(_program.DebugLog), _program.Settings);
         }
 
         [Fact]
@@ -145,6 +211,37 @@ namespace Player.Tests
 
             Assert.Throws<SerializationException>(() => new DataContractSerializer(typeof(PlayerContent)).WriteObject(Stream.Null, content));
             Assert.True(Task.Run(() => { lock (content) { } }).Wait(5000));
+        }
+
+        /// <summary>
+        /// A "Default" schedule that leaves the list and comes back, or that another replaces, no longer holds the player:
+        /// the player takes up an interval of the new one.
+        /// </summary>
+        [Fact]
+        public void Player_DefaultScheduleRemovedAndAddedAgainOrReplaced_TakesUpAnIntervalOfTheNewOne()
+        {
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            var first = new DefaultSchedule(schedule, false);
+            var second = new DefaultSchedule(schedule, false);
+            var third = new DefaultSchedule(schedule, false);
+            var schedules = new ScheduleList();
+            schedules.Schedules.Add(first);
+            var player = NewPlayer(schedules);
+            try
+            {
+                Assert.Contains((IMediaScheduleInterval)player.GetScheduleInterval(), first.Opened);
+                schedules.Change();
+                schedules.Change(second);
+                Assert.Contains((IMediaScheduleInterval)player.GetScheduleInterval(), second.Opened);
+                schedules.Change(third);
+                Assert.Contains((IMediaScheduleInterval)player.GetScheduleInterval(), third.Opened);
+            }
+            finally
+            {
+                player.Dispose();
+                foreach (var interval in first.Opened.Concat(second.Opened).Concat(third.Opened))
+                    interval.Dispose();
+            }
         }
     }
 }
