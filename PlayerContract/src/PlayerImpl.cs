@@ -109,6 +109,9 @@ namespace PlayerContract
 			{
 				schedInt = _Schedule.OpenScheduleInterval(beginTime, endTime);
 			}
+			// A schedule that is already closed opens no interval; a later call tries again.
+			if (schedInt == null)
+				return false;
 			schedInt.ScheduleBlockChanged += schedInt_ScheduleBlockChanged;
 			schedInt.ScheduleAirTimeChanged += schedInt_ScheduleAirTimeChanged;
 			schedInt.ScheduleStateChanged += schedInt_ScheduleStateChanged;

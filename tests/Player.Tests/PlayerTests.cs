@@ -243,5 +243,37 @@ namespace Player.Tests
                     interval.Dispose();
             }
         }
+
+        /// <summary>
+        /// The schedule manager closes a "Default" schedule that it drops before it tells that its list changed; the player's
+        /// playback loop, which finds no interval to open meanwhile, goes on, and the player then takes up the new schedule.
+        /// </summary>
+        [Fact]
+        public void Player_DefaultScheduleClosedBeforeTheListChanges_KeepsItsPlaybackLoopGoing()
+        {
+            var schedule = _program.ScheduleManager.FindScheduleById("Default");
+            var closed = new DefaultSchedule(schedule, true);
+            var next = new DefaultSchedule(schedule, true);
+            var schedules = new ScheduleList();
+            schedules.Schedules.Add(closed);
+            var player = NewPlayer(schedules);
+            try
+            {
+                var opens = closed.Opens;
+                closed.Dispose();
+                var deadline = DateTime.Now.AddSeconds(10);
+                while (closed.Opens < opens + 2 && DateTime.Now < deadline)
+                    Thread.Sleep(20);
+                Assert.True(closed.Opens >= opens + 2);
+                schedules.Change(next);
+                Assert.Contains((IMediaScheduleInterval)player.GetScheduleInterval(), next.Opened);
+            }
+            finally
+            {
+                player.Dispose();
+                foreach (var interval in closed.Opened.Concat(next.Opened))
+                    interval.Dispose();
+            }
+        }
     }
 }
