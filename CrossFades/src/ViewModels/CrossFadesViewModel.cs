@@ -354,7 +354,7 @@ namespace CrossFades.ViewModels
             }
         }
 
-        private void UpdateContent()
+        private async void UpdateContent()
         {
             if ( Tracks == null )
             {
@@ -387,8 +387,15 @@ namespace CrossFades.ViewModels
                 return;
             }
 
-            // Blocks the calling thread until every waveform calculation has finished.
-            Task.WaitAll( tasks );
+            // Waits, without blocking the calling thread, until every waveform calculation has
+            // finished. A newer request may cancel one of them meanwhile; its model is skipped below.
+            try
+            {
+                await Task.WhenAll( tasks );
+            }
+            catch ( OperationCanceledException )
+            {
+            }
 
             foreach ( var pair in items )
             {
