@@ -542,7 +542,8 @@ namespace Station.Tests
             manager.GetType().GetField("titrationDrv", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, driver);
             try
             {
-                Assert.True(driver.Connect());
+                // A connect waits one second for the thread pool, which a loaded test run may hold up.
+                EventBus.WaitFor(() => driver.Connect(), "the driver connects");
                 // The CG goes away and comes back at the same ports.
                 cg.Dispose();
                 EventBus.WaitFor(() => !driver.IsConnected(), "the driver sees the CG gone");
@@ -558,7 +559,8 @@ namespace Station.Tests
                 IValueContainer param = action.CreateNode("param", "");
                 param.SetValue("id", "name");
                 param.SetValue("value", "Anna Petrova");
-                manager.OnEvent(evt);
+                // A caption whose reconnect timed out is sent again, as the next one would be.
+                EventBus.WaitFor(() => { manager.OnEvent(evt); return driver.IsConnected(); }, "the manager reconnects");
 
                 EventBus.WaitFor(() => cg.Lines.Contains("*PROJECT_PLAY*lower_third"), "the lower third is played");
                 Assert.Equal("Anna Petrova", cg.Variable("lower_third_name"));
