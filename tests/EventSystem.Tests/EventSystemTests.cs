@@ -365,6 +365,17 @@ namespace EventSystem.Tests
             manager.Dispose();
         }
 
+        /// <summary>An event as an engine sends it: a HOST handshake names the sender, other types carry a Cmd.</summary>
+        static byte[] Frame(string type, string value, string destination)
+        {
+            var vc = new TORBEVIA.Core.ValueContainer("root");
+            vc.AddContainer(new TORBEVIA.Core.ValueContainer("ARGS"));
+            vc.SetValue("Type", type);
+            vc.SetValue(type == "HOST" ? "HOST" : "Cmd", value);
+            vc.SetValue("Dst", destination);
+            return new TcpPackager().PrepareEventToPost(vc);
+        }
+
         [Fact]
         public void ServerMode_DispatchesEveryEventThatArrivesInOneRead()
         {
@@ -376,21 +387,11 @@ namespace EventSystem.Tests
             EventBusFixture.WriteSettings("CLIENT", _bus.Port);
             var studio = new TestEndPoint(Unique("Studio"));
             manager.Connect(studio, "test");
-            var packager = new TcpPackager();
-            Func<string, string, byte[]> frame = (type, value) =>
-            {
-                var vc = new TORBEVIA.Core.ValueContainer("root");
-                vc.AddContainer(new TORBEVIA.Core.ValueContainer("ARGS"));
-                vc.SetValue("Type", type);
-                vc.SetValue(type == "HOST" ? "HOST" : "Cmd", value);
-                vc.SetValue("Dst", studio.EventEndPointName);
-                return packager.PrepareEventToPost(vc);
-            };
 
             using (var engine = new TcpClient())
             {
                 engine.Connect(IPAddress.Parse(config.IP), port);
-                var data = frame("HOST", "Engine").Concat(frame("EVT", "CUE")).Concat(frame("EVT", "PLAY")).ToArray();
+                var data = Frame("HOST", "Engine", studio.EventEndPointName).Concat(Frame("EVT", "CUE", studio.EventEndPointName)).Concat(Frame("EVT", "PLAY", studio.EventEndPointName)).ToArray();
                 engine.GetStream().Write(data, 0, data.Length);
                 Assert.Equal("CUE", studio.Next().Type);
                 Assert.Equal("PLAY", studio.Next().Type);
@@ -408,16 +409,6 @@ namespace EventSystem.Tests
             EventBusFixture.WriteSettings("CLIENT", _bus.Port);
             var studio = new TestEndPoint(Unique("Studio"));
             manager.Connect(studio, "test");
-            var packager = new TcpPackager();
-            Func<string, string, byte[]> frame = (type, value) =>
-            {
-                var vc = new TORBEVIA.Core.ValueContainer("root");
-                vc.AddContainer(new TORBEVIA.Core.ValueContainer("ARGS"));
-                vc.SetValue("Type", type);
-                vc.SetValue(type == "HOST" ? "HOST" : "Cmd", value);
-                vc.SetValue("Dst", studio.EventEndPointName);
-                return packager.PrepareEventToPost(vc);
-            };
             try
             {
                 foreach (var name in new[] { "Engine", "Backup" })
@@ -425,7 +416,7 @@ namespace EventSystem.Tests
                     Assert.True(server.Server.Poll(15000000, SelectMode.SelectRead), "the manager did not connect");
                     using (var link = server.AcceptTcpClient())
                     {
-                        var data = frame("HOST", name).Concat(frame("EVT", "CUE_" + name)).ToArray();
+                        var data = Frame("HOST", name, studio.EventEndPointName).Concat(Frame("EVT", "CUE_" + name, studio.EventEndPointName)).ToArray();
                         link.GetStream().Write(data, 0, data.Length);
                         Assert.Equal("CUE_" + name, studio.Next().Type);
                     }
