@@ -275,13 +275,13 @@ namespace Station.Tests
             });
             try
             {
-                // Until the player is on the bus, the calls find no receiver.
+                // Until the player is on the bus, the calls find no receiver; it may come on between the two.
                 EventBus.WaitFor(() =>
                 {
                     caller.VoidMethod("SJMEMC", "IPlayer", "SetPage", "Page7");
                     caller.VoidMethod("SJMEMC", "IPlayer", "GetRemotePlayerState", "IPlayer");
                     System.Threading.Thread.Sleep(500);
-                    return receiver.Player != null;
+                    return receiver.Player != null && receiver.Player.CurrentPageId != null;
                 }, "the fake player's state");
                 Assert.Equal("Page7", receiver.Player.CurrentPageId);
             }

@@ -24,6 +24,9 @@ namespace Station.Tests
                     {
                         EventBus.Start();
                         Studio.TakeFreePorts();
+                        // The station's plug-ins and services keep many pool threads waiting; Mono adds
+                        // threads slowly past the minimum, so socket and WCF completions could wait seconds.
+                        System.Threading.ThreadPool.SetMinThreads(64, 64);
                         // As the program does: its UI thread, with the WinForms context, starts the
                         // station, makes the main window (which asks the menu extenders for their
                         // actions) and runs the message loop.
